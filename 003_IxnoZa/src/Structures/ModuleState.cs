@@ -1,0 +1,859 @@
+using System;
+
+namespace IxnoZa.Structures {
+
+	/// <summary>
+	/// Stored as int; None is zero so a default value means no automatic price limit.
+	/// </summary>
+	public enum AutoPriceLimit : int {
+		None = 0,
+		Proclaim,
+		Take,
+		TwoPercentOverLastTrade
+	}
+
+	/// <summary>
+	/// The book update time and the fast sending time are passed separately, so handlers can tell
+	/// how old the data was when it was sent.
+	/// </summary>
+	public delegate void CallStrategies(string symbol, DateTime bookUpdateDateTime, DateTime fastSendingTime, object stock);
+
+	public delegate void CallTransferBook(string symbol, object stock);
+
+	/// <summary>
+	/// Markets avalaible in Profit.
+	/// </summary>
+	public enum Commodity : short {
+		UNKNOWN,
+		BGI,
+		CNI,
+		CCM,
+		ICF,
+		SOJ,
+		DOL,
+		DLA,
+		D11,
+		D12,
+		D13,
+		D14,
+		INE,
+		VTC,
+		VF1,
+		VF2,
+		VF3,
+		VF4,
+		VID,
+		VOE,
+		VCA,
+		IDI,
+		OZ1,
+		BOZ,
+		IR1,
+		DI1,
+		FRC,
+		OC1,
+		DAP
+	};
+
+
+	public enum CrossMethod : byte {
+		Buyer = 0,
+		Seller,
+		SameQts,
+		/// <summary>
+		/// None is 9, leaving room after the three cross methods numbered 0 to 2.
+		/// </summary>
+		None = 9
+	}
+
+	public enum CxlRejReason : short {
+		TooLate = 0,
+		UnknownOrder = 1,
+		BrokerOption = 2,
+		AlreadyPending = 3,
+		Unknown = 4,
+
+		OrigOrdModTimeDidNotMatchLastTransactTime = 5,
+		DuplicateClOrdId = 6,
+		NotAppliedOrderCancelReplace = 7,
+		NotAppliedOrderCancelRequest = 8,
+
+		/// <summary>
+		/// Codes 0 to 8 are contiguous; Other is kept far apart at 99.
+		/// </summary>
+		Other = 99
+	}
+
+
+	/// <summary>
+	/// State of a connection.
+	/// </summary>
+	public enum ConnectionState : short {
+		None,
+		Connecting,
+		Connected,
+		Disconnected,
+		Error
+	}
+
+	/// <summary>
+	/// Values are spaced in steps of ten, so the numbers carry meaning and must not be renumbered.
+	/// </summary>
+	public enum EFSecuritySubType : short {
+		Unknown = 0,
+		Dollar = 4,
+		Gold = 10,
+		Index = 20,
+		Interestrate = 30,
+		FXrate = 40,
+		Foreigndebt = 50,
+		Agricultural = 60,
+		Energy = 70,
+		Indicator = 80,
+		Strategy = 90,
+		AdjOption = 100,
+		MiniContract = 110,
+		Carbone = 190,
+		MLEG = 200
+
+	} // enum EFSecuritySubType
+
+	/// <summary>
+	/// Members up to NOsellprice count up implicitly from zero, and the explicit 38 must equal that
+	/// count; adding a member above it shifts the rest and breaks the check by value.
+	/// </summary>
+	public enum ErrorCodes : short {
+		LackOfHeartBeats = 0,
+		WrongPassword,
+		InvalidOrderRequest,
+		InvalidSymbolInfo,
+		InvalidMsgType,
+		InvalidTraderID,
+		NoParamsChangeInReplace,
+		OrderIsOver,
+		InvalidServerState,
+		ExceededNrCanceled,
+		MaxVol_rest,
+		IgnoreCumQuantity,
+		LostPoints,
+		CorrectPrice,
+		Aheadprice,
+		OnlyTopOffer,
+		OnlyTopOffer2,
+		GainAchieved,
+		LPriceAchieved,
+		priceUnderzero,
+		Ahead,
+		InvalidOfferAlteration,
+		MinorError,
+		WaitingFSTime,
+		BeyondRefPrice,
+		AfterEndTime,
+		aboveTunnel,
+		belowTunnel,
+		inputAboveTunnel,
+		inputBelowTunnel,
+		OutsideProportionsQtys,
+		MinVol_rest,
+		HedgeIslate,
+		LostAchieved,
+		LimPriceCeiling,
+		LimPriceFloor,
+		NoMaxFloorInAuction,
+		NULLLdivisionTols,
+		NObuyprice,
+		NOsellprice = 38,
+
+
+		MaxShortVol = 39,
+		MaxDConfAccumQty = 40,
+
+		SBESessionOverThrottleRate = 41,
+		AllSBESessionOverThrottleRate = 42,
+
+		NotEnoughVolume = 88,
+		OverMaxFIXMsg = 89,
+		MinQtyError = 90,
+		isTooAgressive = 91,
+		Other = 100,
+		/// <summary>
+		/// NoError is 999, not zero, so a default ErrorCodes value means LackOfHeartBeats, not
+		/// success.
+		/// </summary>
+		NoError = 999,
+		EmptyBook = 1001
+
+	} // enum ErrorCodes
+
+	/// <summary>
+	/// Enum of avalilable exchanges in Profit.
+	/// </summary>
+	public enum Exchange : short {
+		/// <summary>
+		/// Unknown is 100 while Bovespa is zero, so a default Exchange value is Bovespa.
+		/// </summary>
+		Unknown = 100,
+		Bovespa = 0,
+		BMF,
+		NYSE
+	}
+
+	public enum ExecutionOption : short {
+		/// <summary>
+		/// None is negative so that zero can mean OnMarket; OnLimitKeepTopPrice jumps to 11.
+		/// </summary>
+		None = -1,
+		OnMarket = 0,
+		OnLimit,
+		LastPrice,
+		TopBid,
+		TopAsk,
+		OnLimitKeepTopPrice = 11
+
+	}
+
+	public enum ExerciseStyle : int {
+		None = 0,
+		European,
+		American
+	}
+
+	public enum FIXversion : int {
+		FIX40 = 0,
+		FIX41,
+		FIX42,
+		FIX43,
+		FIX44,
+		None = 99
+	}
+
+	public enum HandlInst : byte {
+		Unknown = 0,
+		DMA = 1,
+		BI = 3,
+		Algo = 4,
+		Authorizer = 5
+	}
+
+	public enum MarketSegmentEF : short {
+		Unsupported = 0,
+		Cash = 1,
+		Options = 2,
+		Fractional = 3,
+		Forward = 4,
+		Future = 5,
+		FOptions = 6,
+		Index = 7,
+		ETF = 8,
+		ETFIndex = 9,
+		DarkPool = 10,
+		RFQ = 11,
+		MidPoint = 12,
+		Multileg = 13
+	}
+
+
+	public enum ModuleState : byte {
+		Unknown = 0,
+		Ok,
+		Error,
+		Updating,
+		NotUsed,
+		Warning
+	}
+
+	/// <summary>
+	/// Server notification codes.
+	/// </summary>
+	// ATENÇÃO: Alterou precisa informar o EFTeam novamente
+	public enum NotifyCodes : short {
+		NoCode = 0,
+		VirtualOrders_UpToDate,
+		SystemStatus_UpToDate,
+		Symbols_UpToDate,
+		ClosePrices_UpToDate,
+		VirtualOrders_HistorySent,
+		RobotSentOrders_UpToDate = 33,
+		ResendLogonData = 6,
+		FullExecutedRealExecReportHistorySent,
+		FullExecutedRealExecReportHistoryMissing,
+		ConnectedUserList = 10,
+		PlaceForUserList = 47,
+		RobotIdAvailable = 11,
+		RobotIdUnavailable,
+		Orders_UpToDate,
+		InfoToSupervisors,
+		YearlyHolidays,
+		Holidays,
+		UserLicense_UserDetails,
+		UserLicense_PackageId,
+		UserLicense_Packages,
+		UserLicense_MonthStrategyCounts,
+		/// <summary>
+		/// Set explicitly to 22 ahead of NoResultForMdReqId 21, so the implicit sequence from 11
+		/// stops at 20.
+		/// </summary>
+		UserLicense_UpgradeRequestedByUser = 22,
+		NoResultForMdReqId = 21,
+		ProtoBufMdServerAddress = 23,
+		TradingParties,
+		IssuerList,
+		LogonChallenge,
+		MdIsAddress,
+		MdIsKey,
+		BiDropcopyEnabled = 30,
+		RequestHeartbeatInterval,
+		RobotTimeDif,
+		ClientName = 44,
+		/// <summary>
+		/// AutoUpdateAddress 34 makes EMailPasswordReset 35 and ClientPushAvailable 36, just below
+		/// Disconnected 37 and SymbolRequest 38.
+		/// </summary>
+		AutoUpdateAddress = 34,
+		EMailPasswordReset,
+		ClientPushAvailable,
+		Logout = 9,
+		Disconnected = 37,
+		SymbolRequest,
+		IssuerListLoadingFromDb = 29,
+		AccountsLoadingFromDb = 39,
+		AccountList = 43,
+		/// <summary>
+		/// MinorErrorCodes 40 leads WelcomeMessage 41 and TestRandomBytes 42, ahead of AccountList
+		/// 43.
+		/// </summary>
+		MinorErrorCodes = 40,
+		WelcomeMessage,
+		TestRandomBytes,
+		StructuredTextMessage = 45,
+		RiskApiEnabled = 46,
+		ChartToken = 48
+		////////////ATENÇÃO: Alterou precisa informar o EFTeam novamente
+	}
+
+	/// <summary>
+	/// Reason of a order.
+	/// </summary>
+	public enum OrderReason : short {
+		None = 0,
+		Proclaim,
+		Goodprice,
+		Missleg,
+		Late,
+		OnReserved,
+		OnTime,
+		StartSniper,
+		StartBestOffer,
+		Reduction,
+		StopLoss,
+		FinishMini
+	}
+
+	/// <summary>
+	/// Order side.
+	/// </summary>
+	public enum OrderSide : short {
+		None = 0,
+		Buy,
+		Sell
+	}
+
+	/// <summary>
+	/// Type of a order.
+	/// </summary>
+	public enum OrderType : short {
+		MARKET = 1,
+		LIMIT = 2,
+		StopLoss = 3,
+		StopLimit = 4,
+		NOCHANGE = 9,
+		MARKET_WITH_LEFTOVER_AS_LIMIT = 909,
+		PEGGED = 910
+	}
+
+	public enum PricePurpose : short {
+		/// <summary>
+		/// Starts at 30, so a zero value is not a valid purpose.
+		/// </summary>
+		FirstPrice = 30,
+		MaxPrice,
+		MinPrice,
+		LastPrice,
+		ClosePrice,
+		IgnorePrice
+	}
+
+	public enum PriceType : short {
+		Normal = 0,
+		BestPrice = 1,
+		OpeningPrice = 2,
+		MarketPrice = 3,
+		CancelPrice = 4
+
+	}
+
+	/// <summary>
+	/// Enum of the types of field received in a Push.
+	/// </summary>
+	public enum PushField : int {
+		WebRequestData = 0,
+		WebRequestPage = 1
+	}
+
+	public enum PutOrCall : short {
+		Put = 0,
+		Call = 1
+	}
+
+	public enum PxBandType : byte {
+		OscillationTunnel = 0,
+		HardLimits, // max and min
+		AuctionLimits,
+		RejectionBand, //range
+		StaticLimits
+	}
+
+	public enum PxLimitType : byte {
+		PriceUnit = 0,
+		Ticks, //notches
+		Percentage,
+		Error = 9
+	}
+
+	public enum QuotationGroupStatusTypes : short {
+		NoChange = 0,
+		NightProcessing = 1,
+		Preparatory = 2,
+		PromoterIntervention = 3,
+		EndDayConsultation = 4,
+		Opening = 5,
+		PreOpeningOrClosing = 6,
+		AfterMarketTrading = 7,
+		Open = 8,
+		Impeded = 9,
+		MarketControlIntervention = 10,
+		Interrupted = 11,
+		/// <summary>
+		/// Trading 9999 lies outside the phase numbers 0 to 11.
+		/// </summary>
+		Trading = 9999
+	}
+
+	/// <summary>
+	/// Status of a order.
+	/// </summary>
+	public enum RealOrderStatus : short {
+		NewOrder = 0,
+		PartiallyFilled,
+		Filled,
+		DoneForDay,
+		Canceled,
+		Replaced,
+		PendingCancel,
+		Stopped,
+		Rejected,
+		Suspended,
+		/// <summary>
+		/// Codes 0 to 9 are contiguous; local states start at 99 and 101 so they never collide with
+		/// them.
+		/// </summary>
+		Created = 99,
+		PendingNew = 101,
+		Calculated,
+		Expired,
+		AcceptedForBidding,
+		PendingReplace,
+		CancelRequestReject,
+		CancelReplaceRequestReject,
+		PartiallyCanceled,
+		PreviousFinalState = 209,
+		OMSLOSTOFFER = 998,
+		Unknown = 999
+
+	} // enum RealOrderStatus
+
+	public enum RejResponse : short {
+		CancelRequest = 1,
+		CancelReplaceRequest = 2
+	}
+
+	/// <summary>
+	/// Reject reasons.
+	/// </summary>
+	public enum RejectionReason : int {
+		BrokerOpt = 0,
+		UnknownSym,
+		ExchClosed,
+		ExceedsLim,
+		TooLate,
+		Unknown,
+		Duplicate,
+		DuplicateVerbal,
+		Stale,
+		TradeAlongReq,
+		InvInvID,
+		UnsuppOrderChar,
+		Surveillence,
+		IncorrectQuantity,
+		IncorrectAllocatedQuantity,
+		UnknownAccounts,
+		Other = 99
+	}
+
+	/// <summary>
+	/// Message request types.
+	/// </summary>
+	public enum RequestTypeCodes : short {
+		Cancel = 0,
+		Subscribe
+	}
+
+	/// <summary>
+	/// Available types of subscription.
+	/// </summary>
+	public enum RequestTypes : short {
+		Request = 0,
+		JustLast,
+		FromLast,
+		Cancel
+	}
+
+	public enum SIBeginningOrEndOfRetransmission : int {
+		Beginning = 1,
+		End = 2
+	}
+
+	public enum SIIndexCalculationFrequency : int {
+		Continuous = 0,
+		Discontinuous
+	}
+
+	public enum SIIndexType : int {
+		FirstIndexAnnounced = 1,
+		Index = 2,
+		ReferenceIndex = 5,
+		AverageIndex = 6,
+		SettlementIndex = 7,
+		Ignore = 8
+	}
+
+	public enum SIMarketSegment : short {
+		Cash = 1,
+		Forward = 2,
+		Fractional = 3,
+		Options = 4,
+		Auction = 5,
+		NotQuotedAuction = 6,
+		Reserved = 7,
+		ForwardInPoints = 8,
+		OptionExercise = 9,
+		Indexes = 90
+	}
+
+	public enum SIOfferCancellationType : int {
+		Exact = 1,
+		Similar,
+		Stock
+	}
+
+	public enum SIOfferMsgActionType : int {
+		Creation = 1,
+		Change,
+		Retransmission
+	}
+
+	public enum SISecurityStatus : short {
+		NoChange = 0,
+		Suspended,
+		Frozen,
+		Forbidden,
+		Auction,
+		AuctionProrrogated,
+		Opened,
+		OpeningTime,
+		OpeningTimeRevised,
+		Other,
+		Inhibited = 99,
+		GroupClosed = 999,
+		/// <summary>
+		/// Values above 99 lie outside the ordinary statuses 0 to 9.
+		/// </summary>
+		UMDFChDisconnected = 9991,
+		PhaseClosed = 9999
+	}
+
+	public enum SISecurityTradingEvent : short {
+		NoChange = 0,
+		Change_Trading_Session = 4,
+		Separate_from_Group = 101,
+		Follow_Group = 102
+
+	}
+
+	public enum SIStockType : int {
+		PreferredStock = 1,
+		CommonStock,
+		Other
+	}
+
+	// Fases de negociação
+	public enum SITradingPhase : int {
+		NightProcessingPhase = 1,
+		PreparatoryPhase = 2,
+		PromoterIntervationPhase = 3,
+		EndDayConsulationPhase = 4,
+		OpeningPhase = 5,
+		PreOpeningOrPreClosingPhase = 6,
+		AfterMarketTradingPhase = 7,
+		TradingPhase = 8,
+		Impeded = 9,
+		MarketControl = 10,
+		Interrupted = 11
+	}
+
+	/// <summary>
+	/// Macro types of securities in Profit.
+	/// </summary>
+	public enum SecurityProduct : short {
+		Unknown = 0,
+		Agency = 1,
+		Commodity = 2,
+		Currency = 4,
+		Index = 7,
+		Other = 12,
+		Financing = 13,
+		CarbonCredit = 14,
+		/// <summary>
+		/// Numbers are sparse and explicit, so the gaps must not be filled by new members.
+		/// </summary>
+		Indicator = 15,
+	}
+
+	/// <summary>
+	/// Reason of a session reject.
+	/// </summary>
+	public enum SessionRejectReason : short {
+		/// <summary>
+		/// Undefined is -1 so that zero keeps meaning WrongPassword.
+		/// </summary>
+		Undefined = -1,
+		WrongPassword = 0,
+		LoginAlreadyInUse,
+		NoPermission,
+		ServerError,
+		PasswordBlockedTooManyTryes,
+		WrongLoginCase,
+		LoginAlreadyInUseInFixedLicense,
+		NoRemainingLicenses,
+		WrongLogin,
+		UserDisabled,
+		NoPermissionForServer,
+		OldInterface,
+		TokenSentToUser,
+		WrongToken,
+		NoPermissionForNormalLoginOnlySSO,
+		SSONotEnabled
+	}
+
+	public enum SessionsExchange : short {
+		All = 0,
+		OnlyBVSP,
+		ONLYBMF,
+		ONLYNYSE
+	}
+
+	public enum SessionsType : short {
+		All = 0,
+		OnlyBroker,
+		NotBroker,
+		DontUse
+	}
+
+	/// <summary>
+	/// Difference, Ratio and Vol are pinned to 0 to 2; later members count on implicitly, so new
+	/// ones belong before None 99 only at the end of the list.
+	/// </summary>
+	public enum SpreadMethod : byte {
+		Difference = 0,
+		Ratio = 1,
+		Vol = 2,
+		ODifference,
+		Rollover,
+		FinDifference,
+		PriceDifference,
+		RateDifference,
+		ManualDifference,
+		FinancialRatio,
+		DifferenceDelta,
+		DAP,
+		DAPdif,
+		DifferenceFuture,
+		ODifferenceFuture,
+		StiffVol,
+		RateLpriceDifference,
+		None = 99
+	}
+
+	/// <summary>
+	/// Enum of available algorithms/strategies.
+	/// </summary>
+	public enum StrategyAlgorithm : short {
+		None = 0,
+		VWAP = 1,
+		Participate,
+		VWAP2,
+		VWAP3,
+		MarketOnReservedParticipate,
+		TWAP2 = 666,
+		Shorfall = 777,
+		TWAP = 1000,
+		BestPrice,
+		SpreadMaker,
+		IntradayAvg = 1004,
+		Iceberg = 1008,
+		BestOffer = 1009,
+		SpreadMultiLeg,
+		Sniper,
+		StopLossStartGain,
+		/// <summary>
+		/// CashCarry 1014 restarts the count, so MarketOnReserved is 1015 through SniperOnMarket
+		/// 1029.
+		/// </summary>
+		CashCarry = 1014,
+		MarketOnReserved,
+		DirectOrder,
+		SymbolIndexer,
+		OCO,
+		MarketOnOpen,
+		OnSchedule,
+		MarketMaker,
+		MultiSniper,
+		OTD,
+		SniperCrossOTD,
+		MultiLegCross,
+		RejectStrategy,
+		SwaptionsDI,
+		SniperSymbolIndexer,
+		SniperOnMarket,
+
+		ParticipateOption = 2001,
+		BestOfferSniper = 2009,
+		TWAPCashCarry = 2014,
+		CrossCashCarry,
+		DirectOrderCross,
+		InvisibleOrder,
+		MarketMakerII = 2021,
+		OTD2 = 2023,
+		TWAPMultileg = 2025,
+		MarketMakerIII = 2026,
+		/// <summary>
+		/// PortfolioUpdate 2027 leads an implicit run up to MarketMakerFutures 2037.
+		/// </summary>
+		PortfolioUpdate = 2027,
+		MarketMakerIVS,
+		TWAPMultilegCross,
+		StiffSpreadMultiLeg,
+		ExpDI1MultiLeg,
+		StiffSpreadMaker,
+		SpreadMakerCross,
+		PortfolioUpdateCashCarry,
+		TWAPXBEstOffer,
+		CashCarryOnClose,
+		MarketMakerFutures
+	}
+
+	/// <summary>
+	/// Patameters of a strategy (algorithm).
+	/// </summary>
+	public enum StrategyParameterType : short {
+		/// <summary>
+		/// Negative values mark order fields rather than tunable parameters; Unknown takes
+		/// short.MinValue so it cannot collide with them.
+		/// </summary>
+		Unknown = short.MinValue,
+		OrderID = -1000,
+		OrigClOrdID = -999,
+		ExecutionOption = -998,
+		MaxVolumeParticipation = 0,
+		PriceLimit,
+		Period,
+		/// <summary>
+		/// Number 3 is skipped; ForceCompletion is 4 and the run continues implicitly to RevertExec
+		/// 47.
+		/// </summary>
+		ForceCompletion = 4,
+		BestPriceTolerance,
+		StartTime,
+		EndTime,
+		SpreadMethod,
+		PartialQty,
+		DifferenceTol,
+		DivisionTol,
+		DivisionTol2,
+		SigmaTol,
+		Proclaim,
+		SecondOrderQty,
+		EvenDistribution,
+		MinVolumeParticipation,
+		Payout,
+		BookDepth1,
+		BookDepth2,
+		ExecLegOnlyOnPrice,
+		CompensateSigma,
+		ChangeInterval,
+		InvertOnInterface,
+		AddDirects,
+		MaxReplacement,
+		BVSPAccount,
+		BMFAccount,
+		JumpCorrectQty,
+		MaxJumpPercent,
+		ExcludeSymbols,
+		ResetVolume,
+		RespectBookDepth,
+		UseBVSPfee,
+		UseBVSPBrokerage,
+		BVSPfee,
+		BVSPBrokerageDeduction,
+		UseLargerLotMargin,
+		SellPriceTol,
+		BuyPriceTol,
+		LossDifferenceTol,
+		StopDifferenceTol,
+		LossDivisionTol,
+		StopDivisionTol,
+		RevertExec,
+		/// <summary>
+		/// Rate starts a separate band at 100, and PriceStartGain restarts at 106 through
+		/// OrderSellPerc 118.
+		/// </summary>
+		Rate = 100,
+		Rate2,
+		PriceStartGain = 106,
+		PriceSendOrderGain,
+		PriceStopLoss,
+		PriceSendOrderLoss,
+		PriceInitOrderLossInc,
+		OrderLossIncMoney,
+		OrderLossIncPerc,
+		OrderBuyDif,
+		OrderSellDif,
+		OrderBuyPositioning,
+		OrderSellPositioning,
+		OrderBuyPerc,
+		OrderSellPerc
+	}
+
+	public enum StrategyPeriod : short {
+		Short,
+		Mid,
+		Long
+	}
+
+	public enum SubscriptionStatusCodes : short {
+		Rejected = 0,
+		Accepted,
+		Pending,
+		Cancelled
+	}
+}

@@ -1,0 +1,13 @@
+namespace IxnoZa.Structures
+{
+    /// <summary>
+    /// Normal is zero, so a default-initialised field reads as Normal.
+    /// </summary>
+    public enum UMDFchannelState : byte
+    {
+        Normal = 0,
+        Disconnected = 1,
+        Recovering = 2
+    }
+
+}

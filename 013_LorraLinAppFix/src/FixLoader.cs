@@ -1,0 +1,9 @@
+namespace LorraLin.App.Fix
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	internal class FixLoader
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace LorraLin.Fix
+{
+	/// <summary>
+	/// Has no members yet.
+	/// </summary>
+	public class FieldMapperEnumerator
+	{
+		public FieldMapperEnumerator()
+		{
+		}
+	}
+}

@@ -1,0 +1,19 @@
+namespace LorraLin.Fix
+{
+    /// <summary>
+    /// Flag that identifies a market data entry
+    /// </summary>
+    public enum OpenCloseSettlFlag : int
+    {
+        /// <summary>
+        /// int.MinValue marks an unset flag because 0 is a valid code.
+        /// </summary>
+        Undefined = int.MinValue,
+        DailyOpenClose = 0,
+        SessionOpenClose = 1,
+        DeliverySettlement = 2,
+        Expected = 3,
+        PreviousBusinessDay = 4,
+        TheoreticalPx = 5,
+    }
+}

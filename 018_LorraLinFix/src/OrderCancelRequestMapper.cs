@@ -1,0 +1,30 @@
+namespace LorraLin.Fix
+{
+    /// <summary>
+    /// Cancel request built on OrderSingleMapper, not on OrderSingleMapper2 as the other order
+    /// types are.
+    /// </summary>
+    class OrderCancelRequestMapper : OrderSingleMapper, IOrderCancelRequest
+    {
+        private GroupMapper<SecurityAltID, ISecurityAltID> _securityAltIDs;
+
+        public OrderCancelRequestMapper(IFieldSet fields)
+            : base(fields, MsgType.OrderCancelRequest)
+        {
+
+            // The alt ID group is created without a template and is not attached to the field set.
+            _securityAltIDs = new GroupMapper<SecurityAltID, ISecurityAltID>(FieldTag.NoSecurityAltID, FieldTag.SecurityAltID); 
+                
+        }
+
+        IGroup<ISecurityAltID> IInstrument.SecurityAltIDs
+        {
+            get { return _securityAltIDs; }
+        }
+
+        public override object Clone(IFieldSet fieldSet)
+        {
+            return new OrderCancelRequestMapper(fieldSet);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System.Windows.Forms;
+using LorraLin.Logging;
+using LorraLin.Common;
+
+#region Client Server using directives
+
+using EFMsgs;
+using EFMsgs.ClientServer.Movel;
+using EFMsgs.ClientServer.Operador;
+using LorraLin.ClientServer;
+using LorraLin.ClientServer.Movel;
+using LorraLin.ClientServer.Operador;
+using LorraLin.ClientServer.Server.Movel;
+using LorraLin.ClientServer.Server.Operador;
+
+#endregion
+
+namespace LorraLin.Interface.Core
+{
+    /// <summary>
+    /// Makes clicking a label toggle its checkbox. The checkbox raises CheckedChanged just as it
+    /// does for a direct click.
+    /// </summary>
+    class CheckBoxLabel {
+
+        Label _label;
+        CheckBox _checkBox;
+
+        public CheckBoxLabel( Label label, CheckBox checkBox, Form form ) {
+            label.Click -= OnLabelClick;
+            label.Click += OnLabelClick;
+            form.FormClosed -= OnFormClosed;
+            form.FormClosed += OnFormClosed;
+            _label = label;
+            _checkBox = checkBox;
+        }
+
+        private void OnLabelClick(object sender, System.EventArgs e) {
+            // Toggling disabled checkboxes is not prevented here.
+            _checkBox.Checked = !_checkBox.Checked;
+        }
+
+        private void OnFormClosed(object sender, FormClosedEventArgs e) {
+            // Only the label handler is removed. The form keeps its FormClosed reference to this
+            // object.
+            _label.Click -= OnLabelClick;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using EFUtil;
+
+namespace LorraLin.Interface.Core
+{
+	/// <summary>
+	/// Non-generic subclass giving RoundingOptions lists a concrete control type.
+	/// </summary>
+	public class CmbRoundingOptionsDataItem : CmbDataItem<RoundingOptions>
+	{
+		public CmbRoundingOptionsDataItem()
+		{
+		}
+	}
+}

@@ -1,0 +1,331 @@
+namespace LorraLin.Interface.Core.Feeding
+{
+    using LorraLin.Interface.Core.Properties;
+    using System;
+    using System.Drawing;
+    using System.Windows.Forms;
+
+    public partial class FrmSecuriyQuotes
+    {
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmSecuriyQuotes));
+            DataGridViewCellStyle style = new DataGridViewCellStyle();
+            DataGridViewCellStyle style2 = new DataGridViewCellStyle();
+            DataGridViewCellStyle style3 = new DataGridViewCellStyle();
+            this.btnRemove = new Button();
+            this.btnAdd = new Button();
+            this.dtg = new DataGridView();
+            this.colSymbol = new DataGridViewTextBoxColumn();
+            this.colLastPrice = new DataGridViewTextBoxColumn();
+            this.colBidPrice = new DataGridViewTextBoxColumn();
+            this.colAskPrice = new DataGridViewTextBoxColumn();
+            this.colBidFirstQty = new DataGridViewTextBoxColumn();
+            this.colAskFirstQty = new DataGridViewTextBoxColumn();
+            this.colBidPxSumQty = new DataGridViewTextBoxColumn();
+            this.colAskPxSumQty = new DataGridViewTextBoxColumn();
+            this.colDirection = new DataGridViewImageColumn();
+            this.colVariation = new DataGridViewTextBoxColumn();
+            this.colYesterdayClosePrice = new DataGridViewTextBoxColumn();
+            this.colImbalance = new DataGridViewTextBoxColumn();
+            this.colVolume = new DataGridViewTextBoxColumn();
+            this.colTradedQty = new DataGridViewTextBoxColumn();
+            this.colNumTrades = new DataGridViewTextBoxColumn();
+            this.colSettlementDMinus1 = new DataGridViewTextBoxColumn();
+            this.colSessionHighPx = new DataGridViewTextBoxColumn();
+            this.colSessionLowPx = new DataGridViewTextBoxColumn();
+            this.colUpdatedSettlementDMinus1 = new DataGridViewTextBoxColumn();
+            this.colSettlementD0 = new DataGridViewTextBoxColumn();
+            this.colUpdatedSettlementD0 = new DataGridViewTextBoxColumn();
+            this.colLastTradeDateTime = new DataGridViewTextBoxColumn();
+            this.colStatus = new DataGridViewTextBoxColumn();
+            this.colAuctionBandLow = new DataGridViewTextBoxColumn();
+            this.colAuctionBandHigh = new DataGridViewTextBoxColumn();
+            this.ctxSecurity = new ContextMenuStrip(this.components);
+            this.tsiBuy = new ToolStripMenuItem();
+            this.tsiSell = new ToolStripMenuItem();
+            this.tsiRobot1 = new ToolStripMenuItem();
+            this.tsiRobotDummyItem2 = new ToolStripMenuItem();
+            this.tsiRobot2 = new ToolStripMenuItem();
+            this.toolStripMenuItem3 = new ToolStripMenuItem();
+            this.toolStripMenuItem1 = new ToolStripSeparator();
+            this.tsiCreateTrigger = new ToolStripMenuItem();
+            this.dataGridViewImageColumn1 = new DataGridViewImageColumn();
+            this.toolTip = new ToolTip(this.components);
+            this.pnlAlert = new Panel();
+            this.lblCloseAlertMsg = new Label();
+            this.lblAlertMsg = new Label();
+            this.lblAlertTitle = new Label();
+            this.tlpBottom = new TableLayoutPanel();
+            this.ucFilter = new UcFilter();
+            this.btnOptions = new Button();
+            this.ucSymbolInput = new UcSymbolInput();
+            this.ctxOptions = new ContextMenuStrip(this.components);
+            this.tsiSyncWith = new ToolStripMenuItem();
+            this.dummyItemToolStripMenuItem = new ToolStripMenuItem();
+            ((System.ComponentModel.ISupportInitialize) this.dtg).BeginInit();
+            this.ctxSecurity.SuspendLayout();
+            this.pnlAlert.SuspendLayout();
+            this.tlpBottom.SuspendLayout();
+            this.ctxOptions.SuspendLayout();
+            base.SuspendLayout();
+            resources.ApplyResources(this.btnRemove, "btnRemove");
+            this.btnRemove.Image = Resources.button_subtract;
+            this.btnRemove.Name = "btnRemove";
+            this.btnRemove.UseVisualStyleBackColor = true;
+            this.btnRemove.Click += new EventHandler(this.btnRemove_Click);
+            resources.ApplyResources(this.btnAdd, "btnAdd");
+            this.btnAdd.Image = Resources.button_add;
+            this.btnAdd.Name = "btnAdd";
+            this.btnAdd.UseVisualStyleBackColor = true;
+            this.btnAdd.Click += new EventHandler(this.btnAdd_Click);
+            this.dtg.AllowUserToAddRows = false;
+            this.dtg.AllowUserToDeleteRows = false;
+            this.dtg.AllowUserToOrderColumns = true;
+            this.dtg.AllowUserToResizeRows = false;
+            style.BackColor = Color.WhiteSmoke;
+            this.dtg.AlternatingRowsDefaultCellStyle = style;
+            resources.ApplyResources(this.dtg, "dtg");
+            this.dtg.CellBorderStyle = DataGridViewCellBorderStyle.None;
+            style2.Alignment = DataGridViewContentAlignment.MiddleLeft;
+            style2.BackColor = SystemColors.Control;
+            style2.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
+            style2.ForeColor = SystemColors.WindowText;
+            style2.SelectionBackColor = SystemColors.Highlight;
+            style2.SelectionForeColor = SystemColors.HighlightText;
+            style2.WrapMode = DataGridViewTriState.False;
+            this.dtg.ColumnHeadersDefaultCellStyle = style2;
+            this.dtg.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dtg.Columns.AddRange(new DataGridViewColumn[] { this.colSymbol, this.colLastPrice, this.colBidPrice, this.colAskPrice, this.colBidFirstQty, this.colAskFirstQty, this.colBidPxSumQty, this.colAskPxSumQty, this.colDirection, this.colVariation, this.colYesterdayClosePrice, this.colImbalance, this.colVolume, this.colTradedQty, this.colNumTrades, this.colSettlementDMinus1, this.colSessionHighPx, this.colSessionLowPx, this.colUpdatedSettlementDMinus1, this.colSettlementD0, this.colUpdatedSettlementD0, this.colLastTradeDateTime, this.colStatus, this.colAuctionBandLow, this.colAuctionBandHigh });
+            this.dtg.ContextMenuStrip = this.ctxSecurity;
+            style3.Alignment = DataGridViewContentAlignment.MiddleLeft;
+            style3.BackColor = SystemColors.Window;
+            style3.Font = new Font("Trebuchet MS", 7.75f);
+            style3.ForeColor = SystemColors.ControlText;
+            style3.SelectionBackColor = SystemColors.Highlight;
+            style3.SelectionForeColor = SystemColors.HighlightText;
+            style3.WrapMode = DataGridViewTriState.False;
+            this.dtg.DefaultCellStyle = style3;
+            this.dtg.EditMode = DataGridViewEditMode.EditProgrammatically;
+            this.dtg.Name = "dtg";
+            this.dtg.RowHeadersVisible = false;
+            this.dtg.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.dtg.CellFormatting += new DataGridViewCellFormattingEventHandler(this.dtg_CellFormatting);
+            this.dtg.CellMouseClick += new DataGridViewCellMouseEventHandler(this.dtg_CellMouseClick);
+            this.dtg.CellToolTipTextNeeded += new DataGridViewCellToolTipTextNeededEventHandler(this.dtg_CellToolTipTextNeeded);
+            this.dtg.ColumnStateChanged += new DataGridViewColumnStateChangedEventHandler(this.dtg_ColumnStateChanged);
+            this.dtg.DataError += new DataGridViewDataErrorEventHandler(this.dtg_DataError);
+            this.dtg.SelectionChanged += new EventHandler(this.dtg_SelectionChanged);
+            this.dtg.KeyDown += new KeyEventHandler(this.dtg_KeyDown);
+            this.colSymbol.DataPropertyName = "Symbol";
+            resources.ApplyResources(this.colSymbol, "colSymbol");
+            this.colSymbol.Name = "colSymbol";
+            this.colLastPrice.DataPropertyName = "LastPrice";
+            resources.ApplyResources(this.colLastPrice, "colLastPrice");
+            this.colLastPrice.Name = "colLastPrice";
+            this.colBidPrice.DataPropertyName = "BidPrice";
+            resources.ApplyResources(this.colBidPrice, "colBidPrice");
+            this.colBidPrice.Name = "colBidPrice";
+            this.colAskPrice.DataPropertyName = "AskPrice";
+            resources.ApplyResources(this.colAskPrice, "colAskPrice");
+            this.colAskPrice.Name = "colAskPrice";
+            this.colBidFirstQty.DataPropertyName = "BidFirstPxQty";
+            resources.ApplyResources(this.colBidFirstQty, "colBidFirstQty");
+            this.colBidFirstQty.Name = "colBidFirstQty";
+            this.colAskFirstQty.DataPropertyName = "AskFirstPxQty";
+            resources.ApplyResources(this.colAskFirstQty, "colAskFirstQty");
+            this.colAskFirstQty.Name = "colAskFirstQty";
+            this.colBidPxSumQty.DataPropertyName = "BidFirstQty";
+            resources.ApplyResources(this.colBidPxSumQty, "colBidPxSumQty");
+            this.colBidPxSumQty.Name = "colBidPxSumQty";
+            this.colAskPxSumQty.DataPropertyName = "AskFirstQty";
+            resources.ApplyResources(this.colAskPxSumQty, "colAskPxSumQty");
+            this.colAskPxSumQty.Name = "colAskPxSumQty";
+            this.colDirection.DataPropertyName = "Direction";
+            resources.ApplyResources(this.colDirection, "colDirection");
+            this.colDirection.Name = "colDirection";
+            this.colVariation.DataPropertyName = "Variation";
+            resources.ApplyResources(this.colVariation, "colVariation");
+            this.colVariation.Name = "colVariation";
+            this.colYesterdayClosePrice.DataPropertyName = "YesterdayClosePrice";
+            resources.ApplyResources(this.colYesterdayClosePrice, "colYesterdayClosePrice");
+            this.colYesterdayClosePrice.Name = "colYesterdayClosePrice";
+            this.colImbalance.DataPropertyName = "Imbalance";
+            resources.ApplyResources(this.colImbalance, "colImbalance");
+            this.colImbalance.Name = "colImbalance";
+            this.colVolume.DataPropertyName = "Volume";
+            resources.ApplyResources(this.colVolume, "colVolume");
+            this.colVolume.Name = "colVolume";
+            this.colTradedQty.DataPropertyName = "TradedQty";
+            resources.ApplyResources(this.colTradedQty, "colTradedQty");
+            this.colTradedQty.Name = "colTradedQty";
+            this.colNumTrades.DataPropertyName = "NumTrades";
+            resources.ApplyResources(this.colNumTrades, "colNumTrades");
+            this.colNumTrades.Name = "colNumTrades";
+            this.colSettlementDMinus1.DataPropertyName = "SettlementDMinus1";
+            resources.ApplyResources(this.colSettlementDMinus1, "colSettlementDMinus1");
+            this.colSettlementDMinus1.Name = "colSettlementDMinus1";
+            this.colSessionHighPx.DataPropertyName = "SessionHighPx";
+            resources.ApplyResources(this.colSessionHighPx, "colSessionHighPx");
+            this.colSessionHighPx.Name = "colSessionHighPx";
+            this.colSessionLowPx.DataPropertyName = "SessionLowPx";
+            resources.ApplyResources(this.colSessionLowPx, "colSessionLowPx");
+            this.colSessionLowPx.Name = "colSessionLowPx";
+            this.colUpdatedSettlementDMinus1.DataPropertyName = "UpdatedSettlementDMinus1";
+            resources.ApplyResources(this.colUpdatedSettlementDMinus1, "colUpdatedSettlementDMinus1");
+            this.colUpdatedSettlementDMinus1.Name = "colUpdatedSettlementDMinus1";
+            this.colSettlementD0.DataPropertyName = "SettlementD0";
+            resources.ApplyResources(this.colSettlementD0, "colSettlementD0");
+            this.colSettlementD0.Name = "colSettlementD0";
+            this.colUpdatedSettlementD0.DataPropertyName = "UpdatedSettlementD0";
+            resources.ApplyResources(this.colUpdatedSettlementD0, "colUpdatedSettlementD0");
+            this.colUpdatedSettlementD0.Name = "colUpdatedSettlementD0";
+            this.colLastTradeDateTime.DataPropertyName = "LastTradeDateTime";
+            resources.ApplyResources(this.colLastTradeDateTime, "colLastTradeDateTime");
+            this.colLastTradeDateTime.Name = "colLastTradeDateTime";
+            this.colStatus.DataPropertyName = "StatusString";
+            resources.ApplyResources(this.colStatus, "colStatus");
+            this.colStatus.Name = "colStatus";
+            this.colAuctionBandLow.DataPropertyName = "AuctionBandLow";
+            resources.ApplyResources(this.colAuctionBandLow, "colAuctionBandLow");
+            this.colAuctionBandLow.Name = "colAuctionBandLow";
+            this.colAuctionBandHigh.DataPropertyName = "AuctionBandHigh";
+            resources.ApplyResources(this.colAuctionBandHigh, "colAuctionBandHigh");
+            this.colAuctionBandHigh.Name = "colAuctionBandHigh";
+            this.ctxSecurity.ImageScalingSize = new Size(20, 20);
+            this.ctxSecurity.Items.AddRange(new ToolStripItem[] { this.tsiBuy, this.tsiSell, this.tsiRobot1, this.tsiRobot2, this.toolStripMenuItem1, this.tsiCreateTrigger });
+            this.ctxSecurity.Name = "ctxSecurity";
+            resources.ApplyResources(this.ctxSecurity, "ctxSecurity");
+            this.ctxSecurity.Opening += new System.ComponentModel.CancelEventHandler(this.ctxSecurity_Opening);
+            this.tsiBuy.Image = Resources.button_add;
+            this.tsiBuy.Name = "tsiBuy";
+            resources.ApplyResources(this.tsiBuy, "tsiBuy");
+            this.tsiBuy.Click += new EventHandler(this.tsiBuy_Click);
+            this.tsiSell.Image = Resources.button_subtract;
+            this.tsiSell.Name = "tsiSell";
+            resources.ApplyResources(this.tsiSell, "tsiSell");
+            this.tsiSell.Click += new EventHandler(this.tsiSell_Click);
+            this.tsiRobot1.DropDownItems.AddRange(new ToolStripItem[] { this.tsiRobotDummyItem2 });
+            this.tsiRobot1.Name = "tsiRobot1";
+            resources.ApplyResources(this.tsiRobot1, "tsiRobot1");
+            this.tsiRobot1.DropDownOpening += new EventHandler(this.tsiRobot_DropDownOpening);
+            this.tsiRobotDummyItem2.Name = "tsiRobotDummyItem2";
+            resources.ApplyResources(this.tsiRobotDummyItem2, "tsiRobotDummyItem2");
+            this.tsiRobot2.DropDownItems.AddRange(new ToolStripItem[] { this.toolStripMenuItem3 });
+            this.tsiRobot2.Name = "tsiRobot2";
+            resources.ApplyResources(this.tsiRobot2, "tsiRobot2");
+            this.tsiRobot2.DropDownOpening += new EventHandler(this.tsiRobot_DropDownOpening);
+            this.toolStripMenuItem3.Name = "toolStripMenuItem3";
+            resources.ApplyResources(this.toolStripMenuItem3, "toolStripMenuItem3");
+            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
+            resources.ApplyResources(this.toolStripMenuItem1, "toolStripMenuItem1");
+            this.tsiCreateTrigger.Name = "tsiCreateTrigger";
+            resources.ApplyResources(this.tsiCreateTrigger, "tsiCreateTrigger");
+            this.tsiCreateTrigger.Click += new EventHandler(this.tsiCreateTrigger_Click);
+            this.dataGridViewImageColumn1.DataPropertyName = "Direction";
+            resources.ApplyResources(this.dataGridViewImageColumn1, "dataGridViewImageColumn1");
+            this.dataGridViewImageColumn1.Name = "dataGridViewImageColumn1";
+            this.toolTip.IsBalloon = true;
+            this.toolTip.ShowAlways = true;
+            resources.ApplyResources(this.pnlAlert, "pnlAlert");
+            this.pnlAlert.BackColor = Color.LightGoldenrodYellow;
+            this.pnlAlert.BorderStyle = BorderStyle.FixedSingle;
+            this.pnlAlert.Controls.Add(this.lblCloseAlertMsg);
+            this.pnlAlert.Controls.Add(this.lblAlertMsg);
+            this.pnlAlert.Controls.Add(this.lblAlertTitle);
+            this.pnlAlert.Name = "pnlAlert";
+            resources.ApplyResources(this.lblCloseAlertMsg, "lblCloseAlertMsg");
+            this.lblCloseAlertMsg.Name = "lblCloseAlertMsg";
+            this.lblCloseAlertMsg.Click += new EventHandler(this.lblCloseAlertMsg_Click);
+            resources.ApplyResources(this.lblAlertMsg, "lblAlertMsg");
+            this.lblAlertMsg.Name = "lblAlertMsg";
+            resources.ApplyResources(this.lblAlertTitle, "lblAlertTitle");
+            this.lblAlertTitle.Name = "lblAlertTitle";
+            resources.ApplyResources(this.tlpBottom, "tlpBottom");
+            this.tlpBottom.BackgroundImage = Resources.ch_toolbar_up;
+            this.tlpBottom.Controls.Add(this.ucFilter, 3, 0);
+            this.tlpBottom.Controls.Add(this.btnAdd, 0, 0);
+            this.tlpBottom.Controls.Add(this.btnOptions, 2, 0);
+            this.tlpBottom.Controls.Add(this.btnRemove, 1, 0);
+            this.tlpBottom.Name = "tlpBottom";
+            resources.ApplyResources(this.ucFilter, "ucFilter");
+            this.ucFilter.ContentsMargin = new Padding(0, 2, 3, 2);
+            this.ucFilter.FillEmptySpaceWithFilters = false;
+            this.ucFilter.LabelMaxSize = new Size(0x7fffffff, 0x7fffffff);
+            this.ucFilter.MaxItemsOnDropDown = 30;
+            this.ucFilter.Name = "ucFilter";
+            this.ucFilter.RefreshButtonEnabled = true;
+            this.ucFilter.RefreshButtonVisible = false;
+            this.ucFilter.Separator = ", ";
+            resources.ApplyResources(this.btnOptions, "btnOptions");
+            this.btnOptions.Image = Resources.tools_icon;
+            this.btnOptions.Name = "btnOptions";
+            this.btnOptions.UseVisualStyleBackColor = true;
+            this.btnOptions.Click += new EventHandler(this.btnOptions_Click);
+            this.ucSymbolInput.Active = true;
+            resources.ApplyResources(this.ucSymbolInput, "ucSymbolInput");
+            this.ucSymbolInput.BackColor = Color.FromArgb(0x40, 0x40, 0x40);
+            this.ucSymbolInput.InvokeMultipleSecuritiesMethodForSingleSecurity = true;
+            this.ucSymbolInput.Name = "ucSymbolInput";
+            this.ucSymbolInput.OkButtonEnabled = true;
+            this.ucSymbolInput.RemoveInvalidSymbols = false;
+            this.ucSymbolInput.WarnOfInvalidSymbols = false;
+            this.ctxOptions.Items.AddRange(new ToolStripItem[] { this.tsiSyncWith });
+            this.ctxOptions.Name = "ctxOptions";
+            resources.ApplyResources(this.ctxOptions, "ctxOptions");
+            this.tsiSyncWith.DropDownItems.AddRange(new ToolStripItem[] { this.dummyItemToolStripMenuItem });
+            this.tsiSyncWith.Name = "tsiSyncWith";
+            resources.ApplyResources(this.tsiSyncWith, "tsiSyncWith");
+            this.tsiSyncWith.DropDownOpening += new EventHandler(this.tsiSyncWith_DropDownOpening);
+            this.dummyItemToolStripMenuItem.Name = "dummyItemToolStripMenuItem";
+            resources.ApplyResources(this.dummyItemToolStripMenuItem, "dummyItemToolStripMenuItem");
+            base.AcceptButton = this.btnAdd;
+            base.AutoScaleMode = AutoScaleMode.None;
+            resources.ApplyResources(this, "$this");
+            base.Controls.Add(this.ucSymbolInput);
+            base.Controls.Add(this.tlpBottom);
+            base.Controls.Add(this.pnlAlert);
+            base.Controls.Add(this.dtg);
+            this.KeyPreview = true;
+            this.MaximizeBox = false;
+            base.Name = "FrmSecuriyQuotes";
+            this.ShowInTaskbar = false;
+            base.Activated += new EventHandler(this.FrmSecuriyQuotes_Activated);
+            base.FormClosed += new FormClosedEventHandler(this.FrmSecurityQuotes_FormClosed);
+            base.Load += new EventHandler(this.FrmSecuriyQuotes_Load);
+            base.VisibleChanged += new EventHandler(this.FrmSecurityQuotes_VisibleChanged);
+            ((System.ComponentModel.ISupportInitialize) this.dtg).EndInit();
+            this.ctxSecurity.ResumeLayout(false);
+            this.pnlAlert.ResumeLayout(false);
+            this.pnlAlert.PerformLayout();
+            this.tlpBottom.ResumeLayout(false);
+            this.ctxOptions.ResumeLayout(false);
+            base.ResumeLayout(false);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (this.components != null))
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private enum DtgColumns
+        {
+            Symbol,
+            LastPrice,
+            BidPrice,
+            AskPrice,
+            BidQty,
+            AskQty,
+            Direction,
+            Variation,
+            YesterdayClosePrice,
+            LastTradeDateTime,
+            Status
+        }
+    }
+}

@@ -1,0 +1,244 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using LorraLin.Fix;
+
+namespace LorraLin.Interface.Core.Feeding.Stratker
+{
+    public partial class FrmStratker : Form
+    {
+        private Stratker _stratker;
+
+        /// <summary>
+        /// First subscribes to targets that are already Active or Requested and have a symbol.
+        /// Later targets arrive through TargetRequested.
+        /// </summary>
+        public FrmStratker()
+        {
+            InitializeComponent();
+            _stratker = new Stratker();
+            foreach (KeyValuePair<LorraLin.Common.Utils.tuple<int, LorraLin.Fix.MDEntryType>, SubscriptionManager.SubscriptionTarget> tgtSection in FeedDataMngr.SubscriptionManager.Targets)
+            {
+                SubscriptionManager.SubscriptionTarget target = tgtSection.Value;
+                SubscriptionStatus status = target.Status;
+                if (status == SubscriptionStatus.Active || status == SubscriptionStatus.Requested)
+                    if (target.Security.Symbol != null)
+                        Subscribe(target);
+            }
+            // Targets raised by this event go to Subscribe without the status and symbol checks
+            // above.
+            FeedDataMngr.SubscriptionManager.TargetRequested += OnSubscriptionTargetOrRequested;
+        }
+
+        private void OnSubscriptionTargetOrRequested(ISecurity sec, SubscriptionManager.SubscriptionTarget target)
+        {
+            Subscribe(target);
+        }
+
+        /// <summary>
+        /// Wires one handler for the target's entry type; other entry types are ignored. Each call
+        /// adds a handler, and nothing here removes one.
+        /// </summary>
+        private void Subscribe(SubscriptionManager.SubscriptionTarget target)
+        {
+            ISecurity sec = target.Security;
+            int secId = sec.Id;
+            LorraLin.Fix.MDEntryType type = target.EntryType;
+            IUiSecurity uiSecurity = FeedDataMngr.GetUiSecurity(sec);
+            switch (type)
+            {
+                case MDEntryType.Bid:
+                    uiSecurity.BidsUpdated += _stratker.OnBidsUpdated;
+                    break;
+                case MDEntryType.Offer:
+                    uiSecurity.AsksUpdated += _stratker.OnAsksUpdated;
+                    break;
+                case MDEntryType.Trade:
+                    uiSecurity.Trade += _stratker.OnSecurityTrade;
+                    break;
+            }
+        }
+    }
+
+    class Stratker
+    {
+        public Stratker()
+        {
+        }
+
+        /// <summary>
+        /// The trade is analysed once per party that has an exchange code. If both sides share a
+        /// code, the second pass finds the security already queued and adds nothing.
+        /// </summary>
+        public void OnSecurityTrade(IUiSecurity sec, UiTrade trade)
+        {
+            if (trade.BuyingParty != null && trade.BuyingParty.ExchangeCode != null)
+                OnSecurityTrade(sec, trade, trade.BuyingParty.ExchangeCode);
+            if (trade.SellingParty != null && trade.SellingParty.ExchangeCode != null)
+                OnSecurityTrade(sec, trade, trade.SellingParty.ExchangeCode);
+        }
+
+        public void OnBidsUpdated(IUiSecurity sec, System.ComponentModel.BindingList<UiOffer> bids)
+        {
+        }
+
+        public void OnAsksUpdated(IUiSecurity sec, System.ComponentModel.BindingList<UiOffer> asks)
+        {
+        }
+
+        /// <summary>
+        /// Returns 0..size-1, e.g. size 3 gives [0, 1, 2].
+        /// </summary>
+        private List<int> InitializeIndices(int size)
+        {
+            List<int> indices = new List<int>(size);
+            for (int i = 0; i < size; i++)
+                indices.Add(i);
+            return indices;
+        }
+
+        // this function allows to iterate among any number of retrieved trades to test them for 
+        // differences; function returns false after last iteration
+        private bool IterateIndices(List<int> indices, List<int> srcList, List<int> targetList, int maxIndex)
+        {
+            // Works like an odometer. The last index that can still grow is incremented, every
+            // index after it resets to 0, and targetList follows srcList. With maxIndex 3 and two
+            // indices: [0,1] → [0,2] → [1,0] → [1,1]…. It returns false once index 0 wraps, which
+            // leaves all indices at 0.
+            for (int indIdx = indices.Count - 1; indIdx >= 0; indIdx--)
+            {
+                if (indices[indIdx] < maxIndex - 1)
+                {
+                    int newIdx = ++indices[indIdx];
+                    targetList[indIdx] = srcList[newIdx];
+                    return true;
+                }
+                indices[indIdx] = 0;
+                targetList[indIdx] = srcList[0];
+                if (indIdx == 0) return false;
+            }
+            return false;
+        }
+
+        private void OnSecurityTrade(IUiSecurity sec, UiTrade trade, string partyExcCode)
+        {
+            // A party's state is created on its first trade.
+            PerPartyData perPartyData = LorraLin.Common.Utils.Collections.GetOrCreate(_perPartyData, partyExcCode);
+            // cleanup old trades
+            while (perPartyData.RecentTrades.Count > 0)
+            {
+                // Drops head trades more than one second older than this trade, and keeps dropping
+                // while the queue holds more than _maxRecentTrades. It stops at the first head
+                // that is within one second while the count is at most that limit.
+                UiTrade oldTrade = perPartyData.RecentTrades.Peek();
+                if ((trade.TransactTime.Subtract(oldTrade.TransactTime).TotalSeconds > 1.0) || (perPartyData.RecentTrades.Count > _maxRecentTrades))
+                    perPartyData.RecentTrades.Dequeue();
+                else
+                    break;
+            }
+            // surasti tradas su pries tai buvusiu simbolio ticketu, jei yra
+            bool containsTickerId = perPartyData.RecentTrades.Any(t => t.Security.Id == trade.Security.Id);
+            // jei to tradas nera, adaugoti trada, isrusiuoti pagal simbolio ticketus
+            if (!containsTickerId)
+            {
+                // Only the first trade per security inside the window is queued. A later trade of
+                // an already queued security is skipped entirely.
+                perPartyData.RecentTrades.Enqueue(trade);
+                // Cross-security analysis starts only once this party has at least two trades
+                // queued.
+                if (perPartyData.RecentTrades.Count >= 2)
+                {
+                    List<int> symbolIds = new List<int>(perPartyData.RecentTrades.Count + 1);
+                    symbolIds.Add(trade.Security.Id);
+                    foreach (UiTrade t in perPartyData.RecentTrades)
+                        symbolIds.Add(t.Security.Id);
+                    symbolIds.Sort();
+                    // suskaiciuoti visus n-ius tradus is bendro skaiciaus trq (diferencijuoti modifikuojant indeksu lista)
+                    // uzregistruoti tik tas sutapmenas kurios nera registruotos
+                    SymbolSetData dataForAll = LorraLin.Common.Utils.Collections.GetOrCreate(_symbolSets, symbolIds);
+                    dataForAll.Trades.Add(trade);
+
+                    // Subset sizes run from pairs up to the full id list.
+                    for (int currSubsetSize = 2; currSubsetSize <= symbolIds.Count; currSubsetSize++)
+                    {
+                        List<int> subset = new List<int>(currSubsetSize);
+                        List<int> indices = InitializeIndices(currSubsetSize);
+                        for (int i = 0; i < indices.Count; i++)
+                            subset.Add(symbolIds[i]);
+                        while (IterateIndices(indices, symbolIds, subset, symbolIds.Count))
+                        {
+                            dataForAll = LorraLin.Common.Utils.Collections.GetOrCreate(_symbolSets, subset);
+                            dataForAll.AddTrade(trade);
+                        }
+
+                    }
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Holds trades for one set of security ids, together with price relations between trades
+        /// of different securities.
+        /// </summary>
+        private class SymbolSetData
+        {
+            internal void AddTrade(UiTrade trade)
+            {
+                // Walks from the newest trade to the oldest and compares this trade only with
+                // trades of other securities.
+                for (int i = Trades.Count - 1; i >= 0; i--)
+                {
+                    UiTrade t = Trades[i];
+                    if (t.Security.Id == trade.Security.Id)
+                        continue;
+                    TimeSpan dif = trade.TransactTime.Subtract(t.TransactTime);
+                    // Stops at the first trade more than one second older, which assumes Trades is
+                    // in time order.
+                    if (dif.TotalSeconds > 1.0)
+                        break;
+                    double key;
+                    double val;
+                    double val2;
+                    // Relations are always taken as the higher security id against the lower, so
+                    // they do not depend on arrival order. Example: id 9 at price 20, volume 100,
+                    // against id 4 at price 10, volume 50 gives ratio 2.0, difference 10 and
+                    // weighted difference 2000 - 500 = 1500.
+                    if (trade.Security.Id > t.Security.Id)
+                    {
+                        // A zero price on the lower-id side gives an infinite or NaN ratio key.
+                        key = trade.Price / t.Price;
+                        val = trade.Price - t.Price;
+                        val2 = trade.Price * trade.Volume - t.Price * t.Volume;
+                    }
+                    else
+                    {
+                        key = t.Price / trade.Price;
+                        val = t.Price - trade.Price;
+                        val2 = t.Price * t.Volume - trade.Price * trade.Volume;
+                    }
+                    LorraLin.Common.Utils.Collections.GetOrCreate(_tradesByRatio, key).Add(trade);
+                    LorraLin.Common.Utils.Collections.GetOrCreate(_tradesByDif, val).Add(trade);
+                    LorraLin.Common.Utils.Collections.GetOrCreate(_tradesByWeightedDif, val2).Add(trade);
+                }
+            }
+            private SortedDictionary<double, List<UiTrade>> _tradesByRatio = new SortedDictionary<double, List<UiTrade>>();
+            private SortedDictionary<double, List<UiTrade>> _tradesByDif = new SortedDictionary<double, List<UiTrade>>();
+            private SortedDictionary<double, List<UiTrade>> _tradesByWeightedDif = new SortedDictionary<double, List<UiTrade>>();
+            internal List<UiTrade> Trades = new List<UiTrade>(); // is all trades
+        }
+
+        private class PerPartyData
+        {
+            public Queue<UiTrade> RecentTrades = new Queue<UiTrade>();
+        }
+        
+        private Dictionary<List<int>, SymbolSetData> _symbolSets = new Dictionary<List<int>, SymbolSetData>();
+        private Dictionary<string, PerPartyData> _perPartyData = new Dictionary<string, PerPartyData>();
+        /// <summary>
+        /// Upper bound on queued trades per party before the oldest is dropped, regardless of age.
+        /// </summary>
+        private int _maxRecentTrades = 6;
+    }      
+}

@@ -1,0 +1,45 @@
+using EFMsgs.FromClients;
+using EFUtil;
+using IxnoZa.Structures;
+using EFMsgs.FromServers;
+using Telerik.WinControls.RadTabStrip;
+using Telerik.WinControls.RadTabStrip.TabCreators;
+using LorraLin.Broker.Constants;
+using LorraLin.Common.MoneyValue.Utility;
+using LorraLin.Common.Utility;
+using LorraLin.Logging;
+using LorraLin.Support;
+using Telerik.WinControls.UI;
+using System.Windows.Forms;
+using Telerik.WinControls;
+using EFMsgs.FromClasses;
+using EFUtil.Otc;
+
+namespace LorraLin.Interface.Core
+{
+	internal partial class FrmSpreadMultiLeg : FrmStrategyBase, IOrderForm
+	{
+		#region Subclasses
+		private class LegQtyEstimateData
+		{
+			public UcSymbolList.LegControls Controls;
+			public StockInfo Info;
+			/// <summary>
+			/// int.MinValue means the original index was never set, so it cannot be mistaken for
+			/// any real index, including zero.
+			/// </summary>
+			public int OriginalI = int.MinValue;
+		}
+		private enum SymbolOptionType
+		{
+			/// <summary>
+			/// Zero, so a default value selects no quantity rule.
+			/// </summary>
+			None = 0,
+			AssignQtyByDuration = 1,
+			AssignQtyByForward = 2,
+			AssignQtyByFlyDerivate = 3
+		}
+		#endregion
+	}
+}

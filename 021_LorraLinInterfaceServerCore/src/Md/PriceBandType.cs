@@ -1,0 +1,13 @@
+using System;
+
+namespace LorraLin.InterfaceServer.Core.Md
+{
+    public enum PriceBandType : byte
+    {
+        /// <summary>
+        /// Undefined is Byte.MaxValue, leaving 0 unnamed and a zeroed field outside every named
+        /// kind.
+        /// </summary>
+        HardLimit = 1, AuctionLimits = 2, RejectionBand = 3, Undefined = Byte.MaxValue
+    }
+}
