@@ -19,6 +19,10 @@ namespace LorraLin.Common.Utils {
 
 		protected tuple() {
 		}
+
+		protected static int Hash<T>(int hash, T value) {
+			return hash * 31 + (value == null ? 0 : value.GetHashCode());
+		}
 	}
 
 }
