@@ -1,0 +1,41 @@
+using System;
+using System.Windows.Forms;
+
+namespace LorraLin.Common.UI
+{
+    /// <summary>
+    /// The split container the forms use.
+    /// </summary>
+    public class LorraLinSplitContainer : SplitContainer
+    {
+    }
+
+    /// <summary>
+    /// Tool strip that can take a click while its form is inactive (ClickThrough: the click that
+    /// activates the form also runs the item) and can keep its items from lighting up under the
+    /// mouse while the form is inactive (SuppressHighlighting).
+    /// </summary>
+    public class LorraLinToolStrip : ToolStrip
+    {
+        private const int WM_MOUSEACTIVATE = 0x21;
+        private const int MA_ACTIVATE = 1;
+        private const int MA_ACTIVATEANDEAT = 2;
+
+        public bool ClickThrough { get; set; }
+        public bool SuppressHighlighting { get; set; }
+
+        protected override void WndProc(ref Message m)
+        {
+            base.WndProc(ref m);
+            if (ClickThrough && m.Msg == WM_MOUSEACTIVATE && m.Result == (IntPtr)MA_ACTIVATEANDEAT)
+                m.Result = (IntPtr)MA_ACTIVATE;
+        }
+
+        protected override void OnMouseMove(MouseEventArgs mea)
+        {
+            if (SuppressHighlighting && Form.ActiveForm != FindForm())
+                return;
+            base.OnMouseMove(mea);
+        }
+    }
+}
