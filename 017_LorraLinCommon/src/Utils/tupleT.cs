@@ -6,7 +6,7 @@ namespace LorraLin.Common.Utils {
 	/// Mutable reference pair. Equal when both elements are equal, so it can key dictionaries;
 	/// ordered element by element (ArrayUtils.Compare), so it can key sorted containers.
 	/// </summary>
-	public class tuple<T1, T2> : tuple, IComparable, IComparable<tuple<T1, T2>> {
+	public class tuple<T1, T2> : tuple, IComparable, IComparable<tuple<T1, T2>>, IEquatable<tuple<T1, T2>> {
 		public T1 First;
 		public T2 Second;
 
@@ -16,7 +16,10 @@ namespace LorraLin.Common.Utils {
 		}
 
 		public override bool Equals(object obj) {
-			var other = obj as tuple<T1, T2>;
+			return Equals(obj as tuple<T1, T2>);
+		}
+
+		public bool Equals(tuple<T1, T2> other) {
 			return other != null
 				&& EqualityComparer<T1>.Default.Equals(First, other.First)
 				&& EqualityComparer<T2>.Default.Equals(Second, other.Second);
@@ -42,7 +45,7 @@ namespace LorraLin.Common.Utils {
 		}
 	}
 
-	public class tuple<T1, T2, T3> : tuple, IComparable, IComparable<tuple<T1, T2, T3>> {
+	public class tuple<T1, T2, T3> : tuple, IComparable, IComparable<tuple<T1, T2, T3>>, IEquatable<tuple<T1, T2, T3>> {
 		public T1 First;
 		public T2 Second;
 		public T3 Third;
@@ -54,7 +57,10 @@ namespace LorraLin.Common.Utils {
 		}
 
 		public override bool Equals(object obj) {
-			var other = obj as tuple<T1, T2, T3>;
+			return Equals(obj as tuple<T1, T2, T3>);
+		}
+
+		public bool Equals(tuple<T1, T2, T3> other) {
 			return other != null
 				&& EqualityComparer<T1>.Default.Equals(First, other.First)
 				&& EqualityComparer<T2>.Default.Equals(Second, other.Second)
