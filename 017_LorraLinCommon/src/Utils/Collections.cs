@@ -11,7 +11,7 @@ namespace LorraLin.Common.Utils
 		/// <summary>
 		/// The value under key; a new V is added under key first when there is none.
 		/// </summary>
-		public static V GetOrCreate<K, V>(IDictionary<K, V> dictionary, K key) where V : new()
+		public static V GetOrCreate<K, V>(this IDictionary<K, V> dictionary, K key) where V : new()
 		{
 			V value;
 			if (!dictionary.TryGetValue(key, out value))
@@ -22,12 +22,12 @@ namespace LorraLin.Common.Utils
 			return value;
 		}
 
-		public static V Get<K, V>(IDictionary<K, V> dictionary, K key)
+		public static V Get<K, V>(this IDictionary<K, V> dictionary, K key)
 		{
 			return Get(dictionary, key, default(V));
 		}
 
-		public static V Get<K, V>(IDictionary<K, V> dictionary, K key, V defaultValue)
+		public static V Get<K, V>(this IDictionary<K, V> dictionary, K key, V defaultValue)
 		{
 			V value;
 			return dictionary.TryGetValue(key, out value) ? value : defaultValue;
