@@ -1,6 +1,4 @@
 using System;
-using WELTERIX.Config;
-using WELTERIX.Util;
 
 namespace WELTERIX.Common.BIMessages
 {

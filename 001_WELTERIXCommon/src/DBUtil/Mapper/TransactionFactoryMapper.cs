@@ -4,6 +4,7 @@ using WELTERIX.Common.DBUtil.Logic;
 using System.Data.SqlClient;
 using WELTERIX.Common.Util;
 using WELTERIX.Common.Properties;
+using EFSystem = WELTERIX.Common.Util.EFSystem;
 
 namespace WELTERIX.Common.DBUtil.Mapper
 {
