@@ -52,7 +52,11 @@ namespace IxnoZa.Structures {
 		DI1,
 		FRC,
 		OC1,
-		DAP
+		DAP,
+		// The value a new SecurityInfo holds: the EF texts leave it out.
+		Common = UNKNOWN,
+		EquitiesAs = UNKNOWN,
+		Undefined = UNKNOWN
 	};
 
 
@@ -114,7 +118,10 @@ namespace IxnoZa.Structures {
 		AdjOption = 100,
 		MiniContract = 110,
 		Carbone = 190,
-		MLEG = 200
+		MLEG = 200,
+		// The value a new SecurityInfo holds: the EF texts leave it out.
+		Default = Unknown,
+		EquityCommonStock = Unknown
 
 	} // enum EFSecuritySubType
 
@@ -627,6 +634,8 @@ namespace IxnoZa.Structures {
 		/// Numbers are sparse and explicit, so the gaps must not be filled by new members.
 		/// </summary>
 		Indicator = 15,
+		// The value a new SecurityInfo holds: the EF texts leave it out.
+		Equity = Unknown,
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace IxnoZa.Structures
 {
-	public class VirtualOrder
+	public partial class VirtualOrder
 		: Order		
 	{
 		/// <summary>
