@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Timers;
 using System.Resources;
 using System.Media;
+using NoParameterDelegate = IxnoZa.Util.DelegateVoid;
 
 namespace WELTERIX.Common.Forms
 {
