@@ -101,7 +101,7 @@ namespace Telerik.WinControls.UI
 	public class RadCheckedDropDownList : TextBox, ISupportInitialize
 	{
 		private readonly ToolStripDropDown _popup = new ToolStripDropDown { Padding = Padding.Empty };
-		private readonly CheckedListBox _list = new CheckedListBox { CheckOnClick = true, BorderStyle = BorderStyle.None, IntegralHeight = false };
+		private readonly CheckedListBox _list = new CheckedListBox { CheckOnClick = true, BorderStyle = BorderStyle.FixedSingle, IntegralHeight = false };
 		private readonly ToolStripControlHost _host;
 		private bool _filling;
 
@@ -201,6 +201,7 @@ namespace Telerik.WinControls.UI
 			var size = new Size(Math.Max(Width, DropDownMinSize.Width), Math.Max(rows * _list.ItemHeight + 4, DropDownMinSize.Height));
 			_host.Size = size;
 			_list.Size = size;
+			_list.Font = Font;
 			_popup.Show(this, new Point(0, Height));
 		}
 
