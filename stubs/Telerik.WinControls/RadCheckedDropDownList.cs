@@ -186,7 +186,14 @@ namespace Telerik.WinControls.UI
 		protected override void OnTextChanged(EventArgs e)
 		{
 			base.OnTextChanged(e);
-			CheckedDropDownListElement.AutoCompleteEditableAreaElement.AutoCompleteTextBox.OnTextChanged(this, e);
+			CheckedDropDownListElement?.AutoCompleteEditableAreaElement.AutoCompleteTextBox.OnTextChanged(this, e);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				_popup.Dispose();
+			base.Dispose(disposing);
 		}
 
 		private int CheckAllOffset
