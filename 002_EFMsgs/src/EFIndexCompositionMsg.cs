@@ -153,11 +153,11 @@ namespace EFMsgs
             AppendBodyField(sb, previousClosingIndexFieldCode, indexComposition.PreviousClosingIndex.ToString(CultureInfo.InvariantCulture));
             AppendBodyField(sb, indexCalculationFrequencyFieldCode, ((short)indexComposition.IndexCalculationFrequency).ToString());
             AppendBodyField(sb, numberOfStocksFieldCode, indexComposition.NumberOfStocks.ToString());
-            // MinValue for the date and Undefined for the module mean "not set", so those fields
+            // MinValue for the date and Unknown for the module mean "not set", so those fields
             // are omitted.
             if (indexComposition.UpdateDate != DateTime.MinValue)
                 AppendBodyField(sb, updateDateFieldCode, indexComposition.UpdateDate.ToString(CultureInfo.InvariantCulture));
-            if (indexComposition.SourceModule != SystemModule.Undefined)
+            if (indexComposition.SourceModule != SystemModule.Unknown)
                 AppendBodyField(sb, sourceModuleFieldCode, ((int)indexComposition.SourceModule).ToString());
 
             // Each stock must be written symbol, code, weight, quantity in this order, because the

@@ -382,11 +382,11 @@ namespace EFMsgs
             fieldIndex++;
         }
 
-        protected void OnUnknownField(ref int fieldIndex) { this.OnUnknownField(ref fieldIndex, EFUtil.Version.FlexibleFormat); }
+        protected void OnUnknownField(ref int fieldIndex) { this.OnUnknownField(ref fieldIndex, Version.FlexibleFormat); }
 
         protected static void OnUnknownField(ref int fieldIndex, List<String> bodyContents)
         {
-            if (!EFUtil.Version.FlexibleFormat) throw new InvalidEFMsgException("bodyContents: " + bodyContents[fieldIndex], "");
+            if (!Version.FlexibleFormat) throw new InvalidEFMsgException("bodyContents: " + bodyContents[fieldIndex], "");
             fieldIndex++;
         }
 

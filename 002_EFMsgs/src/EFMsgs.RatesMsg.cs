@@ -26,7 +26,7 @@ namespace EFMsgs
         // Support for commodity override
         private const string commodityFieldCode = "com";
 
-        private IxnoZa.Structures.Commodity commodity = Commodity.Undefined;
+        private IxnoZa.Structures.Commodity commodity = Commodity.UNKNOWN;
 
         /// <summary>
         /// Keys are ordered by the C_RateDU comparer, so this ordering decides the order in which
@@ -134,9 +134,9 @@ namespace EFMsgs
 
         public static string Convert(SortedList<RateDU, string> rateDUs)
         {
-            // Writing without a commodity passes Undefined, and that value only reaches the wire
+            // Writing without a commodity passes UNKNOWN, and that value only reaches the wire
             // if it differs from the enum default.
-            return Convert(rateDUs, Commodity.Undefined);
+            return Convert(rateDUs, Commodity.UNKNOWN);
         }
 
         // Support for commodity override

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Globalization;
 
-using EFUtil.BitBucket;
 using IxnoZa.Exceptions;
 using IxnoZa.Structures;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using EFUtil.BitBucket;
 using IxnoZa.Exceptions;
 
 

@@ -1,4 +1,3 @@
-using EFUtil.BitBucket;
 using IxnoZa.Exceptions;
 using IxnoZa.Structures;
 

@@ -1,4 +1,3 @@
-using EFUtil;
 using IxnoZa.Structures;
 using IxnoZa.Exceptions;
 using System;
@@ -362,9 +361,9 @@ namespace EFMsgs
 
 
             AppendBodyField(msg, orderStatusFieldCode, ((short)re.OrderStatus).ToString());
-            // The new order type is left out when it equals OS, which is treated as the unset
+            // The new order type is left out when it equals NOCHANGE, which is treated as the unset
             // value.
-            if (re.NewOrdType != OrderType.OS)
+            if (re.NewOrdType != OrderType.NOCHANGE)
                 AppendBodyField(msg, NewOrdTypeFieldCode, ((short)re.NewOrdType).ToString());
 			if( ! string.IsNullOrEmpty(re.RejectReason) )
 				AppendBodyField(msg, rejectionReasonFieldCode, re.RejectReason);

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Globalization;
-using EFUtil;
 using IxnoZa.Exceptions;
 using IxnoZa.Structures;
 
@@ -303,7 +302,7 @@ namespace EFMsgs {
                             realOrder.RobotID = bodyContents[++i];
                             break;
                         case OrderIDFieldCode: realOrder.OrderID = bodyContents[++i]; break;
-                        case Cedro10264FieldCode: realOrder.Cedro10264 = bodyContents[++i]; break;
+                        case Cedro10264FieldCode: realOrder.Rentemex10264 = bodyContents[++i]; break;
                         case BIDSAOrderIDFieldCode: realOrder.BIDSAorderID = bodyContents[++i]; break;
                         case virtualOrderIDFieldCode:
                             realOrder.VirtualOrderID = long.Parse(bodyContents[++i]);
@@ -451,21 +450,21 @@ namespace EFMsgs {
             if (realOrder.SecurityID != null) AppendBodyField(sb, SecurityIDFieldCode, realOrder.SecurityID);
             if (realOrder.SecurityIDSource != null) AppendBodyField(sb, SecurityIDSourceFieldCode, realOrder.SecurityIDSource);
             if (realOrder.OrigClOrdID != null) AppendBodyField(sb, OrigClOrdIDFieldCode, realOrder.OrigClOrdID);
-            // OrderType.ClOSE is not sent, so on receipt the order type stays at RealOrder's
-            // initial value. The fields that follow skip their own marker values (STILL4, UNKNOWN,
-            // DONTKNOW, EQUITY) in the same way.
-            if (realOrder.OrdType != OrderType.ClOSE) AppendBodyField(sb, OrdTypeFieldCode, ((short)realOrder.OrdType).ToString());
+            // OrderType.LIMIT is not sent, so on receipt the order type stays at RealOrder's
+            // initial value. The fields that follow skip their own marker values (FIX44, None,
+            // None, Cash) in the same way.
+            if (realOrder.OrdType != OrderType.LIMIT) AppendBodyField(sb, OrdTypeFieldCode, ((short)realOrder.OrdType).ToString());
             if (realOrder.NextClOrdID != null) AppendBodyField(sb, NextClOrdIDFieldCode, realOrder.NextClOrdID);
             if (!String.IsNullOrEmpty(realOrder.CrossID)) AppendBodyField(sb, CrossIDFieldCode, realOrder.CrossID);
             if (!String.IsNullOrEmpty(realOrder.ReplacedCrossID)) AppendBodyField(sb, ReplacedCrossIDFieldCode, realOrder.ReplacedCrossID);
             // The side is written as its numeric short value, and the reader casts it back the
             // same way.
             AppendBodyField(sb, orderSideFieldCode, ((short)realOrder.OrderSide).ToString());
-            if (realOrder.Msgversion != FIXversion.STILL4) AppendBodyField(sb, msgversionFieldCode, ((short)realOrder.Msgversion).ToString());
+            if (realOrder.Msgversion != FIXversion.FIX44) AppendBodyField(sb, msgversionFieldCode, ((short)realOrder.Msgversion).ToString());
             if (realOrder.TargetCompID != null) AppendBodyField(sb, targetCompIDFieldCode, realOrder.TargetCompID);
             if (realOrder.SenderCompID != null) AppendBodyField(sb, senderCompIDFieldCode, realOrder.SenderCompID);
-            if (realOrder.OrderReason != OrderReason.UNKNOWN) AppendBodyField(sb, ReasonFieldCode, ((short)realOrder.OrderReason).ToString());
-            if (realOrder.AutoPriceLimit != AutoPriceLimit.DONTKNOW) AppendBodyField(sb, AutoPriceLimitFieldCode, ((short)realOrder.AutoPriceLimit).ToString());
+            if (realOrder.OrderReason != OrderReason.None) AppendBodyField(sb, ReasonFieldCode, ((short)realOrder.OrderReason).ToString());
+            if (realOrder.AutoPriceLimit != AutoPriceLimit.None) AppendBodyField(sb, AutoPriceLimitFieldCode, ((short)realOrder.AutoPriceLimit).ToString());
             // A negative index means the order has no symbol index. Zero is a real index and is
             // sent.
             if (realOrder.SymbolIndex >= 0) AppendBodyField(sb, SymbolIndexFieldCode, realOrder.SymbolIndex.ToString());
@@ -475,8 +474,8 @@ namespace EFMsgs {
             AppendBodyField(sb, orderQtyFieldCode, realOrder.OrderQty.ToString());
             AppendBodyField(sb, lastOrderQtyFieldCode, realOrder.LastOrderQty.ToString());
             AppendBodyField(sb, lastPriceLimitFieldCode, realOrder.LastPriceLimit.ToString(CultureInfo.InvariantCulture));
-            if (!String.IsNullOrEmpty(realOrder.Cedro10264) && Version.Number >= 106) AppendBodyField(sb, Cedro10264FieldCode, realOrder.Cedro10264);
-            if (realOrder.MarketSegment != MarketSegmentEF.EQUITY && Version.Number >= 107) AppendBodyField(sb, MarketSegmentEFFieldCode, ((short)realOrder.MarketSegment).ToString());
+            if (!String.IsNullOrEmpty(realOrder.Rentemex10264) && Version.Number >= 106) AppendBodyField(sb, Cedro10264FieldCode, realOrder.Rentemex10264);
+            if (realOrder.MarketSegment != MarketSegmentEF.Cash && Version.Number >= 107) AppendBodyField(sb, MarketSegmentEFFieldCode, ((short)realOrder.MarketSegment).ToString());
             if (!String.IsNullOrEmpty(realOrder.QuoteID) && Version.Number >= 107) AppendBodyField(sb, QuoteIDFieldCode, realOrder.QuoteID);
             if (realOrder.ShowPrivateSide && Version.Number >= 107) AppendBodyField(sb, ShowPrivateSideFieldCode, realOrder.ShowPrivateSide.ToString());
             if (realOrder.ShowPrivatePrice && Version.Number >= 107) AppendBodyField(sb, ShowPrivatePriceFieldCode, realOrder.ShowPrivatePrice.ToString());

@@ -1,4 +1,3 @@
-using EFUtil;
 using IxnoZa.Exceptions;
 using IxnoZa.Structures;
 using System;
@@ -366,9 +365,9 @@ namespace EFMsgs
 
             AppendHeader(retVal, msgTypeCode);
 
-            // NONE is left out, and the parser then keeps the default, so NONE only round-trips if
+            // Request is left out, and the parser then keeps the default, so Request only round-trips if
             // it is the enum default.
-            if (requestType != RequestTypes.NONE)
+            if (requestType != RequestTypes.Request)
                 AppendBodyField(retVal, requestTypeFieldCode, ((short)requestType).ToString());
 
             AppendBodyField(retVal, stockSymbolFieldCode, val.securitySymbol);

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Text;
-using EFUtil;
 using IxnoZa.Exceptions;
 using IxnoZa.Structures;
 

@@ -572,14 +572,14 @@ namespace EFMsgs {
 			if(stockInfo.SecurityID != "Unknown") AppendBodyField(msg, SecurityIDFieldCode, stockInfo.SecurityID);
 			if(stockInfo.SecurityIDSource != "Unknown") AppendBodyField(msg, SecurityIDSourceFieldCode, stockInfo.SecurityIDSource);
 			if(stockInfo.ISIN != "Unknown") AppendBodyField(msg, ISINFieldCode, stockInfo.ISIN);
-			if(stockInfo.Exchange != Exchange.Other) AppendBodyField(msg, ExchangeFieldCode, ((Int16)stockInfo.Exchange).ToString());
-			if(!(stockInfo.SecuritySubType == EFSecuritySubType.EquityCommonStock)) AppendBodyField(msg, SecuritySubTypeFieldCode, ((Int16)stockInfo.SecuritySubType).ToString());
-			if(!(stockInfo.Product == SecurityProduct.Equity)) AppendBodyField(msg, SecurityProductFieldCode, ((Int16)stockInfo.Product).ToString());
-			if(!(stockInfo.Commodity == Commodity.EquitiesAs)) AppendBodyField(msg, CommodityFieldCode, ((Int16)stockInfo.Commodity).ToString());			
-			if(stockInfo.MarketSegment != MarketSegmentEF.UsEquities) AppendBodyField(msg, marketSegmentFieldCode, ((Int16)stockInfo.MarketSegment).ToString());
+			if(stockInfo.Exchange != Exchange.Bovespa) AppendBodyField(msg, ExchangeFieldCode, ((Int16)stockInfo.Exchange).ToString());
+			if(!(stockInfo.SecuritySubType == EFSecuritySubType.Unknown)) AppendBodyField(msg, SecuritySubTypeFieldCode, ((Int16)stockInfo.SecuritySubType).ToString());
+			if(!(stockInfo.Product == SecurityProduct.Unknown)) AppendBodyField(msg, SecurityProductFieldCode, ((Int16)stockInfo.Product).ToString());
+			if(!(stockInfo.Commodity == Commodity.UNKNOWN)) AppendBodyField(msg, CommodityFieldCode, ((Int16)stockInfo.Commodity).ToString());			
+			if(stockInfo.MarketSegment != MarketSegmentEF.Cash) AppendBodyField(msg, marketSegmentFieldCode, ((Int16)stockInfo.MarketSegment).ToString());
 			// ExerciseStyle is sent only from protocol version 105. Older peers never receive this
 			// field code, even when a style is set.
-			if(stockInfo.ExerciseStyle != ExerciseStyle.Undefined && Version.Number >= 105) AppendBodyField(msg, ExerciseStyleFieldCode, ((Int16)stockInfo.ExerciseStyle).ToString());
+			if(stockInfo.ExerciseStyle != ExerciseStyle.None && Version.Number >= 105) AppendBodyField(msg, ExerciseStyleFieldCode, ((Int16)stockInfo.ExerciseStyle).ToString());
 			if(stockInfo.TheoricalQty > 0) AppendBodyField(msg, theoricalQtyFieldCode, stockInfo.TheoricalQty.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			if(stockInfo.QuotationGroup != null) AppendBodyField(msg, quotationGroupFieldCode, stockInfo.QuotationGroup);
 			if(!(stockInfo.RoundLot == 100)) AppendBodyField(msg, roundLotFieldCode, stockInfo.RoundLot.ToString());
@@ -634,7 +634,7 @@ namespace EFMsgs {
 			// Dates use invariant-culture formatting so that the invariant-culture DateTime.Parse
 			// in the constructor reads them back the same way. DateTime.MinValue means "no date".
 			if(stockInfo.MaturityDate != DateTime.MinValue) AppendBodyField(msg, maturityDateFieldCode, stockInfo.MaturityDate.ToString(System.Globalization.CultureInfo.InvariantCulture));
-			if(stockInfo.OptionType != PutOrCall.Undefined) AppendBodyField(msg, putOrCallFieldCode, ((Int16)stockInfo.OptionType).ToString());
+			if(stockInfo.OptionType != PutOrCall.Call) AppendBodyField(msg, putOrCallFieldCode, ((Int16)stockInfo.OptionType).ToString());
 			// RateDI and Rollover are written only when true, so false is the value the reader
 			// assumes when the field is absent.
 			if(stockInfo.RateDI) AppendBodyField(msg, EFSymbolInfoMsg.RateDIFieldCode, stockInfo.RateDI.ToString());

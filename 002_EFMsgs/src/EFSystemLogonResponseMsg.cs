@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
-using EFUtil;
 using IxnoZa.Structures;
 using IxnoZa.Exceptions;
 
@@ -241,7 +240,7 @@ namespace EFMsgs {
         private bool accepted = true;
 
         // The reason why the operation was denied.
-        private SessionRejectReason sessionRejectReason = SessionRejectReason.Unknown;
+        private SessionRejectReason sessionRejectReason = SessionRejectReason.Undefined;
 
         // Tells which user a super user will simulate login as.
         private string simulateLoginAs = null;
@@ -1287,9 +1286,9 @@ namespace EFMsgs {
             if (_taxPayerIdRequiredOnPasswordReset)
                 AppendBodyField(buffer, TaxPayerIdRequiredOnPasswordResetFieldCode, _taxPayerIdRequiredOnPasswordReset.ToString());
             
-            // Unknown is the parser's default, so it is left out. Other values go out as their
+            // Undefined is the parser's default, so it is left out. Other values go out as their
             // 16-bit numbers, the width the parser reads.
-            if (sessionRejectReason != SessionRejectReason.Unknown)
+            if (sessionRejectReason != SessionRejectReason.Undefined)
                 AppendBodyField(buffer, sessionRejectReasonFieldCode, ((short)sessionRejectReason).ToString());
 
             if (detailsText != null)

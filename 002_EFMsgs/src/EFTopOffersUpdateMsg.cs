@@ -215,13 +215,13 @@ namespace EFMsgs
                 msg.Append(" Dirty=" + (curOffer.Dirty ? 'y' : 'n'));
                 switch (curOffer.OfferSide)
 				{
-					case OrderSide.BUY:
+					case OrderSide.Buy:
 						msg.Append(" Side=B");
 						break;
-					case OrderSide.SELL:
+					case OrderSide.Sell:
 						msg.Append(" Side=S");
 						break;
-					case OrderSide.NOTSET:
+					case OrderSide.None:
 						msg.Append(" Side=?");
 						break;
 				}

@@ -16,7 +16,10 @@ namespace EFMsgs
             Sent2FACodeToServer = 0,
             ErrorSending2FAConfirmationCodeToServer = 1,
             ErrorSending2FAValidationCode =2,
-            ErrorOnTwoFactorAuthentication = 3
+            ErrorOnTwoFactorAuthentication = 3,
+            // Names the client sends the same codes by: the typed code goes to the server, or sending it failed.
+            BrokerVerification = Sent2FACodeToServer,
+            Error = ErrorSending2FAConfirmationCodeToServer
         }
 
 

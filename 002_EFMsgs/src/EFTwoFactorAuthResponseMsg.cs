@@ -18,7 +18,12 @@ namespace EFMsgs
             CodeExpired = 3,
             ErrorOnTwoFactorAuthentication = 4,
             SucessfullyRegistered = 5,
-            NotRegistered = 6
+            NotRegistered = 6,
+            // Names the client reads the same codes by.
+            OK = Accepted,
+            Success = Accepted,
+            Sucess_New_Token = SucessfullyRegistered,
+            NotOK = InvalidCode
         }
 
         private const string brokerFieldCode = "brCode";

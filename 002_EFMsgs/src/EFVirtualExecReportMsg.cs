@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Text;
-using EFUtil;
 using IxnoZa.Structures;
 using IxnoZa.Exceptions;
 
@@ -540,8 +539,8 @@ namespace EFMsgs {
       if( virtualExecReport.IsFake && EFMsgs.Version.Number >= 108 )
         EFMsg.AppendBodyField( builder, IsFakeFieldCode, virtualExecReport.IsFake.ToString());
 
-      // WPriceCodes.Empty means no code, so nothing is sent for it.
-      if( virtualExecReport.WPriceCode != IxnoZa.Structures.WPriceCodes.Empty)
+      // WPriceCodes.none means no code, so nothing is sent for it.
+      if( virtualExecReport.WPriceCode != IxnoZa.Structures.WPriceCodes.none)
         EFMsg.AppendBodyField( builder, WPriceCodeFieldCode, ((short)virtualExecReport.WPriceCode).ToString() );
       // NaN marks a float price as unset. Only real values are written, and a receiver leaves any
       // price it does not receive at its own default.
@@ -701,9 +700,9 @@ namespace EFMsgs {
         EFMsg.AppendBodyField( builder, PriorityFieldCode, virtualExecReport.Priority.ToString() );
       if( virtualExecReport.SubPriority > 1 )
         EFMsg.AppendBodyField( builder, SubPriorityFieldCode, virtualExecReport.SubPriority.ToString() );
-      // The main status is always written. Status2 is left out while it is Empty.
+      // The main status is always written. Status2 is left out while it is OK.
       EFMsg.AppendBodyField( builder, virtualOrderStatusFieldCode, ((short)virtualExecReport.Status).ToString() );
-      if( virtualExecReport.Status2 != VirtualOrderStatus.Empty)
+      if( virtualExecReport.Status2 != VirtualOrderStatus.OK)
         EFMsg.AppendBodyField( builder, virtualOrderStatus2FieldCode, ((short)virtualExecReport.Status2).ToString() );
 
       if(virtualExecReport.OrderSide != null)
@@ -716,8 +715,8 @@ namespace EFMsgs {
       if( virtualExecReport.ErrorDescription != null )
         EFMsg.AppendBodyField( builder, errorDescriptionFieldCode, virtualExecReport.ErrorDescription );
 
-      // The error code needs version 91 and is left out when it is None.
-      if( virtualExecReport.ErrorCode != ErrorCodes.None && EFMsgs.Version.Number >= 91 )
+      // The error code needs version 91 and is left out when it is NoError.
+      if( virtualExecReport.ErrorCode != ErrorCodes.NoError && EFMsgs.Version.Number >= 91 )
         EFMsg.AppendBodyField( builder, errorCodeFieldCode, (double)virtualExecReport.ErrorCode );
 
       // DateTime.MinValue means no time was set, so the field is left out. A set time is converted

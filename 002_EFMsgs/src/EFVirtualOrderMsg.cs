@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using EFUtil;
 using IxnoZa.Structures;
 using IxnoZa.Exceptions;
 
@@ -331,7 +330,7 @@ namespace EFMsgs
 								vo.IPClient = bodyContents[++fieldIndex];
 								break;
 							case Cedro10264FieldCode:
-								vo.Cedro10264 = bodyContents[++fieldIndex];
+								vo.Rentemex10264 = bodyContents[++fieldIndex];
 								break;
 
 							//SEL
@@ -947,8 +946,8 @@ namespace EFMsgs
 			}
 			if (vo.IPClient != null)
 				EFMsg.AppendBodyField(sb, IPClientFieldCode, vo.IPClient);
-			if (!String.IsNullOrEmpty(vo.Cedro10264) && Version.Number >= 106)
-				EFMsg.AppendBodyField(sb, Cedro10264FieldCode, vo.Cedro10264);
+			if (!String.IsNullOrEmpty(vo.Rentemex10264) && Version.Number >= 106)
+				EFMsg.AppendBodyField(sb, Cedro10264FieldCode, vo.Rentemex10264);
 			if (vo.DeskIDBMF != null)
 				EFMsg.AppendBodyField(sb, DeskIDBMFFieldCode, vo.DeskIDBMF);
 			if (vo.DeskIDBMF2 != null)
@@ -1353,7 +1352,7 @@ namespace EFMsgs
 			foreach (int dia in vo.WorkDays)
 				EFMsg.AppendBodyField(sb, workDaysFieldCode, dia.ToString());
 			EFMsg.AppendBodyField(sb, orderSideFieldCode, ((Int16)vo.OrderSide).ToString());
-			if (vo.CrossMethod != CrossMethod.Unspecified)
+			if (vo.CrossMethod != CrossMethod.None)
 				EFMsg.AppendBodyField(sb, CrossMethodFieldCode, ((Int16)vo.CrossMethod).ToString());
 			EFMsg.AppendBodyField(sb, targetStrategyFieldCode, ((Int16)vo.TargetStrategy).ToString());
 			// Each parameter is written as code/type and then code/value. These are exactly the

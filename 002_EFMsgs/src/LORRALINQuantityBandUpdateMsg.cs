@@ -1,4 +1,3 @@
-using EFUtil;
 using IxnoZa.Exceptions;
 using IxnoZa.Structures;
 

@@ -54,6 +54,7 @@ namespace EFMsgs
             SniperSymbolIndexer_Strategy       = 104,  // this version indicates the release of an updated Sniper
             FinancialEnabledForCrossSniper     = 104,  // this version indicates the release of Sniper and Cross Sniper with financial.
             SpreadStiffBuySellVol              = 104,  // this version indicates the release of a spread with defined volume for buy and sell balance.
+            SpreadMakerStiff2                  = 104,  // the second Spread Stiff release: interval and second coefficient.
             FracEnabledForVwapAndTwapHist      = 104,  // this version indicates the release Vwap and Twap set the difference between Rounding for Forwards or Backwards.
             SniperCrossAndCrossTwapFracQty     = 104,  // this version indicates the release of Tunnel of Sniper and Cross and Cross Twap pass the inteiro as true parameter "qtdInt".
             SpreadStiff_Strategy               = 103,  // this version indicates the release of a Spread Stiff strategy.
@@ -72,6 +73,8 @@ namespace EFMsgs
             NegativeQtyOnPortfolioUpdate             = 101,  // this version indicates the release of a new functionality on Portfolio Update with support to negative and null quantities.
             NegativeMaxParticipationOnPortfolioUpdate= 101,  // this version indicates the release of a new functionality on Portfolio Update with support to negative and null quantities on maximum participation. 
             BlockGainSpreadOnFractionarySymbols      = 101,  // this version indicates the release of a new functionality to block Spread Gain on fractionary files.    
+            v1_02                                    = 102,  // protocol 1.02.
+            FixCommSpreadStopFields                  = 100,  // the last version whose robot does not block Spread Gain on fractionary symbols itself.
             OnPriceBreak_SwingTrade                  = 98,   // this version indicates the release of a new functionality called Swing Trading.
             PriceAtMarket_OnSchedule                 = 98,   // this version indicates the release of a new functionality on Schedule regarding a new PriceLimit in which it is possible to create a Market Strategy.
             /// <summary>

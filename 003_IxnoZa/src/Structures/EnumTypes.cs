@@ -60,6 +60,8 @@ namespace IxnoZa.Structures
         Cancellation = 0,
         FirstTrade = 4,
         Creation = 7,
-        Resend = 8
+        Resend = 8,
+        OPEN = 1,
+        INTLAST = 2
     }
 }

@@ -52,11 +52,7 @@ namespace IxnoZa.Structures {
 		DI1,
 		FRC,
 		OC1,
-		DAP,
-		// The value a new SecurityInfo holds: the EF texts leave it out.
-		Common = UNKNOWN,
-		EquitiesAs = UNKNOWN,
-		Undefined = UNKNOWN
+		DAP
 	};
 
 
@@ -118,10 +114,7 @@ namespace IxnoZa.Structures {
 		AdjOption = 100,
 		MiniContract = 110,
 		Carbone = 190,
-		MLEG = 200,
-		// The value a new SecurityInfo holds: the EF texts leave it out.
-		Default = Unknown,
-		EquityCommonStock = Unknown
+		MLEG = 200
 
 	} // enum EFSecuritySubType
 
@@ -580,6 +573,8 @@ namespace IxnoZa.Structures {
 		OpeningTime,
 		OpeningTimeRevised,
 		Other,
+		ContinuousTrading = 10,
+		ClosedOrDoesntExist = 11,
 		Inhibited = 99,
 		GroupClosed = 999,
 		/// <summary>
@@ -634,8 +629,6 @@ namespace IxnoZa.Structures {
 		/// Numbers are sparse and explicit, so the gaps must not be filled by new members.
 		/// </summary>
 		Indicator = 15,
-		// The value a new SecurityInfo holds: the EF texts leave it out.
-		Equity = Unknown,
 	}
 
 	/// <summary>
@@ -768,7 +761,8 @@ namespace IxnoZa.Structures {
 		PortfolioUpdateCashCarry,
 		TWAPXBEstOffer,
 		CashCarryOnClose,
-		MarketMakerFutures
+		MarketMakerFutures,
+		Fraction
 	}
 
 	/// <summary>

@@ -674,15 +674,15 @@ namespace IxnoZa.Structures
 			{
 				sb.Append(" Currency=" + this.Currency);
 			}
-			if (this.SecuritySubType != EFSecuritySubType.Default)
+			if (this.SecuritySubType != EFSecuritySubType.Unknown)
 			{
 				sb.Append(" SecuritySubType=" + this.SecuritySubType);
 			}
-			if (this.Product != SecurityProduct.Equity)
+			if (this.Product != SecurityProduct.Unknown)
 			{
 				sb.Append(" Product=" + this.Product);
 			}
-			if (this.Commodity != IxnoZa.Structures.Commodity.Common)
+			if (this.Commodity != IxnoZa.Structures.Commodity.UNKNOWN)
 			{
 				sb.Append(" Commodity=" + this.Commodity);
 			}

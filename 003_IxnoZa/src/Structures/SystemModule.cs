@@ -25,5 +25,7 @@ namespace IxnoZa.Structures
         PushClient,
         Dropcopy,
         WebBroker,
+        Trading,
+        BMF,
     }
 }
