@@ -179,8 +179,8 @@ namespace IxnoZa.Util
                     int N = 5;
 
                     // Gauss's Easter algorithm with M = 24 and N = 5, the Gregorian constants for
-                    // 1900–2099. Example for 2024: a = 10, b = 0, c = 1, d = 4, e = 3, and since d
-                    // + e = 7 ≤ 9, Easter falls on 29 March.
+                    // 1900–2099. Example for 2024: a = 10, b = 0, c = 1, d = 4, e = 5, and since d
+                    // + e = 9 ≤ 9, Easter falls on 31 March.
                     int a = year % 19;
                     int b = year % 4;
                     int c = year % 7;
