@@ -127,9 +127,8 @@ namespace EFMsgs
 
         public override string ToString()
         {
+            // base.ToString() already starts with the header, so only the SSO fields follow.
             StringBuilder builder = new StringBuilder(base.ToString());
-
-            AppendHeader(builder);
 
             // Null or empty fields are left out, so an empty value comes back as null after
             // parsing.

@@ -87,9 +87,9 @@ namespace EFMsgs
 							// GetRange throws ArgumentOutOfRangeException, which is reported as
 							// missing values.
 							this.ParseOffer(this.bodyContents.GetRange(i, numberOfFieldsInOffer * 2));
-							// This skips eight tokens, and the loop's own i++ skips the ninth and
-							// tenth, so the next pass lands just after the offer's last value.
-							i += 2 * (numberOfFieldsInOffer - 1);
+							// This skips nine tokens, and the loop's own i++ skips the tenth, so
+							// the next pass lands just after the offer's last value.
+							i += 2 * numberOfFieldsInOffer - 1;
 							break;
 
 						case updateDateTimeFieldCode:

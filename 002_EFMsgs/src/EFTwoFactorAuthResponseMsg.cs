@@ -184,8 +184,8 @@ namespace EFMsgs
 
         public override String ToString()
         {
+            // base.ToString() already starts with the header, so only the 2FA fields follow.
             StringBuilder parameterBuilder = new StringBuilder(base.ToString());
-            this.AppendHeader(parameterBuilder);
             if (this._broker != null)
                 EFMsg.AppendBodyField(parameterBuilder, brokerFieldCode, this._broker);
             if (this._detailsText != null)
