@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using IxnoZa.Util;
+using Xunit;
+
+namespace LorraLin.Tests.IxnoZa
+{
+	public class FileHandlerTests
+	{
+		[Fact]
+		public void DatedLogsOlderThanADayAreZippedAndUnzipBack()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "ixnoza-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string baseFile = Path.Combine(dir, "app.log");
+				string old = FileHandler.DatedFileName(baseFile, ".log", DateTime.Today.AddDays(-3));
+				string today = FileHandler.DatedFileName(baseFile, ".log");
+				File.WriteAllText(old, "linha antiga");
+				File.WriteAllText(today, "linha de hoje");
+
+				FileHandler.EraseOldDatedFiles(baseFile, ".log");
+
+				string zip = Path.ChangeExtension(old, ".zip");
+				Assert.False(File.Exists(old));
+				Assert.True(File.Exists(zip));
+				Assert.True(File.Exists(today));
+				Assert.True(FileHandler.UnZipDatedFileName(zip));
+				Assert.Equal("linha antiga", File.ReadAllText(old));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+	}
+}
