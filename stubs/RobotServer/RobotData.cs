@@ -1,0 +1,249 @@
+// Stand-in for the robot (strategy) server: its data file (user profile, symbols, book levels and trades)
+// and the market it moves from them.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using IxnoZa.Structures;
+
+namespace RobotServer
+{
+	/// <summary>One price level of a book side.</summary>
+	public class Level
+	{
+		public double Price;
+		public long Qty;
+		public string Broker;
+
+		public Level Copy() { return new Level { Price = Price, Qty = Qty, Broker = Broker }; }
+	}
+
+	/// <summary>One trade, from the data file or printed by the market.</summary>
+	public class Print
+	{
+		public double Price;
+		public long Qty;
+		public string Buyer;
+		public string Seller;
+		public DateTime Time;
+		public int Id;
+	}
+
+	/// <summary>A book change sent as one incremental entry: 0 new, 1 change, 2 delete.</summary>
+	public class BookChange
+	{
+		public char Action;
+		public bool Bid;
+		public int Position;
+		public Level Level;
+	}
+
+	/// <summary>A symbol of the data file and its market state.</summary>
+	public class Symbol
+	{
+		public StockInfo Info;
+		public double Close;
+		public readonly List<Level> FileBids = new List<Level>();
+		public readonly List<Level> FileAsks = new List<Level>();
+		public readonly List<Print> FileTrades = new List<Print>();
+		public readonly List<Level> Bids = new List<Level>();
+		public readonly List<Level> Asks = new List<Level>();
+		public readonly List<Print> Trades = new List<Print>();
+		public int NextFileTrade;
+
+		public string Name { get { return Info.Symbol; } }
+		public double? Open { get { return Trades.Count > 0 ? Trades[0].Price : (double?)null; } }
+		public double? High { get { return Trades.Count > 0 ? Trades.Max(t => t.Price) : (double?)null; } }
+		public double? Low { get { return Trades.Count > 0 ? Trades.Min(t => t.Price) : (double?)null; } }
+		public long Volume { get { return Trades.Sum(t => t.Qty); } }
+		public double? Vwap
+		{
+			get { return Volume > 0 ? Trades.Sum(t => t.Price * t.Qty) / Volume : (double?)null; }
+		}
+
+		/// <summary>
+		/// Prints the next trade of the data file (they are taken in turn): a price at or through the
+		/// best offer takes offers, at or through the best bid takes bids; an emptied side comes back
+		/// with the file's levels. Returns the book changes it made.
+		/// </summary>
+		public List<BookChange> PrintNext(int tradeId, out Print print)
+		{
+			var changes = new List<BookChange>();
+			print = null;
+			if (FileTrades.Count == 0) return changes;
+			Print t = FileTrades[NextFileTrade++ % FileTrades.Count];
+			print = new Print { Price = t.Price, Qty = t.Qty, Buyer = t.Buyer, Seller = t.Seller, Time = DateTime.UtcNow, Id = tradeId };
+			Trades.Add(print);
+
+			if (Asks.Count > 0 && t.Price >= Asks[0].Price) changes = Cross(true, t.Price, t.Qty, null);
+			else if (Bids.Count > 0 && t.Price <= Bids[0].Price) changes = Cross(false, t.Price, t.Qty, null);
+			return changes;
+		}
+
+		/// <summary>
+		/// A buy takes offers priced at or under limit (a sell, bids at or over it) up to qty, best level
+		/// first; each level taken is added to fills (price, quantity taken, its broker). An emptied side
+		/// comes back with the data file's levels. Returns the book changes.
+		/// </summary>
+		public List<BookChange> Cross(bool buy, double limit, long qty, List<Level> fills)
+		{
+			var changes = new List<BookChange>();
+			List<Level> side = buy ? Asks : Bids;
+			while (qty > 0 && side.Count > 0 && (buy ? side[0].Price <= limit : side[0].Price >= limit))
+			{
+				Level top = side[0];
+				long taken = Math.Min(qty, top.Qty);
+				top.Qty -= taken;
+				qty -= taken;
+				bool bid = !buy;
+				if (fills != null) fills.Add(new Level { Price = top.Price, Qty = taken, Broker = top.Broker });
+				if (top.Qty == 0)
+				{
+					side.RemoveAt(0);
+					changes.Add(new BookChange { Action = '2', Bid = bid, Position = 1, Level = top });
+				}
+				else changes.Add(new BookChange { Action = '1', Bid = bid, Position = 1, Level = top });
+			}
+			Refill(Bids, FileBids, true, changes);
+			Refill(Asks, FileAsks, false, changes);
+			return changes;
+		}
+
+		private static void Refill(List<Level> side, List<Level> file, bool bid, List<BookChange> changes)
+		{
+			if (side.Count > 0) return;
+			for (int i = 0; i < file.Count; i++)
+			{
+				Level l = file[i].Copy();
+				side.Add(l);
+				changes.Add(new BookChange { Action = '0', Bid = bid, Position = i + 1, Level = l });
+			}
+		}
+
+		/// <summary>Adds a resting level in price order and returns its position (1 = best).</summary>
+		public int Insert(bool bid, Level level)
+		{
+			List<Level> side = bid ? Bids : Asks;
+			int i = 0;
+			while (i < side.Count && (bid ? side[i].Price >= level.Price : side[i].Price <= level.Price)) i++;
+			side.Insert(i, level);
+			return i + 1;
+		}
+	}
+
+	/// <summary>
+	/// The data file: user profile (permissions, accounts, trading hours) and symbols with their book
+	/// levels and trades. See robot-data.txt for the format.
+	/// </summary>
+	public class RobotData
+	{
+		public string ServerName = "RobotServer";
+		public int Version = 100;
+		public string FullName;
+		public string Email;
+		public int PasswordMinLength = 1;
+		public string Broker = "1";
+		public int IntervalMs = 1000;
+		public readonly List<string> Permissions = new List<string>();
+		public readonly List<KeyValuePair<string, string>> BvspAccounts = new List<KeyValuePair<string, string>>();
+		public readonly List<KeyValuePair<string, string>> BmfAccounts = new List<KeyValuePair<string, string>>();
+		public readonly List<int> BvspAccountIds = new List<int>();
+		public readonly List<int> BmfAccountIds = new List<int>();
+		public TimeSpan Start = new TimeSpan(10, 0, 0);
+		public TimeSpan End = new TimeSpan(18, 0, 0);
+		public TimeSpan EffectiveEnd = new TimeSpan(17, 55, 0);
+		public readonly Dictionary<string, Symbol> Symbols = new Dictionary<string, Symbol>(StringComparer.Ordinal);
+
+		public static RobotData Load(string path)
+		{
+			var data = new RobotData();
+			int lineNo = 0;
+			foreach (string raw in File.ReadAllLines(path))
+			{
+				lineNo++;
+				int hash = raw.IndexOf('#');
+				string line = (hash >= 0 ? raw.Substring(0, hash) : raw).Trim();
+				if (line.Length == 0) continue;
+				string[] f = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				try
+				{
+					data.Read(f);
+				}
+				catch (Exception ex)
+				{
+					throw new InvalidDataException(string.Format("{0}:{1}: {2} ({3})", path, lineNo, ex.Message, raw), ex);
+				}
+			}
+			return data;
+		}
+
+		private static string Rest(string[] f, int from) { return string.Join(" ", f, from, f.Length - from); }
+		private static double D(string s) { return double.Parse(s, CultureInfo.InvariantCulture); }
+		private static TimeSpan T(string s) { return TimeSpan.ParseExact(s, @"hh\:mm", CultureInfo.InvariantCulture); }
+
+		private Symbol Sym(string name)
+		{
+			Symbol s;
+			if (!Symbols.TryGetValue(name, out s)) throw new InvalidDataException("symbol '" + name + "' not declared before use");
+			return s;
+		}
+
+		private void Read(string[] f)
+		{
+			switch (f[0])
+			{
+				case "server": ServerName = Rest(f, 1); break;
+				case "version": Version = int.Parse(f[1], CultureInfo.InvariantCulture); break;
+				case "fullname": FullName = Rest(f, 1); break;
+				case "email": Email = f[1]; break;
+				case "broker": Broker = f[1]; break;
+				case "password-min-length": PasswordMinLength = int.Parse(f[1], CultureInfo.InvariantCulture); break;
+				case "interval": IntervalMs = int.Parse(f[1], CultureInfo.InvariantCulture); break;
+				case "permission": Permissions.Add(f[1]); break;
+				case "hours":
+					Start = T(f[1]);
+					EffectiveEnd = T(f[2]);
+					End = T(f[3]);
+					break;
+				case "account":
+					bool bmf = f[1] == "BMF";
+					if (!bmf && f[1] != "BVSP") throw new InvalidDataException("account market must be BVSP or BMF");
+					(bmf ? BmfAccounts : BvspAccounts).Add(new KeyValuePair<string, string>(Rest(f, 4), f[2]));
+					(bmf ? BmfAccountIds : BvspAccountIds).Add(int.Parse(f[3], CultureInfo.InvariantCulture));
+					break;
+				case "symbol":
+					var info = new StockInfo();
+					info.Symbol = f[1];
+					info.MarketSegment = (MarketSegmentEF)Enum.Parse(typeof(MarketSegmentEF), f[2]);
+					info.Exchange = info.MarketSegment == MarketSegmentEF.Future ? Exchange.BMF : Exchange.Bovespa;
+					info.MinPriceIncrement = (float)D(f[3]);
+					info.RoundLot = int.Parse(f[4], CultureInfo.InvariantCulture);
+					info.MinQuantity = info.RoundLot;
+					var sym = new Symbol { Info = info, Close = D(f[5]) };
+					Symbols[sym.Name] = sym;
+					break;
+				case "bid":
+				case "ask":
+					var lvl = new Level { Price = D(f[2]), Qty = long.Parse(f[3], CultureInfo.InvariantCulture), Broker = f[4] };
+					Symbol s = Sym(f[1]);
+					bool isBid = f[0] == "bid";
+					(isBid ? s.FileBids : s.FileAsks).Add(lvl);
+					s.Insert(isBid, lvl.Copy());
+					(isBid ? s.FileBids : s.FileAsks).Sort((a, b) => isBid ? b.Price.CompareTo(a.Price) : a.Price.CompareTo(b.Price));
+					break;
+				case "trade":
+					Sym(f[1]).FileTrades.Add(new Print
+					{
+						Price = D(f[2]),
+						Qty = long.Parse(f[3], CultureInfo.InvariantCulture),
+						Buyer = f[4],
+						Seller = f[5]
+					});
+					break;
+				default:
+					throw new InvalidDataException("unknown record '" + f[0] + "'");
+			}
+		}
+	}
+}

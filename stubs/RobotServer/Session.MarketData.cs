@@ -1,0 +1,198 @@
+// Stand-in for the robot (strategy) server: market data on the robot connection. The client asks with
+// FIX MarketDataRequest lines (35=V); quotes, book levels and trades of the data file come back as a
+// snapshot (35=W) and, while subscribed, incremental refreshes (35=X); unknown symbols get 35=Y.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace RobotServer
+{
+	public partial class Session
+	{
+		private class Subscription
+		{
+			public string ReqId;
+			public string Symbol;
+			public List<string> Types;
+			public string BeginString;
+		}
+
+		private readonly List<Subscription> _subscriptions = new List<Subscription>();
+
+		public IEnumerable<string> SubscribedSymbols()
+		{
+			return LoggedOn ? _subscriptions.Select(s => s.Symbol).Distinct() : Enumerable.Empty<string>();
+		}
+
+		/// <summary>MDEntryType as a number: digits as they are, letters from 10 ('A').</summary>
+		private static int EntryType(string code)
+		{
+			int n;
+			if (int.TryParse(code, out n)) return n;
+			return code.Length == 1 && code[0] >= 'A' && code[0] <= 'Z' ? 10 + code[0] - 'A' : -1;
+		}
+
+		private void HandleFix(FixLine m)
+		{
+			string begin = m.Get(8);
+			switch (m.Get(35))
+			{
+				case "V":
+					if (!LoggedOn) return;
+					OnMarketDataRequest(m, begin);
+					break;
+				case "x":
+					if (!LoggedOn) return;
+					var list = Fix("y").Add(320, m.Get(320)).Add(322, m.Get(320)).Add(560, "0").Add(393, _server.Data.Symbols.Count)
+						.Add(893, "Y").Add(146, _server.Data.Symbols.Count);
+					foreach (Symbol s in _server.Data.Symbols.Values)
+						list.Add(55, s.Name).Add(207, s.Info.Exchange == IxnoZa.Structures.Exchange.BMF ? "BVMF" : "BOVESPA");
+					SendFix(list, begin);
+					break;
+				case "1":
+					SendFix(Fix("0").Add(112, m.Get(112)), begin);
+					break;
+				case "0":
+					break;
+				default:
+					Console.WriteLine("{0} FIX message type '{1}' ignored", _peer, m.Get(35));
+					break;
+			}
+		}
+
+		/// <summary>
+		/// 263=0 snapshot, 1 snapshot and updates, 2 stop updates of that request id. Each symbol of the
+		/// request (55) is answered alone with the entry types asked for (269).
+		/// </summary>
+		private void OnMarketDataRequest(FixLine m, string begin)
+		{
+			string reqId = m.Get(262);
+			string type = m.Get(263) ?? "0";
+			List<string> types = m.All(269);
+			if (type == "2")
+			{
+				_subscriptions.RemoveAll(s => s.ReqId == reqId);
+				return;
+			}
+			foreach (string name in m.All(55))
+			{
+				Symbol sym = _server.Find(name);
+				if (sym == null)
+				{
+					SendFix(Fix("Y").Add(262, reqId).Add(281, "0").Add(58, "Ativo desconhecido: " + name), begin);
+					continue;
+				}
+				var snap = Fix("W").Add(262, reqId).Add(55, sym.Name);
+				var entries = new List<FixLine>();
+				foreach (string code in types) entries.AddRange(SnapshotEntries(sym, code));
+				snap.Add(268, entries.Count);
+				foreach (FixLine e in entries) snap.Fields.AddRange(e.Fields);
+				SendFix(snap, begin);
+				if (type == "1")
+				{
+					_subscriptions.RemoveAll(s => s.ReqId == reqId && s.Symbol == sym.Name);
+					_subscriptions.Add(new Subscription { ReqId = reqId, Symbol = sym.Name, Types = types, BeginString = begin });
+				}
+			}
+		}
+
+		private static FixLine Entry(string code, double price, long qty)
+		{
+			var e = new FixLine().Add(269, code).Add(270, price);
+			if (qty > 0) e.Add(271, qty);
+			return e;
+		}
+
+		private static FixLine Stamp(FixLine e, DateTime utc)
+		{
+			return e.Add(272, utc.ToString("yyyyMMdd", CultureInfo.InvariantCulture)).Add(273, utc.ToString("HH:mm:ss.fff", CultureInfo.InvariantCulture));
+		}
+
+		private static FixLine Level(string code, Level l, int position)
+		{
+			return Entry(code, l.Price, l.Qty).Add(code == "0" ? 288 : 289, l.Broker).Add(290, position);
+		}
+
+		private static FixLine Trade(string code, Print p)
+		{
+			return Stamp(Entry(code, p.Price, p.Qty).Add(278, p.Id).Add(288, p.Buyer).Add(289, p.Seller), p.Time);
+		}
+
+		/// <summary>Statistics computed from the day's trades (open, high, low, VWAP, volume) and the close.</summary>
+		private static FixLine Statistic(Symbol s, string code)
+		{
+			double? v = null;
+			switch (EntryType(code))
+			{
+				case 4: v = s.Open; break;
+				case 5: v = s.Close; break;
+				case 7: v = s.High; break;
+				case 8: v = s.Low; break;
+				case 9: v = s.Vwap; break;
+				case 11: return s.Volume > 0 ? new FixLine().Add(269, code).Add(271, s.Volume) : null;
+			}
+			return v == null ? null : Entry(code, v.Value, 0);
+		}
+
+		private static IEnumerable<FixLine> SnapshotEntries(Symbol s, string code)
+		{
+			switch (EntryType(code))
+			{
+				case 0: return s.Bids.Select((l, i) => Level(code, l, i + 1));
+				case 1: return s.Asks.Select((l, i) => Level(code, l, i + 1));
+				case 2: return s.Trades.Skip(Math.Max(0, s.Trades.Count - 50)).Select(p => Trade(code, p));
+				default:
+					FixLine stat = Statistic(s, code);
+					return stat == null ? Enumerable.Empty<FixLine>() : new[] { stat };
+			}
+		}
+
+		/// <summary>
+		/// One incremental refresh (35=X) per subscription of the symbol, with the entry types it asked
+		/// for: the new trade, the book changes (279 = 0 new, 1 change, 2 delete) and the statistics.
+		/// </summary>
+		public void SendUpdate(Symbol sym, Print print, List<BookChange> changes)
+		{
+			if (!LoggedOn) return;
+			foreach (Subscription sub in _subscriptions.Where(s => s.Symbol == sym.Name))
+			{
+				var entries = new List<FixLine>();
+				foreach (string code in sub.Types)
+				{
+					int t = EntryType(code);
+					if (t == 2 && print != null) entries.Add(Trade(code, print));
+					else if (t == 0 || t == 1)
+						entries.AddRange(changes.Where(c => c.Bid == (t == 0)).Select(c => Level(code, c.Level, c.Position).Add(279, c.Action.ToString())));
+					else if (t != 5 && print != null)
+					{
+						FixLine stat = Statistic(sym, code);
+						if (stat != null) entries.Add(stat.Add(279, "0"));
+					}
+				}
+				if (entries.Count == 0) continue;
+				var x = Fix("X").Add(262, sub.ReqId).Add(268, entries.Count);
+				foreach (FixLine e in entries)
+				{
+					// 279 leads each entry, then the symbol, as the repeating group wants.
+					var fields = e.Fields.Where(f => f.Key == 279).Concat(new[] { new KeyValuePair<int, string>(55, sym.Name) })
+						.Concat(e.Fields.Where(f => f.Key != 279));
+					if (!e.Fields.Any(f => f.Key == 279)) x.Add(279, "0");
+					x.Fields.AddRange(fields);
+				}
+				SendFix(x, sub.BeginString);
+			}
+		}
+
+		private FixLine Fix(string msgType)
+		{
+			return new FixLine().Add(35, msgType).Add(49, _server.Data.ServerName.Replace(' ', '_')).Add(56, _login ?? "")
+				.Add(34, ++_fixSeqNum).Add(52, DateTime.UtcNow);
+		}
+
+		private void SendFix(FixLine msg, string beginString)
+		{
+			SendLine(msg.Encode(beginString ?? "FIX.4.4"));
+		}
+	}
+}
