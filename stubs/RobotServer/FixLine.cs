@@ -13,6 +13,32 @@ namespace RobotServer
 		public const char Soh = (char)1;
 		public readonly List<KeyValuePair<int, string>> Fields = new List<KeyValuePair<int, string>>();
 
+		/// <summary>EF message type of a FIX message carried in an EF line; tag 372 holds the FIX type.</summary>
+		public const string WrapperType = "FixEFMsg";
+
+		/// <summary>The FIX message an EF FixEFMsg line carries (no BeginString: answers go back wrapped).</summary>
+		public static FixLine Unwrap(EFMsgs.EFMsg msg)
+		{
+			var fix = new FixLine();
+			List<string> body = msg.BodyContents;
+			for (int i = 0; i + 1 < body.Count; i += 2)
+			{
+				int tag;
+				if (int.TryParse(body[i], out tag))
+					fix.Fields.Add(new KeyValuePair<int, string>(tag == 372 ? 35 : tag, body[i + 1]));
+			}
+			return fix;
+		}
+
+		/// <summary>This message as an EF FixEFMsg line: 372 instead of 35, no BeginString/BodyLength/CheckSum.</summary>
+		public EFMsgs.EFMsg Wrap()
+		{
+			var text = new StringBuilder("8=FIX.EF1" + Soh + "35=" + WrapperType);
+			foreach (var f in Fields)
+				text.Append(Soh).Append(f.Key == 35 ? 372 : f.Key).Append('=').Append(f.Value.Replace('\n', '\r'));
+			return new EFMsgs.EFMsg(text.ToString());
+		}
+
 		public static FixLine Parse(string line)
 		{
 			var msg = new FixLine();

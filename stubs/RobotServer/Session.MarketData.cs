@@ -1,6 +1,7 @@
 // Stand-in for the robot (strategy) server: market data on the robot connection. The client asks with
-// FIX MarketDataRequest lines (35=V); quotes, book levels and trades of the data file come back as a
-// snapshot (35=W) and, while subscribed, incremental refreshes (35=X); unknown symbols get 35=Y.
+// FIX MarketDataRequests (35=V), as FIX lines or wrapped in EF FixEFMsg lines; quotes, book levels and
+// trades of the data file come back the same way as a snapshot (35=W) and, while subscribed,
+// incremental refreshes (35=X); unknown symbols get 35=Y.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -190,9 +191,11 @@ namespace RobotServer
 				.Add(34, ++_fixSeqNum).Add(52, DateTime.UtcNow);
 		}
 
+		/// <summary>Answers in the form the request came: a FIX line with its BeginString, or wrapped in EF.</summary>
 		private void SendFix(FixLine msg, string beginString)
 		{
-			SendLine(msg.Encode(beginString ?? "FIX.4.4"));
+			if (beginString == null) Send(msg.Wrap());
+			else SendLine(msg.Encode(beginString));
 		}
 	}
 }

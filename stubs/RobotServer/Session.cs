@@ -143,6 +143,11 @@ namespace RobotServer
 				return;
 			}
 			EFMsg msg = EFMsg.Parse(ref line);
+			if (msg.MsgType == FixLine.WrapperType)
+			{
+				HandleFix(FixLine.Unwrap(msg));
+				return;
+			}
 			switch (msg.MsgType)
 			{
 				case EFSystemLogonRequestMsg.msgTypeCode:
