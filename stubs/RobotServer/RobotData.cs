@@ -63,6 +63,39 @@ namespace RobotServer
 		}
 
 		/// <summary>
+		/// Market values of the symbol (no strategy is run): last price, best bid and offer, and VWAP,
+		/// TWAP, volume, high and low over the last 5, 20 and 50 trades and the day.
+		/// </summary>
+		public StrategyValue Values(RequestTypes requestType)
+		{
+			var v = new StrategyValue();
+			v.securitySymbol = Name;
+			v.requestType = requestType;
+			v.dateTime = DateTime.UtcNow;
+			v.tradePrice = (float)(Trades.Count > 0 ? Trades[Trades.Count - 1].Price : Close);
+			v.currVol = Trades.Count > 0 ? Trades[Trades.Count - 1].Qty : 0;
+			if (Bids.Count > 0) v.bidPrice = (float)Bids[0].Price;
+			if (Asks.Count > 0) v.askPrice = (float)Asks[0].Price;
+			Window(5, out v.vWapShort, out v.tWapShort, out v.volShort, out v.maxShort, out v.minShort);
+			Window(20, out v.vWapMid, out v.tWapMid, out v.volMid, out v.maxMid, out v.minMid);
+			Window(50, out v.vWapLong, out v.tWapLong, out v.volLong, out v.maxLong, out v.minLong);
+			float max, min;
+			Window(int.MaxValue, out v.vWapDay, out v.tWapDay, out v.volDay, out max, out min);
+			return v;
+		}
+
+		private void Window(int n, out float vwap, out float twap, out float vol, out float max, out float min)
+		{
+			List<Print> last = Trades.Skip(Math.Max(0, Trades.Count - n)).ToList();
+			long qty = last.Sum(t => t.Qty);
+			vwap = qty > 0 ? (float)(last.Sum(t => t.Price * t.Qty) / qty) : StrategyValue.NULL_PX;
+			twap = last.Count > 0 ? (float)last.Average(t => t.Price) : StrategyValue.NULL_PX;
+			vol = qty;
+			max = last.Count > 0 ? (float)last.Max(t => t.Price) : StrategyValue.NULL_PX;
+			min = last.Count > 0 ? (float)last.Min(t => t.Price) : StrategyValue.NULL_PX;
+		}
+
+		/// <summary>
 		/// Prints the next trade of the data file (they are taken in turn): a price at or through the
 		/// best offer takes offers, at or through the best bid takes bids; an emptied side comes back
 		/// with the file's levels. Returns the book changes it made.

@@ -1,11 +1,13 @@
 // Stand-in for the robot (strategy) server: market data on the robot connection. The client asks with
 // FIX MarketDataRequests (35=V), as FIX lines or wrapped in EF FixEFMsg lines; quotes, book levels and
 // trades of the data file come back the same way as a snapshot (35=W) and, while subscribed,
-// incremental refreshes (35=X); unknown symbols get 35=Y.
+// incremental refreshes (35=X); unknown symbols get 35=Y. Market values (EF08/EF09) from the same trades.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using EFMsgs;
+using IxnoZa.Structures;
 
 namespace RobotServer
 {
@@ -21,9 +23,32 @@ namespace RobotServer
 
 		private readonly List<Subscription> _subscriptions = new List<Subscription>();
 
+		private readonly Dictionary<string, RequestTypes> _valueSubscriptions = new Dictionary<string, RequestTypes>();
+
 		public IEnumerable<string> SubscribedSymbols()
 		{
-			return LoggedOn ? _subscriptions.Select(s => s.Symbol).Distinct() : Enumerable.Empty<string>();
+			return LoggedOn ? _subscriptions.Select(s => s.Symbol).Concat(_valueSubscriptions.Keys).Distinct() : Enumerable.Empty<string>();
+		}
+
+		/// <summary>
+		/// EF08 -> EF09 market values of a symbol: JustLast once, Request and FromLast now and after
+		/// each trade, Cancel stops them.
+		/// </summary>
+		private void OnValuesRequest(EFStrategyValuesRequestMsg req)
+		{
+			Symbol sym = _server.Find(req.Symbol);
+			if (sym == null)
+			{
+				Send(new EFErrorMsg(ErrorCodes.InvalidSymbolInfo, "Ativo desconhecido: " + req.Symbol));
+				return;
+			}
+			if (req.RequestType == RequestTypes.Cancel)
+			{
+				_valueSubscriptions.Remove(sym.Name);
+				return;
+			}
+			if (req.RequestType != RequestTypes.JustLast) _valueSubscriptions[sym.Name] = req.RequestType;
+			Send(new EFStrategyValuesMsg(sym.Values(req.RequestType)));
 		}
 
 		/// <summary>MDEntryType as a number: digits as they are, letters from 10 ('A').</summary>
@@ -48,7 +73,7 @@ namespace RobotServer
 					var list = Fix("y").Add(320, m.Get(320)).Add(322, m.Get(320)).Add(560, "0").Add(393, _server.Data.Symbols.Count)
 						.Add(893, "Y").Add(146, _server.Data.Symbols.Count);
 					foreach (Symbol s in _server.Data.Symbols.Values)
-						list.Add(55, s.Name).Add(207, s.Info.Exchange == IxnoZa.Structures.Exchange.BMF ? "BVMF" : "BOVESPA");
+						list.Add(55, s.Name).Add(207, s.Info.Exchange == Exchange.BMF ? "BVMF" : "BOVESPA");
 					SendFix(list, begin);
 					break;
 				case "1":
@@ -156,6 +181,9 @@ namespace RobotServer
 		public void SendUpdate(Symbol sym, Print print, List<BookChange> changes)
 		{
 			if (!LoggedOn) return;
+			RequestTypes valuesType;
+			if (print != null && _valueSubscriptions.TryGetValue(sym.Name, out valuesType))
+				Send(new EFStrategyValuesMsg(sym.Values(valuesType)));
 			foreach (Subscription sub in _subscriptions.Where(s => s.Symbol == sym.Name))
 			{
 				var entries = new List<FixLine>();

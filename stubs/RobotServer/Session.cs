@@ -170,6 +170,7 @@ namespace RobotServer
 			{
 				case EFPasswordChangeRequestMsg.msgTypeCode: OnPasswordChange(new EFPasswordChangeRequestMsg(msg)); break;
 				case EFSymbolSubscriptionRequestMsg.msgTypeCode: OnSymbolRequest(new EFSymbolSubscriptionRequestMsg(msg)); break;
+				case EFStrategyValuesRequestMsg.msgTypeCode: OnValuesRequest(new EFStrategyValuesRequestMsg(msg)); break;
 				case EFVirtualOrderMsg.msgTypeCode: OnRobotOrder(new EFVirtualOrderMsg(msg).VirtualOrder); break;
 				case EFVirtualExecReportMsg.msgTypeCode: OnRobotOrderStatus(new EFVirtualExecReportMsg(msg).VirtualExecReport); break;
 				case EFRealOrderMsg.msgTypeCode: OnExchangeOrder(new EFRealOrderMsg(msg).RealOrder); break;
