@@ -32,6 +32,7 @@ namespace RobotServer
 		private string _lastClientTick;
 		private DateTime _lastSent = DateTime.UtcNow;
 		private int _fixSeqNum;
+		private string _challenge;
 
 		public bool LoggedOn { get; private set; }
 
@@ -52,6 +53,8 @@ namespace RobotServer
 		public void Run()
 		{
 			Console.WriteLine("{0} connected", _peer);
+			_challenge = _server.Data.ServerName + "|" + Guid.NewGuid().ToString("N");
+			Send(new EFNotifyMsg(NotifyCodes.LogonChallenge, _challenge));
 			var pending = new List<byte>();
 			var buffer = new byte[65536];
 			try
@@ -183,11 +186,13 @@ namespace RobotServer
 
 		#region Logon and two-factor authentication
 
-		private static string Sha1Hex(string text)
+		private static byte[] Sha1(string text)
 		{
 			using (var sha1 = SHA1.Create())
-				return string.Concat(sha1.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+				return sha1.ComputeHash(Encoding.UTF8.GetBytes(text));
 		}
+
+		private static string Sha1Hex(string text) { return IxnoZa.Util.Conversion.ToString(Sha1(text)); }
 
 		/// <summary>
 		/// True when the text is the account password as the client may send it: SHA-1 in hex (what the
@@ -197,9 +202,8 @@ namespace RobotServer
 		{
 			if (sent == null) return false;
 			string pw = _server.Account.Password;
-			string hex = Sha1Hex(pw);
-			return sent == pw || string.Equals(sent, hex, StringComparison.OrdinalIgnoreCase)
-				|| sent == Convert.ToBase64String(Enumerable.Range(0, 20).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray());
+			return sent == pw || string.Equals(sent, Sha1Hex(pw), StringComparison.OrdinalIgnoreCase)
+				|| sent == Convert.ToBase64String(Sha1(pw));
 		}
 
 		private void OnLogon(EFSystemLogonRequestMsg req, bool sso)
@@ -216,10 +220,13 @@ namespace RobotServer
 			resp.SimulateLoginAs = req.SimulateLoginAs;
 			resp.SubscribedMsgs = new List<string>(req.SubscribedMsgs);
 
-			string sentPassword = req.TraderPasswordSha1;
-			bool passwordOk = sentPassword != null ? IsPassword(sentPassword)
-				: req.TraderPasswordMd5 != null && acc.Password != null
-					&& req.TraderPasswordMd5 == IxnoZa.Util.MD5.Convert(acc.Password, acc.Login);
+			// The password comes as SHA-1 (hex), as SHA-1 of SHA-1 and the challenge sent on connect, or as MD5.
+			bool passwordOk;
+			if (req.TraderPasswordSha1 != null) passwordOk = IsPassword(req.TraderPasswordSha1);
+			else if (req.ChalengePasswordSha1 != null)
+				passwordOk = string.Equals(req.ChalengePasswordSha1, IxnoZa.Util.Conversion.ToString(
+					EFSystemLogonRequestMsg.CalcChallengePassword(Sha1(acc.Password), _challenge)), StringComparison.OrdinalIgnoreCase);
+			else passwordOk = req.TraderPasswordMd5 != null && req.TraderPasswordMd5 == IxnoZa.Util.MD5.Convert(acc.Password, acc.Login);
 
 			if (sso) Reject(resp, SessionRejectReason.SSONotEnabled, "Login unico (SSO) nao habilitado neste servidor");
 			else if (req.TraderLogin == null || !string.Equals(req.TraderLogin, acc.Login, StringComparison.OrdinalIgnoreCase))
