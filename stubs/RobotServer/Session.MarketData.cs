@@ -106,7 +106,8 @@ namespace RobotServer
 				Symbol sym = _server.Find(name);
 				if (sym == null)
 				{
-					SendFix(Fix("Y").Add(262, reqId).Add(281, "0").Add(58, "Ativo desconhecido: " + name), begin);
+					if (_binary) SendStructured("{MdReqReject={Id=" + reqId + ",Reason=\"Ativo desconhecido: " + name + "\"}}");
+					else SendFix(Fix("Y").Add(262, reqId).Add(281, "0").Add(58, "Ativo desconhecido: " + name), begin);
 					continue;
 				}
 				var snap = Fix("W").Add(262, reqId).Add(55, sym.Name);

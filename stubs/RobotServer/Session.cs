@@ -1,6 +1,6 @@
 // Stand-in for the robot (strategy) server: one client connection. EF messages (8=FIX.EF1, one a line)
-// through the 002 EFMsgs classes: logon, two-factor authentication, heartbeats, password change, symbol
-// info; FIX market data lines beside them.
+// through the 002 EFMsgs classes: logon (with its challenge), two-factor authentication, heartbeats,
+// password change, symbol info; FIX market data beside them.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -63,17 +63,25 @@ namespace RobotServer
 				while ((n = _stream.Read(buffer, 0, buffer.Length)) > 0)
 				{
 					for (int i = 0; i < n; i++) pending.Add(buffer[i]);
-					string line;
-					while ((line = NextMessage(pending)) != null)
+					while (true)
 					{
-						if (line.Trim().Length == 0) continue;
+						// The logon response may switch to binary frames, so the form is checked per message.
+						string line = null;
+						uint type = 0;
+						byte[] payload = null;
+						if (_binary ? !NextFrame(pending, out type, out payload) : (line = NextMessage(pending)) == null) break;
+						if (line != null && line.Trim().Length == 0) continue;
 						try
 						{
-							lock (_server.Sync) Handle(line);
+							lock (_server.Sync)
+							{
+								if (line != null) Handle(line);
+								else HandleFrame(type, payload);
+							}
 						}
 						catch (Exception ex)
 						{
-							Console.Error.WriteLine("{0} error on '{1}': {2}", _peer, line.Replace(FixLine.Soh, '|'), ex);
+							Console.Error.WriteLine("{0} error on '{1}': {2}", _peer, (line ?? "binary " + type).Replace(FixLine.Soh, '|'), ex);
 							Send(new EFErrorMsg(ErrorCodes.InvalidMsgType, "Mensagem invalida: " + ex.Message));
 						}
 					}
@@ -117,11 +125,19 @@ namespace RobotServer
 			return line;
 		}
 
-		public void Send(EFMsg msg) { SendLine(msg.ToString()); }
+		public void Send(EFMsg msg)
+		{
+			if (_binary) SendContainer(msg);
+			else SendLine(msg.ToString());
+		}
 
 		private void SendLine(string line)
 		{
-			byte[] bytes = EFMsg.MessageEncoding.GetBytes(line + EFMsg.MessageNewline);
+			Write(EFMsg.MessageEncoding.GetBytes(line + EFMsg.MessageNewline));
+		}
+
+		private void Write(byte[] bytes)
+		{
 			lock (_sendLock)
 			{
 				try
@@ -241,8 +257,7 @@ namespace RobotServer
 				_module = req.Module;
 				_subscribedMsgs = new List<string>(req.SubscribedMsgs);
 				FillProfile(resp);
-				if (req.SenderPassword == BinarySwitchTag)
-					resp.DetailsText = "Protocolo binario nao disponivel neste servidor; a sessao segue em texto (EF)";
+				if (req.SenderPassword == BinarySwitchTag) resp.SenderPassword = BinarySwitchTag;
 				if (acc.TwoFactorCode != null)
 				{
 					resp.TwoFactorMandatory = true;
@@ -258,6 +273,7 @@ namespace RobotServer
 			Console.WriteLine("{0} logon '{1}': {2}", _peer, req.TraderLogin,
 				resp.Accepted ? (_awaitingTwoFactor ? "awaiting 2FA" : "accepted") : resp.SessionRejectReason.ToString());
 			Send(resp);
+			_binary = resp.Accepted && resp.SenderPassword == BinarySwitchTag;
 			if (resp.Accepted && !_awaitingTwoFactor) StartSession();
 		}
 
@@ -299,6 +315,7 @@ namespace RobotServer
 			resp.Accepted = true;
 			resp.TwoFactorMandatory = true;
 			resp.ServerName = _server.Data.ServerName;
+			if (_binary) resp.SenderPassword = BinarySwitchTag;
 			if (!_awaitingTwoFactor)
 			{
 				resp.Response2FA = EFTwoFactorAuthResponseMsg.Response2FACode.ErrorOnTwoFactorAuthentication;
