@@ -172,6 +172,7 @@ namespace RobotServer
 		private void OnExchangeOrder(RealOrder ro)
 		{
 			string symbolName = SymbolOf(ro);
+			if (symbolName == null) ro.Symbol = symbolName = "";
 			Symbol sym = _server.Find(symbolName);
 			if (ro.RealOrderID == 0)
 			{
