@@ -22,12 +22,12 @@ namespace LorraLin.Logging
 
         public void Log(LogLevel level, string message)
         {
-            Log(new LogEntry(level, LorraLin.Logging.Log.Now, message));
+            Log(new LogEntry(LogAdapter.Convert(level), LorraLin.Logging.Log.Now, message));
         }
 
         public void Log(LogLevel level, string message, params object[] args)
         {
-            Log(new LogEntry(level, LorraLin.Logging.Log.Now, message, args));
+            Log(new LogEntry(LogAdapter.Convert(level), LorraLin.Logging.Log.Now, message, args));
         }
 
         #region Errors

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
 using LorraLin.Common;
-using LorraLin.Common.Entry;
-using LorraLin.Common.Forms.Common;
-using LorraLin.Common.Forms.Widgets;
 using LorraLin.Common.Interfaces;
 using LorraLin.Common.Utils;
 

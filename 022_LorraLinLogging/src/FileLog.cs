@@ -11,7 +11,7 @@ namespace LorraLin.Logging
     /// </summary>
     public class FileLog : DefaultListener
     {
-        public enum OpenAction { Append, Overwrite, OneLogPerRun, OneLogPerDay }
+        public enum OpenAction { Append, Overwrite, OneLogPerRun, OneLogPerDay, AppendToBasename }
 
         public FileLog()
         {
@@ -118,6 +118,13 @@ namespace LorraLin.Logging
                     filename = ClearOldLogsAndGenerateName(filename, action, appendText);
                     // Per-run and per-day names are always opened in append mode, so a per-day
                     // file that is reopened keeps its earlier content.
+                    return Open(filename, true);
+
+                case OpenAction.AppendToBasename:
+                    // The text (e.g. the machine name) goes between the base name and the
+                    // extension: "log.txt" with "PC1" opens "log_PC1.txt", in append mode.
+                    if (!string.IsNullOrEmpty(appendText))
+                        filename = Path.Combine(Path.GetDirectoryName(filename), Path.GetFileNameWithoutExtension(filename) + "_" + appendText + Path.GetExtension(filename));
                     return Open(filename, true);
             }
 

@@ -3,13 +3,8 @@ namespace LorraLin.Logging
     /// <summary>
     /// This is a category that describes the context the log is written in.
     /// </summary>
-    public class LogCategory
+    public partial class LogCategory
     {
-        /// <summary>
-        /// The name of the context of a log message
-        /// </summary>
-        public string Name { get; set; }
-
         /// <summary>
         /// indicates if we should break execution when a log message
         ///  in this category is getting written out
@@ -38,9 +33,9 @@ namespace LorraLin.Logging
         internal LogCategory(string name, int uniqueNumber)
         {
             Name = name;
-            // New categories exclude VERBOSE by default; callers must lower this to see verbose
-            // output.
-            LevelToExclude = Log.Level.VERBOSE;
+            // New categories exclude Debug (the verbose level) by default; callers must lower this
+            // to see verbose output.
+            LevelToExclude = Log.Level.Debug;
             ShouldBreakWhenLogging = false;
             // Console and file output start off and must be enabled explicitly per category.
             WriteToConsole = false;

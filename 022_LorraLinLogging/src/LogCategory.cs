@@ -7,7 +7,7 @@ namespace LorraLin.Logging
     /// A named on/off switch for one group of log entries; Active can be flipped at any time after
     /// creation.
     /// </summary>
-    public class LogCategory : ILogCategory
+    public partial class LogCategory : ILogCategory
     {
         public string Name;
 

@@ -6,18 +6,8 @@ namespace LorraLin.Logging
     /// <summary>
     /// An entry in the traditional log file
     /// </summary>
-    public class LogEntry : ILogEntry
+    public partial class LogEntry : ILogEntry
     {
-        /// <summary>
-        /// the LogLevel in use
-        /// </summary>
-        public Log.Level Level { get; set; }
-
-        /// <summary>
-        /// When the log was requested
-        /// </summary>
-        public DateTime Time { get; set; }
-
         /// <summary>
         /// Set to true if we should stop in a breakpoint when logging this entry
         /// </summary>
@@ -34,17 +24,7 @@ namespace LorraLin.Logging
         public int LineNumber { get; set; }
 
         /// <summary>
-        /// The message
-        /// </summary>
-        public string Message { get; set; }
-
-        /// <summary>
-        /// Not written by WriteLine; neither are Level and MessagePrefix.
-        /// </summary>
-        public LogCategory LogCategory { get; set; }
-
-        /// <summary>
-        /// Write to a stream
+        /// Write to a stream. LogCategory, Level and MessagePrefix are not written.
         /// </summary>
         /// <param name="writer"> The stream to write to </param>
         public void WriteLine(TextWriter writer)
@@ -57,7 +37,5 @@ namespace LorraLin.Logging
             writer.WriteLine("File  : " + FileName);
             writer.WriteLine("Line  : " + LineNumber);
         }
-
-        public string MessagePrefix { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 namespace LorraLin.Logging
 {
-    public class LogEntry : BaseLogEntry, ILogEntry
+    public partial class LogEntry : BaseLogEntry, ILogEntry
     {
         string _message;
 

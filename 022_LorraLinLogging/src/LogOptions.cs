@@ -7,6 +7,8 @@ namespace LorraLin.Logging
     {
         None = 0,
         RequestConfirmation = 0x0001,
-        NoPopup = 0x0002
+        NoPopup = 0x0002,
+        NoApplicationErrorEmailAlert = 0x0004,
+        Default = None
     }
 }

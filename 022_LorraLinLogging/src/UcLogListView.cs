@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Xml;
 using LorraLin.Common.UI;
 
 namespace LorraLin.Logging {
