@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows.Forms;
+using LorraLin.Logging;
+using Xunit;
+
+namespace LorraLin.Tests.LorraLinLogging
+{
+	[Collection("Log")]
+	public class FrmLogViewTests
+	{
+		static void Pump(int milliseconds)
+		{
+			var sw = Stopwatch.StartNew();
+			while (sw.ElapsedMilliseconds < milliseconds)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		[Fact]
+		public void ViewerOpensAndShowsCheckedLevelsOfActiveCategoriesOnly()
+		{
+			Log.QueueBypass = true;
+			Log.MemoryLog.LogLevel = Log.Level.Debug;
+			LogCategory hidden = Log.CreateCategory("Oculta", false);
+			FrmLogView view = FrmLogView.ShowInstance();
+			try
+			{
+				Pump(500);
+				view.Clear();
+				Pump(100);
+
+				Log.Error("erro visível");
+				Log.Trace("trace oculto");
+				Log.Write(hidden, Log.Level.Error, "categoria desligada");
+				Pump(500);
+
+				Assert.True(view.Visible);
+				Assert.Equal(new[] { "erro visível" }, view.LogEntries.Select(e => e.Message).ToArray());
+				Assert.Equal(1, view.DataGridView.RowCount);
+			}
+			finally
+			{
+				view.Close();
+				Log.MemoryLog.LogLevel = Log.Level.HighestPriority;
+			}
+		}
+	}
+}
