@@ -87,9 +87,9 @@ namespace EFMsgs
 							// GetRange throws ArgumentOutOfRangeException, which is reported as
 							// missing values.
 							this.ParseOffer(this.bodyContents.GetRange(i, numberOfFieldsInOffer * 2));
-							// This skips eight tokens, and the loop's own i++ skips the ninth and
-							// tenth, so the next pass lands just after the offer's last value.
-							i += 2 * (numberOfFieldsInOffer - 1);
+							// This skips nine tokens, and the loop's own i++ skips the tenth, so
+							// the next pass lands just after the offer's last value.
+							i += 2 * numberOfFieldsInOffer - 1;
 							break;
 
 						case updateDateTimeFieldCode:
@@ -215,13 +215,13 @@ namespace EFMsgs
                 msg.Append(" Dirty=" + (curOffer.Dirty ? 'y' : 'n'));
                 switch (curOffer.OfferSide)
 				{
-					case OrderSide.BUY:
+					case OrderSide.Buy:
 						msg.Append(" Side=B");
 						break;
-					case OrderSide.SELL:
+					case OrderSide.Sell:
 						msg.Append(" Side=S");
 						break;
-					case OrderSide.NOTSET:
+					case OrderSide.None:
 						msg.Append(" Side=?");
 						break;
 				}
