@@ -41,6 +41,12 @@ namespace EFMsgs
             Description = description;
         }
 
+        // The heartbeat is built without a description and gets it afterwards.
+        public EFSystemStatusMsg(ModuleState status, SystemModule module, string moduleName)
+            : this(status, module, moduleName, null)
+        {
+        }
+
         public EFSystemStatusMsg(ModuleState status, SystemModule module, string moduleName,
             string description, bool _onlySuper)
             : this(status, module, moduleName, description)
