@@ -88,6 +88,12 @@ namespace LorraLin.Interface.Core
             Xp,
             LorralinDev,
             Evnevel,
+            DMA4,
+            TalteviaDMA4,
+            /// <summary>
+            /// No particular client: the same as None.
+            /// </summary>
+            Generic = None,
         };
 
         public Clients Client

@@ -56,7 +56,7 @@ namespace LorraLin.Interface.Core
 
                 // Any result other than Success ends the application.
                 Validator.Result result = _validator.ValidateFile("license.lic", "Interface");
-                if (result != Validator.Result.Success)
+                if (result != Validator.Result.Ok)
                 {
                     FrmMain.Instance.Close();
                     Application.Exit();

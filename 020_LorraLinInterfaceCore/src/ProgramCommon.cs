@@ -390,7 +390,7 @@ namespace LorraLin.Interface.Core {
 
             productPathsList.Add(productPaths);
 
-            if (FrmBlank.DefaultClient != Client.Generic) {
+            if (FrmBlank.DefaultClient != FrmBlank.Clients.Generic) {
                 // For example, "retail" followed by the client name, alongside plain "retail".
                 productPathsList.Add(productPaths + FrmBlank.DefaultClient.ToString());
             }

@@ -1,10 +1,12 @@
 using LorraLin.Common;
 using LorraLin.Interface.Core;
-using LorraLin.Interface.Core.Config;
 using System;
 using System.Windows.Forms;
 
 namespace LorraLin.Interface.Guide {
+    // Inside the namespace, so Application names Config.Application, not the Windows Forms class.
+    using static LorraLin.Interface.Core.Config;
+
     static class Program {
         [STAThread]
         static void Main(string[] args) {
@@ -12,7 +14,7 @@ namespace LorraLin.Interface.Guide {
             // receive it.
             FrmMain frmMain = null;
             try {
-                ProgramCommon.PreInit(checkAllowedTags: true);
+                ProgramCommon.PreInit(true);
 
                 Application.ImprovementsUrls.Add("dma4");
 

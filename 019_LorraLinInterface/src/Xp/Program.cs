@@ -1,6 +1,6 @@
 using System;
 using LorraLin.Interface.Core;
-using LorraLin.Interface.Core.Config;
+using static LorraLin.Interface.Core.Config;
 
 namespace LorraLin.Interface.Xp
 {
