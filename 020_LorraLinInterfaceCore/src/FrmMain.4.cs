@@ -433,6 +433,10 @@ namespace LorraLin.Interface.Core
 
       private void SaveUserConfig_UI()
       {
+         // The windows' layout goes into the user config first, where OnAllClientsConnected reads
+         // it back at the next logon.
+         XmlConfig userConfig = Config.User.ConfigSource as XmlConfig;
+         WindowManager.SaveState(userConfig.XmlDocument, userConfig.GetOrCreateXmlElement("//Configuration/Windows"));
          Config.SaveUserConfig();
       }
 

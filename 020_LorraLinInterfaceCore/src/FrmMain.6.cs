@@ -188,7 +188,6 @@ namespace LorraLin.Interface.Core
             _userContext.Set<ITimeSource>(_compTimeSource);
             _userContext.Set<IFormatProvider>(CultureInfo.CurrentCulture);
             _userContext.Set<IFeedbackChannel>(Log.FeedbackChannel);
-            _userContext.Set<IUserLicense>(new UserLicense(_userContext));
             _userContext.Set(new RobotAlgoControl(_userContext));
             _userContext.Set(new RobotSentOrderControl(_userContext));
             _userContext.Set(new BiOrderControl(_userContext));
