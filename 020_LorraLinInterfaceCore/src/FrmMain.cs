@@ -100,7 +100,6 @@ namespace LorraLin.Interface.Core
         private FrmMiniLog _frmMiniLog;
         private UpdaterUI _updater;
         private FrmLogin _lastFrmlogin;
-        private FrmMultiConnect _frmMultiConnect;
         private UiTreadDelayInfo _uiTreadDelayInfo;
         private IServer _server;
         private byte[] _passwordSha1;
