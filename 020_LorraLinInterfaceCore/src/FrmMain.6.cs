@@ -194,13 +194,17 @@ namespace LorraLin.Interface.Core
             _userContext.Set(new ExecutionControl(_userContext));
             _userContext.Set(new ChildOrderControl(_userContext));
 
+            // The windows and the robot client reach the user context through WindowManager.
+            WindowManager.Context = _userContext;
+            WindowManager.SetActiveTabContainer(tabContainer);
+
             // The robot server connection; its client stays the robot client's.
             RobotClient robotClient = ClientManager.RobotClient;
-            robotClient.Context = _userContext;
             _server = new Server();
             _server.Client = robotClient.EfFixClient;
             _userContext.Set<IServer>(_server);
 
+            robotClient.LogonResponse += OnRobotLogonResponse;
             robotClient.EfFixClient.Receiver.SystemStatus += OnSystemStatus;
             robotClient.Connected += OnAllClientsConnected;
             robotClient.Connected += OnConnectedRunAfterLoginCallbacks;
@@ -352,6 +356,21 @@ namespace LorraLin.Interface.Core
         }
 
         /// <summary>
+        /// An accepted logon gives the user's permissions, read by the windows from the user
+        /// context (Disconnect clears them).
+        /// </summary>
+        private void OnRobotLogonResponse(EFFixClient sender, EFSystemLogonResponseMsg msg)
+        {
+            if (!msg.Accepted)
+            {
+                return;
+            }
+            PermissionSet permissions = new PermissionSet(msg.Permissions);
+            _userContext.Set(permissions);
+            EnabledStrategies.PermissionSet = permissions;
+        }
+
+        /// <summary>
         /// The logon was accepted but waits for the second factor: a user with it registered types
         /// the code, any other activates it first.
         /// </summary>
@@ -458,11 +477,18 @@ namespace LorraLin.Interface.Core
         #region Updates
 
         /// <summary>
-        /// Checks the update path, skipping versions with any of the ignored tags (none: every
-        /// version). The found version installs by itself after autoInstallDelayMs when asked for
-        /// and the market is closed (and the config allows it) or nobody is logged on.
+        /// Time a found update waits for the user's answer before installing by itself, when it
+        /// may install by itself.
         /// </summary>
-        internal void CheckForUpdates(int autoInstallDelayMs, bool autoInstallIfNotMarketHour, bool autoInstallIfNotLoggedOn, string[] ignoredTags = null)
+        private static readonly TimeSpan AutoInstallDelay = TimeSpan.FromMinutes(1);
+
+        /// <summary>
+        /// Checks the update path for versions with the given tags; the check's window shows after
+        /// suppressVisibilityFor ms, or when an update is found. A found update installs by itself
+        /// when asked for and the market is closed (and the config allows it) or nobody is logged
+        /// on.
+        /// </summary>
+        internal void CheckForUpdates(int suppressVisibilityFor, bool autoInstallIfNotMarketHour, bool autoInstallIfNotLoggedOn, string[] tags = null)
         {
             if (_updater == null)
             {
@@ -473,15 +499,9 @@ namespace LorraLin.Interface.Core
             bool loggedOn = ClientManager.RobotClient.CurrentStatus == ConnectionStatus.Connected;
             bool autoInstall = (autoInstallIfNotMarketHour && Config.Application.UpdateAutoInstallOutsideMarketHours && !IsMarketOpen())
                 || (autoInstallIfNotLoggedOn && !loggedOn);
-            _updater.AutoInstallTimer = autoInstall ? TimeSpan.FromMilliseconds(autoInstallDelayMs) : TimeSpan.Zero;
 
             _updater.Updater.UpdatePath = Config.Application.UpdatePath;
-            _updater.Updater.Tags.Clear();
-            if (ignoredTags != null)
-            {
-                _updater.Updater.Tags.AddRange(ignoredTags);
-            }
-            _updater.CheckForUpdates(this);
+            _updater.CheckForUpdates(suppressVisibilityFor, autoInstall ? AutoInstallDelay : TimeSpan.Zero, tags);
         }
 
         #endregion

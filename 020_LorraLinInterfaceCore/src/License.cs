@@ -28,7 +28,7 @@ namespace LorraLin.Interface.Core
             }
         }
 
-        public static Validator Validator
+        public static LorraLin.License.Validator Validator
         {
             get
             {
@@ -55,8 +55,8 @@ namespace LorraLin.Interface.Core
                 _validator.ValidationError += OnValidationError;
 
                 // Any result other than Success ends the application.
-                Validator.Result result = _validator.ValidateFile("license.lic", "Interface");
-                if (result != Validator.Result.Ok)
+                LorraLin.License.Validator.Result result = _validator.ValidateFile("license.lic", "Interface");
+                if (result != LorraLin.License.Validator.Result.Ok)
                 {
                     FrmMain.Instance.Close();
                     Application.Exit();
@@ -192,6 +192,6 @@ namespace LorraLin.Interface.Core
             Log.Error(msg);
         }
 
-        private static Validator _validator = new Validator();
+        private static LorraLin.License.Validator _validator = new LorraLin.License.Validator();
     }
 }

@@ -9,9 +9,9 @@ namespace LorraLin.Interface.Core
     /// </summary>
     internal class LogFeedback : IListener
     {
-        public Log.Level GetMaxLogLevel()
+        public LorraLin.Logging.Log.Level GetMaxLogLevel()
         {
-            return Log.Level.Error;
+            return LorraLin.Logging.Log.Level.Error;
         }
 
         public void Log(ILogEntry logEntry)

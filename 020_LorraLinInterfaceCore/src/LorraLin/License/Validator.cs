@@ -62,7 +62,7 @@ namespace LorraLin.License
 
         public string ClientName
         {
-            get => _licenseNode != null ? Utils.Xml.GetElementText(_licenseNode, "ClientName") : null;
+            get => _licenseNode != null ? Xml.GetElementText(_licenseNode, "ClientName") : null;
         }
 
         public string ExpectedClientName
@@ -292,7 +292,7 @@ namespace LorraLin.License
                         if (currentApplicationNode.InnerText != applicationName) continue;
 
                         Result current = Result.UnexpectedError;
-                        string clientName = Utils.Xml.GetElementText(licenseNode, "ClientName");
+                        string clientName = Xml.GetElementText(licenseNode, "ClientName");
                         // A null ExpectedClientName skips the client check. Otherwise the names
                         // are compared ignoring case.
                         if (_expectedClientName != null && string.Compare(_expectedClientName, clientName, true) != 0)
@@ -674,7 +674,7 @@ namespace LorraLin.License
 
                 // A warningDays attribute on the element overrides DaysBeforeExpirationWarning for
                 // this licence.
-                int warningDays = Utils.Xml.GetAttributeInt(expirationNode, "warningDays", int.MinValue);
+                int warningDays = Xml.GetAttributeInt(expirationNode, "warningDays", int.MinValue);
                 string warningDaysType;
                 if (warningDays != int.MinValue)
                 {
