@@ -355,7 +355,7 @@ namespace LorraLin.Interface.Core
       {
          if (InvokeRequired)
          {
-            BeginInvoke(new ServerStatus.SystemModuleDelegate(OnOmOrOmsError), module);
+            BeginInvoke(new Deleg<IxnoZa.Structures.SystemModule>(OnOmOrOmsError), module);
             return;
          }
 
@@ -710,7 +710,7 @@ namespace LorraLin.Interface.Core
 
       private void OnBeginInvokeDelayed(object sender, LogLevel level, TimeSpan delay)
       {
-         Log.Level serverLogLevel = level.Convert();
+         Log.Level serverLogLevel = LogAdapter.Convert(level);
          Log.Write(
             serverLogLevel,
             Properties.Resources.UiThreadDelayDetected,
