@@ -53,5 +53,13 @@ namespace LorraLin.ClientServer
         /// Connect to server has completed. Waiting for start message from service to finish startup.
         /// </summary>
         Waiting,
+
+        /// <summary>
+        /// Names the two-factor states go by in the EF client and the interface.
+        /// </summary>
+        TwoFacAuth = WaitingFor2FA,
+        TwoFactorAuthentication = WaitingFor2FA,
+        AwaitingTwoFaConfirmation = WaitingFor2FA,
+        TwoFaConfirmationFailed = Error2FA,
     }
 }

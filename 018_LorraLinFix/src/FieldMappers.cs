@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.TimeLib;
 using LorraLin.Logging;
 using System.Linq.Expressions;
 

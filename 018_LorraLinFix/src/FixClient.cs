@@ -6,7 +6,7 @@ using System.Text;
 using LorraLin.ClientServer;
 using LorraLin.Common.Interfaces;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Scheduler;
+using static LorraLin.Common.Utils.Scheduler;
 using LorraLin.Logging;
 using System.IO;
 using System.Collections.Concurrent;

@@ -16,7 +16,7 @@ namespace LorraLin.Fix
     {
         protected ITcpReceiver _tcpReceiver;
 
-        private IListener _listener;
+        private LorraLin.ClientServer.IListener _listener;
         private IFixFactory _factory;
         private IFixDecoder _fixDecoder;
         private IFixEncoder _fixEncoder;

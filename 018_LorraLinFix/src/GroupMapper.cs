@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LorraLin.Common;
 using System.Linq;
-using LorraLin.Common.Xml;
 
 namespace LorraLin.Fix {
     /// <summary>

@@ -18,9 +18,10 @@ namespace LorraLin.Fix
     /// <summary>
     /// All has the same value as CloneChildren (0x1), not CloneChildren | ReferenceChildren (0x3).
     /// Code testing for ReferenceChildren therefore never sees it set when All is passed. Adding a
-    /// flag does not change All unless All is redefined.
+    /// flag does not change All unless All is redefined. Data clones the items with their values,
+    /// Tags shares the items, None copies no items.
     /// </summary>
-    public enum GroupCloneOptions : int { All = CloneChildren, CloneChildren = 0x1, ReferenceChildren = 0x2 }
+    public enum GroupCloneOptions : int { All = CloneChildren, CloneChildren = 0x1, ReferenceChildren = 0x2, None = 0, Data = CloneChildren, Tags = ReferenceChildren }
 
     /// <summary>
     /// Stored as a byte, so member values must stay within 0 to 255. Undefined is 0, which makes
