@@ -295,18 +295,18 @@ public class BufferedByteSenderSsl : BufferedByteSender
                 if(userData.Stopwatch != null &&
                    EndAsyncSendWarningTime != TimeSpan.MaxValue && EndAsyncSendWarningTime != TimeSpan.MaxValue)
                 {
-                    Log.Level warningLevel = Log.Level.NONE;
+                    Log.Level warningLevel = Log.Level.Unknown;
                     long elapsed = userData.Stopwatch.ElapsedTicks;
                     if(elapsed >= EndAsyncSendWarningTime.Ticks)
                     {
-                        warningLevel = Log.Level.CRITICAL;
+                        warningLevel = Log.Level.CriticalError;
                     }
                     else if(elapsed >= EndAsyncSendWarningTime.Ticks)
                     {
-                        warningLevel = Log.Level.ERROR;
+                        warningLevel = Log.Level.Error;
                     }
 
-                    if(warningLevel != Log.Level.NONE)
+                    if(warningLevel != Log.Level.Unknown)
                     {
                         Log.Write(warningLevel,
                                   "Data is taking too long to reach {2}: {0} to send {1:N0} bytes (EndSend returning)",

@@ -340,10 +340,10 @@ namespace LorraLin.ClientServer
 
                         if (warningTimeOk || errorTimeOk)
                         {
-                            Log.Level loggingAt = Log.Level.Unset;
+                            Log.Level loggingAt = Log.Level.Unknown;
                             long elapsedTicks = data.Stopwatch.ElapsedTicks;
 
-                            if (loggingAt == Log.Level.Unset && errorTimeOk)
+                            if (loggingAt == Log.Level.Unknown && errorTimeOk)
                             {
                                 if (elapsedTicks >= EndAsyncSendErrorTime.Ticks)
                                 {
@@ -351,7 +351,7 @@ namespace LorraLin.ClientServer
                                 }
                             }
 
-                            if (loggingAt == Log.Level.Unset && warningTimeOk)
+                            if (loggingAt == Log.Level.Unknown && warningTimeOk)
                             {
                                 if (elapsedTicks >= EndAsyncSendWarningTime.Ticks)
                                 {
@@ -359,7 +359,7 @@ namespace LorraLin.ClientServer
                                 }
                             }
 
-                            if (loggingAt != Log.Level.Unset)
+                            if (loggingAt != Log.Level.Unknown)
                             {
                                 Log.Write(loggingAt, "Data is taking too long to reach {2}: {0} to send {1:N0} bytes (EndSend returning)", Print.PrintStopwatchTimeInTicks(elapsedTicks), data.NumBytes, TcpClient.Name);
                             }

@@ -55,8 +55,24 @@ namespace LorraLin.ClientServer
         Waiting,
 
         /// <summary>
-        /// Names the two-factor states go by in the EF client and the interface.
+        /// A listening server waits before trying to accept again after an error.
         /// </summary>
+        WaitingToReconnect,
+
+        /// <summary>
+        /// Names the states go by in the FIX, EF and binary clients and the interface.
+        /// </summary>
+        Connected = Started,
+        Active = Started,
+        Connecting = Starting,
+        Disconnected = Stopped,
+        NotConnected = Stopped,
+        Closed = Stopped,
+        Disabled = Stopped,
+        Disconnecting = Stopping,
+        NotStarted = Undefined,
+        InternalError = Error,
+        Reconnecting = Error,
         TwoFacAuth = WaitingFor2FA,
         TwoFactorAuthentication = WaitingFor2FA,
         AwaitingTwoFaConfirmation = WaitingFor2FA,

@@ -532,7 +532,7 @@ namespace LorraLin.ClientServer
             }
 
             // Passes null for the name when the thread was not named here.
-            if (_logStartAndStop != Level.False)
+            if (_logStartAndStop != Level.DisableEntry)
                 Log.Write(_logStartAndStop, "Starting SingleThreadTcpReceiver thread '{0}'.",
                     assignedThreadName);
             
@@ -551,7 +551,7 @@ namespace LorraLin.ClientServer
             if (_status == ConnectionStatus.Started)
             {
                 // we're running the thread. Log that its ending.
-                if(_logStartAndStop != Level.False && recvThread != null)
+                if(_logStartAndStop != Level.DisableEntry && recvThread != null)
                     Log.Write(_logStartAndStop, "Stopping SingleThreadTcpReceiver thread '{0}'.", recvThread.Name);
 
                 _status = ConnectionStatus.Stopping;

@@ -74,7 +74,7 @@ namespace LorraLin.ClientServer
 		/// Constructor
 		/// </summary>
 		/// <param name="tcpClient"></param>
-		public SslTcpClient(TcpClient tcpClient) : base(tcpClient, ConnectionStatus.Started)
+		public SslTcpClient(System.Net.Sockets.TcpClient tcpClient) : base(tcpClient, ConnectionStatus.Started)
 		{
 
 			if (!_fileInfo.Exists)
@@ -90,7 +90,7 @@ namespace LorraLin.ClientServer
 			_serverCertificate = new X509Certificate2(_certificate, "<certificate-password>");
 		}
 
-		public SslTcpClient(TcpClient tcpClient, ConnectionStatus status) :
+		public SslTcpClient(System.Net.Sockets.TcpClient tcpClient, ConnectionStatus status) :
 			base(tcpClient, status)
 		{
 			// The base sender is cleared before this instance takes over sending, so all outgoing

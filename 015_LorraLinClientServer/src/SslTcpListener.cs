@@ -35,7 +35,7 @@ namespace LorraLin.ClientServer
         {
             // A closed listener returns null before touching the underlying listener, so callers
             // must treat null as "no connection".
-            if (Status == StatusType.CLOSED)
+            if (Status == ConnectionStatus.Closed)
             {
                 return null;
             }

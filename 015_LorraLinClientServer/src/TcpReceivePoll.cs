@@ -347,7 +347,7 @@ namespace LorraLin.ClientServer
             _thread = new Thread(Run);
             if (_threadName != null && _thread.Name == null)
                 _thread.Name = _threadName + " #" + _thread.ManagedThreadId;
-            if (_logStartAndStop != Log.Level.None)
+            if (_logStartAndStop != Log.Level.DisableEntry)
                 Log.Write(_logStartAndStop, "Starting '{0}' TcpReceivePoll thread", _thread.Name);
             _thread.Start();
 
@@ -356,7 +356,7 @@ namespace LorraLin.ClientServer
 
         private void StopPollThread_internal()
         {
-            if (_logStartAndStop != Log.Level.None && _thread != null)
+            if (_logStartAndStop != Log.Level.DisableEntry && _thread != null)
                 Log.Write(_logStartAndStop, "Stopping '{0}' TcpReceivePoll thread", _thread.Name);
 
             // _active is cleared before the join so the loop and Poll notice the stop and return.

@@ -10,6 +10,14 @@ namespace LorraLin.ClientServer
 
         AutoStart,
 
-        AutoStartAndStop
+        AutoStartAndStop,
+
+        /// <summary>
+        /// Names the receivers use: a short-lived thread lives while it has receivers, a
+        /// long-lived (always on) one stays once started.
+        /// </summary>
+        ShortLived = AutoStartAndStop,
+        LongLived = AutoStart,
+        AlwaysOn = AutoStart,
     }
 }

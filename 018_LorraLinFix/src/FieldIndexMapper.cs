@@ -39,6 +39,13 @@ namespace LorraLin.Fix
 		}
 
 		/// <summary>
+		/// Same, with the field lists given as tags.
+		/// </summary>
+		public FieldIndexMapper( bool autoMapUnknownFields, int[] trailerFieldsInOrder, params FieldTag[][] fieldsInOrder )
+			: this( autoMapUnknownFields, trailerFieldsInOrder, Array.ConvertAll( fieldsInOrder, tags => Array.ConvertAll( tags, tag => (int)tag ) ) )
+		{ }
+
+		/// <summary>
 		/// Create a FieldIndexMapper that has no pre-defined fields implicitly defined
 		/// </summary>
 		/// <param name="autoMapUnknownFields">if set to <c>true</c> [auto map unknown fields].</param>

@@ -244,6 +244,13 @@ namespace LorraLin.Fix {
         #region Methods
         //============================================================================
 
+        /// <summary>
+        /// Relays a message held back earlier (its wire bytes are no longer at hand).
+        /// </summary>
+        public void RelayMessage( IFixClient client, IMessage msg ) {
+            RelayMessage( client, msg, null, 0, 0 );
+        }
+
         public void RelayMessage( IFixClient client, IMessage msg, byte[] bytes, int bytesStart, int bytesLength ) {
             switch (msg.MsgType) {
                 case MsgType.News:

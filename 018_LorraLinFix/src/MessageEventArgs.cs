@@ -42,6 +42,13 @@ namespace LorraLin.Fix
 			Message = message;
 		}
 
+		/// <summary>
+		/// For a message built here rather than received: no wire bytes.
+		/// </summary>
+		public MessageEventArgs(T message) : this(message, null, 0, 0)
+		{
+		}
+
 		public override IMessage BaseMessage
 		{
 			get { return (IMessage) Message; }

@@ -107,5 +107,14 @@ namespace LorraLin.Fix
         UserResponse = 93,
         CollateralInquiryAck = 94,
         ConfirmationRequest = 95,
+
+        /// <summary>
+        /// Names callers use: Undefined and Custom are Unknown (no MsgType written); the snapshot and
+        /// network status response have shorter and longer names.
+        /// </summary>
+        Undefined = Unknown,
+        Custom = Unknown,
+        MarketDataSnapshot = MarketDataSnapshotFullRefresh,
+        NetworkCounterpartySystemStatusResponse = NetworkStatusResponse,
     }
 }

@@ -1,0 +1,23 @@
+using System;
+
+namespace LorraLin.Common.Utils
+{
+	/// <summary>
+	/// DateTime helpers for values whose Kind may not have been set.
+	/// </summary>
+	public static class TimeUtils
+	{
+		/// <summary>
+		/// An Unspecified time is taken as UTC; a local one is converted.
+		/// </summary>
+		public static DateTime ToUtcAssumeUtc(DateTime time)
+		{
+			switch (time.Kind)
+			{
+				case DateTimeKind.Unspecified: return DateTime.SpecifyKind(time, DateTimeKind.Utc);
+				case DateTimeKind.Local: return time.ToUniversalTime();
+				default: return time;
+			}
+		}
+	}
+}
