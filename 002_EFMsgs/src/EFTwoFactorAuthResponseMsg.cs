@@ -18,7 +18,12 @@ namespace EFMsgs
             CodeExpired = 3,
             ErrorOnTwoFactorAuthentication = 4,
             SucessfullyRegistered = 5,
-            NotRegistered = 6
+            NotRegistered = 6,
+            // Names the client reads the same codes by.
+            OK = Accepted,
+            Success = Accepted,
+            Sucess_New_Token = SucessfullyRegistered,
+            NotOK = InvalidCode
         }
 
         private const string brokerFieldCode = "brCode";
@@ -179,8 +184,8 @@ namespace EFMsgs
 
         public override String ToString()
         {
+            // base.ToString() already starts with the header, so only the 2FA fields follow.
             StringBuilder parameterBuilder = new StringBuilder(base.ToString());
-            this.AppendHeader(parameterBuilder);
             if (this._broker != null)
                 EFMsg.AppendBodyField(parameterBuilder, brokerFieldCode, this._broker);
             if (this._detailsText != null)

@@ -573,6 +573,8 @@ namespace IxnoZa.Structures {
 		OpeningTime,
 		OpeningTimeRevised,
 		Other,
+		ContinuousTrading = 10,
+		ClosedOrDoesntExist = 11,
 		Inhibited = 99,
 		GroupClosed = 999,
 		/// <summary>
@@ -759,7 +761,8 @@ namespace IxnoZa.Structures {
 		PortfolioUpdateCashCarry,
 		TWAPXBEstOffer,
 		CashCarryOnClose,
-		MarketMakerFutures
+		MarketMakerFutures,
+		Fraction
 	}
 
 	/// <summary>
