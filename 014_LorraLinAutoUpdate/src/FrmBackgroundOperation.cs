@@ -1,5 +1,6 @@
 using System;
 using LorraLin.AutoUpdate.Properties;
+using LorraLin.Common.Utils;
 using LorraLin.Logging;
 using System.Collections.Generic;
 using System.Drawing;
@@ -55,7 +56,7 @@ namespace LorraLin.AutoUpdate
 
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new VoidDelegate(base.Show));
+				this.BeginInvoke(new DelegVoid(base.Show));
 			}
 			else
 				base.Show();
@@ -110,7 +111,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new ImageDelegate(SetImage), image);
+				this.BeginInvoke(new Deleg<Image>(SetImage), image);
 			}
 			else
 				pic.Image = image;
@@ -120,7 +121,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new StringDelegate(SetTitle), title);
+				this.BeginInvoke(new Deleg<string>(SetTitle), title);
 			}
 			else
 				this.Text = title;
@@ -130,7 +131,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new StringDelegate(SetLabel), label);
+				this.BeginInvoke(new Deleg<string>(SetLabel), label);
 			}
 			else
 				lblVersion.Text = String.Format(Resources.VersionX, label);
@@ -140,7 +141,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new StringDelegate(SetOperationDesc), value);
+				this.BeginInvoke(new Deleg<string>(SetOperationDesc), value);
 			}
 			else
 				lblOperationDesc.Text = value;
@@ -194,7 +195,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new IOperationIntDelegate(OperationFinished), operation, keepWindow);
+				this.BeginInvoke(new Deleg<IOperation, int>(OperationFinished), operation, keepWindow);
 			}
 			else
 			{
@@ -242,7 +243,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new StringDelegate(SetQuestionText), text);
+				this.BeginInvoke(new Deleg<string>(SetQuestionText), text);
 			}
 			else
 			{
@@ -284,7 +285,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new VoidDelegate(ClearQuestion));
+				this.BeginInvoke(new DelegVoid(ClearQuestion));
 			}
 			else
 			{
@@ -301,7 +302,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new ListViewItemDelegate(CreateTaskItem), item);
+				this.BeginInvoke(new Deleg<ListViewItem>(CreateTaskItem), item);
 			}
 			else
 			{
@@ -314,7 +315,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new ListViewItemStringDelegate(UpdateTaskItemText), item, text);
+				this.BeginInvoke(new Deleg<ListViewItem, string>(UpdateTaskItemText), item, text);
 			}
 			else
 			{
@@ -342,7 +343,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new ListViewItemIntDelegate(UpdateTaskItemImageIndex), item, imageIndex);
+				this.BeginInvoke(new Deleg<ListViewItem, int>(UpdateTaskItemImageIndex), item, imageIndex);
 			}
 			else
 			{

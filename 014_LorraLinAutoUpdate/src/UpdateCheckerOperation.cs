@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using LorraLin.Common;
+using LorraLin.Common.Utils;
 using LorraLin.Logging;
 
 namespace LorraLin.AutoUpdate
@@ -150,7 +151,7 @@ namespace LorraLin.AutoUpdate
 		{
 			if (_frm.InvokeRequired)
 			{
-				_frm.BeginInvoke(new VoidDelegate(UpdateAutoInstallTimer));
+				_frm.BeginInvoke(new DelegVoid(UpdateAutoInstallTimer));
 				return;
 			}
 			if (Log.HasTrace)
