@@ -46,7 +46,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to CheckingForUpdates.
+        ///   Looks up a localized string similar to Procurando atualizações.
         /// </summary>
         internal static string CheckingForUpdates {
             get {
@@ -55,7 +55,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to CheckingForUpdatesInX.
+        ///   Looks up a localized string similar to Procurando atualizações em {0}.
         /// </summary>
         internal static string CheckingForUpdatesInX {
             get {
@@ -74,7 +74,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to CopyingInstall.
+        ///   Looks up a localized string similar to Copiando o instalador.
         /// </summary>
         internal static string CopyingInstall {
             get {
@@ -83,7 +83,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to CurrentVersion.
+        ///   Looks up a localized string similar to Versão atual: {0}.
         /// </summary>
         internal static string CurrentVersion {
             get {
@@ -92,7 +92,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ErrorCopyingInstall.
+        ///   Looks up a localized string similar to Erro ao copiar o instalador.
         /// </summary>
         internal static string ErrorCopyingInstall {
             get {
@@ -101,7 +101,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ErrorDownloadingUpdateContactIt.
+        ///   Looks up a localized string similar to Erro ao baixar a atualização. Contate a equipe de TI..
         /// </summary>
         internal static string ErrorDownloadingUpdateContactIt {
             get {
@@ -110,7 +110,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ErrorExecutingUpdateContactIt.
+        ///   Looks up a localized string similar to Erro ao executar a atualização. Contate a equipe de TI..
         /// </summary>
         internal static string ErrorExecutingUpdateContactIt {
             get {
@@ -119,7 +119,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No.
+        ///   Looks up a localized string similar to Não.
         /// </summary>
         internal static string No {
             get {
@@ -128,7 +128,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NoUpdateAvailable.
+        ///   Looks up a localized string similar to Nenhuma atualização disponível.
         /// </summary>
         internal static string NoUpdateAvailable {
             get {
@@ -137,7 +137,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Path.
+        ///   Looks up a localized string similar to Caminho: {0}.
         /// </summary>
         internal static string Path {
             get {
@@ -156,7 +156,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to PleaseSelectAnUpdate.
+        ///   Looks up a localized string similar to Selecione uma atualização..
         /// </summary>
         internal static string PleaseSelectAnUpdate {
             get {
@@ -165,7 +165,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to TargetVersion.
+        ///   Looks up a localized string similar to Versão de destino: {0}.
         /// </summary>
         internal static string TargetVersion {
             get {
@@ -174,7 +174,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to TempPath.
+        ///   Looks up a localized string similar to Caminho temporário: {0}.
         /// </summary>
         internal static string TempPath {
             get {
@@ -193,7 +193,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Updates.
+        ///   Looks up a localized string similar to Atualizações.
         /// </summary>
         internal static string Updates {
             get {
@@ -202,7 +202,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Updating.
+        ///   Looks up a localized string similar to Atualizando.
         /// </summary>
         internal static string Updating {
             get {
@@ -211,7 +211,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to VersionX.
+        ///   Looks up a localized string similar to Versão {0}.
         /// </summary>
         internal static string VersionX {
             get {
@@ -220,7 +220,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to VersionXAvailableProgramWillBeRestarted.
+        ///   Looks up a localized string similar to A versão {0} está disponível. O programa será reiniciado para atualizar. Atualizar agora?.
         /// </summary>
         internal static string VersionXAvailableProgramWillBeRestarted {
             get {
@@ -229,7 +229,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to WaitingForUserAnswer.
+        ///   Looks up a localized string similar to Aguardando a resposta do usuário.
         /// </summary>
         internal static string WaitingForUserAnswer {
             get {
@@ -238,7 +238,7 @@ namespace LorraLin.AutoUpdate.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Yes.
+        ///   Looks up a localized string similar to Sim.
         /// </summary>
         internal static string Yes {
             get {
