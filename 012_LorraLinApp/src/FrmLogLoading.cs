@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Threading;
 using LorraLin.Common.Utils;
 using LorraLin.Common.Extensions;
-using LorraLin.Common.Debugging;
 using System.Diagnostics;
 
 namespace LorraLin.App
