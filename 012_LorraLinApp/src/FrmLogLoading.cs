@@ -5,7 +5,6 @@ using LorraLin.Logging;
 using System.Windows.Forms;
 using System.Threading;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Extensions;
 using System.Diagnostics;
 
 namespace LorraLin.App

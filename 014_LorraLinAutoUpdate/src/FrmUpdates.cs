@@ -267,14 +267,14 @@ namespace LorraLin.AutoUpdate
 			switch (icon)
 			{
 				case MessageBoxIcon.Hand:
-					level = Log.Level.ERROR;
+					level = Log.Level.Error;
 					break;
 				case MessageBoxIcon.Exclamation:
 				case MessageBoxIcon.Asterisk:
-					level = Log.Level.WARNING;
+					level = Log.Level.Warning;
 					break;
 				default:
-					level = Log.Level.INFO;
+					level = Log.Level.Info;
 					break;
 			}
 			MessageBoxButtons messageBoxButtons = buttons;
