@@ -94,7 +94,7 @@ namespace LorraLin.App.Fix
          if (valueToIdentify != null && _valuesToIdendifyActiveBlock.Contains(valueToIdentify))
          {  e.Abort = true;
             Log.Warning ("Msg ({0}) #{1} suppressed, tag {2}={3}: {4}", 
-                         fs.GetCodedIntEnum (FieldTag.MsgType, MsgType.DefaultInvalid).PrintDescAndValue(), 
+                         fs.GetCodedIntEnum (FieldTag.MsgType, MsgType.Unknown).PrintDescAndValue(), 
                          fs.GetInt (FieldTag.MsgSeqNum), 
                          TagToIdentifyBlockedMsgs.PrintDescAndValue(), 
                          valueToIdentify, 
@@ -125,14 +125,14 @@ namespace LorraLin.App.Fix
       {
          base.Load (client, elem);
          // Base Load reads Tag first. A missing identifying tag attribute becomes tag 0.
-         ExpectedValuesToBlockString = Utils.Xml.GetAttributeText(elem, "ValueToBlock");
-         TagToIdentifyBlockedMsgs = (FieldTag)Utils.Xml.GetAttributeInt(elem, "TagToIdentifyBlockedMsgs", 0);
+         ExpectedValuesToBlockString = Xml.GetAttributeText(elem, "ValueToBlock");
+         TagToIdentifyBlockedMsgs = (FieldTag)Xml.GetAttributeInt(elem, "TagToIdentifyBlockedMsgs", 0);
       }
       public override void Save(XmlElement elem)
       {
          base.Save(elem);
-         Utils.Xml.SetAttributeText(elem, "ValueToBlock", ExpectedValuesToBlockString);
-         Utils.Xml.SetAttributeInt(elem, "TagToIdentifyBlockedMsgs", (Int32)TagToIdentifyBlockedMsgs);
+         Xml.SetAttributeText(elem, "ValueToBlock", ExpectedValuesToBlockString);
+         Xml.SetAttributeInt(elem, "TagToIdentifyBlockedMsgs", (Int32)TagToIdentifyBlockedMsgs);
       }
       public Boolean HasValuesToIdentifyActiveBlock (String value)
       {  return _valuesToIdendifyActiveBlock.Contains (value);

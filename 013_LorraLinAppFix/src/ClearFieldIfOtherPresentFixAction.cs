@@ -47,11 +47,11 @@ namespace LorraLin.App.Fix
       }
       public override void Load(FixClient client, XmlElement elem)
       {  base.Load(client, elem);
-         _otherTag = (FieldTag)Utils.Xml.GetAttributeInt(elem, "OtherTag", 0);
+         _otherTag = (FieldTag)Xml.GetAttributeInt(elem, "OtherTag", 0);
       }
       public override void Save(XmlElement elem)
       {  base.Save(elem);
-         Utils.Xml.SetAttributeText(elem, "OtherTag", ((Int32)_otherTag).ToString());
+         Xml.SetAttributeText(elem, "OtherTag", ((Int32)_otherTag).ToString());
       }
       public override string ToString()
       {  return String.Format ("FieldRefOtherFixAction (Tag={0} OtherTag={1})", 

@@ -64,12 +64,12 @@ namespace LorraLin.App.Fix
 
       public virtual void Load(FixClient client, XmlElement elem)
       {
-         Tag = (FieldTag)Utils.Xml.GetAttributeInt(elem, "Tag", 0);
+         Tag = (FieldTag)Xml.GetAttributeInt(elem, "Tag", 0);
       }
       public virtual void Save(XmlElement elem)
       {
          // Saved as the decimal tag number so that Load can read it back with GetAttributeInt.
-         Utils.Xml.SetAttributeText(elem, "Tag", ((Int32)Tag).ToString());
+         Xml.SetAttributeText(elem, "Tag", ((Int32)Tag).ToString());
       }
       protected String ToDelimitedString (HashSet<String> h)
       {  if (h != null)
@@ -86,7 +86,7 @@ namespace LorraLin.App.Fix
             return new HashSet<String>();
 
          String[] valueParts = str.Split (new[] {';'}, StringSplitOptions.RemoveEmptyEntries);
-         var hs = Utils.Collections.BuildHashSet<String> (valueParts.Length);
+         var hs = Collections.BuildHashSet<String> (valueParts.Length);
          foreach (var val in valueParts)
             hs.Add (val.Trim());
          return hs;

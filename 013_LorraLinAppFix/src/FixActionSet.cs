@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using LorraLin.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Logging;
@@ -142,10 +143,10 @@ namespace LorraLin.App.Fix
       }
 
       public void Save(XmlElement elem)
-      {  XmlElement xmlactionsElem = Utils.Xml.GetOrCreateElement (elem, "Actions");
+      {  XmlElement xmlactionsElem = Xml.GetOrCreateElement (elem, "Actions");
          foreach (IFixAction action in _actions)
          {  String elemName = action.GetType().Name;
-            XmlElement actionElem = Utils.Xml.CreateNewElement (xmlactionsElem, elemName);
+            XmlElement actionElem = Xml.CreateNewElement (xmlactionsElem, elemName);
             action.Save (actionElem);
          }
       }

@@ -365,7 +365,7 @@ namespace LorraLin.App.Fix
 				break;
 			}
 			// Heartbeats are consumed here; they get no typed hook.
-			case MsgType.Beat:
+			case MsgType.Heartbeat:
 				break;
 			case MsgType.SecurityList:
 			{

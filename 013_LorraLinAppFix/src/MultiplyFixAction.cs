@@ -81,14 +81,14 @@ namespace LorraLin.App.Fix
 
       public override void Load(FixClient client, XmlElement elem)
       {  base.Load(client, elem);
-         String multiplierVal = Utils.Xml.GetAttributeText(elem, "multiplier");
+         String multiplierVal = Xml.GetAttributeText(elem, "multiplier");
          // On a failed parse, TryParse leaves _multiplier at 0, which would zero every value.
          if (!Double.TryParse (multiplierVal, NumberStyles.Float, CultureInfo.InvariantCulture, out _multiplier))
             Log.Error("Could not parse '{0}' to double in MultiplyFixAction.", multiplierVal);
       }
       public override void Save(XmlElement elem)
       {  base.Save(elem);
-         Utils.Xml.SetAttributeText(elem, "multiplier", _multiplier.ToString(CultureInfo.InvariantCulture));
+         Xml.SetAttributeText(elem, "multiplier", _multiplier.ToString(CultureInfo.InvariantCulture));
       }
       public override String ToString()
       {  return String.Format ("Value table for tag {0}: {1}", _tag, GetParameter(0));

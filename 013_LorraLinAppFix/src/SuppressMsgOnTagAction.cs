@@ -64,7 +64,7 @@ namespace LorraLin.App.Fix
             return false;
          e.Abort = true;
          Log.Warning ("Msg ({0}) #{1} suppressed, tag {2}={3}: {4}", 
-                      fs.GetCodedIntEnum (FieldTag.MsgType, MsgType.DefaultInvalid).PrintDescAndValue(), 
+                      fs.GetCodedIntEnum (FieldTag.MsgType, MsgType.Unknown).PrintDescAndValue(), 
                       fs.GetInt  (FieldTag.MsgSeqNum), 
                       Tag.PrintDescAndValue (), 
                       foundVal, 
@@ -75,12 +75,12 @@ namespace LorraLin.App.Fix
       public override void Load(FixClient client, XmlElement elem)
       {
          base.Load (client, elem);
-         ValuesToSuppressString = Utils.Xml.GetAttributeText(elem, "ValuesToSuppress");
+         ValuesToSuppressString = Xml.GetAttributeText(elem, "ValuesToSuppress");
       }
       public override void Save(XmlElement elem)
       {
          base.Save(elem);
-         Utils.Xml.SetAttributeText(elem, "ValuesToSuppress", ValuesToSuppressString);
+         Xml.SetAttributeText(elem, "ValuesToSuppress", ValuesToSuppressString);
       }
       public override String ToString()
       {  return String.Format("SuppressMsgAction {0}: ValuesToSuppress={1} ", _tag, ValuesToSuppressString ?? "null");

@@ -19,5 +19,10 @@ namespace LorraLin.ClientServer
         ShortLived = AutoStartAndStop,
         LongLived = AutoStart,
         AlwaysOn = AutoStart,
+
+        /// <summary>
+        /// A server's poll thread: nothing starts it explicitly, so it runs while it has receivers.
+        /// </summary>
+        Background = AutoStartAndStop,
     }
 }

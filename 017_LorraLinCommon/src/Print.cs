@@ -522,7 +522,7 @@ namespace LorraLin.Common
             return sb.ToString();
         }
 
-        public static string PrintEnumerable(IEnumerable e, string separator)
+        public static string PrintEnumerable(this IEnumerable e, string separator)
         {
             return PrintEnumerable(e, separator, int.MaxValue);
         }
@@ -919,7 +919,7 @@ namespace LorraLin.Common
             }
         }
 
-        public static string PrintEnumerableFormat(IEnumerable e, string format, string separator)
+        public static string PrintEnumerableFormat(this IEnumerable e, string format, string separator)
         {
             var sb = new StringBuilder(format.Length + separator.Length);
             PrintEnumerableFormat(sb, e, format, separator);

@@ -28,7 +28,7 @@ namespace LorraLin.Fix
         /// <summary>
         /// Name and number, e.g. "Side(54)".
         /// </summary>
-        public static string PrintDescAndValue<T>(T value) where T : struct, IConvertible
+        public static string PrintDescAndValue<T>(this T value) where T : struct, IConvertible
         {
             return value + "(" + value.ToInt64(null) + ")";
         }

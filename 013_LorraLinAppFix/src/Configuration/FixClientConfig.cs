@@ -6,7 +6,6 @@ using System.Text;
 using System.Xml.Serialization;
 using System.Xml;
 using LorraLin.App.Fix;
-using LorraLin.Common.Ext;
 
 namespace LorraLin.App.Fix.Configuration
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using LorraLin.Common.Native;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Logging;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
-using LorraLin.Common.Ext;
 
 
 namespace LorraLin.App.Fix.UI

@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
-using LorraLin.App.UI.Common.Utils;
-using LorraLin.App.UI.Common.Markets;
 
 
 namespace LorraLin.App.Fix.UI

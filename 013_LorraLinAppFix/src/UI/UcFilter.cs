@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using LorraLin.Common.Utils;
 using LorraLin.Common;
 using LorraLin.DataView;
-using LorraLin.Common.GridUtil;
 using System.Xml;
 using System.Collections;
 using System.Linq;

@@ -23,5 +23,13 @@ namespace LorraLin.Common.Utils
         {
             return (a & b) != 0;
         }
+
+        /// <summary>
+        /// True when value equals any of values.
+        /// </summary>
+        public static bool In<T>(this T value, params T[] values)
+        {
+            return System.Array.IndexOf(values, value) >= 0;
+        }
     }
 }

@@ -1062,7 +1062,7 @@ namespace LorraLin.Common.Utils
         /// </summary>
         /// <param name="str">String to be checked</param>
         /// <returns>True if null, empty, or with whitespace only</returns>
-        public static bool IsNullOrWhiteSpace(string str)
+        public static bool IsNullOrWhiteSpace(this string str)
         {
             return String.IsNullOrWhiteSpace(str);
         }

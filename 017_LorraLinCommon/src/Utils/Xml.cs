@@ -11,7 +11,7 @@ namespace LorraLin.Common.Utils {
     /// </summary>
     /// <param name="baseNode">Nó do XML onde ele será adicionado</param>
     /// <param name="path">nome do elemento a ser adicionado</param>
-    public static XmlElement CreateNewElement( XmlNode baseNode, string path ) {
+    public static XmlElement CreateNewElement( this XmlNode baseNode, string path ) {
       return CreateNewElement( baseNode.OwnerDocument, baseNode, path );
     }
 
@@ -51,7 +51,7 @@ namespace LorraLin.Common.Utils {
       return node.Attributes[attributeName];
     }
 
-    public static string GetAttributeText( XmlNode node, string attributeName ) {
+    public static string GetAttributeText( this XmlNode node, string attributeName ) {
       if ( node.Attributes == null ) {
         return null;
       }
@@ -80,7 +80,7 @@ namespace LorraLin.Common.Utils {
       return null;
     }
 
-    public static bool GetAttributeBool( XmlNode node, string attributeName, bool defaultValue ) {
+    public static bool GetAttributeBool( this XmlNode node, string attributeName, bool defaultValue ) {
       if ( node.Attributes == null ) {
         return defaultValue;
       }
@@ -104,7 +104,7 @@ namespace LorraLin.Common.Utils {
       }
     }
 
-    public static bool SetAttributeText( XmlNode node, string attributeName, string value ) {
+    public static bool SetAttributeText( this XmlNode node, string attributeName, string value ) {
       // node.Attributes is null for non-element nodes, so this method and GetAttributeInt throw
       // there, whereas GetAttributeText returns null.
       XmlAttribute attribute = node.Attributes[attributeName];
@@ -131,7 +131,7 @@ namespace LorraLin.Common.Utils {
     /// <param name="attributeName">nome do atributo que desejamos ler</param>
     /// <param name="defaultValue">valor default que será retornado caso nao seja encontrado ou não seja um inteiro</param>
     /// <returns>retorna o valor encontrado correspondente ao atributo do node entrado ou o valor default</returns>
-    public static int GetAttributeInt( XmlNode node, string attributeName, int defaultValue ) {
+    public static int GetAttributeInt( this XmlNode node, string attributeName, int defaultValue ) {
       XmlAttribute attribute = node.Attributes[attributeName];
       if ( attribute == null ) {
         return defaultValue;
@@ -159,7 +159,7 @@ namespace LorraLin.Common.Utils {
       return value;
     }
 
-    public static bool SetAttributeBool( XmlNode node, string attributeName, bool value ) {
+    public static bool SetAttributeBool( this XmlNode node, string attributeName, bool value ) {
       string sState;
       if ( value ) {
         // Flags are written as "Y" or "N", which GetAttributeBool reads back; GetElementBool uses
@@ -277,7 +277,7 @@ namespace LorraLin.Common.Utils {
     /// </summary>
     /// <param name="baseNode">Nó inicial onde serão derivadas as operações</param>
     /// <param name="path">path que será procurado</param>
-    public static XmlElement GetElement( XmlNode baseNode, string path ) {
+    public static XmlElement GetElement( this XmlNode baseNode, string path ) {
       // This check comes first because the OwnerDocument lookup on the next line needs a non-null
       // baseNode.
       if ( baseNode == null ) {
@@ -433,7 +433,7 @@ namespace LorraLin.Common.Utils {
       return node as XmlElement;
     }
 
-    public static XmlElement GetOrCreateElement( XmlNode baseNode, string path ) {
+    public static XmlElement GetOrCreateElement( this XmlNode baseNode, string path ) {
       return GetOrCreateElement( baseNode.OwnerDocument, baseNode, path );
     }
 
