@@ -9,11 +9,10 @@ namespace LorraLin.Fix.Text {
     public partial class FixEncoder {
         /// <summary>
         /// Encodes the fields from e's current one (from its first when e has not started) to the
-        /// end, and returns the sum of the bytes written, modulo 256. Preencoded data goes out as
-        /// it is.
+        /// end, and returns the sum of all bytes in the builder, modulo 256 (the CheckSum of what
+        /// is there so far). Preencoded data goes out as it is.
         /// </summary>
         private byte ToBytes(ArrayBuilder<byte> bytes, IEnumerator<KeyValuePair<FieldTag, IData>> e) {
-            int start = bytes.Length;
             if (e.Current.Value == null && !e.MoveNext()) {
                 return 0;
             }
@@ -50,7 +49,7 @@ namespace LorraLin.Fix.Text {
                 }
                 Append(bytes, Util.SOH);
             } while (e.MoveNext());
-            return Utils.CalcChecksum(bytes.Array, start, bytes.Length - start);
+            return Utils.CalcChecksum(bytes.Array, 0, bytes.Length);
         }
     }
 }
