@@ -10,7 +10,8 @@ namespace LorraLin.Fix.Text {
         /// <summary>
         /// Encodes the fields from e's current one (from its first when e has not started) to the
         /// end, and returns the sum of all bytes in the builder, modulo 256 (the CheckSum of what
-        /// is there so far). Preencoded data goes out as it is.
+        /// is there so far). BodyLength and CheckSum held by the message are left out, as the
+        /// encoder writes its own; preencoded data goes out as it is.
         /// </summary>
         private byte ToBytes(ArrayBuilder<byte> bytes, IEnumerator<KeyValuePair<FieldTag, IData>> e) {
             if (e.Current.Value == null && !e.MoveNext()) {
@@ -18,6 +19,9 @@ namespace LorraLin.Fix.Text {
             }
             do {
                 IData data = e.Current.Value;
+                if (e.Current.Key == FieldTag.BodyLength || e.Current.Key == FieldTag.CheckSum) {
+                    continue;
+                }
                 if (data is PreencodedBytesData preencoded) {
                     Append(bytes, preencoded.Data);
                     continue;
