@@ -6,7 +6,6 @@ using LorraLin.Common.Utils;
 using LorraLin.Common;
 using LorraLin.Common.Bits;
 using LorraLin.Logging;
-using LorraLin.ClientServer.Binary.Messages.FIXEmul;
 
 namespace LorraLin.ClientServer.Binary {
 	public class BinaryDeserializer : IDeserializer {
@@ -107,7 +106,7 @@ namespace LorraLin.ClientServer.Binary {
 			};
 		}
 
-		public virtual String GetMsgTypeDesc(MsgType msgType) {
+		public virtual string GetMsgTypeDesc(MsgType msgType) {
 			switch (msgType) {
 				case MsgType.Heartbeat:
 					return "Heartneat (" + (uint)msgType + ")";
@@ -123,7 +122,7 @@ namespace LorraLin.ClientServer.Binary {
 					return name != num ? name + "(" + num + ")" : num;
 			}
 		}
-		public virtual String GetMsgTypeDesc(uint msgType) {
+		public virtual string GetMsgTypeDesc(uint msgType) {
 			return GetMsgTypeDesc((MsgType)msgType);
 		}
 		public virtual void OnBinSetMessage(Object sender, StructuredTextNessage msg) {
@@ -149,7 +148,7 @@ namespace LorraLin.ClientServer.Binary {
 			byte b;
 			var start = pos;
 			var c = start;
-			String nodeName;
+			string nodeName;
 			if (bytes[c] != '{') {
 				while (true) {
 					b = bytes[c];
@@ -183,13 +182,13 @@ namespace LorraLin.ClientServer.Binary {
 						break;
 					}
 					if (bytes[pos] != ',') {
-						throw new ApplicationException(String.Format("Unexpected char '{0}' at position {1} of {2}", (char)bytes[pos], pos, BinarySerializer.ENCODING.GetString(bytes, 0, bytes.Length)));
+						throw new ApplicationException(string.Format("Unexpected char '{0}' at position {1} of {2}", (char)bytes[pos], pos, BinarySerializer.ENCODING.GetString(bytes, 0, bytes.Length)));
 					}
 					pos++;
 				}
 			} else {
 				c = pos;
-				String value;
+				string value;
 				if (bytes[c] != '"') {
 					for (; ; ) {
 						b = bytes[c];

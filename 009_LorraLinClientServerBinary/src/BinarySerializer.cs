@@ -16,7 +16,7 @@ namespace LorraLin.ClientServer.Binary {
 		public static readonly System.Text.Encoding ENCODING = System.Text.Encoding.UTF8;
 		public static readonly Char[] ValueTerminators = new Char[] { ',', '}' };
 		private IContainerSerializer _containerSerializer;
-		private String _lastSerializeInfo;
+		private string _lastSerializeInfo;
 		private Object _syncRoot = new Object();
 
 		public BinarySerializer() {
@@ -51,7 +51,7 @@ namespace LorraLin.ClientServer.Binary {
 			}
 		}
 
-		public String LastSerializeInfo {
+		public string LastSerializeInfo {
 			get {
 				return _lastSerializeInfo;
 			}
@@ -161,7 +161,7 @@ namespace LorraLin.ClientServer.Binary {
 			}
 			var decompressedSize = pos - lastContainerHeaderPos;
 			switch (msg.Compression) {
-				case Container.CompressionOption.Uncompressed:
+				case Container.CompressionOption.None:
 					var sizeOfMsg = 1 + (Int32)VarInt.GetUIntSize((UInt32)(MsgType.Container));
 
 					var fullMsgSize = decompressedSize + sizeOfMsg;
@@ -182,7 +182,7 @@ namespace LorraLin.ClientServer.Binary {
 							var bytesArra = memWriter.ToArray();
 						}
 					}
-					_lastSerializeInfo = String.Format("Uncompressed size: " + Print.PrintByteSize(pos - lastContainerHeaderPos) + ". ");
+					_lastSerializeInfo = string.Format("Uncompressed size: " + Print.PrintByteSize(pos - lastContainerHeaderPos) + ". ");
 					break;
 				default:
 					throw new ArgumentException("Uk");
@@ -229,7 +229,7 @@ namespace LorraLin.ClientServer.Binary {
 		public bool CheckCalculatedAndWrittenMsgSize(IMessage msg, IMessage lastMsg, ref Byte[] bytes, Int32 calculatedMsgSize, Int32 startAfterMsgSize, ref Int32 msgEnd) {
 			Int32 diff = msgEnd - startAfterMsgSize;
 			if (calculatedMsgSize < diff) {
-				var errStr = String.Format("Binary MsgSize overflow for message {0}. Will transmitting only the calculated {1}, and skip the end of {2} that were written. Message: [{3}] LastMsg: [{4}].", msg.MsgType, Print.PrintByteSize(calculatedMsgSize), Print.PrintByteSize(diff, 0), msg, lastMsg);
+				var errStr = string.Format("Binary MsgSize overflow for message {0}. Will transmitting only the calculated {1}, and skip the end of {2} that were written. Message: [{3}] LastMsg: [{4}].", msg.MsgType, Print.PrintByteSize(calculatedMsgSize), Print.PrintByteSize(diff, 0), msg, lastMsg);
 				LorraLin.Logging.Log.Error(errStr);
 				switch (_correctMsgSize) {
 					case CorrectOptions.Fix:
@@ -241,7 +241,7 @@ namespace LorraLin.ClientServer.Binary {
 
 				return false;
 			} else if (calculatedMsgSize > diff) {
-				var errStr = String.Format("Binary MsgSize underflow for message {0} CORRECTED. Calculated {1} but {2} were written. Message: [{3}] LastMsg: [{4}].", msg.MsgType, Print.PrintByteSize(calculatedMsgSize), Print.PrintByteSize(diff, 0), msg, lastMsg);
+				var errStr = string.Format("Binary MsgSize underflow for message {0} CORRECTED. Calculated {1} but {2} were written. Message: [{3}] LastMsg: [{4}].", msg.MsgType, Print.PrintByteSize(calculatedMsgSize), Print.PrintByteSize(diff, 0), msg, lastMsg);
 				msgEnd = startAfterMsgSize + diff;
 				LorraLin.Logging.Log.Error(errStr);
 				switch (_correctMsgSize) {
@@ -346,7 +346,7 @@ namespace LorraLin.ClientServer.Binary {
 			}
 		}
 
-		protected String GetEmptyStringIfNull(String s) {
+		protected string GetEmptyStringIfNull(string s) {
 			if (s != null)
 				return s;
 			return "";

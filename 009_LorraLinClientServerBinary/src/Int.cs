@@ -52,7 +52,7 @@ namespace LorraLin.ClientServer.Binary {
 		public static Byte GetUint8(Byte[] bytes, ref int pos) {
 			return bytes[pos++];
 		}
-		public static void SetUInt8(UInt32 value, ref byte[] bytes, ref int pos, int resizeIncrement) {
+		public static void SetUInt8(UInt32 value, ref byte[] bytes, ref int pos, int resizeIncrement = 0) {
 			BinarySerializer.CheckArraySizeAndResize(ref bytes, pos, 1, resizeIncrement);
 			bytes[pos++] = (Byte)value;
 		}

@@ -15,7 +15,7 @@ namespace LorraLin.ClientServer.Binary {
 		/// identically as one zero byte. Capacity is value length plus terminator plus
 		/// resizeIncrement.
 		/// </summary>
-		public static void SetAsciiStringNullTerm(string value, ref byte[] bytes, ref int pos, int resizeIncrement) {
+		public static void SetAsciiStringNullTerm(string value, ref byte[] bytes, ref int pos, int resizeIncrement = 0) {
 			if(value == null)
 				value = "";
 			BinarySerializer.CheckArraySizeAndResize(ref bytes, pos, value.Length + 1 + resizeIncrement);
@@ -62,7 +62,7 @@ namespace LorraLin.ClientServer.Binary {
 		/// VarInt, then only the differing tail. Example: "abcd" after "abxy" writes 2, then "cd"
 		/// and a zero byte.
 		/// </summary>
-		public static void SetAsciiStringNullTermTrimLast(string value, string lastValue, ref byte[] bytes, ref int pos, int resizeIncrement) {
+		public static void SetAsciiStringNullTermTrimLast(string value, string lastValue, ref byte[] bytes, ref int pos, int resizeIncrement = 0) {
 			if(value == null)
 				value = "";
 			if(lastValue == null)

@@ -18,7 +18,7 @@ namespace LorraLin.ClientServer.Binary {
 			_bits = new byte[1];
 		}
 		
-		public VarBitmap(int size, bool autoResize) {
+		public VarBitmap(int size, bool autoResize = true) {
 			_bits = new byte[size];
 			_autoResize = autoResize;
 		}
@@ -212,7 +212,7 @@ namespace LorraLin.ClientServer.Binary {
 			
 		}
 		
-		public VarBitmap(int size, bool autoResize) : base(size, autoResize) {
+		public VarBitmap(int size, bool autoResize = true) : base(size, autoResize) {
 			
 		}
 		

@@ -3,6 +3,10 @@ using LorraLin.Common;
 using LorraLin.Common.Utils;
 using System;
 using System.Collections.Generic;
+using static LorraLin.ClientServer.Binary.VarInt;
+using static LorraLin.ClientServer.Binary.Int;
+using static LorraLin.ClientServer.Binary.Double;
+using static LorraLin.ClientServer.Binary.String;
 
 namespace LorraLin.ClientServer.Binary.MD
 {

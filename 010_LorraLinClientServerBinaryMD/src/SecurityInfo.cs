@@ -303,7 +303,7 @@ namespace LorraLin.ClientServer.Binary.MD
             sb.Append(Symbol);
             sb.Append("'");
 
-            if (!String.IsNullOrEmpty(Asset))
+            if (!string.IsNullOrEmpty(Asset))
             {
                 sb.Append(" Asset='");
                 sb.Append(Asset);

@@ -1065,7 +1065,7 @@ namespace LorraLin.ClientServer.EFFix {
 
 		public override string ToString() {
 			var sb = new StringBuilder("EFFixClient", 16);
-			if (!String.IsNullOrEmpty(Name)) {
+			if (!string.IsNullOrEmpty(Name)) {
 				sb.Append(" Name: ");
 				sb.Append(Name);
 			}
@@ -1279,7 +1279,7 @@ namespace LorraLin.ClientServer.EFFix {
 			}
 			if (msg.Module == SystemModule.Gateway || msg.Module == SystemModule.Feed) {
 				string description = msg.Description;
-				if (!String.IsNullOrEmpty(description)) {
+				if (!string.IsNullOrEmpty(description)) {
 					var strings = description.Split('|');
 					foreach (string item in strings) {
 						if (item.StartsWith("tick:")) {
@@ -1522,9 +1522,9 @@ namespace LorraLin.ClientServer.EFFix {
 			} else {
 				StopInternal();
 				if (msg.DetailsText == null) {
-					LastMessage = String.Format("Login rejected: {0}", msg.SessionRejectReason);
+					LastMessage = string.Format("Login rejected: {0}", msg.SessionRejectReason);
 				} else {
-					LastMessage = String.Format("Login rejected: {0} ({1})", msg.SessionRejectReason,
+					LastMessage = string.Format("Login rejected: {0} ({1})", msg.SessionRejectReason,
 						RecoverUnicodeFromUtf7(msg.DetailsText));
 				}
 				SetStatus(ConnectionStatus.Error);
@@ -1553,9 +1553,9 @@ namespace LorraLin.ClientServer.EFFix {
 					SetStatus(ConnectionStatus.Started);
 				} else {
 					if (msg.DetailsText == null) {
-						LastMessage = String.Format("Two factor authentication rejected: {0}", msg.SessionRejectReason);
+						LastMessage = string.Format("Two factor authentication rejected: {0}", msg.SessionRejectReason);
 					} else {
-						LastMessage = String.Format("Two factor authentication rejected: {0} ({1})", msg.SessionRejectReason,
+						LastMessage = string.Format("Two factor authentication rejected: {0} ({1})", msg.SessionRejectReason,
 							RecoverUnicodeFromUtf7(msg.DetailsText));
 					}
 
@@ -1579,11 +1579,11 @@ namespace LorraLin.ClientServer.EFFix {
 			switch (msg.NotifyCode) {
 				case NotifyCodes.RequestLogonChallenge:
 					string challenge = msg.Text;
-					if (challenge != null && String.IsNullOrEmpty(_remoteServerName)) {
+					if (challenge != null && string.IsNullOrEmpty(_remoteServerName)) {
 						int idx = challenge.IndexOf('|');
 						var rsn = challenge.Substring(0, idx);
 						_remoteServerName = rsn;
-						string extraMsg = !String.IsNullOrEmpty(rsn) ? " (IS: " + rsn + ")" : null;
+						string extraMsg = !string.IsNullOrEmpty(rsn) ? " (IS: " + rsn + ")" : null;
 						LastMessage = LastMessage + extraMsg;
 					}
 
@@ -1595,7 +1595,7 @@ namespace LorraLin.ClientServer.EFFix {
 						msgToSend.SetChallengePassword(_sha1Password, challenge);
 						msgToSend.TraderPasswordSha1 = null;
 						if (ProtocolVersionToServer < 80) {
-							Log.Error(String.Format("LogonRequest.ChallengePassword is not supported in ProtocolVesion {0} < 80", ProtocolVersionToServer));
+							Log.Error(string.Format("LogonRequest.ChallengePassword is not supported in ProtocolVesion {0} < 80", ProtocolVersionToServer));
 						}
 						var evt = BeforeSendLogonRequest;
 						if (evt != null) {
@@ -1624,14 +1624,14 @@ namespace LorraLin.ClientServer.EFFix {
 
 
 		private void SendLogonRequest(EFSystemLogonRequestMsg msg) {
-			string extraMsg = !String.IsNullOrEmpty(_remoteServerName) ? " (IS: " + _remoteServerName + ")" : null;
+			string extraMsg = !string.IsNullOrEmpty(_remoteServerName) ? " (IS: " + _remoteServerName + ")" : null;
 			LastMessage = Properties.Resources.SendingLoginRequest + "..." + extraMsg;
 			_sender.Send(msg);
 			LastMessage = Properties.Resources.WaitingForLoginResponse + "..." + extraMsg;
 		}
 
 		private void SendSSOLogonRequest(EFSingleSignOnMsg msg) {
-			string extraMsg = !String.IsNullOrEmpty(_remoteServerName) ? " (IS: " + _remoteServerName + ")" : null;
+			string extraMsg = !string.IsNullOrEmpty(_remoteServerName) ? " (IS: " + _remoteServerName + ")" : null;
 			LastMessage = Properties.Resources.SendingLoginRequest + "..." + extraMsg;
 			_sender.Send(msg);
 			LastMessage = Properties.Resources.WaitingForLoginResponse + "..." + extraMsg;
@@ -1715,7 +1715,7 @@ namespace LorraLin.ClientServer.EFFix {
 		}
 
 		protected IList<IAction> OnConnectionErrorListActions(object context) {
-			return new List<IAction>() { new StaticAction(String.Format("Reconnect {0}", Name), OnUserRequestReconnect) };
+			return new List<IAction>() { new StaticAction(string.Format("Reconnect {0}", Name), OnUserRequestReconnect) };
 		}
 
 
@@ -1950,13 +1950,13 @@ namespace LorraLin.ClientServer.EFFix {
 			msg.SimulateLoginAs = _simulateLoginAs;
 			msg.Module = _sentSystemModule;
 			msg.SupervisorMode = _requestSupervisor;
-			if (!String.IsNullOrEmpty(_enteringFirm)) {
+			if (!string.IsNullOrEmpty(_enteringFirm)) {
 				msg.EnteringFirm = _enteringFirm;
 			}
-			if (!String.IsNullOrEmpty(_enteringFirmName)) {
+			if (!string.IsNullOrEmpty(_enteringFirmName)) {
 				msg.EnteringFirmName = _enteringFirmName;
 			}
-			if (!String.IsNullOrEmpty(_language)) {
+			if (!string.IsNullOrEmpty(_language)) {
 				msg.Language = _language;
 			}
 
@@ -2025,21 +2025,21 @@ namespace LorraLin.ClientServer.EFFix {
             msg.Module = _sentSystemModule;
             msg.SupervisorMode = _requestSupervisor;
 
-            if (!String.IsNullOrEmpty(_ssoToken)) {
+            if (!string.IsNullOrEmpty(_ssoToken)) {
                 msg.SSOToken = _ssoToken;
             }
 
-            if (!String.IsNullOrEmpty(_networkLogin)) {
+            if (!string.IsNullOrEmpty(_networkLogin)) {
                 msg.NetworkLogin = _networkLogin;
             }
 
-            if (!String.IsNullOrEmpty(_enteringFirm)) {
+            if (!string.IsNullOrEmpty(_enteringFirm)) {
                 msg.EnteringFirm = _enteringFirm;
             }
-            if (!String.IsNullOrEmpty(_enteringFirmName)) {
+            if (!string.IsNullOrEmpty(_enteringFirmName)) {
                 msg.EnteringFirmName = _enteringFirmName;
             }
-            if (!String.IsNullOrEmpty(_language)) {
+            if (!string.IsNullOrEmpty(_language)) {
                 msg.Language = _language;
             }
 

@@ -96,7 +96,7 @@ namespace LorraLin.ClientServer.EFFix
 
         public double LogonTimeout
         {
-            // In milliseconds. Double.MaxValue (the default) disables the timeout check, because
+            // In milliseconds. double.MaxValue (the default) disables the timeout check, because
             // no timer is created.
             get { return _logonTimeout; }
             set
@@ -104,7 +104,7 @@ namespace LorraLin.ClientServer.EFFix
                 _logonTimeout = value;
                 // Setting MaxValue after a timer already exists leaves the timer running. Entries
                 // then never expire, because the elapsed time never reaches MaxValue.
-                if(value != Double.MaxValue)
+                if(value != double.MaxValue)
                 {
                     if(_pendingLoginTimer == null)
                     {
@@ -337,10 +337,10 @@ namespace LorraLin.ClientServer.EFFix
                             {
                                 // The message is logged only for clients with no user name and no
                                 // suppressed address. Stop is called either way.
-                                if(String.IsNullOrEmpty(client.Username) && (SupressPrintsForAddresses == null || !SupressPrintsForAddresses.Contains(client.FixedAddress)))
+                                if(string.IsNullOrEmpty(client.Username) && (SupressPrintsForAddresses == null || !SupressPrintsForAddresses.Contains(client.FixedAddress)))
                                 {
                                     string partialData = client.PartialLineString;
-                                    if(!String.IsNullOrEmpty(partialData))
+                                    if(!string.IsNullOrEmpty(partialData))
                                         partialData = " Partial data received: [" + partialData + "].";
                                     Log.Write(
                                         StopClientThanHasNotSentLogonLevel,
@@ -381,7 +381,7 @@ namespace LorraLin.ClientServer.EFFix
         }
 
         private IListener _listener;
-        private double _logonTimeout = Double.MaxValue;
+        private double _logonTimeout = double.MaxValue;
         private Log.Level _stopClientThanHasNotSentLogonLevel = Log.Level.Error;
         private ICollection<string> _supressPrintsForAddresses;
         private Queue<tuple<DateTime, EFFixClient>> _pendingLoginClients = new Queue<tuple<DateTime, EFFixClient>>();

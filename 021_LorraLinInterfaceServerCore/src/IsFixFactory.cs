@@ -33,7 +33,7 @@ namespace LorraLin.InterfaceServer.Core
         /// Redirects the base factory's OrderMassStatusRequest creation to the mapper-based
         /// version.
         /// </summary>
-        public override IOrderMassStatusRequest NewOrderMassStatusRequest()
+        public override LorraLin.Fix.IOrderMassStatusRequest NewOrderMassStatusRequest()
         {
             return NewEmsOrderMassStatusRequest();
         }

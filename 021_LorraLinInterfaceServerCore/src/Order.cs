@@ -86,9 +86,10 @@ namespace LorraLin.InterfaceServer.Core
 
     public ReportType ReportType
     {
+      get => _fields.GetCodedIntEnum(ReportType_Field, ReportType.Undefined);
       set
       {
-        ((IWriteableFieldSet) _fields).SetCodedIntEnum(ReportType_Field, value, ReportType.Normal);
+        ((IWriteableFieldSet) _fields).SetCodedIntEnum(ReportType_Field, value, ReportType.Undefined);
       }
     }
 
@@ -342,6 +343,7 @@ namespace LorraLin.InterfaceServer.Core
 
     public System.Nullable<int> AccountID
     {
+      get => _fields.GetInt(AccountID_Field);
       set => ((IWriteableFieldSet) _fields).SetInt(AccountID_Field, value);
     }
 

@@ -11,11 +11,15 @@ namespace LorraLin.InterfaceServer.Core
   {
     /// <summary>
     /// ParentOrderID shares tag 6002 with Order.ParentOrderID_Field; HistorySource uses 6012, the
-    /// tag Order uses for AssignedQtyRemarks.
+    /// tag Order uses for AssignedQtyRemarks. The Ems request type is written in MassStatusReqType
+    /// (585), whose values it extends; the time range takes two tags of its own.
     /// </summary>
     public const FieldTag
       ParentOrderID_Field = (FieldTag) 6002,
-      HistorySource_Field = (FieldTag) 6012;
+      HistorySource_Field = (FieldTag) 6012,
+      StartTime_Field = (FieldTag) 6013,
+      EndTime_Field = (FieldTag) 6014,
+      MassStatusReqReq_Field = FieldTag.MassStatusReqType;
     /// <summary>
     /// Marker texts, written in angle brackets so they stand apart from ordinary history data.
     /// </summary>
@@ -41,10 +45,9 @@ namespace LorraLin.InterfaceServer.Core
 
     public EmsMassStatusReqType EmsMassStatusReqType
     {
-      // Reads and writes through MassStatusReqReq_Field, with default(MassStatusReqType) as the
-      // default value.
-      get => _fields.GetIntEnum(MassStatusReqReq_Field, default(MassStatusReqType));
-      set => ((IWriteableFieldSet) _fields).SetIntEnum(MassStatusReqReq_Field, value, default(MassStatusReqType));
+      // Reads and writes through MassStatusReqReq_Field, with Undefined (0) as the default value.
+      get => _fields.GetIntEnum(MassStatusReqReq_Field, default(EmsMassStatusReqType));
+      set => ((IWriteableFieldSet) _fields).SetIntEnum(MassStatusReqReq_Field, value, default(EmsMassStatusReqType));
     }
 
     public HistorySources HistorySource

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using IxnoZa.Structures;
 using LorraLin.ClientServer.Binary;
+using String = LorraLin.ClientServer.Binary.String;
 using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.ClientServer.EFFix.Binary.Messages;

@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Threading;
+using LorraLin.ClientServer;
+using LorraLin.Common.Utils;
+using LorraLin.Fix;
+
+namespace LorraLin.Broker
+{
+	/// <summary>
+	/// Sends orders as FIX messages over a FIX connection and turns the execution reports it
+	/// receives into orders, raised through Execution.
+	/// </summary>
+	public class Broker : IBroker
+	{
+		/// <summary>
+		/// Raised for every execution report received, with the order built from it.
+		/// </summary>
+		public event Deleg<Broker, IOrder, IExecutionReport> Execution;
+
+		protected IFixClient _fixClient;
+		protected IFixSender _fixSender;
+		protected FixReceiver _fixReceiver;
+		protected IFixFactory _factory;
+		protected IFieldIndexMapper _indexMapper = new FieldIndexMapper(true);
+
+		private static int _lastClOrdId;
+		private readonly Dictionary<string, IOrder> _confirmedOrders = new Dictionary<string, IOrder>();
+
+		public Broker()
+		{
+		}
+
+		public Broker(FixClient client)
+			: this(client.Sender, client.Receiver, client.Factory)
+		{
+			_fixClient = client;
+		}
+
+		public Broker(IFixSender sender, FixReceiver receiver, IFixFactory factory)
+		{
+			_fixSender = sender;
+			_fixReceiver = receiver;
+			_factory = factory;
+			_fixReceiver.ExecutionReport += OnExecutionReport;
+		}
+
+		public virtual ConnectionStatus Status => _fixClient.Status;
+
+		public virtual IOrder NewOrder()
+		{
+			return new Order(new DefaultMappedFieldSet(_indexMapper));
+		}
+
+		/// <summary>
+		/// Sends the order as a NewOrderSingle; an order without ClOrdID gets one.
+		/// </summary>
+		public virtual IOrder SendNewOrder(IOrder order)
+		{
+			if (order.ClOrdID == null)
+				order.ClOrdID = GenerateClOrdId(order);
+			INewOrderSingle msg = _factory.NewNewOrderSingle();
+			msg.CopyFields((IFieldMapper)order, true);
+			_fixSender.Send(msg);
+			return order;
+		}
+
+		/// <summary>
+		/// Sends an OrderCancelReplaceRequest with the order's fields and a new ClOrdID.
+		/// </summary>
+		public virtual void ReplaceOrder(IOrder order)
+		{
+			IOrderCancelReplaceRequest msg = _factory.NewOrderCancelReplaceRequest();
+			msg.CopyFields((IFieldMapper)order, true);
+			msg.OrigClOrdID = GetOrigClOrdId(order);
+			msg.ClOrdID = GenerateClOrdId(order);
+			_fixSender.Send(msg);
+		}
+
+		public virtual void CancelOrder(IOrder order)
+		{
+			IOrderCancelRequest msg = _factory.NewOrderCancelRequest();
+			msg.CopyFields((IFieldMapper)order, true);
+			msg.OrigClOrdID = GetOrigClOrdId(order);
+			msg.ClOrdID = GenerateClOrdId(order);
+			_fixSender.Send(msg);
+		}
+
+		/// <summary>
+		/// A new ClOrdID: "i." and a number counted per process.
+		/// </summary>
+		public virtual string GenerateClOrdId(IOrder order)
+		{
+			return "i." + Interlocked.Increment(ref _lastClOrdId);
+		}
+
+		/// <summary>
+		/// Keeps the order as the last one the broker confirmed under its OrderID: a later replace
+		/// or cancel names that order's ClOrdID as OrigClOrdID.
+		/// </summary>
+		public virtual void AssignConfirmedOrder(IOrder order)
+		{
+			lock (_confirmedOrders)
+				_confirmedOrders[order.OrderID] = order;
+		}
+
+		private string GetOrigClOrdId(IOrder order)
+		{
+			lock (_confirmedOrders)
+				return order.OrderID != null && _confirmedOrders.TryGetValue(order.OrderID, out var confirmed) ? confirmed.ClOrdID : order.ClOrdID;
+		}
+
+		private void OnExecutionReport(object sender, MessageEventArgs<IExecutionReport> e)
+		{
+			IOrder order = NewOrder();
+			((IFieldMapper)order).CopyFields(e.Message, false);
+			Execution?.Invoke(this, order, e.Message);
+		}
+	}
+}
