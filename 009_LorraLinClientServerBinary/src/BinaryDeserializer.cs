@@ -4,7 +4,6 @@ using System.Text;
 using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.Common.Utils;
 using LorraLin.Common;
-using LorraLin.Common.Bits;
 using LorraLin.Logging;
 
 namespace LorraLin.ClientServer.Binary {

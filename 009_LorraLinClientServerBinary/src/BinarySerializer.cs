@@ -5,7 +5,6 @@ using System.IO;
 using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
-using LorraLin.Common.Bits;
 using LorraLin.Common;
 
 namespace LorraLin.ClientServer.Binary {

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 
 using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.Common;
-using LorraLin.Logging.AttributeFiltering;
 
 namespace LorraLin.ClientServer.Binary
 {
