@@ -138,7 +138,7 @@ namespace LorraLin.ClientServer.Binary {
 		/// <param name="targetBytes"></param>
 		/// <param name="pos"></param>
 		/// <param name="resizeIncrement"></param>
-		public static void SetBytes(byte[] inputButes, ref byte[] targetBytes, ref int pos, int resizeIncrement) {
+		public static void SetBytes(byte[] inputButes, ref byte[] targetBytes, ref int pos, int resizeIncrement = 0) {
 			// Length prefix first, then the raw bytes; GetBytes reads them back in the same order.
 			VarInt.SetUint(inputButes.Length, ref targetBytes, ref pos);
 			if(targetBytes.Length < pos + inputButes.Length)

@@ -17,7 +17,6 @@ using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
 using LorraLin.ClientServer.Binary;
 using LorraLin.Logging;
-using EFUtil;
 using IxnoZa.Structures;
 using IxnoZa.Util;
 

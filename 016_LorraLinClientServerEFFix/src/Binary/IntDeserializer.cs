@@ -5,6 +5,9 @@ using System.Text;
 using IxnoZa.Structures;
 using LorraLin.ClientServer.Binary;
 using String = LorraLin.ClientServer.Binary.String;
+using MsgType = LorraLin.ClientServer.Binary.Messages.MsgType;
+using IMessage = LorraLin.ClientServer.Binary.Messages.IMessage;
+using Exchange = LorraLin.Fix.Exchange;
 using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.ClientServer.EFFix.Binary.Messages;
@@ -50,7 +53,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
 
         public override IMessage Deserialize(byte[] bytes, uint msgSize, MsgType msgType, ref int pos, ref object data)
         {
-            IntMsgType intMsgType = msgType;
+            IntMsgType intMsgType = (IntMsgType)msgType;
 
             switch (intMsgType)
             {
@@ -79,7 +82,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
 
         public override string GetMsgTypeDesc(MsgType msgType)
         {
-            IntMsgType intMsgType = msgType;
+            IntMsgType intMsgType = (IntMsgType)msgType;
             var intMsgType2 = (int)intMsgType;
             const int firstMsgEnumPos = 640;
             // Message types are numbered from 640 upward: 640 is the binary container, 641
@@ -419,7 +422,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
             var objId = VarInt.GetUint(bytes, ref pos);
             // Existing orders are updated in place, so a decode failure can leave a stored order
             // partly changed. A new order is stored only after its whole body has been read.
-            var order = _robotOrders.Get(objId);
+            var order = Collections.Get(_robotOrders, objId);
             if (order == null)
             {
                 order = new RobotOrder();
@@ -632,7 +635,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
             // changed fields apply to the most recent order overall.
             if (_difEncRobotSentOrderByObjId)
             {
-                prevOrder = _robotSentOrders.Get(objId);
+                prevOrder = Collections.Get(_robotSentOrders, objId);
             }
             else
             {
@@ -696,7 +699,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
         /// </summary>
         public override void SetLastRecv(IMessage message)
         {
-            IntMsgType intMsgType = message.MsgType;
+            IntMsgType intMsgType = (IntMsgType)message.MsgType;
             switch (intMsgType)
             {
                 case IntMsgType.RobotOrder:

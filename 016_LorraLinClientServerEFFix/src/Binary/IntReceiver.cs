@@ -18,12 +18,12 @@ namespace LorraLin.ClientServer.EFFix.Binary
         {
             switch (msg.MsgType)
             {
-                case MsgType.RobotOrder:
+                case (MsgType)IntMsgType.RobotOrder:
                     var robotOrder = (RobotOrder) msg;
                     this.RobotOrder?.Invoke(sender, robotOrder);
                     break;
 
-                case MsgType.RobotSentOrder:
+                case (MsgType)IntMsgType.RobotSentOrder:
                     var robotSentOrder = (RobotSentOrder) msg;
                     this.RobotSentOrder?.Invoke(sender, robotSentOrder);
                     // Runs after RobotSentOrder has fired. deserializeData must be a
@@ -33,7 +33,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
                     this.RobotSentOrderArgs?.Invoke(sender, robotSentOrderArgs);
                     break;
 
-                case MsgType.EFBinaryContainer:
+                case (MsgType)IntMsgType.EfFixBinaryContainer:
                     var efmsg = ((EfFixBinaryContainer) msg).Msg;
                     // The sender must be an EFFixClient or this cast throws; the unwrapped inner
                     // message is handed to that client's own receiver.

@@ -66,7 +66,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
                         // must call it after a message goes out, or the next message is diffed
                         // against an older one.
                         RobotOrder prev =
-                            this._robotOrders.Get(msg.ObjId);
+                            Collections.Get(this._robotOrders, msg.ObjId);
                         if (prev == null)
                         {
                             // A new ObjId is diffed against a default RobotOrder, so all its
@@ -117,8 +117,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
                         // or every diff applies to the wrong previous message.
                         if (this._difEncRobotSentOrderByObjId)
                         {
-                            prevOrder = this._robotSentOrders.Get(
-                                sOrder.ObjId);
+                            prevOrder = Collections.Get(this._robotSentOrders, sOrder.ObjId);
                         }
                         else
                         {
@@ -357,7 +356,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
                     ? cur.StatusDescription
                     : "";
 
-                if (!statusDescription.AreEqualMatchingNullAndEmpty(
+                if (!StringUtils.AreEqualMatchingNullAndEmpty(statusDescription,
                     last.StatusDescription))
                 {
                     legSize += (uint) (statusDescription.Length + 1);
@@ -765,7 +764,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
                         0);
                 }
 
-                if (!cur.StatusDescription.AreEqualMatchingNullAndEmpty(
+                if (!StringUtils.AreEqualMatchingNullAndEmpty(cur.StatusDescription,
                     old.StatusDescription))
                 {
                     String.SetAsciiStringNullTerm(

@@ -1,6 +1,5 @@
 using System;
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.ClientServer.Binary.Messages;

@@ -137,7 +137,12 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
             set { s_referenceDate = value; }
         }
 
-        public MsgType MsgType { get { return (MsgType)641; } }
+        /// <summary>
+        /// The message type of every RobotOrder.
+        /// </summary>
+        public const MsgType Id = (MsgType)641;
+
+        public MsgType MsgType { get { return Id; } }
 
         /// <summary>
         /// Values are powers of two so they can be combined; 3 sets both options.
@@ -147,7 +152,9 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
         {
             None = 0,
             OnlyPastStatusTail = 1,
-            IgnoreMissingLegInA = 2
+            IgnoreMissingLegInA = 2,
+            Create = 4,
+            FixMessageId = 8
         }
 
         public bool Equals(RobotOrder other, CompareOptions options)
@@ -376,22 +383,35 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
 
         public enum LegField
         {
+            Symbol = 0,
             NumCanceledSentOrders = 1,
             NumExecutedSentOrders = 2,
             NumOverrunSentOrders = 3,
             NumRejectedSentOrders = 4,
             NumReplacedSentOrders = 5,
+            TradingPhase = 6,
+            SecurityStatus = 7,
+            SecurityGroupStatus = 8,
+            ConfCumQty = 9,
+            SentCumQty = 10,
             MarketQty = 11,
             ResetMarketQty = 12,
             IgnoredMarketQty = 13,
             BestCounterOfferValue = 14,
+            LastPx = 15,
+            InputPx = 16,
+            AvgPx = 17,
+            CashQtyLim = 18,
+            Qty = 19,
+            ShortVol = 20,
+            ShortPx = 21,
             VwapVariable = 22,
             VwapPeriod = 23,
             VwapDay = 24,
             Side = 25,
             SendingTime = 26,
             StatusDescription = 27,
-            PastStatus = 28,
+            PastStatuses = 28,
             UsedCoef = 29,
             ExecCoef = 30,
             MarketCoef = 31,
@@ -409,6 +429,6 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
         /// Set from SecurityInfo when the type is initialised; the ReferenceDate setter replaces it
         /// for all instances.
         /// </summary>
-        private static DateTime s_referenceDate = SecurityInfo.ReferenceDate;
+        private static DateTime s_referenceDate = LorraLin.ClientServer.Binary.MD.SecurityInfo.ReferenceDate;
     }
 }

@@ -8,6 +8,8 @@ using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
+using MsgType = LorraLin.ClientServer.Binary.Messages.MsgType;
+using Exchange = LorraLin.Fix.Exchange;
 
 namespace LorraLin.ClientServer.EFFix.Binary.Messages
 {
@@ -165,7 +167,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
         /// <summary>
         /// Shared by every instance and by every thread; the setter changes it process-wide.
         /// </summary>
-        private static DateTime s_referenceDate = SecurityInfo.ReferenceDate;
+        private static DateTime s_referenceDate = LorraLin.ClientServer.Binary.MD.SecurityInfo.ReferenceDate;
 
         public static DateTime ReferenceDate
         {
