@@ -1576,7 +1576,7 @@ namespace LorraLin.ClientServer.EFFix {
 
 		private void OnNotify(object sender, EFNotifyMsg msg) {
 			switch (msg.NotifyCode) {
-				case NotifyCodes.RequestLogonChallenge:
+				case NotifyCodes.LogonChallenge:
 					string challenge = msg.Text;
 					if (challenge != null && string.IsNullOrEmpty(_remoteServerName)) {
 						int idx = challenge.IndexOf('|');

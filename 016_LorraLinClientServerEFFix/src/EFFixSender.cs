@@ -281,7 +281,7 @@ namespace LorraLin.ClientServer.EFFix
     public static EFNotifyMsg ToNotifyMsg(BINMessages.StructuredTextNessage msg)
     {
       BINMessages.StructuredTextNessage.INode node = msg.MsgNode;
-      EFNotifyMsg notify = new EFNotifyMsg(NotifyCodes.NTF45);
+      EFNotifyMsg notify = new EFNotifyMsg(NotifyCodes.StructuredTextMessage);
       // A capacity hint only; the builder grows as needed.
       StringBuilder sb = new StringBuilder(node.Name != null ? node.Name.Length : (node.Nodes.Count * 4));
       sb.Append('{');
