@@ -80,7 +80,7 @@ namespace LorraLin.ClientServer.Binary {
 		/// Has to count the prefix exactly as SetAsciiStringNullTermTrimLast does, or size
 		/// estimates and written bytes drift apart.
 		/// </summary>
-		public static uint GetAsciiStringNullTermTrimLastSize(this string value, string lastValue) {
+		public static uint GetAsciiStringNullTermTrimLastSize(string value, string lastValue) {
 			if(value == null)
 				value = "";
 			if(lastValue == null)

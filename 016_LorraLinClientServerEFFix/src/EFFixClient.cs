@@ -1419,7 +1419,7 @@ namespace LorraLin.ClientServer.EFFix {
 		}
 
 		public virtual void SendHeartbeat(bool requestEcho) {
-			var sysStatusMsg = new EFSystemStatusMsg(ModuleState.Ok, _sentSystemModule, Username);
+			var sysStatusMsg = new EFSystemStatusMsg(ModuleState.Ok, _sentSystemModule, Username, null);
 			SeparatorStringBuilder description = new SeparatorStringBuilder("|", 24);
 
 			long now = PerfCounter.NowTicks;

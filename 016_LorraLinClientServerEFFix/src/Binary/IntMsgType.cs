@@ -1,7 +1,6 @@
 using EFMsgs;
 
 using LorraLin.Fix;
-using LorraLin.Common.Events;
 using LorraLin.ClientServer.Binary;
 using LorraLin.ClientServer.EFFix.Binary.Messages;
 

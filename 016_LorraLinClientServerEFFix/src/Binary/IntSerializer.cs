@@ -626,7 +626,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
                         // Each description is trimmed against the one before it, starting from an
                         // empty string. The write pass must walk the same sequence from the same
                         // start.
-                        legSize += phrase.GetAsciiStringNullTermTrimLastSize(prevString);
+                        legSize += String.GetAsciiStringNullTermTrimLastSize(phrase, prevString);
                         prevString = phrase;
                     }
 
@@ -1220,7 +1220,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
             }
             if (msg.LastExecId != lastMsg.LastExecId)
             {
-                reqSize += msg.LastExecId.GetAsciiStringNullTermTrimLastSize(lastMsg.LastExecId);
+                reqSize += String.GetAsciiStringNullTermTrimLastSize(msg.LastExecId, lastMsg.LastExecId);
                 bitmap.SetBit(RobotSentOrder.Field.ExecId, true);
             }
             if (msg.Text != lastMsg.Text)
