@@ -29,8 +29,8 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
         private bool _outOfPxLim = false;
         private bool _outOfTakePxLim = false;
 
-        private VirtualOrderStatus _status = VirtualOrderStatus.None;
-        private VirtualOrderStatus _status2 = VirtualOrderStatus.None;
+        private VirtualOrderStatus _status = VirtualOrderStatus.Unknown;
+        private VirtualOrderStatus _status2 = VirtualOrderStatus.Unknown;
 
         /// <summary>
         /// Both lists are exposed directly and never replaced; callers add and remove items in
@@ -313,12 +313,12 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
             sb.Append(_outOfTakePxLim);
             // Null strings and None statuses are left out, so a default order prints only the
             // fields that are always written, plus " Legs:[empty]".
-            if (_status != VirtualOrderStatus.None)
+            if (_status != VirtualOrderStatus.Unknown)
             {
                 sb.Append(" Status=");
                 sb.Append(_status);
             }
-            if (_status2 != VirtualOrderStatus.None)
+            if (_status2 != VirtualOrderStatus.Unknown)
             {
                 sb.Append(" Status2=");
                 sb.Append(_status2);

@@ -240,7 +240,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
             // codes 130 and 131 instead of i + 10.
             switch (i)
             {
-                case (uint)RealOrderStatus.FilledRestCanceled: return 130;
+                case (uint)RealOrderStatus.PartiallyCanceled: return 130;
                 case (uint)RealOrderStatus.Expired: return 131;
                 default: return i + 10;
             }
@@ -257,7 +257,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
             if (s > 140) { return (RealOrderStatus)(short)(s - 10); }
             // The special codes are checked before the range shifts so that they are not treated
             // as shifted values.
-            if (s == 130) { return RealOrderStatus.FilledRestCanceled; }
+            if (s == 130) { return RealOrderStatus.PartiallyCanceled; }
             if (s == 131) { return RealOrderStatus.Expired; }
             // At this point s is 50..89 (packed from 90..129) or 90..129 (packed from 50..89).
             if (s < 90) { return (RealOrderStatus)(short)(s + 40); }
