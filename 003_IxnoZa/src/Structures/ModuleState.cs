@@ -762,7 +762,44 @@ namespace IxnoZa.Structures {
 		TWAPXBEstOffer,
 		CashCarryOnClose,
 		MarketMakerFutures,
-		Fraction
+		Fraction,
+
+		/// <summary>
+		/// Names the interface server code uses for the members above.
+		/// </summary>
+		Undefined = None,
+		Vwap = VWAP,
+		Twap = TWAP,
+		VolPart = Participate,
+		ShortFall = Shorfall,
+		IcebergDsa = Iceberg,
+		OcoDsa = OCO,
+		BestOfferSniperDsa = BestOfferSniper,
+		VolParticOptions = ParticipateOption,
+		TwapBestOffer = TWAPXBEstOffer,
+		CashCarry_PU = PortfolioUpdateCashCarry,
+		MarketOnReservedVolPart = MarketOnReservedParticipate,
+		MarketMaker_Future = MarketMakerFutures,
+		TwapMultileg = TWAPMultileg,
+		TwapMultilegCross = TWAPMultilegCross,
+		Reject = RejectStrategy,
+		Spread = SpreadMaker,
+		MultiLeg = SpreadMultiLeg,
+		CashTwap = TWAPCashCarry,
+
+		/// <summary>
+		/// Strategies the interface server code names that have no member above; numbered from
+		/// 3001 so they stay apart from the robot's codes.
+		/// </summary>
+		VwapHistory = 3001,
+		TwapHistory,
+		VwapPeriod,
+		CrossTwap,
+		CrossTwapHistory,
+		CrossSniper,
+		LinearGradient,
+		MarketMaker_BidAsk,
+		SwingTrade
 	}
 
 	/// <summary>

@@ -27,5 +27,12 @@ namespace IxnoZa.Structures
         WebBroker,
         Trading,
         BMF,
+        /// <summary>
+        /// The module a client reports itself as, and the gateway and feed whose status carries
+        /// the tick used for latency.
+        /// </summary>
+        Software,
+        Gateway,
+        Feed,
     }
 }
