@@ -113,8 +113,7 @@ namespace LorraLin.ClientServer.Binary
             var st = Status;
             switch (st)
             {
-                case ConnectionStatus.Disconnected:
-                case ConnectionStatus.Stopped:
+                case ConnectionStatus.Stopped: // also Disconnected, the same status
                 case ConnectionStatus.Connecting:
                 case ConnectionStatus.Error:
                     Disconnect();

@@ -6,6 +6,7 @@ namespace LorraLin.ClientServer.EFFix
 
     using LorraLin.Logging;
     using LorraLin.ClientServer.Binary;
+    using IListener = LorraLin.ClientServer.IListener;
     using LorraLin.Common;
     using LorraLin.Common.Interfaces;
     using LorraLin.Common.Utils;

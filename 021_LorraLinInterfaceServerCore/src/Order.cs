@@ -368,13 +368,13 @@ namespace LorraLin.InterfaceServer.Core
     public ExtendedOrdStatus ExtOrdStatus
     {
       get => (ExtendedOrdStatus) OrdStatus;
-      set => OrdStatus = value;
+      set => OrdStatus = (OrdStatus) value;
     }
 
     public ExtendedExecType ExtExecType
     {
       get => (ExtendedExecType) ExecType;
-      set => ExecType = value;
+      set => ExecType = (ExecType) value;
     }
 
     public ExecOrigins ExecOrigin
