@@ -19,5 +19,13 @@ namespace LorraLin.Common.Utils
 				default: return time;
 			}
 		}
+
+		/// <summary>
+		/// Same instant to the millisecond, whatever Kind each value carries.
+		/// </summary>
+		public static bool EqualsToMilisecondIgnoringKind(DateTime a, DateTime b)
+		{
+			return a.Ticks / TimeSpan.TicksPerMillisecond == b.Ticks / TimeSpan.TicksPerMillisecond;
+		}
 	}
 }
