@@ -31,5 +31,24 @@ namespace LorraLin.Tests.welterixCommonUIGraph
 			Assert.Equal(36000, scale.SrcMin);
 			Assert.Equal(zero.AddHours(10).AddMinutes(30), scale.DstToSrcDateTime(180));
 		}
+
+		[Fact]
+		public void SeriesKeepsPointsByXAndGivesYRangeInsideTheScale()
+		{
+			Point2dSeries series = new Point2dSeries();
+			series.AddPoint(3, 30);
+			series.AddPoint(1, 10);
+			series.AddPoint(5, 50);
+			series.AddPoint(2, 5);
+			Assert.Equal(new double[] { 1, 2, 3, 5 }, new[] { series[0].X, series[1].X, series[2].X, series[3].X });
+
+			LinearScale x = new LinearScale();
+			x.SrcMin = 1.5;
+			x.SrcMax = 4;
+			double minY, maxY;
+			series.GetMinMaxY(x, out minY, out maxY);
+			Assert.Equal(5, minY);
+			Assert.Equal(30, maxY);
+		}
 	}
 }

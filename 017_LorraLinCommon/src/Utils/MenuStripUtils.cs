@@ -10,7 +10,7 @@ namespace LorraLin.Common.Utils
         /// <summary>
         /// The copy is placed in the same container as the source menu.
         /// </summary>
-        public static ContextMenuStrip Copy(ContextMenuStrip menu)
+        public static ContextMenuStrip Copy(this ContextMenuStrip menu)
         {
             var menu2 = new ContextMenuStrip(menu.Container);
             Copy(menu.Items, menu2.Items);

@@ -27,5 +27,18 @@ namespace LorraLin.Common.Utils
 		{
 			return a.Ticks / TimeSpan.TicksPerMillisecond == b.Ticks / TimeSpan.TicksPerMillisecond;
 		}
+
+		/// <summary>
+		/// An Unspecified time is taken as local; a UTC one is converted.
+		/// </summary>
+		public static DateTime ToLocalAssumeLocal(DateTime time)
+		{
+			switch (time.Kind)
+			{
+				case DateTimeKind.Unspecified: return DateTime.SpecifyKind(time, DateTimeKind.Local);
+				case DateTimeKind.Utc: return time.ToLocalTime();
+				default: return time;
+			}
+		}
 	}
 }
