@@ -1,5 +1,4 @@
 using LorraLin.InterfaceServer.Core;
-using LorraLin.InterfaceServer.Result;
 using LorraLin.Fix;
 using LorraLin.Logging;
 using LorraLin.ClientServer;

@@ -5,13 +5,7 @@ using LorraLin.Common;
 #region Client Server using directives
 
 using EFMsgs;
-using EFMsgs.ClientServer.Movel;
-using EFMsgs.ClientServer.Operador;
 using LorraLin.ClientServer;
-using LorraLin.ClientServer.Movel;
-using LorraLin.ClientServer.Operador;
-using LorraLin.ClientServer.Server.Movel;
-using LorraLin.ClientServer.Server.Operador;
 
 #endregion
 

@@ -1,6 +1,5 @@
 namespace LorraLin.Interface.Core
 {
-	using EFUtil;
 	using LorraLin.Common.Utils;
 	using LorraLin.Fix;
 	using LorraLin.Interface.Core.Properties;

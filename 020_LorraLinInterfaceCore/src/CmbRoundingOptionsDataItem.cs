@@ -1,4 +1,3 @@
-using EFUtil;
 
 namespace LorraLin.Interface.Core
 {

@@ -1,7 +1,6 @@
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Resources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

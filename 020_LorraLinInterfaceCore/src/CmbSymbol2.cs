@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using c = IxnoZa.Structures;
-using EFUtil;
 using System.Management;
 using System.ComponentModel;
 using System.Drawing.Design;

@@ -2,7 +2,6 @@ using IxnoZa.Structures;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Robot.Orders;
-using LorraLin.Interface.Core.Ui;
 using LorraLin.Logging;
 using System;
 using System.Collections.Generic;

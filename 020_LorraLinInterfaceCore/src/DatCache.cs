@@ -16,7 +16,6 @@ using LorraLin.Interface.Core.Feeding;
 using System.Text;
 using System.Diagnostics;
 using LorraLin.Logging;
-using LorraLin.Interface.Core.Components;
 using Timer = System.Timers.Timer;
 using System.Linq;
 

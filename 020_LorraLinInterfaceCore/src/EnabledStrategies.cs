@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LorraLin.ClientServer.Data;
-using LorraLin.Common.Types;
 
 namespace LorraLin.Interface.Core
 {

@@ -1,5 +1,4 @@
 using IxnoZa.Structures;
-using Orders.Details;
 using LorraLin.Interface.Core.Properties;
 using System;
 using System.Windows.Forms;

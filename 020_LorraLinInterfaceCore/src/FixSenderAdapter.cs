@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using EFMsgs;
-using EFUtil;
 
 using LorraLin.ClientServer;
 using LorraLin.Common;
@@ -11,7 +10,6 @@ using LorraLin.Logging;
 using LorraLin.Fix;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.ClientServer.Binary;
-using EFMsgs.Binary;
 using LorraLin.ClientServer.Binary.Messages;
 using IMessage = LorraLin.Fix.IMessage;
 using LorraLin.Fix.Text;

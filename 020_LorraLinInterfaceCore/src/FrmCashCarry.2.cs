@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core.Properties;
 using Telerik.WinControls.UI;

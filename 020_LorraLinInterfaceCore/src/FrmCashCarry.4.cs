@@ -1,12 +1,8 @@
-using EFMsgs.Basic;
 using IxnoZa.Structures;
 using IxnoZa.Util;
 using LorraLin.Common.Containers;
-using LorraLin.Common.Json;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.BaseForms;
-using LorraLin.Interface.Core.Data.SoundPlayer;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 using System;
@@ -15,9 +11,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Forms;
-using LorraLin.App.EditorFix;
 using LorraLin.Common;
-using LorraLin.Interface.Core.Data;
 
 namespace LorraLin.Interface.Core
 {

@@ -16,8 +16,6 @@ using LorraLin.Logging;
 using Print = LorraLin.Common.Print;
 using LorraLin.App.Fix;
 using LorraLin.ClientServer;
-using LorraLin.Common.ProgressControls;
-using LorraLin.Config;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Fix;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using LorraLin.Common.Utils;
 using LorraLin.Fix.Text;
-using LorraLin.Common.Windows.Forms;
 
 namespace LorraLin.Interface.Core
 {

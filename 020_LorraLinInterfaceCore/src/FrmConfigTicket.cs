@@ -9,7 +9,7 @@ using LorraLin.Common.Containers;
 using LorraLin.Common.Interfaces;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Core.Utils;
+using static LorraLin.Interface.Core.Utils;
 
 namespace LorraLin.Interface.Core
 {

@@ -7,9 +7,7 @@ using LorraLin.Logging;
 using System.Collections.Generic;
 using System.Text;
 using LorraLin.Common.UI;
-using EF.Connection;
 using System.Drawing;
-using LorraLin.App.Common;
 
 namespace LorraLin.Interface.Core
 {

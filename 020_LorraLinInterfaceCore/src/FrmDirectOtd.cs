@@ -8,7 +8,6 @@ using IxnoZa.Structures;
 
 using LorraLin.Common.Utils;
 using LorraLin.Common.Containers;
-using LorraLin.Common.Structures;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Orders;

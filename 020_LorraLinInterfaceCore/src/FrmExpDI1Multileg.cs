@@ -9,7 +9,6 @@ using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
-using LorraLin.IPF.SecuritiesList;
 using LorraLin.Logging;
 using LorraLin.Common.UI;
 using Exchange=LorraLin.IPF.CommonData.Exchange;

@@ -6,11 +6,8 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using welterix.Common.UI.Graph;
-using welterix.Common.O2GTables;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
-using LorraLin.Common.Data;
-using LorraLin.Interface.Core.Data;
 using LorraLin.Interface.Core.Feeding;
 
 namespace LorraLin.Interface.Core

@@ -1,16 +1,13 @@
-using Cliente.Controls;
 using NumericUpDown = System.Windows.Forms.NumericUpDown;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using LorraLin.Common.Controls;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Config;
+using static LorraLin.Interface.Core.Config;
 using LorraLin.Logging;
 using System.Linq;
-using LorraLin.Common.Service;
 using LorraLin.Common;
 using System.Diagnostics;
 using System.Text;

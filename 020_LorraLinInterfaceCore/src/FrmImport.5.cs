@@ -7,20 +7,13 @@ using IxnoZa.Structures;
 using LorraLin.Logging;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
-using EFUtil;
 using LorraLin.ClientServer;
 using System.Diagnostics;
 using LorraLin.Broker;
-using EFCommon;
 using EFMsgs;
-using EFMsgs.Messages;
 using Telerik.WinControls.UI;
-using LorraLin.Common.Structures;
 using LorraLin.Interface.Core.Orders;
 using static LorraLin.Interface.Core.FrmImport;
-using LorraLin.Common.Protocol;
-using LorraLin.Common.Messages;
-using LorraLin.Common.Protocol.Messages;
 using LorraLin.AutoUpdate;
 
 namespace LorraLin.Interface.Core

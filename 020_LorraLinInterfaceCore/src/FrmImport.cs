@@ -8,15 +8,12 @@ using System.Data;
 using System.Windows.Forms;
 using Properties = LorraLin.Interface.Core.Properties;
 using LorraLin.ClientServer;
-using LorraLin.App.Client;
 using System.Media;
 using LorraLin.InterfaceServer.Core;
-using LorraLin.ClientServer.Order;
 using System.Collections.Concurrent;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Common;
 using LorraLin.Common.UI;
-using LorraLin.Fix.Server;
 
 namespace LorraLin.Interface.Core
 {

@@ -4,8 +4,6 @@ using LorraLin.Common.Utils;
 using LorraLin.Logging;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core.Properties;
-using EFUtil;
-using EFUtil.Controls;
 using System.Collections.Generic;
 using System.Linq;
 

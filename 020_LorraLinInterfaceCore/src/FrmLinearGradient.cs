@@ -1,6 +1,4 @@
-using Common.View;
 using IxnoZa.Structures;
-using EFUtil.Utils;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;

@@ -1,13 +1,5 @@
 using welterix.Common.UI.Controls;
-using ef.Util.Config;
-using EFCmdCore.CmdMemo;
-using EFCmdCore.CmdProc;
-using EFUpdateCore;
-using EFUtil;
-using EFUtil.Activities;
-using EFUtil.NT;
 using IxnoZa.Structures;
-using EFWin;
 using LorraLin.App;
 using LorraLin.App.Fix;
 using LorraLin.Broker;
@@ -15,14 +7,8 @@ using LorraLin.ClientServer.Binary;
 using LorraLin.Common;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
-using LorraLin.Com.Data;
-using LorraLin.Fix.Text.Utils;
-using LorraLin.InterfaceServer.Data;
-using LorraLin.Interface.Core.Data;
 using LorraLin.Interface.Core.Feeding.Stratker;
 using LorraLin.Logging;
-using LorraLin.Structures.Mappings;
-using LorraLin.UI.SqlEditor;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -31,14 +17,8 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using LorraLin.Logging.LogFX;
-using LorraLin.Rules;
-using LorraLin.ClientServer.Binary.Communication.Library;
-using LorraLin.InterfaceServer.Data.Client;
-using LorraLin.Interface.Core.Data.Legacy;
 using LorraLin.Interface.Core.LocalServer;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Data.UI;
 
 namespace LorraLin.Interface.Core
 {

@@ -2,14 +2,10 @@ using System.Windows.Forms;
 using Telerik.WinControls.UI;
 
 using LorraLin.App;
-using EFUtil;
-using EFUtil.Tables;
 
 using fxc = LorraLin.Client.Fix; // Fixer (FxCodec)
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
-using EFUtil.Orders;
-using LorraLin.Interface.Core.EmbeddedMsgFormat;
 
 namespace LorraLin.Interface.Core {
     public partial class FrmMain : FrmBase {

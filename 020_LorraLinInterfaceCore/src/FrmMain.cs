@@ -3,12 +3,7 @@ namespace LorraLin.Interface.Core
     using Telerik.WinControls;
     using Telerik.WinControls.UI;
     using LorraLin.Common.Utils;
-    using LorraLin.Common.Utils.Threading;
-    using LorraLin.ClientServer.DataTypes;
     using welterix.Common.UI.Controls;
-    using EF.Language;
-    using EF.Msgs;
-    using EF.Util;
     using ZenraVan;
     using Fix;
     using Logging;
@@ -16,17 +11,7 @@ namespace LorraLin.Interface.Core
     using App;
     using LorraLin.AutoUpdate;
     using LorraLin.Common.UI;
-    using LorraLin.Common.Res;
     using LorraLin.Common;
-    using LorraLin.InterfaceServer.Core.Server;
-    using LorraLin.InterfaceServer.Core.Server.Infrastructure;
-    using LorraLin.Logging.StackTracePrinter;
-    using LorraLin.Security2.Resources;
-    using LorraLin.Security2;
-    using LorraLin.Security;
-    using LorraLin.Security.Auth;
-    using LorraLin.Security.Resources;
-    using ServerBinaryMessage;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -35,7 +20,6 @@ namespace LorraLin.Interface.Core
     using System.Threading;
     using System.Windows.Forms;
     using System.Xml;
-    using Security2;
 
     public partial class FrmMain : FrmBase
     {

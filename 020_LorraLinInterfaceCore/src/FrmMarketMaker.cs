@@ -1,5 +1,4 @@
 using IxnoZa.Structures;
-using LorraLin.ClientServer.Logic;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;

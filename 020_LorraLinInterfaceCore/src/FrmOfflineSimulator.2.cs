@@ -11,7 +11,6 @@ using LorraLin.ClientServer.EFFix;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Feeding;
 using ZenraVan;
-using EFUtil;
 using LorraLin.Logging;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Common;
@@ -19,12 +18,7 @@ using IxnoZa.Structures;
 using LorraLin.Interface.Core;
 using LorraLin.Broker;
 using System.Data.SqlClient;
-using LorraLin.Common.Messaging;
-using LorraLin.Interface.Core.Feeding.Sql;
-using LorraLin.Logging.Publisher;
-using LorraLin.Logging.Payloads;
-using LorraLin.Common.Sql;
-using LorraLin.Interface.Core.Utils;
+using static LorraLin.Interface.Core.Utils;
 
 namespace LorraLin.Interface.Core
 {

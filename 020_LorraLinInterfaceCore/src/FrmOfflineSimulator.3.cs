@@ -1,9 +1,6 @@
 using System.Windows.Forms;
 using EFMsgs;
-using EFUtil;
-using EFUtil.Comparer;
 using IxnoZa.Structures;
-using LorraLin.ClientServer.Binary.Message;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.Logging;
 using Telerik.WinControls.UI;

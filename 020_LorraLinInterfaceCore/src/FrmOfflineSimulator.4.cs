@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using LorraLin.Fix.Text;
-using EFUtil;
 using Order = LorraLin.InterfaceServer.Core.Order;
 
 namespace LorraLin.Interface.Core

@@ -1,5 +1,4 @@
 using EFMsgs;
-using EFUtil.Managers;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.EFFix;

@@ -12,9 +12,7 @@ using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Interface.Core.Orders;
 using BmfHelper=LorraLin.Fix.BmfHelper;
-using LorraLin.Fix.Bvsp;
 using LorraLin.Logging;
-using EFUtil.Validation;
 
 namespace LorraLin.Interface.Core
 {

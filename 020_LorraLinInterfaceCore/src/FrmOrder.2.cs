@@ -12,10 +12,6 @@ using LorraLin.Common.Utils;
 using Telerik.WinControls.UI;
 
 using IxnoZa.Structures;
-using LorraLin.Common.Data;
-using LorraLin.Common.Data.Messages;
-using LorraLin.Common.Data.Bridge;
-using LorraLin.Common.ExtensionMethods;
 using StrategyAlgorithm = IxnoZa.Structures.StrategyAlgorithm;
 using LorraLin.Interface.Core.Properties;
 

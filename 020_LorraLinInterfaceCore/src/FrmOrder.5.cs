@@ -8,27 +8,18 @@ using ButtonsUtil = LorraLin.Interface.Core.UiForms.Common.ButtonsPanel.ButtonsU
 using LorraLin.Common.Utils;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.Fix;
-using LorraLin.Fix.FixMsgs;
-using LorraLin.Common.Etc;
 using IxnoZa.Structures;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Flux;
-using LorraLin.Interface.Core.Robot.Execution;
 using LorraLin.Interface.Core.Robot.Orders;
 using LorraLin.Interface.Core.Robot.Strategy;
-using Zenrelor.InterfaceOrweb.UiForms.Interface.UiComponents;
 using utils = LorraLin.Common.Utils.Utils;
 using LorraLin.ClientServer.Binary;
 using System.Linq;
 using LorraLin.Common;
 using static LorraLin.Fix.Fields;
-using LorraLin.Interface.Core.Robot.Hook;
 using LorraLin.Interface.Core.UiForms.Strategies;
-using LorraLin.Interface.Core.Widgets;
 using LorraLin.Logging;
-using EFUtil;
-using LorraLin.Common.Structures;
 using static LorraLin.Interface.Core.Robot.Strategy.UiBaseStrategy;
 using LorraLin.Common.UI;
 

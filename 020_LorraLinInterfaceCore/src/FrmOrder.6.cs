@@ -1,11 +1,6 @@
-using EFUtil;
-using EFUtil.FIX;
-using EFUtil.Strategy;
 using IxnoZa.Structures;
 using Newtonsoft.Json.Linq;
 using LorraLin.Common;
-using LorraLin.Common.Enums;
-using LorraLin.Common.Extensions;
 using LorraLin.Common.Interfaces;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;

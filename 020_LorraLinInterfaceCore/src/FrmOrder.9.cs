@@ -1,19 +1,12 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using EFUtil;
 using IxnoZa.Exceptions;
 using IxnoZa.Structures;
 using LorraLin.App;
-using LorraLin.App.Fix.BankOrder;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Helpers;
-using LorraLin.Interface.Core.SecurityHelper;
-using LorraLin.Interface.Core.Utils;
-using LorraLin.Interface.Core.VersionHelper;
-using LorraLin.Common.SharedObject.TargetedObject;
+using static LorraLin.Interface.Core.Utils;
 using Telerik.WinControls.UI;
 using LorraLin.Common;
-using LorraLin.Common.SharedObject;
 
 namespace LorraLin.Interface.Core {
     public partial class FrmOrder : Form, IEscapeCloseableForm {

@@ -1,5 +1,4 @@
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
 using NDde.Client;
 using LorraLin.App;

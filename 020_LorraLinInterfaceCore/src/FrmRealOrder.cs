@@ -13,7 +13,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using EquityFeeder;
 
 namespace LorraLin.Interface.Core
 {

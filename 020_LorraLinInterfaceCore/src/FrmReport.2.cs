@@ -11,9 +11,7 @@ using System.Windows.Forms;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
-using EFUtil;
 using IxnoZa.Structures;
-using LorraLin.Interface.Core.Controls;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core

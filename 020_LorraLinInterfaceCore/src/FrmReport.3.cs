@@ -1,12 +1,10 @@
 using System.Diagnostics;
 using System.Windows.Forms;
-using EFUtil;
 using LorraLin.Broker;
 using LorraLin.Common;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Orders;
-using LorraLin.Interface.Core.OrdTab;
 using LorraLin.Logging;
 using LorraLin.ClientServer;
 using System;
@@ -14,12 +12,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using LorraLin.Interface.Core.Trading;
-using Telerik.WinControls.Data;
 using Telerik.WinControls.UI;
 using IxnoZa.Structures;
-using LorraLin.Common.Eff.Password;
-using LorraLin.Interface.Core.Windows;
 using LorraLin.InterfaceServer.Core;
 
 namespace LorraLin.Interface.Core

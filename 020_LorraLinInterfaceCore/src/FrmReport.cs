@@ -7,17 +7,13 @@ using System.Threading;
 using System.Xml;
 using System.IO;
 using EFMsgs;
-using EFCommon;
 using IxnoZa.Structures;
 using LorraLin.Common.Containers;
-using LorraLin.Common.Extensions;
-using LorraLin.Common.Threading;
 using LorraLin.Common.Utils;
 using LorraLin.Common.UI;
 using LorraLin.Logging;
 using LorraLin.Common;
 using LorraLin.App.Fix;
-using LorraLin.ClientServer.Binary.EFMessaging;
 
 namespace LorraLin.Interface.Core
 {

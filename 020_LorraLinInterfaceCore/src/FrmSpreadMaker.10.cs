@@ -1,20 +1,11 @@
 using EFMsgs;
-using LorraLin.Ask;
-using LorraLin.ClientServer.Bases.ClientServerV3.V28;
-using LorraLin.ClientServer.V17;
 using LorraLin.Common;
 using LorraLin.Logging;
-using LorraLin.Math;
-using LorraLin.Query;
-using LorraLin.ServerClasses;
 using System;
 using System.Windows.Forms;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Common.Utils;
 using static LorraLin.Interface.Core.FrmSpreadMaker;
-using LorraLin.Interface.Core.UserCalcVariables;
-using LorraLin.App.UserCalcUpdate.Interfaces;
-using LorraLin.Interface.Core.BuySellControls;
 
 namespace LorraLin.Interface.Core {
     internal partial class FrmSpreadMaker : FrmStrategyBase, IOrderForm {

@@ -4,16 +4,7 @@ using LorraLin.Common.Utils;
 using LorraLin.Logging;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Interface.Core.UserControls;
-using LorraLin.Common.TempUtils;
-using LorraLin.Common.Extensions;
-using LorraLin.Common.Serialization;
-using LorraLin.Common.Constants;
 using IxnoZa.Structures;
-using EFUtil.Utils;
-using LorraLin.Interface.Core.Share;
-using LorraLin.Interface.Core.Structures;
-using LorraLin.Interface.Core.Robot.Order;
 using Telerik.WinControls.UI;
 
 namespace LorraLin.Interface.Core

@@ -1,7 +1,7 @@
 using LorraLin.Broker;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Logging.Utils;
+using static LorraLin.Logging.Utils;
 using System;
 using System.Windows.Forms;
 using static IxnoZa.Structures;

@@ -2,20 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using IxnoZa.Structures;
-using LorraLin.Broker.ConnStrat;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Formatters;
-using LorraLin.Interface.Core.Messages;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
-using PSMDataFramework;
 
-using LorraLin.Fix.MDSubscription;
-using LorraLin.Common.Collections.Generic;
-using LorraLin.Fix.Feed;
-using LorraLin.InterfaceServer.Core.Feed;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Layout;
 
 namespace LorraLin.Interface.Core
 {

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using Telerik.WinControls;
 using LorraLin.Common.Utils;
-using EFUtil;
-using EFUtil.Data;
 using LorraLin.Common.UI;
 using Structures = IxnoZa.Structures;
 using Counting = LorraLin.Common.Client.Counting;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Windows.Forms;
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
 using IxnoZa.Util;
 using LorraLin.ClientServer;

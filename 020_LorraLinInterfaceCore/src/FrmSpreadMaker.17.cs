@@ -8,13 +8,10 @@ using LorraLin.ClientServer.Binary;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.Common;
 using LorraLin.Fix;
-using LorraLin.Interface.Core.Strategies.SpreadMaker.Properties;
 using LorraLin.InterfaceServer;
 using LorraLin.Logging;
 using LorraLin.App;
-using LorraLin.Fix.OrdersInfo;
 using LorraLin.App.Fix;
-using LorraLin.InterfaceServer.Core.Strategies;
 using LorraLin.InterfaceServer.Core;
 using Telerik.WinControls.UI;
 

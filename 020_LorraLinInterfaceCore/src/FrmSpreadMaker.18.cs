@@ -1,33 +1,12 @@
 #region Using Directives
 
-using LorraLin.Interface.Core.Structures;
 
 using EFMsgs;
-using EFUtil;
-using EFUtil.Fix;
-using EFUtil.Spreader;
 using IxnoZa.Structures;
 
 using LorraLin.Common;
-using LorraLin.Common.Extensions;
-using LorraLin.Common.Extensions.EFFix;
-using LorraLin.Common.Extensions.TypeConverter;
-using LorraLin.Common.Infrastructure;
-using LorraLin.Common.Infrastructure.Convention;
-using LorraLin.Common.Infrastructure.Criteria;
-using LorraLin.Common.Infrastructure.Events;
-using LorraLin.Common.Infrastructure.Notification;
-using LorraLin.Common.Structures;
-using LorraLin.Core.Enums;
 using LorraLin.Fix.Text;
-using LorraLin.Interface.Core.Controls;
-using LorraLin.Interface.Core.Controls.Framework;
-using LorraLin.Interface.Core.Forms.GenericData;
-using LorraLin.Interface.Core.OrderManagementUserControl;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Core.Structures.ControlBuilding;
-using LorraLin.Interface.Core.Structures.ValidationFramework;
-using LorraLin.Interface.Core.StructuresForFlags;
 
 using Telerik.WinControls.UI;
 

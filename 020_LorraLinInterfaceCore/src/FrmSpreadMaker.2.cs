@@ -1,24 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using CentralFeeding;
-using EF.Localization;
-using EF.Messages;
-using EF.Themes;
-using EF.Translations;
-using EF.UiCommands;
-using EF.Utils;
-using EF.Widgets;
-using EF.Widgets.Panels;
 using IxnoZa.Structures;
-using EquationFactoryAPI;
-using FirmWrap;
-using LorraLin.Common.Data;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Data;
-using LorraLin.Messages.Structures;
 using static EF.Utils.OrderFormUtils;
 
 namespace LorraLin.Interface.Core

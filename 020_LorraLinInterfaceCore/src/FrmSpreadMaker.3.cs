@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using EFMsgs.Messages.Robots;
 using IxnoZa.Structures;
-using EFUtil;
-using CollapsePanel;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;

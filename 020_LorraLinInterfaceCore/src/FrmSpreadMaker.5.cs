@@ -5,20 +5,14 @@ using System.Windows.Forms;
 using System.Globalization;
 
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Interface.Core.Robot.Algo;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Report;
-using LorraLin.Interface.Core.Config;
+using static LorraLin.Interface.Core.Config;
 
-using EFUtil;
 using IxnoZa.Structures;
 
 using LorraLin.Common.Utils;
-using LorraLin.Common.IMC;
 using LorraLin.Common.UI;
-using LorraLin.Common.ErrorValidation;
 
-using LorraLin.Logging.Auxiliary;
 using LorraLin.Logging;
 using LorraLin.Common;
 

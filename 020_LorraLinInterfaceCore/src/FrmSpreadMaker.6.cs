@@ -7,15 +7,11 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using EFMsgs.Order;
 using ZenraVan;
 using IxnoZa.Structures;
 using IxnoZa.Util;
-using EFUtil;
 
 using LorraLin.Common.Utils;
-using LorraLin.ClientServer.Binary.Utils;
-using LorraLin.ClientServer.Structures;
 using LorraLin.App;
 using LorraLin.App.Fix;
 using LorraLin.Fix;

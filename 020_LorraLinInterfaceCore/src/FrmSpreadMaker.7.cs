@@ -1,13 +1,6 @@
 using EFMsgs;
-using EFUtil;
-using MoreVisual    ;
-using ONETTxCommon.Config;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Fields;
-using LorraLin.Interface.Core.Messages;
-using LorraLin.Interface.Core.MultiEdit;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Interface.Core.Widgets;
 using LorraLin.Logging;
 using Telerik.WinControls.UI;
 using System;
@@ -17,23 +10,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Location = IxnoZa.Structures.Location;
-using LorraLin.Interface.Core.GUI;
 using LorraLin.Interface.Core.Robot;
-using LorraLin.Interface.Core.Widgets.SymbolNameBox;
-using LorraLin.Interface.Core.Misc;
-using LorraLin.InterfaceServer.Core.Import;
-using LorraLin.Interface.Core.Rtc;
 using LorraLin.App;
-using LorraLin.Interface.Core.Dialogs;
-using LorraLin.Interface.Core.GUI.Filters;
-using LorraLin.Interface.Core.Config;
-using LorraLin.ClientServer.EventPublishing;
-using LorraLin.Interface.Core.Rtc.Monitored;
-using LorraLin.Clock;
-using EFUtil.Time;
-using LorraLin.Interface.Core.GUI.Frames;
-using LorraLin.ClientServer.Tables.Processor;
-using LorraLin.ClientServer.Messages.Processor;
+using static LorraLin.Interface.Core.Config;
 using MyResources = LorraLin.Interface.Core.Properties.Resources;
 
 

@@ -13,13 +13,9 @@ using IxnoZa.Util;
 using LorraLin.App.Fix;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.Binary.MD;
-using LorraLin.Common.Event;
-using LorraLin.Common.MonetaryInputBox.Core;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
-using LorraLin.Interface.Core.Util;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Interface.Core.Robot.Events;
 using TickerSymbol = IxnoZa.Structures.TickerSymbol;
 
 namespace LorraLin.Interface.Core

@@ -1,4 +1,3 @@
-using LorraLin.Common.PlugFix;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
@@ -11,7 +10,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using EFUtil;
 using IxnoZa.Structures;
 
 namespace LorraLin.Interface.Core

@@ -6,12 +6,9 @@ using EFMsgs;
 using IxnoZa.Structures;
 using IxnoZa.Util;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Extensions;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
-using EFUtil;
 using LorraLin.ClientServer.Binary;
-using EFClient;
 
 namespace LorraLin.Interface.Core
 {

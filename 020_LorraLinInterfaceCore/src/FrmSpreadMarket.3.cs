@@ -1,7 +1,5 @@
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
-using LorraLin.Client;
 using LorraLin.Interface.Core.Properties;
 using System;
 using System.Windows.Forms;

@@ -8,7 +8,6 @@ using LorraLin.Common.Utils;
 
 namespace LorraLin.Interface.Core
 {
-    using EFUtil;
     using IxnoZa.Structures;
     using EFMsgs;
 

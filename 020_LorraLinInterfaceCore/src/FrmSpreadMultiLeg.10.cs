@@ -9,23 +9,12 @@ using System.Windows.Forms;
 using LorraLin.ClientServer;
 using LorraLin.Logging;
 using EFMsgs;
-using EFMsgs.OrderEntry;
-using EFMsgs.OrderEntry.DeleteOrder;
-using EFMsgs.OrderEntry.OrderOutcome;
-using EFMsgs.Support;
-using EFMsgs.Support.Multileg.StopQueue;
-using EFMsgs.Vendor;
-using EFUtil;
-using EFUtil.Collections;
 using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Validation;
-using LorraLin.Interface.Core.Dialogs;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Support.Structures;
 
 namespace LorraLin.Interface.Core
 {

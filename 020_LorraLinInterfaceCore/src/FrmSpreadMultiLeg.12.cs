@@ -1,19 +1,8 @@
-using EFMsgs.FromClients;
-using EFUtil;
 using IxnoZa.Structures;
-using EFMsgs.FromServers;
-using Telerik.WinControls.RadTabStrip;
-using Telerik.WinControls.RadTabStrip.TabCreators;
-using LorraLin.Broker.Constants;
-using LorraLin.Common.MoneyValue.Utility;
-using LorraLin.Common.Utility;
 using LorraLin.Logging;
-using LorraLin.Support;
 using Telerik.WinControls.UI;
 using System.Windows.Forms;
 using Telerik.WinControls;
-using EFMsgs.FromClasses;
-using EFUtil.Otc;
 
 namespace LorraLin.Interface.Core
 {

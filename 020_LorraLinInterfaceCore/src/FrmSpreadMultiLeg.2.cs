@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Curves;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.UiControls;
 using LorraLin.Logging;
 using System.Globalization;
-using EFUtil;
 using Keys = System.Windows.Forms.Keys;
 
 namespace LorraLin.Interface.Core

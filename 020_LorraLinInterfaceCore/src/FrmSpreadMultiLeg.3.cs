@@ -5,8 +5,6 @@ using System.Diagnostics;
 using System.Resources;
 using LorraLin.Interface.Core.Feeding;
 using System.Windows.Forms;
-using LorraLin.Common.Services;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.ClientServer.Binary;
 using Util = LorraLin.Common.Utils.Util;
@@ -14,7 +12,6 @@ using LorraLin.Common.Utils;
 using LorraLin.Common;
 using LorraLin.ClientServer;
 using LorraLin.Logging;
-using LorraLin.Common.Messages;
 using LorraLin.Interface.Core.UiControls;
 using LorraLin.Interface.Core.Properties;
 

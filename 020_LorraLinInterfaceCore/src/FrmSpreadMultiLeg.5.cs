@@ -1,18 +1,13 @@
-using EFCommon;
 using EFMsgs;
-using EFMsgs.Types;
 using IxnoZa.Structures;
 using System;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
-using LorraLin.Common.ExtensionMethods;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Strategy;
 using LorraLin.Interface.Core.UiControls;
-using LorraLin.Interface.Core.UiMessages;
-using LorraLin.Interface.Core.UiState.Grid.GridObjects;
 
 namespace LorraLin.Interface.Core {
   internal partial class FrmSpreadMultiLeg : FrmStrategyBase, IOrderForm {

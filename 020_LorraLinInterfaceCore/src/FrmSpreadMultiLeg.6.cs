@@ -13,7 +13,6 @@ using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Interface.Core.Robot.Strategy.Decoder;
 using LorraLin.Interface.Core.UiControls;
 using LorraLin.Logging;
 namespace LorraLin.Interface.Core

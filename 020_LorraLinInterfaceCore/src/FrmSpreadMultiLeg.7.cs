@@ -5,8 +5,6 @@ namespace LorraLin.Interface.Core
     using System.Linq;
     using System.Windows.Forms;
     using LorraLin.ClientServer.Binary.MD;
-    using LorraLin.Common.Format;
-    using LorraLin.Common.Gui;
     using LorraLin.Common.Properties;
     using LorraLin.Common.Utils;
     using LorraLin.Interface.Core.Feeding;

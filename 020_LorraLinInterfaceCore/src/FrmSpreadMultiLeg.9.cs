@@ -1,6 +1,5 @@
 using EFMsgs;
 using ZenraVan;
-using EFUtil;
 using IxnoZa.Structures;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using LorraLin.Common;
-using LorraLin.Common.Globalization;
-using LorraLin.Common.OrderEntry.Control;
 
 namespace LorraLin.Interface.Core
 {

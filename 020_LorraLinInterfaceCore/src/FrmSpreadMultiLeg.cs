@@ -5,17 +5,13 @@ using System.Security;
 using System.Text;
 using System.Windows.Forms;
 using IxnoZa.Structures;
-using EFUtil.UI;
 using LorraLin.Broker;
 using LorraLin.Common;
-using LorraLin.Common.Dynamic;
-using LorraLin.Common.ModelBase;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Strategy;
 using LorraLin.Interface.Core.UiControls;
-using LorraLin.Interface.Core.VirtualOrders.Data;
 using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core

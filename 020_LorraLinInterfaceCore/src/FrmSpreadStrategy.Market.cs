@@ -1,12 +1,10 @@
 using LorraLin.Common;
-using LorraLin.Common.Base;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.Interface.Core.Robot.Strategy;
 using LorraLin.Logging;
-using LorraLin.Messaging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,13 +13,8 @@ using System.Linq;
 using System.Windows.Forms;
 using LorraLin.Fix;
 using IxnoZa.Structures;
-using EFUtil;
-using EFUtil.Collections;
 using Telerik.WinControls.UI;
-using LorraLin.Interface.Core.Controls;
 using DockStyle = System.Windows.Forms.DockStyle;
-using DotNetBarSample;
-using LorraLin.Interface.Core.Helpers;
 
 namespace LorraLin.Interface.Core
 {

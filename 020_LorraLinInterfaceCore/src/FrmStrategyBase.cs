@@ -10,22 +10,17 @@ using System.Threading;
 using System.Windows.Forms;
 
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
 
 using LorraLin.ClientServer;
 using LorraLin.Common;
-using LorraLin.Common.previous;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
 
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Orders;
-using LorraLin.Interface.Core.Robot.Connection;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Interface.Core.Symbols;
-using LorraLin.Interface.Core.OrderForms;
 
 namespace LorraLin.Interface.Core {
 	internal class FrmStrategyBase : Form, IRegistrySource, IErrorValidatorContainer {

@@ -8,11 +8,9 @@ using System.Linq;
 using EFMsgs;
 using LorraLin.Common.Utils;
 using LorraLin.Common.Containers;
-using LorraLin.App.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
-using EFUtil;
 using IxnoZa.Structures;
 
 namespace LorraLin.Interface.Core

@@ -1,13 +1,8 @@
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
-using LorraLin.Dialogs;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Dialogs;
-using LorraLin.Dlg;
 using LorraLin.Fix;
 using LorraLin.Logging;
-using LorraLin.Interface.Core.Controllers;
 using LorraLin.Interface.Core.UiControls;
 using System;
 using System.Diagnostics;
@@ -17,7 +12,6 @@ using System.Windows.Forms;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
 
-using LorraLin.Interface.Core.Dialogs;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core

@@ -10,7 +10,6 @@ using Telerik.WinControls.UI;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 using LorraLin.Fix;
-using weirdness;
 using static weirdness.UiEditGridView;
 using static weirdness.UiEditGridView.EditGridViewEditPanel;
 

@@ -5,13 +5,10 @@ using System.Management.Instrumentation;
 
 using System.Windows.Forms;
 
-using LorraLin.App.LimitedUI;
-using LorraLin.ClientServer.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 
-using EFUtil;
 using IxnoZa.Structures;
 
 using IStrategy = LorraLin.InterfaceServer.Core.IStrategy;
@@ -19,7 +16,6 @@ using LorraLin.Common;
 using Telerik.WinControls;
 using LorraLin.Logging;
 using FixConstants = LorraLin.Fix.FixConstants;
-using Messages;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core

@@ -11,10 +11,7 @@ using IxnoZa.Structures;
 using LorraLin.Common.Containers;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.MemberChanges;
 using LorraLin.Interface.Core.Robot.Orders;
-using LorraLin.Interface.Core.VirtualRouteOrders;
-using LorraLin.Interface.Core.VoLegRatioRouting;
 using LorraLin.Logging;
 using Telerik.WinControls.UI;
 

@@ -1,29 +1,17 @@
 using EFMsgs;
-using EFUtil;
-using EFUtil.Config;
-using EFUtil.LayoutManager;
 using IxnoZa.Structures;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.Common;
 using LorraLin.Common.Config;
-using LorraLin.Common.Data;
-using LorraLin.Common.Bin;
-using LorraLin.Common.UtilsMd;
 using LorraLin.Common.UI;
-using LorraLin.Common.UI.Context;
-using LorraLin.Common.UI.Shortcut;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Fix.Text;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Orders;
-using LorraLin.Interface.Core.Shortcuts;
 using LorraLin.Logging;
 
 using RobotOrder = LorraLin.Interface.Core.Robot.Orders.RobotOrder;
-using Telerik.WinControls.RadDock;
-using Telerik.WinControls.RichTextEditor.UI;
-using Telerik.WinControls.RichTextEditor.UI.Export;
 using Telerik.WinControls.UI;
 
 using Std = System;
@@ -32,16 +20,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using LorraLin.InterfaceServer.Core.Data;
 using System.ComponentModel;
 using System.Runtime.ExceptionServices;
 using Microsoft.Web.WebView2.WinForms;
 using LorraLin.Broker;
-using LorraLin.Interface.Core.BusinessLayer.Portfolio;
 using System.Linq;
 using System.Windows;
-using LorraLin.InterfaceServer.Core.Data.Inspections;
-using LorraLin.InterfaceServer.Core.Data.Restrictions;
 
 namespace LorraLin.Interface.Core
 {

@@ -1,20 +1,13 @@
 using EFMsgs;
 using ZenraVan;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Broker;
 using LorraLin.ClientServer;
-using LorraLin.ClientServer.Packet;
 using LorraLin.Common.Containers;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
-using LorraLin.Logging.Utils;
-using LorraLin.ServerPlans;
-using LorraLin.ServerPlans.Providers;
-using LorraLin.Strategy.Fix.States;
-using LorraLin.Strategy.UI;
-using LorraLin.Strategy.UI.Mft;
+using static LorraLin.Logging.Utils;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -26,10 +19,6 @@ using System.Windows.Forms;
 using Instances = LorraLin.StratUI.Instances;
 using Strings = EFMsgs.EFStringFunc;
 using Utils = LorraLin.Interface.Core.Utils;
-using LorraLin.Common.Ui;
-using LorraLin.Common.Ui.Garbage;
-using LorraLin.UI.Containers;
-using LorraLin.Common.Containers.Console;
 
 namespace LorraLin.Interface.Core
 {

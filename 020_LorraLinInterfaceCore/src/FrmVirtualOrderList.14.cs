@@ -12,7 +12,6 @@ using System.Diagnostics;
 using LorraLin.Logging;
 using LorraLin.Common;
 using welterix.Common.UI.Controls;
-using EFUtil;
 using IxnoZa.Structures;
 
 #if !PNTREFRESH
@@ -25,7 +24,6 @@ using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Robot.Orders;
-using LorraLin.Common.Utils.Debugging;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core

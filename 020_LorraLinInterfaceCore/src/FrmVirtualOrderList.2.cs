@@ -4,22 +4,12 @@ using System.Windows.Forms;
 using System.Xml;
 using LorraLin.Common.Utils;
 using System.ComponentModel;
-using welterix.Common.UI.Data.Filter;
-using LorraLin.Common.UI.Grid;
 using welterix.Common.UI.Controls;
-using LorraLin.Common.UI.Interf;
-using LorraLin.Common.UI.DataGrid;
 using LorraLin.Logging;
-using LorraLin.Module;
 using LorraLin.Common;
 using System.Globalization;
-using LorraLin.Common.CommonUiMessages;
 using LorraLin.ClientServer;
-using LorraLin.Fix.Text.MsgObject;
 using IxnoZa.Structures;
-using LorraLin.Common.Subscriptions;
-using LorraLin.Common.Interface.Message;
-using LorraLin.Common.Interface.Util;
 using LorraLin.Common.UI;
 
 namespace LorraLin.Interface.Core

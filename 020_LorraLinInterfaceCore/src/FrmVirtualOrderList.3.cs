@@ -3,12 +3,10 @@ namespace LorraLin.Interface.Core
     using System;
     using System.Linq;
     using LorraLin.Common.Utils;
-    using LorraLin.Common.Utils.Drawing;
     using LorraLin.Logging;
     using Telerik.WinControls.UI;
     using IxnoZa.Structures;
-    using LorraLin.Common.Extensions;
-    using LorraLin.Common.Utils.Collections;
+    using static LorraLin.Common.Utils.Collections;
     using LorraLin.Common.Utils.Collections.Generic;
     using System.Collections.Generic;
     using System.Windows.Forms;

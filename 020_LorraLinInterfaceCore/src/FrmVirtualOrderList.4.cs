@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;

@@ -1,32 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using welterix.Common.Log;
 using welterix.Common.UI.Controls;
 using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
-using LorraLin.Fix.Util;
-using LorraLin.Interface.Core.Configuration;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Interface.Core.Robot.Strategy.Tws;
-using LorraLin.Interface.Core.Robot.Simulators;
-using LorraLin.Interface.Core.Robot.Performance.CoefPerf;
 using System.Windows.Forms;
 using System.Text;
-using LorraLin.Interface.Core.Robot.Distribution;
 using LorraLin.Common.UI;
-using Graph;
-using Graph.Structures;
 using EFMsgs;
 using LorraLin.Fix;
-using LorraLin.AggregateMetricSubscriber;
 using LorraLin.Interface.Core.Robot;
-using efcommon.Actions;
 using LorraLin.Interface.Core.Robot.Orders;
 using ZenraVan;
 using LorraLin.Logging;
-using LorraLin.Common.UI.Style;
 
 namespace LorraLin.Interface.Core
 {

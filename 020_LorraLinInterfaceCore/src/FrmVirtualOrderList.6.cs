@@ -1,4 +1,3 @@
-using CollapsePanel;
 using EFMsgs;
 using IxnoZa.Structures;
 using IxnoZa.Util;

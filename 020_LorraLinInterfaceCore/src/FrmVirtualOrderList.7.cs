@@ -1,16 +1,8 @@
 using LorraLin.Common;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Broker;
-using LorraLin.Interface.Core.Data;
 using LorraLin.Interface.Core.Orders;
-using LorraLin.Interface.Core.Orders.Handling;
-using LorraLin.Interface.Core.Orders.Send;
-using LorraLin.Interface.Core.Orders.Virtual;
 using LorraLin.Interface.Core.Robot.Orders;
-using LorraLin.Interface.Core.Time;
-using LorraLin.Interface.Core.UtilGUI;
-using LorraLin.Interface.Core.Workspace;
 using LorraLin.Logging;
 using Structures = IxnoZa.Structures;
 using System;

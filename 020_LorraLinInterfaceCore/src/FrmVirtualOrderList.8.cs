@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using welterix.Common.UI.Controls;
 using EFMsgs;
 using IxnoZa.Structures;
-using EFUtil.Utils;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
 using LorraLin.Common;
@@ -18,16 +17,13 @@ using LorraLin.App.Fix;
 using LorraLin.ClientServer.Binary;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.InterfaceServer;
-using LorraLin.InterfaceServer.Core.Commands;
 using LorraLin.ClientServer.EFFix;
-using LorraLin.Interface.Core.UI;
-using LorraLin.Interface.Core.Utils;
+using static LorraLin.Interface.Core.Utils;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.Fix;
 using System.Linq;
 using LorraLin.Common.UI;
 using LorraLin.Interface.Core.Robot.Orders;
-using LorraLin.Interface.Core.UI.Ctx;
 using Utils = LorraLin.Interface.Core.Utils.Utils;
 
 namespace LorraLin.Interface.Core {

@@ -1,16 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using LorraLin.ClientServer.Binary.Fix;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.Binary;
-using ef.Fix.Permission;
-using ef.Client;
 using LorraLin.ClientServer.Binary.MD;
-using ef.Fix;
-using ef.Util;
-using LorraLin.ClientServer.Binary.Fix.Misc;
-using LorraLin.ClientServer.Binary.Fix.Initial;
 using Utils = ef.ClientCommon.Utils;
 
 namespace LorraLin.Interface.Core

@@ -20,13 +20,9 @@ using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using LorraLin.Broker;
 using LorraLin.Logging;
-using EFCommon;
 using ZenraVan;
 using Newtonsoft.Json;
 using LorraLin.App;
-using LorraLin.InterfaceServer.Bin.Core;
-using LorraLin.Interface.Core.BrowserSupport;
-using LorraLin.Interface.Core.Shared;
 using TimerUiSignal = LorraLin.Common.UI.TimerUiSignal;
 using UiSignal = LorraLin.Common.UI.UiSignal;
 

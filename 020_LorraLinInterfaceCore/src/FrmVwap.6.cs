@@ -9,21 +9,7 @@ using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Logging;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Markets.OpenFileDialog;
-using LorraLin.Interface.Core.ModifyForms;
-using LorraLin.Interface.Core.ModifyForms.FormOrders;
-using LorraLin.Interface.Core.Orders.FrmForwardTrade;
-using LorraLin.Common.Utils.Input;
-using LorraLin.ComponentModel;
-using LorraLin.Interface.Core.Logging;
-using LorraLin.Interface.Core.Markets.Classes;
-using LorraLin.Interface.Core.Markets.Forms;
-using LorraLin.Interface.Core.Misc.StrategyParams;
-using LorraLin.Interface.Core.Orders.FormOrders.Messaging;
-using LorraLin.Interface.Core.OrdersManager.Forms;
-using LorraLin.Interface.Core.Validation;
 using LorraLin.Interface.Core.LocalServer;
-using LorraLin.Interface.Core.Parameters;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core

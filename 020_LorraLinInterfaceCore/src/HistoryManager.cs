@@ -6,14 +6,13 @@ using LorraLin.Common;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
 using LorraLin.InterfaceServer.Core;
-using LorraLin.InterfaceServer.Core.Version;
+using static LorraLin.InterfaceServer.Core.Version;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using LorraLin.Common.Utils.Times;
 using LorraLin.Logging;
 using LorraLin.Interface;
 

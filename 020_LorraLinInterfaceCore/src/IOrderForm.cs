@@ -1,5 +1,4 @@
 using IxnoZa.Structures;
-using LorraLin.ClientServer.EFMsg.Orders.Structures;
 using LorraLin.Common.Utils;
 using System;
 using System.Collections.Generic;

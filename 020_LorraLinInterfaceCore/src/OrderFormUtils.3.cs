@@ -1,16 +1,12 @@
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.ClientServer.Binary;
 using LorraLin.Common;
-using LorraLin.Common.Globalization;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
-using LorraLin.Interface.Core.AutoTrading;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Messages;
 using LorraLin.Logging;
 using System;
 using System.Collections.Generic;

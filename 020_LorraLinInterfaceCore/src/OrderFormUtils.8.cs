@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using LorraLin.Common;
-using LorraLin.Common.Security;
-using LorraLin.Common.Forms;
-using LorraLin.Interface.Core.Util;
 using LorraLin.Logging;
-using EFUtil;
 using IxnoZa.Structures;
-using EFCommon;
 using LorraLin.Common.Utils;
 using System.Runtime.Remoting.Messaging;
 using System.Linq;

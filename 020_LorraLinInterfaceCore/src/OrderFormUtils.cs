@@ -7,7 +7,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Forms;
 
-using EFUtil;
 using IxnoZa.Structures;
 
 using LorraLin.Common.UI;
@@ -15,7 +14,6 @@ using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
-using LorraLin.Logging.Validation;
 
 namespace LorraLin.Interface.Core
 {

@@ -1,9 +1,5 @@
 using IxnoZa.Structures;
-using LorraLin.App.Fix.Coordinators;
-using LorraLin.App.Service;
-using LorraLin.App.Service.Presets;
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Panels;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 using System;

@@ -14,10 +14,8 @@ using System.Globalization;
 using DrawingColor = System.Drawing.Color;
 using DrawingText   = System.Drawing.Text;
 
-using LorraLin.Broker.Client;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.EFFix;
-using LorraLin.ClientServer.Binary.V1;
 using LorraLin.Logging;
 using LorraLin.Common;
 using LorraLin.Interface.Core.Properties;

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using EFMsgs;
-using EFMsgs.Binary;
-using EFUtil;
-using EFUtil.Collections;
 using IxnoZa.Structures;
 
 using EFClient = LorraLin.ClientServer.EFFix.EFFixClient;

@@ -6,8 +6,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using EFCommon.Security;
-using EFUtil;
 using IxnoZa.Structures;
 
 using LorraLin.Common.Utils;

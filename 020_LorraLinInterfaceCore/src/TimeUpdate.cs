@@ -2,18 +2,12 @@ using System;
 using System.Windows.Forms;
 using LorraLin.Logging;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.OrderApp;
 using EFMsgs;
-using LorraLin.Interface.Extensions;
 using System.Drawing;
 using LorraLin.Common.Utils;
 using LorraLin.Fix.Text;
-using LorraLin.Fix.MsgFactory;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
-using EFFixVersion40;
-using EFUtil;
-using EFUtil.FieldConfigOrder;
 
 namespace LorraLin.Interface.Core
 {

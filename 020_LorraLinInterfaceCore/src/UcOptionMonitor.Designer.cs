@@ -2,15 +2,11 @@ using System;
 using System.Windows.Forms;
 using LorraLin.Interface.Core.Feeding;
 using IxnoZa.Structures;
-using LorraLin.ClientServer.Modules;
 using LorraLin.ClientServer;
-using Util;
 using LorraLin.Common.UI;
 using LorraLin.Common;
 using welterix.Common.UI.Controls;
-using welterix.Common.Win;
 using LorraLin.Common.Utils;
-using EFUtil;
 
 namespace LorraLin.Interface.Core
 {

@@ -7,21 +7,15 @@ using System.Linq;
 using System.Windows.Forms;
 using LorraLin.Interface.Core.Feeding;
 using IxnoZa.Structures;
-using LorraLin.Common.ExtensionMethods;
 using LorraLin.Logging;
-using LorraLin.ClientServer.Modules;
 using LorraLin.ClientServer;
-using Util;
 using LorraLin.Common.UI;
 using LorraLin.Common;
 using welterix.Common.UI.Controls;
-using welterix.Common.Win;
 using System.Xml;
 using System.Xml.Linq;
 using LorraLin.Common.Utils;
-using EFUtil;
 using CE = LorraLin.Common.ExtensionMethods;
-using LorraLin.Common.UI.ExtensionMethods;
 
 
 namespace LorraLin.Interface.Core

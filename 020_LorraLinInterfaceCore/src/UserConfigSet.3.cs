@@ -5,14 +5,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Xml;
 using LorraLin.Common.Config;
-using LorraLin.Common.Services.Base;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Logging;
-using EFUtil;
 using IxnoZa.Structures;
-using EFCommon.Utils;
 
 namespace LorraLin.Interface.Core
 {

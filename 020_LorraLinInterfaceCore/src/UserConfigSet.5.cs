@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Timers;
 using System.Xml;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Config;

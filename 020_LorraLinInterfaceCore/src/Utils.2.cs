@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MD = LorraLin.ClientServer.Binary.MD;
 using IxnoZa.Structures;
-using IxnoZa.Structures.Fields;
 using IxnoZa.Util;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;

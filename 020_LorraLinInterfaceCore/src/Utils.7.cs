@@ -1,4 +1,3 @@
-using LorraLin.Common.MessagingClasses.Relayed;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

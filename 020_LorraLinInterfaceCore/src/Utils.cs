@@ -9,24 +9,17 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using EFMsgs;
-using EFUtil.Estructures;
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.ClientServer.EFFix;
-using LorraLin.ClientServer.EFServer;
-using LorraLin.ClientServer.EFServer.DataSrv;
-using LorraLin.ClientServer.EFServer.EFControlSrv;
 using LorraLin.Fix.Text;
 using LorraLin.Logging;
 using LorraLin.App;
 using Telerik.WinControls;
-using UIRules.BookTypeGroupData;
-using UIRules.PriceMovementRuleData;
 using LorraLin.App.Fix;
-using LorraLin.Common.Structs;
 using Microsoft.Win32;
 
 namespace LorraLin.Interface.Core

@@ -11,7 +11,6 @@ using LorraLin.Common.Interfaces;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Options;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Orders;

@@ -10,18 +10,13 @@ using LorraLin.Common.UI;
 using LorraLin.Common.Interfaces;
 using LorraLin.ClientServer.EFFix;
 using IxnoZa.Structures;
-using EFUtil;
 using LorraLin.Interface.Core.Properties;
 using EFMsgs;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.UI.Data;
 using LorraLin.Interface.Core.Robot;
 using ContainerUtils = LorraLin.Common.Containers.ContainerUtils;
 using LorraLin.ClientServer.Binary.MD;
-using EFMsgs.MarketData.Breakdown;
 using LorraLin.Interface.Core;
-using LorraLin.Common.Extensions;
-using LorraLin.Common.Utils.DateTimeUtils;
 using Side = EFMsgs.Side;
 
 namespace LorraLin.Interface.Core

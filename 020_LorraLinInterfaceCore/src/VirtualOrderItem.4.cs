@@ -1,4 +1,3 @@
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Containers;
@@ -6,13 +5,8 @@ using LorraLin.Common.Interfaces;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
-using LorraLin.Interface.Client.Robot;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Orders;
-using LorraLin.Interface.Core.Orders.FixOrders;
-using LorraLin.Interface.Core.Orders.RFixOrders;
-using LorraLin.Interface.Core.Orders.ScreenOrders;
-using LorraLin.Common.Feeding;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.Interface.Core.Robot.Orders;
@@ -23,7 +17,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using LorraLin.Common.IO;
 
 namespace LorraLin.Interface.Core {
     /// <summary>

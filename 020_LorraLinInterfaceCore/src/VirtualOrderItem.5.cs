@@ -6,14 +6,8 @@ using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Containers;
 using LorraLin.Common.UI;
-using LorraLin.Common.UI.DataGridView;
 using LorraLin.Interface.Core.Orders;
-using LorraLin.ClientServer.Interface;
-using EFUtil;
-using LorraLin.Common.UI.StrategyProperty;
-using LorraLin.Interface.Core.CastM;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Core.Robot.Menu;
 using LorraLin.Interface.Core.Robot.Orders;
 using LorraLin.Logging;
 

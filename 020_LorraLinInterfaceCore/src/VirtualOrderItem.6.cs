@@ -6,7 +6,6 @@ namespace LorraLin.Interface.Core
     using LorraLin.Interface.Core.Robot.Strategy;
     using LorraLin.Common;
     using LorraLin.Common.Containers;
-    using LorraLin.Common.Filters;
     using LorraLin.Common.Interfaces;
     using LorraLin.Common.UI;
     using System;

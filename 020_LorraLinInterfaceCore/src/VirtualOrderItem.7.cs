@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
 using SFP = EFUtil.SpreadPerfHelper;
 using LorraLin.ClientServer;

@@ -1,4 +1,3 @@
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Common.Interfaces;
 using LorraLin.Common.UI;

@@ -1,10 +1,7 @@
-using EFUtil;
-using LorraLin.ClientServer.TickByTick;
 using LorraLin.Common;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.InterfaceServer.Feeding;
 using LorraLin.Logging;
 using System;
 using System.Collections;

@@ -11,14 +11,12 @@ using System.Windows.Forms;
 
 using IxnoZa.Structures;
 
-using LorraLin.Common.Collections;
+using static LorraLin.Common.Utils.Collections;
 using LorraLin.Common.Containers;
-using LorraLin.Common.Exceptions;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Core.VirtualOrders;
 using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core

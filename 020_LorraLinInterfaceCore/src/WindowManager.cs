@@ -13,7 +13,6 @@ using LorraLin.Common;
 using LorraLin.Interface.Core.Feeding;
 using System.Diagnostics;
 using welterix.Common;
-using LorraLin.Logging.Internal;
 using LorraLin.Fix;
 
 namespace LorraLin.Interface.Core

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using LorraLin.Logging;
-using EFUtil;
 using IxnoZa.Structures;
 using IxnoZa.Util;
 using EFMsgs;

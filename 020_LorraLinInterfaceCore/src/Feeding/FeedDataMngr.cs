@@ -16,7 +16,6 @@ using LorraLin.Common.UI;
 using LorraLin.Common.Config;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Text;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.ClientServer.EFFix.Binary;
 using LorraLin.ClientServer.Binary.MD;

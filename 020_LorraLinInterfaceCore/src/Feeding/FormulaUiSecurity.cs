@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-using LorraLin.Collection;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;

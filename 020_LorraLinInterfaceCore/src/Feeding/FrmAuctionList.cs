@@ -4,12 +4,8 @@ namespace LorraLin.Interface.Core.Feeding {
   using LorraLin.Common.Containers;
   using LorraLin.Common.Utils;
   using LorraLin.Fix;
-  using LorraLin.Interface.Core.Components;
   using LorraLin.InterfaceServer.Core;
   using LorraLin.Logging;
-  using LorraLin.Messages.Core;
-  using LorraLin.Order.Core;
-  using LorraLin.Route.Core;
   using System;
   using System.Collections.Generic;
   using System.ComponentModel;
@@ -19,7 +15,6 @@ namespace LorraLin.Interface.Core.Feeding {
   using System.Windows.Forms;
   using LorraLin.Interface.Core.Properties;
   using LorraLin.ClientServer.Binary;
-  using Route.Core.UI;
 
   public class FrmAuctionList : FrmBase {
     // Other symbol types

@@ -10,9 +10,7 @@ using System.Globalization;
 using System.Collections.Generic;
 using System.Collections;
 using LorraLin.Logging;
-using LorraLin.Common.ExchangeFilter;
 using LorraLin.Interface.Core.Feeding.Condition;
-using EFComponents.EFUtils;
 
 namespace LorraLin.Interface.Core.Feeding
 {

@@ -1,10 +1,8 @@
 namespace LorraLin.Interface.Core.Feeding
 {
     using EFMsgs;
-    using EFUtil;
     using IxnoZa.Structures;
     using LorraLin.ClientServer;
-    using LorraLin.ClientServer.Robot;
     using LorraLin.Common;
     using LorraLin.Common.Containers;
     using LorraLin.Common.UI;
@@ -12,7 +10,6 @@ namespace LorraLin.Interface.Core.Feeding
     using LorraLin.Fix;
     using LorraLin.InterfaceServer.Core;
     using LorraLin.InterfaceServer.Core.Md;
-    using LorraLin.Interface.Core.Collections.SpecializedCollections;
     using LorraLin.Interface.Core.Feeding.Condition;
     using LorraLin.Interface.Core.Orders;
     using LorraLin.Interface.Core.Properties;

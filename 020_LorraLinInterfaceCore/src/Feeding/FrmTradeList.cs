@@ -14,12 +14,6 @@ using LorraLin.Broker;
 using System.Xml;
 using LorraLin.Fix;
 using WFFSM = LorraLin.Fix.WinForms.FixSessionManager;
-using LorraLin.InterfaceServer.Core.IvData;
-using LorraLin.Interface.Core.AutoUpdate;
-using LorraLin.Common.Sys;
-using LorraLin.Common.Utils.Sys;
-using LorraLin.Common.Encrypt;
-using LorraLin.Common.UI.DataGrids;
 
 namespace LorraLin.Interface.Core.Feeding {
 	public class FrmTradeList : FrmBase {

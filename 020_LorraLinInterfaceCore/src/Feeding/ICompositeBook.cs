@@ -1,6 +1,5 @@
 using System;
 using LorraLin.Fix;
-using EFUtil.Business.UI;
 
 namespace LorraLin.Interface.Core.Feeding
 {

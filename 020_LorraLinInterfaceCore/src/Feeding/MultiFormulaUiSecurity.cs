@@ -5,7 +5,6 @@ using System.Text;
 
 using LorraLin.Common;
 using LorraLin.Common.Utils;
-using LorraLin.ClientServer.Fix;
 using LorraLin.Fix;
 
 

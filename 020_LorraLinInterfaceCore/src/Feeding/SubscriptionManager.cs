@@ -3,7 +3,7 @@ using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.ClientServer.EFFix.Binary;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Scheduler;
+using static LorraLin.Common.Utils.Scheduler;
 using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using System;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using LorraLin.Common.Utils;
-using LorraLin.Interface.Core.Strategies;
 using LorraLin.Logging;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Fix;

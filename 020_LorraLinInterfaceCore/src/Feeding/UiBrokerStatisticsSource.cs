@@ -4,7 +4,6 @@ namespace LorraLin.Interface.Core.Feeding {
       using System.Collections.Generic;
 
       using LorraLin.Common.Utils;
-      using LorraLin.Interface.Common;
       using LorraLin.Common.UI;
       using LorraLin.Logging;
       using LorraLin.Fix;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using LorraLin.Common;
-using LorraLin.Feeding;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding.Condition;
 using LorraLin.InterfaceServer.Core;

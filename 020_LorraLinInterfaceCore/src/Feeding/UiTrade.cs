@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using IxnoZa.Structures;
-using LorraLin.BrokerQuotes;
-using LorraLin.Common.Data;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 

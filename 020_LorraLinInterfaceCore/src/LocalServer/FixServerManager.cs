@@ -1,7 +1,4 @@
 using System.Windows.Forms;
-using LorraLin.Common.Services;
-using LorraLin.ClientServer.Records;
-using LorraLin.Data;
 using LorraLin.Logging;
 using LorraLin.Common.Utils;
 

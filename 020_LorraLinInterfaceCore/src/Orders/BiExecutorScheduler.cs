@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EFMsgs;
-using EFUtil;
 using LorraLin.ClientServer;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;

@@ -3,7 +3,6 @@ using LorraLin.Common;
 using LorraLin.Logging;
 using System.Windows.Forms;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.Data;
 using System.Drawing;
 using LorraLin.Fix;
 

@@ -1,12 +1,9 @@
 using IxnoZa.Structures;
 using LorraLin.Common;
-using LorraLin.Common.Types;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Win;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Core.Structures;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -13,7 +13,6 @@ using LorraLin.Logging;
 using LorraLin.Interface.Core.Feeding;
 using IxnoZa.Structures;
 using LorraLin.Fix;
-using EFUtil.InvesText.CrosDTO;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Broker;
 using IOrder = LorraLin.Broker.IOrder;

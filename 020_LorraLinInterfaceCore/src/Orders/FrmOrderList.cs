@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using EFUtil;
 using IxnoZa.Structures;
 using EFMsgs;
 using IQ = LorraLin.Interface.Core.Properties.Resources;
@@ -25,7 +24,6 @@ using LorraLin.Broker;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.Common;
 using LorraLin.Common.Interfaces;
-using EFCommon;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;

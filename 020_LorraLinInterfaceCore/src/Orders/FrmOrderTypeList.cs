@@ -22,7 +22,6 @@ using LorraLin.Common.Interfaces;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Orders.BiOrders;
 using LorraLin.Logging;
 using LorraLin.InterfaceServer.Core;
 
@@ -30,7 +29,6 @@ using Enum = System.Enum;
 using Print = LorraLin.Common.Print;
 using HandlInst = LorraLin.Fix.HandlInst;
 using LorraLin.Common.UI;
-using LorraLin.Common.Statistics;
 using LorraLin.App.Action;
 using LorraLin.Interface.Core.Properties;
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using LorraLin.Common.Utils;
 using LorraLin.Common.UI;
 using LorraLin.InterfaceServer.Core;
-using EzTransact;
 using LorraLin.Fix;
 using LorraLin.Common.Config;
 using System.Xml;
@@ -13,11 +12,8 @@ using LorraLin.Logging;
 using LorraLin.Common;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.ClientServer.EFFix;
-using LorraLin.ClientServer.Fix;
 using LorraLin.Broker;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.UI.Data;
-using LorraLin.Interface.WinModule;
 
 namespace LorraLin.Interface.Core.Orders
 {

@@ -10,18 +10,14 @@ using LorraLin.Interface.Core.Properties;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.Broker;
 using Telerik.WinControls.UI;
-using LorraLin.Interface.WinModule;
 using LorraLin.Common.Utils;
 using LorraLin.Common.Config;
 using LorraLin.Common.UI;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Fix;
-using LorraLin.Common.Util;
-using EzTransact;
 
 namespace LorraLin.Interface.Core.Orders
 {
-  using NewUi;
 
   /// <summary>
   /// Executions grid. Rows are keyed by execution, can be filtered by exec type, and get their own

@@ -14,10 +14,8 @@ using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using IxnoZa.Structures;
-using LorraLin.Interface.Core.Orders.Cumulative;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.Interface.Core.Robot.Orders;
-using LorraLin.Interface.Core.WorkTab;
 using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core.Orders {

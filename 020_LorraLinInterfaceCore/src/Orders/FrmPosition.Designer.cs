@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 
-using LorraLin.Common.UI.Commands;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core.Orders

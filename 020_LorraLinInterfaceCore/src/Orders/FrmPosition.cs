@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 using LorraLin.Common.Utils;
 using LorraLin.Common.UI;
-using LorraLin.Common.UI.Commands;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 

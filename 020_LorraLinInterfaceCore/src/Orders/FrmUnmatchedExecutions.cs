@@ -1,10 +1,8 @@
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Broker;
-using LorraLin.Common.Formats;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
-using LorraLin.Fix.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

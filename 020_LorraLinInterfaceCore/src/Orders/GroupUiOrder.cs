@@ -8,7 +8,6 @@ using IxnoZa.Structures;
 using LorraLin.Fix.Text;
 using EFMsgs;
 using LorraLin.Broker;
-using LorraLin.Interface.Core.Conquer;
 using LorraLin.Interface.Core.Feeding;
 
 

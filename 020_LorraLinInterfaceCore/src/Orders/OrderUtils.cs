@@ -3,19 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using LorraLin.Common.UI;
 using LorraLin.Broker;
-using LorraLin.Dto;
-using LorraLin.Interface.Client.Orders;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Client.Orders.UI;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Fix;
-using LorraLin.Interface.Client.Orders.Controls.DirectedOrders;
-using LorraLin.Interface.Client.Trader;
-using LorraLin.InterfaceServer.Core.Protocol;
 using LorraLin.Logging;
 using System.Threading;
 using Telerik.WinControls.UI;
-using LorraLin.Interface.Client.Orders.Controls;
 using LorraLin.Common.Utils;
 
 namespace LorraLin.Interface.Core.Orders

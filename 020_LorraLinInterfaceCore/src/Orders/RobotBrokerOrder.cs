@@ -3,7 +3,6 @@ using System;
 using LorraLin.Logging;
 using LorraLin.Fix;
 using LorraLin.Broker;
-using LorraLin.InterfaceServer.Result;
 using LorraLin.InterfaceServer.Core;
 using IOrder = LorraLin.Broker.IOrder;
 

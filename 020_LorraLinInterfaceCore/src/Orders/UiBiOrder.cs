@@ -10,7 +10,6 @@ using System;
 using System.Linq;
 using System.Text;
 using LorraLin.Fix.Text;
-using LorraLin.Interface.Core.Conquer;
 using EFMsgs;
 
 namespace LorraLin.Interface.Core.Orders

@@ -5,7 +5,6 @@ using LorraLin.Common.Interfaces;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
-using LorraLin.Interface.Core.Configurations;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
 using System;

@@ -2,12 +2,10 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using EFMsgs;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Text;
 using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core.Orders

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LorraLin.Common.Utils;
-using EFUtil;
 using IxnoZa.Structures;
 
 namespace LorraLin.Interface.Core.Utilities

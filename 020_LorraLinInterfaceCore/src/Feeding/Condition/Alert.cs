@@ -4,7 +4,6 @@ using System.Text;
 using LorraLin.Logging;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Feeding.Stratker;
-using LorraLin.BrokerQuotes;
 
 namespace LorraLin.Interface.Core.Feeding.Condition
 {

@@ -6,12 +6,9 @@ using LorraLin.Interface.Core;
 using System.Windows.Forms;
 using System.Security.AccessControl;
 using LorraLin.Fix;
-using LorraLin.Interface.Core.ProductData;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.App.Forms;
-using LorraLin.App.Md;
 
 namespace LorraLin.Interface.Core.Feeding.MdWriter
 {

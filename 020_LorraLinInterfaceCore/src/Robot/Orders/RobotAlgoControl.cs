@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LorraLin.Common.Structures;
 using EFMsgs;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
@@ -9,13 +8,9 @@ using LorraLin.Common.Interfaces;
 using IxnoZa.Structures;
 using System.Windows.Forms;
 using LorraLin.Common;
-using LorraLin.Interface.Core.UserControls;
 using System.Linq;
 using System.Diagnostics;
 using LorraLin.Common.Containers;
-using LorraLin.Common.Utils.Algorithm;
-using LorraLin.Common.Utils.Text;
-using LorraLin.Common.Utils.WinForms;
 using LorraLin.Interface.Core.Robot.Orders;
 
 namespace LorraLin.Interface.Core.Robot.Orders

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
 using LorraLin.Common.Interfaces;

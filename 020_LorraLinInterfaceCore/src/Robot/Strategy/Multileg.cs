@@ -3,7 +3,6 @@ using LorraLin.Interface.Core.Feeding;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
 using LorraLin.Fix;
-using EFUtil.StaticMeths;
 using IxnoZa.Structures;
 
 namespace LorraLin.Interface.Core.Robot.Strategy

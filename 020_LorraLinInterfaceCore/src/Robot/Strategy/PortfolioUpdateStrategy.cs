@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;

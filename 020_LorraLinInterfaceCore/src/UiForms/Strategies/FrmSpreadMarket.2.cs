@@ -1,11 +1,8 @@
 using IxnoZa.Structures;
-using IxnoZa.Structures.Options;
 using LorraLin.ClientServer;
-using LorraLin.ClientServer.Protocol;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Fix.Utils;
-using LorraLin.Interface.Core.UiUtils;
 using LorraLin.Logging;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using EFUtil;
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
