@@ -11,7 +11,6 @@ using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Logging;
 using LorraLin.Common.UI;
-using Exchange=LorraLin.IPF.CommonData.Exchange;
 
 namespace LorraLin.Interface.Core
 {

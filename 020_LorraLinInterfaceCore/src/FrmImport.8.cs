@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using EngineInterface = LorraLin.InterfaceServer.Core.EngineInterface;
-using Order = LorraLin.Fix.Order;
-using Util = LorraLin.Common.Util;
 using Telerik.WinControls;
 using LorraLin.Fix;
 using LorraLin.Fix.Text;

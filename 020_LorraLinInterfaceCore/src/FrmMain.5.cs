@@ -3,7 +3,6 @@ using Telerik.WinControls.UI;
 
 using LorraLin.App;
 
-using fxc = LorraLin.Client.Fix; // Fixer (FxCodec)
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 

@@ -11,7 +11,6 @@ using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Interface.Core.Orders;
-using BmfHelper=LorraLin.Fix.BmfHelper;
 using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Telerik.WinControls.UI;
 using System.Windows.Forms;
-using Utils = LorraLin.Common.Utils.Utils;
-using ButtonsUtil = LorraLin.Interface.Core.UiForms.Common.ButtonsPanel.ButtonsUtil;
 using LorraLin.Common.Utils;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.Fix;
@@ -13,14 +11,11 @@ using LorraLin.InterfaceServer.Core;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Robot.Orders;
 using LorraLin.Interface.Core.Robot.Strategy;
-using utils = LorraLin.Common.Utils.Utils;
 using LorraLin.ClientServer.Binary;
 using System.Linq;
 using LorraLin.Common;
-using static LorraLin.Fix.Fields;
 using LorraLin.Interface.Core.UiForms.Strategies;
 using LorraLin.Logging;
-using static LorraLin.Interface.Core.Robot.Strategy.UiBaseStrategy;
 using LorraLin.Common.UI;
 
 namespace LorraLin.Interface.Core

@@ -26,9 +26,6 @@ using IxnoZa.Structures;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.UiForms.Strategies;
-using Order = EFCommon.Order;
-using QuickOrder = LorraLin.ClientServer.Api.QuickOrder;
-using VirtualOrder = LorraLin.ClientServer.Api.VirtualOrder;
 
 namespace LorraLin.Interface.Core
 {

@@ -4,7 +4,7 @@ using LorraLin.Interface.Core.Properties;
 using static LorraLin.Logging.Utils;
 using System;
 using System.Windows.Forms;
-using static IxnoZa.Structures;
+using IxnoZa.Structures;
 
 namespace LorraLin.Interface.Core {
     internal partial class FrmSpreadMaker: FrmStrategyBase, IOrderForm {

@@ -4,7 +4,6 @@ using Telerik.WinControls;
 using LorraLin.Common.Utils;
 using LorraLin.Common.UI;
 using Structures = IxnoZa.Structures;
-using Counting = LorraLin.Common.Client.Counting;
 using OrderSide = IxnoZa.Structures.OrderSide;
 using System.Drawing;
 using LorraLin.ClientServer.Binary;

@@ -10,8 +10,6 @@ using LorraLin.Interface.Core.Properties;
 
 using Telerik.WinControls.UI;
 
-using static EFUtil.EnumTools.PegasusFlags;
-using static LorraLin.Common.PegasusFlags;
 
 #endregion Using Directives
 

@@ -5,7 +5,6 @@ using IxnoZa.Structures;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
-using static EF.Utils.OrderFormUtils;
 
 namespace LorraLin.Interface.Core
 {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 
-using AlgoDef = IxnoZa.Structures.AlgoDef;
 using OrderSide = IxnoZa.Structures.OrderSide;
 using System;
 using IxnoZa.Structures;

@@ -16,7 +16,6 @@ using LorraLin.Common.UI;
 using LorraLin.Logging;
 using LorraLin.Common;
 
-using Operation = System.Tuple<IxnoZa.Structures.VirtualOrder, LorraLin.Interface.Core.Robot.Strategy.AssistantFlags>;
 
 namespace LorraLin.Interface.Core {
     /// <summary>

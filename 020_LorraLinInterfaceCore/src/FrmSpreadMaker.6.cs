@@ -23,7 +23,6 @@ using Telerik.WinControls.UI;
 
 using static LorraLin.Interface.Core.Robot.Strategy.ExecutionList;
 using LorraLin.ClientServer;
-using static EFMsgs.Order.NewOrderSingleMsg;
 
 namespace LorraLin.Interface.Core
 {

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Location = IxnoZa.Structures.Location;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.App;
 using static LorraLin.Interface.Core.Config;

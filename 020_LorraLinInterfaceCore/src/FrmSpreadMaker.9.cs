@@ -16,7 +16,6 @@ using LorraLin.ClientServer.Binary.MD;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
 using LorraLin.Interface.Core.Robot.Strategy;
-using TickerSymbol = IxnoZa.Structures.TickerSymbol;
 
 namespace LorraLin.Interface.Core
 {

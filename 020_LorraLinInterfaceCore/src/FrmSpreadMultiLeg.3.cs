@@ -7,7 +7,6 @@ using LorraLin.Interface.Core.Feeding;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.ClientServer.Binary;
-using Util = LorraLin.Common.Utils.Util;
 using LorraLin.Common.Utils;
 using LorraLin.Common;
 using LorraLin.ClientServer;

@@ -7,21 +7,17 @@ using System.Xml;
 using System.Web;
 using LorraLin.ClientServer.Binary;
 using Params = LorraLin.ClientServer.Binary.Params;
-using Fields = LorraLin.ClientServer.Binary.Fields;
 using XmlNode = System.Xml.XmlNode;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.App.Fix;
-using DataItemSymbolType = LorraLin.Common.Utils.DataItem<LorraLin.Interface.VO.SymbolType>;
 using DataItemStrategy = LorraLin.Common.Utils.DataItem<LorraLin.Interface.Core.UiStrategy>;
 using Telerik.WinControls.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
-using static LorraLin.Interface.Core.Controls.ErrorValidator;
 using DataItemDateTime = LorraLin.Common.Utils.DataItem<System.DateTime>;
 using static LorraLin.Common.Utils.ObjectArrayWrapper;
 using System.Net.Mail;
 using LorraLin.ClientServer.Binary.MD;
-using SubscriptionConststraint = LorraLin.ClientServer.Binary.Params.MarketDataIntegration.SubscriptionConstraint;
 using System.Timers;
 
 namespace LorraLin.Interface.Core {

@@ -10,8 +10,6 @@ using Telerik.WinControls.UI;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 using LorraLin.Fix;
-using static weirdness.UiEditGridView;
-using static weirdness.UiEditGridView.EditGridViewEditPanel;
 
 namespace LorraLin.Interface.Core
 {

@@ -8,7 +8,6 @@ using LorraLin.Fix;
 using LorraLin.Logging;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using FrmOrder = LorraLin.Interface.Core.PriceProposal.FrmOrder;
 
 namespace LorraLin.Interface.Core
 {

@@ -11,7 +11,6 @@ using LorraLin.InterfaceServer.Core;
 
 using IxnoZa.Structures;
 
-using IStrategy = LorraLin.InterfaceServer.Core.IStrategy;
 using LorraLin.Common;
 using Telerik.WinControls;
 using LorraLin.Logging;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.UiControls;
-using Utils = LorraLin.Common.Utils.Utils;
 using static LorraLin.Logging.Utils;
 using LorraLin.Common;
 using LorraLin.InterfaceServer.Core;

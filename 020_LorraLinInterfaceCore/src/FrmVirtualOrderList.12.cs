@@ -11,7 +11,6 @@ using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Orders;
 using LorraLin.Logging;
 
-using RobotOrder = LorraLin.Interface.Core.Robot.Orders.RobotOrder;
 using Telerik.WinControls.UI;
 
 using Std = System;

@@ -16,8 +16,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 using System.Windows.Forms;
-using Instances = LorraLin.StratUI.Instances;
-using Strings = EFMsgs.EFStringFunc;
 using Utils = LorraLin.Interface.Core.Utils;
 
 namespace LorraLin.Interface.Core

@@ -7,7 +7,6 @@ namespace LorraLin.Interface.Core
     using Telerik.WinControls.UI;
     using IxnoZa.Structures;
     using static LorraLin.Common.Utils.Collections;
-    using LorraLin.Common.Utils.Collections.Generic;
     using System.Collections.Generic;
     using System.Windows.Forms;
 

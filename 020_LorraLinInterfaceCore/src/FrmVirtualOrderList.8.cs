@@ -24,7 +24,6 @@ using LorraLin.Fix;
 using System.Linq;
 using LorraLin.Common.UI;
 using LorraLin.Interface.Core.Robot.Orders;
-using Utils = LorraLin.Interface.Core.Utils.Utils;
 
 namespace LorraLin.Interface.Core {
     public partial class FrmVirtualOrderList : FrmBase, IForm {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.Binary;
 using LorraLin.ClientServer.Binary.MD;
-using Utils = ef.ClientCommon.Utils;
 
 namespace LorraLin.Interface.Core
 {

@@ -15,7 +15,6 @@ using welterix.Common.UI.Controls;
 using System.Xml;
 using System.Xml.Linq;
 using LorraLin.Common.Utils;
-using CE = LorraLin.Common.ExtensionMethods;
 
 
 namespace LorraLin.Interface.Core

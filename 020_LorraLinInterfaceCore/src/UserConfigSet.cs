@@ -11,9 +11,6 @@ using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.Timers;
-using static EFMsgs.GenericMsg.Types.StatusCodeEnum;
-using static LorraLin.Interface.Core.Feeding.FeedingConstants;
-using static LorraLin.Interface.Core.Formatting.AccountDescriptionDefinitions;
 
 namespace LorraLin.Interface.Core
 {

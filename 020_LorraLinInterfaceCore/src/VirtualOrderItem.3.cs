@@ -14,10 +14,8 @@ using LorraLin.Interface.Core.Properties;
 using EFMsgs;
 using Telerik.WinControls.UI;
 using LorraLin.Interface.Core.Robot;
-using ContainerUtils = LorraLin.Common.Containers.ContainerUtils;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.Interface.Core;
-using Side = EFMsgs.Side;
 
 namespace LorraLin.Interface.Core
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using EFMsgs;
 using IxnoZa.Structures;
-using SFP = EFUtil.SpreadPerfHelper;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.Binary;
 using LorraLin.Common;

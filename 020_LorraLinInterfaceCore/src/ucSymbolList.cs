@@ -13,7 +13,6 @@ using IxnoZa.Structures;
 using IxnoZa.Util;
 using EFMsgs;
 using LorraLin.ClientServer;
-using Field = EFMsgs.Field;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
 using LorraLin.Common.UI;

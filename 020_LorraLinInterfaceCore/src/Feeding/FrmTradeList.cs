@@ -13,7 +13,6 @@ using LorraLin.InterfaceServer.Core;
 using LorraLin.Broker;
 using System.Xml;
 using LorraLin.Fix;
-using WFFSM = LorraLin.Fix.WinForms.FixSessionManager;
 
 namespace LorraLin.Interface.Core.Feeding {
 	public class FrmTradeList : FrmBase {

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using Utils = LorraLin.Interface.Core.Feeding.Utils;
 
 namespace LorraLin.Interface.Core.Feeding
 {
