@@ -193,8 +193,10 @@ namespace LorraLin.Interface.Core
 			}
 			_table.ResumeLayout();
 			if (row != 0)
+			{
 				_wasEverVisible = true;
-			Height = row == 0 ? 0 : _table.PreferredSize.Height + Padding.Vertical;
+				Height = _table.PreferredSize.Height + Padding.Vertical;
+			}
 			Visible = !_forceInvisible && (row != 0 || _wasEverVisible);
 			if (Updated != null)
 				Updated();
