@@ -76,7 +76,6 @@ namespace LorraLin.Interface.Core
         private bool _lastWasVo = true;
         private bool _showResultLine = true;
         private List<QtyHistory> _qtyHistory = new List<QtyHistory>();
-        private List<PastStatus> _pastStatuses = new List<PastStatus>();
         /// <summary>
         /// MinValue marks a time that has not been set.
         /// </summary>
@@ -85,10 +84,7 @@ namespace LorraLin.Interface.Core
         private decimal _localExecCoef = decimal.MinValue;
         private DateTime _lastOverrun = DateTime.MinValue;
         private DateTime _date = DateTime.MinValue;
-        private int _showNumLegs = int.MaxValue;
         private double _placeOrderIndex = double.MinValue;
-        private bool _showShortLegs = true;
-        private List<SendingTimeManager.HopData> _lastHops = new List<SendingTimeManager.HopData>();
         private double _minOmsSpan = double.MaxValue;
         private double _maxOmsSpan = double.MinValue;
         private int _startSniperQty = int.MinValue;

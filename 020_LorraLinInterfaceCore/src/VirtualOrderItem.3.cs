@@ -15,6 +15,7 @@ using EFMsgs;
 using Telerik.WinControls.UI;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.ClientServer.Binary.MD;
+using Exchange = IxnoZa.Structures.Exchange;
 using LorraLin.Interface.Core;
 
 namespace LorraLin.Interface.Core

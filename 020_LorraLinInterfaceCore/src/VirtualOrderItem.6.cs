@@ -969,16 +969,6 @@ namespace LorraLin.Interface.Core
             }
         }
 
-        internal class PastStatus
-        {
-            /// <summary>
-            /// -1 means no minute has been recorded for this status.
-            /// </summary>
-            public int minute = -1;
-            public Structures.OrderStatus status;
-            public string ordStatusStr;
-        }
-
         List<PastStatus> _pastStatuses = new List<PastStatus>();
 
         internal List<SendingTimeManager.HopData> _lastHops = new List<SendingTimeManager.HopData>();

@@ -8,6 +8,8 @@ using EFMsgs;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.Binary;
+using String = System.String;
+using Double = System.Double;
 using LorraLin.Common;
 using LorraLin.Common.UI;
 using LorraLin.Common.Containers;
@@ -23,28 +25,6 @@ namespace LorraLin.Interface.Core
 {
     partial class VirtualOrderItem : VirtualOrderOrCompositeItem, IVirtualOrderItem, IUiOrder, IVisibleInControl, IActionListProvider
     {
-        /// <summary>
-        /// Immutable snapshot of one status change. It also keeps the security and quotation-group
-        /// state at that moment.
-        /// </summary>
-        internal class PastStatus
-        {
-            public PastStatus(VirtualOrderStatus status, String description, DateTime time, SISecurityStatus seurityStatus,
-                QuotationGroupStatusTypes groupStatus)
-            {
-                Status = status;
-                Description = description;
-                Time = time;
-                SecurityStatus = seurityStatus;
-                GroupStatus = groupStatus;
-            }
-
-            public VirtualOrderStatus Status { get; private set; }
-            public String Description { get; private set; }
-            public DateTime Time { get; private set; }
-            public SISecurityStatus SecurityStatus { get; private set; }
-            public QuotationGroupStatusTypes GroupStatus { get; private set; }
-        }
 
         public Comparer Comparer { get { return _comparer; } }
 

@@ -3,6 +3,7 @@ using LorraLin.Common.Interfaces;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
+using Exchange = IxnoZa.Structures.Exchange;
 using LorraLin.Fix.Text;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Properties;
@@ -424,6 +425,12 @@ namespace LorraLin.Interface.Core
             public DateTime Time;
             public SISecurityStatus SecurityStatus;
             public QuotationGroupStatusTypes GroupStatus;
+            /// <summary>
+            /// -1 means no minute has been recorded for this status.
+            /// </summary>
+            public int minute = -1;
+            public Structures.OrderStatus status;
+            public string ordStatusStr;
 
             public PastStatus(
                 VirtualOrderStatus status,
