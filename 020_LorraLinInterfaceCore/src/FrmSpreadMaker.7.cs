@@ -1,4 +1,5 @@
 using EFMsgs;
+using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Robot.Strategy;
 using LorraLin.Logging;
