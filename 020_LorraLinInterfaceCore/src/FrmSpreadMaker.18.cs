@@ -80,7 +80,7 @@ namespace LorraLin.Interface.Core
 			this.cmbBuySymbol.AllowResizeDropDown = false;
 			this.cmbBuySymbol.ControlSize = new System.Drawing.Size(150, 150);
 			this.cmbBuySymbol.CustomFilterText = null;
-			this.cmbBuySymbol.DropDownSizeMode = EFUtil.CustomComboBox.SizeMode.UseDropDownSize;
+			this.cmbBuySymbol.DropDownSizeMode = CustomComboBox.SizeMode.UseDropDownSize;
 			this.cmbBuySymbol.DropSize = new System.Drawing.Size(200, 160);
 			this.cmbBuySymbol.Name = "cmbBuySymbol";
 			this.cmbBuySymbol.SelectionStart2 = 0;
@@ -191,7 +191,7 @@ namespace LorraLin.Interface.Core
 			this.cmbSellSymbol.AllowResizeDropDown = false;
 			this.cmbSellSymbol.ControlSize = new System.Drawing.Size(150, 150);
 			this.cmbSellSymbol.CustomFilterText = null;
-			this.cmbSellSymbol.DropDownSizeMode = EFUtil.CustomComboBox.SizeMode.UseDropDownSize;
+			this.cmbSellSymbol.DropDownSizeMode = CustomComboBox.SizeMode.UseDropDownSize;
 			this.cmbSellSymbol.DropSize = new System.Drawing.Size(200, 160);
 			this.cmbSellSymbol.Name = "cmbSellSymbol";
 			this.cmbSellSymbol.SelectionStart2 = 0;
