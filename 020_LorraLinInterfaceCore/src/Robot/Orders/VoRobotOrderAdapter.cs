@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using UiStrategy = LorraLin.Broker.Ui.Model.UiStrategy;
 
 namespace LorraLin.Interface.Core.Robot.Orders
 {
