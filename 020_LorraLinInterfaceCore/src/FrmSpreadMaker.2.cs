@@ -5,6 +5,7 @@ using IxnoZa.Structures;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
+using static LorraLin.Interface.Core.OrderFormUtils;
 
 namespace LorraLin.Interface.Core
 {

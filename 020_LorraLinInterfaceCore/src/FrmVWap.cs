@@ -402,7 +402,7 @@ namespace LorraLin.Interface.Core {
 
       // One handler instance is shared by every mask below and formats with the context's number
       // format.
-      var inputMaskIncompleteState = new LorraLin.Common.Utils.ThousandsSepInputMaskHandler(numberFormat);
+      var inputMaskIncompleteState = new ThousandsSepInputMaskHandler(numberFormat);
       new InputMask(new TextBoxTextControl(txtRate), inputMaskIncompleteState);
       new InputMask(new TextBoxTextControl(txtMaxVolumePartic), inputMaskIncompleteState);
       new InputMask(new TextBoxTextControl(txtMinVolumePartic), inputMaskIncompleteState);

@@ -18,9 +18,10 @@ namespace LorraLin.Interface.Core
 		public const string BlankAccount = "";
 
 		/// <summary>
-		/// Entry that stands for every client (no client filter).
+		/// Entry that stands for every client (no client filter); the main window gives it its
+		/// caption.
 		/// </summary>
-		public static readonly TradingClient AllClients = new TradingClient("(Todos)", null, null);
+		public static TradingClient AllClients = new TradingClient("(Todos)", null, null, false);
 
 		/// <summary>
 		/// Entry of the blank account on both exchanges.
@@ -47,6 +48,12 @@ namespace LorraLin.Interface.Core
 			Name = name;
 			BvspAccount = bvspAccount;
 			BmfAccount = bmfAccount;
+		}
+
+		public TradingClient(string name, string bvspAccount, string bmfAccount, bool fromServer)
+			: this(name, bvspAccount, bmfAccount)
+		{
+			FromServer = fromServer;
 		}
 
 		public string Name { get; set; }

@@ -22,6 +22,11 @@ namespace LorraLin.Interface.Core
 
 		readonly List<IQuickOrderNode> _children = new List<IQuickOrderNode>();
 
+		public VoQuickOrderNode()
+			: this(null, null, default(UiStrategy))
+		{
+		}
+
 		public VoQuickOrderNode(string name, VirtualOrder virtualOrder, UiStrategy uiStrategy)
 		{
 			Id = int.MinValue;

@@ -921,7 +921,15 @@ namespace IxnoZa.Structures {
 		WeightedDivision,
 		WeightedRatio,
 		YieldCurveInversionCutEstimateDI,
-		YieldCurveInversionRiskPerMaturity
+		YieldCurveInversionRiskPerMaturity,
+		BothOptions,
+		Buy,
+		BuyOption,
+		CreateVolCurve,
+		FutTrace,
+		Sell,
+		SellOption,
+		VwapAuto
 	}
 
 	/// <summary>
