@@ -32,7 +32,17 @@ namespace LorraLin.Interface.Core
 			UnderlyingSymbol = underlyingSymbol;
 		}
 
-		public string OptionSymbol { get; set; }
+		string _optionSymbol;
+
+		public string OptionSymbol
+		{
+			get { return _optionSymbol; }
+			set
+			{
+				_optionSymbol = value;
+				_optionInfo = null;
+			}
+		}
 		public string UnderlyingSymbol { get; set; }
 		public DateTime CurrentDateTime { get; set; }
 		public float DiscreetRate { get; set; }

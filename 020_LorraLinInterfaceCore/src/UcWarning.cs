@@ -35,6 +35,7 @@ namespace LorraLin.Interface.Core
 		readonly List<Warning> _warnings = new List<Warning>();
 		readonly HashSet<string> _ignored = new HashSet<string>();
 		readonly TableLayoutPanel _table = new TableLayoutPanel();
+		readonly ToolTip _toolTip = new ToolTip();
 		string _groupId = string.Empty;
 		string _groupName = string.Empty;
 		bool _forceInvisible;
@@ -170,7 +171,11 @@ namespace LorraLin.Interface.Core
 		public void UpdateData()
 		{
 			_table.SuspendLayout();
+			var old = new Control[_table.Controls.Count];
+			_table.Controls.CopyTo(old, 0);
 			_table.Controls.Clear();
+			foreach (Control c in old)
+				c.Dispose();
 			_table.RowStyles.Clear();
 			int row = 0;
 			foreach (Warning w in _warnings)
@@ -185,7 +190,7 @@ namespace LorraLin.Interface.Core
 				{
 					var lnk = new LinkLabel { Text = "Ignorar", AutoSize = true, Tag = w, Margin = new Padding(3) };
 					if (w.Options == WarningOptions.AllowIgnoreOnGroup && _groupName.Length != 0)
-						new ToolTip().SetToolTip(lnk, "Ignorar em " + _groupName);
+						_toolTip.SetToolTip(lnk, "Ignorar em " + _groupName);
 					lnk.LinkClicked += OnIgnoreClicked;
 					_table.Controls.Add(lnk, 1, row);
 				}
