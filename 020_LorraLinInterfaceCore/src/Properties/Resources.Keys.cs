@@ -9210,10 +9210,9 @@ namespace LorraLin.Interface.Core.Properties {
             }
         }
 
-        public static System.Drawing.Bitmap ValueApplied {
+        public static string ValueApplied {
             get {
-                object obj = ResourceManager.GetObject("ValueApplied", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
+                return ResourceManager.GetString("ValueApplied", resourceCulture);
             }
         }
 
