@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using EFMsgs;
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
+using LorraLin.Interface.Core.Orders;
+using LorraLin.InterfaceServer.Core;
 
 namespace LorraLin.Interface.Core
 {
@@ -12,9 +16,10 @@ namespace LorraLin.Interface.Core
 	/// Row of an exchange (real) order in the robot order lists: the latest order message
 	/// (RealOrder) and execution report (RealExecReport) of one real order. Status and ids come
 	/// from whichever arrived last; quantities and prices from the report once there is one.
-	/// AvgPx, CumQty and OrigRealOrderId may be set to override what the messages say.
+	/// AvgPx, CumQty and OrigRealOrderId may be set to override what the messages say. In the
+	/// exchange order lists (IUiOrder) it is a child order of its robot order.
 	/// </summary>
-	internal class RealOrderItem : IRealOrderItem
+	internal class RealOrderItem : IRealOrderItem, IUiOrder
 	{
 		RealOrder _realOrder;
 		RealExecReport _realExecReport;
@@ -23,6 +28,8 @@ namespace LorraLin.Interface.Core
 		double? _avgPx;
 		double? _cumQty;
 		readonly SortedDictionary<string, string> _warnings = new SortedDictionary<string, string>();
+		readonly HashSet<Control> _visibleInControl = new HashSet<Control>();
+		string _parentOrderId;
 
 		public RealOrderItem()
 		{
@@ -414,5 +421,344 @@ namespace LorraLin.Interface.Core
 		{
 			_warnings.Remove(key);
 		}
+
+		#region IUiOrder
+		/// <summary>
+		/// A robot's exchange order has no broker or pending order row of its own.
+		/// </summary>
+		public LorraLin.Broker.IOrder BrokerOrder
+		{
+			get { return null; }
+		}
+
+		public InterfaceServer.Core.IOrder PendingOrder
+		{
+			get { return null; }
+		}
+
+		string IUiOrder.OrderID
+		{
+			get { return OrderId ?? FullRealOrderId; }
+		}
+
+		public long LongOrderID
+		{
+			get
+			{
+				using (Safe.Lock(DirOrdDataManager.ExecutionDataSync.SyncRoot))
+					return DirOrdDataManager.GetLongOrderId(((IUiOrder)this).OrderID);
+			}
+		}
+
+		public string PossibleOrderIds
+		{
+			get { return ""; }
+		}
+
+		public string ClOrdID
+		{
+			get { return ClOrdId; }
+		}
+
+		/// <summary>
+		/// The order of the robot order's parent (the BI order it executes), unless set.
+		/// </summary>
+		public string ParentOrderID
+		{
+			get
+			{
+				if (_parentOrderId != null)
+					return _parentOrderId;
+				var vo = DataManager.GetVirtualOrder(VirtualOrderId);
+				return vo == null ? null : vo.OrderID;
+			}
+			set { _parentOrderId = value; }
+		}
+
+		public IEnumerable<string> ParentOrderIDs
+		{
+			get { return new LorraLin.Common.Containers.SingleEnumerable<string>(ParentOrderID); }
+		}
+
+		public string ExecID
+		{
+			get { return ExecId; }
+		}
+
+		public string SecondaryExecID
+		{
+			get { return null; }
+		}
+
+		public string SystemExecID
+		{
+			get { return null; }
+		}
+
+		string IUiOrder.Side
+		{
+			get { return OrderSide.ToString(); }
+		}
+
+		LorraLin.Fix.Side IUiOrder.SideValue
+		{
+			get
+			{
+				switch (OrderSide)
+				{
+					case OrderSide.Buy: return LorraLin.Fix.Side.Buy;
+					case OrderSide.Sell: return LorraLin.Fix.Side.Sell;
+					default: return LorraLin.Fix.Side.Undisclosed;
+				}
+			}
+		}
+
+		public LorraLin.Fix.Exchange ExchangeCode
+		{
+			get { return Utils.ToLorralinFix(Exchange); }
+		}
+
+		public StrategyAlgorithm StrategyAlgorithmValue
+		{
+			get
+			{
+				var vo = DataManager.GetVirtualOrder(VirtualOrderId);
+				return vo == null ? default(StrategyAlgorithm) : vo.TargetStrategy;
+			}
+		}
+
+		public UiOrderCategory Category
+		{
+			get { return UiOrderCategory.ChildOrder; }
+		}
+
+		public string CategoryString
+		{
+			get { return OrderUtils.Convert(Category); }
+		}
+
+		int IUiOrder.ClientAccountId
+		{
+			get { return DataManager.GetClientAccountIdByAccountNumber(ClientAccount, Symbol); }
+		}
+
+		public string ClientName
+		{
+			get
+			{
+				var client = DataManager.GetClientByAccountNumber(ClientAccount, Symbol);
+				return client == null ? null : client.Name;
+			}
+		}
+
+		public ITradingClient Client
+		{
+			get { return DataManager.GetOrCreateClientByAccountNumber(ClientAccount, Symbol); }
+		}
+
+		string IUiOrder.ExecBroker
+		{
+			get { return TraderID; }
+		}
+
+		LorraLin.Fix.OrdType IUiOrder.OrdType
+		{
+			get { return default(LorraLin.Fix.OrdType); }
+		}
+
+		public string OrdTypeString
+		{
+			get { return _realOrder == null ? "" : _realOrder.OrdType.ToString(); }
+		}
+
+		/// <summary>
+		/// Share of the order quantity filled, and of the quantity the order was sent with.
+		/// </summary>
+		public tuple<float, float> Progress
+		{
+			get
+			{
+				float qty = OrderQty;
+				float done = qty == 0 ? 0f : (float)((CumQty ?? 0) / qty);
+				return new tuple<float, float>(done, done);
+			}
+		}
+
+		DateTime? IUiOrder.SendReceiveTime
+		{
+			get { return SendTime; }
+		}
+
+		DateTime? IUiOrder.ExpireDateTime
+		{
+			get { return null; }
+		}
+
+		DateTime? IUiOrder.OrigTime
+		{
+			get { return null; }
+		}
+
+		double? IUiOrder.Price
+		{
+			get { return double.IsNaN(PriceLimit) ? (double?)null : PriceLimit; }
+		}
+
+		public double PriceZeroAsNaN
+		{
+			get { return PriceLimit == 0 ? double.NaN : PriceLimit; }
+		}
+
+		double IUiOrder.EstimatedCashQty
+		{
+			get { return double.IsNaN(PriceLimit) ? double.NaN : PriceLimit * OrderQty; }
+		}
+
+		public double? LastPx
+		{
+			get { return _realExecReport == null || _realExecReport.LastPrice == 0 ? (double?)null : _realExecReport.LastPrice; }
+		}
+
+		double? IUiOrder.OrderQty
+		{
+			get { return OrderQty; }
+		}
+
+		double IUiOrder.OpenQty
+		{
+			get { return OpenQty; }
+			// The open quantity is derived, so it cannot be written.
+			set { throw new InvalidOperationException("Can't set IUiOrder.OpenQty on a RealOrderItem"); }
+		}
+
+		double? IUiOrder.LeavesQty
+		{
+			get { return RemainingQty; }
+		}
+
+		double? IUiOrder.LastQty
+		{
+			get { return _realExecReport == null ? (double?)null : _realExecReport.LastQty; }
+		}
+
+		string IUiOrder.OrdStatus
+		{
+			get { return StatusString; }
+		}
+
+		ExtendedOrdStatus IUiOrder.OrdStatusValue
+		{
+			get { return Utils.ToLorralinFix(Status); }
+		}
+
+		string IUiOrder.Status
+		{
+			get { return StatusString; }
+		}
+
+		string IUiOrder.ExecType
+		{
+			get { return ""; }
+		}
+
+		public LorraLin.Fix.ExecType ExecTypeValue
+		{
+			get { return LorraLin.Fix.ExecType.Unknown; }
+		}
+
+		LorraLin.Fix.ExecTransType IUiOrder.ExecTransType
+		{
+			get { return LorraLin.Fix.ExecTransType.Unknown; }
+		}
+
+		string IUiOrder.Text
+		{
+			get { return _realExecReport == null ? null : _realExecReport.RejectReason; }
+		}
+
+		string IUiOrder.Memo
+		{
+			get { return null; }
+		}
+
+		int? IUiOrder.MsgSeqNum
+		{
+			get { return null; }
+		}
+
+		bool IUiOrder.IsGroup
+		{
+			get { return false; }
+		}
+
+		bool IUiOrder.IsReplaceable
+		{
+			get { return IsOpen; }
+		}
+
+		public string StrategyName
+		{
+			get { return Utils.GetStrategyName(UiStrategy); }
+		}
+
+		bool IUiOrder.IsInExecBrokers(LorraLin.Common.Containers.ISet<string> brokers)
+		{
+			return TraderID != null && brokers.Contains(TraderID);
+		}
+
+		bool IUiOrder.IsInDates(LorraLin.Common.Containers.ISet<DateTime> dates)
+		{
+			return Date.HasValue && dates.Contains(Date.Value);
+		}
+
+		bool IUiOrder.IsInTimeRange(DateTime minTime, DateTime maxTime)
+		{
+			DateTime? t = TransactTime;
+			return !t.HasValue || (t.Value >= minTime && t.Value <= maxTime);
+		}
+
+		/// <summary>
+		/// Back colours cannot be set on this row type.
+		/// </summary>
+		public bool SetBackColor(string fieldName, Color color)
+		{
+			return false;
+		}
+
+		public Color GetBackColor(string fieldName)
+		{
+			return Color.Transparent;
+		}
+
+		OrderQtys IUiOrder.GetOrderQtys()
+		{
+			return null;
+		}
+
+		public string InternalStrRepresentation
+		{
+			get { return RoPrint + " " + RePrint; }
+		}
+
+		public string OrderDescription
+		{
+			get { return ShortDesc; }
+		}
+
+		public bool IsVisibleInAnyControl
+		{
+			get
+			{
+				lock (_visibleInControl)
+					return _visibleInControl.Count != 0;
+			}
+		}
+
+		public bool SetVisibleInControl(Control control, bool visible)
+		{
+			lock (_visibleInControl)
+				return visible ? _visibleInControl.Add(control) : _visibleInControl.Remove(control);
+		}
+		#endregion
 	}
 }
