@@ -3185,9 +3185,9 @@ namespace LorraLin.Interface.Core.Properties {
             }
         }
 
-        public static System.Drawing.Bitmap logo_cliente_renascen {
+        public static System.Drawing.Bitmap logo_cliente_renascença {
             get {
-                object obj = ResourceManager.GetObject("logo_cliente_renascen", resourceCulture);
+                object obj = ResourceManager.GetObject("logo_cliente_renascença", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
