@@ -1,38 +1,15 @@
 #region Using Directives
 
-using LorraLin.Interface.Core.Structures;
 
 using EFMsgs;
-using EFUtil;
-using EFUtil.Fix;
-using EFUtil.Spreader;
 using IxnoZa.Structures;
 
 using LorraLin.Common;
-using LorraLin.Common.Extensions;
-using LorraLin.Common.Extensions.EFFix;
-using LorraLin.Common.Extensions.TypeConverter;
-using LorraLin.Common.Infrastructure;
-using LorraLin.Common.Infrastructure.Convention;
-using LorraLin.Common.Infrastructure.Criteria;
-using LorraLin.Common.Infrastructure.Events;
-using LorraLin.Common.Infrastructure.Notification;
-using LorraLin.Common.Structures;
-using LorraLin.Core.Enums;
 using LorraLin.Fix.Text;
-using LorraLin.Interface.Core.Controls;
-using LorraLin.Interface.Core.Controls.Framework;
-using LorraLin.Interface.Core.Forms.GenericData;
-using LorraLin.Interface.Core.OrderManagementUserControl;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.Interface.Core.Structures.ControlBuilding;
-using LorraLin.Interface.Core.Structures.ValidationFramework;
-using LorraLin.Interface.Core.StructuresForFlags;
 
 using Telerik.WinControls.UI;
 
-using static EFUtil.EnumTools.PegasusFlags;
-using static LorraLin.Common.PegasusFlags;
 
 #endregion Using Directives
 
@@ -103,7 +80,7 @@ namespace LorraLin.Interface.Core
 			this.cmbBuySymbol.AllowResizeDropDown = false;
 			this.cmbBuySymbol.ControlSize = new System.Drawing.Size(150, 150);
 			this.cmbBuySymbol.CustomFilterText = null;
-			this.cmbBuySymbol.DropDownSizeMode = EFUtil.CustomComboBox.SizeMode.UseDropDownSize;
+			this.cmbBuySymbol.DropDownSizeMode = CustomComboBox.SizeMode.UseDropDownSize;
 			this.cmbBuySymbol.DropSize = new System.Drawing.Size(200, 160);
 			this.cmbBuySymbol.Name = "cmbBuySymbol";
 			this.cmbBuySymbol.SelectionStart2 = 0;
@@ -214,7 +191,7 @@ namespace LorraLin.Interface.Core
 			this.cmbSellSymbol.AllowResizeDropDown = false;
 			this.cmbSellSymbol.ControlSize = new System.Drawing.Size(150, 150);
 			this.cmbSellSymbol.CustomFilterText = null;
-			this.cmbSellSymbol.DropDownSizeMode = EFUtil.CustomComboBox.SizeMode.UseDropDownSize;
+			this.cmbSellSymbol.DropDownSizeMode = CustomComboBox.SizeMode.UseDropDownSize;
 			this.cmbSellSymbol.DropSize = new System.Drawing.Size(200, 160);
 			this.cmbSellSymbol.Name = "cmbSellSymbol";
 			this.cmbSellSymbol.SelectionStart2 = 0;
