@@ -421,7 +421,7 @@ namespace LorraLin.Interface.Core {
 
         private void chkIsRestricted_CheckedChanged(object sender, EventArgs e) {
             ClientManager.RobotClient.LogonResp.IsUnrestricted = !chkIsRestricted.Checked;
-            LorraLin.Common.Config.Config.User.IsRestricted = chkIsRestricted.Checked;
+            Config.User.IsRestricted = chkIsRestricted.Checked;
         }
         /// <summary>
         /// Swaps the first two legs' symbols, quantities and work days. The order needs at least

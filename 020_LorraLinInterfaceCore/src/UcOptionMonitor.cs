@@ -763,8 +763,8 @@ namespace LorraLin.Interface.Core
 
             SortableBindingList<OptionLine> list = CreateBindingList();
 
-            dtg0.RowsDefaultCellStyle.BackColor = welterix.Common.Config.User.DtgRowBackColor;
-            dtg0.AlternatingRowsDefaultCellStyle.BackColor = welterix.Common.Config.User.DtgAltRowBackColor;
+            dtg0.RowsDefaultCellStyle.BackColor = Config.User.DtgRowBackColor;
+            dtg0.AlternatingRowsDefaultCellStyle.BackColor = Config.User.DtgAltRowBackColor;
 
             dtg0.ColumnStateChanged += dtg_ColumnStateChanged;
 
@@ -1058,11 +1058,11 @@ namespace LorraLin.Interface.Core
             // above. Strike cells always use STRIKE_BACK_COLOR.
             if (e.RowIndex % 2 == 0)
             {
-                backColor = welterix.Common.Config.User.DtgAltRowBackColor;
+                backColor = Config.User.DtgAltRowBackColor;
             }
             else
             {
-                backColor = welterix.Common.Config.User.DtgRowBackColor;
+                backColor = Config.User.DtgRowBackColor;
             }
 
             switch (property)
@@ -1441,7 +1441,7 @@ namespace LorraLin.Interface.Core
                 tickDirection = TickDirection.Up;
                 if (dtgData == null)
                     return;
-                backColor = welterix.Common.Config.User.OrderSideBuyBackColor;
+                backColor = Config.User.OrderSideBuyBackColor;
             }
 
             else if (prevPx > px + 0.00001)
@@ -1449,7 +1449,7 @@ namespace LorraLin.Interface.Core
                 tickDirection = TickDirection.Down;
                 if (dtgData == null)
                     return;
-                backColor = welterix.Common.Config.User.OrderSideSellBackColor;
+                backColor = Config.User.OrderSideSellBackColor;
             }
 
             else
@@ -1475,10 +1475,10 @@ namespace LorraLin.Interface.Core
             switch (dir)
             {
                 case TickDirection.Up:
-                    cellStyle.ForeColor = welterix.Common.Config.User.OrderSideBuyForeColor;
+                    cellStyle.ForeColor = Config.User.OrderSideBuyForeColor;
                     break;
                 case TickDirection.Down:
-                    cellStyle.ForeColor = welterix.Common.Config.User.OrderSideSellForeColor;
+                    cellStyle.ForeColor = Config.User.OrderSideSellForeColor;
                     break;
                 case TickDirection.None:
                 default:
@@ -2093,8 +2093,8 @@ namespace LorraLin.Interface.Core
             dtg.CellBorderStyle = dtg0.CellBorderStyle;
             dtg.EditMode = dtg0.EditMode;
 
-            dtg.RowsDefaultCellStyle.BackColor = welterix.Common.Config.User.DtgRowBackColor;
-            dtg.AlternatingRowsDefaultCellStyle.BackColor = welterix.Common.Config.User.DtgAltRowBackColor;
+            dtg.RowsDefaultCellStyle.BackColor = Config.User.DtgRowBackColor;
+            dtg.AlternatingRowsDefaultCellStyle.BackColor = Config.User.DtgAltRowBackColor;
 
             dtg.CellFormatting += dtg_CellFormatting;
             dtg.DataError += dtg_DataError;
