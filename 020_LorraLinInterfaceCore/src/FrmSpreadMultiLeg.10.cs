@@ -336,10 +336,10 @@ namespace LorraLin.Interface.Core
 			{
 				UcSymbolList.LegControls legControls = this.ucSymbolList.Legs[i];
 				string sym = legControls.cmbSymbol.Text.Trim();
-				StockInfo info = this.DataManager.GetInfo(sym);
+				StockInfo info = DataManager.GetInfo(sym);
 				// A leg whose info is null but passes this test is skipped for maturity and cannot
 				// set the side.
-				if (!this.DataManager.IsLongMinusShort(info))
+				if (!DataManager.IsLongMinusShort(info))
 				{
 					flag = false;
 				}
@@ -414,7 +414,7 @@ namespace LorraLin.Interface.Core
 			int num = 2147483647;
 			foreach (UcSymbolList.LegControls legControls in this.ucSymbolList.EffectiveLegs)
 			{
-				StockInfo info = this.DataManager.GetInfo(legControls.cmbSymbol.Text);
+				StockInfo info = DataManager.GetInfo(legControls.cmbSymbol.Text);
 				if (info != null && info.RoundLot < num)
 				{
 					num = info.RoundLot;
@@ -510,7 +510,7 @@ namespace LorraLin.Interface.Core
 					while (enumerator2.MoveNext())
 					{
 						UcSymbolList.LegControls leg = enumerator2.Current;
-						StockInfo info = this.DataManager.GetInfo(leg.Symbol);
+						StockInfo info = DataManager.GetInfo(leg.Symbol);
 						if (info != null)
 						{
 							FrmMultiOptionMessageBox frmMultiOptionMessageBox = new FrmMultiOptionMessageBox();

@@ -52,7 +52,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
             // returned only for a null symbol entry.
             if (rv == null)
             {
-                rv = (ISecurity)LorraLin.Interface.Core.Feeding.DataManager.UnknownSecurity.Clone();
+                rv = (ISecurity)DataManager.UnknownSecurity.Clone();
                 rv.Symbol = symbol;
             }
             return rv;
