@@ -212,6 +212,9 @@ namespace LorraLin.Interface.Core
 				case NotifyCodes.MinorErrorCodes:
 					s_virtualOrderMapper.SetMinorErrorCodes(msg.Text);
 					break;
+				default:
+					OnDataNotify(msg);
+					break;
 			}
 		}
 

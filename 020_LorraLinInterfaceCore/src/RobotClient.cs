@@ -42,6 +42,7 @@ namespace LorraLin.Interface.Core
 		private bool _optimizeRoAndRePosition;
 		private bool _optimizeRoAndRePositionOnNextLogin = true;
 		private int _versionRevision = -1;
+		private bool _clientPushAvailable;
 		private bool _writeRecvMsgsToLog;
 		private bool _printDecodedBinaryMessage;
 		private volatile bool _blockMsgProcessing;
@@ -76,6 +77,7 @@ namespace LorraLin.Interface.Core
 			receiver.SystemLogonResponse += OnSystemLogonResponse;
 			receiver.TwoFactorAutheticationResponse += OnTwoFactorAuthResponse;
 			receiver.SystemStatus += OnSystemStatus;
+			receiver.Notify += OnNotify;
 			receiver.Message += OnMessage;
 			receiver.RawMessage += OnRawMessage;
 			receiver.FixEFMsg += OnFixEFMsg;
@@ -350,10 +352,10 @@ namespace LorraLin.Interface.Core
 			get { return _requestSupervisionMode && HasPermission(InterfacePermissions.ExecutionSupervisor); }
 		}
 
-		/// <summary>The user may push orders to clients (a Robot.Push permission).</summary>
+		/// <summary>The server can push orders to the client (its ClientPushAvailable notice).</summary>
 		public bool ClientPushAvailable
 		{
-			get { return HasPermission(RobotPermissions.PushMandatory) || HasPermission(RobotPermissions.EditPushOrders); }
+			get { return _clientPushAvailable; }
 		}
 
 		public List<string> BiUsersAndGroups
@@ -450,6 +452,7 @@ namespace LorraLin.Interface.Core
 			if (msg.Accepted)
 			{
 				_logonResp = msg;
+				_clientPushAvailable = false;
 				if (msg.SessionHash != null)
 					_efFixClient.SessionHash = msg.SessionHash;
 				if (_clearDataOnLogonResponse)
@@ -481,6 +484,12 @@ namespace LorraLin.Interface.Core
 		{
 			lock (_systemStatus)
 				_systemStatus[msg.Module] = msg.Status;
+		}
+
+		private void OnNotify(EFFixClient sender, EFNotifyMsg msg)
+		{
+			if (msg.NotifyCode == NotifyCodes.ClientPushAvailable)
+				_clientPushAvailable = DataManager.IsNoticeOn(msg);
 		}
 
 		private void SetVersionRevision(string serverName)
