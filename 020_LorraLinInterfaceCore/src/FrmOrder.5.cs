@@ -534,7 +534,7 @@ namespace LorraLin.Interface.Core
             // carried into the basket's base order.
             var virtuOrder = BuildVirtualOrder(ExportOptions.SuppressAutoFields);
             // Cria FrmOrder para o editar o grupo de MultiEdits
-            var frmOrderEdit = OrderFormBuilder.BuildFrmOrder(virtuOrder, _context, OrderFormBuilder.Options.MultipleEdit);
+            var frmOrderEdit = Core.OrderFormBuilder.BuildFrmOrder(virtuOrder, _context, Core.OrderFormBuilder.Options.MultipleEdit);
             frmOrderEdit.DebugName += ".B";
             frmOrderEdit.MultiEditVisible = true;
             frmOrderEdit.ExecuteEnabled = false;
