@@ -295,6 +295,60 @@ namespace LorraLin.Interface.Core
 
 		#endregion
 
+		#region Rates
+
+		private static readonly Dictionary<Commodity, SortedList<int, float>> s_rateCurves = new Dictionary<Commodity, SortedList<int, float>>();
+
+		/// <summary>EF71: the commodity's rate curve (rate by work days) replaces the previous one.</summary>
+		private static void OnRates(EFFixClient sender, EFRatesMsg msg)
+		{
+			var curve = new SortedList<int, float>();
+			foreach (RateDU point in msg.RateDUs.Keys)
+				curve[point.DU] = point.Rate;
+			lock (s_rateCurves)
+				s_rateCurves[msg.Commodity] = curve;
+		}
+
+		/// <summary>The commodity's rate curve (a copy); null when none came.</summary>
+		public static SortedList<int, float> GetRates(Commodity commodity)
+		{
+			lock (s_rateCurves)
+			{
+				SortedList<int, float> curve;
+				return s_rateCurves.TryGetValue(commodity, out curve) ? new SortedList<int, float>(curve) : null;
+			}
+		}
+
+		/// <summary>
+		/// The rate for the work days on the user's rate curve: a point of the curve or the line
+		/// between the two points around it; null outside the curve or without one.
+		/// </summary>
+		public static float? GetRate(int workDays)
+		{
+			if (Config.User == null)
+				return null;
+			SortedList<int, float> curve = GetRates(Config.User.RateCurveCommodity);
+			if (curve == null || curve.Count == 0)
+				return null;
+			float rate;
+			if (curve.TryGetValue(workDays, out rate))
+				return rate;
+			IList<int> days = curve.Keys;
+			for (int i = 1; i < days.Count; i++)
+			{
+				if (days[i] > workDays)
+				{
+					if (days[i - 1] > workDays)
+						return null;
+					float r0 = curve.Values[i - 1], r1 = curve.Values[i];
+					return r0 + (r1 - r0) * (workDays - days[i - 1]) / (days[i] - days[i - 1]);
+				}
+			}
+			return null;
+		}
+
+		#endregion
+
 		#region Index compositions
 
 		public static void AddIndexComposition(IndexComposition composition)

@@ -100,6 +100,7 @@ namespace LorraLin.Interface.Core
 			receiver.Notify += OnNotify;
 			receiver.ClosePriceUpdate += OnClosePriceUpdate;
 			receiver.OpenPriceUpdate += OnOpenPriceUpdate;
+			receiver.Rates += OnRates;
 			receiver.SystemLogonResponse += OnSystemLogonResponse;
 		}
 
