@@ -71,6 +71,9 @@ namespace LorraLin.Interface.Core
 		private static bool s_upToDateWithSentOrders;
 		private static bool s_symbolsUpToDate;
 		private static int s_lastEqualCheckCount;
+		private static bool s_hasPushOrders;
+		private static bool s_hasAuthOrders;
+		private static readonly HashSet<string> s_requestedSymbols = new HashSet<string>();
 
 		/// <summary>True once the server said every robot order was sent (false after a reset).</summary>
 		public static event Action<bool> UpToDateChanged;
@@ -132,6 +135,10 @@ namespace LorraLin.Interface.Core
 				s_voItemCache.Clear();
 				s_pendingLocalVos.Clear();
 			}
+			s_hasPushOrders = false;
+			s_hasAuthOrders = false;
+			lock (s_requestedSymbols)
+				s_requestedSymbols.Clear();
 			s_upToDateWithSentOrders = false;
 			SetUpToDate(false);
 			if (clearSecurities)
@@ -258,6 +265,8 @@ namespace LorraLin.Interface.Core
 			lock (s_syncRoot)
 			{
 				s_vos[vo.VirtualOrderID] = vo;
+				s_hasPushOrders |= vo.Status == VirtualOrderStatus.PushPending;
+				s_hasAuthOrders |= vo.Status == VirtualOrderStatus.AuthPending;
 				robotOrder = GetOrCreateRobotOrder(vo.VirtualOrderID);
 				robotOrder.VirtualOrder = vo;
 				if (vo.ClOrdID != null && s_clOrdIdCallbacks.TryGetValue(vo.ClOrdID, out created))
@@ -541,6 +550,65 @@ namespace LorraLin.Interface.Core
 			s_lastEqualCheckCount = count;
 			Log.Info("Robot orders received again unchanged: {0:N0} VOs, {1:N0} reports (changed: {2:N0} VOs, {3:N0} reports).",
 				m.NumEqualVos, m.NumEqualVes, m.NumDifferentVos, m.NumDifferentVes);
+		}
+
+		/// <summary>The legs of an order not (yet) in the lists, as rows (licence counts).</summary>
+		public static List<VirtualOrderItem> CreateVoItems(VirtualOrder vo)
+		{
+			var items = new List<VirtualOrderItem>(vo.Symbols.Count);
+			for (int i = 0; i < vo.Symbols.Count; i++)
+			{
+				var item = new VirtualOrderItem(WindowManager.Context);
+				item.SymbolIndex = i;
+				item.VirtualOrder = vo;
+				items.Add(item);
+			}
+			return items;
+		}
+
+		/// <summary>Some leg of the order has executed exchange orders.</summary>
+		public static bool GetRealOrdersExecuted(VirtualOrder vo)
+		{
+			return GetBaseVirtualOrderItemsFor(vo.VirtualOrderID).Any(item => item.ExecutedOrders.Count != 0);
+		}
+
+		/// <summary>Some leg of the order has sent exchange orders.</summary>
+		public static bool GetRealOrdersSent(VirtualOrder vo)
+		{
+			return GetBaseVirtualOrderItemsFor(vo.VirtualOrderID).Any(item => item.SentOrders.Count != 0);
+		}
+
+		/// <summary>Some robot order of the session waited for the client's push confirmation.</summary>
+		public static bool HasPushOrders
+		{
+			get { return s_hasPushOrders; }
+		}
+
+		/// <summary>Some robot order of the session waited for an authorization.</summary>
+		public static bool HasAuthOrders
+		{
+			get { return s_hasAuthOrders; }
+		}
+
+		/// <summary>
+		/// A row of a symbol without info: the info is asked from the server (once a symbol).
+		/// </summary>
+		public static void CheckRefreshSymbolInfo(VirtualOrderItem item)
+		{
+			string symbol = item.Symbol;
+			if (string.IsNullOrEmpty(symbol) || item.IsResultLine || HasInfo(symbol))
+				return;
+			lock (s_requestedSymbols)
+			{
+				if (!s_requestedSymbols.Add(symbol))
+					return;
+			}
+			IServer server = WindowManager.Context == null ? null : WindowManager.Context.Get<IServer>();
+			if (server == null)
+				return;
+			var request = new EFSymbolSubscriptionRequestMsg();
+			request.Requests[symbol] = RequestTypeCodes.Subscribe;
+			server.Send(request);
 		}
 
 		#endregion
