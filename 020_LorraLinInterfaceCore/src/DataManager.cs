@@ -45,6 +45,7 @@ namespace LorraLin.Interface.Core
 		private static readonly CompositeDataSync<tuple<long, int>, IVirtualOrderItem> s_visibleVirtualOrders =
 			new CompositeDataSync<tuple<long, int>, IVirtualOrderItem>(item => item.Key);
 		private static readonly VirtualOrderMapper s_virtualOrderMapper = new VirtualOrderMapper();
+		private static readonly StrategyValueMapper s_strategyValueMapper = new StrategyValueMapper();
 
 		/// <summary>The last VO received for each local id, and every version of it (history).</summary>
 		private static readonly Dictionary<long, VirtualOrder> s_vos = new Dictionary<long, VirtualOrder>();
@@ -233,6 +234,12 @@ namespace LorraLin.Interface.Core
 		public static VirtualOrderMapper VirtualOrderMapper
 		{
 			get { return s_virtualOrderMapper; }
+		}
+
+		/// <summary>Republishes robot order rows when strategy values of their symbols change.</summary>
+		public static StrategyValueMapper StrategyValueMapper
+		{
+			get { return s_strategyValueMapper; }
 		}
 
 		/// <summary>Rows shown: single legs, composites and combined rows.</summary>
