@@ -119,7 +119,7 @@ namespace LorraLin.Interface.Core
 				return;
 			if (s_userLicense == null)
 			{
-				var license = new UserLicense(WindowManager.Context);
+				var license = new UserLicense(ClientManager.RobotClient.Context);
 				license.Init();
 				s_userLicense = license;
 			}

@@ -26,7 +26,7 @@ namespace LorraLin.Interface.Core
 				return null;
 			}
 			UiStrategy strategy = Utils.GetUiStrategy(vo);
-			IRegistry context = WindowManager.Context;
+			IRegistry context = ClientManager.RobotClient.Context;
 			switch (strategy)
 			{
 				case UiStrategy.CashCarryIndex:

@@ -565,7 +565,7 @@ namespace LorraLin.Interface.Core
 			var items = new List<VirtualOrderItem>(vo.Symbols.Count);
 			for (int i = 0; i < vo.Symbols.Count; i++)
 			{
-				var item = new VirtualOrderItem(WindowManager.Context);
+				var item = new VirtualOrderItem(ClientManager.RobotClient.Context);
 				item.SymbolIndex = i;
 				item.VirtualOrder = vo;
 				items.Add(item);
@@ -610,7 +610,7 @@ namespace LorraLin.Interface.Core
 				if (!s_requestedSymbols.Add(symbol))
 					return;
 			}
-			IServer server = WindowManager.Context == null ? null : WindowManager.Context.Get<IServer>();
+			IServer server = ClientManager.RobotClient.Context == null ? null : ClientManager.RobotClient.Context.Get<IServer>();
 			if (server == null)
 				return;
 			var request = new EFSymbolSubscriptionRequestMsg();

@@ -43,6 +43,8 @@ namespace LorraLin.Interface.Core
 		private bool _optimizeRoAndRePositionOnNextLogin = true;
 		private int _versionRevision = -1;
 		private bool _clientPushAvailable;
+		private bool _processThreadSet;
+		private IWriteableRegistry _context;
 		private bool _writeRecvMsgsToLog;
 		private bool _printDecodedBinaryMessage;
 		private volatile bool _blockMsgProcessing;
@@ -109,7 +111,6 @@ namespace LorraLin.Interface.Core
 		public void Connect()
 		{
 			Log.Info("RobotClient.Connect() - Address={0} Login={1}", _tcpClient.Address, _login);
-			_efFixClient.Username = _login;
 			_efFixClient.RequestSupervisor = _requestSupervisionMode;
 			if (!_optimizeSymbolPosition)
 				_efFixClient.LastSymbolPosition = 0;
@@ -133,6 +134,21 @@ namespace LorraLin.Interface.Core
 
 		#endregion
 
+		/// <summary>
+		/// Asks the server to reset the user's password (EMailPasswordReset notice with login, e-mail
+		/// and taxpayer id), logging on without a password first when not connected.
+		/// </summary>
+		public void RequestPasswordReset(string login, string email, string taxPayerId)
+		{
+			Login = login;
+			TextPassword = null;
+			Md5Password = null;
+			Sha1Password = null;
+			if (CurrentStatus != ConnectionStatus.Connected && CurrentStatus != ConnectionStatus.Connecting)
+				Connect();
+			_efFixClient.Sender.Send(new EFNotifyMsg(NotifyCodes.EMailPasswordReset, string.Join(";", login, email, taxPayerId)));
+		}
+
 		public void ConnectInWorkerThread()
 		{
 			Thread thread = new Thread(Connect);
@@ -154,7 +170,11 @@ namespace LorraLin.Interface.Core
 					dual.ThreadType = ThreadTypes.LongLived;
 					return dual;
 				case ApplicationConfigSet.TcpReceiverTypes.SingleWithProcessThread:
-					_efFixClient.Receiver.SetUseReceiveQueueOnNewThread("RobotReceiveQueue", "Robot Process");
+					if (!_processThreadSet)
+					{
+						_efFixClient.Receiver.SetUseReceiveQueueOnNewThread("RobotReceiveQueue", "Robot Process");
+						_processThreadSet = true;
+					}
 					return new SingleTcpReceiver();
 				default:
 					return new SingleTcpReceiver();
@@ -166,7 +186,7 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		public SimulatedServer ActivateSimulatedServer()
 		{
-			IWriteableRegistry context = (IWriteableRegistry)WindowManager.Context;
+			IWriteableRegistry context = _context;
 			SimulatedServer server = context.Get<IServer>() as SimulatedServer;
 			if (server == null)
 			{
@@ -178,6 +198,17 @@ namespace LorraLin.Interface.Core
 		}
 
 		#region Properties
+
+		/// <summary>The session's registry (server, controls); the robot order rows are made in it.</summary>
+		public IWriteableRegistry Context
+		{
+			get { return _context; }
+			set
+			{
+				_context = value;
+				DataManager.VirtualOrderMapper.Context = value;
+			}
+		}
 
 		public EFFixClient EfFixClient
 		{
@@ -218,10 +249,15 @@ namespace LorraLin.Interface.Core
 			get { return _tcpClient.RemoteAddress; }
 		}
 
+		/// <summary>Set before the passwords: the client's MD5 password is computed from both.</summary>
 		public string Login
 		{
 			get { return _login; }
-			set { _login = value; }
+			set
+			{
+				_login = value;
+				_efFixClient.Username = value;
+			}
 		}
 
 		public string TextPassword

@@ -119,7 +119,7 @@ namespace LorraLin.Interface.Core
 
 		private static void SendRequest(string symbol, RequestTypes type)
 		{
-			IServer server = WindowManager.Context == null ? null : WindowManager.Context.Get<IServer>();
+			IServer server = ClientManager.RobotClient.Context == null ? null : ClientManager.RobotClient.Context.Get<IServer>();
 			if (server == null)
 			{
 				Log.Warning("No server to request strategy values of '{0}'.", symbol);
