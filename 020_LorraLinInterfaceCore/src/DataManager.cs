@@ -46,6 +46,7 @@ namespace LorraLin.Interface.Core
 			new CompositeDataSync<tuple<long, int>, IVirtualOrderItem>(item => item.Key);
 		private static readonly VirtualOrderMapper s_virtualOrderMapper = new VirtualOrderMapper();
 		private static readonly StrategyValueMapper s_strategyValueMapper = new StrategyValueMapper();
+		private static readonly RealOrderMapper s_realOrderMapper = new RealOrderMapper();
 
 		/// <summary>The last VO received for each local id, and every version of it (history).</summary>
 		private static readonly Dictionary<long, VirtualOrder> s_vos = new Dictionary<long, VirtualOrder>();
@@ -101,6 +102,8 @@ namespace LorraLin.Interface.Core
 		{
 			receiver.VirtualOrder += s_virtualOrderMapper.OnVirtualOrder;
 			receiver.VirtualExecReport += s_virtualOrderMapper.OnVirtualExecReport;
+			receiver.RealOrder += s_realOrderMapper.OnRealOrder;
+			receiver.RealExecReport += s_realOrderMapper.OnRealExecReport;
 			receiver.Notify += OnNotify;
 			receiver.ClosePriceUpdate += OnClosePriceUpdate;
 			receiver.OpenPriceUpdate += OnOpenPriceUpdate;
@@ -140,6 +143,7 @@ namespace LorraLin.Interface.Core
 			s_hasAuthOrders = false;
 			lock (s_requestedSymbols)
 				s_requestedSymbols.Clear();
+			ClearRealOrders();
 			s_upToDateWithSentOrders = false;
 			SetUpToDate(false);
 			if (clearSecurities)
@@ -234,6 +238,35 @@ namespace LorraLin.Interface.Core
 		public static VirtualOrderMapper VirtualOrderMapper
 		{
 			get { return s_virtualOrderMapper; }
+		}
+
+		/// <summary>The exchange orders the robots sent, as rows.</summary>
+		public static RealOrderMapper RealOrderMapper
+		{
+			get { return s_realOrderMapper; }
+		}
+
+		/// <summary>One row per exchange order (by real order id).</summary>
+		public static CompositeDataSync<long, IRealOrderItem> RealOrders
+		{
+			get { return s_realOrderMapper.Data; }
+		}
+
+		/// <summary>One row per execution (by exec id).</summary>
+		public static CompositeDataSync<string, IRealOrderItem> RealOrdersByExec
+		{
+			get { return s_realOrderMapper.ByExec; }
+		}
+
+		/// <summary>The executions by order and price.</summary>
+		public static CompositeDataSync<tuple<long, double>, IRealOrderItem> RealOrdersByExecPrices
+		{
+			get { return s_realOrderMapper.ByExecPrice; }
+		}
+
+		public static void ClearRealOrders()
+		{
+			s_realOrderMapper.Clear();
 		}
 
 		/// <summary>Republishes robot order rows when strategy values of their symbols change.</summary>
