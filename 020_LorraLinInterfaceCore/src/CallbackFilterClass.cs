@@ -14,6 +14,15 @@ namespace LorraLin.Interface.Core
 			_enumerateItemsCallback = enumerateItemsCallback;
 		}
 
+		/// <summary>
+		/// enabledItemsChanged receives the enabled items on every change (EnabledItemsChanged).
+		/// </summary>
+		public CallbackFilterClass(string internalName, string name, RetDeleg<IEnumerable<tuple<T,string>>> enumerateItemsCallback, Deleg<object, IEnumerable<T>> enabledItemsChanged)
+			: this(internalName, name, enumerateItemsCallback)
+		{
+			EnabledItemsChanged += enabledItemsChanged;
+		}
+
 		public override IEnumerable<tuple<T, string>> Items
 		{
 			// The callback runs on every read of Items. Its result is merged with manual and

@@ -11,14 +11,6 @@ using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core.Feeding
 {
-  interface ICompositeBook
-  {
-    void ClearBids();
-    void ClearOffers();
-    void UpdateCompositeBook(IUiSecurity sec, MDEntryType type, double px, DateTime time, int pos);
-    bool CheckCompositeBook(UiSecurity sec, MDEntryType type);
-  }
-
   class CompositeBook : ICompositeBook
   {
     const int MAX_BOOK_ALERTS_DISPLAYED = 10;

@@ -52,21 +52,21 @@ namespace LorraLin.Interface.Core.Feeding
 
         #region Events
 
-        public event Utils.Deleg<IUiSecurity, UiTrade> Trade;
+        public event Common.Utils.Deleg<IUiSecurity, UiTrade> Trade;
         public event Action<IUiSecurity, double?> YesterdayClosePriceUpdated;
 	    public event Action<IUiSecurity, double?> TradeOrYesterdayClosePriceUpdated;
-	    public event Utils.Deleg<UiRefSecurity, IUiSecurity, IUiSecurity> RefSecurityChanged;
+	    public event Common.Utils.Deleg<UiRefSecurity, IUiSecurity, IUiSecurity> RefSecurityChanged;
 
         /// <summary>
         /// These start with an empty delegate so they can be raised without a null check; the On...
         /// forwarders rely on this.
         /// </summary>
-        public event Utils.Deleg<IUiSecurity, BindingList<UiOffer>> BidsUpdated = delegate { }; 
-    	public event Utils.Deleg<IUiSecurity, BindingList<UiOffer>> AsksUpdated = delegate { }; 
-    	public event Utils.Deleg<IUiSecurity, BindingList<UiOffer>, BindingList<UiOffer>> BidsOrAsksUpdated = delegate { };
-    	public event Utils.Deleg<IUiSecurity> OpeningPxQtyImbalanceyUpdated = delegate { };
+        public event Common.Utils.Deleg<IUiSecurity, BindingList<UiOffer>> BidsUpdated = delegate { }; 
+    	public event Common.Utils.Deleg<IUiSecurity, BindingList<UiOffer>> AsksUpdated = delegate { }; 
+    	public event Common.Utils.Deleg<IUiSecurity, BindingList<UiOffer>, BindingList<UiOffer>> BidsOrAsksUpdated = delegate { };
+    	public event Common.Utils.Deleg<IUiSecurity> OpeningPxQtyImbalanceyUpdated = delegate { };
 
-    	public event Utils.Deleg<IUiSecurity, double> SessionHighPxUpdated
+    	public event Common.Utils.Deleg<IUiSecurity, double> SessionHighPxUpdated
     	{
     		add 
 			{
@@ -76,7 +76,7 @@ namespace LorraLin.Interface.Core.Feeding
     		{
     		}
     	}
-    	public event Utils.Deleg<IUiSecurity, double> SessionLowPxUpdated
+    	public event Common.Utils.Deleg<IUiSecurity, double> SessionLowPxUpdated
     	{
     		add
     		{
