@@ -1253,7 +1253,7 @@ namespace LorraLin.Interface.Core.Feeding
     private void OnSubscriptionStatusUpdated(ISubscription sub)
     {
       var status = sub.Status;
-      if (status == SubscriptionStatus.ActiveProcessed)
+      if (status == SubscriptionStatus.Accepted)
       {
         var uiSec = FeedDataMngr.GetUiSecurity(sub.Security);
         var stGroup = uiSec.Status.SecurityStatus;
