@@ -20,7 +20,7 @@ namespace LorraLin.Interface.Core.Feeding.Condition
         #endregion
 
         /// <summary>
-        /// The statement must be a Feeding.Alert; any other type fails the cast.
+        /// The statement must be a Condition.Alert; any other type fails the cast.
         /// </summary>
         internal IStatement Statement
         {
@@ -31,7 +31,7 @@ namespace LorraLin.Interface.Core.Feeding.Condition
             set
             {
                 _statement = value;
-                Feeding.Alert alert = (Feeding.Alert)value;
+                Condition.Alert alert = (Condition.Alert)value;
                 cmbMsg.Text = alert.Message;
                 chkShowMiniLog.Checked = alert.ShowMiniLog;
                 chkShowMessageBox.Checked = alert.ShowMessageBox;
@@ -48,7 +48,7 @@ namespace LorraLin.Interface.Core.Feeding.Condition
         /// <summary>
         /// The sound name is saved from the combo text even when sound is unchecked.
         /// </summary>
-        public void SaveAlert(Feeding.Alert alert)
+        public void SaveAlert(Condition.Alert alert)
         {
             alert.Message = cmbMsg.Text;
             alert.ShowMiniLog = chkShowMiniLog.Checked;
