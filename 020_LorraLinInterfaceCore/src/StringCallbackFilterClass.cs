@@ -50,19 +50,24 @@ namespace LorraLin.Interface.Core
 				? str.Split(_multipleItemSeparators, StringSplitOptions.RemoveEmptyEntries)
 				: new string[] { str };
 
-			HashSet<string> known = null;
+			// Typed text is matched without case and replaced by the listed item.
+			Dictionary<string, string> known = null;
 			if (_validateTypedValue)
 			{
-				known = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+				known = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 				foreach (tuple<string, string> item in _enumerateItemsCallback())
-					known.Add(item.First);
+					known[item.First] = item.First;
 			}
 
 			List<string> items = new List<string>();
 			foreach (string part in parts)
 			{
 				string item = part.Trim();
-				if (item.Length != 0 && (known == null || known.Contains(item)))
+				if (item.Length == 0)
+					continue;
+				if (known == null)
+					items.Add(item);
+				else if (known.TryGetValue(item, out item))
 					items.Add(item);
 			}
 			value = items;

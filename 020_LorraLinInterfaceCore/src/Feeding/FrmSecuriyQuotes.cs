@@ -26,6 +26,8 @@ namespace LorraLin.Interface.Core.Feeding
     using System.Linq;
     using System.Windows.Forms;
     using System.Xml;
+    // The interface's key shortcut, not the Windows Forms enum of the same name.
+    using Shortcut = LorraLin.Interface.Core.Shortcut;
 
     public partial class FrmSecuriyQuotes : FrmBase, IForm, IGroupableWindow<ISecurity>, IGroupable<ISecurity>
     {
