@@ -1,10 +1,8 @@
 namespace LorraLin.Interface.Core.Feeding
 {
     using EFMsgs;
-    using EFUtil;
     using IxnoZa.Structures;
     using LorraLin.ClientServer;
-    using LorraLin.ClientServer.Robot;
     using LorraLin.Common;
     using LorraLin.Common.Containers;
     using LorraLin.Common.UI;
@@ -12,7 +10,6 @@ namespace LorraLin.Interface.Core.Feeding
     using LorraLin.Fix;
     using LorraLin.InterfaceServer.Core;
     using LorraLin.InterfaceServer.Core.Md;
-    using LorraLin.Interface.Core.Collections.SpecializedCollections;
     using LorraLin.Interface.Core.Feeding.Condition;
     using LorraLin.Interface.Core.Orders;
     using LorraLin.Interface.Core.Properties;
@@ -26,6 +23,8 @@ namespace LorraLin.Interface.Core.Feeding
     using System.Linq;
     using System.Windows.Forms;
     using System.Xml;
+    // The interface's key shortcut, not the Windows Forms enum of the same name.
+    using Shortcut = LorraLin.Interface.Core.Shortcut;
 
     public partial class FrmSecuriyQuotes : FrmBase, IForm, IGroupableWindow<ISecurity>, IGroupable<ISecurity>
     {

@@ -3,7 +3,7 @@ using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.ClientServer.EFFix.Binary;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Scheduler;
+using static LorraLin.Common.Utils.Scheduler;
 using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using System;
@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using Utils = LorraLin.Interface.Core.Feeding.Utils;
 
 namespace LorraLin.Interface.Core.Feeding
 {
