@@ -194,12 +194,13 @@ namespace LorraLin.Interface.Core
             _userContext.Set(new ExecutionControl(_userContext));
             _userContext.Set(new ChildOrderControl(_userContext));
 
-            // The windows and the robot client reach the user context through WindowManager.
+            // The windows and the robot client (with the data managers) work in the user context.
             WindowManager.Context = _userContext;
             WindowManager.SetActiveTabContainer(tabContainer);
+            RobotClient robotClient = ClientManager.RobotClient;
+            robotClient.Context = _userContext;
 
             // The robot server connection; its client stays the robot client's.
-            RobotClient robotClient = ClientManager.RobotClient;
             _server = new Server();
             _server.Client = robotClient.EfFixClient;
             _userContext.Set<IServer>(_server);
