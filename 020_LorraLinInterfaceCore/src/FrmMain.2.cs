@@ -19,6 +19,7 @@ using System.Threading;
 using System.Windows.Forms;
 using LorraLin.Interface.Core.LocalServer;
 using LorraLin.Interface.Core.Feeding;
+using LorraLin.Interface.Core.Orders;
 
 namespace LorraLin.Interface.Core
 {

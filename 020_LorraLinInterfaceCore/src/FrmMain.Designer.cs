@@ -190,7 +190,7 @@ namespace LorraLin.Interface.Core
             // 
             this.ucLogListView.AppName = null;
             resources.ApplyResources(this.ucLogListView, "ucLogListView");
-            this.ucLogListView.LevelToDisplay = LorraLin.Logging.Log.Level.TRACE;
+            this.ucLogListView.LevelToDisplay = LorraLin.Logging.Log.Level.Trace;
             this.ucLogListView.LogItemsMaxColumns = 2;
             this.ucLogListView.MaxHeight = 100;
             this.ucLogListView.Name = "ucLogListView";
