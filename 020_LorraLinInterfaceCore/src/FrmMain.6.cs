@@ -87,7 +87,6 @@ namespace LorraLin.Interface.Core
                     case "loadlog": _logFileNameToLoad = value; break;
                     case "loadfixlog": _ordFixLogFileNameToLoad = value; break;
                     case "loadmdfixlog": _mdFixLogFileNameToLoad = value; break;
-                    case "loadmdlog": _lorralinMdLogFileNameToLoad = value; break;
                     case "loaddat": _mdDatLogFilenameToLoad = value; break;
                     case "logdate":
                         if (!DateTime.TryParseExact(value, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _logDate))
@@ -138,7 +137,6 @@ namespace LorraLin.Interface.Core
             "  -loadlog ARQ           carrega log da interface" + "\n" +
             "  -loadfixlog ARQ        carrega log FIX de ordens" + "\n" +
             "  -loadmdfixlog ARQ      carrega log FIX de market data" + "\n" +
-            "  -loadmdlog ARQ         carrega log de market data" + "\n" +
             "  -loaddat ARQ           carrega arquivo .dat" + "\n" +
             "  -logdate AAAA-MM-DD    data do log carregado" + "\n" +
             "  -logtime HH:MM:SS      carrega rápido até esta hora" + "\n" +
@@ -208,7 +206,7 @@ namespace LorraLin.Interface.Core
             robotClient.LogonResponse += OnRobotLogonResponse;
             robotClient.EfFixClient.Receiver.SystemStatus += OnSystemStatus;
             robotClient.Connected += OnAllClientsConnected;
-            robotClient.Connected += OnConnectedRunAfterLoginCallbacks;
+            robotClient.Connected += OnRobotConnected;
             robotClient.OnTwoFactorLogonResponse += OnLogonTwoFactorAuthResponse;
             _server.MessageReceiver.StrategyValue += StrategyValueManager.Instance.OnStrategyValue;
             StrategyValueManager.Instance.RealStrategyValue += DataManager.StrategyValueMapper.OnStrategyValue;
@@ -237,8 +235,6 @@ namespace LorraLin.Interface.Core
 
             togSound.Value = !Config.Application.MuteAllSounds;
             EventManager.Active = !Config.Application.MuteAllSounds;
-            tsiAutoFlushLog.Checked = Config.Application.AutoFlushLog;
-            tmAlive.Enabled = true;
 
             // Daily reset of the day's data at midnight (local).
             Utils.Scheduler.AtUtcTimeTodayOrTomorrow(DateTime.Today.AddDays(1).ToUniversalTime().TimeOfDay, DailyResetData, null);
@@ -300,7 +296,7 @@ namespace LorraLin.Interface.Core
             LogAnalysisModes modes = 0;
             if (_logFileNameToLoad != null) modes |= LogAnalysisModes.RobotStateHistory;
             if (_ordFixLogFileNameToLoad != null) modes |= LogAnalysisModes.ExchangeOrders;
-            if (_mdFixLogFileNameToLoad != null || _lorralinMdLogFileNameToLoad != null || _mdDatLogFilenameToLoad != null)
+            if (_mdFixLogFileNameToLoad != null || _mdDatLogFilenameToLoad != null)
                 modes |= LogAnalysisModes.QuoteServerStateHistory;
             if (modes == 0)
             {
@@ -315,8 +311,6 @@ namespace LorraLin.Interface.Core
                     Utils.LoadOrdersFixFile(_ordFixLogFileNameToLoad, this, _userContext);
                 if (_mdFixLogFileNameToLoad != null)
                     Utils.LoadMdFixFile(_mdFixLogFileNameToLoad, _userContext, _logTime, _bookhistory);
-                if (_lorralinMdLogFileNameToLoad != null)
-                    Utils.LoadMdFixFile(_lorralinMdLogFileNameToLoad, _userContext, _logTime, _bookhistory);
                 if (_mdDatLogFilenameToLoad != null)
                     Utils.LoadMdDatFile(_mdDatLogFilenameToLoad, this, _userContext);
                 Utils.EnterLogAnalysisMode(modes);
@@ -324,13 +318,15 @@ namespace LorraLin.Interface.Core
             return true;
         }
 
-        private void OnConnectedRunAfterLoginCallbacks()
+        private void OnRobotConnected()
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new DelegVoid(OnConnectedRunAfterLoginCallbacks));
+                BeginInvoke(new DelegVoid(OnRobotConnected));
                 return;
             }
+
+            UpdateToolButtons();
 
             // Each command-line action runs after the first logon only.
             List<Action> callbacks = new List<Action>(_afterLoginCallbacks);

@@ -554,6 +554,7 @@ namespace LorraLin.Interface.Core
             // 
             this.tsiShowLicenseInfo.Name = "tsiShowLicenseInfo";
             resources.ApplyResources(this.tsiShowLicenseInfo, "tsiShowLicenseInfo");
+            this.tsiShowLicenseInfo.Click += new System.EventHandler(this.tsiShowLicenseInfo_Click);
             // 
             // tsiSimulateDailyResetOrLogoff
             // 
@@ -738,6 +739,7 @@ namespace LorraLin.Interface.Core
             // 
             this.tsiImportInterfaceLogFile.Name = "tsiImportInterfaceLogFile";
             resources.ApplyResources(this.tsiImportInterfaceLogFile, "tsiImportInterfaceLogFile");
+            this.tsiImportInterfaceLogFile.Click += new System.EventHandler(this.tsiImportInterfaceLogFile_Click);
             // 
             // tsiImportFixLog
             // 
