@@ -7,7 +7,7 @@ namespace LorraLin.Interface.Core
     /// </summary>
     internal class RobotOrderCount
     {
-        public IStrategyPackage Package { get; set; }
+        public StrategyPackage Package { get; set; }
         public RobotOrderCount ParentCount { get; set; }
 
         public int NumActive { get; set; }
