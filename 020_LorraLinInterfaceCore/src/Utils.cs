@@ -211,7 +211,7 @@ namespace LorraLin.Interface.Core
             FrmMiniLog.Instance.LevelToDisplay = Log.Level.OFF;
 
             var runfileLoader = new RunfileLoader(context);
-            FrmLogLoader frmLoading = new FrmLogLoader();
+            FrmLogLoading frmLoading = new FrmLogLoading();
             frmLoading.Init(runfileLoader);
             frmLoading.Show(FrmMain.Instance);
             // Rejection display is switched off for the replay.
