@@ -24,6 +24,7 @@ namespace LorraLin.Interface.Core
     public partial class FrmMain : FrmBase
     {
         private FixServerManager _fixServerManager;
+        private FlowServerStatus _flowServerStatus;
 
         #region Command line
 
@@ -212,6 +213,10 @@ namespace LorraLin.Interface.Core
             StrategyValueManager.Instance.RealStrategyValue += DataManager.StrategyValueMapper.OnStrategyValue;
             StrategyValueManager.Instance.ArtificialStrategyValue += DataManager.StrategyValueMapper.OnArtificialStrategyValue;
             _server.Client.ConnectionStopped += DataManager.StrategyValueMapper.OnDisconnect;
+
+            // The servers' status icons in the toolbar.
+            _flowServerStatus = new FlowServerStatus(flpServerStatus, _userContext, components);
+            _flowServerStatus.ToolTip = toolTip;
 
             // The local FIX order server opens after logon when the user config and the
             // permission say so (FixServerManager.CheckAutoInit).
