@@ -218,6 +218,9 @@ namespace LorraLin.Interface.Core
             _flowServerStatus = new FlowServerStatus(flpServerStatus, _userContext, components);
             _flowServerStatus.ToolTip = toolTip;
 
+            // The DDE links of the tickets are updated on this window's thread.
+            DdeLinkManager.SyncObject = this;
+
             // The local FIX order server opens after logon when the user config and the
             // permission say so (FixServerManager.CheckAutoInit).
             _fixServerManager = new FixServerManager();
