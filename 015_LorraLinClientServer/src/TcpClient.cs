@@ -815,10 +815,11 @@ namespace LorraLin.ClientServer
 
                 if (client != null && client.Client != null)
                 {
-                    // The socket is disconnected without reuse, then shut down in both directions,
-                    // then closed. Connected is read after closing for the trace.
-                    client.Client.Disconnect(false);
+                    // The socket is shut down in both directions, then disconnected without reuse,
+                    // then closed (shutting down a disconnected socket throws). Connected is read
+                    // after closing for the trace.
                     client.Client.Shutdown(SocketShutdown.Both);
+                    client.Client.Disconnect(false);
                     client.Client.Close();
                     Log.Trace("Socket disconnected without reuse and shutdown at LorraLin.ClientServer.TcpClient[{2}].Disconnect( {0} ). Connected={3}: {1}",
                         finalStatus, _lastMessage, Name, client.Client.Connected);

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Text;
+using System.Threading;
+using LorraLin.ClientServer;
+using Xunit;
+
+namespace LorraLin.Tests.LorraLinClientServer
+{
+	[Collection("LorraLin.Fix")]
+	public class TransportTests
+	{
+		static int FreePort()
+		{
+			var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		[Fact]
+		public void ClientMovesToTheNextAddressAfterAFailedConnectAndSendsThere()
+		{
+			int deadPort = FreePort(), livePort = FreePort();
+			var listener = new TcpListener(IPAddress.Loopback, livePort);
+			listener.Start();
+			var received = new StringBuilder();
+			var gotData = new ManualResetEventSlim();
+			listener.BeginAccept(ar =>
+			{
+				var accepted = (TcpClient)listener.EndAccept(ar);
+				accepted.DataReceived += (s, e) => { received.Append(Encoding.ASCII.GetString(e.Data, 0, e.BytesRead)); gotData.Set(); };
+				accepted.TcpReceiver = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop };
+			}, null);
+
+			var client = new TcpClient
+			{
+				Address = "127.0.0.1:" + deadPort + ",127.0.0.1:" + livePort,
+				TcpReceiver = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop },
+			};
+			var statuses = new List<ConnectionStatus>();
+			client.StatusUpdated += (c, status) => statuses.Add(status);
+			try
+			{
+				client.Start();
+				Assert.Equal(ConnectionStatus.Error, client.Status);
+
+				client.Stop();
+				client.Start();
+				Assert.Equal(ConnectionStatus.Started, client.Status);
+				byte[] hello = Encoding.ASCII.GetBytes("hello");
+				client.ByteSender.Send(hello, 0, hello.Length);
+				Assert.True(gotData.Wait(5000));
+				Assert.Equal("hello", received.ToString());
+
+				client.Stop();
+				Assert.Equal(ConnectionStatus.Stopped, client.Status);
+				Assert.Equal(new[] { ConnectionStatus.Starting, ConnectionStatus.Error }, statuses.GetRange(0, 2).ToArray());
+				Assert.Contains(ConnectionStatus.Started, statuses);
+			}
+			finally
+			{
+				client.Stop();
+				listener.Stop();
+			}
+		}
+
+		[Fact]
+		public void ListenerReopensItsPortByItselfAfterItWasBusy()
+		{
+			int port = FreePort();
+			var blocker = new System.Net.Sockets.TcpListener(IPAddress.Loopback, port);
+			blocker.Start();
+			var listener = new TcpListener(IPAddress.Loopback, port) { AutoReopenTime = 0.2 };
+			var started = new ManualResetEventSlim();
+			listener.StatusUpdated += (l, status) => { if (status == ConnectionStatus.Started) started.Set(); };
+			try
+			{
+				listener.Start();
+				Assert.Equal(ConnectionStatus.Error, listener.Status);
+
+				blocker.Stop();
+				Assert.True(started.Wait(5000));
+				using (var probe = new System.Net.Sockets.TcpClient())
+				{
+					probe.Connect(IPAddress.Loopback, port);
+					Assert.True(probe.Connected);
+				}
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+	}
+}
