@@ -4,6 +4,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using LorraLin.ClientServer;
+using static LorraLin.Tests.LorraLinFixText.FixSessionTests;
 using Xunit;
 
 namespace LorraLin.Tests.LorraLinClientServer
@@ -11,15 +12,6 @@ namespace LorraLin.Tests.LorraLinClientServer
 	[Collection("LorraLin.Fix")]
 	public class TransportTests
 	{
-		static int FreePort()
-		{
-			var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
 		[Fact]
 		public void ClientMovesToTheNextAddressAfterAFailedConnectAndSendsThere()
 		{
