@@ -15,7 +15,7 @@ namespace LorraLin.ClientServer.Binary {
 		/// identically as one zero byte. Capacity is value length plus terminator plus
 		/// resizeIncrement.
 		/// </summary>
-		public static void SetAsciiStringNullTerm(string value, ref byte[] bytes, ref int pos, int resizeIncrement) {
+		public static void SetAsciiStringNullTerm(string value, ref byte[] bytes, ref int pos, int resizeIncrement = 0) {
 			if(value == null)
 				value = "";
 			BinarySerializer.CheckArraySizeAndResize(ref bytes, pos, value.Length + 1 + resizeIncrement);
@@ -62,7 +62,7 @@ namespace LorraLin.ClientServer.Binary {
 		/// VarInt, then only the differing tail. Example: "abcd" after "abxy" writes 2, then "cd"
 		/// and a zero byte.
 		/// </summary>
-		public static void SetAsciiStringNullTermTrimLast(string value, string lastValue, ref byte[] bytes, ref int pos, int resizeIncrement) {
+		public static void SetAsciiStringNullTermTrimLast(string value, string lastValue, ref byte[] bytes, ref int pos, int resizeIncrement = 0) {
 			if(value == null)
 				value = "";
 			if(lastValue == null)
@@ -138,7 +138,7 @@ namespace LorraLin.ClientServer.Binary {
 		/// <param name="targetBytes"></param>
 		/// <param name="pos"></param>
 		/// <param name="resizeIncrement"></param>
-		public static void SetBytes(byte[] inputButes, ref byte[] targetBytes, ref int pos, int resizeIncrement) {
+		public static void SetBytes(byte[] inputButes, ref byte[] targetBytes, ref int pos, int resizeIncrement = 0) {
 			// Length prefix first, then the raw bytes; GetBytes reads them back in the same order.
 			VarInt.SetUint(inputButes.Length, ref targetBytes, ref pos);
 			if(targetBytes.Length < pos + inputButes.Length)
