@@ -21,8 +21,10 @@ namespace LorraLin.ClientServer
         AlwaysOn = AutoStart,
 
         /// <summary>
-        /// A server's poll thread: nothing starts it explicitly, so it runs while it has receivers.
+        /// A server's poll thread (a background or local-process server): nothing starts it
+        /// explicitly, so it runs while it has receivers.
         /// </summary>
         Background = AutoStartAndStop,
+        LocalProcess = AutoStartAndStop,
     }
 }
