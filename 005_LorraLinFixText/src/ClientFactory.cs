@@ -20,7 +20,7 @@ namespace LorraLin.Fix.Text
 
 			_client = new FixClient(factory);
 			
-            _tcpReceivePoll = new TcpReceivePoll();
+            _tcpReceivePoll = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop };
 		}
 		/// <summary>
 		/// Unlike the default constructor, Init is not called on this factory.
@@ -31,7 +31,7 @@ namespace LorraLin.Fix.Text
 			
             FixFactory_44 factory = new FixFactory_44();
 
-			_tcpReceivePoll = new TcpReceivePoll();
+			_tcpReceivePoll = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop };
 			_client.Factory = factory;
 		}
 

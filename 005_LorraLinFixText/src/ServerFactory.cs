@@ -19,6 +19,8 @@ namespace LorraLin.Fix.Text
 
 			_server = new FixServer(encoder, decoder);
 			_server.Factory = factory;
+			// Accepted clients are read by one poll thread that runs while there are clients.
+			_server.SingleReceivePool = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop };
 		}
 
 		public TcpListener TcpListener {

@@ -27,7 +27,6 @@ namespace LorraLin.Tests.LorraLinFixText
 			var serverFactory = new ServerFactory();
 			serverFactory.SetupTcp("127.0.0.1", port);
 			FixServer server = serverFactory.Build();
-			server.SingleReceivePool = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop };
 			string reject;
 			Assert.True(server.TryAddSession(new FixSession { BeginString = "FIX.4.4", SenderCompId = "SRV", TargetCompId = "CLI", Active = true }, out reject));
 
@@ -52,7 +51,7 @@ namespace LorraLin.Tests.LorraLinFixText
 			server.Start();
 
 			var clientFactory = new ClientFactory();
-			((TcpReceivePoll)clientFactory.TcpClient.TcpReceiver).ThreadType = ThreadTypes.AutoStartAndStop;
+			_ = clientFactory.TcpClient; // creates the transport the client is built on
 			FixClient client = clientFactory.Build();
 			client.Session = new FixSession { BeginString = "FIX.4.4", SenderCompId = "CLI", TargetCompId = "SRV", Address = "127.0.0.1:" + port, HeartbeatInterval = 30, ConnectionType = ConnectionType.Initiator, Active = true };
 			var reportReceived = new ManualResetEventSlim();
