@@ -3,33 +3,19 @@ using System.Collections.Generic;
 using System.Drawing;
 using Telerik.WinControls.UI;
 using System.Windows.Forms;
-using Utils = LorraLin.Common.Utils.Utils;
-using ButtonsUtil = LorraLin.Interface.Core.UiForms.Common.ButtonsPanel.ButtonsUtil;
 using LorraLin.Common.Utils;
 using LorraLin.ClientServer.Binary.MD;
 using LorraLin.Fix;
-using LorraLin.Fix.FixMsgs;
-using LorraLin.Common.Etc;
 using IxnoZa.Structures;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Flux;
-using LorraLin.Interface.Core.Robot.Execution;
 using LorraLin.Interface.Core.Robot.Orders;
 using LorraLin.Interface.Core.Robot.Strategy;
-using Zenrelor.InterfaceOrweb.UiForms.Interface.UiComponents;
-using utils = LorraLin.Common.Utils.Utils;
 using LorraLin.ClientServer.Binary;
 using System.Linq;
 using LorraLin.Common;
-using static LorraLin.Fix.Fields;
-using LorraLin.Interface.Core.Robot.Hook;
 using LorraLin.Interface.Core.UiForms.Strategies;
-using LorraLin.Interface.Core.Widgets;
 using LorraLin.Logging;
-using EFUtil;
-using LorraLin.Common.Structures;
-using static LorraLin.Interface.Core.Robot.Strategy.UiBaseStrategy;
 using LorraLin.Common.UI;
 
 namespace LorraLin.Interface.Core
@@ -534,7 +520,7 @@ namespace LorraLin.Interface.Core
             // carried into the basket's base order.
             var virtuOrder = BuildVirtualOrder(ExportOptions.SuppressAutoFields);
             // Cria FrmOrder para o editar o grupo de MultiEdits
-            var frmOrderEdit = OrderFormBuilder.BuildFrmOrder(virtuOrder, _context, OrderFormBuilder.Options.MultipleEdit);
+            var frmOrderEdit = Core.OrderFormBuilder.BuildFrmOrder(virtuOrder, _context, Core.OrderFormBuilder.Options.MultipleEdit);
             frmOrderEdit.DebugName += ".B";
             frmOrderEdit.MultiEditVisible = true;
             frmOrderEdit.ExecuteEnabled = false;

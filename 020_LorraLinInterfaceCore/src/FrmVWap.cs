@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using EFUtil;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.UiControls;
-using Utils = LorraLin.Common.Utils.Utils;
-using LorraLin.Logging.Utils;
+using static LorraLin.Logging.Utils;
 using LorraLin.Common;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.ClientServer;
@@ -404,7 +402,7 @@ namespace LorraLin.Interface.Core {
 
       // One handler instance is shared by every mask below and formats with the context's number
       // format.
-      var inputMaskIncompleteState = new LorraLin.Common.Utils.ThousandsSepInputMaskHandler(numberFormat);
+      var inputMaskIncompleteState = new ThousandsSepInputMaskHandler(numberFormat);
       new InputMask(new TextBoxTextControl(txtRate), inputMaskIncompleteState);
       new InputMask(new TextBoxTextControl(txtMaxVolumePartic), inputMaskIncompleteState);
       new InputMask(new TextBoxTextControl(txtMinVolumePartic), inputMaskIncompleteState);

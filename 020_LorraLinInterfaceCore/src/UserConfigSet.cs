@@ -2,11 +2,8 @@ using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Config;
 using LorraLin.Common.Containers;
-using LorraLin.Common.Msgs;
 using LorraLin.Common.Utils;
-using LorraLin.Formatting;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Formatting;
 using LorraLin.Logging;
 using System;
 using System.Collections.Generic;
@@ -14,9 +11,6 @@ using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.Timers;
-using static EFMsgs.GenericMsg.Types.StatusCodeEnum;
-using static LorraLin.Interface.Core.Feeding.FeedingConstants;
-using static LorraLin.Interface.Core.Formatting.AccountDescriptionDefinitions;
 
 namespace LorraLin.Interface.Core
 {
