@@ -109,14 +109,11 @@ namespace LorraLin.Fix
         ConfirmationRequest = 95,
 
         /// <summary>
-        /// Names callers use: Undefined, Custom and NotUsed are Unknown (no MsgType written); other
-        /// messages go by shorter or longer names.
+        /// Names callers use: Undefined and Custom are Unknown (no MsgType written); the snapshot and
+        /// network status response have shorter and longer names.
         /// </summary>
         Undefined = Unknown,
         Custom = Unknown,
-        NotUsed = Unknown,
-        ExecReport = ExecutionReport,
-        MarketDataSubscriptionRequest = MarketDataRequest,
         MarketDataSnapshot = MarketDataSnapshotFullRefresh,
         NetworkCounterpartySystemStatusResponse = NetworkStatusResponse,
     }
