@@ -59,7 +59,7 @@ namespace LorraLin.Broker
 			if (order.ClOrdID == null)
 				order.ClOrdID = GenerateClOrdId(order);
 			INewOrderSingle msg = _factory.NewNewOrderSingle();
-			msg.CopyFields((IFieldMapper)order, true);
+			Copy(order, msg);
 			_fixSender.Send(msg);
 			return order;
 		}
@@ -70,7 +70,7 @@ namespace LorraLin.Broker
 		public virtual void ReplaceOrder(IOrder order)
 		{
 			IOrderCancelReplaceRequest msg = _factory.NewOrderCancelReplaceRequest();
-			msg.CopyFields((IFieldMapper)order, true);
+			Copy(order, msg);
 			msg.OrigClOrdID = GetOrigClOrdId(order);
 			msg.ClOrdID = GenerateClOrdId(order);
 			_fixSender.Send(msg);
@@ -79,10 +79,32 @@ namespace LorraLin.Broker
 		public virtual void CancelOrder(IOrder order)
 		{
 			IOrderCancelRequest msg = _factory.NewOrderCancelRequest();
-			msg.CopyFields((IFieldMapper)order, true);
+			Copy(order, msg);
 			msg.OrigClOrdID = GetOrigClOrdId(order);
 			msg.ClOrdID = GenerateClOrdId(order);
 			_fixSender.Send(msg);
+		}
+
+		/// <summary>
+		/// The order's fields that the message has, keeping the message's own header (type,
+		/// sequence number, comp ids, times): an order built from a received report carries the
+		/// header of that report.
+		/// </summary>
+		private static void Copy(IOrder order, IMessage msg)
+		{
+			IFieldSet fields = msg.FieldSet;
+			int[] header = FieldIndexMapper.MessageHeader;
+			IData[] headerData = new IData[header.Length];
+			for (int i = 0; i < header.Length; i++)
+				headerData[i] = fields.GetData((FieldTag)header[i]);
+			msg.CopyFields((IFieldMapper)order, true);
+			for (int i = 0; i < header.Length; i++)
+			{
+				if (headerData[i] != null)
+					fields.SetData((FieldTag)header[i], headerData[i]);
+				else
+					fields.Remove((FieldTag)header[i]);
+			}
 		}
 
 		/// <summary>

@@ -6,7 +6,7 @@ namespace LorraLin.Broker
 	/// <summary>
 	/// An order as a broker handles it, whatever carries it (FIX fields or a robot order).
 	/// </summary>
-	public interface IOrder
+	public interface IOrder : ICloneable
 	{
 		string OrderID { get; set; }
 		string Account { get; set; }
