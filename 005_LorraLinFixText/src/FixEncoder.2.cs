@@ -9,16 +9,19 @@ namespace LorraLin.Fix.Text {
     public partial class FixEncoder {
         /// <summary>
         /// Encodes the fields from e's current one (from its first when e has not started) to the
-        /// end, and returns the sum of the bytes written, modulo 256. Preencoded data goes out as
-        /// it is.
+        /// end, and returns the sum of all bytes in the builder, modulo 256 (the CheckSum of what
+        /// is there so far). BodyLength and CheckSum held by the message are left out, as the
+        /// encoder writes its own; preencoded data goes out as it is.
         /// </summary>
         private byte ToBytes(ArrayBuilder<byte> bytes, IEnumerator<KeyValuePair<FieldTag, IData>> e) {
-            int start = bytes.Length;
             if (e.Current.Value == null && !e.MoveNext()) {
                 return 0;
             }
             do {
                 IData data = e.Current.Value;
+                if (e.Current.Key == FieldTag.BodyLength || e.Current.Key == FieldTag.CheckSum) {
+                    continue;
+                }
                 if (data is PreencodedBytesData preencoded) {
                     Append(bytes, preencoded.Data);
                     continue;
@@ -50,7 +53,7 @@ namespace LorraLin.Fix.Text {
                 }
                 Append(bytes, Util.SOH);
             } while (e.MoveNext());
-            return Utils.CalcChecksum(bytes.Array, start, bytes.Length - start);
+            return Utils.CalcChecksum(bytes.Array, 0, bytes.Length);
         }
     }
 }
