@@ -175,7 +175,7 @@ namespace LorraLin.ClientServer.Binary
         {
             using (Safe.Lock(_syncRoot))
             {
-                var r = Collections.GetOrCreate(_structuredTextMessageCallbacks, name);
+                var r = _structuredTextMessageCallbacks.GetOrCreate(name);
 
                 foreach (var v in r)
                 {
@@ -192,7 +192,7 @@ namespace LorraLin.ClientServer.Binary
         {
             using (Safe.Lock(_syncRoot))
             {
-                if (Collections.Get(_structuredTextMessageCallbacks, name) is RareWriteList<Action<object, StructuredTextNessage>> r)
+                if (_structuredTextMessageCallbacks.Get(name) is RareWriteList<Action<object, StructuredTextNessage>> r)
                     return r.Remove(callback);
                 return false;
             }
@@ -212,7 +212,7 @@ namespace LorraLin.ClientServer.Binary
 
                         using (Safe.Lock(_syncRoot))
                         {
-                            var cb = Collections.Get(_structuredTextMessageCallbacks, name);
+                            var cb = _structuredTextMessageCallbacks.Get(name);
 
                             if(cb != null && cb.Count > 0)
                                 list = cb.StaticList;

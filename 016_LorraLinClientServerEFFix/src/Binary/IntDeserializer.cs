@@ -422,7 +422,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
             var objId = VarInt.GetUint(bytes, ref pos);
             // Existing orders are updated in place, so a decode failure can leave a stored order
             // partly changed. A new order is stored only after its whole body has been read.
-            var order = Collections.Get(_robotOrders, objId);
+            var order = _robotOrders.Get(objId);
             if (order == null)
             {
                 order = new RobotOrder();
@@ -635,7 +635,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
             // changed fields apply to the most recent order overall.
             if (_difEncRobotSentOrderByObjId)
             {
-                prevOrder = Collections.Get(_robotSentOrders, objId);
+                prevOrder = _robotSentOrders.Get(objId);
             }
             else
             {

@@ -66,7 +66,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
                         // must call it after a message goes out, or the next message is diffed
                         // against an older one.
                         RobotOrder prev =
-                            Collections.Get(this._robotOrders, msg.ObjId);
+                            this._robotOrders.Get(msg.ObjId);
                         if (prev == null)
                         {
                             // A new ObjId is diffed against a default RobotOrder, so all its
@@ -117,7 +117,8 @@ namespace LorraLin.ClientServer.EFFix.Binary
                         // or every diff applies to the wrong previous message.
                         if (this._difEncRobotSentOrderByObjId)
                         {
-                            prevOrder = Collections.Get(this._robotSentOrders, sOrder.ObjId);
+                            prevOrder = this._robotSentOrders.Get(
+                                sOrder.ObjId);
                         }
                         else
                         {
