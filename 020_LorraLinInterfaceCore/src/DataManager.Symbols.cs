@@ -17,8 +17,7 @@ namespace LorraLin.Interface.Core
 		private static readonly object s_securitiesSyncRoot = new object();
 		private static readonly Dictionary<string, StockInfo> s_stockInfos = new Dictionary<string, StockInfo>();
 		private static readonly Dictionary<string, ISecurity> s_securities = new Dictionary<string, ISecurity>();
-		private static readonly Dictionary<string, double> s_closePrices = new Dictionary<string, double>();
-		private static readonly Dictionary<string, double> s_openPrices = new Dictionary<string, double>();
+		private static readonly Dictionary<string, PriceInfo> s_priceInfos = new Dictionary<string, PriceInfo>();
 		private static readonly Dictionary<string, IndexComposition> s_robotIndexCompositions = new Dictionary<string, IndexComposition>();
 		private static readonly StockInfo s_defaultInfo = new StockInfo { Symbol = "" };
 		private static readonly ISecurity s_defaultSecurity = new StockInfoSecurity(s_defaultInfo);
@@ -261,36 +260,63 @@ namespace LorraLin.Interface.Core
 
 		#region Prices
 
+		private static PriceInfo GetOrCreatePriceInfo(string symbol)
+		{
+			PriceInfo info;
+			if (!s_priceInfos.TryGetValue(symbol, out info))
+			{
+				info = new PriceInfo();
+				s_priceInfos[symbol] = info;
+			}
+			return info;
+		}
+
 		private static void OnClosePriceUpdate(EFFixClient sender, EFPriceUpdateMsg msg)
 		{
-			lock (s_closePrices)
-				s_closePrices[msg.StockSymbol] = msg.Price;
+			lock (s_priceInfos)
+				GetOrCreatePriceInfo(msg.StockSymbol).ClosePrice = msg.Price;
 		}
 
 		private static void OnOpenPriceUpdate(EFFixClient sender, EFPriceUpdateMsg msg)
 		{
-			lock (s_openPrices)
-				s_openPrices[msg.StockSymbol] = msg.Price;
+			lock (s_priceInfos)
+				GetOrCreatePriceInfo(msg.StockSymbol).OpenPrice = msg.Price;
+		}
+
+		/// <summary>The symbol's close and open prices; null when none came.</summary>
+		public static PriceInfo GetPriceInfo(string symbol)
+		{
+			if (symbol == null)
+				return null;
+			lock (s_priceInfos)
+			{
+				PriceInfo info;
+				return s_priceInfos.TryGetValue(symbol, out info) ? info : null;
+			}
+		}
+
+		/// <summary>Symbols with prices received.</summary>
+		public static int PriceInfoCount
+		{
+			get
+			{
+				lock (s_priceInfos)
+					return s_priceInfos.Count;
+			}
 		}
 
 		/// <summary>The previous close the server sent; double.MinValue when none.</summary>
 		public static double GetClosePrice(string symbol)
 		{
-			lock (s_closePrices)
-			{
-				double price;
-				return symbol != null && s_closePrices.TryGetValue(symbol, out price) ? price : double.MinValue;
-			}
+			PriceInfo info = GetPriceInfo(symbol);
+			return info == null ? double.MinValue : info.ClosePrice;
 		}
 
 		/// <summary>The day's opening price; double.MinValue when none.</summary>
 		public static double GetOpenPrice(string symbol)
 		{
-			lock (s_openPrices)
-			{
-				double price;
-				return symbol != null && s_openPrices.TryGetValue(symbol, out price) ? price : double.MinValue;
-			}
+			PriceInfo info = GetPriceInfo(symbol);
+			return info == null ? double.MinValue : info.OpenPrice;
 		}
 
 		#endregion
