@@ -25,6 +25,7 @@ namespace LorraLin.Interface.Core
 		private static Dictionary<string, int> s_userLicenseStrategyCount;
 		private static UserLicense s_userLicense;
 		private static bool s_biDropcopyEnabled;
+		private static readonly List<RobotProperties> s_robots = new List<RobotProperties>();
 
 		/// <summary>Handles the notices of this part; true when the code was one of them.</summary>
 		private static bool OnDataNotify(EFNotifyMsg msg)
@@ -53,11 +54,48 @@ namespace LorraLin.Interface.Core
 				case NotifyCodes.UserLicense_MonthStrategyCounts:
 					s_userLicenseStrategyCount = ParseCounts(msg.Text);
 					return true;
+				case NotifyCodes.RobotIdAvailable:
+					SetRobot(msg);
+					return true;
+				case NotifyCodes.RobotIdUnavailable:
+					lock (s_robots)
+						s_robots.RemoveAll(robot => robot.RobotId == msg.Text);
+					return true;
 				case NotifyCodes.BiDropcopyEnabled:
 					s_biDropcopyEnabled = IsNoticeOn(msg);
 					return true;
 			}
 			return false;
+		}
+
+		/// <summary>The robot of the notice (its id is the text) is added or replaced.</summary>
+		private static void SetRobot(EFNotifyMsg msg)
+		{
+			var robot = new RobotProperties();
+			robot.RobotId = msg.Text;
+			robot.FullName = msg.RobotName ?? msg.Text;
+			robot.CustomName = msg.RobotCustomName;
+			robot.EnteringFirmName = msg.RobotEnteringFirm;
+			robot.OverrideRobotStartAndEndOfTradingDay = msg.OverrideRobotStartAndEndOfTradingDay;
+			robot.StartOfTradingDayBvsp = msg.StartOfTradingDayBvsp;
+			robot.StartOfTradingDayBmf = msg.StartOfTradingDayBmf;
+			robot.EffectiveEndOfTradingDayBvsp = msg.EffectiveEndOfTradingDayBvsp;
+			robot.EffectiveEndOfTradingDayBmf = msg.EffectiveEndOfTradingDayBmf;
+			lock (s_robots)
+			{
+				s_robots.RemoveAll(r => r.RobotId == robot.RobotId);
+				s_robots.Add(robot);
+			}
+		}
+
+		/// <summary>The robots the server announced (a copy).</summary>
+		public static List<RobotProperties> Robots
+		{
+			get
+			{
+				lock (s_robots)
+					return new List<RobotProperties>(s_robots);
+			}
 		}
 
 		/// <summary>A switch notice: on unless its text is "false" or "0".</summary>

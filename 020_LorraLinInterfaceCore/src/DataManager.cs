@@ -144,6 +144,8 @@ namespace LorraLin.Interface.Core
 			lock (s_requestedSymbols)
 				s_requestedSymbols.Clear();
 			ClearRealOrders();
+			lock (s_robots)
+				s_robots.Clear();
 			s_upToDateWithSentOrders = false;
 			SetUpToDate(false);
 			if (clearSecurities)
