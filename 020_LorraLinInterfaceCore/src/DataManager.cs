@@ -620,6 +620,24 @@ namespace LorraLin.Interface.Core
 			return GetBaseVirtualOrderItemsFor(vo.VirtualOrderID).Any(item => item.SentOrders.Count != 0);
 		}
 
+		/// <summary>
+		/// Executed and ordered quantities of the legs of the robot orders placed for the
+		/// parent (BI) order.
+		/// </summary>
+		public static void GetRobotOrderQtysForParentOrderId(string parentOrderId, out int cumQty, out long totalQty)
+		{
+			cumQty = 0;
+			totalQty = 0;
+			foreach (VirtualOrderItem leg in GetAllBaseVirtualOrderItems())
+			{
+				VirtualOrder vo = leg.VirtualOrder;
+				if (vo == null || leg.IsResultLine || vo.ParentOrderID != parentOrderId)
+					continue;
+				cumQty += leg.ConfAccumQtyValue ?? 0;
+				totalQty += leg.OrderQtyValue;
+			}
+		}
+
 		/// <summary>Some robot order of the session waited for the client's push confirmation.</summary>
 		public static bool HasPushOrders
 		{
