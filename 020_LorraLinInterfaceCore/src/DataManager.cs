@@ -582,6 +582,16 @@ namespace LorraLin.Interface.Core
 				slu(item);
 		}
 
+		/// <summary>The robot order lists show the new count of exchange orders and replaces.</summary>
+		public static void UpdateSentOrdersCollapsePanelTitle()
+		{
+			foreach (FrmVirtualOrderList list in WindowManager.GetWindowsByType<FrmVirtualOrderList>())
+			{
+				if (list.IsHandleCreated)
+					list.BeginInvoke(new Action(list.UpdateSentOrdersCollapsePanelTitle));
+			}
+		}
+
 		/// <summary>Logs how many VOs and reports came again unchanged (every 1000).</summary>
 		public static void CheckEqualMsgs()
 		{

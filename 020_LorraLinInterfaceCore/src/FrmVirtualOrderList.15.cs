@@ -147,7 +147,7 @@ namespace LorraLin.Interface.Core
             _filterCollapseChangingLock = null;
         }
 
-        private void UpdateSentOrdersCollapsePanelTitle()
+        internal void UpdateSentOrdersCollapsePanelTitle()
         {
             var sentOrders = DataManager.RealOrderMapper.Data as CompositeDataSync<long, IRealOrderItem>;
 
