@@ -847,13 +847,11 @@ namespace LorraLin.Interface.Core
 			RefreshVisible();
 		}
 
+		/// <summary>Every row is offered again to the visible rows, whose filter drops the hidden ones.</summary>
 		private static void RefreshVisible()
 		{
 			using (Safe.LockMulti(s_virtualOrders.SyncRoot, s_visibleVirtualOrders.SyncRoot))
-			{
-				s_visibleVirtualOrders.Clear();
 				s_virtualOrders.FullRefresh();
-			}
 		}
 
 		/// <summary>Local ids of the hidden robot orders.</summary>
