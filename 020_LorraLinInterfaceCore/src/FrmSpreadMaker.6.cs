@@ -7,15 +7,11 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using EFMsgs.Order;
 using ZenraVan;
 using IxnoZa.Structures;
 using IxnoZa.Util;
-using EFUtil;
 
 using LorraLin.Common.Utils;
-using LorraLin.ClientServer.Binary.Utils;
-using LorraLin.ClientServer.Structures;
 using LorraLin.App;
 using LorraLin.App.Fix;
 using LorraLin.Fix;
@@ -27,7 +23,6 @@ using Telerik.WinControls.UI;
 
 using static LorraLin.Interface.Core.Robot.Strategy.ExecutionList;
 using LorraLin.ClientServer;
-using static EFMsgs.Order.NewOrderSingleMsg;
 
 namespace LorraLin.Interface.Core
 {

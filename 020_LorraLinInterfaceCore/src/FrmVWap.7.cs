@@ -4,15 +4,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.CollectionUtils;
-using LorraLin.Common.Utils.DateTimeUtils;
-using LorraLin.Common.Utils.SimpleCollection;
 using LorraLin.Fix;
-using LorraLin.Interface.Core.PriceProposal;
 using LorraLin.Logging;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using FrmOrder = LorraLin.Interface.Core.PriceProposal.FrmOrder;
 
 namespace LorraLin.Interface.Core
 {
