@@ -76,6 +76,7 @@ namespace LorraLin.Interface.Core
 		private static bool s_hasPushOrders;
 		private static bool s_hasAuthOrders;
 		private static readonly HashSet<string> s_requestedSymbols = new HashSet<string>();
+		private static readonly HashSet<long> s_sentOrderHistoryRequested = new HashSet<long>();
 
 		/// <summary>True once the server said every robot order was sent (false after a reset).</summary>
 		public static event Action<bool> UpToDateChanged;
@@ -646,6 +647,37 @@ namespace LorraLin.Interface.Core
 				cumQty += leg.ConfAccumQtyValue ?? 0;
 				totalQty += leg.OrderQtyValue;
 			}
+		}
+
+		/// <summary>
+		/// Orders of past days (history tab) come without their exchange orders: these are asked
+		/// from the server once an order (FIX order mass status, robot sent order history). True
+		/// when a request was sent.
+		/// </summary>
+		public static bool CheckRequestSentOrderHistory(IEnumerable<long> voIds, bool isHistoryTab)
+		{
+			if (!isHistoryTab)
+				return false;
+			IServer server = ClientManager.RobotClient.Context == null ? null : ClientManager.RobotClient.Context.Get<IServer>();
+			if (server == null)
+				return false;
+			bool requested = false;
+			foreach (long voId in voIds)
+			{
+				VirtualOrder vo = GetVirtualOrder(voId);
+				lock (s_sentOrderHistoryRequested)
+				{
+					if (vo == null || !s_sentOrderHistoryRequested.Add(voId))
+						continue;
+				}
+				var request = ClientManager.RobotClient.FixFactory.NewEmsOrderMassStatusRequest();
+				request.EmsMassStatusReqType = LorraLin.InterfaceServer.Core.EmsMassStatusReqType.RobotSentOrderHistory;
+				request.OrderID = vo.OrigVirtualOrderID.ToString();
+				request.StartDate = request.EndDate = HistoryManager.GetDate(vo);
+				server.Send(request);
+				requested = true;
+			}
+			return requested;
 		}
 
 		/// <summary>Some robot order of the session waited for the client's push confirmation.</summary>
