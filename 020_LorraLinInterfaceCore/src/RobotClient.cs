@@ -43,7 +43,6 @@ namespace LorraLin.Interface.Core
 		private bool _optimizeRoAndRePositionOnNextLogin = true;
 		private int _versionRevision = -1;
 		private bool _clientPushAvailable;
-		private bool _processThreadSet;
 		private IWriteableRegistry _context;
 		private bool _writeRecvMsgsToLog;
 		private bool _printDecodedBinaryMessage;
@@ -120,7 +119,8 @@ namespace LorraLin.Interface.Core
 				_efFixClient.LastRePosition = 0;
 			}
 			_optimizeRoAndRePositionOnNextLogin = true;
-			_tcpClient.TcpReceiver = NewTcpReceiver();
+			if (_tcpClient.TcpReceiver == null)
+				_tcpClient.TcpReceiver = NewTcpReceiver();
 			_efFixClient.HeartbeatSendInterval = Config.Application.HeartbeatSendIntervalConnectedToIs * 1000d;
 			_efFixClient.Start();
 		}
@@ -158,7 +158,8 @@ namespace LorraLin.Interface.Core
 		}
 
 		/// <summary>
-		/// One receiver a connection: both kinds hold a single client.
+		/// The receiver of the connection (made on the first connect; both kinds hold the one
+		/// client).
 		/// </summary>
 		private ITcpReceiver NewTcpReceiver()
 		{
@@ -170,11 +171,7 @@ namespace LorraLin.Interface.Core
 					dual.ThreadType = ThreadTypes.LongLived;
 					return dual;
 				case ApplicationConfigSet.TcpReceiverTypes.SingleWithProcessThread:
-					if (!_processThreadSet)
-					{
-						_efFixClient.Receiver.SetUseReceiveQueueOnNewThread("RobotReceiveQueue", "Robot Process");
-						_processThreadSet = true;
-					}
+					_efFixClient.Receiver.SetUseReceiveQueueOnNewThread("RobotReceiveQueue", "Robot Process");
 					return new SingleTcpReceiver();
 				default:
 					return new SingleTcpReceiver();
