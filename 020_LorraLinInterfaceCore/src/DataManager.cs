@@ -76,6 +76,7 @@ namespace LorraLin.Interface.Core
 		private static bool s_hasPushOrders;
 		private static bool s_hasAuthOrders;
 		private static readonly HashSet<string> s_requestedSymbols = new HashSet<string>();
+		private static readonly HashSet<long> s_sentOrderHistoryRequested = new HashSet<long>();
 
 		/// <summary>True once the server said every robot order was sent (false after a reset).</summary>
 		public static event Action<bool> UpToDateChanged;
@@ -144,6 +145,8 @@ namespace LorraLin.Interface.Core
 			lock (s_requestedSymbols)
 				s_requestedSymbols.Clear();
 			ClearRealOrders();
+			lock (s_robots)
+				s_robots.Clear();
 			s_upToDateWithSentOrders = false;
 			SetUpToDate(false);
 			if (clearSecurities)
@@ -580,6 +583,16 @@ namespace LorraLin.Interface.Core
 				slu(item);
 		}
 
+		/// <summary>The robot order lists show the new count of exchange orders and replaces.</summary>
+		public static void UpdateSentOrdersCollapsePanelTitle()
+		{
+			foreach (FrmVirtualOrderList list in WindowManager.GetWindowsByType<FrmVirtualOrderList>())
+			{
+				if (list.IsHandleCreated)
+					list.BeginInvoke(new Action(list.UpdateSentOrdersCollapsePanelTitle));
+			}
+		}
+
 		/// <summary>Logs how many VOs and reports came again unchanged (every 1000).</summary>
 		public static void CheckEqualMsgs()
 		{
@@ -616,6 +629,55 @@ namespace LorraLin.Interface.Core
 		public static bool GetRealOrdersSent(VirtualOrder vo)
 		{
 			return GetBaseVirtualOrderItemsFor(vo.VirtualOrderID).Any(item => item.SentOrders.Count != 0);
+		}
+
+		/// <summary>
+		/// Executed and ordered quantities of the legs of the robot orders placed for the
+		/// parent (BI) order.
+		/// </summary>
+		public static void GetRobotOrderQtysForParentOrderId(string parentOrderId, out int cumQty, out long totalQty)
+		{
+			cumQty = 0;
+			totalQty = 0;
+			foreach (VirtualOrderItem leg in GetAllBaseVirtualOrderItems())
+			{
+				VirtualOrder vo = leg.VirtualOrder;
+				if (vo == null || leg.IsResultLine || vo.ParentOrderID != parentOrderId)
+					continue;
+				cumQty += leg.ConfAccumQtyValue ?? 0;
+				totalQty += leg.OrderQtyValue;
+			}
+		}
+
+		/// <summary>
+		/// Orders of past days (history tab) come without their exchange orders: these are asked
+		/// from the server once an order (FIX order mass status, robot sent order history). True
+		/// when a request was sent.
+		/// </summary>
+		public static bool CheckRequestSentOrderHistory(IEnumerable<long> voIds, bool isHistoryTab)
+		{
+			if (!isHistoryTab)
+				return false;
+			IServer server = ClientManager.RobotClient.Context == null ? null : ClientManager.RobotClient.Context.Get<IServer>();
+			if (server == null)
+				return false;
+			bool requested = false;
+			foreach (long voId in voIds)
+			{
+				VirtualOrder vo = GetVirtualOrder(voId);
+				lock (s_sentOrderHistoryRequested)
+				{
+					if (vo == null || !s_sentOrderHistoryRequested.Add(voId))
+						continue;
+				}
+				var request = ClientManager.RobotClient.FixFactory.NewEmsOrderMassStatusRequest();
+				request.EmsMassStatusReqType = LorraLin.InterfaceServer.Core.EmsMassStatusReqType.RobotSentOrderHistory;
+				request.OrderID = vo.OrigVirtualOrderID.ToString();
+				request.StartDate = request.EndDate = HistoryManager.GetDate(vo);
+				server.Send(request);
+				requested = true;
+			}
+			return requested;
 		}
 
 		/// <summary>Some robot order of the session waited for the client's push confirmation.</summary>
@@ -817,13 +879,11 @@ namespace LorraLin.Interface.Core
 			RefreshVisible();
 		}
 
+		/// <summary>Every row is offered again to the visible rows, whose filter drops the hidden ones.</summary>
 		private static void RefreshVisible()
 		{
 			using (Safe.LockMulti(s_virtualOrders.SyncRoot, s_visibleVirtualOrders.SyncRoot))
-			{
-				s_visibleVirtualOrders.Clear();
 				s_virtualOrders.FullRefresh();
-			}
 		}
 
 		/// <summary>Local ids of the hidden robot orders.</summary>
