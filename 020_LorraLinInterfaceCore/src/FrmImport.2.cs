@@ -5,7 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using LorraLin.Common.Utils;
-using static LorraLin.Interface.Core.Config;
 using LorraLin.Logging;
 using System.Linq;
 using LorraLin.Common;

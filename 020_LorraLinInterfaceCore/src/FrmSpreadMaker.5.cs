@@ -6,7 +6,6 @@ using System.Globalization;
 
 using LorraLin.Interface.Core.Robot.Strategy;
 using LorraLin.Interface.Core.Feeding;
-using static LorraLin.Interface.Core.Config;
 
 using IxnoZa.Structures;
 

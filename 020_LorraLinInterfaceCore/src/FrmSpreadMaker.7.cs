@@ -12,7 +12,6 @@ using System.Linq;
 using System.Windows.Forms;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.App;
-using static LorraLin.Interface.Core.Config;
 using MyResources = LorraLin.Interface.Core.Properties.Resources;
 
 

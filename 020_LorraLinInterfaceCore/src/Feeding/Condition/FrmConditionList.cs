@@ -1,6 +1,5 @@
 namespace LorraLin.Interface.Core.Feeding.Condition {
     using LorraLin.Common.Utils;
-    using static LorraLin.Interface.Core.Config;
 using LorraLin.Interface.Core.Properties;
 using System;
     using System.Collections.Generic;
