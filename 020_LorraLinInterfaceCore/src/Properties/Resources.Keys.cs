@@ -3983,12 +3983,6 @@ namespace LorraLin.Interface.Core.Properties {
             }
         }
 
-        public static string MULTIPLE {
-            get {
-                return ResourceManager.GetString("MULTIPLE", resourceCulture);
-            }
-        }
-
         public static string Multiple {
             get {
                 return ResourceManager.GetString("Multiple", resourceCulture);
