@@ -222,10 +222,7 @@ namespace LorraLin.Interface.Core.Feeding
         public override void SaveState(XmlDocument doc, XmlElement elem)
         {
             base.SaveState(doc, elem);
-
-            XmlElement xmlSymbol = doc.CreateElement("Security");
-            xmlSymbol.InnerText = _curSymbol;
-            elem.AppendChild(xmlSymbol);
+            Xml.CreateNewElement(elem, "Security", _curSymbol);
         }
 
         public override void LoadState(XmlDocument doc, XmlElement elem)
