@@ -82,11 +82,11 @@ namespace LorraLin.Interface.Core.Feeding
                 var bidTarget = FeedDataMngr.SubscriptionManager.GetTarget(security, MDEntryType.Bid);
                 var askTarget = FeedDataMngr.SubscriptionManager.GetTarget(security, MDEntryType.Offer);
 
-                // A request is sent only for targets in the Active_DoubleChecking status. Bid and
+                // A request is sent only for targets in the Accepted status. Bid and
                 // offer are checked independently.
-                if (bidTarget != null && (bidTarget.Status == SubscriptionStatus.Active_DoubleChecking ))
+                if (bidTarget != null && (bidTarget.Status == SubscriptionStatus.Accepted))
                     FeedDataMngr.SubscriptionManager.SendDoubleCheckSubscriptionRequest(security, MDEntryType.Bid, 0, "Book dbl chk", SubscriptionSource.BookDblCheck);
-                if (askTarget != null && (askTarget.Status == SubscriptionStatus.Active_DoubleChecking))
+                if (askTarget != null && (askTarget.Status == SubscriptionStatus.Accepted))
                     FeedDataMngr.SubscriptionManager.SendDoubleCheckSubscriptionRequest(security, MDEntryType.Offer, 0, "Book dbl chk", SubscriptionSource.BookDblCheck);
 
                 Log.Info("Requesting book double-check of '{0}'", security.ShortDesc);

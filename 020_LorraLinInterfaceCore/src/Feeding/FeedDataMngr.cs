@@ -1087,7 +1087,7 @@ namespace LorraLin.Interface.Core.Feeding
 						// Existing offers and the composite book side are cleared only when the
 						// subscription was not already active, so a snapshot for a live
 						// subscription is merged instead of replacing the book.
-						if (prevStatus != SubscriptionStatus.Active)
+						if (prevStatus != SubscriptionStatus.Accepted)
 						{
 							if (lastOffers != null)
 							{

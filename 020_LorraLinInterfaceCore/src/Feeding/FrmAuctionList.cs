@@ -519,7 +519,7 @@ namespace LorraLin.Interface.Core.Feeding {
 
           // Only subscriptions that are already active are evaluated now. The others create their
           // line when StatusUpdated fires.
-          if (sub.Status == SubscriptionStatus.Subscribed) {
+          if (sub.Status == SubscriptionStatus.Accepted) {
             var uiSec = FeedDataMngr.GetUiSecurity(sub.Security);
             OnStatusUpdated(uiSec, uiSec.Status);
           }

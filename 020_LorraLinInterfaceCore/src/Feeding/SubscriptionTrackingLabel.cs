@@ -122,7 +122,7 @@ namespace LorraLin.Interface.Core.Feeding {
                         break;
                     }
 
-                case SubscriptionStatus.Failed:
+                case SubscriptionStatus.Error:
                 case SubscriptionStatus.Cancelled: {
                         using( Safe.LockInternal(_subscriptions) ) {
                             RemoveSubscription(sub);

@@ -22,7 +22,7 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
             {
                 SubscriptionManager.SubscriptionTarget target = tgtSection.Value;
                 SubscriptionStatus status = target.Status;
-                if (status == SubscriptionStatus.Active || status == SubscriptionStatus.Requested)
+                if (status == SubscriptionStatus.Accepted || status == SubscriptionStatus.Requesting)
                     if (target.Security.Symbol != null)
                         Subscribe(target);
             }
