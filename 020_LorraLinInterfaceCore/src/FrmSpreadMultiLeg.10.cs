@@ -9,23 +9,12 @@ using System.Windows.Forms;
 using LorraLin.ClientServer;
 using LorraLin.Logging;
 using EFMsgs;
-using EFMsgs.OrderEntry;
-using EFMsgs.OrderEntry.DeleteOrder;
-using EFMsgs.OrderEntry.OrderOutcome;
-using EFMsgs.Support;
-using EFMsgs.Support.Multileg.StopQueue;
-using EFMsgs.Vendor;
-using EFUtil;
-using EFUtil.Collections;
 using IxnoZa.Structures;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Utils.Validation;
-using LorraLin.Interface.Core.Dialogs;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot;
 using LorraLin.Interface.Core.Robot.Strategy;
-using LorraLin.Support.Structures;
 
 namespace LorraLin.Interface.Core
 {
@@ -336,10 +325,10 @@ namespace LorraLin.Interface.Core
 			{
 				UcSymbolList.LegControls legControls = this.ucSymbolList.Legs[i];
 				string sym = legControls.cmbSymbol.Text.Trim();
-				StockInfo info = this.DataManager.GetInfo(sym);
+				StockInfo info = DataManager.GetInfo(sym);
 				// A leg whose info is null but passes this test is skipped for maturity and cannot
 				// set the side.
-				if (!this.DataManager.IsLongMinusShort(info))
+				if (!DataManager.IsLongMinusShort(info))
 				{
 					flag = false;
 				}
@@ -414,7 +403,7 @@ namespace LorraLin.Interface.Core
 			int num = 2147483647;
 			foreach (UcSymbolList.LegControls legControls in this.ucSymbolList.EffectiveLegs)
 			{
-				StockInfo info = this.DataManager.GetInfo(legControls.cmbSymbol.Text);
+				StockInfo info = DataManager.GetInfo(legControls.cmbSymbol.Text);
 				if (info != null && info.RoundLot < num)
 				{
 					num = info.RoundLot;
@@ -510,7 +499,7 @@ namespace LorraLin.Interface.Core
 					while (enumerator2.MoveNext())
 					{
 						UcSymbolList.LegControls leg = enumerator2.Current;
-						StockInfo info = this.DataManager.GetInfo(leg.Symbol);
+						StockInfo info = DataManager.GetInfo(leg.Symbol);
 						if (info != null)
 						{
 							FrmMultiOptionMessageBox frmMultiOptionMessageBox = new FrmMultiOptionMessageBox();

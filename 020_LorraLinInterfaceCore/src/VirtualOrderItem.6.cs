@@ -6,7 +6,6 @@ namespace LorraLin.Interface.Core
     using LorraLin.Interface.Core.Robot.Strategy;
     using LorraLin.Common;
     using LorraLin.Common.Containers;
-    using LorraLin.Common.Filters;
     using LorraLin.Common.Interfaces;
     using LorraLin.Common.UI;
     using System;
@@ -968,16 +967,6 @@ namespace LorraLin.Interface.Core
                     return _ve.ToString();
                 return "";
             }
-        }
-
-        internal class PastStatus
-        {
-            /// <summary>
-            /// -1 means no minute has been recorded for this status.
-            /// </summary>
-            public int minute = -1;
-            public Structures.OrderStatus status;
-            public string ordStatusStr;
         }
 
         List<PastStatus> _pastStatuses = new List<PastStatus>();

@@ -8,6 +8,8 @@ using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.Common;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
+using MsgType = LorraLin.ClientServer.Binary.Messages.MsgType;
+using Exchange = LorraLin.Fix.Exchange;
 
 namespace LorraLin.ClientServer.EFFix.Binary.Messages
 {
@@ -165,7 +167,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
         /// <summary>
         /// Shared by every instance and by every thread; the setter changes it process-wide.
         /// </summary>
-        private static DateTime s_referenceDate = SecurityInfo.ReferenceDate;
+        private static DateTime s_referenceDate = LorraLin.ClientServer.Binary.MD.SecurityInfo.ReferenceDate;
 
         public static DateTime ReferenceDate
         {
@@ -238,7 +240,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
             // codes 130 and 131 instead of i + 10.
             switch (i)
             {
-                case (uint)RealOrderStatus.FilledRestCanceled: return 130;
+                case (uint)RealOrderStatus.PartiallyCanceled: return 130;
                 case (uint)RealOrderStatus.Expired: return 131;
                 default: return i + 10;
             }
@@ -255,7 +257,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
             if (s > 140) { return (RealOrderStatus)(short)(s - 10); }
             // The special codes are checked before the range shifts so that they are not treated
             // as shifted values.
-            if (s == 130) { return RealOrderStatus.FilledRestCanceled; }
+            if (s == 130) { return RealOrderStatus.PartiallyCanceled; }
             if (s == 131) { return RealOrderStatus.Expired; }
             // At this point s is 50..89 (packed from 90..129) or 90..129 (packed from 50..89).
             if (s < 90) { return (RealOrderStatus)(short)(s + 40); }
