@@ -14,6 +14,7 @@ using LorraLin.Interface.Core.Feeding;
 using System.Diagnostics;
 using welterix.Common;
 using LorraLin.Fix;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

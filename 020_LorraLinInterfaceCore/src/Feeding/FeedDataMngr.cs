@@ -26,6 +26,7 @@ using LorraLin.Logging;
 using LorraLin.InterfaceServer.Core.Md;
 using MdSecurityType = LorraLin.ClientServer.Binary.MD.SecurityType;
 using MdSecurityInfo = LorraLin.ClientServer.Binary.MD.SecurityInfo;
+using Exchange = LorraLin.Fix.Exchange;
 
 namespace LorraLin.Interface.Core.Feeding
 {

@@ -14,7 +14,6 @@ namespace LorraLin.Interface.Core.Feeding {
   using System.Threading;
   using System.Windows.Forms;
   using LorraLin.Interface.Core.Properties;
-  using LorraLin.ClientServer.Binary;
 
   public class FrmAuctionList : FrmBase {
     // Other symbol types
