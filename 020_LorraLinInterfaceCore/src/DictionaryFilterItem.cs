@@ -12,7 +12,7 @@ namespace LorraLin.Interface.Core
     /// The set can be initialized to contain all values.
     /// requires a reference to a IFilterContainer object, to be notified when the values change.
     /// </summary>
-    internal class DictionaryFilterItem<T> : ISet<T>, IReadonlySet<T>
+    internal class DictionaryFilterItem<T> : LorraLin.Common.Containers.ISet<T>, IReadonlySet<T>
     {
         /// <summary>
         /// Null means the set holds every value (IsSetAll). An empty dictionary means it holds
