@@ -28,21 +28,6 @@ namespace LorraLin.Interface.Core
         const int MsgBoxMaxChars = 3000;
 
 
-        /// <summary>
-        /// Links a grid column to a logical field and a leg. Leg 0 is the first leg and leg 1 the
-        /// second, so Symbol0 and Symbol1 share Columns.Symbol and differ only in LegIndex.
-        /// Single-leg fields always use 0.
-        /// </summary>
-        private class ColumnAndIndex
-        {
-            public Columns Column;
-            public int LegIndex;
-            public ColumnAndIndex(Columns column, int legIndex)
-            {
-                Column = column;
-                LegIndex = legIndex;
-            }
-        }
 
         /// <summary>
         /// Builds the grid, its backing table and the option lists. Steps that read _context (the

@@ -112,7 +112,6 @@ namespace LorraLin.Interface.Core
         private UiSignal _updateFilterSignal;
         private TimerUiSignal _roAddedOrUpdatedSignal;
         private TimerUiSignal _voAddedOrUpdatedSignal;
-        private int _lastPriceInfoCount;
         private OrderFormUtils _utils;
 
         // real order list

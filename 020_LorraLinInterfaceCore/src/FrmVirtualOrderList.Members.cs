@@ -1,0 +1,377 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using LorraLin.Common.Utils;
+using Telerik.WinControls.UI;
+
+namespace LorraLin.Interface.Core
+{
+	/// <summary>
+	/// Members of the robot order list that its other files use: construction, the lists bound to
+	/// the grids, the filter drop-down caches and their helpers, and the properties FrmMain sets.
+	/// </summary>
+	public partial class FrmVirtualOrderList
+	{
+		/// <summary>Which simple (sent) orders the lower grid shows.</summary>
+		public enum ShowRoModes
+		{
+			ShowAll,
+			OnlyForSelectedVirtualOrders,
+			OnlyForSelectedVirtualOrdersLegs
+		}
+
+		/// <summary>How a robot order is sent again from the list: a copy, the opposite side, or the rest of it.</summary>
+		private enum ResendMode
+		{
+			Copy,
+			Revert,
+			Complete
+		}
+
+		/// <summary>The collapse panel's items, in order.</summary>
+		private enum ufCollapsablePanelContent
+		{
+			Filter,
+			VirtualOrderList,
+			RealOrderList
+		}
+
+		/// <summary>Separator of the checked items in a checked drop-down's text.</summary>
+		private static readonly char[] FILTER_SEPARATORS = new[] { ';' };
+
+		private static readonly System.Drawing.Color StatusWithMessageBackColor = System.Drawing.Color.LightSalmon;
+
+		private readonly BoolLock _selfUpdate = new BoolLock();
+		private readonly List<IDisposable> _disposables = new List<IDisposable>();
+		private readonly CancellationTokenSource _cts = new CancellationTokenSource();
+		private readonly ReaderWriterLockSlim _voSyncLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+
+		private readonly LorraLin.Common.UI.SortableBindingList<IVirtualOrderItem> _voList = new LorraLin.Common.UI.SortableBindingList<IVirtualOrderItem>();
+		private readonly LorraLin.Common.UI.SortableBindingList<IRealOrderItem> _roList = new LorraLin.Common.UI.SortableBindingList<IRealOrderItem>();
+		private RealOrderGroupBy _groupBy = RealOrderGroupBy.Orders;
+
+		// Filter drop-downs: the items offered (_ddl*) and the texts already in them (_filtered*).
+		private readonly List<RadCheckedListDataItem> _ddlVoSymbol = new List<RadCheckedListDataItem>();
+		private readonly List<RadCheckedListDataItem> _ddlTraderIds = new List<RadCheckedListDataItem>();
+		private readonly List<RadCheckedListDataItem> _ddlVoUnderlyingSymbol = new List<RadCheckedListDataItem>();
+		private readonly List<RadCheckedListDataItem> _ddlVoAccount = new List<RadCheckedListDataItem>();
+		private readonly List<RadCheckedListDataItem> _ddlVoStrategies = new List<RadCheckedListDataItem>();
+		private readonly List<RadCheckedListDataItem> _ddlUserText = new List<RadCheckedListDataItem>();
+		private readonly HashSet<string> _filteredSymbolItems = new HashSet<string>();
+		private readonly HashSet<string> _filteredItems = new HashSet<string>();
+		private readonly HashSet<string> _filteredUnderlyingSymbolItems = new HashSet<string>();
+		private readonly HashSet<string> _filteredVoAccount = new HashSet<string>();
+		private readonly HashSet<string> _filteredStratItems = new HashSet<string>();
+		private readonly HashSet<string> _filteredUserText = new HashSet<string>();
+
+		// Order groups (ClOrdID -> group id) and the number of rows of each group per trader.
+		private readonly Dictionary<string, int> _groupIdsA = new Dictionary<string, int>();
+		private readonly Dictionary<(int, string), int> _groupCounts = new Dictionary<(int, string), int>();
+		private int _selectedGroupId = -1;
+		private string _selectedTraderId;
+		private float _tlpBottomSelectGroupWidth = float.NaN;
+
+		/// <summary>Display indexes of the columns whose values are shown without their field formatting.</summary>
+		private readonly HashSet<int> _removedFieldFormattings = new HashSet<int>();
+		private DateTime _filterDateChangeDateTime = DateTime.UtcNow;
+		private int _dtgVoDisplayedRowIndexBeforeDisconnect = -1;
+
+		public FrmVirtualOrderList(IRegistry context)
+		{
+			_context = context;
+			InitializeComponent();
+
+			_showRealOrdersMode = Config.User != null ? Config.User.ShowRealOrdersMode : ShowRoModes.OnlyForSelectedVirtualOrders;
+			_voFilter = new VirtualOrderFilter();
+			_roFilter = new RealOrderFilter();
+			_utils = new OrderFormUtils(context);
+
+			_roAddedOrUpdatedSignal = new TimerUiSignal(this, "FrmVirtualOrderList.RoAddedOrUpdated");
+			_roAddedOrUpdatedSignal.Callback += OnRoAddedOrUpdated_UI;
+			_voAddedOrUpdatedSignal = new TimerUiSignal(this, "FrmVirtualOrderList.VoAddedOrUpdated");
+			_voAddedOrUpdatedSignal.Callback += RefreshVoItem;
+			_roAutoScrollSignal = new TimerUiSignal(this, "FrmVirtualOrderList.RoAutoScroll");
+			_roAutoScrollSignal.Callback += ScrollToLastLine;
+			_dtgVoButtonUpdateSignal = new TimerUiSignal(this, "FrmVirtualOrderList.DtgVoButtonUpdate");
+			_dtgVoButtonUpdateSignal.Callback += UpdateDtgVoButtons;
+			_dtgVoScrolled = new UiSignal(this, "FrmVirtualOrderList.DtgVoScrolled");
+			_dtgVoScrolled.Callback += DtgVoScrolled;
+			_refreshRoList = new UiSignal(this, "FrmVirtualOrderList.RefreshRoList");
+			_refreshRoList.Callback += RefreshRoList;
+			_updateSentOrdersTextSignal = new UiSignal(this, "FrmVirtualOrderList.UpdateSentOrdersText");
+			_updateSentOrdersTextSignal.Callback += UpdateSentOrdersPresetLabel;
+			_numReceivedMsgs = new UiSignal(this, "FrmVirtualOrderList.NumReceivedMsgs");
+			_numReceivedMsgs.Callback += UpdatteNumReceivedMsgs;
+			_updateFilterSignal = new UiSignal(this, "FrmVirtualOrderList.UpdateFilter");
+			_updateFilterSignal.Callback += UpdateFilterCaption;
+			_refreshVoListSignal = new UiSignal(this, "FrmVirtualOrderList.RefreshVoList");
+			_refreshVoListSignal.Callback += () => RefreshVoList();
+
+			FormClosing += FrmVirtualOrderList_FormClosing;
+		}
+
+		/// <summary>A history tab shows past robot orders: it neither sends nor cancels.</summary>
+		public bool IsHistoryTab
+		{
+			get { return _historyTab; }
+			set { _historyTab = value; }
+		}
+
+		public bool FilterVisible
+		{
+			get { return !collapsePanel.GetItem((int)ufCollapsablePanelContent.Filter).Collapsed; }
+			set { collapsePanel.GetItem((int)ufCollapsablePanelContent.Filter).Collapsed = !value; }
+		}
+
+		public bool RealOrdersVisible
+		{
+			get { return !collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList).Collapsed; }
+			set { collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList).Collapsed = !value; }
+		}
+
+		internal VirtualOrderFilter VoFilter
+		{
+			get { return _voFilter; }
+		}
+
+		internal DateTimePicker DtpFilterStart
+		{
+			get { return dtpFilterStart; }
+		}
+
+		internal DateTimePicker DtpFilterEnd
+		{
+			get { return dtpFilterEnd; }
+		}
+
+		/// <summary>Sent orders shown for the robot orders: all, or those of the selected orders or legs.</summary>
+		internal ShowRoModes ShowRoMode
+		{
+			get { return _showRealOrdersMode; }
+			set
+			{
+				_showRealOrdersMode = value;
+				_refreshRoList.Signal();
+			}
+		}
+
+		/// <summary>Whether the history of robot orders may be asked of the server.</summary>
+		internal bool HistoryEnabled { get; set; }
+
+		/// <summary>
+		/// Returns true if user has permission to approve an order for other users
+		/// </summary>
+		public bool HasApprovePermission
+		{
+			get
+			{
+				PermissionSet permissionSet = _context.Get<PermissionSet>();
+				return permissionSet.Has("Robot.Order.Approve") || permissionSet.Has("Robot.Orders.ApproveOtherUsers");
+			}
+		}
+
+		private System.Drawing.Color SelectionBackColor
+		{
+			get { return dtgVo.DefaultCellStyle.SelectionBackColor; }
+		}
+
+		/// <summary>Readers of the robot order sync take this; rebuilding the sync takes it for writing.</summary>
+		private ReadLock _voSyncReadLock
+		{
+			get { return new ReadLock(_voSyncLock); }
+		}
+
+		private struct ReadLock
+		{
+			private readonly ReaderWriterLockSlim _lock;
+
+			public ReadLock(ReaderWriterLockSlim rwLock)
+			{
+				_lock = rwLock;
+			}
+
+			public IDisposable AcquireReadLock()
+			{
+				_lock.EnterReadLock();
+				return new Releaser(_lock);
+			}
+
+			private sealed class Releaser : IDisposable
+			{
+				private readonly ReaderWriterLockSlim _lock;
+
+				public Releaser(ReaderWriterLockSlim rwLock)
+				{
+					_lock = rwLock;
+				}
+
+				public void Dispose()
+				{
+					_lock.ExitReadLock();
+				}
+			}
+		}
+
+		/// <summary>Repaints the robot order rows, so changed values of their items show.</summary>
+		private void RefreshVoItem()
+		{
+			dtgVo.Invalidate();
+		}
+
+		/// <summary>Sorts the robot orders again by the grid's sort, after rows were added out of place.</summary>
+		private void PackVoOrdering()
+		{
+			if (_voList.SortProperty != null)
+				_voList.ApplySortCore(_voList.SortProperty.Name, _voList.SortDirection);
+		}
+
+		/// <summary>A robot order was added or changed in DataManager: its user text goes to the filter drop-down and the rows repaint.</summary>
+		private void OnVoAddedOrUpdated(IDataSync<tuple<long, int>, IVirtualOrderItem> sender, IVirtualOrderItem item)
+		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new Action<IVirtualOrderItem>(OnVoAddedOrUpdated_UI), item);
+				return;
+			}
+			OnVoAddedOrUpdated_UI(item);
+		}
+
+		private void OnVoAddedOrUpdated_UI(IVirtualOrderItem item)
+		{
+			if (item.Symbol != null)
+				AddToRadCheckedDropDownList(_filteredSymbolItems, _ddlVoSymbol, item.Symbol);
+			if (!string.IsNullOrEmpty(item.TraderId))
+				AddToRadCheckedDropDownList(_filteredItems, _ddlTraderIds, item.TraderId);
+			LoadUserTexts(item);
+			_voAddedOrUpdatedSignal.Signal();
+		}
+
+		#region Filter drop-downs
+
+		/// <summary>
+		/// Adds an item with the text to the drop-down's cached items, once: texts already offered are skipped.
+		/// </summary>
+		private Task AddToRadCheckedDropDownList(ICollection<string> filteredItems, List<RadCheckedListDataItem> ddlItems, string text)
+		{
+			if (!string.IsNullOrEmpty(text) && !filteredItems.Contains(text))
+			{
+				filteredItems.Add(text);
+				ddlItems.Add(new RadCheckedListDataItem { Text = text });
+			}
+			return Task.CompletedTask;
+		}
+
+		/// <summary>True when the items shown differ, in texts or order, from the cached ones.</summary>
+		private bool RadCheckedDropDownListsDifferent(IList<RadListDataItem> shownItems, IEnumerable<RadListDataItem> cachedItems)
+		{
+			return !shownItems.Select(item => item.Text).SequenceEqual(cachedItems.Select(item => item.Text));
+		}
+
+		/// <summary>Shows the cached items in the drop-down; their checks stay as they were.</summary>
+		private void LoadDropDownItemsList(RadCheckedDropDownList cddl, IEnumerable<RadListDataItem> items)
+		{
+			using (_selfUpdate.CreateLock())
+			{
+				cddl.Items.Clear();
+				foreach (var item in items.ToList())
+					cddl.Items.Add(item);
+			}
+		}
+
+		/// <summary>
+		/// Checks the drop-down's item with the text; when the drop-down lacks it and has a cache,
+		/// the item is added to the cache and the drop-down first.
+		/// </summary>
+		private void CheckFilterItems(string text, RadCheckedDropDownList cddl, List<RadCheckedListDataItem> ddlItems, ICollection<string> filteredItems)
+		{
+			var item = cddl.Items.OfType<RadCheckedListDataItem>().FirstOrDefault(i => i.Text == text);
+			if (item == null)
+			{
+				if (ddlItems == null)
+					return;
+				AddToRadCheckedDropDownList(filteredItems, ddlItems, text);
+				item = ddlItems.FirstOrDefault(i => i.Text == text);
+				if (item == null)
+					return;
+				cddl.Items.Add(item);
+			}
+			item.Checked = true;
+		}
+
+		private void cddlVoSymbol_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				List<RadCheckedListDataItem> symbolItems = new List<RadCheckedListDataItem>(_ddlVoSymbol);
+				symbolItems.Sort((item1, item2) => string.Compare(item1.Text, item2.Text));
+				if (RadCheckedDropDownListsDifferent(cddlVoSymbol.Items.ToList(), symbolItems))
+					LoadDropDownItemsList(cddlVoSymbol, symbolItems);
+				cddlVoSymbol.Focus();
+			}
+			catch (Exception ex)
+			{
+				Log.Error(ex.ToString());
+			}
+		}
+
+		private void cddlTraderId_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				List<RadCheckedListDataItem> traderItems = new List<RadCheckedListDataItem>(_ddlTraderIds);
+				traderItems.Sort((item1, item2) => string.Compare(item1.Text, item2.Text));
+				if (RadCheckedDropDownListsDifferent(cddlTraderId.Items.ToList(), traderItems))
+					LoadDropDownItemsList(cddlTraderId, traderItems);
+				cddlTraderId.Focus();
+			}
+			catch (Exception ex)
+			{
+				Log.Error(ex.ToString());
+			}
+		}
+
+		private void cddlTraderId_TextChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				if (_selfUpdate.Locked || ItemCheckedInRadCheckList(cddlTraderId)) return;
+				cddlTraderId.CheckedDropDownListElement.ClosePopup();
+			}
+			catch (Exception ex)
+			{
+				Log.Error(ex.ToString());
+			}
+		}
+
+		/// <summary>The checked trader ids (or the typed one) become the filter's accepted traders.</summary>
+		private void cddlTraderId_ItemCheckedChanged(object sender, RadCheckedListDataItemEventArgs e)
+		{
+			try
+			{
+				if (_selfUpdate.Locked)
+					return;
+				using (Safe.Lock(_voFilter.SyncRoot))
+				{
+					_voFilter.AcceptedTraderIds.Clear();
+					if (cddlTraderId.Text.Trim().Length > 0)
+					{
+						string[] traderIds = cddlTraderId.Text.Split(FILTER_SEPARATORS, StringSplitOptions.RemoveEmptyEntries);
+						foreach (string traderId in traderIds)
+							_voFilter.AddAcceptedBroker(traderId.Trim());
+					}
+				}
+				RefreshVoList();
+				UpdateFilterCaption();
+			}
+			catch (Exception ex)
+			{
+				Log.Error(ex.ToString());
+			}
+		}
+
+		#endregion
+	}
+}
