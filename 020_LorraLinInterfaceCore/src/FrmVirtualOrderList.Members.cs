@@ -4,7 +4,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
+using LorraLin.Logging;
 using Telerik.WinControls.UI;
 
 namespace LorraLin.Interface.Core
@@ -87,7 +89,7 @@ namespace LorraLin.Interface.Core
 			_showRealOrdersMode = Config.User != null ? Config.User.ShowRealOrdersMode : ShowRoModes.OnlyForSelectedVirtualOrders;
 			_voFilter = new VirtualOrderFilter();
 			_roFilter = new RealOrderFilter();
-			_utils = new OrderFormUtils(context);
+			_utils = new OrderFormUtils();
 
 			_roAddedOrUpdatedSignal = new TimerUiSignal(this, "FrmVirtualOrderList.RoAddedOrUpdated");
 			_roAddedOrUpdatedSignal.Callback += OnRoAddedOrUpdated_UI;
@@ -215,6 +217,17 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
+		/// <summary>Filters the robot orders again, after the filter changed.</summary>
+		private void RefreshVoList()
+		{
+			if (_voSync == null)
+				return;
+			using (Safe.Lock(DataManager.VirtualOrders.SyncRoot))
+			{
+				_voSync.FullRefresh();
+			}
+		}
+
 		/// <summary>Repaints the robot order rows, so changed values of their items show.</summary>
 		private void RefreshVoItem()
 		{
@@ -303,29 +316,24 @@ namespace LorraLin.Interface.Core
 
 		private void cddlVoSymbol_Click(object sender, EventArgs e)
 		{
-			try
-			{
-				List<RadCheckedListDataItem> symbolItems = new List<RadCheckedListDataItem>(_ddlVoSymbol);
-				symbolItems.Sort((item1, item2) => string.Compare(item1.Text, item2.Text));
-				if (RadCheckedDropDownListsDifferent(cddlVoSymbol.Items.ToList(), symbolItems))
-					LoadDropDownItemsList(cddlVoSymbol, symbolItems);
-				cddlVoSymbol.Focus();
-			}
-			catch (Exception ex)
-			{
-				Log.Error(ex.ToString());
-			}
+			ShowSortedDropDownItems(cddlVoSymbol, _ddlVoSymbol);
 		}
 
 		private void cddlTraderId_Click(object sender, EventArgs e)
 		{
+			ShowSortedDropDownItems(cddlTraderId, _ddlTraderIds);
+		}
+
+		/// <summary>Shows the cached items sorted by text, reloading the drop-down only when they differ from its items.</summary>
+		private void ShowSortedDropDownItems(RadCheckedDropDownList cddl, List<RadCheckedListDataItem> ddlItems)
+		{
 			try
 			{
-				List<RadCheckedListDataItem> traderItems = new List<RadCheckedListDataItem>(_ddlTraderIds);
-				traderItems.Sort((item1, item2) => string.Compare(item1.Text, item2.Text));
-				if (RadCheckedDropDownListsDifferent(cddlTraderId.Items.ToList(), traderItems))
-					LoadDropDownItemsList(cddlTraderId, traderItems);
-				cddlTraderId.Focus();
+				List<RadCheckedListDataItem> items = new List<RadCheckedListDataItem>(ddlItems);
+				items.Sort((item1, item2) => string.Compare(item1.Text, item2.Text));
+				if (RadCheckedDropDownListsDifferent(cddl.Items.ToList(), items))
+					LoadDropDownItemsList(cddl, items);
+				cddl.Focus();
 			}
 			catch (Exception ex)
 			{
