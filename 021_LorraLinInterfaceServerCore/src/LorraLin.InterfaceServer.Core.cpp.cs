@@ -504,6 +504,12 @@ namespace LorraLin.InterfaceServer.Core
         {
             HistoryRequestsWithStructuredText = 25203,
             ResendLogonDataWithStructuredText = 26652,
+
+            /// <summary>
+            /// The same revision as the interface code names it.
+            /// </summary>
+            v25203 = HistoryRequestsWithStructuredText,
+            R25203 = HistoryRequestsWithStructuredText,
         }
     }
 

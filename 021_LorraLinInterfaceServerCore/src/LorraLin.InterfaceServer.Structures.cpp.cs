@@ -13,6 +13,16 @@ namespace LorraLin.InterfaceServer.Core
         Undefined = 0,
         HistFile = 1,
         Omsdb = 2,
+
+        /// <summary>
+        /// Names the interface code uses: no history, the history file, the database, and both
+        /// (the server's preferred first).
+        /// </summary>
+        None = Undefined,
+        Hist = HistFile,
+        Db = Omsdb,
+        BothPreferServer = 3,
+        All = BothPreferServer,
     }
 
     /// <summary>
@@ -108,6 +118,17 @@ namespace LorraLin.InterfaceServer.Core
         AlgoParameters = 103,
         DsaMessages = 104,
         RobotSentOrderHistory = 105,
+
+        /// <summary>
+        /// Names the interface code uses for the requests above, and the fills of given parent
+        /// orders.
+        /// </summary>
+        EMS_ORDER_MASS_STATUS_REQ_TYPE_ALL_ORDERS_IN_DATE_RANGE = SimpleOrders,
+        ChildOrderAndChildOrdersOnly = SimpleOrders,
+        ExecutionReportsOnly = Executions,
+        ForBroker = ParentOrders,
+        DsaMessage = DsaMessages,
+        ParentOrderFills = 106,
     }
 
 }

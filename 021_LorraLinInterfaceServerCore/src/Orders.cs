@@ -118,7 +118,42 @@ namespace LorraLin.InterfaceServer.Core
 		BiOrder = 2,
 		Execution = 3,
 		ReplaceRequest = 4,
-		FixAlgoOrder = 5
+		FixAlgoOrder = 5,
+
+		/// <summary>
+		/// Names the interface code uses for the types above: BI orders, their child (exchange)
+		/// orders, executions, replaces and FIX algo orders.
+		/// </summary>
+		Bi = BiOrder,
+		BI = BiOrder,
+		BiNew = BiOrder,
+		Child = SimpleOrder,
+		ChildOrder = SimpleOrder,
+		ExchangeOrder = SimpleOrder,
+		Exchange = SimpleOrder,
+		Exec = Execution,
+		Trade = Execution,
+		TradeReport = Execution,
+		Replace = ReplaceRequest,
+		BIReplace = ReplaceRequest,
+		FixAlgo = FixAlgoOrder,
+
+		/// <summary>
+		/// Report types the interface code names that no member above stands for.
+		/// </summary>
+		Robot = 6,
+		New = 7,
+		BrokerAck = 8,
+		Ack = BrokerAck,
+		BrokerReject = 9,
+		Order = 10,
+		OrderUpdate = 11,
+		OrderStatus = 12,
+		CompleteBlock = 13,
+		Confirmation = 14,
+		Allocation = 15,
+		PostTradeOrderDetailed = 16,
+		SubmitToEabs = 17
 		}
 
 	/// <summary>
