@@ -1,5 +1,4 @@
 using EFMsgs;
-using EFUtil.Managers;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.EFFix;
@@ -421,7 +420,7 @@ namespace LorraLin.Interface.Core {
 
         private void chkIsRestricted_CheckedChanged(object sender, EventArgs e) {
             ClientManager.RobotClient.LogonResp.IsUnrestricted = !chkIsRestricted.Checked;
-            LorraLin.Common.Config.Config.User.IsRestricted = chkIsRestricted.Checked;
+            Config.User.IsRestricted = chkIsRestricted.Checked;
         }
         /// <summary>
         /// Swaps the first two legs' symbols, quantities and work days. The order needs at least
