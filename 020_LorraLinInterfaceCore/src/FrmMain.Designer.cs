@@ -190,7 +190,7 @@ namespace LorraLin.Interface.Core
             // 
             this.ucLogListView.AppName = null;
             resources.ApplyResources(this.ucLogListView, "ucLogListView");
-            this.ucLogListView.LevelToDisplay = LorraLin.Logging.Log.Level.TRACE;
+            this.ucLogListView.LevelToDisplay = LorraLin.Logging.Log.Level.Trace;
             this.ucLogListView.LogItemsMaxColumns = 2;
             this.ucLogListView.MaxHeight = 100;
             this.ucLogListView.Name = "ucLogListView";
@@ -554,6 +554,7 @@ namespace LorraLin.Interface.Core
             // 
             this.tsiShowLicenseInfo.Name = "tsiShowLicenseInfo";
             resources.ApplyResources(this.tsiShowLicenseInfo, "tsiShowLicenseInfo");
+            this.tsiShowLicenseInfo.Click += new System.EventHandler(this.tsiShowLicenseInfo_Click);
             // 
             // tsiSimulateDailyResetOrLogoff
             // 
@@ -738,6 +739,7 @@ namespace LorraLin.Interface.Core
             // 
             this.tsiImportInterfaceLogFile.Name = "tsiImportInterfaceLogFile";
             resources.ApplyResources(this.tsiImportInterfaceLogFile, "tsiImportInterfaceLogFile");
+            this.tsiImportInterfaceLogFile.Click += new System.EventHandler(this.tsiImportInterfaceLogFile_Click);
             // 
             // tsiImportFixLog
             // 
