@@ -1,6 +1,7 @@
 using System;
 using LorraLin.Fix;
 using LorraLin.Logging;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

@@ -9,7 +9,7 @@ namespace LorraLin.Interface.Core
 	interface UExchangeTimeConversion
 	{
 		TimeSpan DisplayTimeFromGmt(Exchange exchange, TimeSpan time);
-		TimeSpan DisplayTimeFromGmt(ISecurity security, TimeSpan time);
+		TimeSpan DisplayTimeFromGmt(Feeding.ISecurity security, TimeSpan time);
 		TimeSpan DisplayTimeToGmt(Exchange exchange, TimeSpan time);
 		TimeSpan RobotTimeToGmt(TimeSpan time);
 	}

@@ -27,6 +27,7 @@ using LorraLin.InterfaceServer.Core.Md;
 using MdSecurityType = LorraLin.ClientServer.Binary.MD.SecurityType;
 using MdSecurityInfo = LorraLin.ClientServer.Binary.MD.SecurityInfo;
 using Exchange = LorraLin.Fix.Exchange;
+using PutOrCall = IxnoZa.Structures.PutOrCall;
 
 namespace LorraLin.Interface.Core.Feeding
 {
@@ -1571,7 +1572,7 @@ namespace LorraLin.Interface.Core.Feeding
 								{
 									if (book != null)
 									{
-										book.AddOffer(entry, newOffer);
+										book.AddOffer(entry, newOffer, null);
 										updatedTradesBook = true;
 									}
 								

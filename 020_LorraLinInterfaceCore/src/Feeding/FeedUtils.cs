@@ -33,7 +33,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 				// Any code not listed here is resolved by Util.ToSecurityType.
 				default:
-                    return Util.ToSecurityType(typeStr);
+                    return (SecurityType)Util.ToSecurityType(typeStr);
             }
         }
     }

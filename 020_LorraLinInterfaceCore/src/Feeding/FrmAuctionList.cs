@@ -14,6 +14,7 @@ namespace LorraLin.Interface.Core.Feeding {
   using System.Threading;
   using System.Windows.Forms;
   using LorraLin.Interface.Core.Properties;
+  using Utils = LorraLin.Interface.Core.Utils;
 
   public class FrmAuctionList : FrmBase {
     // Other symbol types
@@ -76,7 +77,7 @@ namespace LorraLin.Interface.Core.Feeding {
 
       // This sync keeps the grid's bound list up to date and applies Filter to it.
       _sync = new ListDataSync<string, UiAuctionPriceLine>(line => line.Symbol, _lines, this);
-      _sync.Filter = DataFilterCallback.Build<UiAuctionPriceLine>(
+      _sync.Filter = new CallbackDataFilter<UiAuctionPriceLine>(
         line => Filter(line)
       );
       _baseSync.AddSync(_sync);

@@ -1859,7 +1859,7 @@ namespace LorraLin.Interface.Core.Feeding
       this.colState = new System.Windows.Forms.DataGridViewTextBoxColumn();
       this.colOpenTime = new System.Windows.Forms.DataGridViewTextBoxColumn();
       this.colOpeningPx = new System.Windows.Forms.DataGridViewTextBoxColumn();
-      this.ucFilter = new LorraLin.Interface.Core.Feeding.UcFilter();
+      this.ucFilter = new LorraLin.Interface.Core.UcFilter();
       this.tmRefreshGrid = new System.Windows.Forms.Timer(this.components);
       ((System.ComponentModel.ISupportInitialize)(this.dtg)).BeginInit();
       this.SuspendLayout();

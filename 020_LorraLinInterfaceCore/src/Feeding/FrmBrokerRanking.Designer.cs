@@ -114,7 +114,7 @@ namespace LorraLin.Interface.Core.Feeding
 			this.ucSymbolInput.OkButtonEnabled = true;
 			this.ucSymbolInput.RemoveInvalidSymbols = false;
 			this.ucSymbolInput.WarnOfInvalidSymbols = false;
-			this.ucSymbolInput.SecuritySet += new System.Action<object, LorraLin.ISecurity>(this.ucSymbolInput_SecuritySet);
+			this.ucSymbolInput.SecuritySet += new System.Action<object, LorraLin.Interface.Core.Feeding.ISecurity>(this.ucSymbolInput_SecuritySet);
 			// 
 			// tlp
 			// 

@@ -25,6 +25,8 @@ namespace LorraLin.Interface.Core.Feeding
     using System.Xml;
     // The interface's key shortcut, not the Windows Forms enum of the same name.
     using Shortcut = LorraLin.Interface.Core.Shortcut;
+    using Exchange = LorraLin.Fix.Exchange;
+    using Utils = LorraLin.Interface.Core.Utils;
 
     public partial class FrmSecuriyQuotes : FrmBase, IForm, IGroupableWindow<ISecurity>, IGroupable<ISecurity>
     {

@@ -6,6 +6,7 @@ using LorraLin.Common.Utils;
 using static LorraLin.Common.Utils.Scheduler;
 using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
+using LorraLin.Logging;
 using System;
 using System.Collections;
 using System.Collections.Generic;

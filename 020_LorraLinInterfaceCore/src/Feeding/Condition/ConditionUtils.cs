@@ -1,11 +1,11 @@
 namespace LorraLin.Interface.Core.Feeding.Condition
 {
-	class ConditionUtils {
+	static class ConditionUtils {
 		/// <summary>
 		/// Starts at the parent, so the statement itself is never matched. Returns null once the
 		/// root is passed.
 		/// </summary>
-		public static T FindParentOfType<T>(IStatement stat) where T:class,IStatement {
+		public static T FindParentOfType<T>(this IStatement stat) where T:class,IStatement {
 			for (; ; ) {
 				stat = stat.Parent;
 				if (stat == null)
