@@ -95,6 +95,11 @@ namespace LorraLin.Interface.Core {
 			set { _maxItemsOnDropDown = value; }
 		}
 
+		public void AddFilterClass<T>(IFilterClass<T> item) {
+			_filterClasses.Add(item);
+			item.EnabledItemsChanged += this.OnEnabledItemsChanged<T>;
+		}
+
 		public void RemoveFilterClass<T>(IFilterClass<T> item) {
 			_filterClasses.Remove(item);
 			item.EnabledItemsChanged -= this.OnEnabledItemsChanged<T>;

@@ -1818,8 +1818,8 @@ namespace LorraLin.Interface.Core.Feeding
 			info.NoNegativePrice = !secInfo.HasNegativePx ; 
 			// Anything not flagged as a put, including non-options, is marked CALL.
 			if (secInfo.IsOptionPut)
-				info.OptionType = PutOrCall.PUT;
-			else info.OptionType = PutOrCall.CALL;
+				info.OptionType = PutOrCall.Put;
+			else info.OptionType = PutOrCall.Call;
 			
 			if (secInfo.HasStartOfTradingDay)
 				info.StartOfTradingDay = DateTime.Today.Add(secInfo.StartOfTradingDay);

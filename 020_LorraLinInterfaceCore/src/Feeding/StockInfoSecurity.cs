@@ -159,7 +159,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 		public bool IsBvsp
 		{
-			get { return _info.Exchange == IxnoZa.Structures.Exchange.BVSP; }
+			get { return _info.Exchange == IxnoZa.Structures.Exchange.Bovespa; }
 		}
 
 		public bool IsBmf
@@ -225,7 +225,7 @@ namespace LorraLin.Interface.Core.Feeding
 					case MarketSegmentEF.Option:
 					{
 						// PUT maps to Option; any other option type maps to OptionExc.
-						if ( _info.OptionType == PutOrCall.PUT )
+						if ( _info.OptionType == PutOrCall.Put )
 							return SecurityType.Option;
 
 						return SecurityType.OptionExc;
