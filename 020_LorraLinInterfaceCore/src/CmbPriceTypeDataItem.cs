@@ -5,7 +5,7 @@ namespace LorraLin.Interface.Core
 	/// <summary>
 	/// Non-generic subclass giving PriceType lists a concrete control type.
 	/// </summary>
-	public class CmbPriceTypeDataItem : CmbDataItem<PriceType>
+	public class CmbPriceTypeDataItem : CmbDataItem<Orders.PriceType>
 	{
 		public CmbPriceTypeDataItem()
 		{

@@ -123,20 +123,20 @@ namespace LorraLin.Interface.Core
         /// A checked chkPriceLimit0 forces Manual over the combo. The setter only changes the
         /// combo, so reading back can differ while the box is checked.
         /// </summary>
-        public PriceType CurrentPriceType
+        public Orders.PriceType CurrentPriceType
         {
             get
             {
                 if (chkPriceLimit0.Checked)
-                    return PriceType.Manual;
+                    return Orders.PriceType.Manual;
                 else if (cmbPriceType.SelectedIndex != -1)
-                    return DataItem<PriceType>.GetSelectedItem(cmbPriceType);
+                    return DataItem<Orders.PriceType>.GetSelectedItem(cmbPriceType);
                 else
-                    return PriceType.Market;
+                    return Orders.PriceType.Market;
             }
             set
             {
-                DataItem<PriceType>.SetSelectedItem(cmbPriceType, value);
+                DataItem<Orders.PriceType>.SetSelectedItem(cmbPriceType, value);
             }
         }
 

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using LorraLin.Common.Utils;
+using LorraLin.Interface.Core.Orders;
+
+namespace LorraLin.Interface.Core
+{
+	/// <summary>
+	/// Members of the import window that its other files use: the column check boxes, the columns
+	/// pasted text fills, the importer of the chosen order type, and the order type and price
+	/// type lists.
+	/// </summary>
+	public partial class FrmImport
+	{
+		/// <summary>
+		/// The check box that shows a column: named "chk" + column, with a "0" for the per-leg
+		/// columns, whose one box stands for every leg. Null when the column has none.
+		/// </summary>
+		private CheckBox GetColumnCheckBox(Columns column, int index)
+		{
+			string name = "chk" + column;
+			return _allCheckboxes.FirstOrDefault(chk => chk.Name == name || chk.Name == name + "0");
+		}
+
+		private CheckBox GetColumnCheckBox(ColumnAndIndex col)
+		{
+			return GetColumnCheckBox(col.Column, col.Index);
+		}
+
+		/// <summary>The visible grid columns, in the order shown: the cells of each pasted line, in this order.</summary>
+		private List<ColumnAndIndex> GetExpectedOnPasteColumns()
+		{
+			List<DataGridViewColumn> cols = dtg.Columns.Cast<DataGridViewColumn>().Where(col => col.Visible && col.Tag is ColumnAndIndex).ToList();
+			cols.Sort(Utils.CompareColumnDisplayIndex);
+			return cols.Select(col => (ColumnAndIndex)col.Tag).ToList();
+		}
+
+		/// <summary>The robot order importer of the chosen order type.</summary>
+		private VirtualOrderImporter BuildImporter()
+		{
+			if (CurrentOrderType == OrderType.PortfolioUpdate || CurrentOrderType == OrderType.PortfolioUpdateCashAndCarry)
+				return new PortfolioUpdateVoImporter(_context, this);
+			return new VirtualOrderImporter(_context, this);
+		}
+
+		/// <summary>
+		/// The active sent order importer goes on sending its orders as a pending one, and a new
+		/// importer takes its place for the next import.
+		/// </summary>
+		private void AllocateOrderImporter()
+		{
+			if (_activeImporter != null)
+				_pendingImporters.Add(_activeImporter);
+			_activeImporter = new SimpleOrderImporter(_context);
+		}
+
+		/// <summary>Name of an order type in the order type list and in the saved column sets.</summary>
+		private string GetOrderTypeBaseName(OrderType type)
+		{
+			switch (type)
+			{
+				case OrderType.None: return string.Empty;
+				case OrderType.ChildOrder: return Properties.Resources.Order;
+				case OrderType.Directional: return Properties.Resources.Robot;
+				case OrderType.Spread: return Properties.Resources.Spread;
+				case OrderType.StopLoss: return Utils.GetStrategyName(UiStrategy.StopLossStartGain);
+				case OrderType.PortfolioUpdate: return Utils.GetStrategyName(UiStrategy.PortfolioUpdate);
+				case OrderType.SwingTrade: return Utils.GetStrategyName(UiStrategy.SwingTrade);
+				case OrderType.MarketMakerFuture: return Utils.GetStrategyName(UiStrategy.MarketMakerFuture);
+				case OrderType.PortfolioUpdateCashAndCarry: return Utils.GetStrategyName(UiStrategy.PortfolioUpdateCashCarry);
+				default: return type.ToString();
+			}
+		}
+
+		/// <summary>Chooses the order type named (as GetOrderTypeBaseName names it), when the list offers it.</summary>
+		private void SetOrderType(string name)
+		{
+			foreach (DataItem<OrderType> item in cmbOrderType.Items)
+			{
+				if (string.Equals(GetOrderTypeBaseName(item.Value), name, StringComparison.OrdinalIgnoreCase))
+				{
+					CurrentOrderType = item.Value;
+					return;
+				}
+			}
+		}
+
+		/// <summary>Fills the order type list with the types the configuration enables.</summary>
+		private void UpdateCmbOrderType()
+		{
+			cmbOrderType.Items.Clear();
+			foreach (OrderType type in Enum.GetValues(typeof(OrderType)))
+			{
+				if (type != OrderType.None && Config.Application.IsImportOrderTypeEnabled(type))
+					cmbOrderType.Items.Add(new DataItem<OrderType>(type, GetOrderTypeBaseName(type)));
+			}
+		}
+
+		/// <summary>Fills the price rule list of the sent orders; the orders' own prices come first.</summary>
+		private void UpdateCmbPriceType()
+		{
+			cmbPriceType.Items.Clear();
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.Manual, "Repetir preço"));
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.Market, "A mercado"));
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.PercentagemFromLastTrade, "(%) sobre último negócio"));
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.BestCounterOffer, "Melhor contra oferta"));
+			CurrentPriceType = PriceType.Manual;
+		}
+	}
+}
