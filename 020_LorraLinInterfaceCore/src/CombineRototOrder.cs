@@ -6,7 +6,7 @@ namespace LorraLin.Interface.Core
     /// <summary>
     /// Classe de consulta para o Rot de uma CombineVO.
     /// </summary>
-    class CombineRobotOrder
+    class CombineRototOrder
     {
         internal CombineVirtualOrderItem FirstItem
         {

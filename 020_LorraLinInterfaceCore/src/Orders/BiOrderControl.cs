@@ -465,12 +465,12 @@ namespace LorraLin.Interface.Core.Orders
             frmBi.TopMost = false;
         }
 
-        private string ValidateNewVo( VirtualOrder vo, IWin32Window owner )
+        private string ValidateNewVo( IxnoZa.Structures.VirtualOrder vo, IWin32Window owner )
         {
             return ValidateNewOrReplaceVo( vo, null );
         }
 
-        private string ValidateVoReplace( VirtualOrder vo, VirtualOrder prevVo )
+        private string ValidateVoReplace( IxnoZa.Structures.VirtualOrder vo, IxnoZa.Structures.VirtualOrder prevVo )
         {
             return ValidateNewOrReplaceVo( vo, prevVo );
         }
@@ -482,7 +482,7 @@ namespace LorraLin.Interface.Core.Orders
         /// total 1000, children 300, manual 100, robots 400 (old leg included) gives 800; minus the
         /// old 400 gives 400, and a new 300 gives 700, which passes.
         /// </summary>
-        private string ValidateNewOrReplaceVo( VirtualOrder vo, VirtualOrder prevVo )
+        private string ValidateNewOrReplaceVo( IxnoZa.Structures.VirtualOrder vo, IxnoZa.Structures.VirtualOrder prevVo )
         {
             if (vo.OrigHandlInst != IxnoZa.Structures.HandlInst.BI_Automated)
             {

@@ -37,7 +37,7 @@ using LorraLin.Interface.Core.Properties;
 namespace LorraLin.Interface.Core.Orders {
 	internal abstract class FrmOrderTypeList :Form {
 		protected OrderFilter _filter;
-		protected DateFilterClass _dateFilter;
+		protected LorraLin.App.Fix.UI.DateFilterClass _dateFilter;
 		CallbackFilterClass<long> _hiddenOrdersFilterClass;
 		protected StaticFilterClass<OrdType> _ordTypeFilterClass;
 
@@ -114,7 +114,7 @@ namespace LorraLin.Interface.Core.Orders {
 			ucFilter.RefreshButtonVisible = true;
 			ucFilter.EnabledItemsChanged += OnEnabledItemsChanged;
 
-			_dateFilter = new DateFilterClass("Date", Resources.Date, _filter.Dates.SetValues);
+			_dateFilter = new LorraLin.App.Fix.UI.DateFilterClass("Date", Resources.Date, _filter.Dates.SetValues);
 			_dateFilter.RemoveEnabled = false;
 
 			var painter = new BorderPainter(lblInfo) { Color = Color.LightGray };
@@ -126,7 +126,7 @@ namespace LorraLin.Interface.Core.Orders {
 
 		#region Properties
 
-		public DateFilterClass DateFilter { get { return _dateFilter; } }
+		public LorraLin.App.Fix.UI.DateFilterClass DateFilter { get { return _dateFilter; } }
 
 		public UcFilter UcFilter { get { return ucFilter; } set { ucFilter = value; } }
 
@@ -910,12 +910,12 @@ namespace LorraLin.Interface.Core.Orders {
 			return ret.Distinct();
 		}
 
-		private IEnumerable<tuple<Exchange, string>> FillExchange() {
-			var ret = new List<tuple<Exchange, string>>();
+		private IEnumerable<tuple<LorraLin.Fix.Exchange, string>> FillExchange() {
+			var ret = new List<tuple<LorraLin.Fix.Exchange, string>>();
 
 			using (Safe.LockInternal(_rootDataSync.SyncRoot))
 				ret.AddRange(_rootDataSync.Data.Select(o =>
-					new tuple<Exchange, string>(o.ExchangeCode, Utils.GetExchangeName(o.ExchangeCode))));
+					new tuple<LorraLin.Fix.Exchange, string>(o.ExchangeCode, Utils.GetExchangeName(o.ExchangeCode))));
 			ret.Sort();
 			return ret.Distinct();
 		}

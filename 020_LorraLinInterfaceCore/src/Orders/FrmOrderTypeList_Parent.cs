@@ -63,8 +63,8 @@ namespace LorraLin.Interface.Core.Orders {
             BuildAndSendOrderRequest(EmsMassStatusReqType.ForBroker);
         }
 
-        protected override Grids GridType {
-            get { return Grids.ParentOrders; }
+        protected override FrmOrderList.Grids GridType {
+            get { return FrmOrderList.Grids.ParentOrders; }
         }
 
         /// <summary>

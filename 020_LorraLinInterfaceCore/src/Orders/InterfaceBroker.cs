@@ -13,7 +13,7 @@ namespace LorraLin.Interface.Core.Orders
     /// Broker that records pending child orders for the UI before routing new, replace and cancel
     /// requests.
     /// </summary>
-    public class InterfaceBroker : Broker
+    public class InterfaceBroker : LorraLin.Broker.Broker
     {
         IRegistry _context;
 
@@ -39,7 +39,7 @@ namespace LorraLin.Interface.Core.Orders
             }
         }
 
-        public override IOrder NewOrder()
+        public override LorraLin.Broker.IOrder NewOrder()
         {
             var order = new LorraLin.InterfaceServer.Core.Order(new DefaultMappedFieldSet(_indexMapper));
             order.TransactTime = DateTime.UtcNow;
@@ -51,7 +51,7 @@ namespace LorraLin.Interface.Core.Orders
         /// Returns the UI entry for the order sent, or null when the order is a manual fill and no
         /// entry was added.
         /// </summary>
-        public virtual IUiOrder SendNewOrder2(IOrder order)
+        public virtual IUiOrder SendNewOrder2(LorraLin.Broker.IOrder order)
         {
             IFixOrder iFixOrder = (IFixOrder)order;
             // if order.SecurityExchangeString is not set the IFixOrder, try to fill it based on the symbol.
@@ -102,7 +102,7 @@ namespace LorraLin.Interface.Core.Orders
             return uiOrder;
         }
 
-        public override IOrder SendNewOrder(IOrder order)
+        public override LorraLin.Broker.IOrder SendNewOrder(LorraLin.Broker.IOrder order)
         {
             var uiOrder = SendNewOrder2(order);
 
@@ -114,7 +114,7 @@ namespace LorraLin.Interface.Core.Orders
             return order;
         }
 
-        public override void ReplaceOrder(IOrder order)
+        public override void ReplaceOrder(LorraLin.Broker.IOrder order)
         {
             var iOrder = order as LorraLin.InterfaceServer.Core.IOrder;
             // Pending entries are recorded only for interface orders that are not manual fills.
@@ -138,7 +138,7 @@ namespace LorraLin.Interface.Core.Orders
             }
         }
 
-        public override void CancelOrder(IOrder order)
+        public override void CancelOrder(LorraLin.Broker.IOrder order)
         {
             var iOrder = order as LorraLin.InterfaceServer.Core.IOrder;
             if (iOrder != null && !iOrder.IsBiManualFill)

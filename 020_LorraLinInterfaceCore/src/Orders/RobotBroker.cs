@@ -28,12 +28,12 @@ namespace LorraLin.Interface.Core.Orders
 		public RobotBroker() { }
 		public RobotBroker(IRegistry context, FixClient client) : base(client) { _context = context; }
 
-		public override IOrder NewOrder()
+		public override LorraLin.Broker.IOrder NewOrder()
 		{
 			return new RobotBrokerOrder();
 		}
 
-		public override IOrder SendNewOrder(IOrder order)
+		public override LorraLin.Broker.IOrder SendNewOrder(LorraLin.Broker.IOrder order)
 		{
 			if (string.IsNullOrEmpty(order.Account))
 				throw new ApplicationException("Order must have a valid Account on RobotBroker.SendNewOrder()");
@@ -97,7 +97,7 @@ namespace LorraLin.Interface.Core.Orders
 			return order;
 		}
 
-		public override void ReplaceOrder(IOrder order)
+		public override void ReplaceOrder(LorraLin.Broker.IOrder order)
 		{
 			var robotOrder = order as RobotBrokerOrder;
 			if (robotOrder == null)
@@ -128,7 +128,7 @@ namespace LorraLin.Interface.Core.Orders
 			server.Send(new EFMsgs.EFRealOrderMsg(ro));
 		}
 
-		public override void CancelOrder(IOrder order)
+		public override void CancelOrder(LorraLin.Broker.IOrder order)
 		{
 			// Orders not created by this broker are handed to InterfaceBroker.
 			var robotOrder = order as RobotBrokerOrder;
@@ -196,7 +196,7 @@ namespace LorraLin.Interface.Core.Orders
 			DirOrdDataManager.OnChildOrder(order);
 		}
 
-		private void CopyFrom(RealOrder ro, IOrder order)
+		private void CopyFrom(RealOrder ro, LorraLin.Broker.IOrder order)
 		{
 			ro.ClientAccount = order.Account;
 			ro.Symbol = order.Symbol;

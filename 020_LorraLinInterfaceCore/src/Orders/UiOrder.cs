@@ -26,9 +26,9 @@ namespace LorraLin.Interface.Core.Orders
         /// and return null, NaN or a sentinel when the order is not of the type a field needs.
         /// </summary>
         public const string ORDER_KEY_CLORDID_PREFIX = "ClOrdID:";
-        protected IOrder _order;
+        protected LorraLin.Broker.IOrder _order;
 
-        public UiOrder(IOrder order)
+        public UiOrder(LorraLin.Broker.IOrder order)
         {
             _order = order;
         }
@@ -266,7 +266,7 @@ namespace LorraLin.Interface.Core.Orders
 
         #endregion
 
-        public IOrder BrokerOrder { get { return _order; } }
+        public LorraLin.Broker.IOrder BrokerOrder { get { return _order; } }
 
         private InterfaceServer.Core.IOrder _pendingOrder;
         public InterfaceServer.Core.IOrder PendingOrder
@@ -529,7 +529,7 @@ namespace LorraLin.Interface.Core.Orders
         /// Falls back from the exchange on the order to the exchange the feed reports for the
         /// symbol. It is Undefined for non-FIX orders and for empty symbols.
         /// </summary>
-        public Exchange ExchangeCode
+        public LorraLin.Fix.Exchange ExchangeCode
         {
             get
             {
