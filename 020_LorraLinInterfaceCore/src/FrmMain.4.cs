@@ -23,13 +23,9 @@ using LorraLin.Interface.Core.Feeding;
 using LorraLin.Logging;
 using LorraLin.App.Fix;
 using IxnoZa.Structures;
-using LorraLin.InterfaceServer.Core.Directory;
 using ZenraVan;
-using LorraLin.Common.Structures;
 using System.Runtime.CompilerServices;
-using EFCommon;
 using CollapsePanel = welterix.Common.UI.Controls.CollapsePanel;
-using EFUtil;
 using Telerik.WinControls;
 using Telerik.WinControls.Themes;
 using welterix.Common.UI;
@@ -355,7 +351,7 @@ namespace LorraLin.Interface.Core
       {
          if (InvokeRequired)
          {
-            BeginInvoke(new ServerStatus.SystemModuleDelegate(OnOmOrOmsError), module);
+            BeginInvoke(new Deleg<IxnoZa.Structures.SystemModule>(OnOmOrOmsError), module);
             return;
          }
 
@@ -433,6 +429,10 @@ namespace LorraLin.Interface.Core
 
       private void SaveUserConfig_UI()
       {
+         // The windows' layout goes into the user config first, where OnAllClientsConnected reads
+         // it back at the next logon.
+         XmlConfig userConfig = Config.User.ConfigSource as XmlConfig;
+         WindowManager.SaveState(userConfig.XmlDocument, userConfig.GetOrCreateXmlElement("//Configuration/Windows"));
          Config.SaveUserConfig();
       }
 
@@ -706,7 +706,7 @@ namespace LorraLin.Interface.Core
 
       private void OnBeginInvokeDelayed(object sender, LogLevel level, TimeSpan delay)
       {
-         Log.Level serverLogLevel = level.Convert();
+         Log.Level serverLogLevel = LogAdapter.Convert(level);
          Log.Write(
             serverLogLevel,
             Properties.Resources.UiThreadDelayDetected,

@@ -15,33 +15,17 @@ using Telerik.WinControls;
 using Telerik.WinControls.Primitives;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.EFFix;
-using EFCommon;
 using EFMsgs;
 using ZenraVan;
-using EFUtil;
 using LorraLin.Broker;
-using LorraLin.Common.IO;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
 using LorraLin.Common;
-using LorraLin.ClientServer.Fix;
-using LorraLin.Common.Data.Types;
-using LorraLin.Fix.Core;
 using IxnoZa.Structures;
 using LorraLin.InterfaceServer.Core;
-using LorraLin.Interface.Core.Entities;
-using LorraLin.Interface.Core.Infra;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.UiForms.Strategies;
-using Order = EFCommon.Order;
-using QuickOrder = LorraLin.ClientServer.Api.QuickOrder;
-using LorraLin.Collections.Extensions;
-using LorraLin.ClientServer.Api;
-using LorraLin.ClientServer.Client;
-using LorraLin.FieldValidation;
-using LorraLin.Interface.Core.Entities.Validations;
-using VirtualOrder = LorraLin.ClientServer.Api.VirtualOrder;
 
 namespace LorraLin.Interface.Core
 {

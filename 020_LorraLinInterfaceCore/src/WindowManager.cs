@@ -13,8 +13,8 @@ using LorraLin.Common;
 using LorraLin.Interface.Core.Feeding;
 using System.Diagnostics;
 using welterix.Common;
-using LorraLin.Logging.Internal;
 using LorraLin.Fix;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

@@ -16,7 +16,6 @@ using LorraLin.Common.UI;
 using LorraLin.Common.Config;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
-using LorraLin.Common.Text;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.ClientServer.EFFix.Binary;
 using LorraLin.ClientServer.Binary.MD;
@@ -27,6 +26,7 @@ using LorraLin.Logging;
 using LorraLin.InterfaceServer.Core.Md;
 using MdSecurityType = LorraLin.ClientServer.Binary.MD.SecurityType;
 using MdSecurityInfo = LorraLin.ClientServer.Binary.MD.SecurityInfo;
+using Exchange = LorraLin.Fix.Exchange;
 
 namespace LorraLin.Interface.Core.Feeding
 {
@@ -1087,7 +1087,7 @@ namespace LorraLin.Interface.Core.Feeding
 						// Existing offers and the composite book side are cleared only when the
 						// subscription was not already active, so a snapshot for a live
 						// subscription is merged instead of replacing the book.
-						if (prevStatus != SubscriptionStatus.Active)
+						if (prevStatus != SubscriptionStatus.Accepted)
 						{
 							if (lastOffers != null)
 							{

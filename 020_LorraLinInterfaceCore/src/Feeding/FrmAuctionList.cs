@@ -4,12 +4,8 @@ namespace LorraLin.Interface.Core.Feeding {
   using LorraLin.Common.Containers;
   using LorraLin.Common.Utils;
   using LorraLin.Fix;
-  using LorraLin.Interface.Core.Components;
   using LorraLin.InterfaceServer.Core;
   using LorraLin.Logging;
-  using LorraLin.Messages.Core;
-  using LorraLin.Order.Core;
-  using LorraLin.Route.Core;
   using System;
   using System.Collections.Generic;
   using System.ComponentModel;
@@ -18,8 +14,6 @@ namespace LorraLin.Interface.Core.Feeding {
   using System.Threading;
   using System.Windows.Forms;
   using LorraLin.Interface.Core.Properties;
-  using LorraLin.ClientServer.Binary;
-  using Route.Core.UI;
 
   public class FrmAuctionList : FrmBase {
     // Other symbol types
@@ -519,7 +513,7 @@ namespace LorraLin.Interface.Core.Feeding {
 
           // Only subscriptions that are already active are evaluated now. The others create their
           // line when StatusUpdated fires.
-          if (sub.Status == SubscriptionStatus.Subscribed) {
+          if (sub.Status == SubscriptionStatus.Accepted) {
             var uiSec = FeedDataMngr.GetUiSecurity(sub.Security);
             OnStatusUpdated(uiSec, uiSec.Status);
           }
