@@ -274,6 +274,11 @@ namespace LorraLin.Interface.Core
 
 		public MultiEditColumn AddColumnControl( TextBox txt, string name, string headerText, MultiEditOptions options )
 		{
+			return AddColumnControl( txt, name, headerText, options, CultureInfo.InvariantCulture );
+		}
+
+		public MultiEditColumn AddColumnControl( TextBox txt, string name, string headerText, MultiEditOptions options, IFormatProvider format )
+		{
 			DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
 			column.Name = name;
 			column.HeaderText = FormatColumnText( headerText, txt );
@@ -281,7 +286,7 @@ namespace LorraLin.Interface.Core
 
 			txt.TextChanged += OnControlValueChanged;
 
-			return AddColumnControl( txt, column, name, headerText, options, CultureInfo.InvariantCulture );
+			return AddColumnControl( txt, column, name, headerText, options, format );
 		}
 
 		public MultiEditColumn AddColumnControl( ComboBox cmb, string name, string headerText )
