@@ -402,11 +402,11 @@ namespace LorraLin.Interface.Core
                 default:
                     if (vo.OrderSide != Structures.OrderSide.Unspecified)
                     {
-                        vo.OrderSide = LorraLin.Interface.Core.Orders.Virtual.Utils.Inv(vo.OrderSide);
+                        vo.OrderSide = LorraLin.Interface.Core.Utils.Inv(vo.OrderSide);
                     }
                     for (int i = 0; i < vo.OrderSides.Count; i++)
                     {
-                        vo.OrderSides[i] = LorraLin.Interface.Core.Orders.Virtual.Utils.Inv(vo.OrderSides[i]);
+                        vo.OrderSides[i] = LorraLin.Interface.Core.Utils.Inv(vo.OrderSides[i]);
                     }
                     break;
             }
@@ -707,7 +707,7 @@ namespace LorraLin.Interface.Core
             {
                 return;
             }
-            if (dtgVo.SelectedRows.Count > 1 || !LorraLin.Interface.Core.Orders.Virtual.Utils.IsSpreadOrMultilegWithMethods(voItem.UiStrategy))
+            if (dtgVo.SelectedRows.Count > 1 || !LorraLin.Interface.Core.Utils.IsSpreadOrMultilegWithMethods(voItem.UiStrategy))
             {
                 FrmMain.Instance.ShowMsgBoxOnWin_UI(this, Properties.Resources.AvailableOnlyForMultilegs,
                     Properties.Resources.CreatingFrmError, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
+using LorraLin.Interface.Core.Robot.Orders;
 using Telerik.WinControls.UI;
 
 namespace LorraLin.Interface.Core
@@ -260,6 +261,41 @@ namespace LorraLin.Interface.Core
 				AddToRadCheckedDropDownList(_filteredItems, _ddlTraderIds, item.TraderId);
 			LoadUserTexts(item);
 			_voAddedOrUpdatedSignal.Signal();
+		}
+
+		/// <summary>The open orders preset: the sent order statuses UpdateSentOrdersPresetLabel names so.</summary>
+		private void tsiSentOrderPresetOpenOrders_Click(object sender, EventArgs e)
+		{
+			_roStatusFilterGroup.CheckedItems = new[] { RealOrderStatus.Cancelled, RealOrderStatus.Dead, RealOrderStatus.Open, RealOrderStatus.Rejected };
+			tsiSentOrderPresetAllOrders.Checked = false;
+			tsiSentOrderPresetMissingOrders.Checked = false;
+			UpdateRealOrderStatusFilter();
+			UpdateSentOrdersPresetLabel();
+		}
+
+		/// <summary>Shows again the robot orders hidden on this tab.</summary>
+		private void tsiRestoreHiddenOnThisTab_Click(object sender, EventArgs e)
+		{
+			_voFilter.HiddenIds.Clear();
+			RefreshVoList();
+		}
+
+		/// <summary>Shows again the robot orders hidden on every tab.</summary>
+		private void tsiRestoreHiddenOnAllTabs_Click(object sender, EventArgs e)
+		{
+			foreach (string fullId in DataManager.GetInvisibleRobotOrderFullIds())
+			{
+				IRobotOrder order = DataManager.GetRobotOrder(fullId);
+				if (order != null)
+					DataManager.RemoveHiddenOrder(order);
+			}
+			RefreshVoList();
+		}
+
+		/// <summary>The filter's description opens the filter panel.</summary>
+		private void lblFilterDesc_Click(object sender, EventArgs e)
+		{
+			FilterVisible = true;
 		}
 
 		#region Filter drop-downs
