@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace LorraLin.Interface.Core.Orders
+namespace LorraLin.Interface.Core
 {
 	/// <summary>
 	/// Asks one line of text (a reason sent with a rejection, a cancel, a trade bust), offering the
