@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Orders;
+using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core
 {
@@ -107,6 +108,52 @@ namespace LorraLin.Interface.Core
 			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.PercentagemFromLastTrade, "(%) sobre último negócio"));
 			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.BestCounterOffer, "Melhor contra oferta"));
 			CurrentPriceType = PriceType.Manual;
+		}
+
+		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
+		}
+
+		private void chkEndTime_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkEndTime, colEndTime, value => Config.User.ImportEndTime = value);
+		}
+
+		private void chkEndDate_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkEndDate, colEndDate, value => Config.User.ImportEndDate = value);
+		}
+
+		private void chkMaxTimeSpan_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkMaxTimeSpan, colMaxTimeSpan, value => Config.User.ImportMaxTimeSpan = value);
+		}
+
+		private void chkOnBehalfOfTrader_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkOnBehalfOfTrader, colOnBehalfOfTrader, value => Config.User.ImportOnBehalfOfTrader = value);
+		}
+
+		private void chkRevertTol_Click(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkRevertTol, colRevertTol, value => Config.User.ImportRevertTol = value);
+		}
+
+		/// <summary>
+		/// A column's check box shows or hides the column and the paste hint follows; a change the
+		/// user made (not the form itself) is saved as a preference.
+		/// </summary>
+		private void OnColumnCheckBoxChanged(CheckBox chk, DataGridViewColumn column, Action<bool> savePreference)
+		{
+			column.Visible = chk.Checked;
+			UpdateHintText();
+			if (_selfUpdate.Locked)
+				return;
+			if (_loadPreferences)
+				savePreference(chk.Checked);
+			if (chk.Checked)
+				Log.Trace("FrmImport - User checked {0} checkbox", chk.Text);
 		}
 	}
 }
