@@ -110,6 +110,62 @@ namespace LorraLin.Interface.Core
 			CurrentPriceType = PriceType.Manual;
 		}
 
+		/// <summary>The last order type used is chosen again, when the list offers it; else the first one.</summary>
+		private void FrmImport_Load(object sender, EventArgs e)
+		{
+			if (!DataItem<OrderType>.SetSelectedItem(cmbOrderType, Config.User.ImportOrderType) && cmbOrderType.Items.Count != 0)
+				cmbOrderType.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// The grid takes the columns of the chosen order type; sent orders (ChildOrder) get their
+		/// importer, which prices the rows as they change.
+		/// </summary>
+		private void cmbOrderType_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			switch (CurrentOrderType)
+			{
+				case OrderType.ChildOrder:
+					if (!(_activeImporter is SimpleOrderImporter))
+						_activeImporter = new SimpleOrderImporter(_context);
+					break;
+				case OrderType.Directional:
+				case OrderType.Cross:
+					EnterDirectionalMode();
+					break;
+				case OrderType.Spread: EnterSpreadMode(); break;
+				case OrderType.Multileg: EnterMultilegMode(); break;
+				case OrderType.StopLoss: EnterStopLossMode(); break;
+				case OrderType.SwingTrade: EnterSwingTradeMode(); break;
+				case OrderType.PortfolioUpdate: EnterPortfolioUpdateMode(); break;
+				case OrderType.PortfolioUpdateCashAndCarry: EnterPortfolioUpdatedCashAndCarryMode(); break;
+				case OrderType.MarketMakerFuture: EnterMarketMakerMode(); break;
+			}
+			UpdateFormTitle();
+			UpdateBtnExecute();
+			UpdateHintText();
+			if (!_selfUpdate.Locked && _loadPreferences)
+				Config.User.ImportOrderType = CurrentOrderType;
+		}
+
+		private void OnRowChanged(object sender, System.Data.DataRowChangeEventArgs e)
+		{
+			UpdateBtnExecute();
+			if (!_selfUpdate.Locked)
+				_simulateImportSignal.Signal();
+		}
+
+		/// <summary>Prices the sent orders of the rows as they would go (their rows take the prices).</summary>
+		private void SimulateImport()
+		{
+			if (CurrentOrderType != OrderType.ChildOrder || !(_activeImporter is SimpleOrderImporter))
+				return;
+			using (_selfUpdate.CreateLock())
+			{
+				_activeImporter.Simulate(this, null);
+			}
+		}
+
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
 		{
 			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
