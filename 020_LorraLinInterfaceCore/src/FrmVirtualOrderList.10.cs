@@ -216,7 +216,7 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private void ctxPauseResume_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (this.ClientManager.RobotClient.ProtocolVersion >= 86)
+            if (ClientManager.RobotClient.ProtocolVersion >= 86)
             {
                 var manualOpenOrdersCount = 0;
                 var voList = new HashSet<long>();

@@ -55,7 +55,7 @@ namespace LorraLin.Interface.Core
                 if (!_voFilter.UnderlyingSymbols.IsSetAll)
                 {
                     filterDescBuilder.AppendFormat(" {0}:", Properties.Resources.UnderlyingSecurityAbrev8);
-                    filterDescBuilder.Append(Print.PrintEnumerable(_voFilter.UnderlyingSymbols.Values, ","));
+                    filterDescBuilder.Append(LorraLin.Common.Print.PrintEnumerable(_voFilter.UnderlyingSymbols.Values, ","));
                 }
                 if (_voFilter.AcceptedBvspAccounts.Count > 0)
                 {
@@ -181,13 +181,13 @@ namespace LorraLin.Interface.Core
                 if (_voFilter.AcceptedRobotIds != null)
                 {
                     filterDescBuilder.Append(" Robot ID:");
-                    filterDescBuilder.Append(Print.PrintEnumerable(_voFilter.AcceptedRobotIds, ", "));
+                    filterDescBuilder.Append(LorraLin.Common.Print.PrintEnumerable(_voFilter.AcceptedRobotIds, ", "));
                 }
 
                 if (_voFilter.AcceptedEnteringFirmNames != null)
                 {
                     filterDescBuilder.Append(" Entering Firm:");
-                    filterDescBuilder.Append(Print.PrintEnumerable(_voFilter.AcceptedEnteringFirmNames, ", "));
+                    filterDescBuilder.Append(LorraLin.Common.Print.PrintEnumerable(_voFilter.AcceptedEnteringFirmNames, ", "));
                 }
 
                 IEnumerable<RealOrderStatus> validStatus = _roFilter.ValidStatus;
@@ -361,7 +361,7 @@ namespace LorraLin.Interface.Core
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, "Não foi possível mostrar o diálogo de alteração de ordem por um erro interno. Por favor, entre em contato com o suporte.\n\n" + Print.PrintException(ex),
+                MessageBox.Show(this, "Não foi possível mostrar o diálogo de alteração de ordem por um erro interno. Por favor, entre em contato com o suporte.\n\n" + LorraLin.Common.Print.PrintException(ex),
                     FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -383,7 +383,7 @@ namespace LorraLin.Interface.Core
             catch (Exception ex)
             {
                 string userMsg = "Não foi possível mostrar o diálogo de alteração de ordem por um erro interno. Por favor, entre em contato com o suporte.\n\n" 
-                    + Print.PrintException(ex);
+                    + LorraLin.Common.Print.PrintException(ex);
 
                 Log.Error("Error shown to user:" + userMsg);
 
@@ -738,7 +738,7 @@ namespace LorraLin.Interface.Core
             }
             catch (Exception ex)
             {
-                SetRoExecCoef("Erro inesperado: " + Print.PrintException(ex), null, null);
+                SetRoExecCoef("Erro inesperado: " + LorraLin.Common.Print.PrintException(ex), null, null);
             }
         }
 

@@ -315,7 +315,7 @@ namespace LorraLin.Interface.Core {
             // The per-order report needs exactly one selected order. Any other count shows an
             // error and opens nothing.
             if(vos.Count != 1) {
-                MessageBox.Show(this, "Por favor, selecione apenas uma ordem", "Erro na seleção", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                System.Windows.Forms.MessageBox.Show(this, "Por favor, selecione apenas uma ordem", "Erro na seleção", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -346,7 +346,7 @@ namespace LorraLin.Interface.Core {
                     if(frm.VirtualOrder == null || frm.VirtualOrder.VirtualOrderID != vos[0].VirtualOrderID) {
                         const string err = "Unexpected error assigning selected order to Report Form.";
                         Log.Error(err);
-                        MessageBox.Show(this, err, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        System.Windows.Forms.MessageBox.Show(this, err, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 } else {
                     // With zero or several orders selected, the report receives a "; "-joined list
@@ -496,7 +496,7 @@ namespace LorraLin.Interface.Core {
             }
             tsiNewRealOrder.Enabled = !IsHistoryTab;
             if(IsHistoryTab) {
-                tsiNewRealOrder.Text = String.Format("{0} ({1})", Properties.Resources.NewManualOrder, Properties.Resources.HistoryAbrev4);
+                tsiNewRealOrder.Text = string.Format("{0} ({1})", Properties.Resources.NewManualOrder, Properties.Resources.HistoryAbrev4);
             }
         }
 

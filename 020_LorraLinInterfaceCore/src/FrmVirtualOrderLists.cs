@@ -90,10 +90,10 @@ namespace LorraLin.Interface.Core {
 				
                 if(selectedAllRows) {
                     // The count comes from _voList, not from the grid rows.
-                    LogUtil.Info("Robot Order List - All {0} rows selected in {1}", _voList.Count, Print.PrintTime(sw));
+                    LogUtil.Info("Robot Order List - All {0} rows selected in {1}", _voList.Count, LorraLin.Common.Print.PrintTime(sw));
                 }
                 else {
-                    LogUtil.Info("Robot Order List - All rows UNSELECTED in {0}", Print.PrintTime(sw));
+                    LogUtil.Info("Robot Order List - All rows UNSELECTED in {0}", LorraLin.Common.Print.PrintTime(sw));
                 }
             } catch(Exception sel_error) {
                 LogUtil.Exception("Robot Order List - Error selecting/unselecting all items", sel_error);
@@ -120,7 +120,7 @@ namespace LorraLin.Interface.Core {
             using(_selfUpdate.CreateLock()) {
                 foreach(DataGridViewRow dr in dtgVo.Rows) {
                     voi=(IVirtualOrderItem)dr.DataBoundItem;
-                    String row_trader = "";
+                    string row_trader = "";
                     int row_group_id=-1;
                     if(voi!=null) {
                         row_group_id=DataManager.GetClOrdIdGroupId(voi.ClOrdID);
@@ -500,7 +500,7 @@ namespace LorraLin.Interface.Core {
                             // current selected row count.
                             if(item != null) {
                                 int row_group_id=DataManager.GetClOrdIdGroupId(item.ClOrdID);
-                                String row_trader = item.OrigTraderId;
+                                string row_trader = item.OrigTraderId;
                                 if(row_group_id!=-1 && row_group_id==_selectedGroupId && row_trader==_selectedTraderId) {
                                     UpdateGroupLabel(row_group_id, item.UserText, row_trader, dtgVo.SelectedRows.Count, item);
                                     // Highlight with gray
