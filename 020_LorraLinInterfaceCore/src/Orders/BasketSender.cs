@@ -12,6 +12,7 @@ using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Logging;
 using IOrder = LorraLin.InterfaceServer.Core.IOrder;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core.Orders
 {

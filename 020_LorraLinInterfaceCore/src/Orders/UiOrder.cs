@@ -535,11 +535,11 @@ namespace LorraLin.Interface.Core.Orders
                 var order = _order as IFixOrder;
                 if (order == null)
                 {
-                    return Exchange.Undefined;
+                    return LorraLin.Fix.Exchange.Undefined;
                 }
 
-                Exchange exc = order.SecurityExchange;
-                if (exc != Exchange.Undefined)
+                LorraLin.Fix.Exchange exc = order.SecurityExchange;
+                if (exc != LorraLin.Fix.Exchange.Undefined)
                 {
                     return exc;
                 }
@@ -547,7 +547,7 @@ namespace LorraLin.Interface.Core.Orders
                 string sym = Symbol;
                 if (string.IsNullOrEmpty(sym))
                 {
-                    return Exchange.Undefined;
+                    return LorraLin.Fix.Exchange.Undefined;
                 }
 
                 return FeedDataMngr.GetExchangeBySymbol(sym);
@@ -868,7 +868,7 @@ namespace LorraLin.Interface.Core.Orders
                     return UiStrategy.None;
                 }
 
-                return Orders.Utils.GetUiStrategy(val);
+                return LorraLin.Interface.Core.Utils.GetUiStrategy(val);
             }
         }
 
@@ -909,7 +909,7 @@ namespace LorraLin.Interface.Core.Orders
                     return "";
                 }
 
-                var valStr = Orders.Utils.GetStrategyName(val);
+                var valStr = LorraLin.Interface.Core.Utils.GetStrategyName(val);
                 // The numeric strategy code is appended unless the name already starts with a
                 // digit. For example, "Name" with code 7 becomes "Name (7)".
                 if (!string.IsNullOrEmpty(valStr) && !char.IsDigit(valStr[0]))
