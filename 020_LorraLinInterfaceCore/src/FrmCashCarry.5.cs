@@ -244,13 +244,5 @@ namespace LorraLin.Interface.Core
     }
     #endregion
 
-    protected override void Dispose(bool disposing)
-    {
-      if (disposing && components != null)
-      {
-        components.Dispose();
-      }
-      base.Dispose(disposing);
-    }
   }
 }

@@ -427,7 +427,6 @@ namespace LorraLin.Interface.Core
 			FocusFirstControlOnActivate( cmbSymbol );
 		}
 
-		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.TextBox txtMaxReplacement;
 		private System.Windows.Forms.Label lblMaxReplacement;
 		private System.Windows.Forms.Button btnCalendar;

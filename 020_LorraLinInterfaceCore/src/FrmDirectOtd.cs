@@ -10,6 +10,7 @@ using LorraLin.Common.Utils;
 using LorraLin.Common.Containers;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Orders;
 
 namespace LorraLin.Interface.Core

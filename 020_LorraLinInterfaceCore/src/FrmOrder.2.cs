@@ -217,7 +217,7 @@ namespace LorraLin.Interface.Core
 		}
 
 
-		private string _buyTitle;
+		private string _buyTitle = Resources.Buy;
 		/// <summary>
 		/// Buy radio button text.
 		/// </summary>
@@ -231,7 +231,7 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
-		private string _sellTitle;
+		private string _sellTitle = Resources.Sell;
 		/// <summary>
 		/// Sell radio button text.
 		/// </summary>

@@ -25,11 +25,6 @@ namespace LorraLin.Interface.Core{
     public partial class FrmOrder : Form, IEscapeCloseableForm
     {
         /// <summary>
-        /// Symbol text that ValidateMissingSymbols never reports as unknown.
-        /// </summary>
-        internal static readonly string MULTIPLE = LorraLin.Interface.Core.Properties.Resources.MULTIPLE;
-
-        /// <summary>
         /// Empty hook that OnNewOrLoadVo calls first.
         /// </summary>
         private void PrepareSimulationOnNewOrLoadVo()

@@ -39,8 +39,6 @@ namespace LorraLin.Interface.Core
 
         private bool _multiEditInitialized;
 
-        private bool _susppressAlertsOnExecute;
-
         private bool _traderIdListFilled;
 
         private bool _forceEarlyInitMultiEdit;
@@ -60,8 +58,6 @@ namespace LorraLin.Interface.Core
         private StrategyType _strategyType;
 
         private ExportOptions _exportOptions = ExportOptions.CheckForCompatibility;
-
-        private Control _lastActiveControl;
 
         /// <summary>
         /// -1 means no existing virtual order is loaded. IsReplacing depends on this value.
@@ -100,7 +96,6 @@ namespace LorraLin.Interface.Core
         // Flag to control resizing
         private bool _resizing = false;
 
-        private FrmMultiPanel _frmMultiPanel;
         private FrmCashCarry _frmCashCarry;
         private FrmStopLossStartGain _frmStopLossStartGain;
         private FrmSpreadMultiLeg _frmSpreadMultiLeg;
@@ -120,21 +115,11 @@ namespace LorraLin.Interface.Core
 
         private BoolLock _selfUpdate = new BoolLock();
 
-        private VirtualOrderStatus _sendVoStatus;
-
         private Dictionary<Control, TextBox> _multiEditTextBox = new Dictionary<Control, TextBox>();
 
         private bool _executeEnabled = true;
 
-        private string _executeResumedCaption;
-        private string _executeSuspendedCaption;
-
         private bool _closeOnExecute = true;
-
-        private HandlInst _origHandlInst;
-
-        private string _buyTitle = Resources.Buy;
-        private string _sellTitle = Resources.Sell;
 
         private TimerUiSignal _updateSize;
 
@@ -790,11 +775,7 @@ namespace LorraLin.Interface.Core
         private TimeSpan _resendEndOfTradingDay;
         private string _clOrdIdOnNextSend;
         private bool _isClosing;
-        private int _uniqueId;
-        private string _debugName;
         private List<ILinkedForm> _linkedForms = new List<ILinkedForm>();
-        private static int _lastUniqueId;
-        private string _robotId;
 
         public bool WasExecuted { get => _wasExecuted; set => _wasExecuted = value; }
 

@@ -11,7 +11,7 @@ namespace LorraLin.Interface.Core
     /// <summary>
     /// Order form for a two-leg spread order, built on the shared strategy form.
     /// </summary>
-    internal class FrmSpreadMaker : FrmStrategyBase, IOrderForm
+    internal partial class FrmSpreadMaker : FrmStrategyBase, IOrderForm
     {
         #region IOrderForm members
 

@@ -363,13 +363,6 @@ internal partial class FrmSpreadMaker : FrmStrategyBase, IOrderForm
         lblSellEstimatedQty1.Visible = atLeastOne1;
     }
 
-    /// <summary>
-    /// Key for the larger-lot warning in ParentFrmOrder.UcWarning, used both to add it and to
-    /// remove it.
-    /// </summary>
-    public static readonly string LARGER_LOT_CHECKS_OFF =
-        RuntimeIdGenerator.GetRuntimeId(typeof(FrmSpreadMaker), nameof(LARGER_LOT_CHECKS_OFF));
-
     private void UpdateLargerLotFeedback(StockInfo buyInfo, StockInfo sellInfo)
     {
         if (buyInfo == null || sellInfo == null)

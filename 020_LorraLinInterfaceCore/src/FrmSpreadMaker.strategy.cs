@@ -1,6 +1,7 @@
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Strategy;
 using LorraLin.Logging;

@@ -8,7 +8,6 @@ using IxnoZa.Util;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
-using LorraLin.ClientServer.Binary;
 
 namespace LorraLin.Interface.Core
 {

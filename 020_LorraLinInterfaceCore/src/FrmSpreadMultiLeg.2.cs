@@ -257,7 +257,7 @@ namespace LorraLin.Interface.Core
       /// Shows and hides options by strategy and server protocol. SuspendLayout/ResumeLayout make
       /// the many visibility changes lay out once.
       /// </summary>
-      IxnoZa.Structures.UiStrategy IOrderForm.Strategy
+      UiStrategy IOrderForm.Strategy
       {
          set
          {

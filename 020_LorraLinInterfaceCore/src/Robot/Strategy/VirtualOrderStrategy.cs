@@ -2,6 +2,7 @@ using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using System.Collections.Generic;
 
 namespace LorraLin.Interface.Core.Robot.Strategy
