@@ -30,7 +30,7 @@ namespace LorraLin.Interface.Core
         private void InitializeComponent()
         {
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.dtg = new SafeDataGridView();
+            this.dtg = new TryCatchDataGridView();
             this.colSymbol = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colDetails = new System.Windows.Forms.DataGridViewTextBoxColumn();
             ((System.ComponentModel.ISupportInitialize)(this.dtg)).BeginInit();
@@ -121,7 +121,7 @@ namespace LorraLin.Interface.Core
         }
 
         private System.ComponentModel.IContainer components = null;
-        private SafeDataGridView dtg;
+        private TryCatchDataGridView dtg;
         private System.Windows.Forms.DataGridViewTextBoxColumn colSymbol;
         private System.Windows.Forms.DataGridViewTextBoxColumn colDetails;
     }

@@ -23,7 +23,7 @@ namespace LorraLin.Interface.Core.UiControls.CmbSymbol {
         /// the contents of this method with the code editor.
         /// </summary>
         private void InitializeComponent() {
-            this.safeDataGridView1 = new SafeDataGridView();
+            this.safeDataGridView1 = new TryCatchDataGridView();
             ((System.ComponentModel.ISupportInitialize)(this.safeDataGridView1)).BeginInit();
             this.SuspendLayout();
             // 
@@ -48,6 +48,6 @@ namespace LorraLin.Interface.Core.UiControls.CmbSymbol {
 
         #endregion
 
-        private SafeDataGridView safeDataGridView1;
+        private TryCatchDataGridView safeDataGridView1;
     }
 }
