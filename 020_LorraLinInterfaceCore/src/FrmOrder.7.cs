@@ -378,7 +378,7 @@ namespace LorraLin.Interface.Core
                         {
                             LoadFrmExpDi1Multileg();
                         }
-                        else if (FrmSpreadMarket.Handles(strat))
+                        else if (UiForms.Strategies.FrmSpreadMarket.Handles(strat))
                         {
                             LoadFrmSpreadMarket();
                         }

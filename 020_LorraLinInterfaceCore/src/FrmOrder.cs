@@ -109,7 +109,7 @@ namespace LorraLin.Interface.Core
         private FrmSwingTrade _frmSwingTrade;
         private FrmSrDirectional _frmFixDirectional;
         private FrmExpDI1Multileg _frmExpDI1Multileg;
-        private FrmSpreadMarket _frmSpreadMarket;
+        private UiForms.Strategies.FrmSpreadMarket _frmSpreadMarket;
 
         private Dictionary<string, string> _disabledControls = new Dictionary<string, string>();
 
