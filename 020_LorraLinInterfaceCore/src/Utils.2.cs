@@ -6,7 +6,7 @@ using IxnoZa.Structures;
 using IxnoZa.Util;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
-using LorraLin.Interface.Core.Robot;
+using Strategy = LorraLin.Interface.Core.Robot.Strategy;
 
 namespace LorraLin.Interface.Core
 {
