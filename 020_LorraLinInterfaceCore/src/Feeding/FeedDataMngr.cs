@@ -26,6 +26,7 @@ using LorraLin.Logging;
 using LorraLin.InterfaceServer.Core.Md;
 using MdSecurityType = LorraLin.ClientServer.Binary.MD.SecurityType;
 using MdSecurityInfo = LorraLin.ClientServer.Binary.MD.SecurityInfo;
+using Exchange = LorraLin.Fix.Exchange;
 
 namespace LorraLin.Interface.Core.Feeding
 {
@@ -1086,7 +1087,7 @@ namespace LorraLin.Interface.Core.Feeding
 						// Existing offers and the composite book side are cleared only when the
 						// subscription was not already active, so a snapshot for a live
 						// subscription is merged instead of replacing the book.
-						if (prevStatus != SubscriptionStatus.Active)
+						if (prevStatus != SubscriptionStatus.Accepted)
 						{
 							if (lastOffers != null)
 							{

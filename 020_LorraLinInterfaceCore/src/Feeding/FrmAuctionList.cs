@@ -14,7 +14,6 @@ namespace LorraLin.Interface.Core.Feeding {
   using System.Threading;
   using System.Windows.Forms;
   using LorraLin.Interface.Core.Properties;
-  using LorraLin.ClientServer.Binary;
 
   public class FrmAuctionList : FrmBase {
     // Other symbol types
@@ -514,7 +513,7 @@ namespace LorraLin.Interface.Core.Feeding {
 
           // Only subscriptions that are already active are evaluated now. The others create their
           // line when StatusUpdated fires.
-          if (sub.Status == SubscriptionStatus.Subscribed) {
+          if (sub.Status == SubscriptionStatus.Accepted) {
             var uiSec = FeedDataMngr.GetUiSecurity(sub.Security);
             OnStatusUpdated(uiSec, uiSec.Status);
           }
