@@ -1,21 +1,20 @@
 namespace LorraLin.Interface.Core
 {
-    /// <summary>
-    /// A user's robot orders counted against a licence package: active, suspended and placed
-    /// (today and in the month), orders and legs apart. ParentCount holds the same counts against
-    /// the parent package.
-    /// </summary>
-    internal class RobotOrderCount
-    {
-        public StrategyPackage Package { get; set; }
-        public RobotOrderCount ParentCount { get; set; }
-
-        public int NumActive { get; set; }
-        public int NumActiveLegs { get; set; }
-        public int NumSuspended { get; set; }
-        public int NumSuspendedLegs { get; set; }
-        public int NumLegs { get; set; }
-        public int NumPlaced { get; set; }
-        public int NumPlacedInMonth { get; set; }
-    }
+	/// <summary>
+	/// Robot order counts of one licence package (UserLicense.GetCountFor): active and suspended
+	/// orders and legs, orders placed on the day and in the month. The counts of the package's
+	/// parent package are in ParentCount (null when there is none).
+	/// </summary>
+	public class RobotOrderCount
+	{
+		public StrategyPackage Package;
+		public RobotOrderCount ParentCount;
+		public int NumActive;
+		public int NumSuspended;
+		public int NumActiveLegs;
+		public int NumSuspendedLegs;
+		public int NumLegs;
+		public int NumPlaced;
+		public int NumPlacedInMonth;
+	}
 }
