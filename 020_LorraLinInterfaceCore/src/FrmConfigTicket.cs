@@ -188,7 +188,7 @@ namespace LorraLin.Interface.Core
             chkUseGroupedDirectionalTicket.Enabled = false;
         }
 
-        private void UpdateSymbolTypes(ISet<SymbolType> uncheckedTypes)
+        private void UpdateSymbolTypes(LorraLin.Common.Containers.ISet<SymbolType> uncheckedTypes)
         {
             var listOptions = new OrderFormUtils.SymbolTypeListOptions();
             Array symbolTypes = Enum.GetValues(typeof(SymbolType));

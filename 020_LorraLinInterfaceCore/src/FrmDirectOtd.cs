@@ -11,6 +11,7 @@ using LorraLin.Common.Containers;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Orders;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

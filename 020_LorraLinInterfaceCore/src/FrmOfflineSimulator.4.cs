@@ -10,6 +10,8 @@ using System.Text;
 using System.Windows.Forms;
 using LorraLin.Fix.Text;
 using Order = LorraLin.InterfaceServer.Core.Order;
+using Exchange = IxnoZa.Structures.Exchange;
+using PutOrCall = IxnoZa.Structures.PutOrCall;
 
 namespace LorraLin.Interface.Core
 {

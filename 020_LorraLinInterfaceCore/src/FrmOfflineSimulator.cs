@@ -12,6 +12,7 @@ using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Logging;
+using Order = LorraLin.InterfaceServer.Core.Order;
 
 namespace LorraLin.Interface.Core
 {

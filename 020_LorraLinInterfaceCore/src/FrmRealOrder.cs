@@ -13,6 +13,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using String = System.String;
 
 namespace LorraLin.Interface.Core
 {

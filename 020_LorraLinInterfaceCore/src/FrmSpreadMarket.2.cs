@@ -9,6 +9,7 @@ using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 using LorraLin.ClientServer.Binary;
+using String = System.String;
 
 namespace LorraLin.Interface.Core
 {

@@ -6,7 +6,7 @@ namespace LorraLin.Interface.Core
 	/// A robot the user's orders may go to, as the server announced it (RobotIdAvailable notice),
 	/// with the trading hours it keeps when it overrides the day's.
 	/// </summary>
-	internal class RobotProperties
+	public class RobotProperties
 	{
 		public string RobotId;
 		public string FullName;

@@ -17,6 +17,7 @@ using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Logging;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

@@ -14,6 +14,7 @@ using System.Threading;
 using System.ComponentModel;
 using System.Drawing;
 using System.Data;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core {
 

@@ -10,6 +10,7 @@ using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Logging;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core.LocalServer
 {

@@ -31,6 +31,7 @@ using HandlInst = LorraLin.Fix.HandlInst;
 using LorraLin.Common.UI;
 using LorraLin.App.Action;
 using LorraLin.Interface.Core.Properties;
+using Exchange = LorraLin.Fix.Exchange;
 
 namespace LorraLin.Interface.Core.Orders {
 	internal abstract class FrmOrderTypeList :Form {

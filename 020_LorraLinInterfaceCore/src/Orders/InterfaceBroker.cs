@@ -6,6 +6,7 @@ using LorraLin.Interface.Core;
 using LorraLin.Logging;
 using System;
 using IxnoZa.Structures;
+using IOrder = LorraLin.Broker.IOrder;
 
 namespace LorraLin.Interface.Core.Orders
 {

@@ -9,6 +9,7 @@ namespace LorraLin.Interface.Core.Orders
 	using Common.UI;
 	using IxnoZa.Structures;
 	using Logging;
+	using IOrder = LorraLin.Broker.IOrder;
 
 	/// <summary>
 	/// Routes manual orders through robots. A matching robot direct order is reused if one exists,

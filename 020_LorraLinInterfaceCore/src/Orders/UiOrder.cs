@@ -14,6 +14,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Windows.Forms;
 using LorraLin.ClientServer.Binary.MD;
+using Exchange = LorraLin.Fix.Exchange;
+using IOrder = LorraLin.Broker.IOrder;
 
 namespace LorraLin.Interface.Core.Orders
 {

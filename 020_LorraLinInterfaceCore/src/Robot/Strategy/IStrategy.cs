@@ -1,5 +1,6 @@
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core.Robot.Strategy
 {

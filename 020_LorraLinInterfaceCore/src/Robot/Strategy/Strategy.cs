@@ -2,6 +2,7 @@ using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
 using System;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core.Robot.Strategy
 {
