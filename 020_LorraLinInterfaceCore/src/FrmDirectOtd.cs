@@ -12,6 +12,7 @@ using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Orders;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {
