@@ -10,7 +10,9 @@ using LorraLin.Common.Utils;
 using LorraLin.Common.Containers;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Orders;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

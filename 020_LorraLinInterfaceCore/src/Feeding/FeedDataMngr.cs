@@ -26,6 +26,8 @@ using LorraLin.Logging;
 using LorraLin.InterfaceServer.Core.Md;
 using MdSecurityType = LorraLin.ClientServer.Binary.MD.SecurityType;
 using MdSecurityInfo = LorraLin.ClientServer.Binary.MD.SecurityInfo;
+using Exchange = LorraLin.Fix.Exchange;
+using PutOrCall = IxnoZa.Structures.PutOrCall;
 
 namespace LorraLin.Interface.Core.Feeding
 {
@@ -1086,7 +1088,7 @@ namespace LorraLin.Interface.Core.Feeding
 						// Existing offers and the composite book side are cleared only when the
 						// subscription was not already active, so a snapshot for a live
 						// subscription is merged instead of replacing the book.
-						if (prevStatus != SubscriptionStatus.Active)
+						if (prevStatus != SubscriptionStatus.Accepted)
 						{
 							if (lastOffers != null)
 							{
@@ -1570,7 +1572,7 @@ namespace LorraLin.Interface.Core.Feeding
 								{
 									if (book != null)
 									{
-										book.AddOffer(entry, newOffer);
+										book.AddOffer(entry, newOffer, null);
 										updatedTradesBook = true;
 									}
 								
@@ -1816,8 +1818,8 @@ namespace LorraLin.Interface.Core.Feeding
 			info.NoNegativePrice = !secInfo.HasNegativePx ; 
 			// Anything not flagged as a put, including non-options, is marked CALL.
 			if (secInfo.IsOptionPut)
-				info.OptionType = PutOrCall.PUT;
-			else info.OptionType = PutOrCall.CALL;
+				info.OptionType = PutOrCall.Put;
+			else info.OptionType = PutOrCall.Call;
 			
 			if (secInfo.HasStartOfTradingDay)
 				info.StartOfTradingDay = DateTime.Today.Add(secInfo.StartOfTradingDay);

@@ -14,7 +14,7 @@ namespace LorraLin.Interface.Core.Feeding {
   using System.Threading;
   using System.Windows.Forms;
   using LorraLin.Interface.Core.Properties;
-  using LorraLin.ClientServer.Binary;
+  using Utils = LorraLin.Interface.Core.Utils;
 
   public class FrmAuctionList : FrmBase {
     // Other symbol types
@@ -77,7 +77,7 @@ namespace LorraLin.Interface.Core.Feeding {
 
       // This sync keeps the grid's bound list up to date and applies Filter to it.
       _sync = new ListDataSync<string, UiAuctionPriceLine>(line => line.Symbol, _lines, this);
-      _sync.Filter = DataFilterCallback.Build<UiAuctionPriceLine>(
+      _sync.Filter = new CallbackDataFilter<UiAuctionPriceLine>(
         line => Filter(line)
       );
       _baseSync.AddSync(_sync);
@@ -514,7 +514,7 @@ namespace LorraLin.Interface.Core.Feeding {
 
           // Only subscriptions that are already active are evaluated now. The others create their
           // line when StatusUpdated fires.
-          if (sub.Status == SubscriptionStatus.Subscribed) {
+          if (sub.Status == SubscriptionStatus.Accepted) {
             var uiSec = FeedDataMngr.GetUiSecurity(sub.Security);
             OnStatusUpdated(uiSec, uiSec.Status);
           }
