@@ -37,6 +37,20 @@ namespace LorraLin.Interface.Core
 			this.btnCopy.Visible = CopyButtonVisible;
 		}
 
+		/// <summary>
+		/// A box with an OK button, shown as it is (e.g. inside another window); Load applies the
+		/// text, title and icon.
+		/// </summary>
+		public FrmMessageBox(string text, string title, MessageBoxIcon icon, bool visible)
+			: this()
+		{
+			this._text = text;
+			this._title = title;
+			this._icon = icon;
+			this._visibleCmb = visible;
+			this._buttons = MessageBoxButtons.OK;
+		}
+
 		public bool CopyButtonVisible { set { this.btnCopy.Visible = value; } get { return this.btnCopy.Visible; } }
 		/// <summary>
 		/// Refresh repaints at once, so the new text shows even while the caller keeps the UI
@@ -74,7 +88,7 @@ namespace LorraLin.Interface.Core
 				case MessageBoxIcon.Warning:
 				// Asterisk shares its value with Information, so information boxes also log as
 				// Warn; Hand and Stop share Error's value. Question and None fall to Debug.
-				case MessageBoxIcon.Asterisk: level = Log.Level.Warn; break;
+				case MessageBoxIcon.Asterisk: level = Log.Level.Warning; break;
 				default: level = Log.Level.Debug; break;
 			}
 
@@ -102,7 +116,7 @@ namespace LorraLin.Interface.Core
 			{
 				case MessageBoxIcon.Error: level = Log.Level.Error; break;
 				case MessageBoxIcon.Warning:
-				case MessageBoxIcon.Asterisk: level = Log.Level.Warn; break;
+				case MessageBoxIcon.Asterisk: level = Log.Level.Warning; break;
 				default: level = Log.Level.Debug; break;
 			}
 
@@ -139,7 +153,7 @@ namespace LorraLin.Interface.Core
 			{
 				case MessageBoxIcon.Error: level = Log.Level.Error; break;
 				case MessageBoxIcon.Warning:
-				case MessageBoxIcon.Asterisk: level = Log.Level.Warn; break;
+				case MessageBoxIcon.Asterisk: level = Log.Level.Warning; break;
 				default: level = Log.Level.Debug; break;
 			}
 
