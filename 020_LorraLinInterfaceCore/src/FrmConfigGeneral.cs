@@ -46,17 +46,17 @@ namespace LorraLin.Interface.Core
         // The combo is a DropDownList, so only these three levels can be chosen.
         cmbShowErrorLevel.Items.Add( new DataItem<Log.Level>( Log.Level.Warning, "Alerta" ) );
         cmbShowErrorLevel.Items.Add( new DataItem<Log.Level>( Log.Level.Error,   "Erro" ) );
-        cmbShowErrorLevel.Items.Add( new DataItem<Log.Level>( Log.Level.Critical,"Erro crítico" ) );
+        cmbShowErrorLevel.Items.Add( new DataItem<Log.Level>( Log.Level.CriticalError,"Erro crítico" ) );
 
         DataItem<Log.Level>.SetSelectedItem( cmbShowErrorLevel, Config.User.ShowErrorLevel );
 
         cmbMeasureOperationTimes.Items.Add( new DataItem<Log.Level>( Log.Level.Info, "Info" ) );
-        cmbMeasureOperationTimes.Items.Add( new DataItem<Log.Level>( Log.Level.Track, "Rastreamento" ) );
+        cmbMeasureOperationTimes.Items.Add( new DataItem<Log.Level>( Log.Level.Trace, "Rastreamento" ) );
         cmbMeasureOperationTimes.Items.Add( new DataItem<Log.Level>( Log.Level.Debug, "Debug" ) );
 
         
-        // Debug here means "not measuring", so the box is cleared and the list shows Track as a
-        // placeholder. This runs under the lock, so neither handler writes Track back into Config
+        // Debug here means "not measuring", so the box is cleared and the list shows Trace as a
+        // placeholder. This runs under the lock, so neither handler writes Trace back into Config
         // or ticks the box.
         if( Config.User.MeasureOperationTimes != Log.Level.Debug )
         {
@@ -66,7 +66,7 @@ namespace LorraLin.Interface.Core
         else
         {
           chkMeasureOperationTimes.Checked = false;
-          DataItem<Log.Level>.SetSelectedItem( cmbMeasureOperationTimes, Log.Level.Track );
+          DataItem<Log.Level>.SetSelectedItem( cmbMeasureOperationTimes, Log.Level.Trace );
         }
 
         nudHistoryNumDays.Value = Config.User.HistoryDefaultNumDays;
