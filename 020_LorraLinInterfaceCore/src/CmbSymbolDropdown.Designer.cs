@@ -1,3 +1,4 @@
+using SafeDataGridView = LorraLin.Interface.Core.TryCatchDataGridView;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using SafeDataGridView = LorraLin.Interface.Core.TryCatchDataGridView;
 using welterix.Common.UI.Controls;
 using EFMsgs;
 using IxnoZa.Structures;

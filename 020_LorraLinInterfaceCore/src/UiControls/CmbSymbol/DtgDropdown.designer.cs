@@ -1,3 +1,4 @@
+using SafeDataGridView = LorraLin.Interface.Core.TryCatchDataGridView;
 namespace LorraLin.Interface.Core.UiControls.CmbSymbol {
     partial class DtgDropdown {
         /// <summary> 
