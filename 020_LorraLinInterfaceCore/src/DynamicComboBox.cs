@@ -61,8 +61,15 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		public void CheckUpdateList()
 		{
-			if (!_listDirty || !AllowListUpdates)
-				return;
+			if (_listDirty && AllowListUpdates)
+				ForceUpdateList();
+		}
+
+		/// <summary>
+		/// Rebuilds the list now, stale or not.
+		/// </summary>
+		public void ForceUpdateList()
+		{
 			_listDirty = false;
 			using (_selfUpdate.CreateLock())
 				UpdateList();

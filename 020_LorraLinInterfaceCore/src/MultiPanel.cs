@@ -81,7 +81,7 @@ namespace LorraLin.Interface.Core
 			get
 			{
 				int width = 0, height = 0;
-				if (_control != null && _control.Parent == this && _control.Visible)
+				if (_control != null && _control.Parent == this)
 				{
 					width = _control.Width;
 					height = _control.Height;
@@ -114,10 +114,17 @@ namespace LorraLin.Interface.Core
 				form.FitToPanel();
 		}
 
+		protected override void OnControlAdded(ControlEventArgs e)
+		{
+			base.OnControlAdded(e);
+			if (e.Control is MultiPanel)
+				UpdateSize();
+		}
+
 		private void LayoutPanels()
 		{
 			int x = 0;
-			if (_control != null && _control.Parent == this && _control.Visible)
+			if (_control != null && _control.Parent == this)
 			{
 				_control.Location = new Point(AutoScrollPosition.X, AutoScrollPosition.Y);
 				x = _control.Width;
