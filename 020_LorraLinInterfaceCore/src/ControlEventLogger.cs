@@ -6,20 +6,23 @@ namespace LorraLin.Interface.Core
 {
 	/// <summary>
 	/// Logs (trace level) the clicks on a window's controls and the values the user leaves in
-	/// them, named "ParentName.ControlName", so a ticket's use can be followed in the log.
+	/// them, named by ParentName, so that what was done on a ticket can be followed in the log.
+	/// Controls added later to a registered control are registered too.
 	/// </summary>
 	internal class ControlEventLogger
 	{
 		public string ParentName { get; set; }
 
-		/// <summary>Logs the events of control and all its children (also those added later).</summary>
 		public void RegisterToChildEvents(Control control)
 		{
 			if (control == null)
 				return;
+			// Removing first keeps one subscription when a control is registered again.
+			UnregisterToChildEvents(control);
 			control.Click += OnClick;
-			control.Leave += OnLeave;
+			control.Validated += OnValidated;
 			control.ControlAdded += OnControlAdded;
+			control.ControlRemoved += OnControlRemoved;
 			foreach (Control child in control.Controls)
 				RegisterToChildEvents(child);
 		}
@@ -29,8 +32,9 @@ namespace LorraLin.Interface.Core
 			if (control == null)
 				return;
 			control.Click -= OnClick;
-			control.Leave -= OnLeave;
+			control.Validated -= OnValidated;
 			control.ControlAdded -= OnControlAdded;
+			control.ControlRemoved -= OnControlRemoved;
 			foreach (Control child in control.Controls)
 				UnregisterToChildEvents(child);
 		}
@@ -40,17 +44,26 @@ namespace LorraLin.Interface.Core
 			RegisterToChildEvents(e.Control);
 		}
 
+		private void OnControlRemoved(object sender, ControlEventArgs e)
+		{
+			UnregisterToChildEvents(e.Control);
+		}
+
 		private void OnClick(object sender, EventArgs e)
 		{
 			if (Log.HasTrace)
-				Log.Trace("{0}.{1} clicked", ParentName, ((Control)sender).Name);
+				Log.Trace("{0} click {1}", ParentName, ((Control)sender).Name);
 		}
 
-		private void OnLeave(object sender, EventArgs e)
+		private void OnValidated(object sender, EventArgs e)
 		{
-			var c = (Control)sender;
-			if (Log.HasTrace && (c is TextBoxBase || c is ComboBox || c is NumericUpDown))
-				Log.Trace("{0}.{1} left with '{2}'", ParentName, c.Name, c.Text);
+			if (Log.HasTrace)
+			{
+				var control = (Control)sender;
+				// Containers carry no value of their own.
+				if (control.Controls.Count == 0)
+					Log.Trace("{0} value {1}='{2}'", ParentName, control.Name, control.Text);
+			}
 		}
 	}
 }

@@ -5,23 +5,23 @@ using System.Windows.Forms;
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// Shows a label as a link (underlined, link colour, hand cursor) while Enabled, so the user
-	/// sees it can be clicked; the label's own Click handler does the work.
+	/// Makes a label that reacts to clicks look like a link while Enabled: a hand cursor and an
+	/// underlined text under the mouse.
 	/// </summary>
 	internal class LabelLink
 	{
 		private readonly Label _label;
 		private readonly Font _font;
-		private readonly Color _foreColor;
-		private readonly Cursor _cursor;
-		private bool _enabled;
+		private Font _underlineFont;
+		private bool _enabled = true;
 
 		public LabelLink(Label label)
 		{
 			_label = label;
 			_font = label.Font;
-			_foreColor = label.ForeColor;
-			_cursor = label.Cursor;
+			label.Cursor = Cursors.Hand;
+			label.MouseEnter += OnMouseEnter;
+			label.MouseLeave += OnMouseLeave;
 		}
 
 		public bool Enabled
@@ -30,10 +30,24 @@ namespace LorraLin.Interface.Core
 			set
 			{
 				_enabled = value;
-				_label.Font = value ? new Font(_font, _font.Style | FontStyle.Underline) : _font;
-				_label.ForeColor = value ? Color.Blue : _foreColor;
-				_label.Cursor = value ? Cursors.Hand : _cursor;
+				_label.Cursor = value ? Cursors.Hand : Cursors.Default;
+				if (!value)
+					_label.Font = _font;
 			}
+		}
+
+		private void OnMouseEnter(object sender, EventArgs e)
+		{
+			if (!_enabled)
+				return;
+			if (_underlineFont == null)
+				_underlineFont = new Font(_font, _font.Style | FontStyle.Underline);
+			_label.Font = _underlineFont;
+		}
+
+		private void OnMouseLeave(object sender, EventArgs e)
+		{
+			_label.Font = _font;
 		}
 	}
 }

@@ -4,100 +4,144 @@ using System.Windows.Forms;
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// Panel of a multi-panel window hosting one control (a ticket form, a multi-edit grid, ...).
-	/// A collapsed panel is hidden and registered with its container (CollapseToOwner).
+	/// A region of a FrmMultiPanel window: it shows one control (a form is shown borderless inside
+	/// it) at its top left and, to its right, the MultiPanels added to it that are not collapsed,
+	/// side by side and top aligned. It is sized to what they need (NeededSize).
 	/// </summary>
 	public class MultiPanel : Panel
 	{
 		private Control _control;
 		private bool _collapsed;
-		private Size _neededSize;
+		private bool _autoScrollAndNoMinimumSize;
 
-		/// <summary>The hosted control; a form is shown as a child control, filling the panel.</summary>
+		/// <summary>
+		/// The control shown. Setting a control that was moved elsewhere brings it back here.
+		/// </summary>
 		public Control Control
 		{
 			get { return _control; }
 			set
 			{
-				if (_control != null)
+				if (_control != null && _control != value && _control.Parent == this)
 					Controls.Remove(_control);
 				_control = value;
-				if (_control == null)
-					return;
-				var form = _control as Form;
-				if (form != null)
+				if (value != null && value.Parent != this)
 				{
-					form.TopLevel = false;
-					form.FormBorderStyle = FormBorderStyle.None;
+					var form = value as Form;
+					if (form != null)
+					{
+						form.TopLevel = false;
+						form.FormBorderStyle = FormBorderStyle.None;
+					}
+					value.Location = Point.Empty;
+					Controls.Add(value);
+					value.Visible = true;
 				}
-				_control.Dock = DockStyle.Fill;
-				Controls.Add(_control);
-				_control.Show();
 				UpdateSize();
 			}
 		}
 
-		/// <summary>The container that keeps the collapsed panels (null when there is none).</summary>
-		internal ICollapseToContainer CollapseToOwner { get; set; }
-
-		public bool Collapsed
+		/// <summary>
+		/// A collapsed panel is hidden and its space given back to the window.
+		/// </summary>
+		public virtual bool Collapsed
 		{
 			get { return _collapsed; }
 			set
 			{
-				if (_collapsed == value)
-					return;
 				_collapsed = value;
 				Visible = !value;
-				if (CollapseToOwner != null)
-				{
-					if (value)
-						CollapseToOwner.AddCollapsedPanel(this);
-					else
-						CollapseToOwner.RemoveCollapsedPanel(this);
-				}
+				UpdateSize();
 			}
 		}
 
-		/// <summary>Size the hosted control needs, as of the last UpdateSize.</summary>
-		public Size NeededSize
-		{
-			get { return _neededSize; }
-		}
-
-		/// <summary>Scrolls instead of keeping a minimum size (when the needed size exceeds the screen).</summary>
+		/// <summary>
+		/// When set the panel scrolls its content instead of asking for its needed size (for
+		/// windows larger than the screen).
+		/// </summary>
 		public bool AutoScrollAndNoMinimumSize
 		{
-			get { return AutoScroll; }
+			get { return _autoScrollAndNoMinimumSize; }
 			set
 			{
+				_autoScrollAndNoMinimumSize = value;
 				AutoScroll = value;
 				if (value)
-				{
 					MinimumSize = Size.Empty;
-					if (_control != null)
-					{
-						_control.Dock = DockStyle.None;
-						_control.Size = _neededSize;
-					}
-				}
-				else if (_control != null)
-					_control.Dock = DockStyle.Fill;
+				else
+					UpdateSize();
 			}
 		}
 
+		/// <summary>
+		/// The size that shows the control and every panel beside it whole.
+		/// </summary>
+		public Size NeededSize
+		{
+			get
+			{
+				int width = 0, height = 0;
+				if (_control != null && _control.Parent == this && _control.Visible)
+				{
+					width = _control.Width;
+					height = _control.Height;
+				}
+				foreach (Control c in Controls)
+				{
+					var panel = c as MultiPanel;
+					if (panel == null || panel.Collapsed)
+						continue;
+					var size = panel.NeededSize;
+					width += size.Width;
+					height = System.Math.Max(height, size.Height);
+				}
+				return new Size(width, height);
+			}
+		}
+
+		/// <summary>
+		/// Lays out the whole window this panel is in again, after a size change of a control or
+		/// a panel collapsed or shown.
+		/// </summary>
 		public void UpdateSize()
 		{
-			if (_control == null)
+			MultiPanel root = this;
+			while (root.Parent is MultiPanel)
+				root = (MultiPanel)root.Parent;
+			root.LayoutPanels();
+			var form = root.Parent as FrmMultiPanel;
+			if (form != null)
+				form.FitToPanel();
+		}
+
+		private void LayoutPanels()
+		{
+			int x = 0;
+			if (_control != null && _control.Parent == this && _control.Visible)
 			{
-				_neededSize = Size.Empty;
-				return;
+				_control.Location = new Point(AutoScrollPosition.X, AutoScrollPosition.Y);
+				x = _control.Width;
 			}
-			var form = _control as Form;
-			Size size = form != null ? form.ClientSize : _control.PreferredSize;
-			_neededSize = new Size(size.Width + Padding.Horizontal, size.Height + Padding.Vertical);
-			if (!AutoScroll)
-				MinimumSize = _neededSize;
+			foreach (Control c in Controls)
+			{
+				var panel = c as MultiPanel;
+				if (panel == null || panel.Collapsed)
+					continue;
+				panel.LayoutPanels();
+				panel.Location = new Point(x + AutoScrollPosition.X, AutoScrollPosition.Y);
+				x += panel.Width;
+			}
+			var needed = NeededSize;
+			if (!_autoScrollAndNoMinimumSize)
+			{
+				MinimumSize = needed;
+				if (!(Parent is FrmMultiPanel))
+					Size = needed;
+			}
+			else
+			{
+				AutoScrollMinSize = needed;
+			}
 		}
 	}
 }
