@@ -27,6 +27,7 @@ using LorraLin.InterfaceServer.Core.Md;
 using MdSecurityType = LorraLin.ClientServer.Binary.MD.SecurityType;
 using MdSecurityInfo = LorraLin.ClientServer.Binary.MD.SecurityInfo;
 using Exchange = LorraLin.Fix.Exchange;
+using PutOrCall = IxnoZa.Structures.PutOrCall;
 
 namespace LorraLin.Interface.Core.Feeding
 {
@@ -1571,7 +1572,7 @@ namespace LorraLin.Interface.Core.Feeding
 								{
 									if (book != null)
 									{
-										book.AddOffer(entry, newOffer);
+										book.AddOffer(entry, newOffer, null);
 										updatedTradesBook = true;
 									}
 								
@@ -1817,8 +1818,8 @@ namespace LorraLin.Interface.Core.Feeding
 			info.NoNegativePrice = !secInfo.HasNegativePx ; 
 			// Anything not flagged as a put, including non-options, is marked CALL.
 			if (secInfo.IsOptionPut)
-				info.OptionType = PutOrCall.PUT;
-			else info.OptionType = PutOrCall.CALL;
+				info.OptionType = PutOrCall.Put;
+			else info.OptionType = PutOrCall.Call;
 			
 			if (secInfo.HasStartOfTradingDay)
 				info.StartOfTradingDay = DateTime.Today.Add(secInfo.StartOfTradingDay);
