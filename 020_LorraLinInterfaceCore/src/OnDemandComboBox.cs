@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using LorraLin.Common.Utils;
 
-namespace LorraLin.Interface.Core
+namespace LorraLin.Interface
 {
 	/// <summary>
 	/// Combo box whose list is filled only when needed: on drop-down after the data was notified
 	/// as changed (NotifyListUpdated), on every drop-down when AlwaysDirty, or at ForceFillItems.
 	/// The items come from UpdateListItems (by default FillItemsCallback), after the all-items
 	/// entry when FirstItemIsAllItems. The text typed is kept across a refill.
+	/// In LorraLin.Interface, where the report form's layout names it; the Core callers see it
+	/// from their enclosing namespace.
 	/// </summary>
 	public class OnDemandComboBox : ComboBox
 	{
