@@ -387,7 +387,7 @@ namespace LorraLin.Interface.Core
 			GetStartEndTimes(secs, strategy, intersection, ForceHasBvsp, ForceHasBmf, robot, out startTime, out endTime, out safeEndTime, out safeEndTimeSrc, out safeStartTime, out safeStartTimeSrc);
 		}
 
-		public static void GetStartEndTimes(IEnumerable<ISecurity> secs, UiStrategy strategy, bool intersection, bool forceHasBvsp, bool forceHasBmf, RobotProperties robot,
+		internal static void GetStartEndTimes(IEnumerable<ISecurity> secs, UiStrategy strategy, bool intersection, bool forceHasBvsp, bool forceHasBmf, RobotProperties robot,
 			out TimeSpan startTime, out TimeSpan endTime, out TimeSpan safeEndTime, out string safeEndTimeSrc, out TimeSpan safeStartTime, out string safeStartTimeSrc)
 		{
 			// With no securities and no forced exchange, the outputs keep these seed values and
@@ -523,7 +523,7 @@ namespace LorraLin.Interface.Core
 				out safeStartTime, out safeStartTimeSrc);
 		}
 
-		public RobotProperties GetRobotConfiguredTimes(FrmOrder frmOrder)
+		internal RobotProperties GetRobotConfiguredTimes(FrmOrder frmOrder)
 		{
 			if (frmOrder == null)
 				return null;
