@@ -21,6 +21,7 @@ namespace LorraLin.Interface.Core
 		private string _value;
 		private string _valueName = "Value";
 
+		/// <summary>Shows why a click was refused (BlockReasonCallback).</summary>
 		public ToolTip ToolTip { get; set; }
 
 		/// <summary>The value a click copies into the target; null when there is none.</summary>
@@ -34,7 +35,7 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
-		/// <summary>Name of the value in the tooltip ("Click to use the {ValueName}").</summary>
+		/// <summary>Name of the value (e.g. the coefficient), logged when it is copied.</summary>
 		public string ValueName
 		{
 			get { return _valueName; }
@@ -66,13 +67,6 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
-		protected override void OnMouseEnter(EventArgs e)
-		{
-			base.OnMouseEnter(e);
-			if (ToolTip != null && _value != null && _target != null)
-				ToolTip.SetToolTip(this, string.Format("{0}: {1}", _valueName, _value));
-		}
-
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
@@ -90,6 +84,7 @@ namespace LorraLin.Interface.Core
 				}
 			}
 
+			LorraLin.Logging.Log.Trace("{0}: {1} '{2}' copied to {3}", Name, _valueName, _value, _target.Name);
 			_target.Text = _value;
 			if (_targetValidating != null)
 				_targetValidating(_target, new CancelEventArgs());
