@@ -6,101 +6,111 @@ using LorraLin.Interface.Core.Feeding;
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// Fills a symbol combo's drop-down grid (virtual mode: symbol and short description) with
-	/// the securities matching the typed text. While the list is open focus sits in the grid:
-	/// typed characters go on into the combo's text at TextInsertPos, Enter or a click picks the
-	/// selected row (raising EnterPressed), Escape closes the list.
+	/// Fills a symbol box's dropdown grid (virtual mode, columns bound by DataPropertyName "Symbol"
+	/// and "Details") from Securities, and handles the grid while it is open: keys typed there go
+	/// into the box's text at TextInsertPos, Enter picks the selected row and raises EnterPressed,
+	/// Escape or a click closes the list.
 	/// </summary>
 	public class DtgDropdownFiller
 	{
 		private CmbSymbol2 _cmb;
 		private DataGridView _dtg;
-		private IList<IUiSecurity> _securities = new List<IUiSecurity>();
+		private List<IUiSecurity> _securities;
 
 		public event Action<object> EnterPressed;
-
-		/// <summary>Where typed characters are inserted into the combo's text.</summary>
-		public int TextInsertPos { get; set; }
 
 		public DataGridView Dtg
 		{
 			get { return _dtg; }
 		}
 
-		public IList<IUiSecurity> Securities
+		/// <summary>
+		/// The caret position in the box's text while focus sits in the grid.
+		/// </summary>
+		public int TextInsertPos { get; set; }
+
+		/// <summary>
+		/// The rows listed; while none were set the whole feed list is shown.
+		/// </summary>
+		public List<IUiSecurity> Securities
 		{
-			get { return _securities; }
+			get { return _securities ?? FeedDataMngr.AllSecuritiesSorted; }
 			set
 			{
-				_securities = value ?? new List<IUiSecurity>();
-				_dtg.RowCount = _securities.Count;
+				_securities = value;
+				_dtg.RowCount = value == null ? 0 : value.Count;
 				_dtg.Invalidate();
 			}
 		}
 
-		/// <summary>The security of the selected row; null when no row is selected.</summary>
+		/// <summary>
+		/// The security of the selected row (null when none); setting selects its row, or clears
+		/// the selection when it is not listed.
+		/// </summary>
 		public IUiSecurity SelectedSecurity
 		{
 			get
 			{
-				var row = _dtg.CurrentRow;
-				if (row == null || row.Index < 0 || row.Index >= _securities.Count || !row.Selected)
+				var list = Securities;
+				if (_dtg.SelectedRows.Count == 0 || list == null)
 					return null;
-				return _securities[row.Index];
+				int i = _dtg.SelectedRows[0].Index;
+				return i < list.Count ? list[i] : null;
 			}
 			set
 			{
-				int index = value == null ? -1 : _securities.IndexOf(value);
+				var list = Securities;
+				int i = (value == null || list == null) ? -1 : list.IndexOf(value);
 				_dtg.ClearSelection();
-				if (index >= 0)
-				{
-					_dtg.CurrentCell = _dtg.Rows[index].Cells[0];
-					_dtg.Rows[index].Selected = true;
-				}
+				if (i < 0 || i >= _dtg.RowCount)
+					return;
+				_dtg.Rows[i].Selected = true;
+				_dtg.CurrentCell = _dtg.Rows[i].Cells[0];
 			}
 		}
 
-		internal void Init(CmbSymbol2 cmb, Control owner, DataGridView dtg, bool designMode)
+		internal void Init(CmbSymbol2 cmb, Control dropdown, DataGridView dtg, bool designMode)
 		{
 			_cmb = cmb;
 			_dtg = dtg;
 			if (designMode)
 				return;
-			_dtg.CellValueNeeded += OnCellValueNeeded;
-			_dtg.KeyDown += OnKeyDown;
-			_dtg.KeyPress += OnKeyPress;
-			_dtg.CellClick += (s, e) => { if (e.RowIndex >= 0) Pick(); };
+			dtg.CellValueNeeded += OnCellValueNeeded;
+			dtg.PreviewKeyDown += OnPreviewKeyDown;
+			dtg.KeyPress += OnKeyPress;
+			dtg.CellClick += OnCellClick;
 		}
 
 		private void OnCellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
 		{
-			if (e.RowIndex < 0 || e.RowIndex >= _securities.Count)
+			var list = Securities;
+			if (list == null || e.RowIndex >= list.Count)
 				return;
-			var sec = _securities[e.RowIndex];
-			e.Value = e.ColumnIndex == 0 ? sec.Symbol : sec.ShortDesc;
+			var security = list[e.RowIndex];
+			if (_dtg.Columns[e.ColumnIndex].DataPropertyName == "Symbol")
+				e.Value = security.Symbol;
+			else
+				e.Value = security.ShortDesc;
 		}
 
-		private void OnKeyDown(object sender, KeyEventArgs e)
+		private void OnPreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
 		{
 			switch (e.KeyCode)
 			{
 				case Keys.Enter:
-					e.Handled = true;
 					Pick();
+					var enterPressed = EnterPressed;
+					if (enterPressed != null)
+						enterPressed(this);
 					break;
 				case Keys.Escape:
-					e.Handled = true;
-					_cmb.HideDropDown();
-					_cmb.Focus();
+					CloseDropdown();
 					break;
 				case Keys.Back:
-					e.Handled = true;
-					string text = _cmb.Text;
-					int pos = Math.Min(TextInsertPos, text.Length);
-					if (pos > 0)
+					if (TextInsertPos > 0 && TextInsertPos <= _cmb.Text.Length)
 					{
-						TextInsertPos = pos - 1;
-						_cmb.Text = text.Remove(pos - 1, 1);
+						TextInsertPos--;
+						UpdateText(_cmb.Text.Remove(TextInsertPos, 1));
 					}
 					break;
 			}
@@ -110,22 +120,41 @@ namespace LorraLin.Interface.Core
 		{
 			if (char.IsControl(e.KeyChar))
 				return;
-			e.Handled = true;
-			string text = _cmb.Text;
-			int pos = Math.Min(TextInsertPos, text.Length);
+			var text = _cmb.Text;
+			int pos = Math.Min(Math.Max(TextInsertPos, 0), text.Length);
 			TextInsertPos = pos + 1;
-			_cmb.Text = text.Insert(pos, e.KeyChar.ToString());
+			UpdateText(text.Insert(pos, char.ToUpper(e.KeyChar).ToString()));
+			e.Handled = true;
+		}
+
+		private void OnCellClick(object sender, DataGridViewCellEventArgs e)
+		{
+			if (e.RowIndex >= 0)
+				Pick();
+		}
+
+		/// <summary>
+		/// The typed text goes into the box and the list is filtered again for it.
+		/// </summary>
+		private void UpdateText(string text)
+		{
+			_cmb.Text = text;
+			_cmb.UpdateFilteredSecurities(false);
 		}
 
 		private void Pick()
 		{
-			var sec = SelectedSecurity;
-			if (sec != null)
-				_cmb.Text = sec.Symbol;
+			var security = SelectedSecurity;
+			if (security != null)
+				_cmb.Text = security.Symbol;
+			CloseDropdown();
+		}
+
+		private void CloseDropdown()
+		{
 			_cmb.HideDropDown();
 			_cmb.Focus();
-			if (EnterPressed != null)
-				EnterPressed(this);
+			_cmb.Select(_cmb.Text.Length, 0);
 		}
 	}
 }

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using LorraLin.Common.Utils;
+using LorraLin.Interface.Core.Orders;
+using LorraLin.Logging;
+
+namespace LorraLin.Interface.Core
+{
+	/// <summary>
+	/// Members of the import window that its other files use: the column check boxes, the columns
+	/// pasted text fills, the importer of the chosen order type, and the order type and price
+	/// type lists.
+	/// </summary>
+	public partial class FrmImport
+	{
+		/// <summary>
+		/// The check box that shows a column: named "chk" + column, with a "0" for the per-leg
+		/// columns, whose one box stands for every leg. Null when the column has none.
+		/// </summary>
+		private CheckBox GetColumnCheckBox(Columns column, int index)
+		{
+			string name = "chk" + column;
+			return _allCheckboxes.FirstOrDefault(chk => chk.Name == name || chk.Name == name + "0");
+		}
+
+		private CheckBox GetColumnCheckBox(ColumnAndIndex col)
+		{
+			return GetColumnCheckBox(col.Column, col.Index);
+		}
+
+		/// <summary>The visible grid columns, in the order shown: the cells of each pasted line, in this order.</summary>
+		private List<ColumnAndIndex> GetExpectedOnPasteColumns()
+		{
+			List<DataGridViewColumn> cols = dtg.Columns.Cast<DataGridViewColumn>().Where(col => col.Visible && col.Tag is ColumnAndIndex).ToList();
+			cols.Sort(Utils.CompareColumnDisplayIndex);
+			return cols.Select(col => (ColumnAndIndex)col.Tag).ToList();
+		}
+
+		/// <summary>The robot order importer of the chosen order type.</summary>
+		private VirtualOrderImporter BuildImporter()
+		{
+			if (CurrentOrderType == OrderType.PortfolioUpdate || CurrentOrderType == OrderType.PortfolioUpdateCashAndCarry)
+				return new PortfolioUpdateVoImporter(_context, this);
+			return new VirtualOrderImporter(_context, this);
+		}
+
+		/// <summary>
+		/// The active sent order importer goes on sending its orders as a pending one, and a new
+		/// importer takes its place for the next import.
+		/// </summary>
+		private void AllocateOrderImporter()
+		{
+			if (_activeImporter != null)
+				_pendingImporters.Add(_activeImporter);
+			_activeImporter = new SimpleOrderImporter(_context);
+		}
+
+		/// <summary>Name of an order type in the order type list and in the saved column sets.</summary>
+		private string GetOrderTypeBaseName(OrderType type)
+		{
+			switch (type)
+			{
+				case OrderType.None: return string.Empty;
+				case OrderType.ChildOrder: return Properties.Resources.Order;
+				case OrderType.Directional: return Properties.Resources.Robot;
+				case OrderType.Spread: return Properties.Resources.Spread;
+				case OrderType.StopLoss: return Utils.GetStrategyName(UiStrategy.StopLossStartGain);
+				case OrderType.PortfolioUpdate: return Utils.GetStrategyName(UiStrategy.PortfolioUpdate);
+				case OrderType.SwingTrade: return Utils.GetStrategyName(UiStrategy.SwingTrade);
+				case OrderType.MarketMakerFuture: return Utils.GetStrategyName(UiStrategy.MarketMakerFuture);
+				case OrderType.PortfolioUpdateCashAndCarry: return Utils.GetStrategyName(UiStrategy.PortfolioUpdateCashCarry);
+				default: return type.ToString();
+			}
+		}
+
+		/// <summary>Chooses the order type named (as GetOrderTypeBaseName names it), when the list offers it.</summary>
+		private void SetOrderType(string name)
+		{
+			foreach (DataItem<OrderType> item in cmbOrderType.Items)
+			{
+				if (string.Equals(GetOrderTypeBaseName(item.Value), name, StringComparison.OrdinalIgnoreCase))
+				{
+					CurrentOrderType = item.Value;
+					return;
+				}
+			}
+		}
+
+		/// <summary>Fills the order type list with the types the configuration enables.</summary>
+		private void UpdateCmbOrderType()
+		{
+			cmbOrderType.Items.Clear();
+			foreach (OrderType type in Enum.GetValues(typeof(OrderType)))
+			{
+				if (type != OrderType.None && Config.Application.IsImportOrderTypeEnabled(type))
+					cmbOrderType.Items.Add(new DataItem<OrderType>(type, GetOrderTypeBaseName(type)));
+			}
+		}
+
+		/// <summary>Fills the price rule list of the sent orders; the orders' own prices come first.</summary>
+		private void UpdateCmbPriceType()
+		{
+			cmbPriceType.Items.Clear();
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.Manual, "Repetir preço"));
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.Market, "A mercado"));
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.PercentagemFromLastTrade, "(%) sobre último negócio"));
+			cmbPriceType.Items.Add(new DataItem<PriceType>(PriceType.BestCounterOffer, "Melhor contra oferta"));
+			CurrentPriceType = PriceType.Manual;
+		}
+
+		/// <summary>The last order type used is chosen again, when the list offers it; else the first one.</summary>
+		private void FrmImport_Load(object sender, EventArgs e)
+		{
+			if (!DataItem<OrderType>.SetSelectedItem(cmbOrderType, Config.User.ImportOrderType) && cmbOrderType.Items.Count != 0)
+				cmbOrderType.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// The grid takes the columns of the chosen order type; sent orders (ChildOrder) get their
+		/// importer, which prices the rows as they change.
+		/// </summary>
+		private void cmbOrderType_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			switch (CurrentOrderType)
+			{
+				case OrderType.ChildOrder:
+					if (!(_activeImporter is SimpleOrderImporter))
+						_activeImporter = new SimpleOrderImporter(_context);
+					break;
+				case OrderType.Directional:
+				case OrderType.Cross:
+					EnterDirectionalMode();
+					break;
+				case OrderType.Spread: EnterSpreadMode(); break;
+				case OrderType.Multileg: EnterMultilegMode(); break;
+				case OrderType.StopLoss: EnterStopLossMode(); break;
+				case OrderType.SwingTrade: EnterSwingTradeMode(); break;
+				case OrderType.PortfolioUpdate: EnterPortfolioUpdateMode(); break;
+				case OrderType.PortfolioUpdateCashAndCarry: EnterPortfolioUpdatedCashAndCarryMode(); break;
+				case OrderType.MarketMakerFuture: EnterMarketMakerMode(); break;
+			}
+			UpdateFormTitle();
+			UpdateBtnExecute();
+			UpdateHintText();
+			if (!_selfUpdate.Locked && _loadPreferences)
+				Config.User.ImportOrderType = CurrentOrderType;
+		}
+
+		private void OnRowChanged(object sender, System.Data.DataRowChangeEventArgs e)
+		{
+			UpdateBtnExecute();
+			if (!_selfUpdate.Locked)
+				_simulateImportSignal.Signal();
+		}
+
+		/// <summary>Prices the sent orders of the rows as they would go (their rows take the prices).</summary>
+		private void SimulateImport()
+		{
+			if (CurrentOrderType != OrderType.ChildOrder || !(_activeImporter is SimpleOrderImporter))
+				return;
+			using (_selfUpdate.CreateLock())
+			{
+				_activeImporter.Simulate(this, null);
+			}
+		}
+
+		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
+		}
+
+		private void chkEndTime_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkEndTime, colEndTime, value => Config.User.ImportEndTime = value);
+		}
+
+		private void chkEndDate_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkEndDate, colEndDate, value => Config.User.ImportEndDate = value);
+		}
+
+		private void chkMaxTimeSpan_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkMaxTimeSpan, colMaxTimeSpan, value => Config.User.ImportMaxTimeSpan = value);
+		}
+
+		private void chkOnBehalfOfTrader_CheckedChanged(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkOnBehalfOfTrader, colOnBehalfOfTrader, value => Config.User.ImportOnBehalfOfTrader = value);
+		}
+
+		private void chkRevertTol_Click(object sender, EventArgs e)
+		{
+			OnColumnCheckBoxChanged(chkRevertTol, colRevertTol, value => Config.User.ImportRevertTol = value);
+		}
+
+		/// <summary>
+		/// A column's check box shows or hides the column and the paste hint follows; a change the
+		/// user made (not the form itself) is saved as a preference.
+		/// </summary>
+		private void OnColumnCheckBoxChanged(CheckBox chk, DataGridViewColumn column, Action<bool> savePreference)
+		{
+			column.Visible = chk.Checked;
+			UpdateHintText();
+			if (_selfUpdate.Locked)
+				return;
+			if (_loadPreferences)
+				savePreference(chk.Checked);
+			if (chk.Checked)
+				Log.Trace("FrmImport - User checked {0} checkbox", chk.Text);
+		}
+	}
+}
