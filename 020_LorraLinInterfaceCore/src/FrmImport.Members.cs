@@ -166,6 +166,79 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
+		/// <summary>Rounding of the pasted quantities, saved as the user's choice; fractional quantities need UseFraction.</summary>
+		private void UpdateCmbQtyRoundingType()
+		{
+			cmbQtyRoundingType.Items.Clear();
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.RoundToNearest, "Arredondar (mais próximo)"));
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.RoundUp, "Arredondar para cima"));
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.RoundDown, "Arredondar para baixo"));
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.UseFraction, "Usar fracionário"));
+			if (!DataItem<RoundingOptions>.SetSelectedItem(cmbQtyRoundingType, Config.User.ImportQtyRoundingOption))
+				cmbQtyRoundingType.SelectedIndex = 0;
+		}
+
+		private void cmbQtyRoundingType_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && _loadPreferences && cmbQtyRoundingType.SelectedIndex != -1)
+				Config.User.ImportQtyRoundingOption = DataItem<RoundingOptions>.GetSelectedItem(cmbQtyRoundingType);
+		}
+
+		/// <summary>The rounding choice shows while quantities are pasted.</summary>
+		private void UpdateQtyRoundingVisibility()
+		{
+			QtyRoundingVisible = chkOrderQty0.Checked;
+		}
+
+		/// <summary>The price rule shows for sent orders whose prices are not pasted (a pasted price limit is the price).</summary>
+		private void UpdatePriceVisibility()
+		{
+			PriceControlsVisible = CurrentOrderType == OrderType.ChildOrder && !chkPriceLimit0.Checked;
+			txtPrice.Enabled = CurrentPriceType == PriceType.PercentagemFromLastTrade;
+		}
+
+		private void cmbPriceType_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			UpdatePriceVisibility();
+			_simulateImportSignal.Signal();
+		}
+
+		private void txtPrice_TextChanged(object sender, EventArgs e)
+		{
+			_simulateImportSignal.Signal();
+		}
+
+		/// <summary>Where the portfolio update takes its positions from: the robot's or the site's.</summary>
+		private void UpdateCmbPortfolioSource()
+		{
+			cmbPortfolioSource.Items.Clear();
+			cmbPortfolioSource.Items.Add(new DataItem<PortfolioSource>(PortfolioSource.Robot, Properties.Resources.Robot));
+			cmbPortfolioSource.Items.Add(new DataItem<PortfolioSource>(PortfolioSource.Site, "Site"));
+			CurrentPortfolioSource = Config.User.ImportPortfolioSource;
+		}
+
+		private void cmbPortfolioSource_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && _loadPreferences)
+				Config.User.ImportPortfolioSource = CurrentPortfolioSource;
+		}
+
+		/// <summary>Number format of the pasted text: Portuguese (1.234,56) or English (1,234.56).</summary>
+		private void UpdateCmbLanguage()
+		{
+			cmbLanguage.Items.Clear();
+			cmbLanguage.Items.Add(new DataItem<string>("pt-BR", "Português"));
+			cmbLanguage.Items.Add(new DataItem<string>("en-US", "English"));
+			if (!DataItem<string>.SetSelectedItem(cmbLanguage, Config.User.ImportCultureInfo))
+				cmbLanguage.SelectedIndex = 0;
+		}
+
+		private void cmbLanguage_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && cmbLanguage.SelectedIndex != -1)
+				Config.User.ImportCultureInfo = DataItem<string>.GetSelectedItem(cmbLanguage);
+		}
+
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
 		{
 			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
