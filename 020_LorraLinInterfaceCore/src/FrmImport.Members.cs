@@ -239,6 +239,40 @@ namespace LorraLin.Interface.Core
 				Config.User.ImportCultureInfo = DataItem<string>.GetSelectedItem(cmbLanguage);
 		}
 
+		/// <summary>Loads the orders of a text file (tab-separated lines, as pasted) into the grid.</summary>
+		private void btnOpen_Click(object sender, EventArgs e)
+		{
+			using (var dlg = new OpenFileDialog())
+			{
+				dlg.Filter = "Texto (*.txt;*.csv;*.tsv)|*.txt;*.csv;*.tsv|Todos (*.*)|*.*";
+				if (dlg.ShowDialog(this) != DialogResult.OK)
+					return;
+				Log.Info("FrmImport - Loading orders from file '{0}'", dlg.FileName);
+				PasteDataIntoGrid(System.IO.File.ReadAllText(dlg.FileName), true);
+			}
+		}
+
+		/// <summary>Values of the columns not shown are not imported: they are cleared before the import.</summary>
+		private void EraseInvisibleColumns()
+		{
+			foreach (DataGridViewColumn col in dtg.Columns)
+			{
+				if (col.Visible || string.IsNullOrEmpty(col.DataPropertyName) || !_table.Columns.Contains(col.DataPropertyName))
+					continue;
+				foreach (System.Data.DataRow row in _table.Rows)
+				{
+					if (row.RowState != System.Data.DataRowState.Deleted && row.RowState != System.Data.DataRowState.Detached)
+						row[col.DataPropertyName] = DBNull.Value;
+				}
+			}
+		}
+
+		private void chkInvertSellPerc_CheckedChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && _loadPreferences)
+				Config.User.ImportInvertSellPercentage = chkInvertSellPerc.Checked;
+		}
+
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
 		{
 			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
