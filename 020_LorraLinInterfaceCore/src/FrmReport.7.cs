@@ -51,7 +51,7 @@ namespace LorraLin.Interface.Core
             {
                 foreach (Interface.Core.Orders.IUiOrder item in Interface.Core.Orders.DirOrdDataManager.ExecutionDataSync.Data)
                 {
-                    IOrder modelOrder = (IOrder)item.BrokerOrder;
+                    LorraLin.InterfaceServer.Core.IOrder modelOrder = (LorraLin.InterfaceServer.Core.IOrder)item.BrokerOrder;
                     switch (modelOrder.ReportType)
                     {
                         case ReportType.BiNew:
