@@ -19,7 +19,7 @@ namespace LorraLin.Interface.Core.Orders
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmOrder));
-            this.cmbSymbol = new LorraLin.Interface.Core.Orders.CmbSymbol2();
+            this.cmbSymbol = new LorraLin.Interface.Core.CmbSymbol2();
             this.cmbParentOrder = new System.Windows.Forms.ComboBox();
             this.nudCashQty = new System.Windows.Forms.NumericUpDown();
             this.nudOrderQty = new System.Windows.Forms.NumericUpDown();
@@ -45,7 +45,7 @@ namespace LorraLin.Interface.Core.Orders
             this.tsiBiOrderFields = new System.Windows.Forms.ToolStripMenuItem();
             this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
             this.nudMaxShow = new System.Windows.Forms.NumericUpDown();
-            this.cmbClient = new LorraLin.Interface.Core.Orders.CmbClientAccount();
+            this.cmbClient = new LorraLin.Interface.Core.CmbClientAccount();
             this.pnlMain = new System.Windows.Forms.Panel();
             this.txtPrice = new System.Windows.Forms.TextBox();
             this.dtpExpireDate = new System.Windows.Forms.DateTimePicker();

@@ -1,3 +1,4 @@
+using IOrder = LorraLin.InterfaceServer.Core.IOrder;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,3 +1,5 @@
+using String = System.String;
+using Double = System.Double;
 using LorraLin.ClientServer.Binary;
 using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.ClientServer.EFFix;

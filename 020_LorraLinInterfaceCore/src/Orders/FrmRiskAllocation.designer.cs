@@ -33,7 +33,7 @@ namespace LorraLin.Interface.Core.Orders
             this.errorProvider = new System.Windows.Forms.ErrorProvider(this.components);
             this.tlpTextBoxes = new System.Windows.Forms.TableLayoutPanel();
             this.dtpValidity = new System.Windows.Forms.DateTimePicker();
-            this.cmbAccount = new LorraLin.Interface.Core.Orders.CmbClientAccount();
+            this.cmbAccount = new LorraLin.Interface.Core.CmbClientAccount();
             this.lblAccount = new System.Windows.Forms.Label();
             this.lblCashAmmount = new System.Windows.Forms.Label();
             this.lblCurCashAmmount = new System.Windows.Forms.Label();
