@@ -19,13 +19,13 @@ namespace LorraLin.Interface.Core
 		/// The check box that shows a column: named "chk" + column, with a "0" for the per-leg
 		/// columns, whose one box stands for every leg. Null when the column has none.
 		/// </summary>
-		private CheckBox GetColumnCheckBox(Columns column, int index)
+		internal CheckBox GetColumnCheckBox(Columns column, int index)
 		{
 			string name = "chk" + column;
 			return _allCheckboxes.FirstOrDefault(chk => chk.Name == name || chk.Name == name + "0");
 		}
 
-		private CheckBox GetColumnCheckBox(ColumnAndIndex col)
+		internal CheckBox GetColumnCheckBox(ColumnAndIndex col)
 		{
 			return GetColumnCheckBox(col.Column, col.Index);
 		}

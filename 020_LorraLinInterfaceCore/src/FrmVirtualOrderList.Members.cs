@@ -141,6 +141,18 @@ namespace LorraLin.Interface.Core
 			get { return _voFilter; }
 		}
 
+		/// <summary>First day of the robot orders this tab shows.</summary>
+		internal DateTime MinDate
+		{
+			get { return _voFilter.MinDate; }
+		}
+
+		/// <summary>Last day of the robot orders this tab shows.</summary>
+		internal DateTime MaxDate
+		{
+			get { return _voFilter.MaxDate; }
+		}
+
 		internal DateTimePicker DtpFilterStart
 		{
 			get { return dtpFilterStart; }
