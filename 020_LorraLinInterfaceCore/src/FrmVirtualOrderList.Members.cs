@@ -46,7 +46,11 @@ namespace LorraLin.Interface.Core
 		/// <summary>Separator of the checked items in a checked drop-down's text.</summary>
 		private static readonly char[] FILTER_SEPARATORS = new[] { ';' };
 
-		private static readonly System.Drawing.Color StatusWithMessageBackColor = System.Drawing.Color.LightSalmon;
+		/// <summary>Back colour of a status cell with a message, and of highlighted sent orders.</summary>
+		internal static readonly System.Drawing.Color StatusWithMessageBackColor = System.Drawing.Color.LightSalmon;
+
+		/// <summary>Selection colour of the order grids, blended with the highlight colours.</summary>
+		internal static readonly System.Drawing.Color SelectionBackColor = System.Drawing.Color.FromArgb(103, 179, 255);
 
 		private readonly BoolLock _selfUpdate = new BoolLock();
 		private readonly List<IDisposable> _disposables = new List<IDisposable>();
@@ -187,11 +191,6 @@ namespace LorraLin.Interface.Core
 				PermissionSet permissionSet = _context.Get<PermissionSet>();
 				return permissionSet.Has("Robot.Order.Approve") || permissionSet.Has("Robot.Orders.ApproveOtherUsers");
 			}
-		}
-
-		private System.Drawing.Color SelectionBackColor
-		{
-			get { return dtgVo.DefaultCellStyle.SelectionBackColor; }
 		}
 
 		/// <summary>Readers of the robot order sync take this; rebuilding the sync takes it for writing.</summary>

@@ -381,7 +381,7 @@ namespace LorraLin.Interface.Core.Orders {
 
 		public void SetInfoText(string text) {
 			lblInfo.Text = text;
-			lblInfo.Visible = !String.IsNullOrEmpty(text);
+			lblInfo.Visible = !string.IsNullOrEmpty(text);
 		}
 
 		private void lblInfo_VisibleChanged(object sender, EventArgs e) {
@@ -1918,7 +1918,7 @@ namespace LorraLin.Interface.Core.Orders {
 				 "Trader", Resources.Broker,
 				 FillExecBroker, _filter.Brokers.SetValues);
 
-			var exchangeFc = new CallbackFilterClass<Exchange>(
+			var exchangeFc = new CallbackFilterClass<LorraLin.Fix.Exchange>(
 				 "Exchange", Resources.Exchange,
 				 FillExchange, _filter.Exchanges.SetValues);
 
