@@ -408,7 +408,7 @@ namespace LorraLin.Interface.Core.Orders
 				}
 				else
 				{
-					FrmOrder formNew = new FrmOrder(_context);
+					FrmOrder formNew = new FrmOrder(_context, null);
 					formNew.LoadOrder(order.BrokerOrder);
 					formNew.Show();
 				}
@@ -423,7 +423,7 @@ namespace LorraLin.Interface.Core.Orders
 			UiOrder uiOrder = new UiOrder(newOrder);
 			uiOrder.BrokerOrder.OrderID = null;
 
-			FrmOrder formNew = new FrmOrder(_context);
+			FrmOrder formNew = new FrmOrder(_context, null);
 			formNew.ImportOrder(newOrder);
 			formNew.NewOrder();
 			formNew.Show();
@@ -487,7 +487,7 @@ namespace LorraLin.Interface.Core.Orders
 			var biOrderControl = _context.Get<BiOrderControl>();
 
 			UiBiOrder order = (UiBiOrder)dataGrid.SelectedRows[0].DataBoundItem;
-			biOrderControl.ShowBiOrderDetails(order);
+			biOrderControl.ShowBiOrderDetails(order, false);
 		}
 
 		public void AcceptNewSelected()
