@@ -389,7 +389,7 @@ namespace LorraLin.Interface.Core.Orders
                         Resources.BiOrderWillBeCancelledAfterChildOrders,
                         cancellableOrders.Select( o => "#" + o.OrderID ).PrintEnumerable( "; " )
                         ) );
-                    cancelCheck.AddAfterChildOrdersCancelledCallback( CancelCallback, cancellableOrders, reason );
+                    cancelCheck.AddAfterChildOrdersCancelledCallback( CancelCallback, new object[] { cancellableOrders, reason } );
                 }
                 else
                 {
