@@ -1,6 +1,7 @@
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Interface.Core.Robot.Strategy;
 using LorraLin.Logging;
@@ -11,6 +12,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using IxnoZa.Structures;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

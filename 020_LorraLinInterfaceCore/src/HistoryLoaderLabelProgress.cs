@@ -1,4 +1,3 @@
-using System;
 using System.Threading;
 using System.Windows.Forms;
 using IxnoZa.Structures;
@@ -6,65 +5,72 @@ using IxnoZa.Structures;
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// Shows on a label of the robot order list how far the history of robot orders has come: the
-	/// robot orders and executions received, or the text HistoryManager forces (the days still
-	/// pending, all received). The receivers call it from their threads; the label is written on
-	/// its own.
+	/// Shows on Label how far a history request went: the orders and executions received so
+	/// far, or ForceText while one is set. Fed from the connection's thread; the label is
+	/// written on its UI thread.
 	/// </summary>
 	internal class HistoryLoaderLabelProgress
 	{
-		private int _numVos;
-		private int _numVes;
-		private string _forceText;
+		private int _orders;
+		private int _executions;
+		private volatile string _forceText;
 
 		public Label Label { get; set; }
 
+		/// <summary>
+		/// A text shown instead of the counts; null starts counting again from zero.
+		/// </summary>
 		public string ForceText
 		{
 			get { return _forceText; }
 			set
 			{
 				_forceText = value;
+				if (value == null)
+				{
+					Interlocked.Exchange(ref _orders, 0);
+					Interlocked.Exchange(ref _executions, 0);
+					return;
+				}
 				UpdateLabel();
 			}
 		}
 
 		public void ReceivedVo(VirtualOrder vo)
 		{
-			Interlocked.Increment(ref _numVos);
+			Interlocked.Increment(ref _orders);
 			UpdateLabel();
 		}
 
 		public void ReceivedVe(VirtualExecReport ve)
 		{
-			Interlocked.Increment(ref _numVes);
+			Interlocked.Increment(ref _executions);
 			UpdateLabel();
 		}
 
 		public void Hide()
 		{
-			RunOnLabel(label => label.Visible = false);
+			Invoke(delegate { Label.Visible = false; });
 		}
 
 		private void UpdateLabel()
 		{
-			string text = _forceText ?? string.Format("{0}: {1} {2}, {3} execuções", Properties.Resources.Received, _numVos, Properties.Resources.Orders, _numVes);
-			RunOnLabel(label =>
+			Invoke(delegate
 			{
-				label.Text = text;
-				label.Visible = true;
+				Label.Text = _forceText ?? string.Format("Recebidas {0} ordens e {1} execuções...", _orders, _executions);
+				Label.Visible = true;
 			});
 		}
 
-		private void RunOnLabel(Action<Label> action)
+		private void Invoke(MethodInvoker action)
 		{
-			Label label = Label;
+			var label = Label;
 			if (label == null || label.IsDisposed)
 				return;
-			if (label.InvokeRequired)
-				label.BeginInvoke(action, label);
+			if (!label.IsHandleCreated || !label.InvokeRequired)
+				action();
 			else
-				action(label);
+				label.BeginInvoke(action);
 		}
 	}
 }
