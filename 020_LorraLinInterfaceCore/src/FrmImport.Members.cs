@@ -19,13 +19,13 @@ namespace LorraLin.Interface.Core
 		/// The check box that shows a column: named "chk" + column, with a "0" for the per-leg
 		/// columns, whose one box stands for every leg. Null when the column has none.
 		/// </summary>
-		private CheckBox GetColumnCheckBox(Columns column, int index)
+		internal CheckBox GetColumnCheckBox(Columns column, int index)
 		{
 			string name = "chk" + column;
 			return _allCheckboxes.FirstOrDefault(chk => chk.Name == name || chk.Name == name + "0");
 		}
 
-		private CheckBox GetColumnCheckBox(ColumnAndIndex col)
+		internal CheckBox GetColumnCheckBox(ColumnAndIndex col)
 		{
 			return GetColumnCheckBox(col.Column, col.Index);
 		}
@@ -164,6 +164,113 @@ namespace LorraLin.Interface.Core
 			{
 				_activeImporter.Simulate(this, null);
 			}
+		}
+
+		/// <summary>Rounding of the pasted quantities, saved as the user's choice; fractional quantities need UseFraction.</summary>
+		private void UpdateCmbQtyRoundingType()
+		{
+			cmbQtyRoundingType.Items.Clear();
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.RoundToNearest, "Arredondar (mais próximo)"));
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.RoundUp, "Arredondar para cima"));
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.RoundDown, "Arredondar para baixo"));
+			cmbQtyRoundingType.Items.Add(new DataItem<RoundingOptions>(RoundingOptions.UseFraction, "Usar fracionário"));
+			if (!DataItem<RoundingOptions>.SetSelectedItem(cmbQtyRoundingType, Config.User.ImportQtyRoundingOption))
+				cmbQtyRoundingType.SelectedIndex = 0;
+		}
+
+		private void cmbQtyRoundingType_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && _loadPreferences && cmbQtyRoundingType.SelectedIndex != -1)
+				Config.User.ImportQtyRoundingOption = DataItem<RoundingOptions>.GetSelectedItem(cmbQtyRoundingType);
+		}
+
+		/// <summary>The rounding choice shows while quantities are pasted.</summary>
+		private void UpdateQtyRoundingVisibility()
+		{
+			QtyRoundingVisible = chkOrderQty0.Checked;
+		}
+
+		/// <summary>The price rule shows for sent orders whose prices are not pasted (a pasted price limit is the price).</summary>
+		private void UpdatePriceVisibility()
+		{
+			PriceControlsVisible = CurrentOrderType == OrderType.ChildOrder && !chkPriceLimit0.Checked;
+			txtPrice.Enabled = CurrentPriceType == PriceType.PercentagemFromLastTrade;
+		}
+
+		private void cmbPriceType_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			UpdatePriceVisibility();
+			_simulateImportSignal.Signal();
+		}
+
+		private void txtPrice_TextChanged(object sender, EventArgs e)
+		{
+			_simulateImportSignal.Signal();
+		}
+
+		/// <summary>Where the portfolio update takes its positions from: the robot's or the site's.</summary>
+		private void UpdateCmbPortfolioSource()
+		{
+			cmbPortfolioSource.Items.Clear();
+			cmbPortfolioSource.Items.Add(new DataItem<PortfolioSource>(PortfolioSource.Robot, Properties.Resources.Robot));
+			cmbPortfolioSource.Items.Add(new DataItem<PortfolioSource>(PortfolioSource.Site, "Site"));
+			CurrentPortfolioSource = Config.User.ImportPortfolioSource;
+		}
+
+		private void cmbPortfolioSource_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && _loadPreferences)
+				Config.User.ImportPortfolioSource = CurrentPortfolioSource;
+		}
+
+		/// <summary>Number format of the pasted text: Portuguese (1.234,56) or English (1,234.56).</summary>
+		private void UpdateCmbLanguage()
+		{
+			cmbLanguage.Items.Clear();
+			cmbLanguage.Items.Add(new DataItem<string>("pt-BR", "Português"));
+			cmbLanguage.Items.Add(new DataItem<string>("en-US", "English"));
+			if (!DataItem<string>.SetSelectedItem(cmbLanguage, Config.User.ImportCultureInfo))
+				cmbLanguage.SelectedIndex = 0;
+		}
+
+		private void cmbLanguage_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && cmbLanguage.SelectedIndex != -1)
+				Config.User.ImportCultureInfo = DataItem<string>.GetSelectedItem(cmbLanguage);
+		}
+
+		/// <summary>Loads the orders of a text file (tab-separated lines, as pasted) into the grid.</summary>
+		private void btnOpen_Click(object sender, EventArgs e)
+		{
+			using (var dlg = new OpenFileDialog())
+			{
+				dlg.Filter = "Texto (*.txt;*.csv;*.tsv)|*.txt;*.csv;*.tsv|Todos (*.*)|*.*";
+				if (dlg.ShowDialog(this) != DialogResult.OK)
+					return;
+				Log.Info("FrmImport - Loading orders from file '{0}'", dlg.FileName);
+				PasteDataIntoGrid(System.IO.File.ReadAllText(dlg.FileName), true);
+			}
+		}
+
+		/// <summary>Values of the columns not shown are not imported: they are cleared before the import.</summary>
+		private void EraseInvisibleColumns()
+		{
+			foreach (DataGridViewColumn col in dtg.Columns)
+			{
+				if (col.Visible || string.IsNullOrEmpty(col.DataPropertyName) || !_table.Columns.Contains(col.DataPropertyName))
+					continue;
+				foreach (System.Data.DataRow row in _table.Rows)
+				{
+					if (row.RowState != System.Data.DataRowState.Deleted && row.RowState != System.Data.DataRowState.Detached)
+						row[col.DataPropertyName] = DBNull.Value;
+				}
+			}
+		}
+
+		private void chkInvertSellPerc_CheckedChanged(object sender, EventArgs e)
+		{
+			if (!_selfUpdate.Locked && _loadPreferences)
+				Config.User.ImportInvertSellPercentage = chkInvertSellPerc.Checked;
 		}
 
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
