@@ -6,13 +6,13 @@ using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core {
   public partial class OrderFormUtils {
