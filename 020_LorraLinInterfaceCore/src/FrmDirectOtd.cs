@@ -12,7 +12,6 @@ using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Orders;
-using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

@@ -12,7 +12,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using IxnoZa.Structures;
-using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core
 {

@@ -4,7 +4,6 @@ using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using System.Collections.Generic;
-using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core.Robot.Strategy
 {
