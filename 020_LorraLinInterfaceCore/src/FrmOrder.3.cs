@@ -31,12 +31,12 @@ namespace LorraLin.Interface.Core
         {
             if (_frmCashCarry == null)
             {
-                _frmCashCarry = new Strategies.FrmCashCarry(_context);
+                _frmCashCarry = new FrmCashCarry(_context);
                 _frmCashCarry.ParentFrmOrder = this;
                 EmbedForm(_frmCashCarry);
                 if (_editType == EditTypes.Creating)
                 {
-                    _frmCashCarry.NewVirtualOrder();
+                    ((IOrderForm)_frmCashCarry).NewVirtualOrder();
                 }
             }
             if (_activeOrderForm != null)
@@ -128,12 +128,12 @@ namespace LorraLin.Interface.Core
         {
             if (_frmIntradayAvg == null)
             {
-                _frmIntradayAvg = new Strategies.FrmIntradayAvg(_context);
+                _frmIntradayAvg = new FrmIntradayAvg(_context);
                 _frmIntradayAvg.ParentFrmOrder = this;
                 EmbedForm(_frmIntradayAvg);
                 if (_editType == EditTypes.Creating)
                 {
-                    _frmIntradayAvg.NewVirtualOrder();
+                    ((IOrderForm)_frmIntradayAvg).NewVirtualOrder();
                 }
             }
             if (_activeOrderForm != null)
@@ -151,12 +151,12 @@ namespace LorraLin.Interface.Core
         {
             if (_frmConditionOrders == null)
             {
-                _frmConditionOrders = new Strategies.FrmConditionOrders(_context);
+                _frmConditionOrders = new FrmConditionOrders(_context);
                 _frmConditionOrders.ParentFrmOrder = this;
                 EmbedForm(_frmConditionOrders);
                 if (_editType == EditTypes.Creating)
                 {
-                    _frmConditionOrders.NewVirtualOrder();
+                    ((IOrderForm)_frmConditionOrders).NewVirtualOrder();
                 }
             }
             if (_activeOrderForm != null)
@@ -174,12 +174,12 @@ namespace LorraLin.Interface.Core
         {
             if (_frmMarketMaker == null)
             {
-                _frmMarketMaker = new Strategies.FrmMarketMaker(_context);
+                _frmMarketMaker = new FrmMarketMaker(_context);
                 _frmMarketMaker.ParentFrmOrder = this;
                 EmbedForm(_frmMarketMaker);
                 if (_editType == EditTypes.Creating)
                 {
-                    _frmMarketMaker.NewVirtualOrder();
+                    ((IOrderForm)_frmMarketMaker).NewVirtualOrder();
                 }
             }
             if (_activeOrderForm != null)
@@ -197,12 +197,12 @@ namespace LorraLin.Interface.Core
         {
             if (_frmLinearGradient == null)
             {
-                _frmLinearGradient = new Strategies.FrmLinearGradient(_context);
+                _frmLinearGradient = new FrmLinearGradient(_context);
                 _frmLinearGradient.ParentFrmOrder = this;
                 EmbedForm(_frmLinearGradient);
                 if (_editType == EditTypes.Creating)
                 {
-                    _frmLinearGradient.NewVirtualOrder();
+                    ((IOrderForm)_frmLinearGradient).NewVirtualOrder();
                 }
             }
             if (_activeOrderForm != null)
@@ -220,12 +220,12 @@ namespace LorraLin.Interface.Core
         {
             if (_frmSymbolIndexer == null)
             {
-                _frmSymbolIndexer = new Strategies.FrmSymbolIndexer(_context);
+                _frmSymbolIndexer = new FrmSymbolIndexer(_context);
                 _frmSymbolIndexer.ParentFrmOrder = this;
                 EmbedForm(_frmSymbolIndexer);
                 if (_editType == EditTypes.Creating)
                 {
-                    _frmSymbolIndexer.NewVirtualOrder();
+                    ((IOrderForm)_frmSymbolIndexer).NewVirtualOrder();
                 }
             }
             if (_activeOrderForm != null)
@@ -243,7 +243,7 @@ namespace LorraLin.Interface.Core
         {
             if (_frmDirectOtd == null)
             {
-                _frmDirectOtd = new Strategies.FrmDirectOtd(_context);
+                _frmDirectOtd = new FrmDirectOtd(_context);
                 OrderFormCreated(_frmDirectOtd);
             }
             OrderFormShown(_frmDirectOtd);
@@ -253,7 +253,7 @@ namespace LorraLin.Interface.Core
         {
             if (_frmPortfolioUpdate == null)
             {
-                _frmPortfolioUpdate = new Strategies.FrmPortfolioUpdate(_context);
+                _frmPortfolioUpdate = new FrmPortfolioUpdate(_context);
                 OrderFormCreated(_frmPortfolioUpdate);
             }
             OrderFormShown(_frmPortfolioUpdate);
@@ -263,7 +263,7 @@ namespace LorraLin.Interface.Core
         {
             if (_frmSwingTrade == null)
             {
-                _frmSwingTrade = new Strategies.FrmSwingTrade(_context);
+                _frmSwingTrade = new FrmSwingTrade(_context);
                 OrderFormCreated(_frmSwingTrade);
             }
             OrderFormShown(_frmSwingTrade);
@@ -273,7 +273,7 @@ namespace LorraLin.Interface.Core
         {
             if (_frmExpDI1Multileg == null)
             {
-                _frmExpDI1Multileg = new Strategies.FrmExpDI1Multileg(_context);
+                _frmExpDI1Multileg = new FrmExpDI1Multileg(_context);
                 OrderFormCreated(_frmExpDI1Multileg);
             }
             OrderFormShown(_frmExpDI1Multileg);

@@ -681,7 +681,7 @@ namespace LorraLin.Interface.Core
         /// <summary>
         /// Verifies if the control is visible. It is the same as calling "control.Visible", but includes parent visibility
         /// </summary>
-        public static bool IsVisible(Control control)
+        public static bool IsVisible(this Control control)
         {
             // Reads the non-public GetState through reflection. When the runtime type has no such
             // method, Visible is used instead.
