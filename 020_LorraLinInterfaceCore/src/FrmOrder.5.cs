@@ -17,6 +17,7 @@ using LorraLin.Common;
 using LorraLin.Interface.Core.UiForms.Strategies;
 using LorraLin.Logging;
 using LorraLin.Common.UI;
+using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core
 {

@@ -150,7 +150,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
 
     private void ValidateSymbols(System.ComponentModel.CancelEventArgs e)
     {
-      using (MultilevelStopwatch.StartGuardian(this.Utils.Stopwatch, "FrmSpreadMaker.ValidateSymbols()"))
+      using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch, "FrmSpreadMaker.ValidateSymbols()"))
       {
         // Empty symbols are shown as a bracketed placeholder in the error messages.
         string str1 = this.cmbBuySymbol.Text;
@@ -282,7 +282,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
     /// </summary>
     private void FrmSpreadMarket_Shown(object sender, EventArgs e)
     {
-      using (MultilevelStopwatch.StartGuardian(this.Utils.Stopwatch, "FrmSpreadMaker.FrmSpreadMaker_Shown()"))
+      using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch, "FrmSpreadMaker.FrmSpreadMaker_Shown()"))
       {
         this._utils.ScheduleUpdateClientAccounts();
         this.UpdateBuySymbols();
@@ -330,7 +330,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
         throw new NullReferenceException("FrmSpreadMaker._utils is not assigned.");
       if (cmbSymbol == null)
         throw new NullReferenceException("FrmSpreadMaker: cmbSymbol is not assigned.");
-      using (MultilevelStopwatch.StartGuardian(this.Utils.Stopwatch, "FrmSpreadMaker.UpdateWorkDaysControls()"))
+      using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch, "FrmSpreadMaker.UpdateWorkDaysControls()"))
       {
         bool workDaysDependant = Utils.IsWorkDaysDependant(this.DataManager.GetSymbolType(cmbSymbol.Text.Trim()));
         // Work-day controls are shown only for work-day dependent symbols in MarketMakerFuture.
@@ -353,7 +353,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
       if (string.IsNullOrEmpty(optSymbol) || string.IsNullOrEmpty(undSymbol))
         return (OptionsCalculator) null;
       OptionsCalculator calculator;
-      using (MultilevelStopwatch.StartGuardian(this.Utils.Stopwatch, "FrmSpreadMarket.GetOptionsCalculator()"))
+      using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch, "FrmSpreadMarket.GetOptionsCalculator()"))
       {
         calculator = new OptionsCalculator();
         calculator.OptionSymbol = optSymbol;
@@ -398,14 +398,14 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
             if (!useLastPrice)
             {
               calculator.OptionPrice = this.GetBuyPrice(strategyValue1);
-              calculator.StockPrice = this.Utils.GetPrice(strategyValue2, optionside);
+              calculator.StockPrice = Utils.GetPrice(strategyValue2, optionside);
               undSide = optionside;
               calculator.StockSide = undSide;
             }
             else
             {
-              calculator.OptionPrice = this.Utils.GetLastPrice(strategyValue1);
-              calculator.StockPrice = this.Utils.GetLastPrice(strategyValue2);
+              calculator.OptionPrice = Utils.GetLastPrice(strategyValue1);
+              calculator.StockPrice = Utils.GetLastPrice(strategyValue2);
               undSide = IxnoZa.Structures.OrderSide.Invalid;
               calculator.StockSide = undSide;
             }
@@ -425,14 +425,14 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
             if (!useLastPrice)
             {
               calculator.OptionPrice = this.GetSellPrice(strategyValue1);
-              calculator.StockPrice = this.Utils.GetPrice(strategyValue2, optionside);
+              calculator.StockPrice = Utils.GetPrice(strategyValue2, optionside);
               undSide = optionside;
               calculator.StockSide = undSide;
             }
             else
             {
-              calculator.OptionPrice = this.Utils.GetLastPrice(strategyValue1);
-              calculator.StockPrice = this.Utils.GetLastPrice(strategyValue2);
+              calculator.OptionPrice = Utils.GetLastPrice(strategyValue1);
+              calculator.StockPrice = Utils.GetLastPrice(strategyValue2);
               undSide = IxnoZa.Structures.OrderSide.Invalid;
               calculator.StockSide = undSide;
             }
