@@ -75,7 +75,7 @@ namespace LorraLin.Interface.Core
 		/// <summary>
 		/// Undisclosed and any unknown value come back unchanged.
 		/// </summary>
-		public static OrderSide Inv(OrderSide side)
+		public static OrderSide Inv(this OrderSide side)
 		{
 			switch (side)
 			{

@@ -574,7 +574,7 @@ namespace LorraLin.Interface.Core {
 		}
 
 		/// <summary>Isto nao eh eficiente, mas eh altamente reutilizavel</summary>
-		public static IQuickOrderNode FindById(int id, IQuickOrderNode node) {
+		public static IQuickOrderNode FindById(this int id, IQuickOrderNode node) {
 			// Depth-first, checking the parent before its children, so the first match in that
 			// order wins. Recursion depth equals the tree depth.
 			if (node.Id == id) return node;

@@ -50,10 +50,10 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 			{
 				var vo = this.VirtualOrder;
 				if (vo == null)
-					return Strategy.Comparer.Unknown;
+					return Comparer.Unknown;
 				if (vo.InvertOnInterface)
-					return Strategy.Comparer.More;
-				return Strategy.Comparer.Less;
+					return Comparer.More;
+				return Comparer.Less;
 			}
 		}
 
