@@ -347,7 +347,27 @@ namespace LorraLin.Interface.Core
         {
             base.OnTextUpdate(e);
 
+            // Typed text marks the symbol as the user's; clearing it does not.
+            _changedByUser = !string.IsNullOrEmpty(Text);
             UpdateFilteredSecurities(true);
+        }
+
+        bool _changedByUser;
+
+        /// <summary>
+        /// True once the user typed or picked the symbol; text set by code (SetText with false)
+        /// is not, so code may fill the box until the user changes it.
+        /// </summary>
+        public bool ChangedByUser
+        {
+            get { return _changedByUser; }
+            set { _changedByUser = value; }
+        }
+
+        public void SetText(string text, bool changedByUser)
+        {
+            Text = text;
+            _changedByUser = changedByUser;
         }
 
         protected override void OnGotFocus(EventArgs e)
