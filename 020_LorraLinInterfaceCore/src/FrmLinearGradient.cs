@@ -178,7 +178,7 @@ namespace LorraLin.Interface.Core
                 vo = new IxnoZa.Structures.VirtualOrder();
             }
 
-            vo.TargetStrategy = UiStrategy.LinearGradient.ToNative();
+            vo.TargetStrategy = Utils.FromUiStrategy(UiStrategy.LinearGradient);
             vo.OrderSide = ParentFrmOrder.OrderSide;
             vo.Symbols.Clear();
             vo.Symbols.Add(cmbSymbol.Text.Trim());

@@ -765,7 +765,7 @@ namespace LorraLin.Interface.Core
 
 					// Loads the directional form so that _activeOrderForm is not null for the rest
 					// of the import.
-					if (strategy == UiStrategy.Unknown)
+					if (strategy == UiStrategy.None)
 					{
 						//Clique duplo em ordem rascunho inválida ou sem Estratégia setada.
 						LoadDefaultFrm();

@@ -765,7 +765,7 @@ namespace LorraLin.Interface.Core
             if (strat == lastStrat)
                 return true;
 
-            if (_lastStrategy != UiStrategy.NoStrategy)
+            if (_lastStrategy != UiStrategy.None)
             {
                 Log.Info("Changing FrmOrder Strategy from {0} to {1}", _lastStrategy, strat);
             }
@@ -820,7 +820,7 @@ namespace LorraLin.Interface.Core
 
             string stratStr;
 
-            if (lastStrat != UiStrategy.NoStrategy)
+            if (lastStrat != UiStrategy.None)
             {
                 stratStr = Utils.GetStrategyName(lastStrat);
             }

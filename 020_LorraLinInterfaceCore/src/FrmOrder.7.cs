@@ -825,7 +825,7 @@ namespace LorraLin.Interface.Core
 		private void UpdateUcWarningGroup()
 		{
 			var strat = Utils.Normalize(Strategy);
-			if (strat != UiStrategy.Unknown)
+			if (strat != UiStrategy.None)
 			{
 				ucWarning.SetGroup(strat.ToString(), Utils.GetStrategyName(strat));
 			}

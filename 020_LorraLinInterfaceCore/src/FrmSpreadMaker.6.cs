@@ -500,10 +500,10 @@ namespace LorraLin.Interface.Core
 					{
 						if ( sb.Length != 0 ) 
 							sb.Append( ", " );
-						if ( strat.IsSpreadOrMultileg() )
-							sb.Append( strat.GetSpreadMethodName() );
+						if ( Utils.IsSpreadOrMultileg( strat ) )
+							sb.Append( Utils.GetSpreadMethodName( strat ) );
 						else
-							sb.Append( strat.GetStrategyName() );
+							sb.Append( Utils.GetStrategyName( strat ) );
 					}
 				    sb.Append( Environment.NewLine + Environment.NewLine );
 				    // Method is placeholder {8}, so it prints first although it is passed last.

@@ -500,7 +500,7 @@ namespace LorraLin.Interface.Core
             {
                 case UiStrategy.VolumePartic:
                 case UiStrategy.ClosePriceParticipation:
-                case UiStrategy.VWAP:
+                case UiStrategy.Vwap:
                 case UiStrategy.POV:
                 case UiStrategy.ParticipateOption:
                     {

@@ -382,7 +382,7 @@ namespace LorraLin.Interface.Core
 			if (secs.Any(s => s != DataManager.DefaultSecurity))
 				secs = secs.Where(s => s != DataManager.DefaultSecurity);
 
-			UiStrategy strategy = _parentFrmOrder != null ? _parentFrmOrder.Strategy : UiStrategy.Normal;
+			UiStrategy strategy = _parentFrmOrder != null ? _parentFrmOrder.Strategy : UiStrategy.None;
 			RobotProperties robot = GetRobotConfiguredTimes(_parentFrmOrder);
 			GetStartEndTimes(secs, strategy, intersection, ForceHasBvsp, ForceHasBmf, robot, out startTime, out endTime, out safeEndTime, out safeEndTimeSrc, out safeStartTime, out safeStartTimeSrc);
 		}

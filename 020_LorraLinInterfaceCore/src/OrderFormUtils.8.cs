@@ -499,7 +499,7 @@ namespace LorraLin.Interface.Core
             TimeSpan resendStartTime = ParentFrmOrder.ResendStartOfTradingDayTime;
             TimeSpan resendEndTime = ParentFrmOrder.ResendEndOfTradingDayTime;
 
-            UiStrategy uiStrategy = (_parentFrmOrder != null ? _parentFrmOrder.Strategy : UiStrategy.Unknown);
+            UiStrategy uiStrategy = (_parentFrmOrder != null ? _parentFrmOrder.Strategy : UiStrategy.None);
             bool isCapCloseEnabled = (uiStrategy == UiStrategy.CashCarryOnClose);
 
             //Update times. 
