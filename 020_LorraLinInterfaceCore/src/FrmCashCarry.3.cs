@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using LorraLin.ClientServer.Binary;
 using LorraLin.Common;
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;

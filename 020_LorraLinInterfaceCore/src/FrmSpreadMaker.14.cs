@@ -6,7 +6,6 @@ using LorraLin.Common.UI;
 using Structures = IxnoZa.Structures;
 using OrderSide = IxnoZa.Structures.OrderSide;
 using System.Drawing;
-using LorraLin.ClientServer.Binary;
 using LorraLin.Common;
 using LorraLin.Interface.Core.Properties;
 

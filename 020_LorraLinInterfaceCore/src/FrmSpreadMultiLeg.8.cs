@@ -11,7 +11,6 @@ using WELTERIX.Common.Util;
 using Telerik.WinControls.UI;
 using LorraLin.Logging;
 using LorraLin.Interface.Core.Properties;
-using LorraLin.ClientServer.Binary;
 using LorraLin.App;
 using IxnoZa.Structures;
 
