@@ -7,7 +7,7 @@ namespace LorraLin.Interface.Core
 	/// order type, the DataPropertyNames of the visible columns, and the name shown for it. Two
 	/// selections with the same name are the same one.
 	/// </summary>
-	internal class ImportedColumns
+	public class ImportedColumns
 	{
 		public FrmImport.OrderType CurrentOrderType;
 		public string Name;
