@@ -1,3 +1,4 @@
+using HandlInst = LorraLin.Fix.HandlInst;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using HandlInst = IxnoZa.Structures.HandlInst;
 using IOrder = LorraLin.InterfaceServer.Core.IOrder;
 using System;
 using System.Collections.Generic;
