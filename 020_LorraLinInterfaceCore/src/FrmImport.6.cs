@@ -1,3 +1,4 @@
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using System;
 using System.Collections.Generic;
 using System.Data;

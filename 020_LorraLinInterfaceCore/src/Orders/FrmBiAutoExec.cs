@@ -28,7 +28,7 @@ namespace LorraLin.Interface.Core.Orders {
         private VoQuickOrderNode _loadedQuickOrder = null; // last loaded into preview form
         private VirtualOrder _originalPreviewVo = null; // last loaded into preview form
         protected Validator _errorValidator = null;
-        FrmOrder _previewFrmOrder = null;
+        LorraLin.Interface.Core.FrmOrder _previewFrmOrder = null;
         protected OrderFormUtils _utils;
         List<BiFilterExecutor> _biExecutors = new List<BiFilterExecutor>();
         bool _changesApplied = false;

@@ -1,3 +1,4 @@
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using HandlInst = LorraLin.Fix.HandlInst;
 using System;
 using System.Collections.Generic;
