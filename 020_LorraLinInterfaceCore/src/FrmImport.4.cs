@@ -474,7 +474,7 @@ namespace LorraLin.Interface.Core
         {
             Log.Info(Resources.WarningShown + " - FrmImport - '" + text + "'");
             // Modal and owned by this form, with the main window title as caption.
-            MessageBox.Show(this, text, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            System.Windows.Forms.MessageBox.Show(this, text, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
 
         protected virtual void ClearWarning()
