@@ -110,9 +110,32 @@ namespace LorraLin.Interface.Core
 			CurrentPriceType = PriceType.Manual;
 		}
 
+		/// <summary>Set when the opener chose the order type; otherwise the window opens in the last one used.</summary>
+		private bool _orderTypeChosen;
+
+		/// <summary>Opens the window in this order type (the basket import menu's choice).</summary>
+		public void SetCurrentOrderType(OrderType type)
+		{
+			CurrentOrderType = type;
+			_orderTypeChosen = true;
+		}
+
+		/// <summary>Name of an order type as the order type list shows it (a renamed type shows its new name).</summary>
+		public string GetOrderTypeName(OrderType type)
+		{
+			foreach (DataItem<OrderType> item in cmbOrderType.Items)
+			{
+				if (item.Value == type)
+					return item.Description;
+			}
+			return GetOrderTypeBaseName(type);
+		}
+
 		/// <summary>The last order type used is chosen again, when the list offers it; else the first one.</summary>
 		private void FrmImport_Load(object sender, EventArgs e)
 		{
+			if (_orderTypeChosen)
+				return;
 			if (!DataItem<OrderType>.SetSelectedItem(cmbOrderType, Config.User.ImportOrderType) && cmbOrderType.Items.Count != 0)
 				cmbOrderType.SelectedIndex = 0;
 		}
