@@ -157,6 +157,49 @@ namespace LorraLin.Interface.Core
 			get { return _voFilter.MaxDate; }
 		}
 
+		internal RealOrderFilter RoFilter
+		{
+			get { return _roFilter; }
+		}
+
+		internal DataGridView VoDtg
+		{
+			get { return dtgVo; }
+		}
+
+		internal DataGridView RoDtg
+		{
+			get { return dtgRo; }
+		}
+
+		/// <summary>
+		/// A duplicated tab starts as the tab it copies: the same robot order and sent order
+		/// filters, and the same columns (shown, order, width) in both grids.
+		/// </summary>
+		internal void CopyFrmParameters(VirtualOrderFilter voFilter, RealOrderFilter roFilter, DataGridView voDtg, DataGridView roDtg)
+		{
+			_voFilter.CopyFrom(voFilter);
+			_roFilter.CopyFrom(roFilter);
+			CopyColumns(voDtg, dtgVo);
+			CopyColumns(roDtg, dtgRo);
+			UpdateUiFromData();
+			UpdateFilterCaption();
+			RefreshVoList();
+		}
+
+		private static void CopyColumns(DataGridView source, DataGridView target)
+		{
+			foreach (DataGridViewColumn sourceCol in source.Columns)
+			{
+				DataGridViewColumn col = target.Columns[sourceCol.Name];
+				if (col == null)
+					continue;
+				col.Visible = sourceCol.Visible;
+				col.Width = sourceCol.Width;
+				col.DisplayIndex = sourceCol.DisplayIndex;
+			}
+		}
+
 		internal DateTimePicker DtpFilterStart
 		{
 			get { return dtpFilterStart; }

@@ -35,6 +35,22 @@ namespace LorraLin.Interface.Core
 
 		public bool ShowZeroQtyItems { get; set; }
 
+		/// <summary>Takes every criterion of the other filter (a duplicated tab).</summary>
+		public void CopyFrom(RealOrderFilter other)
+		{
+			_validVirtualOrderIds = other._validVirtualOrderIds == null ? null : new HashSet<long>(other._validVirtualOrderIds);
+			_validStatus = other._validStatus == null ? null : new HashSet<RealOrderStatus>(other._validStatus);
+			ShowZeroQtyItems = other.ShowZeroQtyItems;
+			if (other._validVirtualOrderIdAndSymbol.IsSetAll)
+				_validVirtualOrderIdAndSymbol.SetAll();
+			else
+			{
+				_validVirtualOrderIdAndSymbol.Clear();
+				foreach (var idAndSymbol in other._validVirtualOrderIdAndSymbol.Values)
+					_validVirtualOrderIdAndSymbol.Set(idAndSymbol);
+			}
+		}
+
 		public void NotifyFilterUpdated()
 		{
 		}

@@ -86,6 +86,52 @@ namespace LorraLin.Interface.Core
 			get { return _acceptedEnteringFirmNames; }
 		}
 
+		/// <summary>Takes every criterion of the other filter (a duplicated tab).</summary>
+		public void CopyFrom(VirtualOrderFilter other)
+		{
+			using (Safe.LockMulti(_syncRoot, other._syncRoot))
+			{
+				MinDate = other.MinDate;
+				MaxDate = other.MaxDate;
+				ShowShortLeg = other.ShowShortLeg;
+				ShowNonShortLeg = other.ShowNonShortLeg;
+				ShowPush = other.ShowPush;
+				ShowNonPush = other.ShowNonPush;
+				AutoFilter = other.AutoFilter;
+				CopySet(other.HiddenIds, HiddenIds);
+				CopySet(other.AcceptedSymbols, AcceptedSymbols);
+				CopySet(other.AcceptedTraderIds, AcceptedTraderIds);
+				CopySet(other.AcceptedBvspAccounts, AcceptedBvspAccounts);
+				CopySet(other.AcceptedBmfAccounts, AcceptedBmfAccounts);
+				CopySet(other.AcceptedUserTexts, AcceptedUserTexts);
+				if (other._underlyingSymbols.IsSetAll)
+					_underlyingSymbols.SetAll();
+				else
+				{
+					_underlyingSymbols.Clear();
+					foreach (string symbol in other._underlyingSymbols.Values)
+						_underlyingSymbols.Set(symbol);
+				}
+				_acceptedSides = Clone(other._acceptedSides);
+				_acceptedStatus = Clone(other._acceptedStatus);
+				_acceptedStrategies = Clone(other._acceptedStrategies);
+				_acceptedRobotIds = Clone(other._acceptedRobotIds);
+				_acceptedEnteringFirmNames = Clone(other._acceptedEnteringFirmNames);
+			}
+		}
+
+		private static void CopySet<T>(ICollection<T> source, ICollection<T> target)
+		{
+			target.Clear();
+			foreach (T item in source)
+				target.Add(item);
+		}
+
+		private static HashSet<T> Clone<T>(HashSet<T> set)
+		{
+			return set == null ? null : new HashSet<T>(set);
+		}
+
 		public void NotifyFilterUpdated()
 		{
 		}
