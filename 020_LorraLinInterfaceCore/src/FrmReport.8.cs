@@ -58,7 +58,7 @@ namespace LorraLin.Interface.Core
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.chkTotalLine = new System.Windows.Forms.CheckBox();
             this.label5 = new System.Windows.Forms.Label();
-            this.cmbVirtualOrder = new LorraLin.Interface.Core.OnDemandComboBox();
+            this.cmbVirtualOrder = new LorraLin.Interface.OnDemandComboBox();
             this.ctxColumnsExtra = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.tsiLoadSave = new System.Windows.Forms.ToolStripMenuItem();
             this.tsiMakeColumnsDefault = new System.Windows.Forms.ToolStripMenuItem();
