@@ -296,6 +296,23 @@ namespace LorraLin.Interface.Core
 				Config.User.ImportInvertSellPercentage = chkInvertSellPerc.Checked;
 		}
 
+		/// <summary>The user text list offers the texts used before on robot orders.</summary>
+		private void UpdateUserText()
+		{
+			cmbUserText.Items.Clear();
+			IList<string> recent = Config.User.RecentVirtualOrderUserTexts;
+			if (recent == null)
+				return;
+			foreach (string text in recent)
+				cmbUserText.Items.Add(text);
+		}
+
+		/// <summary>The client account list is filled again from the clients the server sent.</summary>
+		private void UpdateClients()
+		{
+			cmbClientAccount.ScheduleListRefresh();
+		}
+
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
 		{
 			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
