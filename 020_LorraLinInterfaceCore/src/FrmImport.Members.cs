@@ -313,6 +313,16 @@ namespace LorraLin.Interface.Core
 			cmbClientAccount.ScheduleListRefresh();
 		}
 
+		/// <summary>A warning raised by a paste made before the window showed is shown now.</summary>
+		private void FrmImport_Shown(object sender, EventArgs e)
+		{
+			if (_pendingWarningOnShow == null)
+				return;
+			string warning = _pendingWarningOnShow;
+			_pendingWarningOnShow = null;
+			ShowWarning(warning);
+		}
+
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
 		{
 			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
