@@ -1,3 +1,5 @@
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
+using HandlInst = LorraLin.Fix.HandlInst;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
