@@ -1,3 +1,4 @@
+using PriceType = LorraLin.Interface.Core.Orders.PriceType;
 using System.Windows.Forms;
 
 namespace LorraLin.Interface.Core

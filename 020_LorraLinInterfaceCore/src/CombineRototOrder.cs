@@ -6,7 +6,7 @@ namespace LorraLin.Interface.Core
     /// <summary>
     /// Classe de consulta para o Rot de uma CombineVO.
     /// </summary>
-    class CombineRototOrder
+    class CombineRobotOrder
     {
         internal CombineVirtualOrderItem FirstItem
         {

@@ -10,6 +10,7 @@ using LorraLin.Interface.Core.Robot;
 
 namespace LorraLin.Interface.Core
 {
+	using Strategy = LorraLin.Interface.Core.Robot.Strategy;
 	internal static partial class Utils
 	{
 		/// <summary>

@@ -429,7 +429,7 @@ namespace LorraLin.Interface.Core
             /// -1 means no minute has been recorded for this status.
             /// </summary>
             public int minute = -1;
-            public Structures.OrderStatus status;
+            public RealOrderStatus status;
             public string ordStatusStr;
 
             public PastStatus(
