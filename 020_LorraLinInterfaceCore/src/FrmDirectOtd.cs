@@ -10,8 +10,8 @@ using LorraLin.Common.Utils;
 using LorraLin.Common.Containers;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
-using LorraLin.Interface.Core.Orders;
 using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
+using LorraLin.Interface.Core.Orders;
 
 namespace LorraLin.Interface.Core
 {

@@ -4,9 +4,11 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using IxnoZa.Structures;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
+using LorraLin.Interface.Core.Robot.Orders;
 using Telerik.WinControls.UI;
 
 namespace LorraLin.Interface.Core
@@ -44,7 +46,11 @@ namespace LorraLin.Interface.Core
 		/// <summary>Separator of the checked items in a checked drop-down's text.</summary>
 		private static readonly char[] FILTER_SEPARATORS = new[] { ';' };
 
-		private static readonly System.Drawing.Color StatusWithMessageBackColor = System.Drawing.Color.LightSalmon;
+		/// <summary>Back colour of a status cell with a message, and of highlighted sent orders.</summary>
+		internal static readonly System.Drawing.Color StatusWithMessageBackColor = System.Drawing.Color.LightSalmon;
+
+		/// <summary>Selection colour of the order grids, blended with the highlight colours.</summary>
+		internal static readonly System.Drawing.Color SelectionBackColor = System.Drawing.Color.FromArgb(103, 179, 255);
 
 		private readonly BoolLock _selfUpdate = new BoolLock();
 		private readonly List<IDisposable> _disposables = new List<IDisposable>();
@@ -139,6 +145,18 @@ namespace LorraLin.Interface.Core
 			get { return _voFilter; }
 		}
 
+		/// <summary>First day of the robot orders this tab shows.</summary>
+		internal DateTime MinDate
+		{
+			get { return _voFilter.MinDate; }
+		}
+
+		/// <summary>Last day of the robot orders this tab shows.</summary>
+		internal DateTime MaxDate
+		{
+			get { return _voFilter.MaxDate; }
+		}
+
 		internal DateTimePicker DtpFilterStart
 		{
 			get { return dtpFilterStart; }
@@ -173,11 +191,6 @@ namespace LorraLin.Interface.Core
 				PermissionSet permissionSet = _context.Get<PermissionSet>();
 				return permissionSet.Has("Robot.Order.Approve") || permissionSet.Has("Robot.Orders.ApproveOtherUsers");
 			}
-		}
-
-		private System.Drawing.Color SelectionBackColor
-		{
-			get { return dtgVo.DefaultCellStyle.SelectionBackColor; }
 		}
 
 		/// <summary>Readers of the robot order sync take this; rebuilding the sync takes it for writing.</summary>
@@ -260,6 +273,41 @@ namespace LorraLin.Interface.Core
 				AddToRadCheckedDropDownList(_filteredItems, _ddlTraderIds, item.TraderId);
 			LoadUserTexts(item);
 			_voAddedOrUpdatedSignal.Signal();
+		}
+
+		/// <summary>The open orders preset: the sent order statuses UpdateSentOrdersPresetLabel names so.</summary>
+		private void tsiSentOrderPresetOpenOrders_Click(object sender, EventArgs e)
+		{
+			_roStatusFilterGroup.CheckedItems = new[] { RealOrderStatus.Cancelled, RealOrderStatus.Dead, RealOrderStatus.Open, RealOrderStatus.Rejected };
+			tsiSentOrderPresetAllOrders.Checked = false;
+			tsiSentOrderPresetMissingOrders.Checked = false;
+			UpdateRealOrderStatusFilter();
+			UpdateSentOrdersPresetLabel();
+		}
+
+		/// <summary>Shows again the robot orders hidden on this tab.</summary>
+		private void tsiRestoreHiddenOnThisTab_Click(object sender, EventArgs e)
+		{
+			_voFilter.HiddenIds.Clear();
+			RefreshVoList();
+		}
+
+		/// <summary>Shows again the robot orders hidden on every tab.</summary>
+		private void tsiRestoreHiddenOnAllTabs_Click(object sender, EventArgs e)
+		{
+			foreach (string fullId in DataManager.GetInvisibleRobotOrderFullIds())
+			{
+				IRobotOrder order = DataManager.GetRobotOrder(fullId);
+				if (order != null)
+					DataManager.RemoveHiddenOrder(order);
+			}
+			RefreshVoList();
+		}
+
+		/// <summary>The filter's description opens the filter panel.</summary>
+		private void lblFilterDesc_Click(object sender, EventArgs e)
+		{
+			FilterVisible = true;
 		}
 
 		#region Filter drop-downs

@@ -1,3 +1,4 @@
+using IOrder = LorraLin.InterfaceServer.Core.IOrder;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -61,8 +62,8 @@ namespace LorraLin.Interface.Core.Orders {
             BuildAndSendOrderRequest(EmsMassStatusReqType.ForBroker);
         }
 
-        protected override Grids GridType {
-            get { return Grids.ParentOrders; }
+        protected override FrmOrderList.Grids GridType {
+            get { return FrmOrderList.Grids.ParentOrders; }
         }
 
         /// <summary>

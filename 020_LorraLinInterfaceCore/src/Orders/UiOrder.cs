@@ -27,9 +27,9 @@ namespace LorraLin.Interface.Core.Orders
         /// and return null, NaN or a sentinel when the order is not of the type a field needs.
         /// </summary>
         public const string ORDER_KEY_CLORDID_PREFIX = "ClOrdID:";
-        protected IOrder _order;
+        protected LorraLin.Broker.IOrder _order;
 
-        public UiOrder(IOrder order)
+        public UiOrder(LorraLin.Broker.IOrder order)
         {
             _order = order;
         }
@@ -267,7 +267,7 @@ namespace LorraLin.Interface.Core.Orders
 
         #endregion
 
-        public IOrder BrokerOrder { get { return _order; } }
+        public LorraLin.Broker.IOrder BrokerOrder { get { return _order; } }
 
         private InterfaceServer.Core.IOrder _pendingOrder;
         public InterfaceServer.Core.IOrder PendingOrder
@@ -530,18 +530,18 @@ namespace LorraLin.Interface.Core.Orders
         /// Falls back from the exchange on the order to the exchange the feed reports for the
         /// symbol. It is Undefined for non-FIX orders and for empty symbols.
         /// </summary>
-        public Exchange ExchangeCode
+        public LorraLin.Fix.Exchange ExchangeCode
         {
             get
             {
                 var order = _order as IFixOrder;
                 if (order == null)
                 {
-                    return Exchange.Undefined;
+                    return LorraLin.Fix.Exchange.Undefined;
                 }
 
-                Exchange exc = order.SecurityExchange;
-                if (exc != Exchange.Undefined)
+                LorraLin.Fix.Exchange exc = order.SecurityExchange;
+                if (exc != LorraLin.Fix.Exchange.Undefined)
                 {
                     return exc;
                 }
@@ -549,7 +549,7 @@ namespace LorraLin.Interface.Core.Orders
                 string sym = Symbol;
                 if (string.IsNullOrEmpty(sym))
                 {
-                    return Exchange.Undefined;
+                    return LorraLin.Fix.Exchange.Undefined;
                 }
 
                 return FeedDataMngr.GetExchangeBySymbol(sym);
@@ -870,7 +870,7 @@ namespace LorraLin.Interface.Core.Orders
                     return UiStrategy.None;
                 }
 
-                return Orders.Utils.GetUiStrategy(val);
+                return LorraLin.Interface.Core.Utils.GetUiStrategy(val);
             }
         }
 
@@ -911,7 +911,7 @@ namespace LorraLin.Interface.Core.Orders
                     return "";
                 }
 
-                var valStr = Orders.Utils.GetStrategyName(val);
+                var valStr = LorraLin.Interface.Core.Utils.GetStrategyName(val);
                 // The numeric strategy code is appended unless the name already starts with a
                 // digit. For example, "Name" with code 7 becomes "Name (7)".
                 if (!string.IsNullOrEmpty(valStr) && !char.IsDigit(valStr[0]))

@@ -2,8 +2,8 @@ using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
-using System.Collections.Generic;
 using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
+using System.Collections.Generic;
 
 namespace LorraLin.Interface.Core.Robot.Strategy
 {
