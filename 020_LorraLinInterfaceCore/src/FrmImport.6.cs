@@ -330,6 +330,17 @@ namespace LorraLin.Interface.Core
         /// </summary>
         void SaveImportedColumns()
         {
+            _recentColumns.Enqueue(BuildCurrentImportedColumns());
+
+            Config.User.RecentImportedColumnsConfig = _recentColumns;
+        }
+
+        /// <summary>
+        /// The visible DataPropertyNames under a name like "(&lt;order type&gt;) - Symbol0,
+        /// Side0, OrderQty0".
+        /// </summary>
+        ImportedColumns BuildCurrentImportedColumns()
+        {
             var impColumns = new ImportedColumns();
             impColumns.CurrentOrderType = CurrentOrderType;
             foreach (DataGridViewColumn col in dtg.Columns)
@@ -351,10 +362,7 @@ namespace LorraLin.Interface.Core
             }
 
             impColumns.Name = sb.ToString();
-
-            _recentColumns.Enqueue(impColumns);
-
-            Config.User.RecentImportedColumnsConfig = _recentColumns;
+            return impColumns;
         }
 
         /// <summary>

@@ -323,6 +323,62 @@ namespace LorraLin.Interface.Core
 			ShowWarning(warning);
 		}
 
+		/// <summary>Menu of the pinned column sets and the recent ones; choosing one shows its order type and columns.</summary>
+		private void lblRecentColumns_Click(object sender, EventArgs e)
+		{
+			var menu = new ContextMenuStrip();
+			foreach (ImportedColumns cols in Config.User.ImportedColumnPatternConfig)
+				menu.Items.Add(cols.Name, Properties.Resources.pin, (s, a) => ApplyImportedColumns(cols));
+			UniqueQueue<ImportedColumns> recent = Config.User.RecentImportedColumnsConfig;
+			if (recent != null)
+			{
+				if (menu.Items.Count != 0)
+					menu.Items.Add(new ToolStripSeparator());
+				foreach (ImportedColumns cols in recent.Reverse())
+					menu.Items.Add(cols.Name, null, (s, a) => ApplyImportedColumns(cols));
+			}
+			Utils.ShowContextMenu(lblRecentColumns, menu);
+		}
+
+		/// <summary>Shows the order type and the columns of a saved column set (through their check boxes).</summary>
+		private void ApplyImportedColumns(ImportedColumns cols)
+		{
+			if (cols.CurrentOrderType != OrderType.None)
+				CurrentOrderType = cols.CurrentOrderType;
+			var checkedBoxes = new HashSet<CheckBox>();
+			var boxes = new HashSet<CheckBox>();
+			foreach (DataGridViewColumn col in dtg.Columns)
+			{
+				if (!(col.Tag is ColumnAndIndex))
+					continue;
+				CheckBox chk = GetColumnCheckBox((ColumnAndIndex)col.Tag);
+				if (chk == null || !chk.Enabled)
+					continue;
+				boxes.Add(chk);
+				if (cols.Columns.Contains(col.DataPropertyName))
+					checkedBoxes.Add(chk);
+			}
+			foreach (CheckBox chk in boxes)
+				chk.Checked = checkedBoxes.Contains(chk);
+		}
+
+		/// <summary>Pins the columns shown as a column set of the menu.</summary>
+		private void btnPinPattern_Click(object sender, EventArgs e)
+		{
+			ImportedColumns cols = BuildCurrentImportedColumns();
+			List<ImportedColumns> patterns = Config.User.ImportedColumnPatternConfig;
+			if (patterns.Contains(cols))
+				return;
+			patterns.Add(cols);
+			Config.User.ImportedColumnPatternConfig = patterns;
+		}
+
+		/// <summary>Unpins the column set of the columns shown.</summary>
+		private void btnRemovePattern_Click(object sender, EventArgs e)
+		{
+			Config.User.RemoveColumnPattern(BuildCurrentImportedColumns());
+		}
+
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
 		{
 			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
