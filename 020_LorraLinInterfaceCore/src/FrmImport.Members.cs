@@ -379,6 +379,19 @@ namespace LorraLin.Interface.Core
 			Config.User.RemoveColumnPattern(BuildCurrentImportedColumns());
 		}
 
+		/// <summary>The order type before the user changes it in the list.</summary>
+		private void cmbOrderType_DropDown(object sender, EventArgs e)
+		{
+			_prevOrderType = CurrentOrderType;
+		}
+
+		/// <summary>A column shown or hidden changes the columns a pasted line must have.</summary>
+		private void dtg_ColumnStateChanged(object sender, DataGridViewColumnStateChangedEventArgs e)
+		{
+			if (e.StateChanged == DataGridViewElementStates.Visible)
+				UpdateHintText();
+		}
+
 		private void chkStartTime_CheckedChanged(object sender, EventArgs e)
 		{
 			OnColumnCheckBoxChanged(chkStartTime, colStartTime, value => Config.User.ImportStartTime = value);
