@@ -2,6 +2,7 @@ using LorraLin.InterfaceServer.Core;
 using LorraLin.Fix;
 using LorraLin.Logging;
 using LorraLin.ClientServer;
+using LorraLin.Interface.Core.Orders;
 using IOrder = LorraLin.InterfaceServer.Core.IOrder;
 
 namespace LorraLin.Interface.Core

@@ -13,6 +13,7 @@ using LorraLin.Broker;
 using LorraLin.Fix;
 using LorraLin.ClientServer;
 using LorraLin.InterfaceServer.Core;
+using LorraLin.Interface.Core.Orders;
 using IOrder = LorraLin.Broker.IOrder;
 
 namespace LorraLin.Interface.Core
