@@ -5,40 +5,50 @@ using LorraLin.ClientServer.EFFix;
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// Keeps the state the robot server's notices give: whether the robot orders and their sent
-	/// orders are up to date (after the logon catch-up), and whether the issuer list is still being
-	/// loaded from the database. Held in the user context; it listens to the receiver it is given.
+	/// Follows the server's notices (EFNotif) that tell the windows how far the session's data has
+	/// come: robot orders and their sent orders up to date, issuer list still loading from the
+	/// database. One per session, kept in the user context; a log loader feeds it the notices of
+	/// the file through OnNotify.
 	/// </summary>
-	internal class NotifyProcessor
+	public class NotifyProcessor
 	{
 		private volatile bool _robotOrdersUpToDate;
 		private volatile bool _sentOrdersUpToDate;
 		private volatile bool _issuerListLoadingFromDb;
 
+		public NotifyProcessor()
+		{
+		}
+
+		/// <summary>Follows the notices of the given receiver; a new logon starts over.</summary>
 		public NotifyProcessor(EFFixReceiver receiver)
 		{
 			receiver.Notify += OnNotify;
+			receiver.SystemLogonResponse += OnSystemLogonResponse;
 		}
 
+		/// <summary>Both the robot orders and the orders they sent are up to date.</summary>
 		public bool RobotOrdersAndSentOrdersUpToDate
 		{
 			get { return _robotOrdersUpToDate && _sentOrdersUpToDate; }
 		}
 
+		/// <summary>The server said it is loading the issuers from its database and sent no list yet.</summary>
 		public bool IssuerListLoadingFromDb
 		{
 			get { return _issuerListLoadingFromDb; }
 		}
 
-		private void OnNotify(EFFixClient sender, EFNotifyMsg msg)
+		public void OnNotify(EFFixClient sender, EFNotifyMsg msg)
 		{
 			switch (msg.NotifyCode)
 			{
 				case NotifyCodes.VirtualOrders_UpToDate:
-					_robotOrdersUpToDate = DataManager.IsNoticeOn(msg);
+					_robotOrdersUpToDate = true;
 					break;
+				case NotifyCodes.Orders_UpToDate:
 				case NotifyCodes.RobotSentOrders_UpToDate:
-					_sentOrdersUpToDate = DataManager.IsNoticeOn(msg);
+					_sentOrdersUpToDate = true;
 					break;
 				case NotifyCodes.IssuerListLoadingFromDb:
 					_issuerListLoadingFromDb = DataManager.IsNoticeOn(msg);
@@ -47,6 +57,14 @@ namespace LorraLin.Interface.Core
 					_issuerListLoadingFromDb = false;
 					break;
 			}
+		}
+
+		private void OnSystemLogonResponse(EFFixClient sender, EFSystemLogonResponseMsg msg)
+		{
+			if (!msg.Accepted)
+				return;
+			_robotOrdersUpToDate = false;
+			_sentOrdersUpToDate = false;
 		}
 	}
 }
