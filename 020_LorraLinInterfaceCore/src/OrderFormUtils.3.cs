@@ -6,6 +6,7 @@ using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.Logging;
 using System;
