@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using IxnoZa.Structures;
@@ -28,6 +29,41 @@ namespace LorraLin.Interface.Core
                 return;
             bool workDaysDependant = Utils.IsWorkDaysDependant(DataManager.GetSymbolType(cmbSymbol.Text.Trim()));
             _utils.UpdateAutoWorkDays(cmbSymbol, chkAuto, lblTitle, nud, workDaysDependant, GetOptionsCalculator(side, false));
+        }
+
+        /// <summary>Changes made while the box is hidden do not recompute.</summary>
+        private void chkBuyAutoWorkDays_CheckedChanged(object sender, EventArgs e)
+        {
+            if (chkBuyAutoWorkDays.Visible)
+                UpdateBuyWorkDaysControls();
+        }
+
+        private void chkSellAutoWorkDays_CheckedChanged(object sender, EventArgs e)
+        {
+            if (chkSellAutoWorkDays.Visible)
+                UpdateSellWorkDaysControls();
+        }
+
+        /// <summary>The number can be typed only when Auto applies and is off.</summary>
+        private void chkBuyAutoWorkDays_EnabledChanged(object sender, EventArgs e)
+        {
+            nudBuyWorkDays.Enabled = chkBuyAutoWorkDays.Enabled && !chkBuyAutoWorkDays.Checked;
+        }
+
+        private void chkSellAutoWorkDays_EnabledChanged(object sender, EventArgs e)
+        {
+            nudSellWorkDays.Enabled = chkSellAutoWorkDays.Enabled && !chkSellAutoWorkDays.Checked;
+        }
+
+        /// <summary>The work days enter the option calculations.</summary>
+        private void nudBuyWorkDays_ValueChanged(object sender, EventArgs e)
+        {
+            _updateCalcsSignal.Signal();
+        }
+
+        private void nudSellWorkDays_ValueChanged(object sender, EventArgs e)
+        {
+            _updateCalcsSignal.Signal();
         }
 
         /// <summary>

@@ -176,7 +176,7 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		private IStrategy GetStrategy(VirtualOrder vo, out string description)
 		{
-			IStrategy strategy = this.DataManager.GetStrategy(vo, out description);
+			IStrategy strategy = DataManager.GetStrategy(vo, out description);
 			SpreadStrategy spreadStrategy = strategy as SpreadStrategy;
 			if (spreadStrategy != null)
 			{

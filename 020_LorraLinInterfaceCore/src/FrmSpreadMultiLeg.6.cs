@@ -157,7 +157,7 @@ namespace LorraLin.Interface.Core
 								int roundLot = 100; // default
 
 								// verify StockInfo, cause can also be a FuturesInfo
-								var otherInfo = this.DataManager.GetInfo(ucSymbolList.Legs[i].cmbSymbol.Text);
+								var otherInfo = DataManager.GetInfo(ucSymbolList.Legs[i].cmbSymbol.Text);
 								if (otherInfo != null)
 								{
 									roundLot = otherInfo.RoundLot;
@@ -670,7 +670,7 @@ namespace LorraLin.Interface.Core
 										StockInfo sInfo;
 										if (Method == SpreadMethod.Block)
 										{
-											sInfo = this.DataManager.GetInfoOrDefault(currLeg.Symbol);
+											sInfo = DataManager.GetInfoOrDefault(currLeg.Symbol);
 											// The contract multiplier is used only for Block, and
 											// only when it differs from 1 by more than 1e-5.
 											if (Math.Abs(sInfo.ContractMultiplier - 1) > 0.00001)
@@ -939,7 +939,7 @@ namespace LorraLin.Interface.Core
 					{
 						var req = ((IOrderForm)this).BuildVirtualOrder(ExportOptions.None);
 						string reason;
-						var strategy = this.DataManager.GetStrategy(req, out reason);
+						var strategy = DataManager.GetStrategy(req, out reason);
 
 						if (strategy != null)
 						{

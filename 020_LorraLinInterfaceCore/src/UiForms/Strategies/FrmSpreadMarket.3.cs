@@ -332,7 +332,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
         throw new NullReferenceException("FrmSpreadMaker: cmbSymbol is not assigned.");
       using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch, "FrmSpreadMaker.UpdateWorkDaysControls()"))
       {
-        bool workDaysDependant = Utils.IsWorkDaysDependant(this.DataManager.GetSymbolType(cmbSymbol.Text.Trim()));
+        bool workDaysDependant = Utils.IsWorkDaysDependant(DataManager.GetSymbolType(cmbSymbol.Text.Trim()));
         // Work-day controls are shown only for work-day dependent symbols in MarketMakerFuture.
         bool visible = workDaysDependant && this.ParentFrmOrder.Strategy == UiStrategy.MarketMakerFuture;
         this._utils.UpdateAutoWorkDays(cmbSymbol, chkAuto, lblTitle, nud, visible, calc);
