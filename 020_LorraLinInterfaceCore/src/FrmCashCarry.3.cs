@@ -364,7 +364,7 @@ namespace LorraLin.Interface.Core
                 {
                     // Updates Composition Theoretical Qty
                     double totalQty = 0;
-                    foreach (var stock in _indexComp.IndexStocks)
+                    foreach (IxnoZa.Structures.IndexStock stock in _indexComp.IndexStocks)
                     {
                         totalQty += stock.TheoricalQty;
                     }
@@ -625,7 +625,7 @@ namespace LorraLin.Interface.Core
                     // This first pass collects site symbols absent from the form into notInWeb.
                     // The second pass below collects form symbols absent from the site into
                     // notInFrm.
-                    foreach (var stock in _siteIndexComp.IndexStocks)
+                    foreach (IxnoZa.Structures.IndexStock stock in _siteIndexComp.IndexStocks)
                     {
                         var found = false;
                         foreach (var uiStock in _frmIndexStocks.Stocks)
@@ -672,7 +672,7 @@ namespace LorraLin.Interface.Core
                                 continue;
 
                             bool found = false;
-                            foreach (var siteStock in _siteIndexComp.IndexStocks)
+                            foreach (IxnoZa.Structures.IndexStock siteStock in _siteIndexComp.IndexStocks)
                             {
                                 if (siteStock.Symbol != frmCompStock.Symbol)
                                     continue;

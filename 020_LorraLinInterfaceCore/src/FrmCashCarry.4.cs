@@ -145,7 +145,7 @@ namespace LorraLin.Interface.Core
         private List<FrmIndexStocks.UiIndexStock> ToStocks(IndexComposition comp)
         {
             var stocks = new List<FrmIndexStocks.UiIndexStock>();
-            foreach (var stock in comp.IndexStocks)
+            foreach (IndexStock stock in comp.IndexStocks)
             {
                 var uiStock = new FrmIndexStocks.UiIndexStock(stock.Symbol, stock.TheoricalQty, 0, true) {Execute = true};
                 stocks.Add(uiStock);
@@ -695,7 +695,7 @@ namespace LorraLin.Interface.Core
                     if (calculatingIndexPrice && _indexComp != null)
                     {
                         var excludedStocks = _frmIndexStocks.ExcludedStocks;
-                        foreach (var indexStock in _indexComp.IndexStocks)
+                        foreach (IndexStock indexStock in _indexComp.IndexStocks)
                         {
                             if (excludedStocks.Contains(indexStock.Symbol))
                             {

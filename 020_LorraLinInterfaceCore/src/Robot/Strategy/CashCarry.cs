@@ -144,7 +144,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 			if (vo.TQtys.Count == 0)
 				vo.TQtys.Add(1.0);
 			IndexComposition idxC = DataManager.GetIndexComposition(idx);
-			foreach(var i in idxC.IndexStocks)
+			foreach(IndexStock i in idxC.IndexStocks)
 			{
 				int j = vo.Symbols.IndexOf(i.Symbol);
 				if (j == -1)
