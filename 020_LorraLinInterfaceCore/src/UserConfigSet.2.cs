@@ -490,7 +490,7 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
-		public bool RemoveColumnPattern(ImportedColumns pattern)
+		internal bool RemoveColumnPattern(ImportedColumns pattern)
 		{
 			var xmlConfig = (XmlConfig)_config;
 			var baseNode = xmlConfig.GetXmlElement("//Configuration/Import/ImportedColumnPattern", false);
