@@ -202,7 +202,7 @@ namespace LorraLin.Interface.Core
                     checkBox.Name = "chkSymbolType_" + symbolType.ToString();
                     // A single '&' would be taken as a mnemonic prefix and hidden, so it is
                     // doubled to show literally.
-                    checkBox.Text = Utils.Utils.GetSymbolTypeName(symbolType).Replace("&", "&&");
+                    checkBox.Text = Utils.GetSymbolTypeName(symbolType).Replace("&", "&&");
                     checkBox.Tag = symbolType;
                     checkBox.AutoSize = true;
                     checkBox.Margin = new Padding(8, 0, 0, 2);
@@ -269,7 +269,7 @@ namespace LorraLin.Interface.Core
         {
             // The config is updated only when the dialog reports that a colour was chosen.
             // Cancelling keeps the old colour.
-            if (Utils.Utils.ShowColorDialogAndAssignBackColor(lblBuyTicketBorder))
+            if (Utils.ShowColorDialogAndAssignBackColor(lblBuyTicketBorder))
             {
                 Config.User.TicketBuyBorder = lblBuyTicketBorder.BackColor;
             }
@@ -277,7 +277,7 @@ namespace LorraLin.Interface.Core
 
         private void lblBuyTicketBackground_Click(object sender, EventArgs e)
         {
-            if (Utils.Utils.ShowColorDialogAndAssignBackColor(lblBuyTicketBackground))
+            if (Utils.ShowColorDialogAndAssignBackColor(lblBuyTicketBackground))
             {
                 Config.User.TicketBuyBackground = lblBuyTicketBackground.BackColor;
             }
@@ -285,7 +285,7 @@ namespace LorraLin.Interface.Core
 
         private void lblSellTicketBorder_Click(object sender, EventArgs e)
         {
-            if (Utils.Utils.ShowColorDialogAndAssignBackColor(lblSellTicketBorder))
+            if (Utils.ShowColorDialogAndAssignBackColor(lblSellTicketBorder))
             {
                 Config.User.TicketSellBorder = lblSellTicketBorder.BackColor;
             }
@@ -293,7 +293,7 @@ namespace LorraLin.Interface.Core
 
         private void lblSellTicketBackground_Click(object sender, EventArgs e)
         {
-            if (Utils.Utils.ShowColorDialogAndAssignBackColor(lblSellTicketBackground))
+            if (Utils.ShowColorDialogAndAssignBackColor(lblSellTicketBackground))
             {
                 Config.User.TicketSellBackground = lblSellTicketBackground.BackColor;
             }
@@ -301,7 +301,7 @@ namespace LorraLin.Interface.Core
 
         private void lblSpreadTicketBorder_Click(object sender, EventArgs e)
         {
-            if (Utils.Utils.ShowColorDialogAndAssignBackColor(lblSpreadTicketBorder))
+            if (Utils.ShowColorDialogAndAssignBackColor(lblSpreadTicketBorder))
             {
                 Config.User.TicketSpreadBorder = lblSpreadTicketBorder.BackColor;
             }
@@ -309,7 +309,7 @@ namespace LorraLin.Interface.Core
 
         private void lblSpreadTicketBackground_Click(object sender, EventArgs e)
         {
-            if (Utils.Utils.ShowColorDialogAndAssignBackColor(lblSpreadTicketBackground))
+            if (Utils.ShowColorDialogAndAssignBackColor(lblSpreadTicketBackground))
             {
                 Config.User.TicketSpreadBackground = lblSpreadTicketBackground.BackColor;
             }

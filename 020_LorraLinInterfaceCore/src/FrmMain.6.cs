@@ -203,6 +203,8 @@ namespace LorraLin.Interface.Core
             _server = new Server();
             _server.Client = robotClient.EfFixClient;
             _userContext.Set<IServer>(_server);
+            _userContext.Set(new NotifyProcessor(robotClient.EfFixClient.Receiver));
+            _userContext.Set<UExchangeTimeConversion>(new ExchangeTimeConversion());
 
             robotClient.LogonResponse += OnRobotLogonResponse;
             robotClient.EfFixClient.Receiver.SystemStatus += OnSystemStatus;

@@ -104,6 +104,39 @@ namespace LorraLin.Interface.Core
             this.SetModuleStatus(((DataItem<SystemModule>)this.cmbStatusModule.SelectedItem).Value, ModuleState.Updating);
         }
 
+        /// <summary>
+        /// Stores the status the timer broadcasts for the module (for Todos, for every module of the
+        /// combo), with the description typed in the form. Radio changes made while the combo shows
+        /// a module's stored status set nothing.
+        /// </summary>
+        private void SetModuleStatus(SystemModule module, ModuleState state)
+        {
+            if (this._selfUpdate.Locked)
+                return;
+            foreach (DataItem<SystemModule> item in this.cmbStatusModule.Items)
+                if (item.Value != SystemModule.Todos && (module == SystemModule.Todos || item.Value == module))
+                    this.SetSystemStatus(state, item.Value, item.Description, this.txtStatusDescription.Text);
+        }
+
+        /// <summary>
+        /// Sends the symbol infos of the securities the simulated orders and prices use, once.
+        /// </summary>
+        private void InitSecurities()
+        {
+            foreach (String stock in new String[] { "PETR4", "PETR3", "VALE5", "VALE3", "BBDC4", "ITUB4", "USIM5", "OGXP3", "MGLU3", "ALLL11", "VLOL11", "ECOD3", "BVMF3" })
+                this.AddStock(stock, Exchange.Bovespa);
+            DateTime maturity = DateTime.Today.AddMonths(1);
+            for (int strike = 40; strike <= 44; strike += 2)
+                this.AddOption("PETRD" + strike, Exchange.Bovespa, "PETR4", maturity, strike);
+            for (int strike = 30; strike <= 34; strike += 2)
+                this.AddOption("VALED" + strike, Exchange.Bovespa, "VALE5", maturity, strike);
+            for (int strike = 44; strike <= 48; strike += 2)
+                this.AddOption("BBDCD" + strike, Exchange.Bovespa, "BBDC4", maturity, strike);
+            for (int year = 23; year <= 26; year++)
+                this.AddFuture("DI1F" + year, Exchange.BMF, "DI1", new DateTime(2000 + year, 1, 1));
+            this._securitiesInitialized = true;
+        }
+
         private void AddOpenClosePriceUpdate(String symbol, float closePrice, float openPrice)
         {
             IServer server = this._context.Get<IServer>();

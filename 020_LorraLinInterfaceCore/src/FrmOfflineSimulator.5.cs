@@ -273,7 +273,7 @@ namespace LorraLin.Interface.Core {
                 OrderQty = _rand.Next(1, 15) * info.RoundLot,
                 Symbol = symbol,
                 SecurityID = vo.Symbols[leg],
-                Exchange = Exchange.Bovespa,
+                Exchange = IxnoZa.Structures.Exchange.Bovespa,
                 ClientAccount = vo.ClientAccount,
                 MaxShow = 300,
                 TraderID = vo.TraderID,
@@ -351,10 +351,10 @@ namespace LorraLin.Interface.Core {
             var fixReqConfigs = userConfig.BuildConfigsForKeysIn("//Configuration/Simulation/FixedPrices", true);
             if (fixReqConfigs != null) {
                 foreach (LorraLin.Common.Config.IConfig reqCfg in fixReqConfigs) {
-                    string symbol = reqCfg.GetString("Symbol");
-                    double? bid = reqCfg.GetDouble("Bid");
-                    double? ask = reqCfg.GetDouble("Ask");
-                    double? trade = reqCfg.GetDouble("Trade");
+                    string symbol = reqCfg.GetString("Symbol", null);
+                    double? bid = reqCfg.GetDouble("Bid", (double?)null);
+                    double? ask = reqCfg.GetDouble("Ask", (double?)null);
+                    double? trade = reqCfg.GetDouble("Trade", (double?)null);
                     
 
                     var row = _fixedPrices.NewRow();
@@ -576,7 +576,7 @@ namespace LorraLin.Interface.Core {
             order.ExecInsts = new ExecInst[] { ExecInst.ExecuteCompleteAndOrKill, ExecInst.SIInitiatedOrder };
             order.Text = "Executar Tudo!!";
 
-            Party party = order.GetOrCreateParty(PartyRole.InvestorID, PartyIDSource.Proprietary);
+            IParty party = order.GetOrCreateParty(PartyRole.InvestorID, PartyIDSource.Proprietary);
             party.PartyID = "Master";
             order.Account = "1234";
 

@@ -168,8 +168,8 @@ namespace LorraLin.Interface.Core
                 inOrder.BeginString = "FIX.4.4";
             }
 
-            if (inOrder.MsgType == MsgType.NotUsed) {
-                inOrder.MsgType = MsgType.ExecReport;
+            if (inOrder.MsgType == MsgType.Unknown) {
+                inOrder.MsgType = MsgType.ExecutionReport;
             }
 
             if (inOrder.SendingTime == DateTime.MinValue) {
@@ -189,7 +189,7 @@ namespace LorraLin.Interface.Core
             // status.
             newOrder.ReportType = ReportType.New;
 
-            newOrd.MsgType = MsgType.ExecReport;
+            newOrd.MsgType = MsgType.ExecutionReport;
             newOrd.TransactTime = DateTime.Now;
 
             switch (inOrder.MsgType) {

@@ -12,6 +12,7 @@ using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Common;
 using LorraLin.ClientServer.Binary.Messages;
+using MsgType = LorraLin.Fix.MsgType;
 
 namespace LorraLin.Interface.Core
 {

@@ -20,6 +20,7 @@ using LorraLin.InterfaceServer.Core;
 using FixClient = LorraLin.Fix.FixClient;
 using FixServer = LorraLin.App.Fix.FixServer;
 using IOrder = LorraLin.Broker.IOrder;
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core.LocalServer {
 
