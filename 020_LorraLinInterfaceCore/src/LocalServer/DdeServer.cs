@@ -187,7 +187,7 @@ namespace LorraLin.Interface.Core.LocalServer
             if (_printExtendedDebugInfo)
             {
                 Log.Debug("DdeServer.GetValueBytes( topic:{0}, item:{1}, format:{2} ) = 0x{3} - value = {4}",
-                    topic, item, format, bytes != null ? NumberUtils.ToHexLowercase(bytes) : "<null>", value);
+                    topic, item, format, bytes != null ? IxnoZa.Util.Conversion.ToString(bytes) : "<null>", value);
             }
             if (done)
             {
