@@ -129,7 +129,7 @@ namespace LorraLin.Interface.Core
         {
             switch (msg.MsgType)
             {
-                case MsgType.MarketDataSubscriptionRequest:
+                case MsgType.MarketDataRequest:
                     Simulate((IMarketDataRequest) msg); break;
             }
             
