@@ -28,6 +28,7 @@ using MdSecurityType = LorraLin.ClientServer.Binary.MD.SecurityType;
 using MdSecurityInfo = LorraLin.ClientServer.Binary.MD.SecurityInfo;
 using Exchange = LorraLin.Fix.Exchange;
 using PutOrCall = IxnoZa.Structures.PutOrCall;
+using PriceType = LorraLin.Fix.PriceType;
 
 namespace LorraLin.Interface.Core.Feeding
 {
@@ -1274,7 +1275,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 					case MDEntryType.SettlementPrice:
 						OpenCloseSettlFlag openingFlag = entry.OpenCloseSettlFlag;
-						PriceType priceType = entry.FieldSet.GetIntEnum<PriceType>((FieldTag)423); //PriceType
+						PriceType priceType = entry.FieldSet.GetIntEnum<PriceType>((FieldTag)423, PriceType.Unknown); //PriceType
 						int secondaryPriceLimitType = entry.FieldSet.GetIntOrMinValue((FieldTag)731);
 						sec.AddSettlementPx(entry.MDEntryPx, openingFlag, priceType, secondaryPriceLimitType);
 						
@@ -2572,7 +2573,7 @@ namespace LorraLin.Interface.Core.Feeding
 					offer.Party = FeedDataMngr.GetOrCreateTradePartyByCode(entry.Buyer);
 					break;
 					
-				case EntryType.Offer:
+				case EntryType.Ask:
 					offer.OfferSide = Side.Sell;
 					offer.Party = FeedDataMngr.GetOrCreateTradePartyByCode(entry.Seller);
 					break;
@@ -2606,6 +2607,115 @@ namespace LorraLin.Interface.Core.Feeding
 			if (entry.MDEntrySeller != null)
 				trade.SellingParty = GetOrCreateTradePartyByCode((string) entry.MDEntrySeller);
 			return trade;
+		}
+
+		/// <summary>
+		/// Applies a binary market-data update to the security its request was made for, like OnMd does
+		/// for the text messages. Prices come in units of 10^-DecimalDigits; a book entry's Position is
+		/// 1-indexed like MDEntryPositionNo (0 when absent).
+		/// </summary>
+		private static void OnBinaryMdUpdate(object sender, MdUpdate msg)
+		{
+			ISubscriptionTarget target = _subsManager.GetTargetByBinaryReqId(msg.ReqId);
+			// As in OnMd, updates of a cancelled request are late arrivals and are dropped.
+			if (target == null || target.Status == SubscriptionStatus.Cancelled)
+				return;
+			UiSecurity sec = GetUiSecurity(target.Security) as UiSecurity;
+			if (sec == null)
+			{
+				Log.Warning("Unknown security on binary MD update: {0}", msg);
+				return;
+			}
+			double mult = Math.Pow(10, -(target.Security.DecimalDigits ?? 0));
+			if (msg.Type == EntryType.Trade)
+			{
+				foreach (MdEntry entry in msg.Entries)
+				{
+					UiTrade trade = new UiTrade();
+					trade.Security = sec.Security;
+					trade.Price = entry.Price * mult;
+					trade.Volume = (int) entry.Quantity;
+					trade.TransactTime = entry.Time;
+					trade.ReceiveTime = DateTime.Now;
+					trade.BuyingParty = GetOrCreateTradePartyByCode(entry.Buyer);
+					trade.SellingParty = GetOrCreateTradePartyByCode(entry.Seller);
+					OnSecurityTrade(sec, trade, null);
+					sec.AddTrade(trade);
+				}
+				return;
+			}
+			if (msg.Type != EntryType.Bid && msg.Type != EntryType.Ask)
+			{
+				Log.Error("Unsupported binary MD EntryType: " + msg.Type);
+				return;
+			}
+			bool isBid = msg.Type == EntryType.Bid;
+			MDEntryType entryType = isBid ? MDEntryType.Bid : MDEntryType.OfferAsk;
+			BindingList<UiOffer> offers = isBid ? sec.BuyOffers : sec.SellOffers;
+			lock (offers)
+			{
+				// The first update of a request is the side's snapshot: it replaces the book.
+				if (msg.IsFirstUpdate)
+				{
+					offers.Clear();
+					foreach (ICompositeBook compBook in sec.CompositeBooks)
+					{
+						if (isBid) compBook.ClearBids();
+						else compBook.ClearOffers();
+					}
+				}
+				foreach (MdEntry entry in msg.Entries)
+				{
+					UiOffer offer = ConvertOffer(msg, entry, mult);
+					int pos = (int) entry.Position - 1;
+					double px = offer.Price;
+					switch (entry.UpdateAction)
+					{
+						case UpdateAction.DeleteThru:
+						case UpdateAction.DeleteFrom:
+							// As in OnMd, the position is the number of offers dropped from the top.
+							for (int i = Math.Min((int) entry.Position, offers.Count); i > 0; --i)
+							{
+								px = offers[0].Price;
+								offers.RemoveAt(0);
+								UpdateCompositeBook(sec, entryType, px, DateTime.MinValue, -1, true);
+							}
+							continue;
+						case UpdateAction.Update:
+						case UpdateAction.Delete:
+							if (pos < 0 || pos >= offers.Count)
+							{
+								Log.Error("Invalid position {0} on binary MD update of '{1}' ({2} offers).", entry.Position, sec.Symbol, offers.Count);
+								continue;
+							}
+							if (entry.UpdateAction == UpdateAction.Update)
+								offers[pos] = offer;
+							else
+							{
+								px = offers[pos].Price;
+								offers.RemoveAt(pos);
+							}
+							break;
+						default:
+							// New: at its position, or where its price sorts when it has none.
+							if (pos < 0 || pos > offers.Count)
+							{
+								pos = 0;
+								while (pos < offers.Count && CompareOffers(offers[pos], offer) <= 0)
+									++pos;
+							}
+							offers.Insert(pos, offer);
+							break;
+					}
+					UpdateCompositeBook(sec, entryType, px, entry.Time, -1, true);
+					if (entry.Time > sec.LastBidAskUpdateDateTime)
+						sec.LastBidAskUpdateDateTime = entry.Time;
+				}
+			}
+			if (isBid)
+				sec.InvokeBidsUpdated();
+			else sec.InvokeAsksUpdated();
+			sec.InvokeBidsOrAsksUpdated();
 		}
 
 		private static MarketSegmentEF ToEfSecurityTypeFromMd(MdSecurityInfo secInfo)

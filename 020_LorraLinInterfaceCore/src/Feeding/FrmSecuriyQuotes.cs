@@ -1458,7 +1458,7 @@ namespace LorraLin.Interface.Core.Feeding
                 // copied, so adding symbols and sides does not modify the configured template.
                 VoQuickOrderNode quickOrderNode = Config.User.FindQuickOrder(orderId);
                 VirtualOrder virtualOrder = new VirtualOrder(quickOrderNode.VirtualOrder);
-                FrmOrder order = OrderFormBuilder.BuildFrmOrder((VirtualOrder) null, this._context, OrderFormBuilder.Options.None);
+                var order = OrderFormBuilder.BuildFrmOrder((VirtualOrder) null, this._context, OrderFormBuilder.Options.None);
                 if (order != null)
                 {
                     virtualOrder.Symbols.AddRange(symbols);
@@ -1808,7 +1808,7 @@ namespace LorraLin.Interface.Core.Feeding
         {
             ToolStripMenuItem item = (ToolStripMenuItem) sender;
             VoQuickOrderNode tag = (VoQuickOrderNode) item.Tag;
-            FrmOrder form = OrderFormBuilder.BuildFrmOrder((IQuickOrderNode) tag, this._side0, this._context, OrderFormBuilder.Options.None);
+            var form = OrderFormBuilder.BuildFrmOrder((IQuickOrderNode) tag, this._side0, this._context, OrderFormBuilder.Options.None);
             if (form != null)
             {
                 // With no symbol captured (an empty selection), the form opens without preset
