@@ -821,7 +821,7 @@ namespace LorraLin.Interface.Core
         /// UNDEFINED takes the last-price chain, which can reach the stored close price. Any other
         /// side value throws.
         /// </summary>
-        public static float GetPrice( IxnoZa.Structures.StrategyValue value, IxnoZa.Structures.OrderSide side )
+        public static float GetPrice( this IxnoZa.Structures.StrategyValue value, IxnoZa.Structures.OrderSide side )
         {
             switch( side )
             {
@@ -836,7 +836,7 @@ namespace LorraLin.Interface.Core
             }
         }
 
-        public static float GetPrice( IxnoZa.Structures.StrategyValue value, Fix.Side side )
+        public static float GetPrice( this IxnoZa.Structures.StrategyValue value, Fix.Side side )
         {
             switch( side )
             {

@@ -709,7 +709,7 @@ namespace LorraLin.Interface.Core
         /// children depth-first for the focused control and finally tests the control itself. A
         /// null input gives null.
         /// </summary>
-        internal static Control GetFocusedControl(Control control)
+        internal static Control GetFocusedControl(this Control control)
         {
             if (control == null)
                 return null;
