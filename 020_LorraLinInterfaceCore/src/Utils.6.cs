@@ -699,7 +699,7 @@ namespace LorraLin.Interface.Core
         /// <summary>
         /// Verifies if the control is visible
         /// </summary>
-        public static bool IsVisible(DataGridViewElement elem)
+        public static bool IsVisible(this DataGridViewElement elem)
         {
             return (elem.State & DataGridViewElementStates.Visible) != 0;
         }

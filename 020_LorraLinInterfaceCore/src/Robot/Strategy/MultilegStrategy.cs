@@ -260,7 +260,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 		
 		public override string ToString()
 		{
-			return LorraLin.Common.Utils.Validator.GetValidationErrorMessage(_valueA, _compare, _titleA, Validator.GetNameAndValue(_valueB, _titleB));
+			return Validator.GetValidationErrorMessage(_valueA, _compare, _titleA, Validator.GetNameAndValue(_valueB, _titleB));
 		}
 	}
 
