@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 
 namespace LorraLin.Interface.Core {
   public partial class OrderFormUtils {
