@@ -563,7 +563,7 @@ namespace LorraLin.Common
             return sb.ToString();
         }
 
-        public static string PrintEnumerable(IEnumerable e, char separator)
+        public static string PrintEnumerable(this IEnumerable e, char separator)
         {
             var sb = new StringBuilder();
             foreach (var o in e)
@@ -584,7 +584,7 @@ namespace LorraLin.Common
             return sb.ToString();
         }
 
-        public static string PrintEnumerable<T>(IEnumerable<T> e, string separator, Utils.RetDeleg<string, T> callback)
+        public static string PrintEnumerable<T>(this IEnumerable<T> e, string separator, Utils.RetDeleg<string, T> callback)
         {
             var sb = new StringBuilder();
             foreach (var o in e)
@@ -626,7 +626,7 @@ namespace LorraLin.Common
             return sb.ToString();
         }
 
-        public static string PrintEnumerable(IEnumerable e, string separator, string lastSeparator)
+        public static string PrintEnumerable(this IEnumerable e, string separator, string lastSeparator)
         {
             // Items are written with ToString directly, so a null item throws here.
             IEnumerator ien = e.GetEnumerator();
@@ -784,7 +784,7 @@ namespace LorraLin.Common
             return sb.ToString();
         }
 
-        public static string PrintException(Exception ex)
+        public static string PrintException(this Exception ex)
         {
             if (ex == null)
             {
@@ -827,7 +827,7 @@ namespace LorraLin.Common
             return sb.ToString();
         }
 
-        public static void PrintEnumerable<T>(StringBuilder sb, IEnumerable<T> e, string separator)
+        public static void PrintEnumerable<T>(this StringBuilder sb, IEnumerable<T> e, string separator)
         {
             IEnumerator<T> ien = e.GetEnumerator();
             bool hasNext = ien.MoveNext();
@@ -950,7 +950,7 @@ namespace LorraLin.Common
             return sb.ToString();
         }
 
-        public static string PrintEnumerableFormat(IEnumerable col, string format, string separator, int start, int count)
+        public static string PrintEnumerableFormat(this IEnumerable col, string format, string separator, int start, int count)
         {
             var sb = new StringBuilder(separator.Length);
             IEnumerator ie = col.GetEnumerator();

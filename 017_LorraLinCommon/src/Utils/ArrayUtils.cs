@@ -305,7 +305,7 @@ public static class ArrayUtils {
 		return combination;
 	}
 
-	public static List<T> ConcatenateToList<T>(ICollection<T> a, ICollection<T> b) {
+	public static List<T> ConcatenateToList<T>(this ICollection<T> a, ICollection<T> b) {
 		var combination = new List<T>(a.Count + b.Count);
 		combination.AddRange(a);
 		combination.AddRange(b);
@@ -402,7 +402,7 @@ public static class ArrayUtils {
 	///   Set the list elemement to a certain value. If the list is too short, enlarge it properly.
 	/// </summary>
 	///
-	public static void SetElem<T>(IList<T> list, int index, T value, T defaultValue) {
+	public static void SetElem<T>(this IList<T> list, int index, T value, T defaultValue = default(T)) {
 		if (index < 0)
 			throw new ArgumentException($"Can't set  value '{value}' of element #{index} of list on ArrayUtils.SetElem()");
 		// Gaps before index are filled with defaultValue; an index equal to Count then appends

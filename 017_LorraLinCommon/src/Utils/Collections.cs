@@ -33,6 +33,16 @@ namespace LorraLin.Common.Utils
 			return dictionary.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
+		/// <summary>
+		/// The first element of items, or defaultValue when there is none.
+		/// </summary>
+		public static T First<T>(this IEnumerable<T> items, T defaultValue)
+		{
+			foreach (T item in items)
+				return item;
+			return defaultValue;
+		}
+
 		public static bool IsEmpty(IEnumerable items)
 		{
 			var enumerator = items.GetEnumerator();

@@ -43,7 +43,7 @@ namespace LorraLin.Common.Utils
             }
         }
 
-        public static Form GetTopLevelForm(Control form)
+        public static Form GetTopLevelForm(this Control form)
         {
             // Returns null when the resolved top-level control is not a Form.
             return GetTopLevelControl(form) as Form;

@@ -154,7 +154,7 @@ namespace LorraLin.Common.Utils
         {
         }
 
-        public static void SetLockName(object lockObj, string name)
+        public static void SetLockName(this object lockObj, string name)
         {
         }
 

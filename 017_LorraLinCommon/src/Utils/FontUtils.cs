@@ -7,11 +7,22 @@ namespace LorraLin.Common.Utils
 {
     /// <summary>
     /// Each helper returns a new Font built from the given one. The old Font is never disposed
-    /// here.
+    /// here, except by SetBold(font, bold, disposeOld: true).
     /// </summary>
     public static class FontUtils
     {
-        public static System.Drawing.Font SetBold(System.Drawing.Font font, bool bold)
+        /// <summary>
+        /// As SetBold(font, bold), disposing font afterwards when disposeOld is set.
+        /// </summary>
+        public static System.Drawing.Font SetBold(System.Drawing.Font font, bool bold, bool disposeOld)
+        {
+            System.Drawing.Font result = SetBold(font, bold);
+            if (disposeOld)
+                font.Dispose();
+            return result;
+        }
+
+        public static System.Drawing.Font SetBold(this System.Drawing.Font font, bool bold)
         {
             // Start from the current style so flags other than Bold are kept.
             System.Drawing.FontStyle style = font.Style;

@@ -356,7 +356,7 @@ namespace LorraLin.Common.Utils
         /// <param name="args">See string.Format.</param>
         /// <returns>See string.Format.</returns>
         /// <exception cref="System.FormatException">Format error comes from the 'Format' param, not from args.</exception>
-        public static string Format(string format, params object[] args)
+        public static string Format(this string format, params object[] args)
         {
             try
             {
@@ -378,7 +378,7 @@ namespace LorraLin.Common.Utils
         /// <param name="arg0">See string.Format.</param>
         /// <returns>See string.Format.</returns>
         /// <exception cref="System.FormatException">Format error comes from the 'Format' param, not from args.</exception>
-        public static string Format(string format, object arg0)
+        public static string Format(this string format, object arg0)
         {
             try
             {
@@ -398,7 +398,7 @@ namespace LorraLin.Common.Utils
         /// <param name="arg1">See string.Format.</param>
         /// <returns>See string.Format.</returns>
         /// <exception cref="System.FormatException">Format error comes from the 'Format' param, not from args.</exception>
-        public static string Format(string format, object arg0, object arg1)
+        public static string Format(this string format, object arg0, object arg1)
         {
             try
             {
@@ -419,7 +419,7 @@ namespace LorraLin.Common.Utils
         /// <param name="arg2">See string.Format.</param>
         /// <returns>See string.Format.</returns>
         /// <exception cref="System.FormatException">Format error comes from the 'Format' param, not from args.</exception>
-        public static string Format(string format, object arg0, object arg1, object arg2)
+        public static string Format(this string format, object arg0, object arg1, object arg2)
         {
             try
             {
@@ -430,6 +430,11 @@ namespace LorraLin.Common.Utils
                 throw new FormatException("Error formatting '" + format + "' with 3 args.", e);
             }
         }
+
+        /// <summary>
+        /// Format with only the {0} argument.
+        /// </summary>
+        public static string Format0(this string format, object arg0) => Format(format, arg0);
 
         #endregion
 
@@ -657,7 +662,7 @@ namespace LorraLin.Common.Utils
         /// Replace all the texts of the list with their interned instances.
         /// </summary>
         /// <param name="a">String list to be interned.</param>
-        public static void Intern(IList<string> a)
+        public static void Intern(this IList<string> a)
         {
             if (a == null)
                 return;

@@ -171,7 +171,7 @@ namespace LorraLin.Common.Utils {
       return SetAttributeText( node, attributeName, sState );
     }
 
-    public static T GetAttributeEnum<T>( XmlNode node, string attributeName, T defaultValue ) {
+    public static T GetAttributeEnum<T>( this XmlNode node, string attributeName, T defaultValue ) {
       string text = GetAttributeText( node, attributeName );
       if ( text == null ) {
         return defaultValue;
@@ -196,7 +196,7 @@ namespace LorraLin.Common.Utils {
       return ( T )Enum.Parse( typeof( T ), text );
     }
 
-    public static bool SetAttributeEnum<T>( XmlNode node, string attributeName, T value ) {
+    public static bool SetAttributeEnum<T>( this XmlNode node, string attributeName, T value ) {
       return SetAttributeText( node, attributeName, value.ToString() );
     }
 
@@ -357,7 +357,7 @@ namespace LorraLin.Common.Utils {
     /// <param name="baseNode">Documento XML onde devemos fazer a busca</param>
     /// <param name="path">endereco onde queremos escrever</param>
     /// <param name="value">texto que será escrito no elemento</param>
-    public static void SetElementText( XmlNode baseNode, string path, string value ) {
+    public static void SetElementText( this XmlNode baseNode, string path, string value ) {
       XmlElement element = GetOrCreateElement( baseNode, path );
       element.InnerText = value;
     }
