@@ -154,6 +154,21 @@ namespace LorraLin.Common.UI
         }
 
         /// <summary>
+        /// Passes every item to sync again; with onlyIfCacheOutdated, only when sync's count
+        /// differs from the number of items here.
+        /// </summary>
+        public void FullRefresh(IDataSync<DataType> sync, bool onlyIfCacheOutdated = false)
+        {
+            using (Safe.LockInternal(SyncRoot))
+            {
+                if (onlyIfCacheOutdated && sync.Count == _items.Count)
+                    return;
+                foreach (var data in _items.Values)
+                    sync.AddOrUpdate(data);
+            }
+        }
+
+        /// <summary>
         /// Nothing to apply: changes are passed on as they come.
         /// </summary>
         public override void Update()

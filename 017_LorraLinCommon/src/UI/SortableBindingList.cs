@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Windows.Forms;
+using System.Xml;
 using LorraLin.Common.Utils;
 
 namespace LorraLin.Common.UI
@@ -96,6 +98,23 @@ namespace LorraLin.Common.UI
             BeforeItemsOrderChanged?.Invoke(this, ref prop, ref direction);
             _sortProperty = prop;
             _sortDirection = direction;
+            Sort(Compare);
+            AfterItemsOrderChanged?.Invoke();
+        }
+
+        /// <summary>
+        /// Sorts again by the current sort (e.g. after items changed).
+        /// </summary>
+        public void Sort()
+        {
+            ApplySortCore(_sortProperty, _sortDirection);
+        }
+
+        /// <summary>
+        /// Reorders the items by comparison (stable), leaving the sort property as it is.
+        /// </summary>
+        public void Sort(Comparison<T> comparison)
+        {
             var items = new List<T>(Items);
             // List.Sort is not stable: the original position breaks ties.
             var positions = new Dictionary<object, int>();
@@ -104,7 +123,7 @@ namespace LorraLin.Common.UI
                     positions[items[i]] = i;
             items.Sort((a, b) =>
             {
-                int c = Compare(a, b);
+                int c = comparison(a, b);
                 if (c == 0 && a != null && b != null)
                     c = positions[a].CompareTo(positions[b]);
                 return c;
@@ -122,7 +141,6 @@ namespace LorraLin.Common.UI
                 RaiseListChangedEvents = raise;
             }
             ResetBindings();
-            AfterItemsOrderChanged?.Invoke();
         }
 
         protected override void RemoveSortCore()
@@ -150,7 +168,7 @@ namespace LorraLin.Common.UI
             return low;
         }
 
-        private int Compare(T a, T b)
+        public int Compare(T a, T b)
         {
             bool aLast = LastItem != null && ReferenceEquals(a, LastItem);
             bool bLast = LastItem != null && ReferenceEquals(b, LastItem);
@@ -167,6 +185,50 @@ namespace LorraLin.Common.UI
             for (int i = 0; c == 0 && i < _secondarySorts.Count; i++)
                 c = CompareBy(_secondarySorts[i].First, _secondarySorts[i].Second, a, b);
             return c;
+        }
+
+        /// <summary>
+        /// The item's value of the sort property as text (null when unsorted).
+        /// </summary>
+        public string GetCompareValue(T item)
+        {
+            return _sortProperty == null ? null : Convert.ToString(_sortProperty.GetValue(item));
+        }
+
+        /// <summary>
+        /// Writes the sort property and direction in the element at path under elem (no
+        /// attributes when unsorted).
+        /// </summary>
+        public void SaveState(XmlDocument doc, XmlElement elem, string path)
+        {
+            XmlElement sortElem = Xml.GetOrCreateElement(doc, elem, path);
+            sortElem.RemoveAllAttributes();
+            if (_sortProperty == null)
+                return;
+            sortElem.SetAttributeText("Property", _sortProperty.Name);
+            sortElem.SetAttributeEnum("Direction", _sortDirection);
+        }
+
+        /// <summary>
+        /// Sorts as SaveState wrote in elem (null: nothing saved); through dtg when it shows this
+        /// list bound to that property, so its header shows the sort.
+        /// </summary>
+        public void LoadState(XmlDocument doc, XmlElement elem, DataGridView dtg)
+        {
+            string name = elem == null ? null : elem.GetAttributeText("Property");
+            PropertyDescriptor prop = name == null ? null : TypeDescriptor.GetProperties(typeof(T))[name];
+            if (prop == null)
+                return;
+            ListSortDirection direction = elem.GetAttributeEnum("Direction", ListSortDirection.Ascending);
+            foreach (DataGridViewColumn column in dtg.Columns)
+            {
+                if (dtg.DataSource == this && column.DataPropertyName == name)
+                {
+                    dtg.Sort(column, direction);
+                    return;
+                }
+            }
+            ApplySortCore(prop, direction);
         }
 
         private static int CompareBy(PropertyDescriptor prop, ListSortDirection direction, T a, T b)

@@ -9,6 +9,14 @@ namespace LorraLin.Common.Utils
 	public static class BinarySearch
 	{
 		/// <summary>
+		/// Index of the first item whose key equals key, or -1.
+		/// </summary>
+		public static int FindFirstEqual<T, K>(IList<T> list, K key, Func<T, K> keyOf) where K : IComparable<K>
+		{
+			return FindFirstEqual(list, key, 0, list.Count, keyOf);
+		}
+
+		/// <summary>
 		/// Index of the first of count items from start whose key equals key, or -1.
 		/// </summary>
 		public static int FindFirstEqual<T, K>(IList<T> list, K key, int start, int count, Func<T, K> keyOf) where K : IComparable<K>

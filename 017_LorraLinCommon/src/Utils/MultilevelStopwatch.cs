@@ -83,4 +83,16 @@ namespace LorraLin.Common.Utils
 				AllMeasurementsEnded(this, root);
 		}
 	}
+
+	/// <summary>
+	/// MultilevelStopwatch.StartGuardian in the form stopwatch.StartGuardian(regionName), which
+	/// works on a null stopwatch too.
+	/// </summary>
+	public static class MultilevelStopwatchExtensions
+	{
+		public static IDisposable StartGuardian(this MultilevelStopwatch stopwatch, string regionName)
+		{
+			return MultilevelStopwatch.StartGuardian(stopwatch, regionName);
+		}
+	}
 }

@@ -21,6 +21,14 @@ namespace LorraLin.Common.Utils
 		}
 
 		/// <summary>
+		/// An Unspecified time is taken as UTC; either way the local time is returned.
+		/// </summary>
+		public static DateTime ToLocalAssumeUtc(this DateTime time)
+		{
+			return ToUtcAssumeUtc(time).ToLocalTime();
+		}
+
+		/// <summary>
 		/// Same instant to the millisecond, whatever Kind each value carries.
 		/// </summary>
 		public static bool EqualsToMilisecondIgnoringKind(DateTime a, DateTime b)
