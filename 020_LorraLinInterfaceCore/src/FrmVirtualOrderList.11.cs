@@ -758,7 +758,7 @@ namespace LorraLin.Interface.Core
 
             var selectedVoItems = GetSelectedVoItems(true);
 
-            var selectedItems = _voListMissLegOptions.GetSelectedBaseVirtualOrderItems();
+            var selectedItems = _voListMissLegOptions.GetSelectedBaseVirtualOrderItems(true);
 
             var anySelectedVo = selectedVoItems.Count != 0;
 

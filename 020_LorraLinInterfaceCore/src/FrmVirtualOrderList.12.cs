@@ -153,7 +153,7 @@ namespace LorraLin.Interface.Core
                         // Columns listed in _removedFieldFormattings show the raw span times 1000,
                         // e.g. 0.25 shows as "250"; the others use the seconds printer.
                         if (!_removedFieldFormattings.Contains(col.Index))
-                            e.Value = Print.PrintTimeInSeconds(omsSpan);
+                            e.Value = LorraLin.Common.Print.PrintTimeInSeconds(omsSpan);
                         else
                             e.Value = (omsSpan*1000).ToString();
                         e.FormattingApplied = true;
@@ -576,10 +576,10 @@ namespace LorraLin.Interface.Core
                     // the time collecting orders ({2}) and the time creating items ({3}).
                     Log.Trace( "FrmVirtualOrderList.ctxEraseVirtualOrder_Opening() - {0:N0} items filled in {1}. {4} filling restore items. {2} collecting ids and {3} creating items.", 
                         menuitems.Count, 
-                        Print.PrintTime(sw),
-                        Print.PrintStopwatchTimeInTicks(ticks3 - ticks),
-                        Print.PrintStopwatchTimeInTicks(ticks4 - ticks3),
-                        Print.PrintStopwatchTimeInTicks(ticks));
+                        LorraLin.Common.Print.PrintTime(sw),
+                        LorraLin.Common.Print.PrintStopwatchTimeInTicks(ticks3 - ticks),
+                        LorraLin.Common.Print.PrintStopwatchTimeInTicks(ticks4 - ticks3),
+                        LorraLin.Common.Print.PrintStopwatchTimeInTicks(ticks));
 
                 }
             }

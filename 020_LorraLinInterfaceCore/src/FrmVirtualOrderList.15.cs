@@ -784,6 +784,12 @@ namespace LorraLin.Interface.Core
             }
         }
 
+        private void pnlFilter_SizeChanged(object sender, EventArgs e)
+        {
+            // The filter table follows the panel's client width, so only a vertical scroll bar shows.
+            tlpFilter.Width = pnlFilter.ClientSize.Width;
+        }
+
         private void lblVoFilterTitle_MouseEnter(object sender, EventArgs e)
         {
             toolTip.SetToolTip(lblVoFilterTitle, "Informações avançadas do filtro de ordens alg. ativo:" + Environment.NewLine + Environment.NewLine + _voFilter.ToString());

@@ -167,7 +167,7 @@ public partial class FrmVirtualOrderList : FrmBase, IForm
         ctxOrderSpeed.ResumeLayout(false);
         ctxVoList.ResumeLayout(false);
         ctxEraseVirtualOrder.ResumeLayout(false);
-        picAutoFilterInfo.EndInit();
+        ((ISupportInitialize) picAutoFilterInfo).EndInit();
         ctxVirtualOrdersExtra.ResumeLayout(false);
         ctxRealOrdersExtra.ResumeLayout(false);
         ctxGroupOrdersBy.ResumeLayout(false);
@@ -175,14 +175,14 @@ public partial class FrmVirtualOrderList : FrmBase, IForm
         ctxSentOrderOptions.ResumeLayout(false);
         flpSentOrderOptions.ResumeLayout(false);
         flpSentOrderOptions.PerformLayout();
-        picSentOrderFilterPreset.EndInit();
+        ((ISupportInitialize) picSentOrderFilterPreset).EndInit();
         pnlFilterDesc.ResumeLayout(false);
         pnlRo.ResumeLayout(false);
         tlpSentOrdersButtons.ResumeLayout(false);
         tlpSentOrdersButtons.PerformLayout();
         flpSentOrders.ResumeLayout(false);
         flpSentOrders.PerformLayout();
-        dtgRo.EndInit();
+        ((ISupportInitialize) dtgRo).EndInit();
         pnlVo.ResumeLayout(false);
         tlpBottonButtons.ResumeLayout(false);
         tlpBottonButtons.PerformLayout();
@@ -200,7 +200,7 @@ public partial class FrmVirtualOrderList : FrmBase, IForm
         tlpReplace.PerformLayout();
         pnlUpdating.ResumeLayout(false);
         pnlUpdating.PerformLayout();
-        dtgVo.EndInit();
+        ((ISupportInitialize) dtgVo).EndInit();
         tlpFilter.ResumeLayout(false);
         tlpFilter.PerformLayout();
         cddlVoStatus.EndInit();
@@ -219,7 +219,7 @@ public partial class FrmVirtualOrderList : FrmBase, IForm
         ctxColorOptions.ResumeLayout(false);
         pnlFilter.ResumeLayout(false);
         pnlFilter.PerformLayout();
-        errorProvider.EndInit();
+        ((ISupportInitialize) errorProvider).EndInit();
         ResumeLayout(false);
     }
 

@@ -1,3 +1,4 @@
+using Exchange = IxnoZa.Structures.Exchange;
 using EFMsgs;
 using IxnoZa.Structures;
 using IxnoZa.Util;
@@ -817,14 +818,14 @@ namespace LorraLin.Interface.Core
 
                         string msg;
                         List<int> adjustedWdays;
-                        AdjustWorkDays(vo, useWorkDays: true, out msg, out adjustedWdays);
+                        AdjustWorkDays(vo, isWorkDay: true, out msg, out adjustedWdays);
                         frm.AddOption(Resources.AdjustUsingWorkDays, msg, adjustedWdays);
                         // The calendar-day option appears only when it differs from the
                         // working-day count and not every symbol is on the Spot exchange. An empty
                         // symbol list is not treated as all Spot.
                         if (daysDiff != workingDaysDiff && !allDays)
                         {
-                            AdjustWorkDays(vo, useWorkDays: false, out msg, out adjustedWdays);
+                            AdjustWorkDays(vo, isWorkDay: false, out msg, out adjustedWdays);
                             frm.AddOption(Resources.AdjustUsingCalendarDays, msg, adjustedWdays);
                         }
                         frm.AddOption(Resources.DoNotAdjust, null, null);

@@ -1,3 +1,4 @@
+using MessageBox = System.Windows.Forms.MessageBox;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -353,7 +354,7 @@ namespace LorraLin.Interface.Core
         {
             var selectedStrategies = DataManager.VirtualOrderMapper.Strategies;
             var rOFilters = new List<IxnoZa.Structures.RealOrderStatus>(_roStatusFilterGroup.Items);
-            var selectedVirtualOrders = GetSelectedVirtualOrders(checkLegs: false);
+            var selectedVirtualOrders = GetSelectedVirtualOrders(false);
             // At least one order must be selected, because First() throws on an empty list. The
             // null check below only covers a null first entry.
             var voReference = selectedVirtualOrders.First();
@@ -489,7 +490,7 @@ namespace LorraLin.Interface.Core
                 if (license != null)
                 {
                     bool doLicenseChecks = true;
-                    var selectedOrders = GetSelectedVirtualOrders(checkLegs: true);
+                    var selectedOrders = GetSelectedVirtualOrders(true);
                     int limitIndex;
                     string upgrade;
                     var requiredPack = license.GetRequiredPackageForOrdersResume(selectedOrders, out limitIndex, out upgrade);
