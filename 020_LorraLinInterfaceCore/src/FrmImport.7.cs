@@ -1198,5 +1198,70 @@ namespace LorraLin.Interface.Core
 
 
 
+            private void FrmImport_VisibleChanged(object sender, EventArgs e)
+        {
+            // The enabled order types may have changed while the window was hidden.
+            if (Visible)
+                UpdateBtnExecute();
+        }
+
+        private void FrmImport_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // A select-all still pending after a paste must not tick on a closed window.
+            tmSelectAll.Enabled = false;
+        }
+
+        /// <summary>
+        /// Copies the column of the current cell to the clipboard, with its header when the user
+        /// copies headers (as the list windows' copy menu does).
+        /// </summary>
+        private void btnCopyColumn_Click(object sender, EventArgs e)
+        {
+            if (dtg.CurrentCell != null)
+                Utils.CopyColumnsToClipboard(dtg, _context.Get<IFormatProvider>(), Config.User.CopyColumnsHeader, dtg.Columns[dtg.CurrentCell.ColumnIndex]);
+        }
+
+        private void dtg_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            // The execute button depends on the table having rows.
+            UpdateBtnExecute();
+        }
+
+        private void cmbClientAccount_TextChanged(object sender, EventArgs e)
+        {
+            Log.Trace("FrmImport.cmbClientAccount_TextChanged - Account={0}", cmbClientAccount.Text);
+        }
+
+        private void cmbUserText_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Log.Trace("FrmImport.cmbUserText_SelectedIndexChanged - UserText={0}", CurrentUserText);
+        }
+
+        /// <summary>
+        /// Pasted memos with a leading or trailing space: asks once, as the ticket does for its
+        /// memo, whether to trim them. Answering No keeps them as pasted.
+        /// </summary>
+        private void CheckBlankSpaces()
+        {
+            var rows = new List<DataRow>();
+            foreach (DataRow row in _table.Rows)
+            {
+                string memo = row["UserMemo"] as string;
+                if (memo != null && (memo.StartsWith(" ") || memo.EndsWith(" ")))
+                    rows.Add(row);
+            }
+            if (rows.Count == 0 || !colUserMemo.Visible)
+                return;
+
+            string value = (string)rows[0]["UserMemo"];
+            string msg = string.Format(Resources.UserMemoValueXContainsSpacesTrimItToY, value, value.Trim());
+            var answer = MessageBox.Show(this, msg, FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+            Log.Info("User answered '{0}' to question: {1}", answer, msg);
+            if (answer == DialogResult.Yes)
+            {
+                foreach (var row in rows)
+                    row["UserMemo"] = ((string)row["UserMemo"]).Trim();
+            }
+        }
     }
 }
