@@ -2650,7 +2650,7 @@ namespace LorraLin.Interface.Core.Feeding
 				return;
 			}
 			bool isBid = msg.Type == EntryType.Bid;
-			MDEntryType entryType = isBid ? MDEntryType.Bid : MDEntryType.OfferAsk;
+			MDEntryType entryType = isBid ? MDEntryType.Bid : MDEntryType.Offer;
 			BindingList<UiOffer> offers = isBid ? sec.BuyOffers : sec.SellOffers;
 			lock (offers)
 			{

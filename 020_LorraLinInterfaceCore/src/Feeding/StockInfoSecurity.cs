@@ -264,7 +264,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 		public virtual string ExchangeString
 		{
-			get { return Exchange.ToSecurityExchangeString(); }
+			get { return LorraLin.Fix.Util.ToSecurityExchangeString(Exchange); }
 		}
 
 		/// <summary>

@@ -849,7 +849,7 @@ namespace LorraLin.Interface.Core.Feeding
                 sntm.MsgNode.Set("type", ToBinaryEntryType(type));
                 sntm.MsgNode.Set("dep", marketDepth);
                 if (source != SubscriptionSource.None)
-                    sntm.MsgNode.Set("src", source.ToSubscriptionSourceCode());
+                    sntm.MsgNode.Set("src", LorraLin.InterfaceServer.Core.Utils.ToSubscriptionSourceCode(source));
             }
             else
             {

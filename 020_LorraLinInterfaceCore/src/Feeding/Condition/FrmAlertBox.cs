@@ -26,7 +26,7 @@ namespace LorraLin.Interface.Core.Feeding.Condition
 		{
 			get {
 				if (s_instance == null)
-					lock (LorraLin.Common.Utils.Utils.Mutex)
+					lock (LorraLin.Interface.Core.Utils.Mutex)
 						if (s_instance == null) {
 							s_instance = new FrmAlertBox();
 							s_instance.PlaceInStartPosition();
