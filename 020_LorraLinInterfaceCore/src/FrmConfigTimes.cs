@@ -218,7 +218,7 @@ namespace LorraLin.Interface.Core
 			foreach (DataGridViewCell cell in this.dtgTimes.SelectedCells)
 				rows.Add(cell.RowIndex);
 
-			DialogResult result = MessageBox.Show(this, "Apagar {0} {PLURAL:0:linha:linhas}?".PluralFormat(rows.Count), FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+			DialogResult result = MessageBox.Show(this, Print.PluralFormat("Apagar {0} {PLURAL:0:linha:linhas}?", rows.Count), FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			if (result != System.Windows.Forms.DialogResult.Yes)
 				return;
 
