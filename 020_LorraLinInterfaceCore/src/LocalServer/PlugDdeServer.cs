@@ -1044,9 +1044,9 @@ namespace LorraLin.Interface.Core.LocalServer
                 case TopicType.AskConsolidatedQty:
                     return MDEntryType.Offer;
                 case TopicType.SessionHigh:
-                    return MDEntryType.TradingSessionHighPx;
+                    return MDEntryType.TradingSessionHighPrice;
                 case TopicType.SessionLow:
-                    return MDEntryType.TradingSessionLowPx;
+                    return MDEntryType.TradingSessionLowPrice;
                 case TopicType.StrikePrice:
                 case TopicType.IntradayBuyQty:
                 case TopicType.IntradaySellQty:
