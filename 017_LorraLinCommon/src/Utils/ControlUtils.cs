@@ -104,7 +104,7 @@ namespace LorraLin.Common.Utils
         /// Unlike GetTopLevelForm, this returns the first Form met going upward, which may be the
         /// control itself, or null.
         /// </summary>
-        public static Form GetNearestForm(Control c)
+        public static Form GetNearestForm(this Control c)
         {
             while (true)
             {
@@ -174,7 +174,7 @@ namespace LorraLin.Common.Utils
             return new Padding(left, padding.Top, padding.Right, padding.Bottom);
         }
 
-        public static void SetLeftMargin(Control control, int left)
+        public static void SetLeftMargin(this Control control, int left)
         {
             control.Margin = SetLeftPadding(control.Margin, left);
         }

@@ -94,5 +94,10 @@ namespace LorraLin.Common.Utils
 		{
 			return DataItem<T>.SetSelectedItem(comboBox, value);
 		}
+
+		public static T GetSelectedItemOrDefault<T>(this ComboBox comboBox, T defaultValue)
+		{
+			return DataItem<T>.GetSelectedItemOrDefault(comboBox, defaultValue);
+		}
 	}
 }
