@@ -603,7 +603,7 @@ namespace LorraLin.Interface.Core
 			// without having been added.
 			if (this.DesignMode)
 				return;
-			DataManager.Clients.ListChanged += OnItemsUpdated;
+			Core.DataManager.Clients.ListChanged += OnItemsUpdated;
 		}
 
 		protected override void UnregisterUpdateEvent()
@@ -611,7 +611,7 @@ namespace LorraLin.Interface.Core
 			if (this.DesignMode)
 				return;
 
-			DataManager.Clients.ListChanged -= OnItemsUpdated;
+			Core.DataManager.Clients.ListChanged -= OnItemsUpdated;
 
 		}
 
@@ -660,9 +660,9 @@ namespace LorraLin.Interface.Core
 			// NoListing leaves the list empty, with no AllClients entry and no restored selection.
 			if (displayMode != UserConfigSet.AccountDisplayModes.NoListing)
 			{
-				using (Safe.Lock(DataManager.Clients))
+				using (Safe.Lock(Core.DataManager.Clients))
 				{
-					foreach (TradingClient tc in DataManager.Clients)
+					foreach (TradingClient tc in Core.DataManager.Clients)
 					{
 						// A client is listed when it has an account on an active exchange. With
 						// both flags off, every client qualifies. Invisible clients are skipped.
@@ -678,9 +678,9 @@ namespace LorraLin.Interface.Core
 
 				if (_listGroups)
 				{
-					lock (DataManager.TradingGroups)
+					lock (Core.DataManager.TradingGroups)
 					{
-						foreach (TradingGroup tc in DataManager.TradingGroups)
+						foreach (TradingGroup tc in Core.DataManager.TradingGroups)
 						{
 							DataItem<ITradingClient> item = CreateItem(tc);
 							lst.Add(item);

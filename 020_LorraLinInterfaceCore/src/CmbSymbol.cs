@@ -63,14 +63,14 @@ namespace LorraLin.Interface.Core
 			get
 			{
 				// Callers that need a value get DataManager defaults while the symbol is unknown.
-				return _info ?? DataManager.DefaultInfo;
+				return _info ?? Core.DataManager.DefaultInfo;
 			}
 		}
 		public ISecurity SecurityOrDefault
 		{
 			get
 			{
-				return _security ?? DataManager.DefaultSecurity;
+				return _security ?? Core.DataManager.DefaultSecurity;
 			}
 		}
 
@@ -172,11 +172,11 @@ namespace LorraLin.Interface.Core
 			var oldInfo = _info;
 			// After an unknown symbol the baseline is still the last valid security. Going from A
 			// to an unknown text and back to A therefore raises no SecuritySet on the way back.
-			var oldSecurity = _security ?? _prevValidSecurity ?? DataManager.DefaultSecurity;
+			var oldSecurity = _security ?? _prevValidSecurity ?? Core.DataManager.DefaultSecurity;
 
 			var newTxtTrim = Text.Trim();
-			_info = DataManager.GetInfo(newTxtTrim);
-			_security = DataManager.GetSecurity(newTxtTrim);
+			_info = Core.DataManager.GetInfo(newTxtTrim);
+			_security = Core.DataManager.GetSecurity(newTxtTrim);
 			if (_security!=null)
 			{
 				_prevValidSecurity = _security;

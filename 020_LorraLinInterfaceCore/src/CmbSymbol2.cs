@@ -128,7 +128,7 @@ namespace LorraLin.Interface.Core
                 var sym = _cmbSymbolDropdown.Filler.SelectedSecurity;
                 if (sym != null)
                     return sym.Security;
-                return DataManager.DefaultSecurity;
+                return Core.DataManager.DefaultSecurity;
             }
         }
 

@@ -16,6 +16,9 @@ using LorraLin.Interface.Core.Feeding;
 using System.Text;
 using System.Diagnostics;
 using LorraLin.Logging;
+using ISecurity = LorraLin.Fix.ISecurity;
+using Util = LorraLin.Fix.Util;
+using String = System.String;
 using Timer = System.Timers.Timer;
 using System.Linq;
 

@@ -14,6 +14,7 @@ using LorraLin.Fix.Text;
 using LorraLin.ClientServer.Binary;
 using LorraLin.ClientServer.Binary.Messages;
 using LorraLin.ClientServer.EFFix;
+using String = System.String;
 
 namespace LorraLin.Interface.Core
 {
@@ -190,7 +191,7 @@ namespace LorraLin.Interface.Core
       // pass, and it is sent as text.
       if (_client.BinaryMode)
         _client.BinarySender.Send( msg );
-      else if ( msg.MsgType != MsgTypeCodes.StructuredTextMsg )
+      else if ( msg.MsgType != global::LorraLin.ClientServer.Binary.Messages.MsgType.StructuredTextMessage )
         throw new ArgumentException( String.Format( "Can't send Binary message ({0}) through EFFix", msg.MsgType ) );
       else 
       {
