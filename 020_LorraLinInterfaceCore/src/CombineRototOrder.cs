@@ -67,7 +67,7 @@ namespace LorraLin.Interface.Core
                 {
                     // Any order without a strategy stops the calculation and reports the base
                     // coefficient with a marker instead.
-                    string message = baseItem.StratCoefficientExec + " + Unknown IStrategy";
+                    string message = baseItem.ExecCoef + " + Unknown IStrategy";
                     return message;
                 }
                 else if (strategy == null)

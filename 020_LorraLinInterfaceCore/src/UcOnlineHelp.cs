@@ -300,7 +300,7 @@ namespace LorraLin.Interface.Core
                 Warning = other.Warning;
             }
 
-            public HelpText(string title, string text, string endTags)
+            public HelpText(string title, string text, string endTags = null)
                 : this(title, text, endTags, null)
             { }
 

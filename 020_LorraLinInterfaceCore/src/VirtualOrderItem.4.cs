@@ -729,7 +729,7 @@ namespace LorraLin.Interface.Core {
                         _comparerSymbol = straty.InvComparerSymbol;
                     }
                 } else {
-                    _comparer = Comparer.Unknown;
+                    _comparer = Robot.Strategy.Comparer.Unknown;
                     _comparerSymbol = null;
                 }
 
