@@ -379,7 +379,7 @@ namespace LorraLin.Interface.Core
                         {
                             // Inserting at 0 puts the fat-finger lines ahead of the quote-waiting
                             // warnings.
-                            warnings.Insert(0, e);
+                            warnings.Insert(0, e.ToString());
                         }
                     }
                 }

@@ -324,7 +324,7 @@ namespace LorraLin.Interface.Core {
             frm.GroupBy = FrmReport.GROUPBY_PRICE_ORDER.Value;
 
             // IOC2x orders also group by exchange in the default sort.
-            if(frm.VirtualOrder != null && frm.VirtualOrder.TargetStrategy == UiStrategy.ManualOrder_IOC2x) {
+            if(frm.VirtualOrder != null && Utils.GetUiStrategy(frm.VirtualOrder.TargetStrategy) == UiStrategy.ManualOrder_IOC2x) {
                 frm.DefaultSort = "IsTotal, Exchange, Symbol, OrderId, ConfAveragePrice";
             } else {
                 frm.DefaultSort = "IsTotal, OrderId, Symbol, ConfAveragePrice";

@@ -44,7 +44,7 @@ namespace LorraLin.Interface.Core
 
                 //diff base vos and virtual orders on today list
                 //if first base order, add to list
-                if (virtualOrder != null && firstBaseVirtualOrders.Contains(virtualOrder.Key) && !currentAdded.Contains(virtualOrder.Key) && virtualOrder.Key.v2 == 0)
+                if (virtualOrder != null && firstBaseVirtualOrders.Contains(virtualOrder.Key) && !currentAdded.Contains(virtualOrder.Key) && virtualOrder.Key.Second == 0)
                 {
                     // Each key is kept only once, even when several grid rows map to it. Only keys
                     // in today's first-base set whose v2 part is 0 pass.

@@ -39,7 +39,7 @@ namespace LorraLin.Interface.Core
 		/// <summary>
 		/// Key of the rows listed by real order.
 		/// </summary>
-		public static long GetRealOrderIdKey(RealOrderItem item)
+		public static long GetRealOrderIdKey(IRealOrderItem item)
 		{
 			return item.RealOrderId;
 		}
@@ -47,7 +47,7 @@ namespace LorraLin.Interface.Core
 		/// <summary>
 		/// Key of the rows listed by execution.
 		/// </summary>
-		public static string GetExecIdKey(RealOrderItem item)
+		public static string GetExecIdKey(IRealOrderItem item)
 		{
 			return item.ExecId ?? string.Empty;
 		}

@@ -1929,7 +1929,7 @@ namespace LorraLin.Interface.Core {
 						if(pxLimType != FrmVWap.PriceLimitTypeEnum.ByPrice) {
 							var priceInfo = DataManager.GetPriceInfo(symbol);
 							if(priceInfo != null) {
-								float refPrice;
+								double refPrice;
 								switch(pxLimType) {
 									case FrmVWap.PriceLimitTypeEnum.ByPercentageFromClosePrice:
 										refPrice = priceInfo.ClosePrice;
@@ -2954,7 +2954,7 @@ namespace LorraLin.Interface.Core {
 							&& Config.User.SiteIndexComposition.IndexStocks != null && idxComp != null && idxComp.IndexCode == Config.User.SiteIndexComposition.IndexCode) {
 						idxComp = Config.User.SiteIndexComposition;
 					}
-					foreach(var idxStk in idxComp.IndexStocks) {
+					foreach(IxnoZa.Structures.IndexStock idxStk in idxComp.IndexStocks) {
 						vo.Symbols.Add(idxStk.Symbol);
 						vo.TQtys.Add(idxStk.TheoricalQty);
 					}

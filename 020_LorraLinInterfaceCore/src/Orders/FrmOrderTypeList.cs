@@ -712,12 +712,15 @@ namespace LorraLin.Interface.Core.Orders {
 			}
 		}
 
+		/// <summary>Name of this list's data sync in traces.</summary>
+		protected string ControlTraceId { get { return "OrderTypeList/" + GridType; } }
+
 		/// <summary>
 		/// Rows are keyed by UiOrder.GetOrderKey, and FindRowPosition decides where each row goes.
 		/// </summary>
 		protected virtual ListDataSync2<long, IUiOrder> BuildListDataSync() {
 			return new ListDataSync2<long, IUiOrder>(
-				UiOrder.GetOrderKey, _bindingList, this, "OrderTypeList/" + GridType, FindRowPosition) {
+				UiOrder.GetOrderKey, _bindingList, this, ControlTraceId, FindRowPosition) {
 					Logger = CommonLogger.Logger
 				};
 		}
@@ -2799,7 +2802,7 @@ namespace LorraLin.Interface.Core.Orders {
 		}
 
 		internal void RestoreHiddenOrder(long id) {
-			_hiddenOrdersFilterClass.SetItemEnabled(id, true, selected: false);
+			_hiddenOrdersFilterClass.SetItemEnabled(id, true, false);
 			UpdateList();
 		}
 

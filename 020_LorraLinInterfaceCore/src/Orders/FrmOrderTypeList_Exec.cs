@@ -227,7 +227,7 @@ namespace LorraLin.Interface.Core.Orders
       statusClass.CustomToolstripItemType = BaseFilterClass.CustomToolstripItemTypes.ComboBox;
       statusClass.ShowWhenAllItemsEnabled = true;
       UcFilter.AddFilterClass(statusClass);
-      UcFilter.UpdateControls(statusClass, updateComandsList: true);
+      UcFilter.UpdateControls(statusClass, true);
     }
 
     /// <summary>

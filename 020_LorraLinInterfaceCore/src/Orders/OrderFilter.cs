@@ -124,7 +124,7 @@ namespace LorraLin.Interface.Core.Orders
                 return false;
 
             // Check Status
-            if (!_ordStatus.IsSet(item.OrdStatusValue))
+            if (!_ordStatus.IsSet((OrdStatus)item.OrdStatusValue))
                 return false;
 
             // Check ExecTypes

@@ -163,7 +163,7 @@ namespace LorraLin.Interface.Core.Orders
                     IOrder eqOrder = null;
                     if (orders != null) {
                         foreach (IOrder ord in orders) {
-                            if (ReferenceEquals(ord.UserData, dr)) {
+                            if (ReferenceEquals(((LorraLin.Broker.IOrder)ord).UserData, dr)) {
                                 eqOrder = ord;
                             }
                         }
@@ -286,7 +286,7 @@ namespace LorraLin.Interface.Core.Orders
             }
 
             // Removendo da lista de ordens que aguardam execução.
-            DataRow dr = fromThis.UserData as DataRow;
+            DataRow dr = ((LorraLin.Broker.IOrder)fromThis).UserData as DataRow;
             if (dr != null) {
                 DataRowCollection rows = _frmImport.ImportedValues.Rows;
                 // The search makes a repeated report harmless. For example, a Filled report

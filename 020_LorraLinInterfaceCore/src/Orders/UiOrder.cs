@@ -750,7 +750,7 @@ namespace LorraLin.Interface.Core.Orders
 
         public InterfaceServer.Core.ExtendedOrdStatus OrdStatusValue
         {
-            get { return _order.OrdStatus; }
+            get { return (InterfaceServer.Core.ExtendedOrdStatus)_order.OrdStatus; }
         }
 
         /// <summary>
