@@ -101,7 +101,7 @@ namespace LorraLin.Interface.Core.Orders
                 InstrumentPosition.GetKey, _positions, this, "Position");
             _sync.FindPositionCallback = _positions.FindPosition;
 
-            _sync.Filter = new DataFilterCallback<InstrumentPosition>(FilterDayaSync);
+            _sync.Filter = new CallbackDataFilter<InstrumentPosition>(FilterDayaSync);
             _sync.ItemAdded += OnItemAdded;
             _sync.ItemRemoved += OnItemRemoved;
 
