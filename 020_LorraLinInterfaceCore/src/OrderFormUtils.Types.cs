@@ -276,5 +276,39 @@ namespace LorraLin.Interface.Core
 			public Label Lbl { get; private set; }
 			public int ClientIndex { get; private set; }
 		}
+
+		/// <summary>
+		/// What a ticket keeps about one price box (its Tag): its symbol and the name shown in messages.
+		/// </summary>
+		public class PriceData
+		{
+			public SymbolData SymbolData { get; set; }
+			public string Name { get; set; }
+		}
+
+		/// <summary>
+		/// What a ticket keeps about its book depth box (its Tag): its symbol and the exchange its list
+		/// was last filled for (NOTSET until then).
+		/// </summary>
+		public class BookDepthData
+		{
+			public SymbolData SymbolData { get; set; }
+			public LorraLin.Fix.Exchange Exchange { get; set; }
+		}
+
+		/// <summary>
+		/// What a ticket keeps about its max show box (its Tag): the check box that turns it on and its symbol.
+		/// </summary>
+		public class MaxShowData
+		{
+			public MaxShowData(CheckBox chkMaxShow, SymbolData symbolData)
+			{
+				ChkMaxShow = chkMaxShow;
+				SymbolData = symbolData;
+			}
+
+			public CheckBox ChkMaxShow { get; private set; }
+			public SymbolData SymbolData { get; private set; }
+		}
 	}
 }
