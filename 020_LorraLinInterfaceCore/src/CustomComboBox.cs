@@ -62,6 +62,11 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		public bool AllowResizeDropDown { get; set; }
 
+		/// <summary>
+		/// Whether showing the popup moves the focus into it (a subclass that keeps typing in the box turns it off).
+		/// </summary>
+		protected bool _autoFocusOnDropdown = true;
+
 		public bool IsDroppedDown
 		{
 			get { return _popup != null && _popup.Visible; }
@@ -84,7 +89,8 @@ namespace LorraLin.Interface.Core
 			_popup.Items[0].Size = size;
 			_popup.Size = size;
 			_popup.Show(this, new Point(0, Height));
-			_dropDownControl.Focus();
+			if (_autoFocusOnDropdown)
+				_dropDownControl.Focus();
 		}
 
 		public virtual void HideDropDown()

@@ -1,6 +1,7 @@
 using LorraLin.Common.Containers;
 using LorraLin.Common.Utils;
 using LorraLin.Logging;
+using Print = LorraLin.Common.Print;
 using System;
 using System.Collections;
 using System.Collections.Generic;

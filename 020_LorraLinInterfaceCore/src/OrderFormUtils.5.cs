@@ -6,6 +6,7 @@ using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
+using Util = IxnoZa.Util;
 
 // ReSharper disable InconsistentNaming
 
