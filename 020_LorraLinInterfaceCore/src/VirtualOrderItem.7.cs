@@ -743,11 +743,11 @@ namespace LorraLin.Interface.Core
             using (Safe.Lock(SyncRoot))
             {
                 { // Calculate qty of initial aggressor and start point for sniper.
-                    int sniperStartPoint = 0;
+                    double sniperStartPoint = 0;
                     double startPx = 0;
                     foreach (RealOrderItem roItem in _sentOrders.Values)
                     {
-                        RealOrderNewStatus newStatus = roItem.RealOrder;
+                        RealOrder newStatus = roItem.RealOrder;
                         if (newStatus != null && newStatus.OrderReason == OrderReason.SniperStartPoint)
                         {
                             if (roItem.CumQty.HasValue)
