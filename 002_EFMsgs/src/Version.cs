@@ -6,8 +6,8 @@ namespace EFMsgs
     public class Version
     {
         /// <summary>
-        /// The current protocol version. Every Features value is at or below it except the
-        /// testing-only entry.
+        /// The current protocol version. Every recorded Features value is at or below it; the
+        /// testing-only entry and the unrecorded client names sit above.
         /// </summary>
         public static Int32 Number = 109;                                                                                            
         /// <summary>
@@ -77,6 +77,39 @@ namespace EFMsgs
             FixCommSpreadStopFields                  = 100,  // the last version whose robot does not block Spread Gain on fractionary symbols itself.
             OnPriceBreak_SwingTrade                  = 98,   // this version indicates the release of a new functionality called Swing Trading.
             PriceAtMarket_OnSchedule                 = 98,   // this version indicates the release of a new functionality on Schedule regarding a new PriceLimit in which it is possible to create a Market Strategy.
+            // Names the client forms use for the members above.
+            allowPriceTriggerBreak                   = OnPriceBreak_SwingTrade,
+            Iceberg                                  = DifferenceTolOnIceberg,
+            TWAPMultileg                             = MinMaxParticipationOnMultilegTwap,
+            SuspendableSpreadFix                     = SuspendSpreadClose,
+            pfPortfolioUpdateCashAndCarry107         = 107,
+            Protocol107                              = 107,
+            Protocol108                              = 108,
+            // Protocol versions named by their numbers.
+            Version61 = 61, Version64 = 64, Version66 = 66, Version67 = 67, Version71 = 71, Version76 = 76, Version93 = 93, Version101 = 101,
+            // Features the client forms check whose first version is not recorded: each takes the
+            // next free number, so the check stays off until the robot reports that version.
+            SpreadGainCoefSet                        = 110,
+            IgnoreTunnel                             = 111,
+            Alpha26                                  = 112,
+            Alpha28                                  = 113,
+            Alpha29                                  = 114,
+            Alpha32                                  = 115,
+            SniperCrossOTD_Limit                     = 116,
+            JumpVolLim                               = 117,
+            BasketTwapBest                           = 118,
+            PriceLimitOptional                       = 119,
+            IDX_AFTER_MARKET_CANCEL_AND_CASH_QTY_PREFERENCE = 120,
+            IDX_FIRST_TRADE_AS_LIM_PRICE             = 121,
+            UsePortfolioTurnoverNegativesExceptLast  = 122,
+            SidSpread_IgnoreOpenClose                = 123,
+            TWAPMultilegMaxTimeSpanChanging          = 124,
+            pvWithAggressiveProclaim                 = 125,
+            pvWithFollowProclaim                     = 126,
+            pvWith_CumQty_Execution_Params           = 127,
+            pvWithJumpPerimeters                     = 128,
+            pvWithCashCarryOnCloseBeforeUpgrade      = 129,
+            pvCashTwapSuspendTime                    = 130,
             /// <summary>
             /// This number sits far above the current version, so a check of the form version at
             /// least feature value stays off until the version number reaches it.

@@ -1,3 +1,4 @@
+using ProtocolFeature = EFMsgs.Version.Features;
 using EFMsgs;
 using LorraLin.ClientServer;
 using LorraLin.Common;

@@ -1,3 +1,5 @@
+using ovProtocolVersion = EFMsgs.Version.Features;
+using ovProtocolFeatures = EFMsgs.Version.Features;
 using IxnoZa.Structures;
 using IxnoZa.Util;
 using LorraLin.Common.Containers;

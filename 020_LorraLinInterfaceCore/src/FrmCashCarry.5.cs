@@ -1,3 +1,4 @@
+using ProtocolFeaturesEnum = EFMsgs.Version.Features;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

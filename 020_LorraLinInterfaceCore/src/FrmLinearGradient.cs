@@ -1,3 +1,4 @@
+using LorraLinProtocolFeatures = EFMsgs.Version.Features;
 using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;

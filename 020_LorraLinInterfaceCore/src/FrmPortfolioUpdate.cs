@@ -1,3 +1,4 @@
+using ProtocolFeature = EFMsgs.Version.Features;
 namespace LorraLin.Interface.Core {
 using Log = LorraLin.Logging.Log;
 using System;

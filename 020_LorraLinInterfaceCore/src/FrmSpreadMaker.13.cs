@@ -1,3 +1,4 @@
+using Features = EFMsgs.Version.Features;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -125,7 +126,7 @@ namespace LorraLin.Interface.Core
         {
           // Strictly above Alpha28, unlike the >= tests in the visibility methods. Cross keeps
           // Ratio only.
-          if (permissions.Has("Robot.Strategy.Spread.Cross") && ( ProtocolFeatures > Fix.Text.ProtocolFeatures.Alpha28 ))
+          if (permissions.Has("Robot.Strategy.Spread.Cross") && ( ProtocolFeatures > Features.Alpha28 ))
           {
             isFutureVol = isVol = isDiff = isDebtCred = isDifAliqCaixa = false;
             isSpreadDifferenceDeltaStrategy = spreadTypeRollover = isDifAliqCaixa = isAliqSkew = false;
@@ -134,7 +135,7 @@ namespace LorraLin.Interface.Core
         }
         if (isStiffVolParity)
         {
-          if (permissions.Has("Robot.Strategy.Spread.BuySellVol.Stiff") && ( ProtocolFeatures > Fix.Text.ProtocolFeatures.Alpha28 ))
+          if (permissions.Has("Robot.Strategy.Spread.BuySellVol.Stiff") && ( ProtocolFeatures > Features.Alpha28 ))
           {
             isFutureVol = isVol = isDiff = isDebtCred = isDifAliqCaixa = false;
             isRatio = isSpreadDifferenceDeltaStrategy = spreadTypeRollover = isDifAliqCaixa = isAliqSkew = false;
@@ -288,7 +289,7 @@ namespace LorraLin.Interface.Core
 
       var visible = false;
 
-      if (ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha28 && isSpreadMakerCross == false)
+      if (ProtocolFeatures >= Features.Alpha28 && isSpreadMakerCross == false)
         switch (Method) {
           case SpreadMethod.Diff:
           case SpreadMethod.Ratio:
@@ -314,7 +315,7 @@ namespace LorraLin.Interface.Core
       var isSpreadMakerCross = Strategy == UiStrategy.SpreadMakerCross;
 
       // Same condition as UpdatePriceLimitInvVisibility; the two must change together.
-      if (ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha28 && isSpreadMakerCross == false)
+      if (ProtocolFeatures >= Features.Alpha28 && isSpreadMakerCross == false)
         switch (Method) {
           case SpreadMethod.Diff:
           case SpreadMethod.Ratio:
@@ -340,7 +341,7 @@ namespace LorraLin.Interface.Core
     {
       var visible = false;
 
-      if (ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha28)
+      if (ProtocolFeatures >= Features.Alpha28)
         switch (Method) {
           case SpreadMethod.Diff:
           case SpreadMethod.Ratio:
@@ -371,7 +372,7 @@ namespace LorraLin.Interface.Core
     {
       var visible = false;
 
-      if (ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha28)
+      if (ProtocolFeatures >= Features.Alpha28)
         switch (Method) {
           case SpreadMethod.Diff:
           case SpreadMethod.Ratio:
@@ -432,7 +433,7 @@ namespace LorraLin.Interface.Core
     {
       var visible = false;
 
-      if (ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha26)
+      if (ProtocolFeatures >= Features.Alpha26)
         switch (Method) {
           case SpreadMethod.Diff:
           case SpreadMethod.Ratio:
@@ -462,7 +463,7 @@ namespace LorraLin.Interface.Core
         case SpreadMethod.WeightedDiff:
         case SpreadMethod.CashDif:
         case SpreadMethod.Fra:
-          SetControlSystemVisible(_partialMissLegQtyHc, ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha29);
+          SetControlSystemVisible(_partialMissLegQtyHc, ProtocolFeatures >= Features.Alpha29);
           break;
         default:
           SetControlSystemInvisible(_partialMissLegQtyHc);
@@ -478,7 +479,7 @@ namespace LorraLin.Interface.Core
       var visible = false;
 
       // Below Alpha28 the panel's visibility is left as it was.
-      if (ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha28)
+      if (ProtocolFeatures >= Features.Alpha28)
       {
         switch (Method) {
           case SpreadMethod.Diff:
@@ -776,9 +777,9 @@ namespace LorraLin.Interface.Core
       chkOnlyTopOffer.Enabled = protocolVersion >= 77;
 
       var hasSuspendSpreadOnTunnel = protocolVersion >= 94;
-      var hasKeepAveragePrice = ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha28 && ( isSpreadStiff == false );
+      var hasKeepAveragePrice = ProtocolFeatures >= Features.Alpha28 && ( isSpreadStiff == false );
       // Shown only when a suspend time other than midnight is set.
-      var hasSuspendSpreadClose = ProtocolFeatures >= Fix.Text.ProtocolFeatures.Alpha32 && dtpSuspendTime.Value.TimeOfDay != TimeSpan.Zero;
+      var hasSuspendSpreadClose = ProtocolFeatures >= Features.Alpha32 && dtpSuspendTime.Value.TimeOfDay != TimeSpan.Zero;
 
       chkKeepAveragePrice.Visible = hasKeepAveragePrice;
       btnKeepAveragePrice.Visible = hasKeepAveragePrice;

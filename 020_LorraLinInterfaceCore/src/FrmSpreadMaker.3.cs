@@ -1,3 +1,4 @@
+using Features = EFMsgs.Version.Features;
 using System;
 using System.Windows.Forms;
 using IxnoZa.Structures;

@@ -1,3 +1,4 @@
+using ProtocolFeaturesNumbers = EFMsgs.Version.Features;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -316,7 +317,7 @@ namespace LorraLin.Interface.Core
             flpJumpLimPrices.Visible = isTwapMultileg;
             // Shown only when the feature is supported and a suspend time other than midnight is
             // set.
-            flpSuspendSpreadClose.Visible = (ProtocolFeatures >= LorraLin.ClientServer.ProtocolFeaturesNumbers.SuspendSpreadClose) && dtpSuspendTime.Value.TimeOfDay.Ticks != 0;
+            flpSuspendSpreadClose.Visible = (ProtocolFeatures >= ProtocolFeaturesNumbers.SuspendSpreadClose) && dtpSuspendTime.Value.TimeOfDay.Ticks != 0;
             // For TWAP multileg these options are shown but read-only.
             if (isTwapMultileg)
             {

@@ -572,7 +572,7 @@ namespace LorraLin.Interface.Core
                 // the SpreadStopInterval feature, leaves the field unset.
                 int spreadStopInterval = _utils.ParseIntOrDefault( txtSpreadStopInterval.Text, 3 );
 
-                if( spreadStopInterval >= 0 && ProtocolFeatures >= ProtocolFeatures.SpreadStopInterval )
+                if( spreadStopInterval >= 0 && ProtocolFeatures >= EFMsgs.Version.Features.SpreadStopInterval )
                 {
                     order.SpreadStopInterval = spreadStopInterval;
                 }

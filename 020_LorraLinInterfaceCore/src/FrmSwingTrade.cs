@@ -1,3 +1,4 @@
+using EClientServerProtocolVersion = EFMsgs.Version.Features;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
 using LorraLin.Common;

@@ -6,7 +6,7 @@ using BitflagDic = System.Collections.Generic.Dictionary<string, string>;
 using System.Xml;
 using System.Web;
 using LorraLin.ClientServer.Binary;
-using Params = LorraLin.ClientServer.Binary.Params;
+using Features = EFMsgs.Version.Features;
 using XmlNode = System.Xml.XmlNode;
 using LorraLin.Interface.Core.Properties;
 using LorraLin.App.Fix;
@@ -321,8 +321,8 @@ namespace LorraLin.Interface.Core {
                             // On a basket import the financial-limit fields keep the state
                             // UpdateFinancialLimEnabled gave them.
                             if(!ParentFrmOrder.IsBasketImport) {
-                                lblFinancialLim.Enabled = ProtocolFeatures >= Params.Field.ProtocolFeatures.SniperCrossOTD_Limit;
-                                txtFinancialLim.Enabled = ProtocolFeatures >= Params.Field.ProtocolFeatures.SniperCrossOTD_Limit;
+                                lblFinancialLim.Enabled = ProtocolFeatures >= Features.SniperCrossOTD_Limit;
+                                txtFinancialLim.Enabled = ProtocolFeatures >= Features.SniperCrossOTD_Limit;
                             }
                         }
                         lockMaxVolume = false;
@@ -437,7 +437,7 @@ namespace LorraLin.Interface.Core {
                 // the Iceberg case cleared both flags, the fields are hidden rather than just
                 // greyed out.
                 if (this.Strategy == UiStrategy.Iceberg
-                    && ProtocolFeatures >= Params.Field.ProtocolFeatures.JumpVolLim
+                    && ProtocolFeatures >= Features.JumpVolLim
                 ) {
                     lblMaxVolumePartic.Visible = lockMaxVolume;
                     txtMaxVolumePartic.Visible = lockMaxVolume;
@@ -788,7 +788,7 @@ namespace LorraLin.Interface.Core {
                         return ProtocolVersion >= 105;
                     }
                     case UiStrategy.TwapBestOffer: {
-                        return ProtocolFeatures >= Params.Field.ProtocolFeatures.BasketTwapBest;
+                        return ProtocolFeatures >= Features.BasketTwapBest;
                     }
                     default: {
                         return false;

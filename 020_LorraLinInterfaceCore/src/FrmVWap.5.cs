@@ -1,3 +1,4 @@
+using ProtocolFeature = EFMsgs.Version.Features;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,3 +1,4 @@
+using ProtocolFeature = EFMsgs.Version.Features;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -14,7 +14,7 @@ using IxnoZa.Structures;
 using LorraLin.Common;
 using Telerik.WinControls;
 using LorraLin.Logging;
-using FixConstants = LorraLin.Fix.FixConstants;
+using Features = EFMsgs.Version.Features;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core
@@ -238,7 +238,7 @@ namespace LorraLin.Interface.Core
             int version = ClientManager.RobotClient.ProtocolVersion;
             // Enabled needs Version61 or later and is never enabled for OnSchedule or
             // MarketOnOpen.
-            flpJumpLimPrices.Enabled = version >= (int)FixConstants.Versions.Version61 &&
+            flpJumpLimPrices.Enabled = version >= (int)Features.Version61 &&
                 Strategy != UiStrategy.OnSchedule && Strategy != UiStrategy.MarketOnOpen;
 
             lblJumpLimPrices.Text = Properties.Resources.JumpLimPrices;
@@ -262,7 +262,7 @@ namespace LorraLin.Interface.Core
             var strategy = Strategy;
             var bo = (strategy == UiStrategy.BestOffer || strategy == UiStrategy.BestOfferSniper);
             chkProclaimOnlyBestOffer.Visible = bo;
-            chkProclaimOnlyBestOffer.Enabled = ProtocolVersion >= (int)FixConstants.Versions.Version64 &&
+            chkProclaimOnlyBestOffer.Enabled = ProtocolVersion >= (int)Features.Version64 &&
                 (txtPriceLimit.Text.Trim().Length != 0);//Por um motivo estranho é necessário o trim para funcionar. A propriedade txtPriceLimit.text.length reportava um ultimo caracter a mais.
         }
 
@@ -299,7 +299,7 @@ namespace LorraLin.Interface.Core
             _utils.UpdateAutoWorkDays(cmbSymbol, chkAutoWorkDays, lblWorkDays, nudWorkDays, active, GetOptionsCalculator(cmbSymbol.Text));
 
             // On older servers the VWAP period fields are shown for VwapDynamic but stay disabled.
-            VwapPeriodEnabled = isVwapDynamic && ProtocolVersion >= Convert.ToInt32(FixConstants.Versions.Version66);
+            VwapPeriodEnabled = isVwapDynamic && ProtocolVersion >= Convert.ToInt32(Features.Version66);
             VwapPeriodVisible = isVwapDynamic;
         }
 
@@ -360,7 +360,7 @@ namespace LorraLin.Interface.Core
             }
             // From Version76, SniperCrossOTD always shows the partial quantity, even when Proclaim
             // is unchecked.
-            if (ProtocolVersion >= (int)FixConstants.Versions.Version76 && strategy == UiStrategy.SniperCrossOTD)
+            if (ProtocolVersion >= (int)Features.Version76 && strategy == UiStrategy.SniperCrossOTD)
             {
                 visible = true;
             }
@@ -471,7 +471,7 @@ namespace LorraLin.Interface.Core
             var strategy = Strategy;
             bool visible = (strategy == UiStrategy.Vwap || strategy == UiStrategy.Twap || strategy == UiStrategy.VwapDynamic ||
                 strategy == UiStrategy.VolumePartic || strategy == UiStrategy.ParticipateOption ||strategy == UiStrategy.TwapBestOffer)
-                && (version >= (int)FixConstants.Versions.Version93);
+                && (version >= (int)Features.Version93);
 
             // The hedge is traded on the opposite side, so a buy order shows the sell
             // abbreviation.
@@ -504,7 +504,7 @@ namespace LorraLin.Interface.Core
         {
             return (strategy == UiStrategy.Vwap || strategy == UiStrategy.Twap || strategy == UiStrategy.VwapDynamic ||
              strategy == UiStrategy.VolumePartic || strategy == UiStrategy.ParticipateOption || strategy == UiStrategy.TwapBestOffer)
-             && (version >= (int)FixConstants.Versions.Version93);
+             && (version >= (int)Features.Version93);
         }
 
         private void UpdateHedgeSymbol()
@@ -550,7 +550,7 @@ namespace LorraLin.Interface.Core
             }
             // Each control also needs its own minimum protocol version. chkAddDirect depends only
             // on the active state.
-            if (ProtocolVersion >= (int)FixConstants.Versions.Version67)
+            if (ProtocolVersion >= (int)Features.Version67)
             {
                 lblJumpLimQtyTrades.Visible = active;
                 txtJumpLimQtyTrades.Visible = active;
@@ -564,7 +564,7 @@ namespace LorraLin.Interface.Core
                 flpJumpLimQtyTrades.Visible = false;
                 flpAddSameBuySellPs.Visible = false;
             }
-            if (ProtocolVersion >= (int)FixConstants.Versions.Version71)
+            if (ProtocolVersion >= (int)Features.Version71)
             {
                 chkParticipateOwnVolume.Visible = active;
             }
@@ -628,7 +628,7 @@ namespace LorraLin.Interface.Core
                 case UiStrategy.MarketOnReservedParticipate:
                     var version = ProtocolVersion;
                     // Needs Version93 or later, and only for the listed auction strategies.
-                    visible = (version >= (int)FixConstants.Versions.Version93);
+                    visible = (version >= (int)Features.Version93);
                     break;
             }
             lblOnlyGoodFor.Visible = visible;
@@ -647,7 +647,7 @@ namespace LorraLin.Interface.Core
                 case UiStrategy.BestOffer:
                 case UiStrategy.TwapBestOffer:
                 case UiStrategy.BestOfferSniper:
-                    // Compared with a plain number, not with a FixConstants.Versions member as
+                    // Compared with a plain number, not with a Features member as
                     // elsewhere.
                     if (ProtocolVersion >= 73)
                     {
@@ -803,7 +803,7 @@ namespace LorraLin.Interface.Core
                 strategy == UiStrategy.VwapDynamic ||
                 strategy == UiStrategy.Twap2 ||
                 strategy == UiStrategy.TwapBestOffer)
-                && version >= (int)FixConstants.Versions.Version101;
+                && version >= (int)Features.Version101;
 
             lblMaxTimeSpan.Visible = visible;
             cmbMaxTimeSpan.Visible = visible;

@@ -495,7 +495,7 @@ namespace LorraLin.Interface.Core
 					return;
 
 				case UiStrategy.BestOffer:
-					var shouldBeEnabledStartSniper = this.ProtocolFeatures >= ProtocolFeatures.v1_02;
+					var shouldBeEnabledStartSniper = this.ProtocolFeatures >= EFMsgs.Version.Features.v1_02;
 					txtPriceStartSniper.Enabled = shouldBeEnabledStartSniper;
 					lblPriceStartSniper.Enabled = shouldBeEnabledStartSniper;
 					break;
