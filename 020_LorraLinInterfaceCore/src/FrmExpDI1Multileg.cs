@@ -37,8 +37,8 @@ namespace LorraLin.Interface.Core
             _timeUpdate.ErrorProvider = errorProvider;
             _timeUpdate.TimeSource = im.Get<ITimeSource>();
             _timeUpdate.SetLblStartTime(lblStartTime);
-            _timeUpdate.SetChkStartTime(chkUseExecutionStartTime);
-            _timeUpdate.SetChkUntilEndOfDay(chkEndTime);
+            _timeUpdate.SetChkStartTime(chkUseExecutionStartTime, false, true);
+            _timeUpdate.SetChkUntilEndOfDay(chkEndTime, true, true);
             _timeUpdate.Update();
             _utils = new OrderFormUtils();
             _utils.Init(context, errorProvider, _errorValidator, _timeUpdate);

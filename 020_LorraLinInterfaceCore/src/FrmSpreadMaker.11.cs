@@ -515,6 +515,29 @@ namespace LorraLin.Interface.Core
         }
 
         /// <summary>
+        /// Recomputes what the symbols, rates, adders, inversion and formula multiplier feed: the
+        /// current spread labels and the gain estimate.
+        /// </summary>
+        private void UpdateCalcs()
+        {
+            UpdateCurSpreadLabel();
+            CalcGainFromDiffUnlessSelfUpdate();
+        }
+
+        /// <summary>
+        /// Shows in lblAgressiveCoef how far the typed coefficient is from the market one, as a
+        /// percentage of the market coefficient. Hidden while either is missing or zero.
+        /// </summary>
+        private void CalcPercentCoefficient(double marketCoef)
+        {
+            double coef = 0;
+            bool visible = marketCoef != 0 && marketCoef != double.MinValue && double.TryParse(txtCoef.Text, out coef) && coef != 0;
+            if (visible)
+                lblAgressiveCoef.Text = ((coef - marketCoef) / Math.Abs(marketCoef) * 100).ToString("N1") + "%";
+            lblAgressiveCoef.Visible = visible;
+        }
+
+        /// <summary>
         /// Builds the tooltip text for one calculator. Payout and the normal distribution
         /// parameters are fixed text, not values read from the calculator.
         /// </summary>

@@ -149,19 +149,19 @@ namespace LorraLin.Interface.Core
                 _utils.ConfigureRateCtrl(
                     txtBuyRate,
                     cmbBuySymbol,
-                    lblBuyRateSource);
+                    lblBuyRateSource, true);
                 _utils.ConfigureRateCtrl(
                     txtSellRate,
                     cmbSellSymbol,
-                    lblSellRateSource);
+                    lblSellRateSource, true);
                 _utils.ConfigureRateCtrl(
                     txtBuyUndRate,
                     cmbBuyUndSymbol,
-                    lblBuyUndRateSource);
+                    lblBuyUndRateSource, true);
                 _utils.ConfigureRateCtrl(
                     txtSellUndRate,
                     cmbSellUndSymbol,
-                    lblSellUndRateSource);
+                    lblSellUndRateSource, true);
 
                 _utils.ConfigurePriceCtrl(txtBuyQtyMult, true);
                 _utils.ConfigurePriceCtrl(txtSellQtyMult, true);

@@ -267,10 +267,10 @@ namespace LorraLin.Interface.Core
             // it along with the error validator.
             _timeUpdate = new TimeUpdate(im);
             _timeUpdate.Validator = _errorValidator;
-            _timeUpdate.SetChkStartTime(chkUseExecutionStartTime, false);
+            _timeUpdate.SetChkStartTime(chkUseExecutionStartTime, false, true);
             _timeUpdate.CmbMaxTimeSpan = cmbMaxTimeSpan;
             _timeUpdate.DtpEndTime = dtpEndTime;
-            _timeUpdate.SetChkUntilEndOfDay(chkEndTime);
+            _timeUpdate.SetChkUntilEndOfDay(chkEndTime, true, true);
             _timeUpdate.DtpEndDate = dtpEndDate;
             _timeUpdate.SetChkEndDate(chkEndDate);
             _timeUpdate.DtpStartTime = dtpStartTime;

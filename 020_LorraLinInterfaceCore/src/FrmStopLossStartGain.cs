@@ -46,9 +46,9 @@ namespace LorraLin.Interface.Core
       _timeUpdate.DtpStartTime = dtpStartTime;
       _timeUpdate.DtpEndTime = dtpEndTime;
       _timeUpdate.DtpEndDate = dtpEndDate;
-      _timeUpdate.SetChkStartTime(chkStartTime, true);
+      _timeUpdate.SetChkStartTime(chkStartTime, true, false);
       _timeUpdate.SetChkEndDate(chkEndDate, true);
-      _timeUpdate.SetChkUntilEndOfDay(chkUseEndOfDay, true);
+      _timeUpdate.SetChkUntilEndOfDay(chkUseEndOfDay, true, false);
 
       _utils = new OrderFormUtils();
       _utils.Init(context, errorProvider, _errorValidator, _timeUpdate);

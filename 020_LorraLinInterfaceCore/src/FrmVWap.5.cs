@@ -481,8 +481,8 @@ namespace LorraLin.Interface.Core
         private void ValidateMinMaxVolParicTooNear()
         {
             ParentFrmOrder.UcWarning.RemoveWarning(MIN_MAX_VOLUME_PART_DIF);
-            float maxVolume = _utils.ParseFloatOrDefault(txtMaxVolumePartic.Text);
-            float minVolume = _utils.ParseFloatOrDefault(txtMinVolumePartic.Text);
+            float maxVolume = _utils.ParseFloatOrDefault(txtMaxVolumePartic.Text, 0);
+            float minVolume = _utils.ParseFloatOrDefault(txtMinVolumePartic.Text, 0);
 
             // Warns when both values are set and less than one percentage point apart. For
             // example, 10 and 10.5 warn, while 10 and 11 do not. A value that parses as 0 counts
@@ -505,7 +505,7 @@ namespace LorraLin.Interface.Core
                 case UiStrategy.POV:
                 case UiStrategy.ParticipateOption:
                     {
-                        var minVol = _utils.ParseFloatOrDefault(txtMinVolumePartic.Text);
+                        var minVol = _utils.ParseFloatOrDefault(txtMinVolumePartic.Text, 0);
                         var warning = new StringBuilder();
 
                         // The warning names the minimum participation, the proclaim flag, or both,
