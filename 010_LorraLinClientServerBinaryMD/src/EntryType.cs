@@ -17,6 +17,8 @@ namespace LorraLin.ClientServer.Binary.MD
         Imbalance = 10,
         TradeVolume = 11,
         InstrumentState = 38,
-        PriceBand = 42
+        PriceBand = 42,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        Offer = Ask,
     }
 }

@@ -7,6 +7,9 @@ namespace LorraLin.ClientServer.Binary.MD
     {
         Unknown = 0,
         Bovespa = 1,
-        Bmf = 2
+        Bmf = 2,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        Brazil = 3,
+        MDFeed = 4,
     }
 }

@@ -19,6 +19,19 @@ namespace LorraLin.ClientServer.Binary.MD
         Gold = 9,
         Indicator = 10,
         Interestrate = 11,
-        Strategy = 12
+        Strategy = 12,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        EquitiesOdd = 13,
+        EquityOption = 14,
+        Forward = 15,
+        FutureRollingSpread = 16,
+        IndexOption = 17,
+        InterSectorSpread = 18,
+        MixedSpread = 19,
+        Simple = 20,
+        Spot = 21,
+        Vanilla = 22,
+        VarianceFuture = 23,
+        VarianceOption = 24,
     }
 }
