@@ -36,6 +36,13 @@ namespace LorraLin.Fix
      Manual = 3,
      //0 = Undefined
      Undefined = 0,
+     // Names 020 (LorraLin.Interface.Core) uses.
+     AutoMayReceiveBiCheck = 4,
+     AutoMustReceiveBiCheck = 5,
+     AutoPrivate = AutomatedNoBrokerIntervention,
+     AutoPublic = AutomatedBrokerInterventionOk,
+     AutomatedNoIntervention = AutomatedNoBrokerIntervention,
+     IOC = 6,
     };
 
     public interface IAlloc : IFieldMapper { string AllocAccount { get; set; }
@@ -178,7 +185,7 @@ namespace LorraLin.Fix
         /// </summary>
         int GetIntOrMinValue(FieldTag fieldTag);
         long GetLongOrMinValue(FieldTag fieldTag);
-        T GetIntEnum<T>(FieldTag fieldTag, T unknownValue) where T : struct;
+        T GetIntEnum<T>(FieldTag fieldTag, T unknownValue = default(T)) where T : struct;
         int? GetCodedInt(FieldTag fieldTag);
         T GetCodedIntEnum<T>(FieldTag fieldTag, T unknownValue) where T : struct;
         IList<T> GetCodedIntEnumArray<T>(FieldTag fieldTag) where T : struct;

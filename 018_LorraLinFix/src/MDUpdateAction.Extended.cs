@@ -26,6 +26,11 @@ namespace LorraLin.Fix
 		/// <summary>
 		/// Delete
 		/// </summary>
-		Delete = 2
+		Delete = 2,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        DeleteFrom = 4,
+        DeleteThru = 3,
+        Overlay = 5,
+        Update = Change,
     }
 }

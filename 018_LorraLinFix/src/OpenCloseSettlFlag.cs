@@ -15,5 +15,8 @@ namespace LorraLin.Fix
         Expected = 3,
         PreviousBusinessDay = 4,
         TheoreticalPx = 5,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        DailyOpenPrice = 0,
+        RestatementDayOpenPrice = 0,
     }
 }

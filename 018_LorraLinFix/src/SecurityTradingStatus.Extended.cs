@@ -246,6 +246,20 @@ namespace LorraLin.Fix
 		/// <summary>
 		/// ARCA: 124 - Forbidden(trading)
 		/// </summary>
-		ForbiddenTrading = 124
+		ForbiddenTrading = 124,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        ClosedRefGroup = 125,
+        FinalClosingCall = 126,
+        NotAvailable = NotAvailableForTrading,
+        Open = ReadyToTrade,
+        OpeningAuction = 127,
+        OpeningValidation = 128,
+        OrderAcceptance = 129,
+        OrderAcceptanceEnded = 130,
+        SingleAuction = 131,
+        TradingRefCehObrigatorio = 132,
+        Unknown = UnknownOrInvalid,
+        Pre_Open = PreOpen,
+        UNKNOWN = Unknown,
 	}
 }
