@@ -102,6 +102,26 @@ namespace LorraLin.InterfaceServer.Core
         AssignExecution = 109,
         CheckPastDcTrade = 110,
         Undefined = 255,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        BiAcceptCancel = AcceptCancel,
+        BiAcceptNew = AcceptNew,
+        BiAcceptReplace = AcceptReplace,
+        BiAssignExecution = AssignExecution,
+        BiAssignUsers = AssignExecutingTrader,
+        BiDoneForTheDay = DoneForDay,
+        BiOrderOpenInterest = 111,
+        BiRejectCancel = RejectCancel,
+        BiRejectNew = RejectNew,
+        BiRejectReplace = RejectReplace,
+        BiRequestUnsolicitedCancel = UnsolicitedlyCancel,
+        ExtAccept = AcceptNew,
+        ExtAcceptCancel = AcceptCancel,
+        ExtAcceptReplace = AcceptReplace,
+        ExtBiManualTrade = 112,
+        ExtPastDcTrade = CheckPastDcTrade,
+        ExtRejectCancel = RejectCancel,
+        ExtRejectReplace = RejectReplace,
+        TradeBust = TradeCancel,
     }
 
     /// <summary>
