@@ -329,7 +329,7 @@ namespace LorraLin.InterfaceServer.Core
         /// FromSubscriptionSourceCode does not recognise and reads back as Unknown. Codes must stay
         /// unique and match the reverse mapping exactly.
         /// </summary>
-        public static string ToSubscriptionSourceCode(SubscriptionSource source)
+        public static string ToSubscriptionSourceCode(this SubscriptionSource source)
         {
             switch (source)
             {
