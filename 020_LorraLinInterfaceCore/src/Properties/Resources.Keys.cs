@@ -10138,5 +10138,234 @@ namespace LorraLin.Interface.Core.Properties {
             }
         }
 
+        public static string SendToMemoField {
+            get {
+                return ResourceManager.GetString("SendToMemoField", resourceCulture);
+            }
+        }
+
+        public static string UserOnly {
+            get {
+                return ResourceManager.GetString("UserOnly", resourceCulture);
+            }
+        }
+
+        public static string OnBehalfOfTrader {
+            get {
+                return ResourceManager.GetString("OnBehalfOfTrader", resourceCulture);
+            }
+        }
+
+        public static string BasketEdit {
+            get {
+                return ResourceManager.GetString("BasketEdit", resourceCulture);
+            }
+        }
+
+        public static string OrderReplacedReopenTicket {
+            get {
+                return ResourceManager.GetString("OrderReplacedReopenTicket", resourceCulture);
+            }
+        }
+
+        public static string TriggerCondList {
+            get {
+                return ResourceManager.GetString("TriggerCondList", resourceCulture);
+            }
+        }
+
+        public static string TriggerEdit {
+            get {
+                return ResourceManager.GetString("TriggerEdit", resourceCulture);
+            }
+        }
+
+        public static string NoItemSelected {
+            get {
+                return ResourceManager.GetString("NoItemSelected", resourceCulture);
+            }
+        }
+
+        public static string StatementXImplementsNoControl {
+            get {
+                return ResourceManager.GetString("StatementXImplementsNoControl", resourceCulture);
+            }
+        }
+
+        public static string SaveChanges {
+            get {
+                return ResourceManager.GetString("SaveChanges", resourceCulture);
+            }
+        }
+
+        public static string RemoveItem {
+            get {
+                return ResourceManager.GetString("RemoveItem", resourceCulture);
+            }
+        }
+
+        public static string ThereArePendingEditsApply {
+            get {
+                return ResourceManager.GetString("ThereArePendingEditsApply", resourceCulture);
+            }
+        }
+
+        public static string AnIdenticalItemAlreadyExistsCreateNew {
+            get {
+                return ResourceManager.GetString("AnIdenticalItemAlreadyExistsCreateNew", resourceCulture);
+            }
+        }
+
+        public static string TriggerReached {
+            get {
+                return ResourceManager.GetString("TriggerReached", resourceCulture);
+            }
+        }
+
+        public static string AuctionSymbolsMonitor {
+            get {
+                return ResourceManager.GetString("AuctionSymbolsMonitor", resourceCulture);
+            }
+        }
+
+        public static string QuotesTitle {
+            get {
+                return ResourceManager.GetString("QuotesTitle", resourceCulture);
+            }
+        }
+
+        public static string BookTitle {
+            get {
+                return ResourceManager.GetString("BookTitle", resourceCulture);
+            }
+        }
+
+        public static string TradesTitle {
+            get {
+                return ResourceManager.GetString("TradesTitle", resourceCulture);
+            }
+        }
+
+        public static string NotRequested {
+            get {
+                return ResourceManager.GetString("NotRequested", resourceCulture);
+            }
+        }
+
+        public static string CopyBiOrderIdAsInOriginal {
+            get {
+                return ResourceManager.GetString("CopyBiOrderIdAsInOriginal", resourceCulture);
+            }
+        }
+
+        public static string StrategyXDoesNotSupportExecCoefCalculation {
+            get {
+                return ResourceManager.GetString("StrategyXDoesNotSupportExecCoefCalculation", resourceCulture);
+            }
+        }
+
+        public static string MergedExecCoef {
+            get {
+                return ResourceManager.GetString("MergedExecCoef", resourceCulture);
+            }
+        }
+
+        public static string SelectTwoDifferentRobotOrdersToCalculateMergedValueForX {
+            get {
+                return ResourceManager.GetString("SelectTwoDifferentRobotOrdersToCalculateMergedValueForX", resourceCulture);
+            }
+        }
+
+        public static string Pay {
+            get {
+                return ResourceManager.GetString("Pay", resourceCulture);
+            }
+        }
+
+        public static string Receive {
+            get {
+                return ResourceManager.GetString("Receive", resourceCulture);
+            }
+        }
+
+        public static string ManualTurnedOn {
+            get {
+                return ResourceManager.GetString("ManualTurnedOn", resourceCulture);
+            }
+        }
+
+        public static string ManualTurnedOff {
+            get {
+                return ResourceManager.GetString("ManualTurnedOff", resourceCulture);
+            }
+        }
+
+        public static string ReasonChangedFromXToY {
+            get {
+                return ResourceManager.GetString("ReasonChangedFromXToY", resourceCulture);
+            }
+        }
+
+        public static string ReorderTab {
+            get {
+                return ResourceManager.GetString("ReorderTab", resourceCulture);
+            }
+        }
+
+        public static string ToLeft {
+            get {
+                return ResourceManager.GetString("ToLeft", resourceCulture);
+            }
+        }
+
+        public static string ToRight {
+            get {
+                return ResourceManager.GetString("ToRight", resourceCulture);
+            }
+        }
+
+        public static string DuplicateTab {
+            get {
+                return ResourceManager.GetString("DuplicateTab", resourceCulture);
+            }
+        }
+
+        public static string DetachWindow {
+            get {
+                return ResourceManager.GetString("DetachWindow", resourceCulture);
+            }
+        }
+
+        public static string AttachWindow {
+            get {
+                return ResourceManager.GetString("AttachWindow", resourceCulture);
+            }
+        }
+
+        public static string RenameWindow {
+            get {
+                return ResourceManager.GetString("RenameWindow", resourceCulture);
+            }
+        }
+
+        public static string TopMostTitle {
+            get {
+                return ResourceManager.GetString("TopMostTitle", resourceCulture);
+            }
+        }
+
+        public static string BlockClosing {
+            get {
+                return ResourceManager.GetString("BlockClosing", resourceCulture);
+            }
+        }
+
+        public static System.Drawing.Icon Logo___Icone {
+            get {
+                object obj = ResourceManager.GetObject("Logo___Icone", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+
     }
 }
