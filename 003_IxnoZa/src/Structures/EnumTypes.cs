@@ -12,7 +12,9 @@ namespace IxnoZa.Structures
         AllOrNothing = 4,
         ValidUntilDateSpecified = 6,
         AtTheClose = 7,
-        GoodForAuction = 98
+        GoodForAuction = 98,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        Day = ValidForTheDay,
     }
 
     /// <summary>
@@ -39,7 +41,14 @@ namespace IxnoZa.Structures
         SurveillanceIntervention = 5,
         MarketClosing = 6,
         MiniBatch = 7,
-        Undefined = 8
+        Undefined = 8,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        Close = 9,
+        Consultation = 10,
+        InBatch = 11,
+        Intervention = 12,
+        PreOpening = 13,
+        RequestOpen = 14,
     }
 
 

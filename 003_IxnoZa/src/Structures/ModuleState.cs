@@ -9,7 +9,14 @@ namespace IxnoZa.Structures {
 		None = 0,
 		Proclaim,
 		Take,
-		TwoPercentOverLastTrade
+		TwoPercentOverLastTrade,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		CurSide = 4,
+		LastTrade = 5,
+		OtherSide = 6,
+		AGGRESSIVE = 7,
+		FRONTEND = 8,
+		FRONTEND_MINUS_BACKEND = 9,
 	}
 
 	/// <summary>
@@ -52,7 +59,18 @@ namespace IxnoZa.Structures {
 		DI1,
 		FRC,
 		OC1,
-		DAP
+		DAP,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		BmfIndex = 29,
+		Brazil = 30,
+		Dol = DOL,
+		Energy = 31,
+		Future = 32,
+		Ibr = 33,
+		Index = 34,
+		None = 35,
+		CC_BoiGordo = 36,
+		DRX = 37,
 	};
 
 
@@ -63,7 +81,15 @@ namespace IxnoZa.Structures {
 		/// <summary>
 		/// None is 9, leaving room after the three cross methods numbered 0 to 2.
 		/// </summary>
-		None = 9
+		None = 9,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Aggressive = 10,
+		BMFvsBolsa = 11,
+		BolsaVsBmf = 12,
+		BothFinish = 13,
+		EqualQuantities = 14,
+		Free = 15,
+		Passive = 16,
 	}
 
 	public enum CxlRejReason : short {
@@ -197,8 +223,13 @@ namespace IxnoZa.Structures {
 		/// success.
 		/// </summary>
 		NoError = 999,
-		EmptyBook = 1001
-
+		EmptyBook = 1001,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		BMFBovespaOrderRejected = 1002,
+		NotEnoughSecurityMarketData = 1003,
+		OphirOrderRejected = 1004,
+		Unknown = 1005,
+		WaitingForStartTime = 1006,
 	} // enum ErrorCodes
 
 	/// <summary>
@@ -237,14 +268,23 @@ namespace IxnoZa.Structures {
 		LastPrice,
 		TopBid,
 		TopAsk,
-		OnLimitKeepTopPrice = 11
-
+		OnLimitKeepTopPrice = 11,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Ask = TopAsk,
+		Bid = TopBid,
+		Index = 12,
+		LastTrade = LastPrice,
+		OppositeSide = 13,
+		SameSide = 14,
 	}
 
 	public enum ExerciseStyle : int {
 		None = 0,
 		European,
-		American
+		American,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Americano = American,
+		Europeu = European,
 	}
 
 	public enum FIXversion : int {
@@ -477,7 +517,18 @@ namespace IxnoZa.Structures {
 		StartBestOffer,
 		Reduction,
 		StopLoss,
-		FinishMini
+		FinishMini,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		AuctionSell = 12,
+		BestOfferForLive = 13,
+		ExecutionLate = 14,
+		GoodPriceFOK = 15,
+		Leg1Failed = 16,
+		LimitPriceToAggressive = 17,
+		SniperStartPoint = 18,
+		Unsolicited = 19,
+		User = 20,
+		ECO = 21,
 	}
 
 	/// <summary>
@@ -556,7 +607,10 @@ namespace IxnoZa.Structures {
 
 	public enum PutOrCall : short {
 		Put = 0,
-		Call = 1
+		Call = 1,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		kPut = Put,
+		CALL = Call,
 	}
 
 	public enum PxBandType : byte {
@@ -590,7 +644,27 @@ namespace IxnoZa.Structures {
 		/// <summary>
 		/// Trading 9999 lies outside the phase numbers 0 to 11.
 		/// </summary>
-		Trading = 9999
+		Trading = 9999,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		AfterMarketClosedStart = 10000,
+		ClosingPriceConsult = 10001,
+		EndOfDay = 10002,
+		Intervention = 10003,
+		MarketControllerIntervention = MarketControlIntervention,
+		MarketOpened = 10004,
+		Normal = 10005,
+		OpeningPriceConsult = 10006,
+		PrMarketOpening = 10007,
+		PreOpening = 10008,
+		Preparing = 10009,
+		RequestOpen = 10010,
+		Suspended = 10011,
+		SymbolTradingClosed = 10012,
+		TradingAuction = 10013,
+		TradingHalt = 10014,
+		TradingSessionSuspention = 10015,
+		Unenabled = 10016,
+		Unknown = 10017,
 	}
 
 	/// <summary>
@@ -695,7 +769,9 @@ namespace IxnoZa.Structures {
 	/// </summary>
 	public enum RequestTypeCodes : short {
 		Cancel = 0,
-		Subscribe
+		Subscribe,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		REQUEST_START = 2,
 	}
 
 	/// <summary>
@@ -705,7 +781,11 @@ namespace IxnoZa.Structures {
 		Request = 0,
 		JustLast,
 		FromLast,
-		Cancel
+		Cancel,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		CONTINUOUS = 4,
+		ONE_TIME = 5,
+		REQUEST_PAUSE = 6,
 	}
 
 	public enum SIBeginningOrEndOfRetransmission : int {
@@ -846,6 +926,8 @@ namespace IxnoZa.Structures {
 		/// Numbers are sparse and explicit, so the gaps must not be filled by new members.
 		/// </summary>
 		Indicator = 15,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Equity = 16,
 	}
 
 	/// <summary>
@@ -1493,13 +1575,28 @@ namespace IxnoZa.Structures {
 		OrderBuyPositioning,
 		OrderSellPositioning,
 		OrderBuyPerc,
-		OrderSellPerc
+		OrderSellPerc,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		DifferenceTol0 = 119,
+		FinPercentvoinversedifferencetol = 120,
+		RevertDifferenceTolOnStop = 121,
+		SigmaLimitDelta = 122,
+		SigmaOffer = 123,
+		SigmaStopDelta = 124,
+		Symmetric = 125,
+		C1 = 126,
+		OID = 127,
+		ORE = 128,
+		RID = 129,
 	}
 
 	public enum StrategyPeriod : short {
 		Short,
 		Mid,
-		Long
+		Long,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		NotInitialized = 3,
+		Regular = 4,
 	}
 
 	public enum SubscriptionStatusCodes : short {

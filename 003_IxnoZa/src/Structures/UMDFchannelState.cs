@@ -7,7 +7,9 @@ namespace IxnoZa.Structures
     {
         Normal = 0,
         Disconnected = 1,
-        Recovering = 2
+        Recovering = 2,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        Ok = Normal,
     }
 
 }
