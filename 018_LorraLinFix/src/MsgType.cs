@@ -116,5 +116,7 @@ namespace LorraLin.Fix
         Custom = Unknown,
         MarketDataSnapshot = MarketDataSnapshotFullRefresh,
         NetworkCounterpartySystemStatusResponse = NetworkStatusResponse,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        NotUsed = 96,
     }
 }

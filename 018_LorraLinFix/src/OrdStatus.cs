@@ -35,5 +35,7 @@ namespace LorraLin.Fix
 
         Cancelled = Canceled,
         NotUsed = Undefined,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        NEW = New,
     }
 }

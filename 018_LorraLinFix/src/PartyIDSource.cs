@@ -30,5 +30,8 @@ namespace LorraLin.Fix
         MIC = 16,
         CSD = 17,
         DirectedBrokerAcronym = 18,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        ClientID = 19,
+        ProprietaryCustomCode = Proprietary,
     }
 }

@@ -25,6 +25,8 @@ namespace LorraLin.Fix
 		/// <summary>
 		/// Disable Previous Snapshot + Update Request(Unsubscribe)
 		/// </summary>
-		Unsubscribe = 2
+		Unsubscribe = 2,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        RemoveMarketDataRequest = Unsubscribe,
 	}
 }
