@@ -52,6 +52,15 @@ namespace LorraLin.InterfaceServer.Core
         PendingAutoCancel = 101,
 
         Undefined = 255,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        Cancel = 102,
+        Cancelled = Canceled,
+        Complete = 103,
+        NoResponseFromRouteReferenceService = 104,
+        PendingRobot = 105,
+        PostTrade = 106,
+        Received = 107,
+        Unknown = 108,
     }
     /// <summary>
     /// Unknown is 255, the byte maximum, keeping it apart from the low origin codes.
