@@ -1,3 +1,4 @@
+using MessageBox = System.Windows.Forms.MessageBox;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -43,7 +44,7 @@ namespace LorraLin.Interface.Core
 
                 //diff base vos and virtual orders on today list
                 //if first base order, add to list
-                if (virtualOrder != null && firstBaseVirtualOrders.Contains(virtualOrder.Key) && !currentAdded.Contains(virtualOrder.Key) && virtualOrder.Key.v2 == 0)
+                if (virtualOrder != null && firstBaseVirtualOrders.Contains(virtualOrder.Key) && !currentAdded.Contains(virtualOrder.Key) && virtualOrder.Key.Second == 0)
                 {
                     // Each key is kept only once, even when several grid rows map to it. Only keys
                     // in today's first-base set whose v2 part is 0 pass.
@@ -353,7 +354,7 @@ namespace LorraLin.Interface.Core
         {
             var selectedStrategies = DataManager.VirtualOrderMapper.Strategies;
             var rOFilters = new List<IxnoZa.Structures.RealOrderStatus>(_roStatusFilterGroup.Items);
-            var selectedVirtualOrders = GetSelectedVirtualOrders(checkLegs: false);
+            var selectedVirtualOrders = GetSelectedVirtualOrders(false);
             // At least one order must be selected, because First() throws on an empty list. The
             // null check below only covers a null first entry.
             var voReference = selectedVirtualOrders.First();
@@ -489,7 +490,7 @@ namespace LorraLin.Interface.Core
                 if (license != null)
                 {
                     bool doLicenseChecks = true;
-                    var selectedOrders = GetSelectedVirtualOrders(checkLegs: true);
+                    var selectedOrders = GetSelectedVirtualOrders(true);
                     int limitIndex;
                     string upgrade;
                     var requiredPack = license.GetRequiredPackageForOrdersResume(selectedOrders, out limitIndex, out upgrade);

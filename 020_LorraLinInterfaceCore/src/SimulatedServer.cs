@@ -12,6 +12,7 @@ using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Common;
 using LorraLin.ClientServer.Binary.Messages;
+using MsgType = LorraLin.Fix.MsgType;
 
 namespace LorraLin.Interface.Core
 {
@@ -128,7 +129,7 @@ namespace LorraLin.Interface.Core
         {
             switch (msg.MsgType)
             {
-                case MsgType.MarketDataSubscriptionRequest:
+                case MsgType.MarketDataRequest:
                     Simulate((IMarketDataRequest) msg); break;
             }
             
