@@ -24,6 +24,12 @@ namespace LorraLin.Interface.Core
 			public readonly string Text;
 			public readonly Deleg<object> DetailsCallback;
 			public readonly object UserData;
+			/// <summary>The level the mini log shows the event with.</summary>
+			public Log.Level LogLevel = Log.Level.Info;
+			/// <summary>Set when the event must not play its sound (e.g. the first status seen of an order).</summary>
+			public bool SuppressSound;
+			/// <summary>Whether the text also goes to the info log.</summary>
+			public bool PrintInfoLog = true;
 
 			public Args(string text)
 			{
@@ -114,14 +120,16 @@ namespace LorraLin.Interface.Core
 			if (!s_active || setting == null)
 				return setting;
 
-			if (setting.SoundEnabled && !Config.Application.MuteAllSounds)
+			if (args.PrintInfoLog)
+				Log.Info(args.Text);
+			if (setting.SoundEnabled && !Config.Application.MuteAllSounds && !args.SuppressSound)
 				PlaySound(setting.SoundPath, tag);
 			if (setting.ShowMiniLog && Config.Application.EventMiniLogEnabledFor.Contains(tag))
 			{
 				if (args.DetailsCallback != null)
-					FrmMiniLog.Instance.ForceLogMessage(Log.Level.Info, args.Text, args.DetailsCallback, args.UserData);
+					FrmMiniLog.Instance.ForceLogMessage(args.LogLevel, args.Text, args.DetailsCallback, args.UserData);
 				else
-					FrmMiniLog.Instance.ForceLogMessage(Log.Level.Info, args.Text);
+					FrmMiniLog.Instance.ForceLogMessage(args.LogLevel, args.Text);
 			}
 			if (setting.ShowMessageBox && Config.Application.EventMessageBoxEnabledFor.Contains(tag))
 				FrmMain.Instance.ShowMsgBox(args.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -440,6 +440,18 @@ namespace LorraLin.Interface.Core {
       return true;
     }
 
+    /// <summary>
+    /// False, with the error shown on the box, when the box's symbol belongs to the asset the
+    /// permission blocks (e.g. asset "PETR" blocks PETR4).
+    /// </summary>
+    private bool CheckBlockAssetPermission(ComboBox cmbSymbol, string permission, string asset) {
+      ISecurity sec = DataManager.GetSecurity(cmbSymbol.Text.Trim());
+      if (sec == null || !string.Equals(sec.Asset, asset, StringComparison.OrdinalIgnoreCase))
+        return true;
+      _errorValidator.ValidateError(cmbSymbol, string.Format("Ativo {0} bloqueado para esta estratégia ({1}).", asset, permission));
+      return false;
+    }
+
     private void AddSymbolData(SymbolData data) {
       _symbols.Add(data);
     }

@@ -456,7 +456,7 @@ namespace LorraLin.Interface.Core
 						// 100/200 50/200".
 						if (i < _vo.Symbols.Count && i < _vo.OrderSides.Count)
 						{
-							VirtualOrderItem voi = DataManager.GetVirtualOrderItemFor(_vo.VirtualOrderID, _vo.Symbols[i], _vo.OrderSides[i]) as VirtualOrderItem;
+							VirtualOrderItem voi = DataManager.GetBaseVirtualOrderItemFor(_vo.VirtualOrderID, _vo.Symbols[i], _vo.OrderSides[i]) as VirtualOrderItem;
 							if (voi != null && _vo.OrderQtys.Count > i && _vo.OrderQtys[i] != 0 && voi.VirtualExecReport != null)
 							{
 								sb.Append(" " + voi.VirtualExecReport.ConfAccumQty.ToString("N0") + "/" + _vo.OrderQtys[i].ToString("N0"));
