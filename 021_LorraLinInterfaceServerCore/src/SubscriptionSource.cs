@@ -16,6 +16,18 @@ namespace LorraLin.InterfaceServer.Core
         DdeUnderlying,
         FormulaSecurity,
         AuctionPriceList,
-        AuctionSecuritiesList
+        AuctionSecuritiesList,
+        // Names 020 (LorraLin.Interface.Core) uses.
+        AuctionList = AuctionSecuritiesList,
+        Formula = FormulaSecurity,
+        None = Unknown,
+        BookDblCheck = 12,
+        BrokerStats = 13,
+        Feed = 14,
+        Internal = 15,
+        OnDemand = 16,
+        RemoteClient = 17,
+        FrmSecurities_InternalSubscription = 18,
+        Screen_Quotes = 19,
     }
 }
