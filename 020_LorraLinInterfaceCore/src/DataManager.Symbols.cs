@@ -150,13 +150,13 @@ namespace LorraLin.Interface.Core
 		}
 
 		/// <summary>Null when the symbol is not known.</summary>
-		public static SymbolType? GetSymbolType(string symbol)
+		public static SymbolType? GetSymbolType(this string symbol)
 		{
 			StockInfo info = GetInfo(symbol);
 			return info == null ? (SymbolType?)null : GetSymbolType(info);
 		}
 
-		public static SymbolType GetSymbolType(ISecurity security)
+		public static SymbolType GetSymbolType(this ISecurity security)
 		{
 			return GetSymbolType(security.Symbol) ?? SymbolType.Unknown;
 		}

@@ -276,7 +276,7 @@ namespace LorraLin.Interface.Core
                 txt.TextChanged += ValidateCashQtyFatFinger;
             }
         }
-        public void ConfigureCashQtyCtrl(NumericUpDown nud, ComboBox cmbSymbol, ValidationOptions options)
+        public void ConfigureCashQtyCtrl(NumericUpDown nud, ComboBox cmbSymbol, ValidationOptions options = ValidationOptions.None)
         {
             // No upper clamp, so an oversized amount reaches the fat-finger check instead of being
             // silently capped.

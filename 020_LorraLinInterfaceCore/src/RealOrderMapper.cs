@@ -130,7 +130,7 @@ namespace LorraLin.Interface.Core
 				return;
 			double prevCumQty = previous == null ? 0 : previous.CumQty;
 			double prevAvgPx = previous == null ? 0 : previous.AvgPrice;
-			position.UpdatePositionAndTotal(item.Symbol, item.Exchange, item.ShortDesc, Utils.ToLorralinFix(item.OrderSide),
+			position.UpdatePositionAndTotal(item.Symbol, item.Exchange.ToLorralinFix(), item.ShortDesc, Utils.ToLorralinFix(item.OrderSide),
 				re.CumQty, re.AvgPrice, prevCumQty, prevAvgPx);
 		}
 

@@ -139,7 +139,7 @@ namespace LorraLin.Interface.Core
 		#endregion
 
 		#region Conversion from LorraLin/OptionsAPI to EF Side
-		public static Fix.Side ToLorralinFix(OrderSide side)
+		public static Fix.Side ToLorralinFix(this OrderSide side)
 		{
 			switch (side)
 			{

@@ -131,9 +131,24 @@ namespace LorraLin.Interface.Core
             return value >= 0 ? "+" + value.ToString( "N" + decimalPlaces ) : value.ToString( "N" + decimalPlaces );
         }
 
-        public static LorraLin.Fix.Exchange ToLorralinFix(IxnoZa.Structures.Exchange exchange)
+        public static LorraLin.Fix.Exchange ToLorralinFix(this IxnoZa.Structures.Exchange exchange)
         {
             return exchange.ToLorralin();
+        }
+
+        /// <summary>
+        /// The same exchange in LorraLin.Fix's enum; exchanges it does not list (NYSE, test) are Unknown.
+        /// </summary>
+        public static LorraLin.Fix.Exchange ToLorralin(this IxnoZa.Structures.Exchange exchange)
+        {
+            switch (exchange)
+            {
+                case IxnoZa.Structures.Exchange.Bovespa: return LorraLin.Fix.Exchange.Bovespa;
+                case IxnoZa.Structures.Exchange.BMF: return LorraLin.Fix.Exchange.Bmf;
+                case IxnoZa.Structures.Exchange.Brazil: return LorraLin.Fix.Exchange.B3;
+                case IxnoZa.Structures.Exchange.MDFeed: return LorraLin.Fix.Exchange.MDFeed;
+                default: return LorraLin.Fix.Exchange.Unknown;
+            }
         }
 
         internal static ExtendedOrdStatus ToLorralinFix(IxnoZa.Structures.RealOrderStatus status)
