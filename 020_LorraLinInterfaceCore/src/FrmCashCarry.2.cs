@@ -243,7 +243,7 @@ namespace LorraLin.Interface.Core
                 if (!_frmIndexStocks.Edit && !_frmIndexStocks.EditEffectiveQty)
                 {
                     vo.DistributeWeight = _frmIndexStocks.DistributeWeight;
-                    ISet<string> excSymbols = _frmIndexStocks.ExcludedStocks;
+                    LorraLin.Common.Containers.ISet<string> excSymbols = _frmIndexStocks.ExcludedStocks;
                     if (excSymbols.Count == 0)
                     {
                         vo.ExcludeSymbols = false;
@@ -309,7 +309,7 @@ namespace LorraLin.Interface.Core
                     }
                 }
 
-                ISet<string> noExecSymbols = _frmIndexStocks.NoExecuteStocks;
+                LorraLin.Common.Containers.ISet<string> noExecSymbols = _frmIndexStocks.NoExecuteStocks;
                 vo.FakeSymbols.AddRange(noExecSymbols);
 
                 return vo;

@@ -429,13 +429,13 @@ namespace LorraLin.Interface.Core
             switch (code)
             {
                 case "IBOV":
-                    indexLoadUrl = FrmCashCarry.IbovApiUrl;
+                    indexLoadUrl = IbovApiUrl;
                     break;
                 case "IBrA":
-                    indexLoadUrl = FrmCashCarry.IBrAApiUrl;
+                    indexLoadUrl = IBrAApiUrl;
                     break;
                 case "IBXL":
-                    indexLoadUrl = FrmCashCarry.IbxlApiUrl;
+                    indexLoadUrl = IbxlApiUrl;
                     break;
                 default:
                     return null;

@@ -139,8 +139,8 @@ namespace LorraLin.Interface.Core
 					OrderFormUtils.ValidationOptions.CheckIfQtyIsBiggerThanZeroAfterApplyingProp |
 					OrderFormUtils.ValidationOptions.CheckIfQtyIsMod100);
 				_utils.ConfigureClientAccountsCtrl(cmbClient, lblClient);
-				_utils.ConfigureRateCtrl(txtRate, cmbSymbol, lblRateSource, true);
-				_utils.ConfigureWorkDaysCtrl(nudWorkDays, lblWorkDays, cmbSymbol, chkAutoWorkDays, true);
+				_utils.ConfigureRateCtrl(txtRate, cmbSymbol, lblRateSource);
+				_utils.ConfigureWorkDaysCtrl(nudWorkDays, lblWorkDays, cmbSymbol, chkAutoWorkDays);
 				_utils.ConfigureBookDepthCtrl(cmbBookDepth, cmbSymbol);
 				// Book depth starts at the item at index 1, not the first item.
 				cmbBookDepth.SetSelectedItem( 1 );

@@ -36,7 +36,7 @@ namespace LorraLin.Interface.Core
             _timeUpdate.DtpSuspendTime = dtpSuspendTime;
             _timeUpdate.ErrorProvider = errorProvider;
             _timeUpdate.TimeSource = im.Get<ITimeSource>();
-            _timeUpdate.SetLblStartTime(lblStartTime);
+            _timeUpdate.SetLblStartTime(lblStartTime, false);
             _timeUpdate.SetChkStartTime(chkUseExecutionStartTime, false, true);
             _timeUpdate.SetChkUntilEndOfDay(chkEndTime, true, true);
             _timeUpdate.Update();

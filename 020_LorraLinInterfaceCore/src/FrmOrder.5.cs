@@ -1,3 +1,4 @@
+using HandlInst = IxnoZa.Structures.HandlInst;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -809,7 +809,7 @@ internal class FrmPortfolioUpdate : FrmStrategyBase, IOrderForm {
                                                     Validator.Compare.IsLessOrEqual, 100,
                                                     chkBvspFee.Text)) {
              _errorValidator.ValidateDoubleWithName(txtBvspFee, txtBvspFee.Text,
-                chkBvspFee.Text, Validator.Compare.IsLess, Config.User.TicketFeeFatFingerError, Resources.FeeFatFinger);
+                chkBvspFee.Text, Validator.Compare.IsLess, (double)Config.User.TicketFeeFatFingerError, Resources.FeeFatFinger);
             }
       } else {
           _errorValidator.ValidateSuccess(txtBvspFee);

@@ -1,3 +1,4 @@
+using PutOrCall = IxnoZa.Structures.PutOrCall;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -661,7 +662,7 @@ namespace LorraLin.Interface.Core {
     /// With two option legs, each leg uses its own underlying combo. Otherwise the other leg is
     /// treated as the underlying.
     /// </summary>
-    private OptionsCalculator GetOptionsCalculator(OrderSide side, bool useLastPrice) {
+    private OptionsCalculator GetOptionsCalculator(OrderSide side, bool useLastPrice = false) {
       switch (side) {
 
         case OrderSide.Buy:

@@ -149,19 +149,19 @@ namespace LorraLin.Interface.Core
                 _utils.ConfigureRateCtrl(
                     txtBuyRate,
                     cmbBuySymbol,
-                    lblBuyRateSource, true);
+                    lblBuyRateSource);
                 _utils.ConfigureRateCtrl(
                     txtSellRate,
                     cmbSellSymbol,
-                    lblSellRateSource, true);
+                    lblSellRateSource);
                 _utils.ConfigureRateCtrl(
                     txtBuyUndRate,
                     cmbBuyUndSymbol,
-                    lblBuyUndRateSource, true);
+                    lblBuyUndRateSource);
                 _utils.ConfigureRateCtrl(
                     txtSellUndRate,
                     cmbSellUndSymbol,
-                    lblSellUndRateSource, true);
+                    lblSellUndRateSource);
 
                 _utils.ConfigurePriceCtrl(txtBuyQtyMult, true);
                 _utils.ConfigurePriceCtrl(txtSellQtyMult, true);

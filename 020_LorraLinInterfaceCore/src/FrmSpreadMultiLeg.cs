@@ -272,7 +272,7 @@ namespace LorraLin.Interface.Core
             _timeUpdate.DtpEndTime = dtpEndTime;
             _timeUpdate.SetChkUntilEndOfDay(chkEndTime, true, true);
             _timeUpdate.DtpEndDate = dtpEndDate;
-            _timeUpdate.SetChkEndDate(chkEndDate);
+            _timeUpdate.SetChkEndDate(chkEndDate, true);
             _timeUpdate.DtpStartTime = dtpStartTime;
             _timeUpdate.SetLblStartTime(lblStartTime, false);
             _timeUpdate.DtpSuspendTime = dtpSuspendTime;

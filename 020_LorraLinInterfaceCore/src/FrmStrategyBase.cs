@@ -440,7 +440,7 @@ namespace LorraLin.Interface.Core {
 		/// fields with errors are gathered first, so that clearing skips them and they are not
 		/// reset just before their error is applied.
 		/// </summary>
-		protected void ValidateAndApplyErrors(IStrategy strat, ValidateOptions options) {
+		protected void ValidateAndApplyErrors(IStrategy strat, ValidateOptions options = default(ValidateOptions)) {
 			var res = strat.Validate(options);
 			if (res == null) {
 				ClearValidationError(options.FieldNames, null);

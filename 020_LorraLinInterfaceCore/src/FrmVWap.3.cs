@@ -1,3 +1,4 @@
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -449,8 +450,8 @@ namespace LorraLin.Interface.Core
 			_utils.UpdatePriceControlsFromSymbol(cmbSymbol);
 			FocusFirstControlOnActivate(cmbSymbol);
 			UpdateWorkDaysRateAndVwapPeriodControls();
-			_timeUpdate.ValidateStartTime();
-			_timeUpdate.ValidateEndTime();
+			_timeUpdate.ValidateStartTime(null, null);
+			_timeUpdate.ValidateEndTime(false);
 		}
 
 		/// <summary>

@@ -674,7 +674,7 @@ namespace LorraLin.Interface.Core
 
             onlineHelp.SetHelpText(chkResetQtdStartSniper, 
                 LorraLin.Interface.Core.Properties.Resources.ResetQtdStartSniperTitle,
-                LorraLin.Interface.Core.Properties.Resources.ResetQtdStartSniperHelp);
+                LorraLin.Interface.Core.Properties.Resources.ResetQtdStartSniperHelp, null);
 
             onlineHelp.SetHelpText(txtLastPriceMaxPercentVar, OnlineHelpTexts.LastPriceMaxPercentVar);
             onlineHelp.SetRelatedControl(txtLastPriceMaxPercentVar, lblLastPriceMaxPercentVar);

@@ -364,7 +364,7 @@ namespace LorraLin.Interface.Core {
       _utils.ConfigureQtyCtrl(txtMaxReplacement, OrderFormUtils.ValidationOptions.Mandatory);
       _utils.ConfigureQtyCtrl(txtJumpLimQtyTrades, OrderFormUtils.ValidationOptions.NotEmpty);
       _utils.ConfigureJumpQtyCtrl(nudJumpQty, cmbSymbol, true);
-      _utils.ConfigureMaxShowCtrl(txtMaxShow, chkMaxShow, cmbSymbol, true);
+      _utils.ConfigureMaxShowCtrl(txtMaxShow, chkMaxShow, cmbSymbol);
       _utils.ConfigureClientAccountsCtrl(cmbClient, lblClient);
       _utils.ConfigureClientAccountsCtrl(cmbClient2, lblClient2, 1);
       _utils.ConfigureRateCtrl(txtRate, cmbSymbol, lblRateSource, true);

@@ -475,7 +475,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
     /// </summary>
     private OptionsCalculator GetOptionsCalculator(
       IxnoZa.Structures.OrderSide side,
-      bool useLastPrice)
+      bool useLastPrice = false)
     {
       switch (side)
       {
@@ -540,9 +540,9 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
     {
       // The close interval is checked as an integer of at least 0 only when ValidateEmpty returns
       // false.
-      if (this._errorValidator.ValidateEmpty((Control) this.txtSpreadCloseInterval))
+      if (this._errorValidator.ValidateEmpty(this.txtSpreadCloseInterval))
         return;
-      this._errorValidator.ValidateInt((Control) this.txtSpreadCloseInterval, Validator.Compare.IsGreaterOrEqual, 0);
+      this._errorValidator.ValidateInt(this.txtSpreadCloseInterval, Validator.Compare.IsGreaterOrEqual, 0);
     }
 
     /// <summary>

@@ -226,8 +226,8 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
 
       _utils.ConfigureQtyCtrl(txtMaxReplacement, OrderFormUtils.ValidationOptions.Validate_LotSize | OrderFormUtils.ValidationOptions.Validate_Required);
 
-      _utils.ConfigureWorkDaysCtrl(nudBuyWorkDays, lblBuyWorkDays, cmbBuySymbol, chkBuyAutoWorkDays, true);
-      _utils.ConfigureWorkDaysCtrl(nudSellWorkDays, lblSellWorkDays, cmbSellSymbol, chkSellAutoWorkDays, true);
+      _utils.ConfigureWorkDaysCtrl(nudBuyWorkDays, lblBuyWorkDays, cmbBuySymbol, chkBuyAutoWorkDays);
+      _utils.ConfigureWorkDaysCtrl(nudSellWorkDays, lblSellWorkDays, cmbSellSymbol, chkSellAutoWorkDays);
       _utils.ConfigurePriceCtrl(txtSpreadCloseInterval, false);
 
       _utils.ConfigureRateCtrl(txtBuyRate, cmbBuySymbol, lblBuyRateSource, false);
@@ -239,8 +239,8 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
       _utils.ConfigureQtyCtrl(nudBuyPartialMissLegQty, cmbBuySymbol, OrderFormUtils.ValidationOptions.Validate_Max | OrderFormUtils.ValidationOptions.Validate_LotSize);
       _utils.ConfigureQtyCtrl(nudSellPartialMissLegQty, cmbSellSymbol, OrderFormUtils.ValidationOptions.Validate_Max | OrderFormUtils.ValidationOptions.Validate_LotSize);
 
-      _utils.ConfigureJumpQtyCtrl(nudBuyJumpQty, cmbBuySymbol, true);
-      _utils.ConfigureJumpQtyCtrl(nudSellJumpQty, cmbSellSymbol, true);
+      _utils.ConfigureJumpQtyCtrl(nudBuyJumpQty, cmbBuySymbol);
+      _utils.ConfigureJumpQtyCtrl(nudSellJumpQty, cmbSellSymbol);
       _utils.ConfigurePriceCtrl(nudBuyTol, cmbBuySymbol, false);
       _utils.ConfigurePriceCtrl(nudSellTol, cmbSellSymbol, false);
 
