@@ -139,7 +139,7 @@ namespace LorraLin.Interface.Core
         this.chkNotCancelProclaimOffer.Enabled = false;
         // Revert exec depends on the robot client's protocol, checked only when the main protocol
         // is below 74.
-        if (this.ClientManager.RobotClient.ProtocolVersion < 53)
+        if (ClientManager.RobotClient.ProtocolVersion < 53)
         {
           this.chkRevertExec.Enabled = false;
         }

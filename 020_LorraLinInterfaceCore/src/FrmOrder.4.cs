@@ -115,7 +115,7 @@ namespace LorraLin.Interface.Core
                 + Environment.NewLine + Resources.ContinueAnyway;
 
             Log.Trace(Resources.AlertShownToUser + ": " + error);
-            var top = GetTopLevelForm();
+            var top = this.GetTopLevelForm();
             var result = MessageBox.Show(top, error, FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
             Log.Info(Resources.UserAnsweredX0ToQuestionX1, result, error);
 

@@ -269,7 +269,7 @@ namespace LorraLin.Interface.Core {
             using (_selfUpdate.CreateLock()) {
                 // Servers at protocol 38 or above get two choices per leg. Older ones get only the
                 // 1.0 pair.
-                if (this.ClientManager.RobotClient.ProtocolVersion >= 38) {
+                if (ClientManager.RobotClient.ProtocolVersion >= 38) {
                     // When the sell leg has more quantity, the ratio items become the first
                     // options of each leg and the 1.0 items the second.
                     if (sellQty > buyQty) {

@@ -415,6 +415,61 @@ namespace LorraLin.Interface.Core
             ShowFieldOptionsMenu(lblCash, _gainLossHc);
         }
 
+        private void btnBuyTolOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblBuyTol, _pxTolHc);
+        }
+
+        private void btnSellTolOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblSellTol, _pxTolHc);
+        }
+
+        private void btnMaxReplacementOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblMaxReplacement, _maxReplacementHc);
+        }
+
+        private void btnPartialQtyOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblPartialQty, _partialQtyHc);
+        }
+
+        private void btnSpreadCloseIntervalOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblSpreadCloseInterval, _spreadCloseIntervalHc);
+        }
+
+        private void btnBuyMaxVolumeParticipationOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblBuyMaxVolumeParticipation, _maxVolumeParticipationHc);
+        }
+
+        private void btnSellMaxVolumeParticipationOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblSellMaxVolumeParticipation, _maxVolumeParticipationHc);
+        }
+
+        private void btnMinQtyOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblMinQty, _minQtyHc);
+        }
+
+        private void btnFirstTradeAsLimPriceOptions_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblFirstTradeAsLimPrice, _firstTradeAsLimPriceHc);
+        }
+
+        private void btnJumpLimQtyTradesBuy_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblJumpLimQtyTradesBuy, _jumpLimQtyTradesHc);
+        }
+
+        private void btnJumpLimQtyTradesSell_Click(object sender, EventArgs e)
+        {
+            ShowFieldOptionsMenu(lblJumpLimQtyTradesSell, _jumpLimQtyTradesHc);
+        }
+
         private void ShowFieldOptionsMenu(Control caller, HiddeableControl hc)
         {
             tsiHideField.Text = string.Format(Properties.Resources.HideX, hc.DisplayName);

@@ -893,7 +893,7 @@ namespace LorraLin.Interface.Core
 			}
 			// The tolerance is checked against the inverse of the strategy comparer, relative to
 			// the coefficient.
-			this._errorValidator.ValidateDoubleWithName(this.txtRevertTol, this.txtRevertTol.Text, this.lblRevertTolTitle.Text, LorraLin.Common.Utils.Validation.Validator.Inv(LorraLin.Common.Utils.Validation.Validator.Conv(strat.Comparer)), this.txtCoef.Text, this.lblCoef.Text);
+			this._errorValidator.ValidateDoubleWithName(this.txtRevertTol, this.txtRevertTol.Text, this.lblRevertTolTitle.Text, Validator.Inv(Validator.Conv(strat.Comparer)), this.txtCoef.Text, this.lblCoef.Text);
 		}
 
 		private void chkRevertTol_CheckedChanged(object sender, EventArgs e)

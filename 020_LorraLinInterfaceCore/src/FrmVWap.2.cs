@@ -223,7 +223,7 @@ namespace LorraLin.Interface.Core
 			// Cleared first so GetWorkDays starts from an empty list.
 			vo.WorkDays.Clear();
 
-			_utils.GetWorkDays(vo, instance: 0, nudWorkDays, chkAutoWorkDays, options);
+			_utils.GetWorkDays(vo, index: 0, nudWorkDays, chkAutoWorkDays, options);
 
 			if (!ParentFrmOrder.DisabledControls.ContainsKey("Symbol"))
 			{

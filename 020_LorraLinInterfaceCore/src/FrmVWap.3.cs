@@ -772,7 +772,7 @@ namespace LorraLin.Interface.Core
 
 		public List<SymbolType> SymbolTypes
 		{
-			get => cmbSymbol.SymbolType.ToList();
+			get => new List<SymbolType> { cmbSymbol.SymbolType };
             // Only the first type is applied.
             set => cmbSymbol.SymbolType = ( SymbolType ) value.First();
         }

@@ -430,7 +430,7 @@ namespace LorraLin.Interface.Core {
       // including when the box was hidden above for lack of permission.
       chkProclaim_CheckedChanged(chkProclaim, null);
 
-      var svr = context.Get<LorraLin.Common.Utils.IStrategyValueRequest>();
+      var svr = context.Get<IStrategyValueRequest>();
       // The strategy value service is optional; without it OnStrategyValuesUpdated is never
       // raised.
       if (svr != null) {
