@@ -364,7 +364,7 @@ namespace LorraLin.Interface.Core {
       _utils.ConfigureQtyCtrl(txtMaxReplacement, OrderFormUtils.ValidationOptions.Mandatory);
       _utils.ConfigureQtyCtrl(txtJumpLimQtyTrades, OrderFormUtils.ValidationOptions.NotEmpty);
       _utils.ConfigureJumpQtyCtrl(nudJumpQty, cmbSymbol, true);
-      _utils.ConfigureMaxShowCtrl(txtMaxShow, chkMaxShow, cmbSymbol, true);
+      _utils.ConfigureMaxShowCtrl(txtMaxShow, chkMaxShow, cmbSymbol);
       _utils.ConfigureClientAccountsCtrl(cmbClient, lblClient);
       _utils.ConfigureClientAccountsCtrl(cmbClient2, lblClient2, 1);
       _utils.ConfigureRateCtrl(txtRate, cmbSymbol, lblRateSource, true);
@@ -430,7 +430,7 @@ namespace LorraLin.Interface.Core {
       // including when the box was hidden above for lack of permission.
       chkProclaim_CheckedChanged(chkProclaim, null);
 
-      var svr = context.Get<LorraLin.Common.Utils.IStrategyValueRequest>();
+      var svr = context.Get<IStrategyValueRequest>();
       // The strategy value service is optional; without it OnStrategyValuesUpdated is never
       // raised.
       if (svr != null) {
