@@ -1,0 +1,19 @@
+using LorraLin.Common.Utils;
+
+namespace LorraLin.Interface.Core
+{
+	/// <summary>
+	/// A value with its text and a checked state (e.g. a grid column, its header and whether it is
+	/// visible).
+	/// </summary>
+	public class CheckableDataItem<T> : DataItem<T>, ICheckableDataItem
+	{
+		public CheckableDataItem(T value, string description, bool isChecked)
+			: base(value, description)
+		{
+			Checked = isChecked;
+		}
+
+		public bool Checked { get; set; }
+	}
+}
