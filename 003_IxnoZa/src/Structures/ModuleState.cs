@@ -256,6 +256,7 @@ namespace IxnoZa.Structures {
 		TST = 5,
 		XBMF = BMF,
 		XBSP = Bovespa,
+		Spot = 6,
 	}
 
 	public enum ExecutionOption : short {
@@ -398,6 +399,7 @@ namespace IxnoZa.Structures {
 		NONE = None,
 		OPTION = Options,
 		OPTIONS = Options,
+		Fundos = 48,
 	}
 
 
