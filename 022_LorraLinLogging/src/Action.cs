@@ -7,7 +7,9 @@ namespace LorraLin.Logging
         /// LowestPriority is an alias of Debug (both 6). DisableEntry (11) and Unknown (255) sit
         /// above every normal level.
         /// </summary>
-        public enum Level : byte { HighestPriority = 0, CriticalError = 1, Error = 2, Warning = 3, Info = 4, Trace = 5, Debug = 6, LowestPriority = 6, DisableEntry = 11, Unknown = byte.MaxValue };
+        public enum Level : byte { HighestPriority = 0, CriticalError = 1, Error = 2, Warning = 3, Info = 4, Trace = 5, Debug = 6, LowestPriority = 6, DisableEntry = 11, Unknown = byte.MaxValue,
+            // Names 020 (LorraLin.Interface.Core) uses.
+            Warn = Warning, Important = HighestPriority };
 
         private static MemoryLog s_memoryLog = null;
         private static FileLog s_fileLog = null;
