@@ -1,74 +1,51 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
 using System.Windows.Forms;
+using IxnoZa.Structures;
 using LorraLin.Common.Containers;
 
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// The menu of the user's quick order templates (Config.User.QuickOrderPrefs), one item per
-	/// visible node, categories as submenus. Clicking a template calls the given handler with the
-	/// item as sender and the template node (VoQuickOrderNode) in its Tag.
+	/// The robot order menu: the user's quick order tree, a submenu per group and an item per visible
+	/// template, with the template in the item's Tag. Given strategies, only templates of those
+	/// strategies show, and groups left empty are dropped.
 	/// </summary>
-	internal static class AlgorithmOrderMenu
+	static class AlgorithmOrderMenu
 	{
-		/// <summary>
-		/// Builds the menu afresh. When enabledStrategies is given, templates of any other strategy
-		/// are listed disabled, and a category is disabled when none of its templates is enabled.
-		/// </summary>
-		public static ContextMenuStrip BuildAlgorithmMenu(EventHandler onClick, DictionarySet<UiStrategy> enabledStrategies = null)
+		public static ContextMenuStrip BuildAlgorithmMenu(EventHandler onClick)
+		{
+			return BuildAlgorithmMenu(onClick, null);
+		}
+
+		public static ContextMenuStrip BuildAlgorithmMenu(EventHandler onClick, DictionarySet<UiStrategy> strategies)
 		{
 			var menu = new ContextMenuStrip();
-			AddNodes(menu.Items, Config.User.QuickOrderPrefs, onClick, enabledStrategies);
+			AddNodes(menu.Items, Config.User.QuickOrderPrefs, onClick, strategies);
 			return menu;
 		}
 
-		/// <summary>
-		/// Bolds the templates (in every submenu) whose strategy is among strategies.
-		/// </summary>
-		public static void MakeStrategiesBold(this ContextMenuStrip menu, ICollection<UiStrategy> strategies)
+		private static void AddNodes(ToolStripItemCollection items, IQuickOrderNode parent, EventHandler onClick, DictionarySet<UiStrategy> strategies)
 		{
-			MakeStrategiesBold(menu.Items, strategies);
-		}
-
-		static void MakeStrategiesBold(ToolStripItemCollection items, ICollection<UiStrategy> strategies)
-		{
-			foreach (ToolStripItem item in items)
-			{
-				var menuItem = item as ToolStripMenuItem;
-				if (menuItem == null) continue;
-				var node = menuItem.Tag as IQuickOrderNode;
-				if (node != null && strategies.Contains(node.UiStrategy))
-					menuItem.Font = new Font(menuItem.Font, FontStyle.Bold);
-				MakeStrategiesBold(menuItem.DropDownItems, strategies);
-			}
-		}
-
-		/// <summary>
-		/// Adds the visible children of parent to items; returns whether any added item is enabled.
-		/// </summary>
-		static bool AddNodes(ToolStripItemCollection items, IQuickOrderNode parent, EventHandler onClick, DictionarySet<UiStrategy> enabledStrategies)
-		{
-			bool anyEnabled = false;
 			foreach (IQuickOrderNode node in parent.Children)
 			{
-				if (!node.Visible) continue;
+				if (!node.Visible)
+					continue;
 				var item = new ToolStripMenuItem(node.Name);
-				if (node.Children.Count > 0)
+				if (node.Children.Count != 0)
 				{
-					item.Enabled = AddNodes(item.DropDownItems, node, onClick, enabledStrategies);
+					AddNodes(item.DropDownItems, node, onClick, strategies);
+					if (item.DropDownItems.Count == 0)
+						continue;
 				}
 				else
 				{
+					if (strategies != null && !strategies.Contains(node.UiStrategy))
+						continue;
 					item.Tag = node;
 					item.Click += onClick;
-					item.Enabled = enabledStrategies == null || enabledStrategies.Contains(node.UiStrategy);
 				}
-				anyEnabled |= item.Enabled;
 				items.Add(item);
 			}
-			return anyEnabled;
 		}
 	}
 }

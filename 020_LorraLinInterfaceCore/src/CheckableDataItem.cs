@@ -3,8 +3,7 @@ using LorraLin.Common.Utils;
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// A value with its text and a checked state (e.g. a grid column, its header and whether it is
-	/// visible).
+	/// A value with its text and whether it is ticked (e.g. a grid column and its visibility).
 	/// </summary>
 	public class CheckableDataItem<T> : DataItem<T>, ICheckableDataItem
 	{

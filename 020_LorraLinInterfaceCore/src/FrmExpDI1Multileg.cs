@@ -36,9 +36,9 @@ namespace LorraLin.Interface.Core
             _timeUpdate.DtpSuspendTime = dtpSuspendTime;
             _timeUpdate.ErrorProvider = errorProvider;
             _timeUpdate.TimeSource = im.Get<ITimeSource>();
-            _timeUpdate.SetLblStartTime(lblStartTime);
-            _timeUpdate.SetChkStartTime(chkUseExecutionStartTime);
-            _timeUpdate.SetChkUntilEndOfDay(chkEndTime);
+            _timeUpdate.SetLblStartTime(lblStartTime, false);
+            _timeUpdate.SetChkStartTime(chkUseExecutionStartTime, false, true);
+            _timeUpdate.SetChkUntilEndOfDay(chkEndTime, true, true);
             _timeUpdate.Update();
             _utils = new OrderFormUtils();
             _utils.Init(context, errorProvider, _errorValidator, _timeUpdate);

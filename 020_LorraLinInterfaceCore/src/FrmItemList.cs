@@ -1,44 +1,40 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// Dialog listing check items (e.g. grid columns) that the user checks, unchecks and puts in
-	/// order. Items gives them back in the list's order with Checked as left in the list; the
-	/// caller reads it after OK.
+	/// Dialog that lists items to tick and put in order (e.g. the visible columns of a grid). Items
+	/// reads back the items in the order shown, each ticked as its box is.
 	/// </summary>
 	public class FrmItemList : Form
 	{
-		readonly CheckedListBox lstItems = new CheckedListBox();
-		readonly Button btnUp = new Button { Text = "Subir", Width = 80 };
-		readonly Button btnDown = new Button { Text = "Descer", Width = 80 };
+		private readonly CheckedListBox lstItems = new CheckedListBox();
+		private readonly Button btnUp = new Button { Text = "Subir", Dock = DockStyle.Top };
+		private readonly Button btnDown = new Button { Text = "Descer", Dock = DockStyle.Top };
 
 		public FrmItemList()
 		{
-			var btnOk = new Button { Text = "OK", Width = 80, DialogResult = DialogResult.OK };
-			var btnCancel = new Button { Text = "Cancelar", Width = 80, DialogResult = DialogResult.Cancel };
+			var btnOk = new Button { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+			var btnCancel = new Button { Text = "Cancelar", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
 			btnUp.Click += (s, e) => MoveSelected(-1);
-			btnDown.Click += (s, e) => MoveSelected(1);
-
-			var buttons = new FlowLayoutPanel { Dock = DockStyle.Right, FlowDirection = FlowDirection.TopDown, Width = 90 };
-			buttons.Controls.AddRange(new Control[] { btnUp, btnDown, btnOk, btnCancel });
+			btnDown.Click += (s, e) => MoveSelected(+1);
+			var pnlButtons = new Panel { Dock = DockStyle.Right, Width = 90 };
+			pnlButtons.Controls.AddRange(new Control[] { btnDown, btnUp, btnCancel, btnOk });
 			lstItems.Dock = DockStyle.Fill;
 			lstItems.CheckOnClick = true;
-
 			Controls.Add(lstItems);
-			Controls.Add(buttons);
+			Controls.Add(pnlButtons);
 			AcceptButton = btnOk;
 			CancelButton = btnCancel;
-			ClientSize = new Size(320, 360);
 			FormBorderStyle = FormBorderStyle.SizableToolWindow;
 			StartPosition = FormStartPosition.CenterParent;
-			ShowInTaskbar = false;
+			Width = 360;
+			Height = 420;
 		}
 
-		public IList<ICheckableDataItem> Items
+		public List<ICheckableDataItem> Items
 		{
 			get
 			{
@@ -60,7 +56,7 @@ namespace LorraLin.Interface.Core
 		}
 
 		/// <summary>
-		/// Shows or hides the buttons that move items up and down.
+		/// Shows or hides the buttons that move an item up or down.
 		/// </summary>
 		public void ChangeOrderControlsVisibility(bool visible)
 		{
@@ -68,20 +64,17 @@ namespace LorraLin.Interface.Core
 			btnDown.Visible = visible;
 		}
 
-		/// <summary>
-		/// Moves the selected item one place up (-1) or down (1), keeping its check state; at
-		/// either end nothing moves.
-		/// </summary>
-		void MoveSelected(int step)
+		private void MoveSelected(int step)
 		{
 			int from = lstItems.SelectedIndex;
 			int to = from + step;
-			if (from < 0 || to < 0 || to >= lstItems.Items.Count) return;
+			if (from < 0 || to < 0 || to >= lstItems.Items.Count)
+				return;
 			object item = lstItems.Items[from];
-			bool wasChecked = lstItems.GetItemChecked(from);
+			bool isChecked = lstItems.GetItemChecked(from);
 			lstItems.Items.RemoveAt(from);
 			lstItems.Items.Insert(to, item);
-			lstItems.SetItemChecked(to, wasChecked);
+			lstItems.SetItemChecked(to, isChecked);
 			lstItems.SelectedIndex = to;
 		}
 	}

@@ -1,11 +1,10 @@
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// An item of a check list (FrmItemList): its text and whether it is checked.
+	/// An item of a list whose entries can be ticked (FrmItemList); its text is its ToString.
 	/// </summary>
 	public interface ICheckableDataItem
 	{
-		string Description { get; }
 		bool Checked { get; set; }
 	}
 }

@@ -6,6 +6,7 @@ using IxnoZa.Structures;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Properties;
+using Util = IxnoZa.Util;
 
 // ReSharper disable InconsistentNaming
 
@@ -275,7 +276,7 @@ namespace LorraLin.Interface.Core
                 txt.TextChanged += ValidateCashQtyFatFinger;
             }
         }
-        public void ConfigureCashQtyCtrl(NumericUpDown nud, ComboBox cmbSymbol, ValidationOptions options)
+        public void ConfigureCashQtyCtrl(NumericUpDown nud, ComboBox cmbSymbol, ValidationOptions options = ValidationOptions.None)
         {
             // No upper clamp, so an oversized amount reaches the fat-finger check instead of being
             // silently capped.

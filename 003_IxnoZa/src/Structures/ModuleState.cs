@@ -9,7 +9,14 @@ namespace IxnoZa.Structures {
 		None = 0,
 		Proclaim,
 		Take,
-		TwoPercentOverLastTrade
+		TwoPercentOverLastTrade,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		CurSide = 4,
+		LastTrade = 5,
+		OtherSide = 6,
+		AGGRESSIVE = 7,
+		FRONTEND = 8,
+		FRONTEND_MINUS_BACKEND = 9,
 	}
 
 	/// <summary>
@@ -52,7 +59,18 @@ namespace IxnoZa.Structures {
 		DI1,
 		FRC,
 		OC1,
-		DAP
+		DAP,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		BmfIndex = 29,
+		Brazil = 30,
+		Dol = DOL,
+		Energy = 31,
+		Future = 32,
+		Ibr = 33,
+		Index = 34,
+		None = 35,
+		CC_BoiGordo = 36,
+		DRX = 37,
 	};
 
 
@@ -63,7 +81,15 @@ namespace IxnoZa.Structures {
 		/// <summary>
 		/// None is 9, leaving room after the three cross methods numbered 0 to 2.
 		/// </summary>
-		None = 9
+		None = 9,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Aggressive = 10,
+		BMFvsBolsa = 11,
+		BolsaVsBmf = 12,
+		BothFinish = 13,
+		EqualQuantities = 14,
+		Free = 15,
+		Passive = 16,
 	}
 
 	public enum CxlRejReason : short {
@@ -114,8 +140,24 @@ namespace IxnoZa.Structures {
 		AdjOption = 100,
 		MiniContract = 110,
 		Carbone = 190,
-		MLEG = 200
-
+		MLEG = 200,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		CommonStock = 201,
+		EquityIndex = 202,
+		NotDefined = 203,
+		EQUITIESODD = 204,
+		EQUITYOPTION = 205,
+		FORWARD = 206,
+		FUTURE_ROLLING_SPREAD = 207,
+		INDEXOPTION = 208,
+		INTERSECTORSPREAD = 209,
+		MIXEDSPREAD = 210,
+		NONE = 211,
+		SIMPLE = 212,
+		SPOT = 213,
+		VANILLA = 214,
+		VARIANCEFUTURE = 215,
+		VARIANCEOPTION = 216,
 	} // enum EFSecuritySubType
 
 	/// <summary>
@@ -181,8 +223,13 @@ namespace IxnoZa.Structures {
 		/// success.
 		/// </summary>
 		NoError = 999,
-		EmptyBook = 1001
-
+		EmptyBook = 1001,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		BMFBovespaOrderRejected = 1002,
+		NotEnoughSecurityMarketData = 1003,
+		OphirOrderRejected = 1004,
+		Unknown = 1005,
+		WaitingForStartTime = 1006,
 	} // enum ErrorCodes
 
 	/// <summary>
@@ -195,7 +242,20 @@ namespace IxnoZa.Structures {
 		Unknown = 100,
 		Bovespa = 0,
 		BMF,
-		NYSE
+		NYSE,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Bmf = BMF,
+		Brazil = 3,
+		MDFeed = 4,
+		Undefined = Unknown,
+		BM_and_F = BMF,
+		BOV = Bovespa,
+		BOVESPA = Bovespa,
+		BVSP = Bovespa,
+		EF_UNDEF = Unknown,
+		TST = 5,
+		XBMF = BMF,
+		XBSP = Bovespa,
 	}
 
 	public enum ExecutionOption : short {
@@ -208,14 +268,23 @@ namespace IxnoZa.Structures {
 		LastPrice,
 		TopBid,
 		TopAsk,
-		OnLimitKeepTopPrice = 11
-
+		OnLimitKeepTopPrice = 11,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Ask = TopAsk,
+		Bid = TopBid,
+		Index = 12,
+		LastTrade = LastPrice,
+		OppositeSide = 13,
+		SameSide = 14,
 	}
 
 	public enum ExerciseStyle : int {
 		None = 0,
 		European,
-		American
+		American,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Americano = American,
+		Europeu = European,
 	}
 
 	public enum FIXversion : int {
@@ -232,7 +301,29 @@ namespace IxnoZa.Structures {
 		DMA = 1,
 		BI = 3,
 		Algo = 4,
-		Authorizer = 5
+		Authorizer = 5,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Algorithmic = Algo,
+		AutoMustReceiveBiCheck = 6,
+		AutomatedExecutionNoIntervention = 7,
+		Bi = BI,
+		BiRobot = 8,
+		BrokerIntervened = 9,
+		ByRalvelia = 10,
+		DSAMode = 11,
+		Equation = 12,
+		ExpirationChange = 13,
+		Manual = 14,
+		ManualCountOption = 15,
+		Nav = 16,
+		None = Unknown,
+		Private = 17,
+		Public = 18,
+		Robot = 19,
+		BI_Automated = 20,
+		DSA = 21,
+		NOT_SET = Unknown,
+		UNKNOWN = Unknown,
 	}
 
 	public enum MarketSegmentEF : short {
@@ -249,7 +340,64 @@ namespace IxnoZa.Structures {
 		DarkPool = 10,
 		RFQ = 11,
 		MidPoint = 12,
-		Multileg = 13
+		Multileg = 13,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Balcao = 14,
+		BmfExercisableWarrants = 15,
+		BmfForwardSales = 16,
+		BmfFutureOption = 17,
+		BmfSecurityFuture = 18,
+		BvmfEquity = 19,
+		BvmfStockOption = 20,
+		ContinuousCash = 21,
+		Fracionario = Fractional,
+		FractionalFutures = 22,
+		Fractionary = Fractional,
+		FutureOption = FOptions,
+		FutureOptions = FOptions,
+		Futures = Future,
+		FuturesOrFinancial = 23,
+		Futuro = Future,
+		IndexFuture = 24,
+		MoneyMarket = 25,
+		MoneyMarket28200 = 26,
+		MoneyMarketForex = 27,
+		None = 28,
+		OfferedLot = 29,
+		Opcoes = Options,
+		OpcoesFut = FOptions,
+		Option = Options,
+		Spot = 30,
+		StockOption = 31,
+		StockSpot = 32,
+		Vista = Cash,
+		Warrant = 33,
+		BMF_F = 34,
+		BMF_F_OPT = 35,
+		BMF_IND = 36,
+		BVSP = 37,
+		BVSP_F = 38,
+		BVSP_OPT = 39,
+		Bovespa_FOptions = FOptions,
+		Bovespa_Fractional = Fractional,
+		Bovespa_Futures = Future,
+		Bovespa_IndexFutures = 40,
+		Bovespa_Options = Options,
+		Bovespa_Stock = 41,
+		D = 42,
+		EQUITIES = 43,
+		EQUITY = 44,
+		EQUITY_F = 45,
+		F = 46,
+		FOPTION = FOptions,
+		FOREX = 47,
+		FUTURE = Future,
+		FUTURES = Future,
+		INDEX = Index,
+		MULTILEGS = Multileg,
+		NONE = None,
+		OPTION = Options,
+		OPTIONS = Options,
 	}
 
 
@@ -259,7 +407,14 @@ namespace IxnoZa.Structures {
 		Error,
 		Updating,
 		NotUsed,
-		Warning
+		Warning,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Connecting = 6,
+		Disabled = 7,
+		Recovering = 8,
+		Recovery = 9,
+		ModState_Base_Opening = 10,
+		OK = Ok,
 	}
 
 	/// <summary>
@@ -327,8 +482,24 @@ namespace IxnoZa.Structures {
 		TestRandomBytes,
 		StructuredTextMessage = 45,
 		RiskApiEnabled = 46,
-		ChartToken = 48
+		ChartToken = 48,
 		////////////ATENÇÃO: Alterou precisa informar o EFTeam novamente
+		// Names 020 (LorraLin.Interface.Core) uses.
+		MdRequests = 49,
+		NoRealOrders = 50,
+		NoRegister = 51,
+		NoResultsForMassStatusRequest = 52,
+		NoStrategies = 53,
+		NoVirtualOrders = 54,
+		TemplateDefinitions = 55,
+		Info_EFProcNotConnected = 56,
+		Info_Orders_UpToDate = 57,
+		LOGON = 58,
+		Trading_ClientConnected = 59,
+		Warning_LicensingOrange = 60,
+		Warning_LicensingPackageTypes = 61,
+		Warning_LicensingSelected = 62,
+		Warning_LicensingSubscribedUsage = 63,
 	}
 
 	/// <summary>
@@ -346,7 +517,18 @@ namespace IxnoZa.Structures {
 		StartBestOffer,
 		Reduction,
 		StopLoss,
-		FinishMini
+		FinishMini,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		AuctionSell = 12,
+		BestOfferForLive = 13,
+		ExecutionLate = 14,
+		GoodPriceFOK = 15,
+		Leg1Failed = 16,
+		LimitPriceToAggressive = 17,
+		SniperStartPoint = 18,
+		Unsolicited = 19,
+		User = 20,
+		ECO = 21,
 	}
 
 	/// <summary>
@@ -355,7 +537,30 @@ namespace IxnoZa.Structures {
 	public enum OrderSide : short {
 		None = 0,
 		Buy,
-		Sell
+		Sell,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Both = 3,
+		Entry = 4,
+		Exit = 5,
+		Invalid = 6,
+		NoSide = None,
+		NotSet = None,
+		OSNone = None,
+		OSbuy = Buy,
+		OSsell = Sell,
+		Purchase = Buy,
+		SellShort = 7,
+		SideSpread = 8,
+		Trade = 9,
+		Undefined = 10,
+		Undisclosed = 11,
+		Unknown = 12,
+		Unspecified = 13,
+		BUY = Buy,
+		NONE = None,
+		NULL = 14,
+		SELL = Sell,
+		UNDEFINED = Undefined,
 	}
 
 	/// <summary>
@@ -402,7 +607,10 @@ namespace IxnoZa.Structures {
 
 	public enum PutOrCall : short {
 		Put = 0,
-		Call = 1
+		Call = 1,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		kPut = Put,
+		CALL = Call,
 	}
 
 	public enum PxBandType : byte {
@@ -436,7 +644,27 @@ namespace IxnoZa.Structures {
 		/// <summary>
 		/// Trading 9999 lies outside the phase numbers 0 to 11.
 		/// </summary>
-		Trading = 9999
+		Trading = 9999,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		AfterMarketClosedStart = 10000,
+		ClosingPriceConsult = 10001,
+		EndOfDay = 10002,
+		Intervention = 10003,
+		MarketControllerIntervention = MarketControlIntervention,
+		MarketOpened = 10004,
+		Normal = 10005,
+		OpeningPriceConsult = 10006,
+		PrMarketOpening = 10007,
+		PreOpening = 10008,
+		Preparing = 10009,
+		RequestOpen = 10010,
+		Suspended = 10011,
+		SymbolTradingClosed = 10012,
+		TradingAuction = 10013,
+		TradingHalt = 10014,
+		TradingSessionSuspention = 10015,
+		Unenabled = 10016,
+		Unknown = 10017,
 	}
 
 	/// <summary>
@@ -468,8 +696,44 @@ namespace IxnoZa.Structures {
 		PartiallyCanceled,
 		PreviousFinalState = 209,
 		OMSLOSTOFFER = 998,
-		Unknown = 999
-
+		Unknown = 999,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		BOSentToTrader = 1000,
+		CancelRequestRejected = 1001,
+		Cancelled = Canceled,
+		Complete = 1002,
+		Creating = 1003,
+		Dead = 1004,
+		MessageQueuedRoRep = 1005,
+		MessageQueuedRoSend = 1006,
+		New = NewOrder,
+		NotInFeeding = 1007,
+		Open = 1008,
+		PartFilled = PartiallyFilled,
+		Partial = PartiallyFilled,
+		Pending = 1009,
+		QueueNotSent = 1010,
+		Queued = 1011,
+		Reject = Rejected,
+		RejectReceived = 1012,
+		StrategyCanceled = 1013,
+		WaitAllocationConfirmation = 1014,
+		CANCELED = Canceled,
+		CANCELED_P = 1015,
+		CONFIRMED = 1016,
+		DELETED = 1017,
+		DONE = 1018,
+		EXEC_PENDING = 1019,
+		EXPIRED = Expired,
+		FAILED = 1020,
+		HIDDEN = 1021,
+		NEW = NewOrder,
+		NONE = 1022,
+		OPEN = Open,
+		PARTIAL_DONE = PartiallyFilled,
+		REJECTED = Rejected,
+		SHORT = 1023,
+		STATUS_NEW = NewOrder,
 	} // enum RealOrderStatus
 
 	public enum RejResponse : short {
@@ -505,7 +769,9 @@ namespace IxnoZa.Structures {
 	/// </summary>
 	public enum RequestTypeCodes : short {
 		Cancel = 0,
-		Subscribe
+		Subscribe,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		REQUEST_START = 2,
 	}
 
 	/// <summary>
@@ -515,7 +781,11 @@ namespace IxnoZa.Structures {
 		Request = 0,
 		JustLast,
 		FromLast,
-		Cancel
+		Cancel,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		CONTINUOUS = 4,
+		ONE_TIME = 5,
+		REQUEST_PAUSE = 6,
 	}
 
 	public enum SIBeginningOrEndOfRetransmission : int {
@@ -581,7 +851,34 @@ namespace IxnoZa.Structures {
 		/// Values above 99 lie outside the ordinary statuses 0 to 9.
 		/// </summary>
 		UMDFChDisconnected = 9991,
-		PhaseClosed = 9999
+		PhaseClosed = 9999,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		ClosedReferenceGroup = 10000,
+		EntryForDataPosting = 10001,
+		IndirectReferenceGroupEntryForDataPosting = 10002,
+		InstrumentOpening = 10003,
+		NonTrading = 10004,
+		NotFound = 10005,
+		OnAuction = Auction,
+		Open = Opened,
+		OpenHalted = 10006,
+		OpenOrderAcceptance = 10007,
+		OpenOrderAcceptanceEnded = 10008,
+		OpenPriceAuction = 10009,
+		OpenPriceScheduled = 10010,
+		PreOpening = 10011,
+		RequestOpen = 10012,
+		Reserved = 10013,
+		ReviewOfTheInstrumentOpening = 10014,
+		SuspendedReferenceSecurity = 10015,
+		TradingAvailability = 10016,
+		UmdfDisconnected = UMDFChDisconnected,
+		Unavailable = 10017,
+		Undefined = 10018,
+		Unknown = 10019,
+		Open_FRANCO = 10020,
+		PreOpen_Ongoing = 10021,
+		PreOpen_Start = 10022,
 	}
 
 	public enum SISecurityTradingEvent : short {
@@ -629,6 +926,8 @@ namespace IxnoZa.Structures {
 		/// Numbers are sparse and explicit, so the gaps must not be filled by new members.
 		/// </summary>
 		Indicator = 15,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Equity = 16,
 	}
 
 	/// <summary>
@@ -1035,7 +1334,166 @@ namespace IxnoZa.Structures {
 		CrossSniper,
 		LinearGradient,
 		MarketMaker_BidAsk,
-		SwingTrade
+		SwingTrade,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		Accumulator = 3010,
+		AggressiveDeep = 3011,
+		AlgoExec = 3012,
+		AlgoExechua = 3013,
+		Arbitrage = 3014,
+		ArbitrageSpread = 3015,
+		AutomaticExecution = 3016,
+		AutomaticSyntheticSpread = 3017,
+		BTWMarketProtected = 3018,
+		Basket = 3019,
+		BestLeg = 3020,
+		BidAskMockMmAltaFrequencia = 3021,
+		Box = 3022,
+		BuyBoth = 3023,
+		Cancellation = 3024,
+		CapitalMarketIntermediary = 3025,
+		CashAndCarry = 3026,
+		CashCarryBasket = 3027,
+		CashCarryIndex = 3028,
+		CashCarryTwap = 3029,
+		ClosingAuction = 3030,
+		ClosingLot = 3031,
+		CreateVolCurve = 3032,
+		CrossMarket = 3033,
+		CustomTWAP = 3034,
+		DeepingAutomatico = 3035,
+		Direct = 3036,
+		DirectOrder2 = 3037,
+		DirectOtd = 3038,
+		DirectOtd2 = 3039,
+		DynamicArbitrage = 3040,
+		DynamicSpread = 3041,
+		FinancialTrack = 3042,
+		FixedSpread = 3043,
+		Fra = 3044,
+		FriFloatSpread = 3045,
+		FriPrefixed = 3046,
+		FrontRunning = 3047,
+		GiroCart = 3048,
+		Hedge = 3049,
+		Hunter = 3050,
+		ImpliedSpread = 3051,
+		IniciarNegociacaoPontaOposta = 3052,
+		IntradayAveragePrice = 3053,
+		InvestmentPortfolioUpdate = 3054,
+		LeadLag = 3055,
+		LinearGradientMM = 3056,
+		Liquidity = 3057,
+		LongShort = 3058,
+		LooseBookSafeDirect = 3059,
+		LowLiquidity = 3060,
+		MDItb = 3061,
+		MTwap = 3062,
+		ManualSyntheticSpread = 3063,
+		MarketMakerBidAsk = MarketMaker_BidAsk,
+		MarketMakerFuture = MarketMaker_Future,
+		MarketMakerTrade = 3064,
+		MarketOnClose = 3065,
+		MktMkrFutureDI = 3066,
+		MultilegFixedSpread = 3067,
+		MultipleSniper = 3068,
+		NewSniperSymbolIndexer = 3069,
+		NewSymbolIndexer = 3070,
+		Oco = OCO,
+		OpeningAuction = 3071,
+		OrderCross = 3072,
+		Otd = OTD,
+		Otd2 = OTD2,
+		OtheTradingSelOntheTradingBuy = 3073,
+		PairTrade = 3074,
+		PairTradeRatio = 3075,
+		Pairs = 3076,
+		Pegged = 3077,
+		Portfolio = 3078,
+		PortfolioCumulus = 3079,
+		PortfolioSessionWave = 3080,
+		PortfolioV2 = 3081,
+		PortfolioWave = 3082,
+		Pov = 3083,
+		PrecoMedioIntraday = 3084,
+		PredatoryLiquidityPull = 3085,
+		Price = 3086,
+		RelaxPrice = 3087,
+		RelaxPriceLegs = 3088,
+		Roll = 3089,
+		Rollover = 3090,
+		Scheduled = 3091,
+		Shortfall = ShortFall,
+		ShortfallStrategy = 3092,
+		SignalBBasis = 3093,
+		SingleLeg = 3094,
+		SingleShot = 3095,
+		SniperBestOffer = 3096,
+		SniperCrossOtd = SniperCrossOTD,
+		SpreadBMF = 3097,
+		SpreadCross = 3098,
+		SpreadIndice = 3099,
+		SpreadLongshort = 3100,
+		SpreadMultiLegCrossStiff = 3101,
+		SpreadMultiLegStiff = 3102,
+		SpreadRatio = 3103,
+		SpreadStiff = 3104,
+		SpreadStiffBuyVol = 3105,
+		SpreadStiffSellVol = 3106,
+		SpreadStiffSkew = 3107,
+		SpreadTaxRatio = 3108,
+		Stealth = 3109,
+		StockVsIndex = 3110,
+		StopLoss = 3111,
+		StrategyAlgorithmCashCarry = 3112,
+		StrategyAlgorithmCashCarryNew = 3113,
+		StrategyAlgorithmCashVsFuture = 3114,
+		StrategyAlgorithmDirectional = 3115,
+		StrategyAlgorithmIndifferent = 3116,
+		StrategyAlgorithmMultiLeg = 3117,
+		StrategyAlgorithmPushOrderMonitoring = 3118,
+		StrategyAlgorithmPushOrderStockMonitoring = 3119,
+		StrategyBidAsk = 3120,
+		StrategyOffer = 3121,
+		SwingTradeLimit = 3122,
+		TrackTwapPortfolio = 3123,
+		TrackTwapTob = 3124,
+		TradeTwapFixed = 3125,
+		TradeVwapFixed = 3126,
+		Twap2 = TWAP2,
+		TwapX = 3127,
+		UnentangledOptions = 3128,
+		Unknown = 3129,
+		VariableSpread = 3130,
+		VirtualAuto = 3131,
+		VirtualSpread1 = 3132,
+		VirtualSpread2 = 3133,
+		VolumePartic = 3134,
+		VolumeParticipationMarketOnClosePrevolCalc = 3135,
+		Vwap2 = VWAP2,
+		VwapDynamic = 3136,
+		VwapWavedVe = 3137,
+		VwapWavedVo = 3138,
+		VwapWavedVoVE = 3139,
+		WinSpread = 3140,
+		XXSniper = 3141,
+		Zero = 3142,
+		AP_CrossMarket = 3143,
+		BROKER_STRATEGY_STOP_GAIN = 3144,
+		CUSTOM_STRATEGY = 3145,
+		CashAndCarry_Index = 3146,
+		CashAndCarry_OnClose = 3147,
+		CashAndCarry_Twap = 3148,
+		DMA = 3149,
+		Exp_DI1_Multileg = ExpDI1MultiLeg,
+		FIXFIXSIMULATOR_or_EFA3 = 3150,
+		INAV = 3151,
+		LP = 3152,
+		MANUAL = 3153,
+		POV = Pov,
+		POV_Engine = 3154,
+		VS_Arbitrage = 3155,
+		VS_Investor = 3156,
 	}
 
 	/// <summary>
@@ -1117,13 +1575,28 @@ namespace IxnoZa.Structures {
 		OrderBuyPositioning,
 		OrderSellPositioning,
 		OrderBuyPerc,
-		OrderSellPerc
+		OrderSellPerc,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		DifferenceTol0 = 119,
+		FinPercentvoinversedifferencetol = 120,
+		RevertDifferenceTolOnStop = 121,
+		SigmaLimitDelta = 122,
+		SigmaOffer = 123,
+		SigmaStopDelta = 124,
+		Symmetric = 125,
+		C1 = 126,
+		OID = 127,
+		ORE = 128,
+		RID = 129,
 	}
 
 	public enum StrategyPeriod : short {
 		Short,
 		Mid,
-		Long
+		Long,
+		// Names 020 (LorraLin.Interface.Core) uses.
+		NotInitialized = 3,
+		Regular = 4,
 	}
 
 	public enum SubscriptionStatusCodes : short {
