@@ -20,7 +20,6 @@ using LorraLin.Interface.Core.Orders;
 using tuple = LorraLin.Common.Utils.tuple;
 using LorraLin.Common.Interfaces;
 using LorraLin.Common.Utils;
-using RealOrderNewStatus = IxnoZa.Structures.RealOrder;
 
 namespace LorraLin.Interface.Core
 {
