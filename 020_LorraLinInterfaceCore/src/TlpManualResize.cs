@@ -71,7 +71,7 @@ namespace LorraLin.Interface.Core
 
                 XmlDocument doc = elem.OwnerDocument;
 
-                XmlElement tlpPanels = Utils.Xml.GetElement(doc, elem, "TlpManualResizes");
+                XmlElement tlpPanels = Xml.GetElement(doc, elem, "TlpManualResizes");
                 if (tlpPanels == null)
                 {
                     Log.Warning("Failed trying to load table layout panel states");
@@ -94,7 +94,7 @@ namespace LorraLin.Interface.Core
                     return;
                 }
 
-                XmlElement columns = Utils.Xml.GetElement(doc, tlpPanel, "Columns");
+                XmlElement columns = Xml.GetElement(doc, tlpPanel, "Columns");
 
                 int count = 0;
                 // Saved columns are matched to ColumnStyles by index, not by name. Only Absolute
@@ -124,20 +124,20 @@ namespace LorraLin.Interface.Core
         {
             XmlDocument doc = elem.OwnerDocument;
 
-            XmlElement tlpPanels = Utils.Xml.GetOrCreateElement(doc, elem, "TlpManualResizes");
+            XmlElement tlpPanels = Xml.GetOrCreateElement(doc, elem, "TlpManualResizes");
 
-            XmlElement tlpPanel = Utils.Xml.CreateNewElement(doc, tlpPanels, "TlpManualResize");
+            XmlElement tlpPanel = Xml.CreateNewElement(doc, tlpPanels, "TlpManualResize");
             tlpPanel.RemoveAll();
             tlpPanel.SetAttribute("name", _tlp.Name);
 
-            XmlElement columns = Utils.Xml.CreateNewElement(doc, tlpPanel, "Columns");
+            XmlElement columns = Xml.CreateNewElement(doc, tlpPanel, "Columns");
 
             for (int i = 0; i < _tlp.ColumnStyles.Count; i++)
             {
                 // The name is taken from the control in row 0 of each column, so that cell must
                 // hold a control.
                 Control control = _tlp.GetControlFromPosition(i, 0);
-                XmlElement column = Utils.Xml.CreateNewElement(doc, columns, "Column");
+                XmlElement column = Xml.CreateNewElement(doc, columns, "Column");
                 column.SetAttribute("name", control.Name);
                 float floatWidth = _tlp.ColumnStyles[i].Width;
                 int columnWidth;
