@@ -1,3 +1,4 @@
+using ISecurity = LorraLin.Interface.Core.Feeding.ISecurity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -449,8 +450,8 @@ namespace LorraLin.Interface.Core
 			_utils.UpdatePriceControlsFromSymbol(cmbSymbol);
 			FocusFirstControlOnActivate(cmbSymbol);
 			UpdateWorkDaysRateAndVwapPeriodControls();
-			_timeUpdate.ValidateStartTime();
-			_timeUpdate.ValidateEndTime();
+			_timeUpdate.ValidateStartTime(null, null);
+			_timeUpdate.ValidateEndTime(false);
 		}
 
 		/// <summary>
@@ -771,7 +772,7 @@ namespace LorraLin.Interface.Core
 
 		public List<SymbolType> SymbolTypes
 		{
-			get => cmbSymbol.SymbolType.ToList();
+			get => new List<SymbolType> { cmbSymbol.SymbolType };
             // Only the first type is applied.
             set => cmbSymbol.SymbolType = ( SymbolType ) value.First();
         }
