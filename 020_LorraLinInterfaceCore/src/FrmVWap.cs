@@ -472,7 +472,7 @@ namespace LorraLin.Interface.Core {
       // Every change of the layout area moves the checkbox panel and recomputes the minimum size.
       _gridLayout.AreaUpdated += delegate(object sender, Rectangle area) {
         UpdateFlpCheckBoxesLocation();
-        HandleMinSizeUpdate();
+        ScheduleUpdateFormSize();
       };
       _gridLayout.RowSizeErrorMargin = 30;
 

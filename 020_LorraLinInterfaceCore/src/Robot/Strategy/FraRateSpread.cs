@@ -64,7 +64,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
         public override Side GetSide(int i)
         {
             IxnoZa.Structures.VirtualOrder vo = VirtualOrder;
-            if(vo.TargetStrategy == EFMsgs.InterfacingStrategy.Fra)
+            if(vo.TargetStrategy == IxnoZa.Structures.StrategyAlgorithm.Fra)
                 return base.GetSide(i);
             
             if(vo.InvertOnInterface == false)

@@ -35,12 +35,12 @@ namespace LorraLin.Interface.Core.Robot.Strategy
             set { _virtualOrder = value; }
         }
 
-        public override string StrategyName { get { return _virtualOrder.TargetStrategy.GetStrategyName(); } }
+        public override string StrategyName { get { return Utils.GetStrategyName(_virtualOrder.TargetStrategy); } }
         public override LorraLin.Fix.Side GetSide(int i)
         {
             // UNDEFINED when there is no side for that index.
             if (VirtualOrder.OrderSides.Count > i)
-                return VirtualOrder.OrderSides[i].ToLorralinFix();
+                return Utils.ToLorralinFix(VirtualOrder.OrderSides[i]);
             return Side.UNDEFINED;
         }
         public override ISecurity GetSecurity(int i)
@@ -127,7 +127,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
                 int nl = this.NumLegs;
                 List<OrderSide> rv = new List<OrderSide>(nl);
                 for (int i = 0; i < nl; i++)
-                    rv.Add(GetSide(i).ToEfFix());
+                    rv.Add(Utils.ToEfFix(GetSide(i)));
                 return rv;
             }
         }
