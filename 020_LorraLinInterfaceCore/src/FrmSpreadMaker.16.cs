@@ -415,6 +415,33 @@ namespace LorraLin.Interface.Core
             ShowFieldOptionsMenu(lblCash, _gainLossHc);
         }
 
+        // AssignHideableControlMemu already opens the field menu for these buttons.
+        private void btnPartialQtyOptions_Click(object sender, EventArgs e) { }
+        private void btnFirstTradeAsLimPriceOptions_Click(object sender, EventArgs e) { }
+        private void btnJumpLimQtyTradesBuy_Click(object sender, EventArgs e) { }
+        private void btnJumpLimQtyTradesSell_Click(object sender, EventArgs e) { }
+
+        // The percentual and ignored (jump) quantity buttons open the partial and ignored
+        // quantity menu under the button clicked.
+        private void btnAskPQtyOptions_Click(object sender, EventArgs e) { ShowPartialAndIgnoredQtyOptions((Control)sender); }
+        private void btnBidPQtyOptions_Click(object sender, EventArgs e) { ShowPartialAndIgnoredQtyOptions((Control)sender); }
+        private void btnBuyJumpQtyOptions_Click(object sender, EventArgs e) { ShowPartialAndIgnoredQtyOptions((Control)sender); }
+        private void btnSellJumpQtyOptions_Click(object sender, EventArgs e) { ShowPartialAndIgnoredQtyOptions((Control)sender); }
+
+        private void ShowPartialAndIgnoredQtyOptions(Control caller)
+        {
+            ctxPartialAndIgnoredQtyOptions.Show(caller, 0, caller.Height);
+        }
+
+        // The ticks mirror the current state: which partial quantity is shown and whether the
+        // ignored quantity is hidden.
+        private void ctxPartialAndIgnoredQtyOptions_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            tsiPercentualPartialQty.Checked = PercentualPartialQtyVisible;
+            tsiSetPartialQty.Checked = !PercentualPartialQtyVisible;
+            tsiHideIgnoredQty.Checked = !pnlBuyJumpQty.Visible && !pnlSellJumpQty.Visible;
+        }
+
         private void btnBuyTolOptions_Click(object sender, EventArgs e)
         {
             ShowFieldOptionsMenu(lblBuyTol, _pxTolHc);
@@ -430,10 +457,6 @@ namespace LorraLin.Interface.Core
             ShowFieldOptionsMenu(lblMaxReplacement, _maxReplacementHc);
         }
 
-        private void btnPartialQtyOptions_Click(object sender, EventArgs e)
-        {
-            ShowFieldOptionsMenu(lblPartialQty, _partialQtyHc);
-        }
 
         private void btnSpreadCloseIntervalOptions_Click(object sender, EventArgs e)
         {
@@ -455,20 +478,8 @@ namespace LorraLin.Interface.Core
             ShowFieldOptionsMenu(lblMinQty, _minQtyHc);
         }
 
-        private void btnFirstTradeAsLimPriceOptions_Click(object sender, EventArgs e)
-        {
-            ShowFieldOptionsMenu(lblFirstTradeAsLimPrice, _firstTradeAsLimPriceHc);
-        }
 
-        private void btnJumpLimQtyTradesBuy_Click(object sender, EventArgs e)
-        {
-            ShowFieldOptionsMenu(lblJumpLimQtyTradesBuy, _jumpLimQtyTradesHc);
-        }
 
-        private void btnJumpLimQtyTradesSell_Click(object sender, EventArgs e)
-        {
-            ShowFieldOptionsMenu(lblJumpLimQtyTradesSell, _jumpLimQtyTradesHc);
-        }
 
         private void ShowFieldOptionsMenu(Control caller, HiddeableControl hc)
         {
