@@ -428,6 +428,42 @@ namespace LorraLin.Interface.Core
         private void btnBuyJumpQtyOptions_Click(object sender, EventArgs e) { ShowPartialAndIgnoredQtyOptions((Control)sender); }
         private void btnSellJumpQtyOptions_Click(object sender, EventArgs e) { ShowPartialAndIgnoredQtyOptions((Control)sender); }
 
+        private void btnSwap_Click(object sender, EventArgs e)
+        {
+            SwapLegs();
+        }
+
+        // The flat button shows a border only while the mouse is over it.
+        private void btnSwap_MouseEnter(object sender, EventArgs e)
+        {
+            btnSwap.FlatAppearance.BorderSize = 1;
+        }
+
+        private void btnSwap_MouseLeave(object sender, EventArgs e)
+        {
+            btnSwap.FlatAppearance.BorderSize = 0;
+        }
+
+        /// <summary>
+        /// Exchanges the buy and sell legs: symbols, underlying symbols, quantities and rates. The
+        /// controls' change handlers then refresh what depends on them.
+        /// </summary>
+        private void SwapLegs()
+        {
+            SwapText(cmbBuySymbol, cmbSellSymbol);
+            SwapText(cmbBuyUndSymbol, cmbSellUndSymbol);
+            SwapText(txtBuyQty, txtSellQty);
+            SwapText(txtBuyRate, txtSellRate);
+            SwapText(txtBuyUndRate, txtSellUndRate);
+        }
+
+        private static void SwapText(Control a, Control b)
+        {
+            string text = a.Text;
+            a.Text = b.Text;
+            b.Text = text;
+        }
+
         private void ShowPartialAndIgnoredQtyOptions(Control caller)
         {
             ctxPartialAndIgnoredQtyOptions.Show(caller, 0, caller.Height);
