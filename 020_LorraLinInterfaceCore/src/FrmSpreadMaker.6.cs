@@ -246,8 +246,8 @@ namespace LorraLin.Interface.Core
 				// recomputed.
 				if ( diffBuyCoef > coefOut && diffSellCoef > coefOut )
 				{
-					myPx1 = buyInfo.RoundPxDown( myPx1 );
-					myPx2 = sellInfo.RoundPxUp( myPx2 );
+					myPx1 = Utils.RoundPxDown(buyInfo, myPx1 );
+					myPx2 = Utils.RoundPxUp(sellInfo, myPx2 );
 
 					diffBuyCoef = ( buyPx - myPx1 ) / buyPx * 100;
 					diffSellCoef = ( myPx2 - sellPx ) / sellPx * 100;
@@ -260,8 +260,8 @@ namespace LorraLin.Interface.Core
 				}
 				else if ( diffBuyCoef < -coefIn || diffSellCoef < -coefIn )
 				{
-					myPx1 = buyInfo.RoundPxUp( myPx1 ) + buyInfo.MinPriceIncrement;
-					myPx2 = sellInfo.RoundPxDown( myPx2 ) - sellInfo.MinPriceIncrement;
+					myPx1 = Utils.RoundPxUp(buyInfo, myPx1 ) + buyInfo.MinPriceIncrement;
+					myPx2 = Utils.RoundPxDown(sellInfo, myPx2 ) - sellInfo.MinPriceIncrement;
 
 					diffBuyCoef = ( myPx1 - buyPx ) / buyPx * 100;
 					diffSellCoef = ( sellPx - myPx2 ) / sellPx * 100;
