@@ -264,7 +264,7 @@ namespace LorraLin.Interface.Core
 						}
                         else if(this.CreateVirtualClientForTypedAccount)
                         {
-                            var tuple = item as DataItem<Tuple<string,string>>;
+                            var tuple = item as DataItem<tuple<string,string>>;
                             // First is passed in the BVSP-account position and Second in the BMF
                             // position. The name becomes "111 / 222" when both are filled,
                             // otherwise the one that is present.

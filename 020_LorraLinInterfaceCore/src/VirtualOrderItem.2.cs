@@ -734,7 +734,7 @@ namespace LorraLin.Interface.Core
                     // positive on both sides. For example, buying 1000 at 10.00 against a VWAP of
                     // 10.05 gives 1000 * 0.05 = 50.
                     var dif = px.Value - vwap.Value;
-                    if (OrderSideValue == OrderSide.Buy) dif = -dif;
+                    if (OrderSideValue == IxnoZa.Structures.OrderSide.Buy) dif = -dif;
                     return accQty.Value * dif;
                 }
                 if (_ve != null)
