@@ -142,7 +142,7 @@ namespace LorraLin.Interface.Core {
       if (Config.User.IsRestricted && cmb.DropDownStyle != ComboBoxStyle.DropDownList && _checkTypedAccount) {
         bool found = false;
         foreach (var client in DataManager.Clients) {
-          if (client.HasAccount(account, exchange)) {
+          if (client.HasAccount(account, Utils.GetExchangeName(exchange))) {
             found = true;
             break;
           }
