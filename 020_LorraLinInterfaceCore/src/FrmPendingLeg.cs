@@ -119,7 +119,7 @@ namespace LorraLin.Interface.Core
                     var manualOrders = _voItem.ManualOpenOrders;
                     foreach( var ro in manualOrders )
                     {
-                        var px = ro.Price;
+                        var px = ((Orders.IUiOrder)ro).Price;
                         if( px.HasValue )
                         {
                             // Orders without open quantity do not count toward the range.
@@ -1656,7 +1656,7 @@ namespace LorraLin.Interface.Core
 
         private decimal GetTypedPrice( RelSide relSide, Side side )
         {
-            return GetTypedPrice( relSide, side.ToEfFix() );
+            return GetTypedPrice( relSide, Utils.ToEfFix( side ) );
         }
 
         private void FrmPendingLeg_Shown( object sender, EventArgs e )
@@ -1765,9 +1765,7 @@ namespace LorraLin.Interface.Core
                         if( item.HasOpenManualOrders )
                         {
                             voIds.Set( item.VirtualOrderIdValue.Value );
-                            var di = new DataItem<IVirtualOrderItem>();
-                            di.Value = item;
-                            di.Description = item.OrderDesc;
+                            var di = new DataItem<IVirtualOrderItem>( item, item.OrderDesc );
                             cmbVo.Items.Add( di );
 
                             // Keeps the combo pointing at the order already shown.

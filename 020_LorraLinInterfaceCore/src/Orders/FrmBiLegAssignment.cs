@@ -75,7 +75,7 @@ namespace LorraLin.Interface.Core.Orders
 			}
 		}
 
-		private FrmOrder _orderForm;
+		private Core.FrmOrder _orderForm;
 
 		private BindingList<Leg> _legs;
 
@@ -103,7 +103,7 @@ namespace LorraLin.Interface.Core.Orders
 
 		private CheckBox chkShowOnlySelectedOrderIDs;
 
-		public FrmBiLegAssignment(FrmOrder orderForm, IList<IUiOrder> biOrders)
+		public FrmBiLegAssignment(Core.FrmOrder orderForm, IList<IUiOrder> biOrders)
 		{
 			InitializeComponent();
 			_orderForm = orderForm;
@@ -111,7 +111,7 @@ namespace LorraLin.Interface.Core.Orders
 			_biOrders = biOrders;
 		}
 
-		public FrmBiLegAssignment(FrmOrder orderForm, IList<IUiOrder> biOrders, IUiOrder mainSymbol)
+		public FrmBiLegAssignment(Core.FrmOrder orderForm, IList<IUiOrder> biOrders, IUiOrder mainSymbol)
 		{
 			InitializeComponent();
 			_orderForm = orderForm;
@@ -266,7 +266,7 @@ namespace LorraLin.Interface.Core.Orders
 				for (int num2 = 0; num2 < list.Count; num2++)
 				{
 					IUiOrder iUiOrder = list[num2];
-					if (iUiOrder.SideValue.ToEfFixWithConversion() == side)
+					if (Utils.ToEfFixWithConversion(iUiOrder.SideValue) == side)
 					{
 						while (list2.Count < num)
 						{
@@ -361,9 +361,9 @@ namespace LorraLin.Interface.Core.Orders
 				{
 					// Side and symbol are only checked for legs that have a matching ticket
 					// position.
-					if (i < sides.Count && sides[i] != iUiOrder.SideValue.ToEfFixWithConversion())
+					if (i < sides.Count && sides[i] != Utils.ToEfFixWithConversion(iUiOrder.SideValue))
 					{
-						list2.Add(string.Format(Resources.Side + ": " + sides[i].GetSideName() + " ≠ " + iUiOrder.SideValue.GetSideName()));
+						list2.Add(string.Format(Resources.Side + ": " + Utils.GetSideName(sides[i]) + " ≠ " + Utils.GetSideName(iUiOrder.SideValue)));
 					}
 					if (i < list.Count && list[i].ToUpper() != iUiOrder.Symbol)
 					{

@@ -1972,13 +1972,13 @@ namespace LorraLin.Interface.Core.Orders
 			if (sender != _parentOrders.DateFilter)
 			{
 				_parentOrders.DateFilter.SetEnabledItems(enabledDates);
-				_parentOrders.UcFilter.UpdateControls(_parentOrders.DateFilter);
+				_parentOrders.UcFilter.UpdateControls(_parentOrders.DateFilter, false);
 			}
 
 			if (sender != _childOrders.DateFilter)
 			{
 				_childOrders.DateFilter.SetEnabledItems(enabledDates);
-				_childOrders.UcFilter.UpdateControls(_childOrders.DateFilter);
+				_childOrders.UcFilter.UpdateControls(_childOrders.DateFilter, false);
 			}
 
 			_executions.DateFilter.SetEnabledItems(enabledDates);
@@ -2890,7 +2890,7 @@ namespace LorraLin.Interface.Core.Orders
 				selectedOrders = new List<IUiOrder>(new []{ selectedOrders[0] });
 			}
 			
-			FrmOrder parentFrm = OrderFormBuilder.BuildFrmOrder(node, OrderSide.Undefined, _context);
+			Core.FrmOrder parentFrm = OrderFormBuilder.BuildFrmOrder(node, OrderSide.Undefined, _context);
 			if (parentFrm == null) return;
 
 			VirtualOrder voCopy = new VirtualOrder(node.VirtualOrder);
@@ -3087,7 +3087,7 @@ namespace LorraLin.Interface.Core.Orders
 			DataGridView dataGrid = _parentOrders.DataGrid;
 			UiStrategy origStrategy = node.UiStrategy;
 
-			FrmOrder parentFrm = OrderFormBuilder.BuildMultiEditCreateFrmOrder(node, OrderSide.Undefined, _context);
+			Core.FrmOrder parentFrm = OrderFormBuilder.BuildMultiEditCreateFrmOrder(node, OrderSide.Undefined, _context);
 			if (parentFrm == null) return;
 
 			FrmMultiEdit frmMultiEdit = (FrmMultiEdit)parentFrm.MultiEdit;

@@ -1044,13 +1044,13 @@ namespace LorraLin.Interface.Core.Orders {
 
 			var sb = new SeparatorStringBuilder(", ");
 			foreach (var f in WindowManager.FloatingWindows) {
-				FrmOrder frmOrder = f as FrmOrder;
+				Core.FrmOrder frmOrder = f as Core.FrmOrder;
 
 				if (frmOrder == null) {
 					FrmMultiPanel multiPanel = f as FrmMultiPanel;
 
 					if (multiPanel != null)
-						frmOrder = multiPanel.GetChildControlOfType<FrmOrder>();
+						frmOrder = multiPanel.GetChildControlOfType<Core.FrmOrder>();
 				}
 
 				if (frmOrder != null) {
@@ -1094,7 +1094,7 @@ namespace LorraLin.Interface.Core.Orders {
 		private void OnAssignToExistingVoClick(object sender, EventArgs e) {
 			ToolStripMenuItem toolStripItem = (ToolStripMenuItem)sender;
 
-			var visibleOrder = (FrmOrder)toolStripItem.Tag;
+			var visibleOrder = (Core.FrmOrder)toolStripItem.Tag;
 
 			VirtualOrder baseOrder = visibleOrder.LoadedVirtualOrder;
 
