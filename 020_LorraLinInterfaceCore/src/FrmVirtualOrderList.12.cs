@@ -269,7 +269,7 @@ namespace LorraLin.Interface.Core
                 if (col.DataPropertyName == "Symbol" && item.RealOrder?.IsFake == true)
                 {
                     // Fake orders are drawn with a struck-through symbol.
-                    e.CellStyle.Font = e.CellStyle.Font.SetFontStrikeout(true);
+                    e.CellStyle.Font = Utils.SetFontStrikeout(e.CellStyle.Font, true);
                 }
 
                 if (e.CellStyle.BackColor != backColor)

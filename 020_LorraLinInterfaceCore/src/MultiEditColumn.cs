@@ -67,6 +67,27 @@ namespace LorraLin.Interface.Core
 					return chk.Checked.ToString();
 				return Control == null ? null : Control.Text;
 			}
+			// Assigning writes the text back the same way: a spinner takes the parsed number kept
+			// within its range, a check box the parsed state, other controls (pickers too) the text.
+			set
+			{
+				NumericUpDown nud = Control as NumericUpDown;
+				CheckBox chk = Control as CheckBox;
+				decimal number;
+				bool state;
+				if (nud != null)
+				{
+					if (decimal.TryParse(value, System.Globalization.NumberStyles.Number, Format, out number))
+						nud.Value = Math.Max(nud.Minimum, Math.Min(nud.Maximum, number));
+				}
+				else if (chk != null)
+				{
+					if (bool.TryParse(value, out state))
+						chk.Checked = state;
+				}
+				else if (Control != null)
+					Control.Text = value;
+			}
 		}
 	}
 }

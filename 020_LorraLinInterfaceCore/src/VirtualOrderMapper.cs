@@ -2217,7 +2217,7 @@ namespace LorraLin.Interface.Core
                 if (symbolIndex == -1)
                 {
                     throw new InvalidOperationException(String.Format("Não foi possível encontrar ativo '{0}' na Ordem de Alg. #{1} com ativos {2} e symbolIndex não foi informado.",
-                        symbol, symbolIndex, vo.Symbols.PrintEnumerable(", ")));
+                        symbol, symbolIndex, LorraLin.Common.Print.PrintEnumerable(vo.Symbols, ", ")));
                 }
             }
 

@@ -178,7 +178,7 @@ namespace LorraLin.Interface.Core.Orders
                 OrderQty = (long)(order.OrderQty.Value + 0.5 /* to round to nearest integer value, since fractional parts are not allowed */),
                 Manual = true,
                 OrderStatus = RealOrderStatus.STATUS_NEW,
-                OrderSide = order.Side.ToEfFix(),
+                OrderSide = Utils.ToEfFix(order.Side),
                 TraderID = Config.User.TraderId,
 
             };

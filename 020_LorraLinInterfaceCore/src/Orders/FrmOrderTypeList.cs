@@ -1637,7 +1637,7 @@ namespace LorraLin.Interface.Core.Orders {
 				e.CellStyle.Font = e.CellStyle.Font.SetBold(true);
 
 			if (order is LorraLin.InterfaceServer.Core.IOrder positionOrder && positionOrder.ExtExecType == ExtendedExecType.TradeBust)
-				e.CellStyle.SetFontStrikeout(true);
+				Utils.SetFontStrikeout(e.CellStyle, true);
 
 			var itemForeColor = Color.Transparent;
 			var itemBackColor = item.GetBackColor(dataGridViewColumn.DataPropertyName);

@@ -10,6 +10,7 @@ namespace LorraLin.Interface.Core.Orders
 	using IxnoZa.Structures;
 	using Logging;
 	using IOrder = LorraLin.Broker.IOrder;
+	using Utils = LorraLin.Interface.Core.Utils;
 
 	/// <summary>
 	/// Routes manual orders through robots. A matching robot direct order is reused if one exists,

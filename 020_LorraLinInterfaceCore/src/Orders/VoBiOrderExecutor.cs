@@ -158,7 +158,7 @@ namespace LorraLin.Interface.Core.Orders
                     }
                 }
             }
-            vo.OrderSide = order.SideValue.ToEfFix();
+            vo.OrderSide = Utils.ToEfFix(order.SideValue);
             // An unknown security sets both the Bovespa and the BMF account.
             if (secInfo == null || secInfo.Exchange == Exchange.Bovespa)
             {
