@@ -73,5 +73,19 @@ namespace LorraLin.Interface.Core
 			value = items;
 			return items.Count != 0;
 		}
+
+		/// <summary>
+		/// True when val or any of its prefixes is enabled: "ABC" matches an enabled "AB" or "A".
+		/// An empty val gives false, or true under inversion; no filter accepts all.
+		/// </summary>
+		public bool IsItemEnabledOrContained(string val)
+		{
+			if (_enabledItems == null)
+				return !InvertBehaviour;
+			bool found = false;
+			for (string key = val; key.Length != 0 && !found; key = key.Substring(0, key.Length - 1))
+				found = _enabledItems.Contains(key);
+			return found != InvertBehaviour;
+		}
 	}
 }

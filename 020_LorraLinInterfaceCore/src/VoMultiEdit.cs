@@ -597,7 +597,7 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		public bool Execute()
 		{
-			Debug.Assert(!FrmOrder.SelfUpdate, "Expectec FrmOrder.SelfUpdate to be false");
+			Debug.Assert(!FrmOrder.UiSelfUpdates, "Expectec FrmOrder.SelfUpdate to be false");
 			
 			bool removeFormOnStatus = false;
 

@@ -2320,7 +2320,7 @@ namespace LorraLin.Interface.Core.Orders {
 			double val;
 			bool success = double.TryParse(str, out val);
 			if (success)
-				values = val.Dummy();
+				values = new[] { val };
 			else
 				values = new EmptyEnumerable<double>();
 
@@ -2335,7 +2335,7 @@ namespace LorraLin.Interface.Core.Orders {
 			DateTime val;
 			bool success = DateTime.TryParse(str, out val);
 			if (success)
-				values = val.Dummy();
+				values = new[] { val };
 			else
 				values = new EmptyEnumerable<DateTime>();
 
