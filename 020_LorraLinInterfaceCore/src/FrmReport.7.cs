@@ -39,7 +39,7 @@ namespace LorraLin.Interface.Core
             List<tuple<UiStrategy, string>> ret = new List<tuple<UiStrategy, string>>();
             foreach (UiStrategy strategy in strategies)
             {
-                ret.Add(tuple.Make(strategy, Utils.GetStrategyName(strategy, forExport: false)));
+                ret.Add(tuple.Make(strategy, Utils.GetStrategyName(strategy, false)));
             }
 
             bool foundExchangeOrders = false;

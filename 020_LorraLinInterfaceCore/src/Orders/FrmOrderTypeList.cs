@@ -973,7 +973,7 @@ namespace LorraLin.Interface.Core.Orders {
 				cm = AlgorithmOrderMenu.BuildAlgorithmMenu(_frmParent.OnRobotOrderItemClicked);
 			else {
 				cm = AlgorithmOrderMenu.BuildAlgorithmMenu(_frmParent.OnRobotOrderItemClicked, new DictionarySet<UiStrategy>(Utils.GetDirectionalStrategies()));
-				cm.AssignTooltipToDisabledItems(string.Format(Resources.PermissionX0RequiredNotAssignedToYourUserX1, "Interface.BI.Robot.AssignMultileg", Config.User.TraderId));
+				Utils.AssignTooltipToDisabledItems(cm, string.Format(Resources.PermissionX0RequiredNotAssignedToYourUserX1, "Interface.BI.Robot.AssignMultileg", Config.User.TraderId));
 			}
 
 			// Finds the one strategy family shared by the selected BI orders. Orders without a

@@ -142,6 +142,11 @@ namespace LorraLin.Interface.Core.Orders
         Bi, //Buy/sell
         Exec,
         Basket,
-        AlgoOrder
+        AlgoOrder,
+        // Names the order grids use: a sent (child) order is the normal or manual one, an algo
+        // order the algorithmic one.
+        Normal = ChildOrder,
+        Manual = ChildOrder,
+        Algorithmic = AlgoOrder
     }
 }
