@@ -200,7 +200,7 @@ namespace LorraLin.Interface.Core.Orders
                     formatProvider,
                     out double dailyLimit))
             {
-                string msg = string.Format(Resources.ValueOfControlMustBeFilled, lblCashAmmount.Text.FromControlText());
+                string msg = string.Format(Resources.ValueOfControlMustBeFilled, Utils.FromControlText(lblCashAmmount.Text));
                 Log.Error("Risk API -" + msg);
 
                 MessageBox.Show(this, msg, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -410,7 +410,7 @@ namespace LorraLin.Interface.Core.Orders
                 string exchangeCode = resultElementExchange.GetString("ExchangeCode");
                 if (exchangeCode != "XBSP")
                 {
-                    unsupportedExchangeCodes.Add(exchangeCode.ToControlText());
+                    unsupportedExchangeCodes.Add(Utils.ToControlText(exchangeCode));
                     continue;
                 }
 
@@ -599,7 +599,7 @@ namespace LorraLin.Interface.Core.Orders
                 return true;
             }
 
-            var msg = string.Format(Resources.ValueOfControlMustBeFilled, lblAccount.Text.FromControlText());
+            var msg = string.Format(Resources.ValueOfControlMustBeFilled, Utils.FromControlText(lblAccount.Text));
             Log.Error(Resources.AlertShownToUser + msg);
             MessageBox.Show(this, msg, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return false;

@@ -146,7 +146,7 @@ namespace LorraLin.Interface.Core.Orders
                 var order = (IFixOrder)_order;
                 // PendingApproval gets a fixed label. Every other status goes through the generic
                 // conversion.
-                if (order.OrdStatus == OrdStatus.PendingApproval)
+                if (order.OrdStatus == LorraLin.Fix.OrdStatus.PendingApproval)
                     sb.Append("Aprovação pend.");
                 else
                     sb.Append(OrderUtils.Convert(order.OrdStatus));
