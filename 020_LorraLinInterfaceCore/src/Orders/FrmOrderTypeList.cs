@@ -973,7 +973,7 @@ namespace LorraLin.Interface.Core.Orders {
 				cm = AlgorithmOrderMenu.BuildAlgorithmMenu(_frmParent.OnRobotOrderItemClicked);
 			else {
 				cm = AlgorithmOrderMenu.BuildAlgorithmMenu(_frmParent.OnRobotOrderItemClicked, new DictionarySet<UiStrategy>(Utils.GetDirectionalStrategies()));
-				cm.AssignTooltipToDisabledItems(string.Format(Resources.PermissionX0RequiredNotAssignedToYourUserX1, "Interface.BI.Robot.AssignMultileg", Config.User.TraderId));
+				Utils.AssignTooltipToDisabledItems(cm, string.Format(Resources.PermissionX0RequiredNotAssignedToYourUserX1, "Interface.BI.Robot.AssignMultileg", Config.User.TraderId));
 			}
 
 			// Finds the one strategy family shared by the selected BI orders. Orders without a
@@ -1044,13 +1044,13 @@ namespace LorraLin.Interface.Core.Orders {
 
 			var sb = new SeparatorStringBuilder(", ");
 			foreach (var f in WindowManager.FloatingWindows) {
-				FrmOrder frmOrder = f as FrmOrder;
+				Core.FrmOrder frmOrder = f as Core.FrmOrder;
 
 				if (frmOrder == null) {
 					FrmMultiPanel multiPanel = f as FrmMultiPanel;
 
 					if (multiPanel != null)
-						frmOrder = multiPanel.GetChildControlOfType<FrmOrder>();
+						frmOrder = multiPanel.GetChildControlOfType<Core.FrmOrder>();
 				}
 
 				if (frmOrder != null) {
@@ -1094,7 +1094,7 @@ namespace LorraLin.Interface.Core.Orders {
 		private void OnAssignToExistingVoClick(object sender, EventArgs e) {
 			ToolStripMenuItem toolStripItem = (ToolStripMenuItem)sender;
 
-			var visibleOrder = (FrmOrder)toolStripItem.Tag;
+			var visibleOrder = (Core.FrmOrder)toolStripItem.Tag;
 
 			VirtualOrder baseOrder = visibleOrder.LoadedVirtualOrder;
 
@@ -1637,7 +1637,7 @@ namespace LorraLin.Interface.Core.Orders {
 				e.CellStyle.Font = e.CellStyle.Font.SetBold(true);
 
 			if (order is LorraLin.InterfaceServer.Core.IOrder positionOrder && positionOrder.ExtExecType == ExtendedExecType.TradeBust)
-				e.CellStyle.SetFontStrikeout(true);
+				Utils.SetFontStrikeout(e.CellStyle, true);
 
 			var itemForeColor = Color.Transparent;
 			var itemBackColor = item.GetBackColor(dataGridViewColumn.DataPropertyName);
@@ -2320,7 +2320,7 @@ namespace LorraLin.Interface.Core.Orders {
 			double val;
 			bool success = double.TryParse(str, out val);
 			if (success)
-				values = val.Dummy();
+				values = new[] { val };
 			else
 				values = new EmptyEnumerable<double>();
 
@@ -2335,7 +2335,7 @@ namespace LorraLin.Interface.Core.Orders {
 			DateTime val;
 			bool success = DateTime.TryParse(str, out val);
 			if (success)
-				values = val.Dummy();
+				values = new[] { val };
 			else
 				values = new EmptyEnumerable<DateTime>();
 
