@@ -17,6 +17,13 @@ namespace LorraLin.Interface.Core
         SuppressAutoFields = 0x00000001,
         CheckForCompatibility = 0x00000002,
         QuickOrderFields = 0x00000004,
-        BasketFields = 0x00000008
+        BasketFields = 0x00000008,
+        FilePreview = 0x00000010,
+        FileSave = 0x00000020,
+        MacroPrint = 0x00000040,
+        MacroPreview = 0x00000080,
+        ReportItem = 0x00000100,
+        IgnoreValidation = 0x00000200,
+        SkipWidthValidation = 0x00000400
     }
 }

@@ -9,7 +9,7 @@ namespace LorraLin.Logging
         /// </summary>
         public enum Level : byte { HighestPriority = 0, CriticalError = 1, Error = 2, Warning = 3, Info = 4, Trace = 5, Debug = 6, LowestPriority = 6, DisableEntry = 11, Unknown = byte.MaxValue,
             // Names 020 (LorraLin.Interface.Core) uses.
-            Warn = Warning, Important = HighestPriority };
+            Warn = Warning, Important = HighestPriority, LOG = Info, Verbose = Debug, OFF = HighestPriority };
 
         private static MemoryLog s_memoryLog = null;
         private static FileLog s_fileLog = null;

@@ -325,6 +325,10 @@ namespace IxnoZa.Structures {
 		DSA = 21,
 		NOT_SET = Unknown,
 		UNKNOWN = Unknown,
+		Null = Unknown,
+		ManualOrderBestExecution = Manual,
+		Group = 22,
+		NoAutofill = 23,
 	}
 
 	public enum MarketSegmentEF : short {
@@ -563,6 +567,13 @@ namespace IxnoZa.Structures {
 		NULL = 14,
 		SELL = Sell,
 		UNDEFINED = Undefined,
+		OS_None = None,
+		OS_Buy = Buy,
+		OS_Sell = Sell,
+		Bid = Buy,
+		Ask = Sell,
+		NotInformed = None,
+		Null = NULL,
 	}
 
 	/// <summary>
