@@ -55,6 +55,15 @@ namespace LorraLin.Common.Utils
 			return Bound(list, key, 0, list.Count, keyOf, false);
 		}
 
+		/// <summary>
+		/// Index of the last item whose key is less than or equal to key, or -1.
+		/// </summary>
+		public static int FindLastEqualOrSmaller<T, K>(this IList<T> list, K key, Func<T, K> keyOf) where K : IComparable<K>
+		{
+			int firstGreater = Bound(list, key, 0, list.Count, keyOf, true);
+			return (firstGreater < 0 ? list.Count : firstGreater) - 1;
+		}
+
 		private static int Bound<T, K>(IList<T> list, K key, int start, int count, Func<T, K> keyOf, bool greater) where K : IComparable<K>
 		{
 			int low = start, high = start + count;

@@ -9,6 +9,30 @@ namespace LorraLin.Common.Utils
 	public static class Collections
 	{
 		/// <summary>
+		/// The first item that is a TR and matches match (any TR when match is null), or null.
+		/// </summary>
+		public static TR FindFirst<TR, T>(this IEnumerable<T> items, System.Predicate<TR> match) where TR : class
+		{
+			foreach (T item in items)
+			{
+				var found = item as TR;
+				if (found != null && (match == null || match(found)))
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Adds one to the count under key (starting from 0).
+		/// </summary>
+		public static void Increment<K>(this Dictionary<K, int> counts, K key)
+		{
+			int count;
+			counts.TryGetValue(key, out count);
+			counts[key] = count + 1;
+		}
+
+		/// <summary>
 		/// The value under key; a new V is added under key first when there is none.
 		/// </summary>
 		public static V GetOrCreate<K, V>(this IDictionary<K, V> dictionary, K key) where V : new()

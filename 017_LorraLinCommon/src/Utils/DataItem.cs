@@ -12,14 +12,23 @@ namespace LorraLin.Common.Utils
 		public static readonly IComparer<DataItem<T>> DescriptionComparer =
 			Comparer<DataItem<T>>.Create((a, b) => string.Compare(a.Description, b.Description));
 
+		public DataItem()
+		{
+		}
+
 		public DataItem(T value, string description)
 		{
 			Value = value;
 			Description = description;
 		}
 
-		public T Value { get; }
-		public string Description { get; }
+		public T Value { get; set; }
+		public string Description { get; set; }
+
+		public T ItemKey
+		{
+			get { return Value; }
+		}
 
 		public override string ToString()
 		{
@@ -41,6 +50,11 @@ namespace LorraLin.Common.Utils
 				}
 			}
 			return false;
+		}
+
+		public static bool SetSelectedItem<V>(ComboBox comboBox, V value)
+		{
+			return DataItem<V>.SetSelectedItem(comboBox, value);
 		}
 
 		public static bool SetSelectedItem(ComboBox comboBox, DataItem<T> item)
@@ -90,9 +104,31 @@ namespace LorraLin.Common.Utils
 			return new DataItem<T>(value, description);
 		}
 
-		public static bool SetSelectedItem<T>(ComboBox comboBox, T value)
+		public static bool SetSelectedItem<T>(this ComboBox comboBox, T value)
 		{
 			return DataItem<T>.SetSelectedItem(comboBox, value);
+		}
+
+		/// <summary>
+		/// True when the selected item is a DataItem&lt;T&gt; holding value.
+		/// </summary>
+		public static bool IsSelectedItem<T>(this ComboBox comboBox, T value)
+		{
+			var dataItem = comboBox.SelectedItem as DataItem<T>;
+			return dataItem != null && EqualityComparer<T>.Default.Equals(dataItem.Value, value);
+		}
+
+		/// <summary>
+		/// Removes the DataItem&lt;T&gt; items holding value.
+		/// </summary>
+		public static void RemoveItem<T>(this ComboBox comboBox, T value)
+		{
+			for (int i = comboBox.Items.Count - 1; i >= 0; i--)
+			{
+				var dataItem = comboBox.Items[i] as DataItem<T>;
+				if (dataItem != null && EqualityComparer<T>.Default.Equals(dataItem.Value, value))
+					comboBox.Items.RemoveAt(i);
+			}
 		}
 
 		public static T GetSelectedItemOrDefault<T>(this ComboBox comboBox, T defaultValue)

@@ -40,7 +40,7 @@ namespace LorraLin.Common.Utils
         /// Replaces the control's Font with a new bolded or unbolded copy. The previous Font object
         /// is not disposed.
         /// </summary>
-        public static void SetBold(Control control, bool bold)
+        public static void SetBold(this Control control, bool bold)
         {
             control.Font = SetBold(control.Font, bold);
         }

@@ -49,6 +49,11 @@ namespace LorraLin.Common.Utils
 			return Guardian.Guard(() => End(stopwatch));
 		}
 
+		public static IDisposable StartGuardian(MultilevelStopwatch stopwatch, string format, params object[] args)
+		{
+			return StartGuardian(stopwatch, string.Format(format, args));
+		}
+
 		public void Start(string regionName)
 		{
 			lock (_open)

@@ -356,6 +356,12 @@ namespace LorraLin.Common.Utils
         /// <param name="args">See string.Format.</param>
         /// <returns>See string.Format.</returns>
         /// <exception cref="System.FormatException">Format error comes from the 'Format' param, not from args.</exception>
+        public static string FormatWith(this string format, params object[] args) => Format(format, args);
+
+        public static string ToStringInvariant(this long value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+        public static bool TryParseEnum<T>(this string text, out T value) where T : struct => Enum.TryParse(text, out value);
+
         public static string Format(this string format, params object[] args)
         {
             try

@@ -39,6 +39,11 @@ namespace LorraLin.Common.Utils
 		/// <summary>
 		/// An Unspecified time is taken as local; a UTC one is converted.
 		/// </summary>
+		public static DateTime AssumeLocal(this DateTime time)
+		{
+			return DateTime.SpecifyKind(time, DateTimeKind.Local);
+		}
+
 		public static DateTime ToLocalAssumeLocal(DateTime time)
 		{
 			switch (time.Kind)

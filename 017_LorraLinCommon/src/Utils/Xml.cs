@@ -15,7 +15,7 @@ namespace LorraLin.Common.Utils {
       return CreateNewElement( baseNode.OwnerDocument, baseNode, path );
     }
 
-    public static XmlElement CreateNewElement( XmlNode baseNode, string path, string innerText ) {
+    public static XmlElement CreateNewElement( this XmlNode baseNode, string path, string innerText ) {
       return CreateNewElement( baseNode.OwnerDocument, baseNode, path, innerText );
     }
 
