@@ -40,17 +40,17 @@ namespace LorraLin.Common.Config
 		object SyncRoot { get; }
 
 		bool GetBool(string path);
-		bool GetBool(string path, bool defaultValue);
-		bool GetBool(string path, string propertyName, bool defaultValue);
+		bool GetBool(string path, bool defaultVal);
+		bool GetBool(string path, string propertyName, bool defaultVal);
 		bool? GetNullableBool(string path);
 		/// <summary>
 		/// The parameter is written as the stored value despite its name.
 		/// </summary>
-		void SetBool(string path, bool defaultValue);
-		void SetBool(string path, string propertyName, bool defaultValue);
+		void SetBool(string path, bool defaultVal);
+		void SetBool(string path, string propertyName, bool defaultVal);
 
-		T GetEnum<T>(string path, T defaultValue);
-		T GetEnum<T>(string path, string propertyName, T defaultValue);
+		T GetEnum<T>(string path, T defaultVal);
+		T GetEnum<T>(string path, string propertyName, T defaultVal);
 		/// <summary>
 		/// Returns null rather than a default when the path has no value; T is limited to value
 		/// types so it can be wrapped as nullable.
@@ -61,7 +61,7 @@ namespace LorraLin.Common.Config
 		void SetEnum<T>(string path, T value);
 		void SetEnum<T>(string path, string propertyName, T value);
 
-		Color GetColor(string path, Color defaultValue);
+		Color GetColor(string path, Color defaultVal);
 		void SetColor(string path, Color value);
 		/// <summary>
 		/// printContent only controls logging of what was read, not the result.
@@ -87,24 +87,24 @@ namespace LorraLin.Common.Config
 		IConfig BuildConfigForKey(string path, bool createNodeIfNotExists, bool alwaysCreateNode, bool printContent);
 		IEnumerable<IConfig> BuildConfigsForKeysIn(string path, bool printContent);
 
-		int GetInt(string path, int defaultValue);
-		int GetInt(string path, string attributedName, int defaultValue);
+		int GetInt(string path, int defaultVal);
+		int GetInt(string path, string attributedName, int defaultVal);
 		void SetInt(string path, int value);
 		void SetInt(string path, string fieldName, int value);
-		int? GetNullableInt(string path, int? defaultValue);
+		int? GetNullableInt(string path, int? defaultVal);
 		void SetNullableInt(string path, int? value);
-		uint GetUInt(string path, uint defaultValue);
+		uint GetUInt(string path, uint defaultVal);
 		void SetUInt(string path, uint value);
-		IList<int> GetIntList(string path, string fieldName, IList<int> defaultValue);
+		IList<int> GetIntList(string path, string fieldName, IList<int> defaultVal);
 		void SetIntList(string path, string fieldName, IEnumerable<int> value);
 
-		double GetDouble(string path, double defaultValue);
+		double GetDouble(string path, double defaultVal);
 		/// <summary>
 		/// Nullable overload; passing a double literal chooses the non-nullable overload at compile
 		/// time.
 		/// </summary>
-		double? GetDouble(string path, double? defaultValue);
-		double GetDouble(string path, string fieldName, double defaultValue);
+		double? GetDouble(string path, double? defaultVal);
+		double GetDouble(string path, string fieldName, double defaultVal);
 		void SetDouble(string path, double value);
 		void SetDouble(string path, double? value);
 		void SetDouble(string path, string fieldName, double value);
@@ -112,19 +112,19 @@ namespace LorraLin.Common.Config
 		/// <summary>
 		/// Separate from GetDateTime so callers choose local or stored time kind explicitly.
 		/// </summary>
-		DateTime GetLocalTime(string path, DateTime defaultValue);
-		DateTime GetDateTime(string path, DateTime defaultValue);
+		DateTime GetLocalTime(string path, DateTime defaultVal);
+		DateTime GetDateTime(string path, DateTime defaultVal);
 		void SetDateTime(string path, DateTime value);
-		TimeSpan? GetNullableTime(string path, TimeSpan? defaultValue);
-		void SetNullableTime(string path, TimeSpan? defaultValue);
-		TimeSpan GetTime(string path, TimeSpan defaultValue);
-		TimeSpan GetTime(string path, string attributedName, TimeSpan defaultValue);
+		TimeSpan? GetNullableTime(string path, TimeSpan? defaultVal);
+		void SetNullableTime(string path, TimeSpan? defaultVal);
+		TimeSpan GetTime(string path, TimeSpan defaultVal);
+		TimeSpan GetTime(string path, string attributedName, TimeSpan defaultVal);
 		void SetTime(string path, TimeSpan value);
 		void SetTime(string path, string attributedName, TimeSpan value);
 		void SetLocalTime(string path, DateTime value);
 
-		string GetString(string path, string defaultValue);
-		string GetString(string path, string attributedName, string defaultValue);
+		string GetString(string path, string defaultVal);
+		string GetString(string path, string attributedName, string defaultVal);
 		void SetString(string path, string value);
 		void SetString(string path, string attributedName, string value);
 		/// <summary>
@@ -132,11 +132,11 @@ namespace LorraLin.Common.Config
 		/// should have even length.
 		/// </summary>
 		void SetStrings(string path, string name, string value, params string[] additionalNamesAndValues);
-		decimal GetDecimal(string path, decimal defaultValue);
-		decimal GetDecimal(string path, string attributedName, decimal defaultValue);
+		decimal GetDecimal(string path, decimal defaultVal);
+		decimal GetDecimal(string path, string attributedName, decimal defaultVal);
 		void SetDecimal(string path, decimal value);
 		void SetDecimal(string path, string attributedName, decimal value);
-		long GetLong(string path, long defaultValue);
+		long GetLong(string path, long defaultVal);
 		void SetLong(string path, long value);
 
 		IList<string> GetStringList(string path, string fieldName);

@@ -289,7 +289,7 @@ namespace LorraLin.Common.Config
 			return node.Attributes?[attributeName]?.Value;
 		}
 
-		private T Read<T>(string path, string attributeName, T defaultValue, Func<string, T> parse)
+		private T Read<T>(string path, string attributeName, T defaultVal, Func<string, T> parse)
 		{
 			string text;
 			lock (SyncRoot)
@@ -297,7 +297,7 @@ namespace LorraLin.Common.Config
 			if (text == null)
 			{
 				NodeNotFound(path, attributeName);
-				return defaultValue;
+				return defaultVal;
 			}
 			try
 			{
@@ -306,7 +306,7 @@ namespace LorraLin.Common.Config
 			catch (Exception ex)
 			{
 				CommonLogger.Logger.Warning("XmlConfig: invalid value '{0}' at '{1}{2}': {3}", text, path, attributeName == null ? "" : "@" + attributeName, ex.Message);
-				return defaultValue;
+				return defaultVal;
 			}
 		}
 
@@ -338,14 +338,14 @@ namespace LorraLin.Common.Config
 			return GetBool(path, false);
 		}
 
-		public bool GetBool(string path, bool defaultValue)
+		public bool GetBool(string path, bool defaultVal)
 		{
-			return GetBool(path, null, defaultValue);
+			return GetBool(path, null, defaultVal);
 		}
 
-		public bool GetBool(string path, string propertyName, bool defaultValue)
+		public bool GetBool(string path, string propertyName, bool defaultVal)
 		{
-			return Read(path, propertyName, defaultValue, bool.Parse);
+			return Read(path, propertyName, defaultVal, bool.Parse);
 		}
 
 		public bool? GetNullableBool(string path)
@@ -353,24 +353,24 @@ namespace LorraLin.Common.Config
 			return Read<bool?>(path, null, null, text => text.Length == 0 ? (bool?)null : bool.Parse(text));
 		}
 
-		public void SetBool(string path, bool defaultValue)
+		public void SetBool(string path, bool defaultVal)
 		{
-			SetBool(path, null, defaultValue);
+			SetBool(path, null, defaultVal);
 		}
 
-		public void SetBool(string path, string propertyName, bool defaultValue)
+		public void SetBool(string path, string propertyName, bool defaultVal)
 		{
-			Write(path, propertyName, defaultValue ? "true" : "false");
+			Write(path, propertyName, defaultVal ? "true" : "false");
 		}
 
-		public T GetEnum<T>(string path, T defaultValue)
+		public T GetEnum<T>(string path, T defaultVal)
 		{
-			return GetEnum(path, null, defaultValue);
+			return GetEnum(path, null, defaultVal);
 		}
 
-		public T GetEnum<T>(string path, string propertyName, T defaultValue)
+		public T GetEnum<T>(string path, string propertyName, T defaultVal)
 		{
-			return Read(path, propertyName, defaultValue, text => (T)Enum.Parse(typeof(T), text, true));
+			return Read(path, propertyName, defaultVal, text => (T)Enum.Parse(typeof(T), text, true));
 		}
 
 		public T? GetEnumOrNull<T>(string path) where T : struct
@@ -409,9 +409,9 @@ namespace LorraLin.Common.Config
 		/// <summary>
 		/// Colours are written as "#RRGGBB" (or "A,R,G,B" when not opaque); names are read too.
 		/// </summary>
-		public Color GetColor(string path, Color defaultValue)
+		public Color GetColor(string path, Color defaultVal)
 		{
-			return Read(path, null, defaultValue, ParseColor);
+			return Read(path, null, defaultVal, ParseColor);
 		}
 
 		public void SetColor(string path, Color value)
@@ -458,14 +458,14 @@ namespace LorraLin.Common.Config
 			SetStringList(path, fieldName, texts);
 		}
 
-		public int GetInt(string path, int defaultValue)
+		public int GetInt(string path, int defaultVal)
 		{
-			return GetInt(path, null, defaultValue);
+			return GetInt(path, null, defaultVal);
 		}
 
-		public int GetInt(string path, string attributedName, int defaultValue)
+		public int GetInt(string path, string attributedName, int defaultVal)
 		{
-			return Read(path, attributedName, defaultValue, text => int.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, attributedName, defaultVal, text => int.Parse(text, CultureInfo.InvariantCulture));
 		}
 
 		public void SetInt(string path, int value)
@@ -478,9 +478,9 @@ namespace LorraLin.Common.Config
 			Write(path, fieldName, Format(value));
 		}
 
-		public int? GetNullableInt(string path, int? defaultValue)
+		public int? GetNullableInt(string path, int? defaultVal)
 		{
-			return Read(path, null, defaultValue, text => text.Length == 0 ? (int?)null : int.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, null, defaultVal, text => text.Length == 0 ? (int?)null : int.Parse(text, CultureInfo.InvariantCulture));
 		}
 
 		public void SetNullableInt(string path, int? value)
@@ -488,9 +488,9 @@ namespace LorraLin.Common.Config
 			Write(path, null, value.HasValue ? Format(value.Value) : "");
 		}
 
-		public uint GetUInt(string path, uint defaultValue)
+		public uint GetUInt(string path, uint defaultVal)
 		{
-			return Read(path, null, defaultValue, text => uint.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, null, defaultVal, text => uint.Parse(text, CultureInfo.InvariantCulture));
 		}
 
 		public void SetUInt(string path, uint value)
@@ -498,11 +498,11 @@ namespace LorraLin.Common.Config
 			Write(path, null, Format(value));
 		}
 
-		public IList<int> GetIntList(string path, string fieldName, IList<int> defaultValue)
+		public IList<int> GetIntList(string path, string fieldName, IList<int> defaultVal)
 		{
 			var texts = GetStringList(path, fieldName);
 			if (texts == null)
-				return defaultValue;
+				return defaultVal;
 			var result = new List<int>();
 			foreach (var text in texts)
 				result.Add(int.Parse(text, CultureInfo.InvariantCulture));
@@ -517,19 +517,19 @@ namespace LorraLin.Common.Config
 			SetStringList(path, fieldName, texts);
 		}
 
-		public double GetDouble(string path, double defaultValue)
+		public double GetDouble(string path, double defaultVal)
 		{
-			return GetDouble(path, null, defaultValue);
+			return GetDouble(path, null, defaultVal);
 		}
 
-		public double? GetDouble(string path, double? defaultValue)
+		public double? GetDouble(string path, double? defaultVal)
 		{
-			return Read(path, null, defaultValue, text => text.Length == 0 ? (double?)null : double.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, null, defaultVal, text => text.Length == 0 ? (double?)null : double.Parse(text, CultureInfo.InvariantCulture));
 		}
 
-		public double GetDouble(string path, string fieldName, double defaultValue)
+		public double GetDouble(string path, string fieldName, double defaultVal)
 		{
-			return Read(path, fieldName, defaultValue, text => double.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, fieldName, defaultVal, text => double.Parse(text, CultureInfo.InvariantCulture));
 		}
 
 		public void SetDouble(string path, double value)
@@ -550,18 +550,18 @@ namespace LorraLin.Common.Config
 		/// <summary>
 		/// The stored time, as local time.
 		/// </summary>
-		public DateTime GetLocalTime(string path, DateTime defaultValue)
+		public DateTime GetLocalTime(string path, DateTime defaultVal)
 		{
-			return Read(path, null, defaultValue, text =>
+			return Read(path, null, defaultVal, text =>
 			{
 				var value = DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 				return value.Kind == DateTimeKind.Utc ? value.ToLocalTime() : value;
 			});
 		}
 
-		public DateTime GetDateTime(string path, DateTime defaultValue)
+		public DateTime GetDateTime(string path, DateTime defaultVal)
 		{
-			return Read(path, null, defaultValue, text => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind));
+			return Read(path, null, defaultVal, text => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind));
 		}
 
 		public void SetDateTime(string path, DateTime value)
@@ -574,24 +574,24 @@ namespace LorraLin.Common.Config
 			Write(path, null, Format(value.Kind == DateTimeKind.Utc ? value.ToLocalTime() : value, "o"));
 		}
 
-		public TimeSpan? GetNullableTime(string path, TimeSpan? defaultValue)
+		public TimeSpan? GetNullableTime(string path, TimeSpan? defaultVal)
 		{
-			return Read(path, null, defaultValue, text => text.Length == 0 ? (TimeSpan?)null : TimeSpan.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, null, defaultVal, text => text.Length == 0 ? (TimeSpan?)null : TimeSpan.Parse(text, CultureInfo.InvariantCulture));
 		}
 
-		public void SetNullableTime(string path, TimeSpan? defaultValue)
+		public void SetNullableTime(string path, TimeSpan? defaultVal)
 		{
-			Write(path, null, defaultValue.HasValue ? Format(defaultValue.Value, "c") : "");
+			Write(path, null, defaultVal.HasValue ? Format(defaultVal.Value, "c") : "");
 		}
 
-		public TimeSpan GetTime(string path, TimeSpan defaultValue)
+		public TimeSpan GetTime(string path, TimeSpan defaultVal)
 		{
-			return GetTime(path, null, defaultValue);
+			return GetTime(path, null, defaultVal);
 		}
 
-		public TimeSpan GetTime(string path, string attributedName, TimeSpan defaultValue)
+		public TimeSpan GetTime(string path, string attributedName, TimeSpan defaultVal)
 		{
-			return Read(path, attributedName, defaultValue, text => TimeSpan.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, attributedName, defaultVal, text => TimeSpan.Parse(text, CultureInfo.InvariantCulture));
 		}
 
 		public void SetTime(string path, TimeSpan value)
@@ -604,14 +604,14 @@ namespace LorraLin.Common.Config
 			Write(path, attributedName, Format(value, "c"));
 		}
 
-		public string GetString(string path, string defaultValue)
+		public string GetString(string path, string defaultVal)
 		{
-			return GetString(path, null, defaultValue);
+			return GetString(path, null, defaultVal);
 		}
 
-		public string GetString(string path, string attributedName, string defaultValue)
+		public string GetString(string path, string attributedName, string defaultVal)
 		{
-			return Read(path, attributedName, defaultValue, text => text);
+			return Read(path, attributedName, defaultVal, text => text);
 		}
 
 		public void SetString(string path, string value)
@@ -631,14 +631,14 @@ namespace LorraLin.Common.Config
 				SetString(path, additionalNamesAndValues[i], additionalNamesAndValues[i + 1]);
 		}
 
-		public decimal GetDecimal(string path, decimal defaultValue)
+		public decimal GetDecimal(string path, decimal defaultVal)
 		{
-			return GetDecimal(path, null, defaultValue);
+			return GetDecimal(path, null, defaultVal);
 		}
 
-		public decimal GetDecimal(string path, string attributedName, decimal defaultValue)
+		public decimal GetDecimal(string path, string attributedName, decimal defaultVal)
 		{
-			return Read(path, attributedName, defaultValue, text => decimal.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, attributedName, defaultVal, text => decimal.Parse(text, CultureInfo.InvariantCulture));
 		}
 
 		public void SetDecimal(string path, decimal value)
@@ -651,9 +651,9 @@ namespace LorraLin.Common.Config
 			Write(path, attributedName, Format(value));
 		}
 
-		public long GetLong(string path, long defaultValue)
+		public long GetLong(string path, long defaultVal)
 		{
-			return Read(path, null, defaultValue, text => long.Parse(text, CultureInfo.InvariantCulture));
+			return Read(path, null, defaultVal, text => long.Parse(text, CultureInfo.InvariantCulture));
 		}
 
 		public void SetLong(string path, long value)
