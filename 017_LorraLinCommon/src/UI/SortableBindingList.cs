@@ -273,6 +273,11 @@ namespace LorraLin.Common.UI
                 _owner._signal.Signal();
             }
 
+            public EventHandler GetEventHandler()
+            {
+                return (sender, e) => Signal();
+            }
+
             internal void Run()
             {
                 _callback();
@@ -294,6 +299,14 @@ namespace LorraLin.Common.UI
             lock (_targets)
                 _targets.Add(target);
             return target;
+        }
+
+        /// <summary>
+        /// A target whose callback calls callback(arg).
+        /// </summary>
+        public UiSignalTarget ConnectTo<T>(Action<T> callback, T arg)
+        {
+            return CreateTarget(() => callback(arg));
         }
 
         private void RunSignalled()

@@ -70,6 +70,16 @@ namespace LorraLin.Common.UI
             });
         }
 
+        /// <summary>
+        /// Queues the callback even when a signal is already pending.
+        /// </summary>
+        public void ForceSignal()
+        {
+            if (IgnoreSignals)
+                return;
+            InvokeOnControl(RunCallback);
+        }
+
         protected void RunCallback()
         {
             var callback = Callback;
