@@ -121,6 +121,11 @@ namespace LorraLin.Common.Config
 			}
 		}
 
+		public XmlNode GetXmlNode(string path, bool printContent)
+		{
+			return GetXmlElement(path, printContent);
+		}
+
 		public XmlElement GetOrCreateXmlElement(string path)
 		{
 			lock (SyncRoot)
@@ -182,6 +187,19 @@ namespace LorraLin.Common.Config
 				var node = Find(path);
 				if (node == null)
 					return;
+				while (node.HasChildNodes)
+					node.RemoveChild(node.FirstChild);
+				PendingSave = true;
+			}
+		}
+
+		/// <summary>
+		/// Removes node's children.
+		/// </summary>
+		public void ClearChildren(XmlNode node)
+		{
+			lock (SyncRoot)
+			{
 				while (node.HasChildNodes)
 					node.RemoveChild(node.FirstChild);
 				PendingSave = true;
