@@ -123,10 +123,10 @@ namespace LorraLin.Interface.Core
 			get { return s_unknownSecurity; }
 		}
 
-		public static List<ISecurity> GetSecurities(SymbolType type)
+		public static Dictionary<string, StockInfo> GetSecurities(SymbolType type)
 		{
 			using (Safe.Lock(s_securitiesSyncRoot))
-				return s_stockInfos.Values.Where(info => GetSymbolType(info) == type).Select(info => s_securities[info.Symbol]).ToList();
+				return s_stockInfos.Values.Where(info => GetSymbolType(info) == type).ToDictionary(info => info.Symbol);
 		}
 
 		public static int SecurityCount

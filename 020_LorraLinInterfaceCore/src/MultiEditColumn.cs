@@ -67,6 +67,17 @@ namespace LorraLin.Interface.Core
 					return chk.Checked.ToString();
 				return Control == null ? null : Control.Text;
 			}
+			set
+			{
+				NumericUpDown nud = Control as NumericUpDown;
+				CheckBox chk = Control as CheckBox;
+				if (nud != null)
+					nud.Value = string.IsNullOrEmpty(value) ? 0m : decimal.Parse(value);
+				else if (chk != null)
+					chk.Checked = value == bool.TrueString;
+				else if (Control != null)
+					Control.Text = value;
+			}
 		}
 	}
 }

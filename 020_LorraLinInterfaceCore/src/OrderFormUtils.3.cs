@@ -281,7 +281,7 @@ namespace LorraLin.Interface.Core {
       ConfigureSymbolCtrl(cmbSymbol, cmbSymbolType, SymbolOptions.DefaultValidation);
     }
 
-    public void ConfigureSymbolCtrl(ComboBox cmbSymbol, bool defaultValidation) {
+    public void ConfigureSymbolCtrl(ComboBox cmbSymbol, bool defaultValidation = true) {
       ConfigureSymbolCtrl(cmbSymbol, null, defaultValidation);
     }
 

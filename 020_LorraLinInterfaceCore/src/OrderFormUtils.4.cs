@@ -177,7 +177,7 @@ namespace LorraLin.Interface.Core {
     }
 
 
-    public void ConfigureWorkDaysCtrl( NumericUpDown nudWorkDays, Label lblWorkDays, ComboBox cmbSymbol, CheckBox chkAutoWorkDays, Boolean defaultValidation ) {
+    public void ConfigureWorkDaysCtrl( NumericUpDown nudWorkDays, Label lblWorkDays, ComboBox cmbSymbol, CheckBox chkAutoWorkDays, Boolean defaultValidation = true ) {
       SymbolData symbolData = (SymbolData)cmbSymbol.Tag;
       symbolData.WorkDays.Add( nudWorkDays );
       symbolData.LblWorkDays = lblWorkDays;
@@ -628,7 +628,7 @@ namespace LorraLin.Interface.Core {
       }
     }
 
-    public void ConfigureRateCtrl( TextBox txtRate, ComboBox cmbSymbol, Label lblRateSource, Boolean defaultValidation ) {
+    public void ConfigureRateCtrl( TextBox txtRate, ComboBox cmbSymbol, Label lblRateSource, Boolean defaultValidation = true ) {
       ConfigureRateCtrl( txtRate, defaultValidation );
 
       SymbolData symbolData = (SymbolData)cmbSymbol.Tag;

@@ -140,7 +140,7 @@ namespace LorraLin.Interface.Core
             }
         }
 
-        public void ConfigurePriceCtrl(TextBox txt, ComboBox cmbSymbol, bool defaultValidation)
+        public void ConfigurePriceCtrl(TextBox txt, ComboBox cmbSymbol, bool defaultValidation = true)
         {
             // The mask attaches itself to the text box through its constructor, so the local is
             // not needed afterwards.
@@ -159,7 +159,7 @@ namespace LorraLin.Interface.Core
                 txt.Validating += ValidatePriceInvisibleOrNonZero;
         }
 
-        public void ConfigurePriceCtrl(TextBox txt, bool defaultValidation)
+        public void ConfigurePriceCtrl(TextBox txt, bool defaultValidation = true)
         {
             ConfigurePriceCtrl(txt, null, defaultValidation);
         }
@@ -206,7 +206,7 @@ namespace LorraLin.Interface.Core
 
             ConfigurePriceCtrl(nud, cmbSymbol, options);
         }
-        public void ConfigurePriceCtrl(TextBox txt, ComboBox cmbSymbol, string name, ValidationOptions options)
+        public void ConfigurePriceCtrl(TextBox txt, ComboBox cmbSymbol, string name, ValidationOptions options = ValidationOptions.None)
         {
             InputMask mask = new InputMask(new TextBoxTextControl(txt), _thousandsSepInputMaskHandler);
             PriceData priceData = new PriceData();

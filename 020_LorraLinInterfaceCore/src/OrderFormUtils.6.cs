@@ -11,7 +11,7 @@ namespace LorraLin.Interface.Core
 {
     public partial class OrderFormUtils
     {
-        public void ConfigureQtyCtrl( NumericUpDown nudQty, ValidationOptions options )
+        public void ConfigureQtyCtrl( NumericUpDown nudQty, ValidationOptions options = ValidationOptions.None )
         {
             // The QtyData is reused if the Tag already holds one, so the SymbolData set by the
             // combo overloads survives. Called alone on an untagged control, SymbolData stays null
@@ -60,7 +60,7 @@ namespace LorraLin.Interface.Core
             }
         }
 
-        public void ConfigureQtyCtrl( NumericUpDown nudQty, ComboBox cmbSymbol, ValidationOptions options )
+        public void ConfigureQtyCtrl( NumericUpDown nudQty, ComboBox cmbSymbol, ValidationOptions options = ValidationOptions.None )
         {
             SymbolData symData = (SymbolData) cmbSymbol.Tag;
             // The Tag must hold QtyData with its SymbolData before ConfigureQtyCtrl runs.
@@ -77,7 +77,7 @@ namespace LorraLin.Interface.Core
             cmbSymbol.SelectedIndexChanged += OnCmbSymbol_UpdateProportionalQty;
         }
 
-        public void ConfigureProportionalQtyCtrl( TextBox txtQty, ComboBox cmbSymbol, ValidationOptions options )
+        public void ConfigureProportionalQtyCtrl( TextBox txtQty, ComboBox cmbSymbol, ValidationOptions options = ValidationOptions.None )
         {
             SymbolData symData = (SymbolData) cmbSymbol.Tag;
             CreateQtyData(txtQty, cmbSymbol, options);

@@ -506,7 +506,7 @@ namespace LorraLin.Interface.Core
 			return defaultValue;
 		}
 
-		public void ConfigureJumpQtyCtrl(System.Windows.Forms.NumericUpDown nudJumpQty, System.Windows.Forms.ComboBox cmbSymbol, bool defaultValidation)
+		public void ConfigureJumpQtyCtrl(System.Windows.Forms.NumericUpDown nudJumpQty, System.Windows.Forms.ComboBox cmbSymbol, bool defaultValidation = true)
 		{
 			this._nudJumpQtys.Add(nudJumpQty);
 			// Proportional setup runs without validation. Jump-quantity handlers are attached only
@@ -519,7 +519,7 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
-		public void ConfigureMaxShowCtrl(System.Windows.Forms.TextBox txtMaxShow, System.Windows.Forms.CheckBox chkMaxShow, System.Windows.Forms.ComboBox cmbSymbol, bool defaultValidation)
+		public void ConfigureMaxShowCtrl(System.Windows.Forms.TextBox txtMaxShow, System.Windows.Forms.CheckBox chkMaxShow, System.Windows.Forms.ComboBox cmbSymbol, bool defaultValidation = true)
 		{
 			this.ConfigureQtyCtrl(txtMaxShow, OrderFormUtils.ValidationOptions.None);
 			// cmbSymbol.Tag must already hold SymbolData, or the cast throws.

@@ -438,7 +438,7 @@ namespace LorraLin.Interface.Core
 		/// <summary>
 		/// Allows depth 0 and sets no maximum cap for the symbol.
 		/// </summary>
-		internal void ConfigureBookDepthCtrl(ComboBox cmbBookDepth, ComboBox cmbSymbol, int minBookDepth, bool fill)
+		internal void ConfigureBookDepthCtrl(ComboBox cmbBookDepth, ComboBox cmbSymbol, int minBookDepth = -1, bool fill = true)
 		{
 			ConfigureBookDepthCtrl(cmbBookDepth, cmbSymbol, true, minBookDepth, int.MaxValue, fill);
 		}

@@ -369,7 +369,7 @@ namespace LorraLin.Interface.Core
         /// Sorted is off so items keep the order of DataManager.Clients. Registering also schedules
         /// a fill.
         /// </summary>
-        public void ConfigureClientAccountsCtrl(ComboBox cmb, Label lbl, int clientIndex)
+        public void ConfigureClientAccountsCtrl(ComboBox cmb, Label lbl, int clientIndex = 0)
         {
             var clientData = new ClientAccountData(cmb, lbl, clientIndex);
 
@@ -396,7 +396,7 @@ namespace LorraLin.Interface.Core
         /// Unlike the plain ComboBox overload, this adds no KeyDown handler and schedules no fill.
         /// It listens to SelectedIndexChanged3.
         /// </summary>
-        public void ConfigureClientAccountsCtrl(CmbClientAccount cmb, Label lbl, int clientIndex)
+        public void ConfigureClientAccountsCtrl(CmbClientAccount cmb, Label lbl, int clientIndex = 0)
         {
             var clientData = new ClientAccountData(cmb, lbl, clientIndex);
 

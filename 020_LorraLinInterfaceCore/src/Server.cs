@@ -24,6 +24,8 @@ namespace LorraLin.Interface.Core
   /// </summary>
   internal class Server : IServer
   {
+    // The robot protocol version that first sends coef updates is not in the tree; 0 leaves grouping by coef to the config.
+    internal const int PROTOCOL_VERSION_USE_COEF_UPDATE = 0;
     #region Constructors
     public Server()
     {

@@ -363,7 +363,7 @@ namespace LorraLin.Interface.Core
             foreach (var kvp in _bookBrokerColors)
             {
                 var cfg = _config.BuildConfigForKey("//Configuration/MarketData/Book/Brokers/Broker",
-                    mustCreate: true, isLocalConfig: true, isListItem: true);
+                    true, true, false);
                 cfg.SetString("Code", kvp.Key);
                 cfg.SetColor("Color", kvp.Value);
             }

@@ -438,7 +438,7 @@ namespace LorraLin.Interface.Core {
 		}
 
 
-		internal static void AssignTooltipToDisabledItems(ContextMenuStrip ctx, string toolTipText) {
+		internal static void AssignTooltipToDisabledItems(this ContextMenuStrip ctx, string toolTipText) {
 			AssignTooltipToDisabledItems(ctx.Items, toolTipText);
 		}
 		internal static void AssignTooltipToDisabledItems(ToolStripItemCollection items, string toolTipText) {
@@ -550,7 +550,7 @@ namespace LorraLin.Interface.Core {
 			}
 		}
 
-		internal static Font SetFontStrikeout(Font font, bool strikeout) {
+		internal static Font SetFontStrikeout(this Font font, bool strikeout) {
 			FontStyle fontStyle = font.Style;
 			if (strikeout) {
 				fontStyle |= FontStyle.Strikeout;
@@ -560,7 +560,7 @@ namespace LorraLin.Interface.Core {
 			return new Font(font.FontFamily, font.Size, fontStyle);
 		}
 
-		internal static void SetFontStrikeout(DataGridViewCellStyle style, bool strikeout) {
+		internal static void SetFontStrikeout(this DataGridViewCellStyle style, bool strikeout) {
 			style.Font = SetFontStrikeout(style.Font, strikeout);
 		}
 

@@ -764,7 +764,7 @@ namespace LorraLin.Interface.Core
 		/// Windows Forms reads "&amp;" in control text as a mnemonic prefix. Doubling it shows a
 		/// literal ampersand, so "BM&amp;F" becomes "BM&amp;&amp;F".
 		/// </summary>
-		internal static string ToControlText(string a)
+		internal static string ToControlText(this string a)
 		{
 			if (a.Contains("&"))
 			{
