@@ -779,7 +779,7 @@ namespace LorraLin.Interface.Core
 		/// is dropped as a mnemonic marker, so "BM&amp;&amp;F" gives "BM&amp;F" and "&amp;Save"
 		/// gives "Save". Text without any "&amp;" is returned as is.
 		/// </summary>
-		internal static string FromControlText(string a)
+		internal static string FromControlText(this string a)
 		{
 			int index = a.IndexOf('&');
 

@@ -21,6 +21,7 @@ using LorraLin.App;
 using Telerik.WinControls;
 using LorraLin.App.Fix;
 using Microsoft.Win32;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 
 namespace LorraLin.Interface.Core
 {
