@@ -171,6 +171,7 @@ namespace LorraLin.Interface.Core
 				DateTime date = s_virtualOrderMapper.Date;
 				return date == DateTime.MinValue ? DateTime.Today : date;
 			}
+			set { s_virtualOrderMapper.Date = value; }
 		}
 
 		public static bool UpToDate
@@ -647,6 +648,25 @@ namespace LorraLin.Interface.Core
 				cumQty += leg.ConfAccumQtyValue ?? 0;
 				totalQty += leg.OrderQtyValue;
 			}
+		}
+
+		/// <summary>
+		/// Cash of the robot orders of a parent order (quantity x price limit); an error text when a
+		/// leg has no price limit.
+		/// </summary>
+		public static string GetRobotOrderCashQtysForParentOrderId(string parentOrderId, out double totalCashQty)
+		{
+			totalCashQty = 0;
+			foreach (VirtualOrderItem leg in GetAllBaseVirtualOrderItems())
+			{
+				VirtualOrder vo = leg.VirtualOrder;
+				if (vo == null || leg.IsResultLine || vo.ParentOrderID != parentOrderId)
+					continue;
+				if (leg.Price == null)
+					return string.Format("Ordem {0} sem preço limite", leg.Symbol);
+				totalCashQty += Utils.CalcVolume(leg.Symbol, leg.Price.Value, leg.OrderQtyValue);
+			}
+			return null;
 		}
 
 		/// <summary>

@@ -224,7 +224,7 @@ namespace LorraLin.Interface.Core
 			this._validatedControls.AddRange(controls);
 		}
 
-		public void Init(IRegistry context, System.Windows.Forms.ErrorProvider errorProvider, Validator validator, TimeUpdate timeUpdate)
+		public void Init(IRegistry context, System.Windows.Forms.ErrorProvider errorProvider, Validator validator, TimeUpdate timeUpdate = null)
 		{
 			this._context = context;
 			this._timeUpdate = timeUpdate;
