@@ -9,6 +9,7 @@ namespace LorraLin.Interface.Core.Orders
 	using Common.UI;
 	using Fix;
 	using Logging;
+	using Utils = LorraLin.Interface.Core.Utils;
 
 	/// <summary>
 	/// Per-instrument intraday positions keyed by UniqueName. The total row lives in the same data

@@ -9,6 +9,7 @@ namespace LorraLin.Interface.Core.Orders
 	using Common.UI;
 	using IxnoZa.Structures;
 	using Logging;
+	using Utils = LorraLin.Interface.Core.Utils;
 	using IOrder = LorraLin.Broker.IOrder;
 
 	/// <summary>
