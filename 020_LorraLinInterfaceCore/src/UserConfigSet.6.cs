@@ -180,7 +180,7 @@ namespace LorraLin.Interface.Core
                                 continue;
                             }
 
-                            if (!strategyText.TryParseEnum(out UiStrategy uiStrategy))
+                            if (!Enum.TryParse(strategyText, out UiStrategy uiStrategy))
                             {
                                 Log.Warning("Unrecognized invisible strategy '{0}' on user config.", strategyText);
                                 continue;
@@ -548,7 +548,7 @@ namespace LorraLin.Interface.Core
                 {
                     // Parsing uses the invariant culture, and a stored time without an offset is
                     // taken as local. If parsing fails, the result stays MinValue.
-                    var ret = DateTime.TryParse(lastSavedDateStr, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out var savedDate);
+                    var ret = DateTime.TryParse(lastSavedDateStr, System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out var savedDate);
                     if (ret)
                         lastSavedDate = savedDate;
 
