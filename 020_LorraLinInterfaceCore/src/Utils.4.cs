@@ -764,7 +764,7 @@ namespace LorraLin.Interface.Core
 		/// Windows Forms reads "&amp;" in control text as a mnemonic prefix. Doubling it shows a
 		/// literal ampersand, so "BM&amp;F" becomes "BM&amp;&amp;F".
 		/// </summary>
-		internal static string ToControlText(string a)
+		internal static string ToControlText(this string a)
 		{
 			if (a.Contains("&"))
 			{
@@ -779,7 +779,7 @@ namespace LorraLin.Interface.Core
 		/// is dropped as a mnemonic marker, so "BM&amp;&amp;F" gives "BM&amp;F" and "&amp;Save"
 		/// gives "Save". Text without any "&amp;" is returned as is.
 		/// </summary>
-		internal static string FromControlText(string a)
+		internal static string FromControlText(this string a)
 		{
 			int index = a.IndexOf('&');
 
