@@ -22,7 +22,7 @@ namespace LorraLin.Interface.Core
 		public bool TicketBmfCashQtyFatFingerEnabled
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Ticket/Bmf/CashQty/Enabled", defaultValue: true);
+				_config.GetBool(@"//Configuration/Ticket/Bmf/CashQty/Enabled", defaultVal: true);
 			set =>
 				_config.SetBool(@"//Configuration/Ticket/Bmf/CashQty/Enabled", value);
 		}
@@ -30,7 +30,7 @@ namespace LorraLin.Interface.Core
 		public bool TicketSpreadAndMultilegKeepEqualQtyEnabled
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Ticket/KeepEqual/SpreadAndMultileg/Qty/Enabled", defaultValue: false);
+				_config.GetBool(@"//Configuration/Ticket/KeepEqual/SpreadAndMultileg/Qty/Enabled", defaultVal: false);
 			set =>
 				_config.SetBool(@"//Configuration/Ticket/KeepEqual/SpreadAndMultileg/Qty/Enabled", value);
 		}
@@ -45,14 +45,14 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBvspQtyFatFingerWarn
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/Qty/Warn", defaultValue: 10_000.0M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/Qty/Warn", defaultVal: 10_000.0M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/Qty/Warn", value);
 		}
 		public decimal TicketBvspQtyFatFingerError
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/Qty/Error", defaultValue: 100_000.0M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/Qty/Error", defaultVal: 100_000.0M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/Qty/Error", value);
 		}
@@ -63,7 +63,7 @@ namespace LorraLin.Interface.Core
 		public decimal TicketFeeFatFingerError
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Fee/Qty/Error", defaultValue: 10.0M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Fee/Qty/Error", defaultVal: 10.0M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Fee/Qty/Error", value);
 		}
@@ -71,7 +71,7 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBvspCashQtyFatFingerWarn
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/CashQty/Warn", defaultValue: 1_500_000M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/CashQty/Warn", defaultVal: 1_500_000M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/CashQty/Warn", value);
 		}
@@ -79,7 +79,7 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBvspCashQtyFatFingerError
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/CashQty/Error", defaultValue: 15_000_000M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/CashQty/Error", defaultVal: 15_000_000M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bvsp/CashQty/Error", value);
 		}
@@ -87,7 +87,7 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBmfQtyFatFingerWarn
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/Qty/Warn", defaultValue: 1_500M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/Qty/Warn", defaultVal: 1_500M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/Qty/Warn", value);
 		}
@@ -95,7 +95,7 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBmfQtyFatFingerError
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/Qty/Error", defaultValue: 15_000M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/Qty/Error", defaultVal: 15_000M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/Qty/Error", value);
 		}
@@ -103,14 +103,14 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBmfIndQtyFatFingerWarn
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/IndQty/Warn", defaultValue: 50M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/IndQty/Warn", defaultVal: 50M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/IndQty/Warn", value);
 		}
 		public decimal TicketBmfIndQtyFatFingerError
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/IndQty/Error", defaultValue: 500M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/IndQty/Error", defaultVal: 500M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/IndQty/Error", value);
 		}
@@ -118,7 +118,7 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBmfCashQtyFatFingerWarn
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/CashQty/Warn", defaultValue: 1_500_000M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/CashQty/Warn", defaultVal: 1_500_000M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/CashQty/Warn", value);
 		}
@@ -126,7 +126,7 @@ namespace LorraLin.Interface.Core
 		public decimal TicketBmfCashQtyFatFingerError
 		{
 			get =>
-				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/CashQty/Error", defaultValue: 15_000_000M);
+				_config.GetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/CashQty/Error", defaultVal: 15_000_000M);
 			set =>
 				_config.SetDecimal(@"//Configuration/Ticket/FatFinger/Bmf/CashQty/Error", value);
 		}
@@ -134,7 +134,7 @@ namespace LorraLin.Interface.Core
 		public bool TicketCrossValidateFatFingerCashQtyFromQty
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Ticket/FatFinger/CrossValidate/CashQtyFromQty", defaultValue: true);
+				_config.GetBool(@"//Configuration/Ticket/FatFinger/CrossValidate/CashQtyFromQty", defaultVal: true);
 			set =>
 				_config.SetBool(@"//Configuration/Ticket/FatFinger/CrossValidate/CashQtyFromQty", value);
 		}
@@ -177,7 +177,7 @@ namespace LorraLin.Interface.Core
 		{
 			// double.MinValue is the value returned when no interval is stored.
 			get =>
-				_config.GetDouble(@"//Configuration/MarketData/DoubleCheckBooks/Interval", defaultValue: double.MinValue);
+				_config.GetDouble(@"//Configuration/MarketData/DoubleCheckBooks/Interval", defaultVal: double.MinValue);
 			set
 			{
 				// The value is stored before the feed manager is told of the change.
@@ -193,7 +193,7 @@ namespace LorraLin.Interface.Core
 		public bool AutoUpdateNewFrmPositionPrices
 		{
 			get =>
-				_config.GetBool(@"//Configuration/MarketData/AutoUpdateNewFrmPositionPrices", defaultValue: true);
+				_config.GetBool(@"//Configuration/MarketData/AutoUpdateNewFrmPositionPrices", defaultVal: true);
 			set =>
 				_config.SetBool(@"//Configuration/MarketData/AutoUpdateNewFrmPositionPrices", value);
 		}
@@ -201,7 +201,7 @@ namespace LorraLin.Interface.Core
 		public bool DdeAutoActivateWhenAppStarted
 		{
 			get =>
-				_config.GetBool(@"//Configuration/MarketData/Dde/AutoActivate", defaultValue: false);
+				_config.GetBool(@"//Configuration/MarketData/Dde/AutoActivate", defaultVal: false);
 			set =>
 				_config.SetBool(@"//Configuration/MarketData/Dde/AutoActivate", value);
 		}
@@ -209,7 +209,7 @@ namespace LorraLin.Interface.Core
 		public bool RetrieveSvFromMdFeed
 		{
 			get =>
-				_config.GetBool(@"//Configuration/MarketData/RetrieveSvFromMdFeed", defaultValue: false);
+				_config.GetBool(@"//Configuration/MarketData/RetrieveSvFromMdFeed", defaultVal: false);
 			set =>
 				_config.SetBool(@"//Configuration/MarketData/RetrieveSvFromMdFeed", value);
 		}
@@ -222,7 +222,7 @@ namespace LorraLin.Interface.Core
 		public bool SendExcOrderToOms
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Orders/Sending/SendExcOrderToOms", defaultValue: true);
+				_config.GetBool(@"//Configuration/Orders/Sending/SendExcOrderToOms", defaultVal: true);
 			set =>
 				_config.SetBool(@"//Configuration/Orders/Sending/SendExcOrderToOms", value);
 		}
@@ -231,7 +231,7 @@ namespace LorraLin.Interface.Core
 		public bool SendExcOrderToRobot
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Orders/Sending/SendExcOrderToRobot", defaultValue: false);
+				_config.GetBool(@"//Configuration/Orders/Sending/SendExcOrderToRobot", defaultVal: false);
 			set =>
 				_config.SetBool(@"//Configuration/Orders/Sending/SendExcOrderToRobot", value);
 		}
@@ -241,7 +241,7 @@ namespace LorraLin.Interface.Core
 			// Stored under Sending/Enabled, not a key named after the property. Changing the path
 			// would orphan values already saved.
 			get =>
-				_config.GetBool(@"//Configuration/Orders/Sending/Enabled", defaultValue: true);
+				_config.GetBool(@"//Configuration/Orders/Sending/Enabled", defaultVal: true);
 			set =>
 				_config.SetBool(@"//Configuration/Orders/Sending/Enabled", value);
 		}
@@ -249,7 +249,7 @@ namespace LorraLin.Interface.Core
 		public bool PreferExcOrderToRobot
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Orders/Sending/PreferExcOrderToRobot", defaultValue: false);
+				_config.GetBool(@"//Configuration/Orders/Sending/PreferExcOrderToRobot", defaultVal: false);
 			set =>
 				_config.SetBool(@"//Configuration/Orders/Sending/PreferExcOrderToRobot", value);
 		}
@@ -257,7 +257,7 @@ namespace LorraLin.Interface.Core
 		public bool FixOrderServerEnabled
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Orders/FixOrders/Enabled", defaultValue: false);
+				_config.GetBool(@"//Configuration/Orders/FixOrders/Enabled", defaultVal: false);
 			set =>
 				_config.SetBool(@"//Configuration/Orders/FixOrders/Enabled", value);
 		}
@@ -268,7 +268,7 @@ namespace LorraLin.Interface.Core
 		public int FixOrderServerPort
 		{
 			get =>
-				_config.GetInt(@"//Configuration/Orders/FixOrders/Port", defaultValue: 17002);
+				_config.GetInt(@"//Configuration/Orders/FixOrders/Port", defaultVal: 17002);
 			set =>
 				_config.SetInt(@"//Configuration/Orders/FixOrders/Port", value);
 		}
@@ -310,7 +310,7 @@ namespace LorraLin.Interface.Core
 		public bool BiManualFillRequiresSymbolAndSideForQtyAndPx
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Bi/ManualFill/RequiresSymbolAndSide/QtyAndPx", defaultValue: true);
+				_config.GetBool(@"//Configuration/Bi/ManualFill/RequiresSymbolAndSide/QtyAndPx", defaultVal: true);
 			set =>
 				_config.SetBool(@"//Configuration/Bi/ManualFill/RequiresSymbolAndSide/QtyAndPx", value);
 		}
@@ -318,7 +318,7 @@ namespace LorraLin.Interface.Core
 		public bool BiManualFillRequiresSymbolAndSideForOrderIdQtyAndPx
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Bi/ManualFill/RequiresSymbolAndSide/OrderIdQtyAndPx", defaultValue: true);
+				_config.GetBool(@"//Configuration/Bi/ManualFill/RequiresSymbolAndSide/OrderIdQtyAndPx", defaultVal: true);
 			set =>
 				_config.SetBool(@"//Configuration/Bi/ManualFill/RequiresSymbolAndSide/OrderIdQtyAndPx", value);
 		}
@@ -327,7 +327,7 @@ namespace LorraLin.Interface.Core
 		public bool BiAllowRobotTicketCheckOverride
 		{
 			get =>
-				_config.GetBool(@"//Configuration/Bi/Robot/AllowRobotTicketCheckOverride", defaultValue: false);
+				_config.GetBool(@"//Configuration/Bi/Robot/AllowRobotTicketCheckOverride", defaultVal: false);
 			set =>
 				_config.SetBool(@"//Configuration/Bi/Robot/AllowRobotTicketCheckOverride", value);
 		}
@@ -356,7 +356,7 @@ namespace LorraLin.Interface.Core
 		public string BiRobotShortcuts
 		{
 			get =>
-				_config.GetString(@"//Configuration/Bi/Robot/Shortcuts", defaultValue: "") ;
+				_config.GetString(@"//Configuration/Bi/Robot/Shortcuts", defaultVal: "") ;
 			set =>
 				_config.SetString(@"//Configuration/Bi/Robot/Shortcuts", value);
 		}
