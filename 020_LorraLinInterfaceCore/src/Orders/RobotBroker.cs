@@ -11,7 +11,6 @@ namespace LorraLin.Interface.Core.Orders
 	using Logging;
 	using Utils = LorraLin.Interface.Core.Utils;
 	using IOrder = LorraLin.Broker.IOrder;
-	using Utils = LorraLin.Interface.Core.Utils;
 
 	/// <summary>
 	/// Routes manual orders through robots. A matching robot direct order is reused if one exists,
