@@ -35,7 +35,8 @@ namespace LorraLin.Tests.LorraLinLogging
 
 		string[] Messages()
 		{
-			return _listener.LogItems.Select(e => e.Message).ToArray();
+			// Sessions that other test classes opened may still log from their threads: leave their lines out.
+			return _listener.LogItems.Select(e => e.Message).Where(m => !m.StartsWith("Received ") && !m.StartsWith("Sent ")).ToArray();
 		}
 
 		[Fact]
