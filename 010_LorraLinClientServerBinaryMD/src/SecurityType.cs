@@ -17,5 +17,10 @@ namespace LorraLin.ClientServer.Binary.MD
         Forward = 7,
         Index = 8,
         Etf = 9,
+        Currency = 10,
+        MultiLeg = 11,
+        // Names 020's market data mapping uses for existing members.
+        PreferredStock = PreferedStock,
+        None = Unknown,
     }
 }
