@@ -125,5 +125,6 @@ namespace LorraLin.Interface.Core
         SpreadMultiLegStiffMethod,
         SpreadMultiLegCrossStiff,
         TwapCross,
+        Unknown,
     }
 }
