@@ -17,12 +17,9 @@ namespace LorraLin.Interface.Core.Feeding
     /// </summary>
     public class FrmBook : FrmBase
     {
-        public class BookEntryArgs
+        // The ticket names it FrmBook.BookEntryArgs; it is the book grid's own.
+        public class BookEntryArgs : FrmBook_DoubleDtg.BookEntryArgs
         {
-            public double Price;
-            public double Qty;
-            public double AccumQty;
-            public int RowIndex = -1;
         }
 
         /// <summary>
