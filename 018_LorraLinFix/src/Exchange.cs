@@ -14,6 +14,7 @@ namespace LorraLin.Fix
         B3 = 3,
         Chicago = 4,
         MDFeed = 5,
+        Spot = 6,
 
         Undefined = Unknown,
         None = Unknown,

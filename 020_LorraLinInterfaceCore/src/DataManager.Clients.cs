@@ -17,6 +17,24 @@ namespace LorraLin.Interface.Core
 		private static readonly List<TradingGroup> s_tradingGroups = new List<TradingGroup>();
 		private static readonly List<string> s_onBehalfOfUsers = new List<string>();
 		private static bool s_hasMultipleRobotIds;
+		private static readonly List<Issuer> s_issuers = new List<Issuer>();
+
+		/// <summary>The issuers loaded (no message of the protocol carries them, so the list stays empty).</summary>
+		public static List<Issuer> AllIssuers
+		{
+			get { lock (s_issuers) return new List<Issuer>(s_issuers); }
+		}
+
+		public static int TotalIssuersCount
+		{
+			get { lock (s_issuers) return s_issuers.Count; }
+		}
+
+		/// <summary>The issuers assigned to an account on an exchange; null when none is known.</summary>
+		public static List<Issuer> GetIssuers(string account, string exchange)
+		{
+			return null;
+		}
 
 		/// <summary>Every client (server ones first); lock it to read it.</summary>
 		public static BindingList<TradingClient> Clients

@@ -381,6 +381,16 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
+		/// <summary>The robot order of the virtual order id; null when none is known.</summary>
+		public static IRobotOrder GetRobotOrder(long voId)
+		{
+			lock (s_syncRoot)
+			{
+				VoRobotOrderAdapter order;
+				return s_robotOrders.TryGetValue(voId, out order) ? order : null;
+			}
+		}
+
 		/// <summary>The robot order with the given full id ("robot-id" or "id") or exchange order id.</summary>
 		public static IRobotOrder GetRobotOrder(string fullOrderId)
 		{
@@ -764,6 +774,12 @@ namespace LorraLin.Interface.Core
 		public static string GenerateGroupedClOrdId(ClOrdIdActions action, int groupId)
 		{
 			return action + ".g" + groupId + ".i" + System.Threading.Interlocked.Increment(ref s_lastClOrdId);
+		}
+
+		/// <summary>The first order of a group starts a new group; the next ones join the last group started.</summary>
+		public static string GenerateGroupedClOrdId(ClOrdIdActions action, bool firstInGroup)
+		{
+			return GenerateGroupedClOrdId(action, firstInGroup ? GenerateNewGroupId() : System.Threading.Volatile.Read(ref s_lastGroupId));
 		}
 
 		/// <summary>The group of a generated ClOrdID; -1 when it has none.</summary>

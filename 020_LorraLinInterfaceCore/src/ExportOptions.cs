@@ -24,6 +24,7 @@ namespace LorraLin.Interface.Core
         MacroPreview = 0x00000080,
         ReportItem = 0x00000100,
         IgnoreValidation = 0x00000200,
-        SkipWidthValidation = 0x00000400
+        SkipWidthValidation = 0x00000400,
+        All = 0x000007FF
     }
 }

@@ -31,7 +31,7 @@ namespace LorraLin.Interface.Core
         /// <param name="text">Text to be pasted</param>
         /// <param name="checkPresetOrder">true to paste the data as preset orders if it starts with the preset order marker</param>
         /// <returns></returns>
-        public bool PasteDataIntoGrid(string text, bool checkPresetOrder)
+        public bool PasteDataIntoGrid(string text, bool checkPresetOrder = false)
         {
             // The preset-order path runs outside the try below, so its errors do not go through
             // the invalid-data message box, and the grid is not filled from this text.

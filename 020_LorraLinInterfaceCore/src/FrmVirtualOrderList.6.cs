@@ -1,4 +1,4 @@
-using Exchange = IxnoZa.Structures.Exchange;
+using Exchange = LorraLin.Fix.Exchange;
 using EFMsgs;
 using IxnoZa.Structures;
 using IxnoZa.Util;

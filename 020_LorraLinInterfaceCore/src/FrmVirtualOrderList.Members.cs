@@ -328,6 +328,16 @@ namespace LorraLin.Interface.Core
 			UpdateSentOrdersPresetLabel();
 		}
 
+		/// <summary>Shows the sent orders that went missing: lost by the order system or not found in the feed.</summary>
+		private void tsiSentOrderPresetMissingOrders_Click(object sender, EventArgs e)
+		{
+			_roStatusFilterGroup.CheckedItems = new[] { RealOrderStatus.OMSLOSTOFFER, RealOrderStatus.NotInFeeding };
+			tsiSentOrderPresetAllOrders.Checked = false;
+			tsiSentOrderPresetOpenOrders.Checked = false;
+			UpdateRealOrderStatusFilter();
+			UpdateSentOrdersPresetLabel();
+		}
+
 		/// <summary>Shows again the robot orders hidden on this tab.</summary>
 		private void tsiRestoreHiddenOnThisTab_Click(object sender, EventArgs e)
 		{

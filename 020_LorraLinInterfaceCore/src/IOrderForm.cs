@@ -105,4 +105,16 @@ namespace LorraLin.Interface.Core
         string GetCustomSideString();
         void CopyMultiEditExtraParamsFrom(IOrderForm frm);
     }
+
+    internal static class OrderFormAccounts
+    {
+        /// <summary>
+        /// The first client's account on the exchange, as the BI leg assignment asks for it: the
+        /// exchange fixes the country, so a hedge's own-country leg gets the same account.
+        /// </summary>
+        public static string GetAccount(this IOrderForm form, bool theSameCountry, Exchange exchange)
+        {
+            return form.GetAccount(0, exchange);
+        }
+    }
 }

@@ -277,7 +277,7 @@ namespace LorraLin.Interface.Core {
       }
     }
 
-    public void ConfigureSymbolCtrl(ComboBox cmbSymbol, ComboBox cmbSymbolType, bool defaultValidation) {
+    public void ConfigureSymbolCtrl(ComboBox cmbSymbol, ComboBox cmbSymbolType, bool defaultValidation = true) {
       ConfigureSymbolCtrl(cmbSymbol, cmbSymbolType, SymbolOptions.DefaultValidation);
     }
 

@@ -394,7 +394,7 @@ namespace LorraLin.Interface.Core
 
         /// <summary>
         /// Unlike the plain ComboBox overload, this adds no KeyDown handler and schedules no fill.
-        /// It listens to SelectedIndexChanged3.
+        /// It listens to SelectedIndexChanged.
         /// </summary>
         public void ConfigureClientAccountsCtrl(CmbClientAccount cmb, Label lbl, int clientIndex = 0)
         {
@@ -405,7 +405,7 @@ namespace LorraLin.Interface.Core
             cmb.Tag = clientData;
             cmb.Validating += cmbClientAccount_Validating;
             cmb.TextChanged += cmbClient_TextChanged;
-            cmb.SelectedIndexChanged3 += cmbClient_SelectedIndexChanged;
+            cmb.SelectedIndexChanged += cmbClient_SelectedIndexChanged;
 
             UpdateClientAccountStyle(cmb);
         }

@@ -106,6 +106,7 @@ namespace LorraLin.Interface.Core
 					client.Receiver.ForceProcessMessage(client, ref line, out senderTime);
 					_lastData = line;
 					_numLoadedItems++;
+					OnLineProcessed(line);
 					if (senderTime != DateTime.MinValue)
 						_logDelay.CheckDelay(senderTime);
 					ProgressUpdated?.Invoke(this, new LogLoaderProgressUpdatedArgs((double)_stream.Position / _stream.Length,
@@ -113,6 +114,11 @@ namespace LorraLin.Interface.Core
 				}
 			}
 			_stream = null;
+		}
+
+		/// <summary>Runs after each line was received by the robot client.</summary>
+		protected virtual void OnLineProcessed(string line)
+		{
 		}
 
 		private void OnSuspend(object sender, bool suspended)

@@ -24,6 +24,8 @@ namespace LorraLin.Interface.Core
 
 		private static readonly Dictionary<string, List<HopData>> s_bySender = new Dictionary<string, List<HopData>>();
 
+		internal static Dictionary<string, List<HopData>> BySender { get { return s_bySender; } }
+
 		/// <summary>
 		/// Records the hops of a message that arrived at receiveTime (local time); returns them
 		/// with their times. Hop times carry the time of day only.
@@ -83,6 +85,16 @@ namespace LorraLin.Interface.Core
 				}
 			}
 			return table;
+		}
+	}
+
+	/// <summary>The latency kept for the diagnostics menu; closed when the program ends, it drops what was kept.</summary>
+	internal static class LatencyStatistics
+	{
+		public static void Close()
+		{
+			lock (SendingTimeManager.BySender)
+				SendingTimeManager.BySender.Clear();
 		}
 	}
 }

@@ -257,7 +257,7 @@ namespace LorraLin.Interface.Core
                         case TableLayoutPanelCellBorderStyle.Single:
                             borderWidth = 1;
                             break;
-                        case TableLayoutPanelCellBorderStyle.Double:
+                        case TableLayoutPanelCellBorderStyle.InsetDouble:
                             // Double and None add no per-column border here.
                             break;
                         case TableLayoutPanelCellBorderStyle.None:

@@ -100,6 +100,13 @@ namespace LorraLin.Interface.Core {
 			item.EnabledItemsChanged += this.OnEnabledItemsChanged<T>;
 		}
 
+		/// <summary>Adds the filter class right after another one (last when that one is not there).</summary>
+		public void AddFilterClass<T>(IFilterClass<T> item, IFilterClass after) {
+			int index = _filterClasses.IndexOf(after);
+			_filterClasses.Insert(index < 0 ? _filterClasses.Count : index + 1, item);
+			item.EnabledItemsChanged += this.OnEnabledItemsChanged<T>;
+		}
+
 		public void RemoveFilterClass<T>(IFilterClass<T> item) {
 			_filterClasses.Remove(item);
 			item.EnabledItemsChanged -= this.OnEnabledItemsChanged<T>;

@@ -734,6 +734,32 @@ namespace LorraLin.Interface.Core
             return result;
         }
 
+        /// <summary>
+        /// The factory templates under one root: a category default for each strategy the ticket
+        /// offers. The named ids are kept; the other templates take 100 plus the strategy's number.
+        /// </summary>
+        private VoQuickOrderNode BuildFactoryQuickOrderPrefs()
+        {
+            var root = new VoQuickOrderNode(Properties.Resources.QuickOrder, null, UiStrategy.None);
+            root.Id = 0;
+            root.FromFactory = true;
+            root.AddChild(BuildQuickOrder(QuickOrderSimpleOrderId, UiStrategy.DirectOrder));
+            root.AddChild(BuildQuickOrder(QuickOrderTwapId, UiStrategy.Twap));
+            root.AddChild(BuildQuickOrder(QuickOrderIcebergId, UiStrategy.Iceberg));
+            root.AddChild(BuildQuickOrder(QuickOrderOnScheduleId, UiStrategy.OnSchedule));
+            root.AddChild(BuildDirectionalQuickOrder(100 + (int)UiStrategy.Vwap, UiStrategy.Vwap));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.StopLossStartGain, UiStrategy.StopLossStartGain));
+            root.AddChild(BuildQuickOrder(QuickOrderSwingTradeId, UiStrategy.SwingTrade));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.DirectOtd, UiStrategy.DirectOtd));
+            root.AddChild(BuildSpreadQuickOrder(QuickOrderLongShortId, UiStrategy.SpreadLongshort));
+            root.AddChild(BuildSpreadQuickOrder(QuickOrderSpreadPriceDifId, UiStrategy.SpreadDifference));
+            root.AddChild(BuildDi1SpreadQuickOrder(100 + (int)UiStrategy.SpreadRateDifference, UiStrategy.SpreadRateDifference));
+            root.AddChild(BuildSpreadMultilegQuickOrder(100 + (int)UiStrategy.SpreadMultiLeg, UiStrategy.SpreadMultiLeg));
+            root.AddChild(BuildExpDi1MultilegQuickOrder(100 + (int)UiStrategy.ExpDI1MultiLeg, UiStrategy.ExpDI1MultiLeg, 4));
+            root.AddChild(BuildCashAndCarryQuickOrder(100 + (int)UiStrategy.CashCarryIndex));
+            return root;
+        }
+
         private VoQuickOrderNode BuildQuickOrder(int id, UiStrategy strategy)
         {
             return BuildQuickOrder(id, Utils.GetStrategyName(strategy), strategy);

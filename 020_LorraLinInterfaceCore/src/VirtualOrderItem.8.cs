@@ -4,6 +4,7 @@ using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using Exchange = IxnoZa.Structures.Exchange;
+using OrdStatus = IxnoZa.Structures.VirtualOrderStatus;
 using LorraLin.Fix.Text;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Properties;

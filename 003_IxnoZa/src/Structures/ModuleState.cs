@@ -256,7 +256,6 @@ namespace IxnoZa.Structures {
 		TST = 5,
 		XBMF = BMF,
 		XBSP = Bovespa,
-		Spot = 6,
 	}
 
 	public enum ExecutionOption : short {

@@ -25,6 +25,10 @@ namespace LorraLin.Common.Config
 		/// </summary>
 		IConfig ChainedConfig { get; set; }
 
+		// The XML element of a path (020's windows keep their layouts in it)
+		System.Xml.XmlElement GetXmlElement(string path, bool printContent);
+		System.Xml.XmlElement GetOrCreateXmlElement(string path);
+
 		// Hierarchy
 		string KeyName { get; }
 		string Path { get; }

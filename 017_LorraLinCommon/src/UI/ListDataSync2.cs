@@ -55,6 +55,14 @@ namespace LorraLin.Common.UI
             DebugLock.SetLockOrder(SyncRoot, _cache);
         }
 
+        /// <summary>As above, with the callback that places each new row (FindPositionCallback).</summary>
+        public ListDataSync2(KeyRetriever<KeyType, DataType> keyRetriever, IList<DataType> list, Control syncControl, string name,
+            RetDeleg<int, object, IList<DataType>, DataType> findPositionCallback)
+            : this(keyRetriever, list, syncControl, name)
+        {
+            _findPositionCallback = findPositionCallback;
+        }
+
         public event Action<object, int, DataType, DataType> BeforeItemUpdate;
 
         public event Action<object, int, DataType, DataType> AfterItemUpdate;

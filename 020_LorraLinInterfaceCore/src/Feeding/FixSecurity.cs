@@ -55,6 +55,9 @@ namespace LorraLin.Interface.Core.Feeding
             get { return string.Format("{0} sym={1} type={2} exc={3}", _id, Symbol, SecurityType, Exchange); }
         }
 
+        /// <summary>The FIX security it reads.</summary>
+        public LorraLin.Fix.ISecurity Data { get { return _fix; } }
+
         public string SecurityID { get { return _fix.SecurityID; } }
         public string SecurityIDSource { get { return _fix.SecurityIDSourceString; } }
         public string SecurityIDSourceFixCode { get { return _fix.SecurityIDSourceString; } }

@@ -3270,7 +3270,7 @@ namespace LorraLin.Interface.Core.Orders
 					vo.PriceLimit2 = aggressivePrice;
 
 				var aggressiveProclaim = broker.FieldSet.GetBool(ProtocolFieldMap.AggressiveProclaim);
-				vo.AggressiveProclaim = aggressiveProclaim;
+				vo.AggressiveProclaim = aggressiveProclaim ?? false;
 			}
 		}
 

@@ -37,7 +37,7 @@ using Exchange = LorraLin.Fix.Exchange;
 namespace LorraLin.Interface.Core.Orders {
 	internal abstract class FrmOrderTypeList :Form {
 		protected OrderFilter _filter;
-		protected LorraLin.App.Fix.UI.DateFilterClass _dateFilter;
+		protected DateFilterClass _dateFilter;
 		CallbackFilterClass<long> _hiddenOrdersFilterClass;
 		protected StaticFilterClass<OrdType> _ordTypeFilterClass;
 
@@ -114,7 +114,7 @@ namespace LorraLin.Interface.Core.Orders {
 			ucFilter.RefreshButtonVisible = true;
 			ucFilter.EnabledItemsChanged += OnEnabledItemsChanged;
 
-			_dateFilter = new LorraLin.App.Fix.UI.DateFilterClass("Date", Resources.Date, _filter.Dates.SetValues);
+			_dateFilter = new DateFilterClass("Date", Resources.Date, _filter.Dates.SetValues);
 			_dateFilter.RemoveEnabled = false;
 
 			var painter = new BorderPainter(lblInfo) { Color = Color.LightGray };
@@ -126,7 +126,7 @@ namespace LorraLin.Interface.Core.Orders {
 
 		#region Properties
 
-		public LorraLin.App.Fix.UI.DateFilterClass DateFilter { get { return _dateFilter; } }
+		public DateFilterClass DateFilter { get { return _dateFilter; } }
 
 		public UcFilter UcFilter { get { return ucFilter; } set { ucFilter = value; } }
 

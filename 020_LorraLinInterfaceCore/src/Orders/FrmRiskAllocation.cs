@@ -141,7 +141,7 @@ namespace LorraLin.Interface.Core.Orders
         {
             cmbAccount.Exchange = LorraLin.Fix.Exchange.Brazil;
             OrderFormUtils.UpdateClientAccountStyle(cmbAccount, false);
-            cmbAccount.SelectedIndexChanged2 += cmbAccount_SelectedIndexChanged;
+            cmbAccount.SelectedIndexChanged += cmbAccount_SelectedIndexChanged;
             cmbAccount.ScheduleListRefresh();
             TradingClient defaultClient = Config.User.DefaultClient;
 

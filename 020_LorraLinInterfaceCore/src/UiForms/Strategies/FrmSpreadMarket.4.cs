@@ -16,6 +16,9 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
 {
     internal partial class FrmSpreadMarket : FrmStrategyBase, IOrderForm
     {
+        // An older copy of the form's constructor, validation and order mapping, written against a settings API
+        // (AppSettingsManager, BaseParams, ...) that no part holds; nothing calls it. Never defined: see the README.
+#if APP_SETTINGS_PARAMS
         private FrmStrategyBase frmConfirmation;
         private AppStrSpreadMarket appStrSpreadMarket;
         private AppStrOptions dbStrategy;
@@ -275,6 +278,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
             this.spreadMarketOutput = output;
         }
         #endregion
+#endif
 
         #region Windows Form Designer generated code
 
