@@ -72,10 +72,11 @@ namespace LorraLin.Interface.Core
 		{
 			s_userConfigFile = UserConfigFile(traderId);
 			XmlConfig config = LoadOrCreate(s_userConfigFile);
+			// Set before Load: what Load calls (DirOrdDataManager.Load, ...) reads Config.User.
 			UserConfigSet user = new UserConfigSet();
-			user.Load(config);
 			s_user = user;
 			s_userTraderId = traderId;
+			user.Load(config);
 			LorraLin.Logging.Log.Info("User config for '{0}' loaded from '{1}'.", traderId, s_userConfigFile);
 		}
 

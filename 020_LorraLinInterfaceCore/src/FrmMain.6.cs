@@ -167,7 +167,12 @@ namespace LorraLin.Interface.Core
             License.ClientName = FrmBlank.DefaultClient.ToString();
             License.Validate();
             License.LoadSettings();
+            InitAfterLicense();
+        }
 
+        /// <summary>What the start does once the licence is accepted.</summary>
+        internal void InitAfterLicense()
+        {
             InitLog();
             CheckDependencies();
             if (_selfUpdate)
@@ -271,8 +276,17 @@ namespace LorraLin.Interface.Core
             if (_showLoginFrm)
             {
                 // The login dialog is owned by this window, so it is shown once the window is.
-                Shown += (s, e) => ShowLoginDialog();
+                WhenShown(ShowLoginDialog);
             }
+        }
+
+        /// <summary>
+        /// Runs the action once the window is up: posted from Load, so it runs after the window is
+        /// shown (Mono raises no Shown for this window).
+        /// </summary>
+        private void WhenShown(Action action)
+        {
+            Load += (s, e) => BeginInvoke(action);
         }
 
         /// <summary>
@@ -282,7 +296,7 @@ namespace LorraLin.Interface.Core
         {
             FrmOfflineSimulator sim = new FrmOfflineSimulator(_userContext);
             sim.UserLicenseSimulation = _userLicenseSimulation;
-            Shown += (s, e) =>
+            WhenShown(() =>
             {
                 sim.Show(this);
                 sim.SimulateLogin(_robotEchoMode || _robotSimulatedOrdersMode, _feedingSimulationMode, _omsSimulationMode, -1);
@@ -294,7 +308,7 @@ namespace LorraLin.Interface.Core
                 {
                     sim.InitLiveFeederSim();
                 }
-            };
+            });
         }
 
         /// <summary>
@@ -313,7 +327,7 @@ namespace LorraLin.Interface.Core
                 return false;
             }
 
-            Shown += (s, e) =>
+            WhenShown(() =>
             {
                 if (_logFileNameToLoad != null)
                     new LogLoader().LoadLogFile(_logFileNameToLoad, this, _userContext, true);
@@ -324,7 +338,7 @@ namespace LorraLin.Interface.Core
                 if (_mdDatLogFilenameToLoad != null)
                     Utils.LoadMdDatFile(_mdDatLogFilenameToLoad, this, _userContext);
                 Utils.EnterLogAnalysisMode(modes);
-            };
+            });
             return true;
         }
 

@@ -1,0 +1,158 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using LorraLin.Interface.Core;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>
+	/// The program as an edition starts it, behind the licence step (tests begin there), in a
+	/// folder laid out like out/EDITION (bin, cfg with the shipped config, log). One start a test
+	/// run: FrmMain and the configuration are the program's single instances.
+	/// </summary>
+	static class TheProgram
+	{
+		static FrmMain s_main;
+		static readonly object s_lock = new object();
+
+		public static string Root { get; private set; }
+
+		public static FrmMain Main
+		{
+			get
+			{
+				lock (s_lock)
+				{
+					if (s_main == null)
+						Start();
+					return s_main;
+				}
+			}
+		}
+
+		static void Start()
+		{
+			Root = Path.Combine(Path.GetTempPath(), "lorralin-tests-" + Process.GetCurrentProcess().Id);
+			string bin = Path.Combine(Root, "bin");
+			Directory.CreateDirectory(bin);
+			Directory.CreateDirectory(Path.Combine(Root, "cfg"));
+			Directory.CreateDirectory(Path.Combine(Root, "log"));
+			File.Copy(Path.Combine(RepoRoot, "019_LorraLinInterface/cfg/algotrading_interface.config"), Path.Combine(Root, "cfg/algotrading_interface.config"), true);
+			Directory.SetCurrentDirectory(bin);
+
+			var started = new ManualResetEventSlim();
+			Exception error = null;
+			var ui = new Thread(() =>
+			{
+				try
+				{
+					ProgramCommon.PreInit(true, false);
+					FrmBlank.DefaultClient = FrmBlank.Clients.LorraLin;
+					s_main = FrmMain.Instance;
+					ProgramCommon.InitializeCommonStrategies();
+					ProgramCommon.Initialize();
+					s_main.ProcessCommandLine(new[] { "-nologin" });
+					s_main.InitAfterLicense();
+					// The first idle moment of the message loop: the window is up (Mono raises no Shown here).
+					EventHandler idle = null;
+					idle = (s, e) => { Application.Idle -= idle; started.Set(); };
+					Application.Idle += idle;
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+					started.Set();
+					return;
+				}
+				Application.Run(s_main);
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.IsBackground = true;
+			ui.Start();
+			if (!started.Wait(60000))
+				throw new TimeoutException("The main window did not open");
+			if (error != null)
+				throw new Exception("The start failed", error);
+		}
+
+		/// <summary>Runs on the program's window thread.</summary>
+		public static T OnUi<T>(Func<T> f)
+		{
+			return (T)Main.Invoke(f);
+		}
+
+		public static void OnUi(Action a)
+		{
+			Main.Invoke(a);
+		}
+
+		public static string RepoRoot
+		{
+			get
+			{
+				var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+				while (!File.Exists(Path.Combine(dir.FullName, "LorraLin.sln")))
+					dir = dir.Parent;
+				return dir.FullName;
+			}
+		}
+
+		public static int FreePort()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+	}
+
+	/// <summary>The robot-server stand-in (stubs/RobotServer), started as a user starts it.</summary>
+	sealed class RobotServer : IDisposable
+	{
+		readonly Process _process;
+		public readonly int Port = TheProgram.FreePort();
+
+		public RobotServer(string login, string password, params string[] more)
+		{
+			string exe = Path.Combine(TheProgram.RepoRoot, "stubs/RobotServer/bin/Debug/net48/RobotServer.exe");
+			var info = new ProcessStartInfo("mono", $"\"{exe}\" {Port} {login} {password} {string.Join(" ", more)}")
+			{
+				UseShellExecute = false,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+			};
+			_process = Process.Start(info);
+			_process.OutputDataReceived += (s, e) => { };
+			_process.ErrorDataReceived += (s, e) => { };
+			_process.BeginOutputReadLine();
+			_process.BeginErrorReadLine();
+			for (int i = 0; i < 100; i++)
+			{
+				try
+				{
+					using (new TcpClient("127.0.0.1", Port))
+						return;
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(100);
+				}
+			}
+			throw new TimeoutException("The robot-server stand-in did not start");
+		}
+
+		public string Address => "127.0.0.1:" + Port;
+
+		public void Dispose()
+		{
+			if (!_process.HasExited)
+				_process.Kill();
+			_process.Dispose();
+		}
+	}
+}
