@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
+using LorraLin.ClientServer;
 using LorraLin.Interface.Core;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -79,6 +80,64 @@ namespace LorraLin.Tests.InterfaceCore
 				throw new Exception("The start failed", error);
 		}
 
+		static RobotServer s_server;
+
+		/// <summary>The stand-in the session logs in to (login "trader", password "secret1"), started once.</summary>
+		public static RobotServer Server
+		{
+			get
+			{
+				lock (s_lock)
+				{
+					if (s_server == null)
+						s_server = new RobotServer("trader", "secret1");
+					return s_server;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Logs the program in to the shared stand-in as a user does with the login dialog's data
+		/// (unless it is logged in already) and waits for the logon to be accepted.
+		/// </summary>
+		public static RobotClient LogIn()
+		{
+			var main = Main;
+			var client = ClientManager.RobotClient;
+			if (client.CurrentStatus == ConnectionStatus.Connected && client.LogonResp != null && client.LogonResp.Accepted
+				&& client.ServerAddress == Server.Address)
+				return client;
+			OnUi(() =>
+			{
+				if (client.CurrentStatus != ConnectionStatus.Disconnected)
+					client.Disconnect();
+				// As the login dialog does before it connects.
+				Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("trader");
+				Config.User.TraderId = "trader";
+				client.ServerAddress = Server.Address;
+				client.Login = "trader";
+				client.TextPassword = "secret1";
+				client.ConnectInWorkerThread();
+			});
+			for (int i = 0; i < 200 && !(client.CurrentStatus == ConnectionStatus.Connected && client.LogonResp != null); i++)
+				Thread.Sleep(100);
+			if (client.LogonResp == null || !client.LogonResp.Accepted)
+				throw new Exception("The logon to the stand-in failed");
+			return client;
+		}
+
+		/// <summary>Waits (up to 20 s) for the condition, checked on the window thread.</summary>
+		public static bool WaitFor(Func<bool> condition)
+		{
+			for (int i = 0; i < 200; i++)
+			{
+				if (OnUi(condition))
+					return true;
+				Thread.Sleep(100);
+			}
+			return false;
+		}
+
 		/// <summary>Runs on the program's window thread.</summary>
 		public static T OnUi<T>(Func<T> f)
 		{
@@ -103,7 +162,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		public static int FreePort()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
+			var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
@@ -135,7 +194,7 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				try
 				{
-					using (new TcpClient("127.0.0.1", Port))
+					using (new System.Net.Sockets.TcpClient("127.0.0.1", Port))
 						return;
 				}
 				catch (SocketException)
