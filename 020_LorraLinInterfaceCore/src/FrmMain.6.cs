@@ -10,6 +10,7 @@ using LorraLin.ClientServer.EFFix;
 using LorraLin.Common;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
+using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.LocalServer;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Robot.Orders;
@@ -210,6 +211,14 @@ namespace LorraLin.Interface.Core
             _userContext.Set<IServer>(_server);
             _userContext.Set(new NotifyProcessor(robotClient.EfFixClient.Receiver));
             _userContext.Set<UExchangeTimeConversion>(new ExchangeTimeConversion());
+
+            // Market data comes over the robot connection: EF/binary through its client, FIX lines
+            // through its FixReceiver. The robot order history is read from ../history.
+            FeedDataMngr.Init(robotClient.EfFixClient, _userContext);
+            FeedDataMngr.Init(robotClient.FixReceiver);
+            _userContext.Set(robotClient.FixReceiver);
+            _userContext.Set(FeedDataMngr.SubscriptionManager);
+            HistoryManager.Init(_userContext);
 
             robotClient.LogonResponse += OnRobotLogonResponse;
             robotClient.EfFixClient.Receiver.SystemStatus += OnSystemStatus;
