@@ -33,7 +33,8 @@ namespace LorraLin.Common.UI
 
         protected override void OnMouseMove(MouseEventArgs mea)
         {
-            if (SuppressHighlighting && Form.ActiveForm != FindForm())
+            // Mono without a window manager activates no form (ActiveForm stays null): nothing to suppress then.
+            if (SuppressHighlighting && Form.ActiveForm != null && Form.ActiveForm != FindForm())
                 return;
             base.OnMouseMove(mea);
         }
