@@ -82,6 +82,10 @@ namespace LorraLin.Interface.Core
 			receiver.Message += OnMessage;
 			receiver.RawMessage += OnRawMessage;
 			receiver.FixEFMsg += OnFixEFMsg;
+			// The EFFixClient's own logon handler (subscribed first) ends a refused session, and the
+			// login form reads LastLogonResp on that status change: it is kept before the typed
+			// handlers run.
+			receiver.RawEFFixMessage += (sender, line, msg) => { if (msg is EFSystemLogonResponseMsg) _lastLogonResp = (EFSystemLogonResponseMsg)msg; };
 			receiver.AddCustomDecoder("8=" + _fixFactory.BeginString, new FixLineDecoder(this));
 			DataManager.Subscribe(receiver);
 		}

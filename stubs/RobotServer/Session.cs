@@ -179,6 +179,15 @@ namespace RobotServer
 				case EFTwoFactorAuthRequestMsg.msgTypeCode:
 					OnTwoFactor(new EFTwoFactorAuthRequestMsg(msg));
 					return;
+				case EFNotifyMsg.msgTypeCode:
+					// A password reset comes from a user who can't log on.
+					var notice = new EFNotifyMsg(msg);
+					if (notice.NotifyCode == NotifyCodes.EMailPasswordReset)
+					{
+						OnPasswordReset(notice.Text);
+						return;
+					}
+					break;
 			}
 			if (!LoggedOn)
 			{
@@ -250,7 +259,11 @@ namespace RobotServer
 			else if (req.TraderLogin != acc.Login)
 				Reject(resp, SessionRejectReason.WrongLoginCase, "Use o login com maiusculas e minusculas corretas: " + acc.Login);
 			else if (!passwordOk)
+			{
 				Reject(resp, SessionRejectReason.WrongPassword, "Senha incorreta");
+				resp.PasswordResetAvailable = true;
+				resp.EMailRequiredOnPasswordReset = true;
+			}
 			else
 			{
 				_login = req.TraderLogin;
@@ -445,6 +458,26 @@ namespace RobotServer
 			}
 			Console.WriteLine("{0} password change: {1}", _peer, resp.Response);
 			Send(resp);
+		}
+
+		/// <summary>
+		/// The EMailPasswordReset notice ("login;e-mail;taxpayer id"): when the login and the e-mail of the
+		/// data file match, a new password is made and "e-mailed" (printed on the console).
+		/// </summary>
+		private void OnPasswordReset(string text)
+		{
+			Account acc = _server.Account;
+			string[] parts = (text ?? "").Split(';');
+			string email = parts.Length > 1 ? parts[1] : "";
+			if (parts[0] != acc.Login || !string.Equals(email, _server.Data.Email, StringComparison.OrdinalIgnoreCase))
+			{
+				Console.WriteLine("{0} password reset for '{1}' refused: login or e-mail differ", _peer, parts[0]);
+				Send(new EFErrorMsg(ErrorCodes.InvalidServerState, "Usuario ou e-mail nao conferem"));
+				return;
+			}
+			acc.Password = Guid.NewGuid().ToString("N").Substring(0, 10);
+			Console.WriteLine("{0} password reset for '{1}': new password '{2}' e-mailed to {3}", _peer, acc.Login, acc.Password, email);
+			Send(new EFNotifyMsg(NotifyCodes.EMailPasswordReset, "Nova senha enviada para " + email));
 		}
 
 		/// <summary>EF16: symbol info (EF14) of each symbol asked for; an error for those not in the data file.</summary>
