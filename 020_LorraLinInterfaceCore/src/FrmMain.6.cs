@@ -426,6 +426,16 @@ namespace LorraLin.Interface.Core
             {
                 frm = Frm2FAActivation.Instance(_userContext, msg);
             }
+            // A code accepted (the form marks the logon response terminated) completes the logon:
+            // the login dialog, which stayed open for it, closes.
+            frm.FormClosed += (s, e) =>
+            {
+                if (msg.TwoFactorTerminated && _lastFrmlogin != null && _lastFrmlogin.Created)
+                {
+                    _lastFrmlogin.IsTwoFactorAuthenticationComplete = true;
+                    _lastFrmlogin.Close();
+                }
+            };
             frm.StartPosition = FormStartPosition.CenterScreen;
             frm.Show(this);
             frm.Activate();
