@@ -295,7 +295,7 @@ namespace EFMsgs
                     case EFSymbolStatusMsg.openingTimeFieldCode:
                         // The opening time is parsed with the current culture, while the update
                         // time uses the invariant culture.
-                        statusInfo.OpeningTime = DateTime.Parse(splittedStatusInfo[++index]);
+                        statusInfo.OpeningTime = DateTime.Parse(splittedStatusInfo[++index], CultureInfo.InvariantCulture);
                         break;
                     case EFSymbolStatusMsg.updateDateTimeFieldCode:
                         statusInfo.UpdateDateTime = DateTime.Parse(splittedStatusInfo[++index], CultureInfo.InvariantCulture);

@@ -48,7 +48,12 @@ namespace LorraLin.Tests.EFMsgs
 			var status = new EFSymbolStatusMsg();
 			status.Statuses["PETR4"] = new SymbolStatusInfo { SymbolStatus = SISecurityStatus.Auction, QuotationGroupStatus = QuotationGroupStatusTypes.Preparatory,
 				OpeningTime = new DateTime(2024, 3, 28, 10, 0, 0), UpdateDateTime = new DateTime(2024, 3, 28, 9, 45, 0) };
-			var statusBack = EFText.RoundTrip(status.ToString(), m => new EFSymbolStatusMsg(m));
+			// Read under the program's culture (pt-BR): the times are invariant text.
+			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
+			EFSymbolStatusMsg statusBack;
+			try { statusBack = EFText.RoundTrip(status.ToString(), m => new EFSymbolStatusMsg(m)); }
+			finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
 			Assert.Equal(SISecurityStatus.Auction, statusBack.Statuses["PETR4"].SymbolStatus);
 
 			var last = new EFLastPriceUpdateMsg { StockSymbol = "PETR4", Price = 38.12f, Position = 12 };

@@ -17,26 +17,41 @@ namespace LorraLin.Tests.LorraLinLogging
 	[Collection("Log")]
 	public class LogTests : IDisposable
 	{
+		// The program that other test classes start in this process keeps its own listeners (a trace-level file log):
+		// each test sees only its own listener, and the others come back after it.
+		static readonly System.Reflection.FieldInfo s_listeners = typeof(Log).GetField("_listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		readonly object _otherListeners = s_listeners.GetValue(null);
 		readonly MemoryLog _listener = new MemoryLog();
 
 		public LogTests()
 		{
+			s_listeners.SetValue(null, new System.Collections.Generic.List<IListener>());
 			Log.QueueBypass = true;
 			Log.AddListener(_listener);
 			_listener.LogLevel = Log.Level.Info;
+			Log.UpdateMaxLogLevel();
 		}
 
 		public void Dispose()
 		{
-			Log.RemoveListener(_listener);
+			s_listeners.SetValue(null, _otherListeners);
 			Log.UpdateMaxLogLevel();
 			Log.QueueBypass = true;
 		}
 
+		// Sessions and the program that other test classes started may still log from their threads: only the lines
+		// the tests write count.
+		static readonly System.Text.RegularExpressions.Regex s_ours = new System.Text.RegularExpressions.Regex(
+			"^(falha 1|info|trace( 2)?|n[0-9]+|repetido [0-9]|com categoria|confirme|via adaptador|debug|Null or empty message)");
+
+		ILogEntry[] Entries()
+		{
+			return _listener.LogItems.Where(e => s_ours.IsMatch(e.Message)).ToArray();
+		}
+
 		string[] Messages()
 		{
-			// Sessions that other test classes opened may still log from their threads: leave their lines out.
-			return _listener.LogItems.Select(e => e.Message).Where(m => !m.StartsWith("Received ") && !m.StartsWith("Sent ")).ToArray();
+			return Entries().Select(e => e.Message).ToArray();
 		}
 
 		[Fact]
@@ -50,7 +65,7 @@ namespace LorraLin.Tests.LorraLinLogging
 			Log.Trace("trace");
 
 			Assert.Equal(new[] { "falha 1", "info" }, Messages());
-			Assert.Equal(Log.Level.Error, _listener.LogItems.First().Level);
+			Assert.Equal(Log.Level.Error, Entries().First().Level);
 
 			// a more detailed listener raises the level for everyone; each listener still filters itself
 			var detailed = new MemoryLog();
@@ -60,7 +75,7 @@ namespace LorraLin.Tests.LorraLinLogging
 			{
 				Log.Trace("trace 2");
 				Assert.True(Log.HasTrace);
-				Assert.Equal(new[] { "trace 2" }, detailed.LogItems.Select(e => e.Message).ToArray());
+				Assert.Equal(new[] { "trace 2" }, detailed.LogItems.Select(e => e.Message).Where(m => s_ours.IsMatch(m)).ToArray());
 				Assert.DoesNotContain("trace 2", Messages());
 			}
 			finally
@@ -91,7 +106,7 @@ namespace LorraLin.Tests.LorraLinLogging
 			thread.Start();
 			thread.Join();
 
-			ILogEntry entry = _listener.LogItems.Single();
+			ILogEntry entry = Entries().Single();
 			Assert.Same(category, entry.LogCategory);
 			Assert.Equal("T1", entry.MessagePrefix);
 			Assert.True(category.Active);
@@ -121,7 +136,7 @@ namespace LorraLin.Tests.LorraLinLogging
 		{
 			Log.FeedbackChannel.ForceLogMessage(Log.Level.Warning, "confirme", LogOptions.RequestConfirmation);
 
-			var entry = Assert.IsType<FeedbackLogEntry>(_listener.LogItems.Single());
+			var entry = Assert.IsType<FeedbackLogEntry>(Entries().Single());
 			Assert.Equal(LogOptions.RequestConfirmation, entry.Options);
 			Assert.Equal("confirme", entry.Message);
 		}
