@@ -91,6 +91,21 @@ namespace LorraLin.Interface.Core
 		{
 			_context = context;
 			InitializeComponent();
+			// The collapse panel's items, in the order ufCollapsablePanelContent names them.
+			collapsePanel.AddItem(new welterix.Common.UI.Controls.CollapsePanelItem(pnlFilter, Properties.Resources.Filter, false));
+			collapsePanel.AddItem(new welterix.Common.UI.Controls.CollapsePanelItem(pnlVo, Properties.Resources.RobotOrders, false));
+			collapsePanel.AddItem(new welterix.Common.UI.Controls.CollapsePanelItem(pnlRo, flpSentOrderOptions, Properties.Resources.OrdersSentToExchange, false));
+			// The bottom bar's column styles, read by index (its layout resource is not in the tree).
+			foreach (float width in new float[] { 116, 0, 0, 120, 0, 0 })
+				tlpBottonButtons.ColumnStyles.Add(width > 0 ? new ColumnStyle(SizeType.Absolute, width) : new ColumnStyle(SizeType.AutoSize));
+			_btnCancelResize = new BtnResize(btnCancel);
+			_btnReplaceResize = new BtnResize(btnReplaceVo);
+			_btnSelectAllResize = new BtnResize(btnSelectAll);
+			_btnHideResize = new BtnResize(btnHide);
+			_btnPauseResumeResize = new BtnResize(btnPauseResume);
+			_btnSelectGroupResize = new BtnResize(btnSelectGroup);
+			collapsePanel.BeforeCollapseChanged += OnCollapsePanel_BeforeCollapseChanged;
+			collapsePanel.CollapseChanged += OnCollapsePanel_CollapseChanged;
 
 			_showRealOrdersMode = Config.User != null ? Config.User.ShowRealOrdersMode : ShowRoModes.OnlyForSelectedVirtualOrders;
 			_voFilter = new VirtualOrderFilter();

@@ -203,6 +203,7 @@ namespace LorraLin.Interface.Core
 			set
 			{
 				_context = value;
+				_context.Set(_fixReceiver); // the FIX side of the session, as the robot order list reads it
 				DataManager.VirtualOrderMapper.Context = value;
 			}
 		}
