@@ -223,7 +223,7 @@ namespace LorraLin.Interface.Core
 		private void cmbPriceType_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			UpdatePriceVisibility();
-			_simulateImportSignal.Signal();
+			_simulateImportSignal?.Signal(); // none yet while the constructor fills the lists
 		}
 
 		private void txtPrice_TextChanged(object sender, EventArgs e)

@@ -35,6 +35,9 @@ namespace LorraLin.Interface.Core
         {
             InitializeComponent();
             _context = context;
+            // The option rows' styles, read by index (Mono applies no layout settings from the form's resources).
+            for (int row = 0; row < 8; row++)
+                tlpOptions.RowStyles.Add(new RowStyle(SizeType.Absolute, 25));
 
             // Must stay false before DataSource is set. Otherwise the grid would add a column for
             // every DataColumn below, next to the designer columns that carry the tags.
