@@ -294,6 +294,10 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private void StartOfflineSimulator()
         {
+            // The simulated logon is user "offline" (SimulateLogin); the simulator's state lives in
+            // its user config, loaded here as the login dialog loads the user's.
+            Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("offline");
+            Config.User.TraderId = "offline";
             FrmOfflineSimulator sim = new FrmOfflineSimulator(_userContext);
             sim.UserLicenseSimulation = _userLicenseSimulation;
             WhenShown(() =>
@@ -302,6 +306,7 @@ namespace LorraLin.Interface.Core
                 sim.SimulateLogin(_robotEchoMode || _robotSimulatedOrdersMode, _feedingSimulationMode, _omsSimulationMode, -1);
                 if (_omsSimulationMode)
                 {
+                    sim.PreInitOmsSim();
                     sim.InitOmsSim();
                 }
                 if (_feedingSimulationMode)
