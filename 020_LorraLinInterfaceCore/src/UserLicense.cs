@@ -306,7 +306,8 @@ namespace LorraLin.Interface.Core {
 		private LicensePackage GetRequiredPackageForNewOrders(IList<VirtualOrder> vos, List<VirtualOrderItem> orders, out int maxPassedIndex, out string packUpgradeReason) {
 			packUpgradeReason = null;
 			maxPassedIndex = -1;
-			LicensePackage currentPackage = _activePackage;
+			// Through the property: after ResetPackages the packages are read again first.
+			LicensePackage currentPackage = ActivePackage;
 			for (int i = 0; i < vos.Count; i++) {
 				VirtualOrder orderToVerify = vos[i];
 

@@ -1,0 +1,58 @@
+using System.IO;
+using System.Xml;
+using LorraLin.Common.Config;
+using LorraLin.Interface.Core;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	public class CoreConfigTests
+	{
+		[Fact]
+		public void Application_config_reads_the_shipped_file_and_keeps_a_saved_change()
+		{
+			TheProgram.Main.ToString();
+			string file = Path.Combine(TheProgram.Root, "cfg/algotrading_interface.config");
+			TheProgram.OnUi(() =>
+			{
+				// The shipped file turns the update check off (its default is on).
+				Assert.False(Config.Application.UpdateAutoCheckEnabled);
+				Config.Application.SaveConfigFileOnOpen = true;
+				Config.SaveApplicationConfig(false);
+			});
+			try
+			{
+				var doc = new XmlDocument();
+				doc.Load(file);
+				var reloaded = new ApplicationConfigSet();
+				reloaded.Load(new XmlConfig(doc));
+				Assert.True(reloaded.SaveConfigFileOnOpen);
+				Assert.False(reloaded.UpdateAutoCheckEnabled);
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					Config.Application.SaveConfigFileOnOpen = false;
+					Config.SaveApplicationConfig(false);
+				});
+			}
+		}
+
+		[Fact]
+		public void User_config_keeps_a_saved_change_after_reload()
+		{
+			TheProgram.OnUi(() =>
+			{
+				Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("trader");
+				Config.User.ShowServerStatusChanges = false;
+				Config.SaveUserConfig();
+				Config.LoadOrCreateUserConfig("trader");
+				bool reloaded = Config.User.ShowServerStatusChanges;
+				Config.User.ShowServerStatusChanges = true;
+				Config.SaveUserConfig();
+				Assert.False(reloaded);
+			});
+		}
+	}
+}
