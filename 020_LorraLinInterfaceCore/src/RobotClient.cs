@@ -202,6 +202,12 @@ namespace LorraLin.Interface.Core
 			get { return _context; }
 			set
 			{
+				// The session's exchange-order broker: FIX over this connection; its execution
+				// reports fill the order lists (DirOrdDataManager).
+				var broker = new Orders.InterfaceBroker(new FixSenderAdapter(_efFixClient), _fixReceiver, _fixFactory, value);
+				value.Set(broker);
+				value.Set<LorraLin.Broker.IBroker>(broker);
+				Orders.DirOrdDataManager.Init(value);
 				_context = value;
 				DataManager.VirtualOrderMapper.Context = value;
 			}
