@@ -38,9 +38,13 @@ namespace LorraLin.Tests.LorraLinLogging
 				Log.Write(hidden, Log.Level.Error, "categoria desligada");
 				Pump(500);
 
+				// The program that other test classes start in this process may log too: only these lines count.
+				var shown = view.LogEntries.Select(e => e.Message).ToArray();
 				Assert.True(view.Visible);
-				Assert.Equal(new[] { "erro visível" }, view.LogEntries.Select(e => e.Message).ToArray());
-				Assert.Equal(1, view.DataGridView.RowCount);
+				Assert.Contains("erro visível", shown);
+				Assert.DoesNotContain("trace oculto", shown);
+				Assert.DoesNotContain("categoria desligada", shown);
+				Assert.Equal(shown.Length, view.DataGridView.RowCount);
 			}
 			finally
 			{
