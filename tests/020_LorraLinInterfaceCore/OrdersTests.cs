@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using EFMsgs;
+using IxnoZa.Structures;
+using LorraLin.ClientServer;
+using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Orders;
+using LorraLin.Interface.Core.Robot.Orders;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>Robot orders, imports and positions through the logged-in program and the stand-in.</summary>
+	public class OrdersTests
+	{
+		static VirtualOrder NewRobotOrder(string symbol, long qty)
+		{
+			var vo = new VirtualOrder();
+			vo.TraderID = "trader";
+			vo.Symbols.Add(symbol);
+			vo.OrderQtys.Add(qty);
+			vo.OrderSides.Add(OrderSide.Buy);
+			vo.Status = VirtualOrderStatus.OnHold;
+			return vo;
+		}
+
+		static List<VirtualOrderItem> ItemsOf(string symbol, long qty)
+		{
+			return DataManager.VirtualOrderMapper.BaseData.Data
+				.Where(i => i.Symbol == symbol && i.VirtualOrder != null && i.VirtualOrder.OrderQtys.FirstOrDefault() == qty).ToList();
+		}
+
+		[Fact]
+		public void Robot_order_sent_through_the_session_is_acknowledged_and_follows_start_pause_cancel()
+		{
+			var client = TheProgram.LogIn();
+			IServer server = client.Context.Get<IServer>();
+			var control = client.Context.Get<RobotAlgoControl>();
+			TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(NewRobotOrder("VALE3", 700))));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).Any(i => i.StatusValue == VirtualOrderStatus.OnHold)));
+
+			TheProgram.OnUi(() => control.Resume(ItemsOf("VALE3", 700)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Open)));
+			TheProgram.OnUi(() => control.Suspend(ItemsOf("VALE3", 700)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Suspended)));
+			TheProgram.OnUi(() => control.Cancel(ItemsOf("VALE3", 700)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Cancelled)));
+		}
+
+		[Fact]
+		public void Robot_order_with_an_unknown_symbol_is_rejected_by_the_stand_in()
+		{
+			var client = TheProgram.LogIn();
+			IServer server = client.Context.Get<IServer>();
+			TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(NewRobotOrder("XXXX9", 300))));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("XXXX9", 300).Any(i => i.StatusValue == VirtualOrderStatus.Rejected)));
+		}
+
+		[Fact]
+		public void Mapper_turns_a_robot_order_message_and_its_report_into_a_list_row()
+		{
+			TheProgram.LogIn();
+			var vo = NewRobotOrder("PETR4", 1300);
+			vo.VirtualOrderID = 880001;
+			string line = new EFVirtualOrderMsg(vo).ToString();
+			var ve = new VirtualExecReport { VirtualOrderID = 880001, Symbol = "PETR4", SymbolIndex = 0, OrderQty = 1300, OrderSide = OrderSide.Buy, Status = VirtualOrderStatus.Open };
+			string report = new EFVirtualExecReportMsg(ve).ToString();
+			TheProgram.OnUi(() =>
+			{
+				DataManager.VirtualOrderMapper.OnVirtualOrder(null, new EFVirtualOrderMsg(EFMsg.Parse(ref line)));
+				DataManager.VirtualOrderMapper.OnVirtualExecReport(null, new EFVirtualExecReportMsg(EFMsg.Parse(ref report)));
+			});
+			var item = ItemsOf("PETR4", 1300).Single();
+			Assert.Equal(880001, item.VirtualOrderIdValue);
+			Assert.Equal(OrderSide.Buy, item.VirtualOrder.OrderSides[0]);
+			Assert.Equal(VirtualOrderStatus.Open, item.StatusValue);
+		}
+
+		[Fact]
+		public void Position_sums_fills_by_side_with_the_total_and_ignores_a_shrinking_fill()
+		{
+			TheProgram.LogIn();
+			var position = new Position();
+			TheProgram.OnUi(() =>
+			{
+				position.UpdatePositionAndTotal("PETR4", LorraLin.Fix.Exchange.Bovespa, "1", LorraLin.Fix.Side.BUY, 100, 27.20, 0, 0);
+				position.UpdatePositionAndTotal("PETR4", LorraLin.Fix.Exchange.Bovespa, "1", LorraLin.Fix.Side.BUY, 300, 27.22, 100, 27.20);
+				position.UpdatePositionAndTotal("PETR4", LorraLin.Fix.Exchange.Bovespa, "2", LorraLin.Fix.Side.SELL, 200, 27.30, 0, 0);
+				position.UpdatePositionAndTotal("PETR4", LorraLin.Fix.Exchange.Bovespa, "2", LorraLin.Fix.Side.SELL, 100, 27.30, 200, 27.30);
+			});
+			InstrumentPosition petr = position.GetInstrumentPosition("PETR4", LorraLin.Fix.Exchange.Bovespa);
+			Assert.Equal(300, petr.BuyQty);
+			Assert.Equal(200, petr.SellQty);
+			Assert.Equal(100, petr.NetQty);
+			Assert.Equal(300 * 27.22, petr.BuyCashQty, 6);
+			Assert.Equal(100, position.TotalPosition.NetQty);
+		}
+
+		[Fact]
+		public void Import_pastes_a_basket_as_rows_and_reports_a_bad_quantity()
+		{
+			var client = TheProgram.LogIn();
+			FrmImport frm = TheProgram.OnUi(() => new FrmImport(client.Context));
+			var columns = (System.Collections.IList)typeof(FrmImport).GetMethod("GetExpectedOnPasteColumns", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, null);
+			string Line(string symbol, string qty) => string.Join("\t", columns.Cast<object>().Select(c =>
+			{
+				string name = c.ToString();
+				return name.StartsWith("Symbol") ? symbol : name.StartsWith("Side") ? "C" : name.StartsWith("OrderQty") ? qty : "";
+			}));
+			string errors = null;
+			var watcher = new System.Threading.Thread(() => errors = CloseMessageBoxes());
+			watcher.Start();
+			TheProgram.Main.BeginInvoke(new Action(() => frm.PasteDataIntoGrid(Line("PETR4", "100") + "\r\n" + Line("VALE3", "1x0"))));
+			watcher.Join();
+			// The row with the bad cell is listed too (its quantity left empty), after the message.
+			Assert.True(TheProgram.WaitFor(() => frm.ImportedValues.Rows.Count == 2));
+			Assert.Equal(100.0, TheProgram.OnUi(() => Convert.ToDouble(frm.ImportedValues.Rows[0]["OrderQty0"])));
+			Assert.Contains("1x0", errors);
+			TheProgram.OnUi(() => frm.Dispose());
+		}
+
+		/// <summary>Closes the program's message boxes (up to 2 s apart, after a first one) and returns their texts.</summary>
+		static string CloseMessageBoxes()
+		{
+			string texts = null;
+			for (int i = 0, idle = 0; i < 200 && (texts == null || idle < 20); i++, idle++)
+			{
+				System.Threading.Thread.Sleep(100);
+				string text = TheProgram.OnUi(() =>
+				{
+					var box = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (box == null) return null;
+					var field = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+					string t = (string)field.GetValue(box);
+					box.Close();
+					return t;
+				});
+				if (text != null)
+				{
+					texts += text + Environment.NewLine;
+					idle = 0;
+				}
+			}
+			return texts;
+		}
+	}
+}
