@@ -402,10 +402,16 @@ namespace LorraLin.App.Fix
 				{
 					sesFixClient = client as FixClient;
 					session.UserData = client;					
+					// Its log (and the sequence numbers it holds) is the session's from the logon on.
+					sesFixClient.Session = session;
+					CheckAssignLogFile(sesFixClient);
 				}
 
 				client = sesFixClient;
 															
+				// An incoming client that became the session's own is already started on its transport.
+				if (client != tcpClient)
+				{
 				client.TransportClient = tcpClient.TransportClient;
 				client.AutoReconnectDelay = tcpClient.AutoReconnectDelay;
 				client.SetStatus(ConnectionStatus.Connecting);
@@ -414,6 +420,7 @@ namespace LorraLin.App.Fix
 				// The transport is cleared from the temporary client only after the session client
 				// has started on it.
 				tcpClient.TransportClient = null;
+				}
 
 				// Handlers are removed before being added, so a client that logs on again never
 				// ends up subscribed twice.

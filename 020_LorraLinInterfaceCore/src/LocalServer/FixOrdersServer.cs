@@ -100,7 +100,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 				session.BeginString = "FIX.4.4";
 				session.SenderCompId = "LORRALIN";
 				session.TargetCompId = "CLIENT";
-				session.ConnectionType = ConnectionType.Initiator;
+				session.ConnectionType = ConnectionType.Acceptor; // this end accepts the clients (the server refuses logons on an initiator session)
 				server.Sessions.Add(session);
 
 				_server = server;
