@@ -122,6 +122,8 @@ namespace LorraLin.Interface.Core
 			if (_tcpClient.TcpReceiver == null)
 				_tcpClient.TcpReceiver = NewTcpReceiver();
 			_efFixClient.HeartbeatSendInterval = Config.Application.HeartbeatSendIntervalConnectedToIs * 1000d;
+			// The received lines go to the log (for its later analysis) as the config says.
+			_writeRecvMsgsToLog = Config.Application.WriteRecvMsgsToLog;
 			_efFixClient.Start();
 		}
 

@@ -230,6 +230,9 @@ namespace LorraLin.Interface.Core
         }
         public static void EnterLogAnalysisMode(LogAnalysisModes modes)
         {
+            // The analysis runs under the offline user, whose config the run and FIX order
+            // loaders load first; the others (interface log, market data) come here without one.
+            Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("offline");
             LorraLin.Interface.Core.Config.Application.LogAnalysisMode = true;
             FrmMain.Instance.EnterLogFileAnalysisMode();
 
