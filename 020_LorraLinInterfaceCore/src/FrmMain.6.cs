@@ -10,6 +10,7 @@ using LorraLin.ClientServer.EFFix;
 using LorraLin.Common;
 using LorraLin.Common.UI;
 using LorraLin.Common.Utils;
+using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.LocalServer;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Robot.Orders;
@@ -211,6 +212,14 @@ namespace LorraLin.Interface.Core
             _userContext.Set(new NotifyProcessor(robotClient.EfFixClient.Receiver));
             _userContext.Set<UExchangeTimeConversion>(new ExchangeTimeConversion());
 
+            // Market data comes over the robot connection: EF/binary through its client, FIX lines
+            // through its FixReceiver. The robot order history is read from ../history.
+            FeedDataMngr.Init(robotClient.EfFixClient, _userContext);
+            FeedDataMngr.Init(robotClient.FixReceiver);
+            _userContext.Set(robotClient.FixReceiver);
+            _userContext.Set(FeedDataMngr.SubscriptionManager);
+            HistoryManager.Init(_userContext);
+
             robotClient.LogonResponse += OnRobotLogonResponse;
             robotClient.EfFixClient.Receiver.SystemStatus += OnSystemStatus;
             robotClient.Connected += OnAllClientsConnected;
@@ -294,6 +303,10 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private void StartOfflineSimulator()
         {
+            // The simulated logon is user "offline" (SimulateLogin); the simulator's state lives in
+            // its user config, loaded here as the login dialog loads the user's.
+            Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("offline");
+            Config.User.TraderId = "offline";
             FrmOfflineSimulator sim = new FrmOfflineSimulator(_userContext);
             sim.UserLicenseSimulation = _userLicenseSimulation;
             WhenShown(() =>
@@ -302,6 +315,7 @@ namespace LorraLin.Interface.Core
                 sim.SimulateLogin(_robotEchoMode || _robotSimulatedOrdersMode, _feedingSimulationMode, _omsSimulationMode, -1);
                 if (_omsSimulationMode)
                 {
+                    sim.PreInitOmsSim();
                     sim.InitOmsSim();
                 }
                 if (_feedingSimulationMode)

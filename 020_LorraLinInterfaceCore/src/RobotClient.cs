@@ -211,6 +211,7 @@ namespace LorraLin.Interface.Core
 				value.Set<LorraLin.Broker.IBroker>(broker);
 				Orders.DirOrdDataManager.Init(value);
 				_context = value;
+				_context.Set(_fixReceiver); // the FIX side of the session, as the robot order list reads it
 				DataManager.VirtualOrderMapper.Context = value;
 			}
 		}
