@@ -1349,8 +1349,9 @@ namespace LorraLin.Interface.Core
         /// </summary>
         void EnterLogAnalysisMode (LogAnalysisModes mode)
         {
-            Utils.EnterLogAnalysisMode(mode);
+            // Marked first: entering the mode already closes this form (FrmMain.EnterLogFileAnalysisMode).
             _anyConnected = true;
+            Utils.EnterLogAnalysisMode(mode);
             Close();
         }
 
