@@ -91,6 +91,8 @@ namespace LorraLin.Interface.Core
 		{
 			if (s_user == null || s_user.InternalConfig == null)
 				return;
+			// What the user config holds outside its file (broker colours, hidden orders, ...) goes in first.
+			s_user.Save();
 			Save((XmlConfig)s_user.InternalConfig, s_userConfigFile, s_application.GiveFullFileSystemPermissionOnSave);
 			LorraLin.Logging.Log.Info("User config saved to '{0}'.", s_userConfigFile);
 		}

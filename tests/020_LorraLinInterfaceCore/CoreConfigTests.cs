@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Xml;
 using LorraLin.Common.Config;
@@ -39,19 +40,20 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>A book broker's colour lives in the user config's memory until it is saved.</summary>
 		[Fact]
 		public void User_config_keeps_a_saved_change_after_reload()
 		{
 			TheProgram.OnUi(() =>
 			{
 				Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("trader");
-				Config.User.ShowServerStatusChanges = false;
+				Config.User.SetBookBrokerColor("72", Color.Red);
 				Config.SaveUserConfig();
 				Config.LoadOrCreateUserConfig("trader");
-				bool reloaded = Config.User.ShowServerStatusChanges;
-				Config.User.ShowServerStatusChanges = true;
+				Color reloaded = Config.User.GetBookBrokerColor("72", Color.Empty);
+				Config.User.SetBookBrokerColor("72", Color.Empty);
 				Config.SaveUserConfig();
-				Assert.False(reloaded);
+				Assert.Equal(Color.Red.ToArgb(), reloaded.ToArgb());
 			});
 		}
 	}
