@@ -126,6 +126,8 @@ namespace LorraLin.Interface.Core
 			if (_tcpClient.TcpReceiver == null)
 				_tcpClient.TcpReceiver = NewTcpReceiver();
 			_efFixClient.HeartbeatSendInterval = Config.Application.HeartbeatSendIntervalConnectedToIs * 1000d;
+			// The received lines go to the log (for its later analysis) as the config says.
+			_writeRecvMsgsToLog = Config.Application.WriteRecvMsgsToLog;
 			_efFixClient.Start();
 		}
 
@@ -206,7 +208,14 @@ namespace LorraLin.Interface.Core
 			get { return _context; }
 			set
 			{
+				// The session's exchange-order broker: FIX over this connection; its execution
+				// reports fill the order lists (DirOrdDataManager).
+				var broker = new Orders.InterfaceBroker(new FixSenderAdapter(_efFixClient), _fixReceiver, _fixFactory, value);
+				value.Set(broker);
+				value.Set<LorraLin.Broker.IBroker>(broker);
+				Orders.DirOrdDataManager.Init(value);
 				_context = value;
+				_context.Set(_fixReceiver); // the FIX side of the session, as the robot order list reads it
 				DataManager.VirtualOrderMapper.Context = value;
 			}
 		}
