@@ -130,6 +130,10 @@ namespace LorraLin.Interface.Core
                 {
                     Thread.Sleep(waitMiliseconds);
 
+                    // A closed window stops the run too (BeginInvoke on it would end the program
+                    // from this thread).
+                    if (!this.IsHandleCreated)
+                        return;
                     if (!this._collecting)
                     {
                         this.BeginInvoke(new Action<string, bool>(SetInfo), 
