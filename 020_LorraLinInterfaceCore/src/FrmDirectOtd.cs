@@ -176,8 +176,8 @@ namespace LorraLin.Interface.Core
 				vo = new VirtualOrder();
 				switch (Strategy)
 				{
-					case UiStrategy.DirectOtd: vo.TargetStrategy = StrategyAlgorithm.Otd; break;
-					case UiStrategy.DirectOtd2: vo.TargetStrategy = StrategyAlgorithm.Otd2; break;
+					case UiStrategy.DirectOtd: vo.TargetStrategy = StrategyAlgorithm.OTD; break;
+					case UiStrategy.DirectOtd2: vo.TargetStrategy = StrategyAlgorithm.OTD2; break;
 					case UiStrategy.DirectOrderCross: vo.TargetStrategy = StrategyAlgorithm.OrderCross; break;
 					// Only these three strategies map to an algorithm; any other strategy throws
 					// here.

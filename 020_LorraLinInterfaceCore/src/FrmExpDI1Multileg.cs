@@ -455,7 +455,7 @@ namespace LorraLin.Interface.Core
             bool exportWorkDays = ucSymbolList.WorkDaysVisible;
 
             vo.OrderSide = ParentFrmOrder.OrderSide;
-            vo.TargetStrategy = StrategyAlgorithm.Exp_DI1_Multileg;
+            vo.TargetStrategy = StrategyAlgorithm.ExpDI1MultiLeg;
             if (ucSymbolList.Enabled)
             {
                 for (int i = 0; i < ucSymbolList.NumEffectiveLegs; ++i)

@@ -328,7 +328,7 @@ internal class FrmPortfolioUpdate : FrmStrategyBase, IOrderForm {
    public VirtualOrder BuildVirtualOrder(ExportOptions options)
    {
       VirtualOrder vo = new VirtualOrder();
-      vo.TargetStrategy = StrategyAlgorithm.Spread;
+      vo.TargetStrategy = StrategyAlgorithm.SpreadMaker;
       vo.SpreadMethod = SpreadMethod.PortfolioUpdate;
 
       // A disabled list means several orders are edited at once (see EnableControl), so no per-leg

@@ -290,7 +290,7 @@ namespace LorraLin.Interface.Core
 			{
 				StrategyAlgorithm strategyAlgorithm = virtualOrder.TargetStrategy;
 				// Twap and DMA strategy orders don't accept a quantity change on replace.
-				if ((strategyAlgorithm == StrategyAlgorithm.Twap) ||
+				if ((strategyAlgorithm == StrategyAlgorithm.TWAP) ||
 				    (strategyAlgorithm == StrategyAlgorithm.DMA))
 				{
 					this.nudOrderQty.Enabled = false;

@@ -335,8 +335,8 @@ namespace LorraLin.Interface.Core
 		{
 			switch (strat)
 			{
-				case StrategyAlgorithm.Vwap:
-				case StrategyAlgorithm.Vwap2:
+				case StrategyAlgorithm.VWAP:
+				case StrategyAlgorithm.VWAP2:
 				case StrategyAlgorithm.VwapDynamic:
 					return true;
 				default: return false;
@@ -347,7 +347,7 @@ namespace LorraLin.Interface.Core
 		{
 			switch (strat)
 			{
-				case StrategyAlgorithm.Twap:
+				case StrategyAlgorithm.TWAP:
 				case StrategyAlgorithm.TwapX:
 					return true;
 				default: return false;
@@ -362,11 +362,11 @@ namespace LorraLin.Interface.Core
 		{
 			switch (strat)
 			{
-				case StrategyAlgorithm.Twap:
+				case StrategyAlgorithm.TWAP:
 				case StrategyAlgorithm.TwapX:
 
-				case StrategyAlgorithm.TwapMultileg:
-				case StrategyAlgorithm.TwapMultilegCross:
+				case StrategyAlgorithm.TWAPMultileg:
+				case StrategyAlgorithm.TWAPMultilegCross:
 					return true;
 				default: return false;
 			}

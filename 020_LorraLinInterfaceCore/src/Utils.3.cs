@@ -604,10 +604,10 @@ namespace LorraLin.Interface.Core {
 				case IxnoZa.Structures.StrategyAlgorithm.None: return UiStrategy.None;
 
 
-				case IxnoZa.Structures.StrategyAlgorithm.Vwap: return UiStrategy.Vwap;
-				case IxnoZa.Structures.StrategyAlgorithm.Twap: return UiStrategy.Twap;
-				case IxnoZa.Structures.StrategyAlgorithm.Vwap2: return UiStrategy.Vwap2;
-				case IxnoZa.Structures.StrategyAlgorithm.Twap2: return UiStrategy.Twap2;
+				case IxnoZa.Structures.StrategyAlgorithm.VWAP: return UiStrategy.Vwap;
+				case IxnoZa.Structures.StrategyAlgorithm.TWAP: return UiStrategy.Twap;
+				case IxnoZa.Structures.StrategyAlgorithm.VWAP2: return UiStrategy.Vwap2;
+				case IxnoZa.Structures.StrategyAlgorithm.TWAP2: return UiStrategy.Twap2;
 				case IxnoZa.Structures.StrategyAlgorithm.VwapDynamic: return UiStrategy.VwapDynamic;
 				case IxnoZa.Structures.StrategyAlgorithm.VolumePartic: return UiStrategy.VolumePartic;
 				case IxnoZa.Structures.StrategyAlgorithm.ParticipateOption: return UiStrategy.ParticipateOption;
@@ -615,15 +615,15 @@ namespace LorraLin.Interface.Core {
 				case IxnoZa.Structures.StrategyAlgorithm.BestOffer: return UiStrategy.BestOffer;
 				case IxnoZa.Structures.StrategyAlgorithm.Sniper: return UiStrategy.Sniper;
 				case IxnoZa.Structures.StrategyAlgorithm.BestOfferSniper: return UiStrategy.BestOfferSniper;
-				case IxnoZa.Structures.StrategyAlgorithm.TwapBestOffer: return UiStrategy.TwapBestOffer;
+				case IxnoZa.Structures.StrategyAlgorithm.TWAPXBEstOffer: return UiStrategy.TwapBestOffer;
 				case IxnoZa.Structures.StrategyAlgorithm.OnSchedule: return UiStrategy.OnSchedule;
 				case IxnoZa.Structures.StrategyAlgorithm.SpreadMultiLeg: return UiStrategy.SpreadMultiLeg;
 				case IxnoZa.Structures.StrategyAlgorithm.ExpDI1MultiLeg: return UiStrategy.ExpDI1MultiLeg;
 				case IxnoZa.Structures.StrategyAlgorithm.SwaptionsDI: return UiStrategy.SwaptionsDI;
 				case IxnoZa.Structures.StrategyAlgorithm.SpreadMultiLegStiff: return UiStrategy.SpreadMultiLegStiff;
-				case IxnoZa.Structures.StrategyAlgorithm.TwapMultileg: return UiStrategy.TwapMultileg;
+				case IxnoZa.Structures.StrategyAlgorithm.TWAPMultileg: return UiStrategy.TwapMultileg;
 				case IxnoZa.Structures.StrategyAlgorithm.MultiLegCross: return UiStrategy.MultiLegCross;
-				case IxnoZa.Structures.StrategyAlgorithm.TwapMultilegCross: return UiStrategy.TwapMultilegCross;
+				case IxnoZa.Structures.StrategyAlgorithm.TWAPMultilegCross: return UiStrategy.TwapMultilegCross;
 				case IxnoZa.Structures.StrategyAlgorithm.IntradayAvg: return UiStrategy.IntradayAvg;
 				case IxnoZa.Structures.StrategyAlgorithm.StopLossStartGain: return UiStrategy.StopLossStartGain;
 				case IxnoZa.Structures.StrategyAlgorithm.CashCarryIndex: return UiStrategy.CashCarryIndex;
@@ -634,14 +634,14 @@ namespace LorraLin.Interface.Core {
 				case IxnoZa.Structures.StrategyAlgorithm.SymbolIndexer: return UiStrategy.SymbolIndexer;
 				case IxnoZa.Structures.StrategyAlgorithm.SniperSymbolIndexer: return UiStrategy.SniperSymbolIndexer;
 				case IxnoZa.Structures.StrategyAlgorithm.Iceberg: return UiStrategy.Iceberg;
-				case IxnoZa.Structures.StrategyAlgorithm.Oco: return UiStrategy.Oco;
+				case IxnoZa.Structures.StrategyAlgorithm.OCO: return UiStrategy.Oco;
 				case IxnoZa.Structures.StrategyAlgorithm.MarketMakerTrade: return UiStrategy.MarketMakerTrade;
 				case IxnoZa.Structures.StrategyAlgorithm.LinearGradient: return UiStrategy.LinearGradient;
-				case IxnoZa.Structures.StrategyAlgorithm.MarketMakerBidAsk: return UiStrategy.MarketMakerBidAsk;
+				case IxnoZa.Structures.StrategyAlgorithm.MarketMaker_BidAsk: return UiStrategy.MarketMakerBidAsk;
 				case IxnoZa.Structures.StrategyAlgorithm.MultiSniper: return UiStrategy.MultiSniper;
 				case IxnoZa.Structures.StrategyAlgorithm.DirectOtd: return UiStrategy.DirectOtd;
 				case IxnoZa.Structures.StrategyAlgorithm.DirectOtd2: return UiStrategy.DirectOtd2;
-				case IxnoZa.Structures.StrategyAlgorithm.Shortfall: return UiStrategy.Shortfall;
+				case IxnoZa.Structures.StrategyAlgorithm.Shorfall: return UiStrategy.Shortfall;
 				case IxnoZa.Structures.StrategyAlgorithm.DirectOrderCross: return UiStrategy.DirectOrderCross;
 				case IxnoZa.Structures.StrategyAlgorithm.SniperCrossOTD: return UiStrategy.SniperCrossOTD;
 				case IxnoZa.Structures.StrategyAlgorithm.CashCarryTwap: return UiStrategy.CashCarryTwap;
@@ -653,7 +653,7 @@ namespace LorraLin.Interface.Core {
 				case IxnoZa.Structures.StrategyAlgorithm.SpreadStiff: return UiStrategy.SpreadStiff;
 				case IxnoZa.Structures.StrategyAlgorithm.PortfolioUpdateCashCarry: return UiStrategy.PortfolioUpdateCashCarry;
 				case IxnoZa.Structures.StrategyAlgorithm.CashCarryOnClose: return UiStrategy.CashCarryOnClose;
-				case IxnoZa.Structures.StrategyAlgorithm.MarketMakerFuture: return UiStrategy.MarketMakerFuture;
+				case IxnoZa.Structures.StrategyAlgorithm.MarketMakerFutures: return UiStrategy.MarketMakerFuture;
 
 				default:
 				// Spread has no case here and throws. Callers holding a VirtualOrder should go
@@ -666,7 +666,7 @@ namespace LorraLin.Interface.Core {
 			// A plain None returns here without entering the switch below.
 			if (strategy == StrategyAlgorithm.None) return UiStrategy.None; //Let it speed a little on default cases
 			switch (strategy) {
-				case StrategyAlgorithm.Spread:
+				case StrategyAlgorithm.SpreadMaker:
 				SymbolType? buyType = null;
 				SymbolType? sellType = null;
 				string symBuy = "";

@@ -30,10 +30,10 @@ namespace LorraLin.Interface.Core
 				return StrategyAlgorithm.None;
 
 			case Vwap:
-				return StrategyAlgorithm.Vwap;
+				return StrategyAlgorithm.VWAP;
 
 			case Twap:
-				return StrategyAlgorithm.Twap;
+				return StrategyAlgorithm.TWAP;
 
 			case Vwap2:
 				return StrategyAlgorithm.TradeVwapFixed;
@@ -114,7 +114,7 @@ namespace LorraLin.Interface.Core
 				return StrategyAlgorithm.Iceberg;
 
 			case Oco:
-				return StrategyAlgorithm.Oco;
+				return StrategyAlgorithm.OCO;
 
 			case MarketMakerTrade:
 				return StrategyAlgorithm.MarketMaker;
@@ -141,7 +141,7 @@ namespace LorraLin.Interface.Core
 				return StrategyAlgorithm.DirectOrder2;
 
 			case SniperCrossOTD:
-				return StrategyAlgorithm.SniperCrossOtd;
+				return StrategyAlgorithm.SniperCrossOTD;
 
 			case RejectStrategy:
 				return StrategyAlgorithm.RejectStrategy;
@@ -169,7 +169,7 @@ namespace LorraLin.Interface.Core
 			case SpreadTaxRatio:
 			case SpreadTaxDifference:
 			case SpreadWeightedDifferenceFuture:
-				return StrategyAlgorithm.Spread;
+				return StrategyAlgorithm.SpreadMaker;
 
 			case SpreadMakerCross:
 				return StrategyAlgorithm.SpreadCross;
@@ -178,7 +178,7 @@ namespace LorraLin.Interface.Core
 				return StrategyAlgorithm.FixedSpread;
 
 			case TwapMultileg:
-				return StrategyAlgorithm.TwapMultileg;
+				return StrategyAlgorithm.TWAPMultileg;
 
 			case MultiLegCross:
 				return StrategyAlgorithm.MultiLegCross;
@@ -187,7 +187,7 @@ namespace LorraLin.Interface.Core
 				return StrategyAlgorithm.CashCarryBasket;
 
 			case TwapMultilegCross:
-				return StrategyAlgorithm.TwapMultilegCross;
+				return StrategyAlgorithm.TWAPMultilegCross;
 
 			case SpreadMultiLegStiff:
 				return StrategyAlgorithm.MultilegFixedSpread;
@@ -208,7 +208,7 @@ namespace LorraLin.Interface.Core
 
 				if (IsSpreadOrMultileg(strategy))
 				{
-					return StrategyAlgorithm.Spread;
+					return StrategyAlgorithm.SpreadMaker;
 				}
 
 				return StrategyAlgorithm.None;

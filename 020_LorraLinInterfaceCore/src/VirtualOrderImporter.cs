@@ -1031,7 +1031,7 @@ namespace LorraLin.Interface.Core {
 
 			// Checks the spread method chosen in the dialog, which may differ from the one checked
 			// before the dialog.
-			if (templateVo.TargetStrategy == StrategyAlgorithm.Spread)
+			if (templateVo.TargetStrategy == StrategyAlgorithm.SpreadMaker)
 			{
 				// Verify whether the revert tolerance is supported.
 				bool hasRevertTol = false;
@@ -1861,7 +1861,7 @@ namespace LorraLin.Interface.Core {
 						#region Complete Book Depths
 						int bookDepthCount;
 						switch(merged.TargetStrategy) {
-							case StrategyAlgorithm.Spread:
+							case StrategyAlgorithm.SpreadMaker:
 							case StrategyAlgorithm.SpreadMultiLeg: {
 									// Spread orders need one book depth per symbol. Missing ones
 									// become 0.
@@ -1874,7 +1874,7 @@ namespace LorraLin.Interface.Core {
 						#endregion
 
 						#region Check spread priceLimits
-						if(merged.TargetStrategy == StrategyAlgorithm.Spread && confVo.PriceLimits.Count != 0) {
+						if(merged.TargetStrategy == StrategyAlgorithm.SpreadMaker && confVo.PriceLimits.Count != 0) {
 							bookDepthCount = merged.PriceLimits.Count;
 
 							for(int i = 0; i < confVo.PriceLimits.Count; i++) {
@@ -2070,7 +2070,7 @@ namespace LorraLin.Interface.Core {
 						#region Calc Daily Rates
 						// Legs 0 and 1 get Rate and Rate2. A missing rate becomes 0. Each warning
 						// text is shown once even when several rows share a symbol.
-						if(merged.TargetStrategy == StrategyAlgorithm.Spread || merged.TargetStrategy == StrategyAlgorithm.SpreadMultiLeg) {
+						if(merged.TargetStrategy == StrategyAlgorithm.SpreadMaker || merged.TargetStrategy == StrategyAlgorithm.SpreadMultiLeg) {
 							if(merged.SpreadMethod == SpreadMethod.DifferenceDivision || merged.SpreadMethod == SpreadMethod.RatioPlus1) {
 								for(var legId = 0; legId < merged.Symbols.Count; ++legId) {
 									string symbol2 = merged.Symbols[legId];

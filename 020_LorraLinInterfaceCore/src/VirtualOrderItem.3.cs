@@ -133,7 +133,7 @@ namespace LorraLin.Interface.Core
                 // A missing strategy is treated as the enum's zero value.
                 switch (StrategyValue ?? (StrategyAlgorithm)0)
                 {
-                    case StrategyAlgorithm.Spread:
+                    case StrategyAlgorithm.SpreadMaker:
                     case StrategyAlgorithm.VirtualSpread1:
                         val = this.SentOrderQty; if (val > 0)
                             return val;

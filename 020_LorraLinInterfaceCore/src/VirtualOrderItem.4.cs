@@ -608,9 +608,9 @@ namespace LorraLin.Interface.Core {
                             break;
                         }
                     case StrategyAlgorithm.SingleLeg:
-                    case StrategyAlgorithm.MultiLeg:
-                    case StrategyAlgorithm.Twap:
-                    case StrategyAlgorithm.Vwap:
+                    case StrategyAlgorithm.SpreadMultiLeg:
+                    case StrategyAlgorithm.TWAP:
+                    case StrategyAlgorithm.VWAP:
                     case StrategyAlgorithm.Pov:
                     case StrategyAlgorithm.Iceberg:
                     case StrategyAlgorithm.Sniper:

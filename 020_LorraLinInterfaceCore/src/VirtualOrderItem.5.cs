@@ -84,7 +84,7 @@ namespace LorraLin.Interface.Core
 							_execCoefSource = Resources.CoefExecTooltipText;
 						}
 						break;
-					case StrategyAlgorithm.Vwap:
+					case StrategyAlgorithm.VWAP:
 					case StrategyAlgorithm.Pov:
 						// A VWAP variable of exactly 0 counts as absent and clears the market
 						// coefficient.
@@ -99,8 +99,8 @@ namespace LorraLin.Interface.Core
 							_coefMarketSource = null;
 						}
 						break;
-					case StrategyAlgorithm.Twap:
-					case StrategyAlgorithm.Spread:
+					case StrategyAlgorithm.TWAP:
+					case StrategyAlgorithm.SpreadMaker:
 					case StrategyAlgorithm.SpreadRatio:
 					case StrategyAlgorithm.Box:
 					case StrategyAlgorithm.Rollover:

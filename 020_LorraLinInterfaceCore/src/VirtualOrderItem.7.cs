@@ -195,7 +195,7 @@ namespace LorraLin.Interface.Core
                             return _vo.PriceSendOrderLoss.ToString("N4", fmt);
                         }
 
-                    case StrategyAlgorithm.Spread:
+                    case StrategyAlgorithm.SpreadMaker:
                     case StrategyAlgorithm.VariableSpread:
                     case StrategyAlgorithm.ArbitrageSpread:
                         {
@@ -265,7 +265,7 @@ namespace LorraLin.Interface.Core
                             return _vo.PriceStopLoss.ToString("N4", fmt);
                         }
 
-                    case StrategyAlgorithm.Spread:
+                    case StrategyAlgorithm.SpreadMaker:
                     case StrategyAlgorithm.VariableSpread:
                     case StrategyAlgorithm.ArbitrageSpread:
                         {
@@ -400,7 +400,7 @@ namespace LorraLin.Interface.Core
             // Spread orders match regardless of the requested sides.
             switch (_vo.TargetStrategy)
             {
-                case StrategyAlgorithm.Spread:
+                case StrategyAlgorithm.SpreadMaker:
                     {
                         return true;
                     }

@@ -83,13 +83,13 @@ namespace LorraLin.InterfaceServer.Core
             switch (targetStrategy)
             {
                 case 1:
-                    return IxnoZa.Structures.StrategyAlgorithm.Vwap;
+                    return IxnoZa.Structures.StrategyAlgorithm.VWAP;
 
                 case 2:
-                    return IxnoZa.Structures.StrategyAlgorithm.VolPart;
+                    return IxnoZa.Structures.StrategyAlgorithm.Participate;
 
                 case 1000:
-                    return IxnoZa.Structures.StrategyAlgorithm.Twap;
+                    return IxnoZa.Structures.StrategyAlgorithm.TWAP;
 
                 case 1009:
                     return IxnoZa.Structures.StrategyAlgorithm.BestOffer;
@@ -101,10 +101,10 @@ namespace LorraLin.InterfaceServer.Core
                     return IxnoZa.Structures.StrategyAlgorithm.StopLossStartGain;
 
                 case 1013:
-                    return IxnoZa.Structures.StrategyAlgorithm.ShortFall;
+                    return IxnoZa.Structures.StrategyAlgorithm.Shorfall;
 
                 case 1026:
-                    return IxnoZa.Structures.StrategyAlgorithm.IcebergDsa;
+                    return IxnoZa.Structures.StrategyAlgorithm.Iceberg;
 
                 case 1028:
                     return IxnoZa.Structures.StrategyAlgorithm.CrossTwap;
@@ -134,10 +134,10 @@ namespace LorraLin.InterfaceServer.Core
                     return IxnoZa.Structures.StrategyAlgorithm.VwapHistory;
 
                 case 2009:
-                    return IxnoZa.Structures.StrategyAlgorithm.BestOfferSniperDsa;
+                    return IxnoZa.Structures.StrategyAlgorithm.BestOfferSniper;
 
                 default:
-                    return IxnoZa.Structures.StrategyAlgorithm.Undefined;
+                    return IxnoZa.Structures.StrategyAlgorithm.None;
             }
         }
 
@@ -149,10 +149,10 @@ namespace LorraLin.InterfaceServer.Core
         {
             switch (strategy)
             {
-                case IxnoZa.Structures.StrategyAlgorithm.Twap:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAP:
                     return Properties.Resources.TwapStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.Vwap:
+                case IxnoZa.Structures.StrategyAlgorithm.VWAP:
                     return Properties.Resources.VwapStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.TwapHistory:
@@ -164,10 +164,10 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.VwapPeriod:
                     return Properties.Resources.VwapPeriodStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.VolPart:
+                case IxnoZa.Structures.StrategyAlgorithm.Participate:
                     return Properties.Resources.VolParticStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.VolParticOptions:
+                case IxnoZa.Structures.StrategyAlgorithm.ParticipateOption:
                     return Properties.Resources.VolParticOptionsStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.BestPrice:
@@ -176,7 +176,7 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.Sniper:
                     return Properties.Resources.SniperStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.BestOfferSniperDsa:
+                case IxnoZa.Structures.StrategyAlgorithm.BestOfferSniper:
                     return Properties.Resources.BestOfferSniperStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.OnSchedule:
@@ -185,7 +185,7 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.BestOffer:
                     return Properties.Resources.BestOfferStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.TwapBestOffer:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAPXBEstOffer:
                     return Properties.Resources.TwapBestOfferStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.SniperOnMarket:
@@ -194,10 +194,10 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.StopLossStartGain:
                     return Properties.Resources.StopLossStartGainStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.IcebergDsa:
+                case IxnoZa.Structures.StrategyAlgorithm.Iceberg:
                     return Properties.Resources.IcebergStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.OcoDsa:
+                case IxnoZa.Structures.StrategyAlgorithm.OCO:
                     return Properties.Resources.OcoStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.IntradayAvg:
@@ -206,7 +206,7 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.CashCarry:
                     return Properties.Resources.CashCarryStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.CashCarry_PU:
+                case IxnoZa.Structures.StrategyAlgorithm.PortfolioUpdateCashCarry:
                     return Properties.Resources.PortfolioUpdateCashCarryTitle;
 
                 case IxnoZa.Structures.StrategyAlgorithm.CashCarryOnClose:
@@ -215,7 +215,7 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.MarketOnReserved:
                     return Properties.Resources.MarketOnReservedStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.MarketOnReservedVolPart:
+                case IxnoZa.Structures.StrategyAlgorithm.MarketOnReservedParticipate:
                     return Properties.Resources.MarketOnReservedVolPartStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.MarketOnOpen:
@@ -242,7 +242,7 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.MarketMaker_BidAsk:
                     return Properties.Resources.MarketMakerBidAskStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.MarketMaker_Future:
+                case IxnoZa.Structures.StrategyAlgorithm.MarketMakerFutures:
                     return Properties.Resources.MarketMakerFutureStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.MultiSniper:
@@ -257,16 +257,16 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.CrossSniper:
                     return Properties.Resources.CrossSniperStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.ShortFall:
+                case IxnoZa.Structures.StrategyAlgorithm.Shorfall:
                     return Properties.Resources.ShortfallStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.DirectOrderCross:
                     return Properties.Resources.DirectOrderCrossStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.CashTwap:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAPCashCarry:
                     return Properties.Resources.CashTwapStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.Reject:
+                case IxnoZa.Structures.StrategyAlgorithm.RejectStrategy:
                     return Properties.Resources.RejectStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.PortfolioUpdate:
@@ -285,10 +285,10 @@ namespace LorraLin.InterfaceServer.Core
 
                 // Undefined deliberately gives an empty name, without logging, unlike the default
                 // branch.
-                case IxnoZa.Structures.StrategyAlgorithm.Undefined:
+                case IxnoZa.Structures.StrategyAlgorithm.None:
                     return "";
 
-                case IxnoZa.Structures.StrategyAlgorithm.Spread:
+                case IxnoZa.Structures.StrategyAlgorithm.SpreadMaker:
                     return Properties.Resources.SpreadStrategy;
                 case IxnoZa.Structures.StrategyAlgorithm.StiffSpreadMaker:
                     return Properties.Resources.StiffSpreadMakerStrategy;
@@ -300,16 +300,16 @@ namespace LorraLin.InterfaceServer.Core
                         return Properties.Resources.StiffSpreadMultiLegStrategy;
                     else
                         return Properties.Resources.Spread + " - " + Properties.Resources.StiffSpreadMultiLegStrategy;
-                case IxnoZa.Structures.StrategyAlgorithm.TwapMultileg:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAPMultileg:
                     return Properties.Resources.TwapMultilegStrategy;
 
                 case IxnoZa.Structures.StrategyAlgorithm.MultiLegCross:
                     return Properties.Resources.MultiLegCrossStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.TwapMultilegCross:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAPMultilegCross:
                     return Properties.Resources.TwapMultilegCrossStrategy;
 
-                case IxnoZa.Structures.StrategyAlgorithm.MultiLeg:
+                case IxnoZa.Structures.StrategyAlgorithm.SpreadMultiLeg:
                     if (shortName)
                         return Properties.Resources.MultiLegStrategy_Short;
                     else
@@ -434,16 +434,16 @@ namespace LorraLin.InterfaceServer.Core
 
             switch (strategy)
             {
-                case IxnoZa.Structures.StrategyAlgorithm.Vwap:
-                case IxnoZa.Structures.StrategyAlgorithm.VolPart:
+                case IxnoZa.Structures.StrategyAlgorithm.VWAP:
+                case IxnoZa.Structures.StrategyAlgorithm.Participate:
                 case IxnoZa.Structures.StrategyAlgorithm.VwapHistory:
                 case IxnoZa.Structures.StrategyAlgorithm.VwapPeriod:
                 case IxnoZa.Structures.StrategyAlgorithm.TwapHistory:
-                case IxnoZa.Structures.StrategyAlgorithm.ShortFall:
-                case IxnoZa.Structures.StrategyAlgorithm.Twap:
+                case IxnoZa.Structures.StrategyAlgorithm.Shorfall:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAP:
                 case IxnoZa.Structures.StrategyAlgorithm.BestPrice:
                 case IxnoZa.Structures.StrategyAlgorithm.IntradayAvg:
-                case IxnoZa.Structures.StrategyAlgorithm.IcebergDsa:
+                case IxnoZa.Structures.StrategyAlgorithm.Iceberg:
                 case IxnoZa.Structures.StrategyAlgorithm.BestOffer:
                 case IxnoZa.Structures.StrategyAlgorithm.Sniper:
                 case IxnoZa.Structures.StrategyAlgorithm.StopLossStartGain:
@@ -453,14 +453,14 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.MarketOnOpen:
                 case IxnoZa.Structures.StrategyAlgorithm.OnSchedule:
                 case IxnoZa.Structures.StrategyAlgorithm.SniperOnMarket:
-                case IxnoZa.Structures.StrategyAlgorithm.VolParticOptions:
-                case IxnoZa.Structures.StrategyAlgorithm.BestOfferSniperDsa:
+                case IxnoZa.Structures.StrategyAlgorithm.ParticipateOption:
+                case IxnoZa.Structures.StrategyAlgorithm.BestOfferSniper:
                 case IxnoZa.Structures.StrategyAlgorithm.InvisibleOrder:
-                case IxnoZa.Structures.StrategyAlgorithm.TwapBestOffer:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAPXBEstOffer:
                     return true;
-                case IxnoZa.Structures.StrategyAlgorithm.Spread:
-                case IxnoZa.Structures.StrategyAlgorithm.MultiLeg:
-                case IxnoZa.Structures.StrategyAlgorithm.OcoDsa:
+                case IxnoZa.Structures.StrategyAlgorithm.SpreadMaker:
+                case IxnoZa.Structures.StrategyAlgorithm.SpreadMultiLeg:
+                case IxnoZa.Structures.StrategyAlgorithm.OCO:
                 case IxnoZa.Structures.StrategyAlgorithm.MarketMaker:
                 case IxnoZa.Structures.StrategyAlgorithm.MultiSniper:
                 case IxnoZa.Structures.StrategyAlgorithm.CrossTwap:
@@ -468,12 +468,12 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.MultiLegCross:
                 case IxnoZa.Structures.StrategyAlgorithm.DirectOrderCross:
                 case IxnoZa.Structures.StrategyAlgorithm.CrossTwapHistory:
-                case IxnoZa.Structures.StrategyAlgorithm.TwapMultileg:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAPMultileg:
                 case IxnoZa.Structures.StrategyAlgorithm.MarketMaker_BidAsk:
                 case IxnoZa.Structures.StrategyAlgorithm.PortfolioUpdate:
-                case IxnoZa.Structures.StrategyAlgorithm.TwapMultilegCross:
+                case IxnoZa.Structures.StrategyAlgorithm.TWAPMultilegCross:
                 case IxnoZa.Structures.StrategyAlgorithm.StiffSpreadMultiLeg:
-                case IxnoZa.Structures.StrategyAlgorithm.MarketMaker_Future:
+                case IxnoZa.Structures.StrategyAlgorithm.MarketMakerFutures:
                     return false;
                 default:
                     Log.Warning("Don't know how to classify '{0}' as Directional or NOT: {1}", new object[] { strategy, LorraLin.Common.Utils.ThreadTracker.GetCurThreadStackTraceString() });
@@ -487,7 +487,7 @@ namespace LorraLin.InterfaceServer.Core
         /// </summary>
         public static bool IsSpreadOrMultileg(IxnoZa.Structures.StrategyAlgorithm strategy)
         {
-            if (strategy == IxnoZa.Structures.StrategyAlgorithm.Spread || strategy == IxnoZa.Structures.StrategyAlgorithm.MultiLeg) return true;
+            if (strategy == IxnoZa.Structures.StrategyAlgorithm.SpreadMaker || strategy == IxnoZa.Structures.StrategyAlgorithm.SpreadMultiLeg) return true;
             return false;
         }
     }

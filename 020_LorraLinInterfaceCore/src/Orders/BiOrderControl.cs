@@ -509,7 +509,7 @@ namespace LorraLin.Interface.Core.Orders
                 long orderQty;
                 // POV strategies use the single vo.OrderQty for every leg, so they skip only when
                 // that is zero. Other strategies skip a leg with no quantity or a zero one.
-                if(vo.TargetStrategy == IxnoZa.Structures.StrategyAlgorithm.POV || vo.TargetStrategy == IxnoZa.Structures.StrategyAlgorithm.POV_Engine)
+                if(vo.TargetStrategy == IxnoZa.Structures.StrategyAlgorithm.Pov || vo.TargetStrategy == IxnoZa.Structures.StrategyAlgorithm.POV_Engine)
                 {
                     if (vo.OrderQty == 0) 
                         continue; 
@@ -547,7 +547,7 @@ namespace LorraLin.Interface.Core.Orders
 				 /* TORN-642 PBI - Limitar ordem restante para algoritmos POV */
                 switch (vo.TargetStrategy)
                 {
-                    case IxnoZa.Structures.StrategyAlgorithm.POV:
+                    case IxnoZa.Structures.StrategyAlgorithm.Pov:
                     case IxnoZa.Structures.StrategyAlgorithm.POV_Engine:
                         orderQty = vo.OrderQty;
                         break;

@@ -865,7 +865,7 @@ namespace LorraLin.Interface.Core.Orders
                 }
 
                 StrategyAlgorithm val = InterfaceServer.Core.Utils.ConvertTargetStrategyFromDsa(st);
-                if (val == StrategyAlgorithm.Undefined)
+                if (val == StrategyAlgorithm.None)
                 {
                     return UiStrategy.None;
                 }
@@ -881,13 +881,13 @@ namespace LorraLin.Interface.Core.Orders
                 int st = DsaStrategy;
                 if (st == Int32.MinValue)
                 {
-                    return StrategyAlgorithm.Undefined;
+                    return StrategyAlgorithm.None;
                 }
 
                 StrategyAlgorithm val = InterfaceServer.Core.Utils.ConvertTargetStrategyFromDsa(st);
-                if (val == StrategyAlgorithm.Undefined)
+                if (val == StrategyAlgorithm.None)
                 {
-                    return StrategyAlgorithm.Undefined;
+                    return StrategyAlgorithm.None;
                 }
 
                 return val;
@@ -906,7 +906,7 @@ namespace LorraLin.Interface.Core.Orders
 
                 int st = order.FieldSet.GetIntOrMinValue(FieldTag.TargetStrategy);
                 StrategyAlgorithm val = InterfaceServer.Core.Utils.ConvertTargetStrategyFromDsa(st);
-                if (val == StrategyAlgorithm.Undefined)
+                if (val == StrategyAlgorithm.None)
                 {
                     return "";
                 }
