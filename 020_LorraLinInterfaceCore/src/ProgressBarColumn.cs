@@ -7,7 +7,7 @@ namespace LorraLin.Interface.Core
 {
 	/// <summary>
 	/// Grid column of an order's progress, bound to a tuple&lt;float, float&gt; of the executed
-	/// (First) and the sent (Second) parts of the quantity, from 0 to 1: the sent part is drawn as
+	/// (First) and the sent (Second) percent of the quantity: the sent part is drawn as
 	/// a light bar, the executed part as a dark bar over it, with the executed percentage as text.
 	/// </summary>
 	internal class ProgressBarColumn : DataGridViewColumn
@@ -33,7 +33,7 @@ namespace LorraLin.Interface.Core
 			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, System.ComponentModel.TypeConverter valueTypeConverter, System.ComponentModel.TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
 			{
 				var progress = value as tuple<float, float>;
-				return progress == null ? string.Empty : string.Format("{0:0}%", progress.First * 100);
+				return progress == null ? string.Empty : string.Format("{0:0}%", progress.First);
 			}
 
 			protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
@@ -57,7 +57,7 @@ namespace LorraLin.Interface.Core
 
 			private static float Clamp(float part)
 			{
-				return Math.Max(0, Math.Min(1, part));
+				return Math.Max(0, Math.Min(1, part / 100));
 			}
 		}
 	}

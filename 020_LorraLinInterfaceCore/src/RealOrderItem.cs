@@ -572,14 +572,15 @@ namespace LorraLin.Interface.Core
 		}
 
 		/// <summary>
-		/// Share of the order quantity filled, and of the quantity the order was sent with.
+		/// Percent of the order quantity filled, and of the quantity the order was sent with (as
+		/// the robot orders give it).
 		/// </summary>
 		public tuple<float, float> Progress
 		{
 			get
 			{
 				float qty = OrderQty;
-				float done = qty == 0 ? 0f : (float)((CumQty ?? 0) / qty);
+				float done = qty == 0 ? 0f : (float)((CumQty ?? 0) / qty * 100);
 				return new tuple<float, float>(done, done);
 			}
 		}
