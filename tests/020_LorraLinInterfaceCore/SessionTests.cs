@@ -1,7 +1,9 @@
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using EFMsgs;
+using System.Xml;
+using LorraLin.Common.Config;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core;
 using Xunit;
@@ -64,11 +66,12 @@ namespace LorraLin.Tests.InterfaceCore
 					tree.Close();
 				}
 				Config.SaveUserConfig();
-				Config.LoadOrCreateUserConfig("trader");
-				bool reloaded = Config.User.ShowSymbolStatusChanges;
+				var doc = new XmlDocument();
+				doc.Load(Path.Combine(TheProgram.Root, "cfg/user_trader.config"));
+				var reloaded = new UserConfigSet { InternalConfig = new XmlConfig(doc) };
 				Config.User.ShowSymbolStatusChanges = was;
 				Config.SaveUserConfig();
-				Assert.Equal(!was, reloaded);
+				Assert.Equal(!was, reloaded.ShowSymbolStatusChanges);
 			});
 		}
 	}
