@@ -10,9 +10,17 @@ using System.Windows.Forms;
 
 namespace Telerik.WinControls.UI
 {
-	public class RadForm : Form
+	public class RadForm : Form, ISupportInitialize
 	{
 		public string ThemeName { get; set; }
+
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+		}
 	}
 
 	/// <summary>A label; a text that starts with "&lt;html&gt;" is shown without its tags, "&lt;br&gt;" as a new line.</summary>
