@@ -91,6 +91,10 @@ namespace LorraLin.Interface.Core
 			_popup.Show(this, new Point(0, Height));
 			if (_autoFocusOnDropdown)
 				_dropDownControl.Focus();
+			else if (Type.GetType("Mono.Runtime") != null)
+				// Mono: a shown ToolStripDropDown takes every key of the program (its internal KeyboardActive);
+				// here typing and Enter stay in the box.
+				typeof(ToolStrip).GetProperty("KeyboardActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(_popup, false);
 		}
 
 		public virtual void HideDropDown()

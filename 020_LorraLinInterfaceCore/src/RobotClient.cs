@@ -9,6 +9,7 @@ using LorraLin.ClientServer.EFFix;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Fix.Text;
+using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Logging;
 using TcpClient = LorraLin.ClientServer.TcpClient;
@@ -204,6 +205,10 @@ namespace LorraLin.Interface.Core
 			{
 				_context = value;
 				DataManager.VirtualOrderMapper.Context = value;
+				// Market data comes over this connection too: EF symbol data and FIX market data lines.
+				FeedDataMngr.Init(_efFixClient, value);
+				FeedDataMngr.AddReceiver(_fixReceiver);
+				FeedDataMngr.SubscriptionManager.FixClient = new FixClient(_fixFactory) { Sender = new FixSenderAdapter(_efFixClient) };
 			}
 		}
 

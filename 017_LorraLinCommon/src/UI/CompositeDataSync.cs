@@ -296,9 +296,11 @@ namespace LorraLin.Common.UI
             base.AddOrUpdate(data);
         }
 
+        /// <summary>The row is in the list on return (the quotes window subscribes its rows next).</summary>
         public void AddOrUpdate(DataType data, bool manualAdd)
         {
             base.AddOrUpdate(data);
+            Update();
         }
     }
 }
