@@ -9,7 +9,6 @@ using LorraLin.ClientServer.EFFix;
 using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Fix.Text;
-using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Logging;
 using TcpClient = LorraLin.ClientServer.TcpClient;
@@ -123,6 +122,8 @@ namespace LorraLin.Interface.Core
 			if (_tcpClient.TcpReceiver == null)
 				_tcpClient.TcpReceiver = NewTcpReceiver();
 			_efFixClient.HeartbeatSendInterval = Config.Application.HeartbeatSendIntervalConnectedToIs * 1000d;
+			// The received lines go to the log (for its later analysis) as the config says.
+			_writeRecvMsgsToLog = Config.Application.WriteRecvMsgsToLog;
 			_efFixClient.Start();
 		}
 
@@ -203,12 +204,15 @@ namespace LorraLin.Interface.Core
 			get { return _context; }
 			set
 			{
+				// The session's exchange-order broker: FIX over this connection; its execution
+				// reports fill the order lists (DirOrdDataManager).
+				var broker = new Orders.InterfaceBroker(new FixSenderAdapter(_efFixClient), _fixReceiver, _fixFactory, value);
+				value.Set(broker);
+				value.Set<LorraLin.Broker.IBroker>(broker);
+				Orders.DirOrdDataManager.Init(value);
 				_context = value;
+				_context.Set(_fixReceiver); // the FIX side of the session, as the robot order list reads it
 				DataManager.VirtualOrderMapper.Context = value;
-				// Market data comes over this connection too: EF symbol data and FIX market data lines.
-				FeedDataMngr.Init(_efFixClient, value);
-				FeedDataMngr.AddReceiver(_fixReceiver);
-				FeedDataMngr.SubscriptionManager.FixClient = new FixClient(_fixFactory) { Sender = new FixSenderAdapter(_efFixClient) };
 			}
 		}
 

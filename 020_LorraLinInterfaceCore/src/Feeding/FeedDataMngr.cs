@@ -2291,6 +2291,8 @@ namespace LorraLin.Interface.Core.Feeding
 			
 			//Initialize stuff
 			_subsManager = new SubscriptionManager(efFixClient, context);
+			// Its FIX requests go over the same connection.
+			_subsManager.FixClient = new LorraLin.Fix.FixClient(ClientManager.RobotClient.FixFactory) { Sender = new FixSenderAdapter(efFixClient) };
 			_subsManagerOrRobotSv = new SubscriptionManagerOrRobotSv();
 			EFFixClient = efFixClient;
 			IWriteableRegistry reg = (IWriteableRegistry) context;
