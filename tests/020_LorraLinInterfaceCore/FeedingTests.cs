@@ -1,0 +1,121 @@
+using System.Linq;
+using LorraLin.Common.Utils;
+using LorraLin.Fix;
+using LorraLin.Interface.Core.Feeding;
+using LorraLin.Interface.Core.Feeding.Condition;
+using LorraLin.Interface.Core;
+using LorraLin.InterfaceServer.Core;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	public class FeedingTests
+	{
+		/// <summary>A trade of the stand-in's PETR4 (robot-data.txt) reaches the logged-in program.</summary>
+		[Fact]
+		public void A_quote_of_the_stand_in_reaches_the_program()
+		{
+			TheProgram.LogIn();
+			var sec = TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETR4"));
+			var sub = TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Subscribe("PETR4", "test", SubscriptionSource.Unknown, MDEntryType.Trade));
+			try
+			{
+				Assert.True(TheProgram.WaitFor(() => sec.LastTrade != null));
+				Assert.Contains(sec.LastTrade.Price, new[] { 27.22, 27.20, 27.23, 27.19 });
+			}
+			finally
+			{
+				TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "test"));
+			}
+		}
+
+		/// <summary>
+		/// Two windows on one symbol's trades make one request; the data stays until the last of
+		/// them lets go.
+		/// </summary>
+		[Fact]
+		public void A_subscription_is_requested_once_and_released_by_the_last()
+		{
+			TheProgram.LogIn();
+			var manager = TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager);
+			var sec = TheProgram.OnUi(() => FeedDataMngr.GetSecurityBySymbol("VALE3"));
+			int requests = 0;
+			Deleg<LorraLin.Interface.Core.Feeding.ISecurity, SubscriptionManager.SubscriptionTarget> counter = (s, t) => { if (s == sec && t.EntryType == MDEntryType.Trade) requests++; };
+			manager.TargetRequested += counter;
+			try
+			{
+				var first = TheProgram.OnUi(() => manager.Subscribe(sec, "window 1", SubscriptionSource.TradeList, MDEntryType.Trade));
+				var second = TheProgram.OnUi(() => manager.Subscribe(sec, "window 2", SubscriptionSource.TradeList, MDEntryType.Trade));
+				Assert.True(TheProgram.WaitFor(() => manager.GetSubscriptionStatus(sec, MDEntryType.Trade) == SubscriptionStatus.Accepted));
+				Assert.Equal(1, requests);
+
+				TheProgram.OnUi(() => manager.Unsubscribe(first, "window 1 closed"));
+				Assert.Equal(SubscriptionStatus.Accepted, TheProgram.OnUi(() => manager.GetSubscriptionStatus(sec, MDEntryType.Trade)));
+				TheProgram.OnUi(() => manager.Unsubscribe(second, "window 2 closed"));
+				Assert.Equal(SubscriptionStatus.Cancelled, TheProgram.OnUi(() => manager.GetSubscriptionStatus(sec, MDEntryType.Trade)));
+			}
+			finally
+			{
+				manager.TargetRequested -= counter;
+			}
+		}
+
+		/// <summary>A ratio and a difference of two legs price from the legs' books (bid against the other's ask).</summary>
+		[Fact]
+		public void Formula_securities_compute_from_their_legs()
+		{
+			TheProgram.LogIn();
+			var a = new UiSecurity(TheProgram.OnUi(() => FeedDataMngr.GetSecurityBySymbol("PETR4")));
+			var b = new UiSecurity(TheProgram.OnUi(() => FeedDataMngr.GetSecurityBySymbol("VALE3")));
+			a.BuyOffers.Add(new UiOffer(30, 100));
+			a.SellOffers.Add(new UiOffer(31, 100));
+			b.BuyOffers.Add(new UiOffer(10, 100));
+			b.SellOffers.Add(new UiOffer(12, 100));
+			var ratio = new RatioUiSecurity();
+			var dif = new DifUiSecurity();
+			foreach (var leg in new[] { a, b })
+			{
+				ratio.AddSecurity(leg);
+				dif.AddSecurity(leg);
+			}
+
+			Assert.Equal(new double?[] { 30.0 / 12, 31.0 / 10 }, new[] { ratio.BidPrice, ratio.AskPrice });
+			Assert.Equal(new double?[] { 18, 21 }, new[] { dif.BidPrice, dif.AskPrice });
+		}
+
+		class Counter : BaseStatament
+		{
+			public int Executed;
+			public override object Clone() { return this; }
+			public override void Execute() { Executed++; }
+		}
+
+		/// <summary>"If last trade > 100 then ..." runs its then-part once the price crosses 100, not before.</summary>
+		[Fact]
+		public void A_condition_fires_when_the_price_crosses_its_value()
+		{
+			TheProgram.LogIn();
+			var sec = new UiSecurity(TheProgram.OnUi(() => FeedDataMngr.GetSecurityBySymbol("PETR4")));
+			var then = new Counter();
+			var price = new SymbolProperty { Property = SymbolProperty.Properties.LastTrade };
+			TheProgram.OnUi(() =>
+			{
+				price.UiSecurity = sec;
+				var condition = new IfThen { IfClause = new Comparer { ClauseA = price, ClauseB = new DoubleValue { Value = 100 }, Type = Comparer.Types.Greater }, ThenStatement = then };
+				condition.Active = true;
+			});
+			try
+			{
+				sec.AddTrade(new UiTrade { Price = 99, SortedId = 1 });
+				sec.AddTrade(new UiTrade { Price = 100, SortedId = 2 });
+				Assert.Equal(0, then.Executed);
+				sec.AddTrade(new UiTrade { Price = 100.5, SortedId = 3 });
+				Assert.Equal(1, then.Executed);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => price.Active = false);
+			}
+		}
+	}
+}
