@@ -482,7 +482,8 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		internal static TextBox GetNumericUpDownTextBox(NumericUpDown nud)
 		{
-			TextBox textbox = GetPrivateFieldValue(nud, "upDownEdit") as TextBox;
+			// Mono's up-down control names its text box txtView.
+			TextBox textbox = (GetPrivateFieldValue(nud, "upDownEdit") ?? GetPrivateFieldValue(nud, "txtView")) as TextBox;
 
 			return textbox;
 		}

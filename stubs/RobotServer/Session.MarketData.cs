@@ -81,6 +81,11 @@ namespace RobotServer
 					break;
 				case "0":
 					break;
+				case "D": // direct orders: Session.Orders.cs
+				case "F":
+				case "G":
+					if (LoggedOn) OnFixOrder(m, begin);
+					break;
 				default:
 					Console.WriteLine("{0} FIX message type '{1}' ignored", _peer, m.Get(35));
 					break;

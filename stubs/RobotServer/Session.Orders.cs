@@ -1,6 +1,7 @@
 // Stand-in for the robot (strategy) server: robot (virtual) orders EF10/EF12 and exchange (real) orders
 // EF11/EF13. Robot orders are acknowledged and change status as the client asks (no strategy runs);
-// exchange orders execute against the book of the data file and the trades it prints.
+// exchange orders execute against the book of the data file and the trades it prints. Direct (ticket)
+// orders come as FIX 35=D/F/G and are answered with 35=8/35=9.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -271,6 +272,146 @@ namespace RobotServer
 				RealExecReport re = _server.Report(eo);
 				re.RejectReason = "Sem ofertas para o restante da ordem a mercado";
 				_server.ToUser(new EFRealExecReportMsg(re));
+			}
+		}
+
+		#endregion
+
+		#region FIX direct orders
+
+		/// <summary>A direct (ticket) order that came as FIX; its state as the 35=8 reports tell it.</summary>
+		private class FixOrder
+		{
+			public string ClOrdID, OrderID, Symbol, Side, OrdType, Account, Exchange;
+			public long Qty, CumQty;
+			public double Price, Notional;
+			public string Status = "0";
+			public long Leaves { get { return Qty - CumQty; } }
+			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
+		}
+
+		/// <summary>The FIX orders of the account, by OrderID and by each ClOrdID they had.</summary>
+		private static readonly Dictionary<string, FixOrder> s_fixOrders = new Dictionary<string, FixOrder>();
+
+		/// <summary>
+		/// 35=D new order (acknowledged, then executed against the book; what a market order can't
+		/// fill is canceled; a limit order's rest stays open), 35=F cancel, 35=G replace of quantity
+		/// and price. Bad symbols, quantities off the lot and missing prices are rejected.
+		/// </summary>
+		private void OnFixOrder(FixLine m, string begin)
+		{
+			string type = m.Get(35);
+			if (type == "D")
+			{
+				var fo = new FixOrder
+				{
+					ClOrdID = m.Get(11), OrderID = _server.NewExchangeOrderId(), Symbol = (m.Get(55) ?? "").Trim(), Side = m.Get(54),
+					OrdType = m.Get(40) ?? "2", Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44))
+				};
+				Symbol sym = _server.Find(fo.Symbol);
+				string error = sym == null ? "Ativo desconhecido: " + fo.Symbol
+					: CheckQty(sym, fo.Qty) ?? (fo.OrdType != "1" && fo.Price <= 0 ? "Preco invalido: " + m.Get(44) : null);
+				s_fixOrders[fo.OrderID] = s_fixOrders[fo.ClOrdID ?? fo.OrderID] = fo;
+				fo.Status = error == null ? "0" : "8";
+				Console.WriteLine("{0} FIX order {1} {2} {3} {4}@{5}: {6}", _peer, fo.OrderID, fo.Side == "1" ? "Buy" : "Sell", fo.Symbol, fo.Qty, fo.Price, error ?? "new");
+				SendFix(FixReport(fo, fo.Status, error), begin);
+				if (error == null) MatchFix(fo, sym, begin);
+				return;
+			}
+
+			FixOrder stored = null;
+			string orig = m.Get(41) ?? m.Get(37);
+			if (orig == null || !s_fixOrders.TryGetValue(orig, out stored) || stored.IsOver)
+			{
+				SendFix(FixCancelReject(m, stored, stored == null ? "Ordem " + orig + " nao encontrada" : "Ordem " + orig + " ja encerrada"), begin);
+				return;
+			}
+			if (type == "F")
+			{
+				stored.ClOrdID = m.Get(11);
+				s_fixOrders[stored.ClOrdID] = stored;
+				stored.Status = "4";
+				Console.WriteLine("{0} FIX order {1} canceled", _peer, stored.OrderID);
+				SendFix(FixReport(stored, "4").Add(41, orig), begin);
+				return;
+			}
+			long qty = (long)FixNumber(m.Get(38));
+			double price = m.Get(44) != null ? FixNumber(m.Get(44)) : stored.Price;
+			string editError = CheckQty(_server.Find(stored.Symbol), qty)
+				?? (qty < stored.CumQty ? "Quantidade menor que a ja executada (" + stored.CumQty + ")" : null)
+				?? (stored.OrdType != "1" && price <= 0 ? "Preco invalido: " + m.Get(44) : null);
+			if (editError != null)
+			{
+				SendFix(FixCancelReject(m, stored, editError), begin);
+				return;
+			}
+			stored.ClOrdID = m.Get(11);
+			s_fixOrders[stored.ClOrdID] = stored;
+			stored.Qty = qty;
+			stored.Price = price;
+			stored.Status = stored.Leaves == 0 ? "2" : stored.CumQty > 0 ? "1" : "0";
+			Console.WriteLine("{0} FIX order {1} replaced {2}@{3}", _peer, stored.OrderID, qty, price);
+			SendFix(FixReport(stored, "5").Add(41, orig), begin);
+			if (stored.Leaves > 0) MatchFix(stored, _server.Find(stored.Symbol), begin);
+		}
+
+		private static double FixNumber(string text)
+		{
+			double value;
+			return double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
+		}
+
+		/// <summary>
+		/// 35=8 with the order's state; execType 0 new, 4 canceled, 5 replaced, 8 rejected, F trade. Tag 6001 (the
+		/// client's ReportType, coded) says what it reports: 1 the exchange order, 3 an execution.
+		/// </summary>
+		private FixLine FixReport(FixOrder fo, string execType, string text = null, string reportType = "1")
+		{
+			var r = Fix("8").Add(6001, reportType).Add(37, fo.OrderID).Add(11, fo.ClOrdID ?? fo.OrderID).Add(17, _server.NewExecId()).Add(150, execType).Add(39, fo.Status)
+				.Add(55, fo.Symbol).Add(54, fo.Side ?? "1").Add(40, fo.OrdType).Add(38, fo.Qty).Add(14, fo.CumQty)
+				.Add(151, fo.IsOver ? 0 : fo.Leaves).Add(6, fo.CumQty > 0 ? fo.Notional / fo.CumQty : 0).Add(60, DateTime.UtcNow);
+			if (fo.OrdType != "1") r.Add(44, fo.Price);
+			if (fo.Account != null) r.Add(1, fo.Account);
+			if (fo.Exchange != null) r.Add(207, fo.Exchange);
+			if (text != null) r.Add(58, text);
+			return r;
+		}
+
+		/// <summary>35=9: the cancel (434=1) or replace (434=2) can't be done.</summary>
+		private FixLine FixCancelReject(FixLine m, FixOrder stored, string text)
+		{
+			Console.WriteLine("{0} FIX {1} refused: {2}", _peer, m.Get(35), text);
+			return Fix("9").Add(37, stored != null ? stored.OrderID : "NONE").Add(11, m.Get(11)).Add(41, m.Get(41))
+				.Add(39, stored != null ? stored.Status : "8").Add(434, m.Get(35) == "F" ? "1" : "2").Add(102, stored == null ? "1" : "0").Add(58, text);
+		}
+
+		/// <summary>Executes a FIX order against the book as Match does an EF one, reporting each fill (35=8, 150=F).</summary>
+		private void MatchFix(FixOrder fo, Symbol sym, string begin)
+		{
+			bool buy = fo.Side == "1";
+			bool market = fo.OrdType == "1";
+			var fills = new List<Level>();
+			List<BookChange> changes = sym.Cross(buy, market ? (buy ? double.MaxValue : 0) : fo.Price, fo.Leaves, fills);
+			foreach (Level fill in fills)
+			{
+				var print = new Print
+				{
+					Price = fill.Price, Qty = fill.Qty, Time = DateTime.UtcNow, Id = _server.NewTradeId(),
+					Buyer = buy ? _server.Data.Broker : fill.Broker, Seller = buy ? fill.Broker : _server.Data.Broker
+				};
+				sym.Trades.Add(print);
+				fo.CumQty += fill.Qty;
+				fo.Notional += fill.Price * fill.Qty;
+				fo.Status = fo.Leaves == 0 ? "2" : "1";
+				SendFix(FixReport(fo, "F").Add(31, fill.Price).Add(32, fill.Qty), begin);
+				SendFix(FixReport(fo, "F", null, "3").Add(31, fill.Price).Add(32, fill.Qty), begin);
+				_server.Publish(sym, print, changes);
+				changes = new List<BookChange>();
+			}
+			if (market && fo.Leaves > 0)
+			{
+				fo.Status = "4";
+				SendFix(FixReport(fo, "4", "Sem ofertas para o restante da ordem a mercado"), begin);
 			}
 		}
 

@@ -34,13 +34,13 @@ namespace LorraLin.Common.Utils
 		public static void Start(MultilevelStopwatch stopwatch, string regionName)
 		{
 			if (stopwatch != null)
-				stopwatch.Start(regionName);
+				stopwatch.StartRegion(regionName);
 		}
 
 		public static void End(MultilevelStopwatch stopwatch)
 		{
 			if (stopwatch != null)
-				stopwatch.End();
+				stopwatch.EndRegion();
 		}
 
 		public static IDisposable StartGuardian(MultilevelStopwatch stopwatch, string regionName)
@@ -54,7 +54,7 @@ namespace LorraLin.Common.Utils
 			return StartGuardian(stopwatch, string.Format(format, args));
 		}
 
-		public void Start(string regionName)
+		private void StartRegion(string regionName)
 		{
 			lock (_open)
 			{
@@ -72,7 +72,7 @@ namespace LorraLin.Common.Utils
 			}
 		}
 
-		public void End()
+		private void EndRegion()
 		{
 			Measurement root = null;
 			lock (_open)
@@ -95,6 +95,17 @@ namespace LorraLin.Common.Utils
 	/// </summary>
 	public static class MultilevelStopwatchExtensions
 	{
+		/// <summary>Start and End as callers write them (stopwatch.Start(name)), on a null stopwatch too.</summary>
+		public static void Start(this MultilevelStopwatch stopwatch, string regionName)
+		{
+			MultilevelStopwatch.Start(stopwatch, regionName);
+		}
+
+		public static void End(this MultilevelStopwatch stopwatch)
+		{
+			MultilevelStopwatch.End(stopwatch);
+		}
+
 		public static IDisposable StartGuardian(this MultilevelStopwatch stopwatch, string regionName)
 		{
 			return MultilevelStopwatch.StartGuardian(stopwatch, regionName);
