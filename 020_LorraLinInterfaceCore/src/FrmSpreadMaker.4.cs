@@ -86,10 +86,10 @@ namespace LorraLin.Interface.Core
                 _utils.ConfigurePriceCtrl(txtDapPriceStartGain, cmbBuySymbol, true);
                 _utils.ConfigurePriceCtrl(txtCoef2, false);
                 _utils.ConfigurePriceCtrl(txtSpreadCloseIncrement, false);
-                _utils.ConfigureQtyCtrl(nudSellUnderlyingQty, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
-                _utils.ConfigureQtyCtrl(nudBuyUnderlyingQty, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
-                _utils.ConfigureQtyCtrl(nudJumpLimQtyTradesBuy, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
-                _utils.ConfigureQtyCtrl(nudJumpLimQtyTradesSell, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
+                _utils.ConfigureQtyCtrl(nudSellUnderlyingQty, cmbSellUndSymbol, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
+                _utils.ConfigureQtyCtrl(nudBuyUnderlyingQty, cmbBuyUndSymbol, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
+                _utils.ConfigureQtyCtrl(nudJumpLimQtyTradesBuy, cmbBuySymbol, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
+                _utils.ConfigureQtyCtrl(nudJumpLimQtyTradesSell, cmbSellSymbol, OrderFormUtils.ValidationOptions.Quantity | OrderFormUtils.ValidationOptions.RoundLot);
 
                 _utils.ConfigureCashQtyCtrl(txtBuyFinancial, cmbBuySymbol, OrderFormUtils.ValidationOptions.Rate | OrderFormUtils.ValidationOptions.RoundLot);
                 _utils.ConfigureCashQtyCtrl(txtSellFinancial, cmbSellSymbol, OrderFormUtils.ValidationOptions.Rate | OrderFormUtils.ValidationOptions.RoundLot);

@@ -436,6 +436,8 @@ namespace LorraLin.Interface.Core
 			this.ctxFieldOptions = new ContextMenuStrip(this.components);
 			this.nudSellMaxPriceLimit = new NumericUpDown();
 			this.nudBuyMinPriceLimit = new NumericUpDown();
+			this.lblSellMaxPriceLimit = new Label(); // their captions are set from the code (InitControlNames)
+			this.lblBuyMinPriceLimit = new Label();
 			this.flpSigmaTol2.SuspendLayout();
 			this.tlpSellQty.SuspendLayout();
 			this.tlpBuyQty.SuspendLayout();

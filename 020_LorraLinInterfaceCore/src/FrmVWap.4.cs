@@ -407,7 +407,8 @@ namespace LorraLin.Interface.Core {
                 chkPriceLimit.Visible = showPriceLimitCheck;
                 // The first column widens from 16 to 24 only while the price-limit checkbox is
                 // shown.
-                tlpPriceLimit.ColumnStyles[0].Width = showPriceLimitCheck ? 24 : 16;
+                if (tlpPriceLimit.ColumnStyles.Count > 0) // Mono loads no column styles from resources
+                    tlpPriceLimit.ColumnStyles[0].Width = showPriceLimitCheck ? 24 : 16;
 
                 UpdateSniperPxMultiedit();
 

@@ -482,7 +482,7 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		internal static TextBox GetNumericUpDownTextBox(NumericUpDown nud)
 		{
-			TextBox textbox = GetPrivateFieldValue(nud, "upDownEdit") as TextBox;
+			TextBox textbox = (GetPrivateFieldValue(nud, "upDownEdit") ?? GetPrivateFieldValue(nud, "txtView")) as TextBox; // Mono names it txtView
 
 			return textbox;
 		}

@@ -3637,6 +3637,7 @@ namespace LorraLin.Interface.Core
 				_invisibleColumns.Set(colIndex);
 
 			var columnStyle = new ColumnStyle(SizeType.AutoSize);
+			while (tlp.ColumnStyles.Count <= colIndex) tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize)); // Mono loads no column styles from resources
 			tlp.ColumnStyles[colIndex] = columnStyle;
 
 			foreach (Control ctrl in tlp.Controls)

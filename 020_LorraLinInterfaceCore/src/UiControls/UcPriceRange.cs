@@ -460,7 +460,7 @@ namespace LorraLin.Interface.Core.UiControls
                     "Preencha a última linha apenas com 'Partic. Vol.'",
                     dtg.Rows[dtg.Rows.Count - 1].Cells["colVolPartic"]);
             }
-            else
+            else if (dtg.Rows.Count > 0) // Mono binds before the grid has its new-row placeholder: no row yet
             {
                 SetErrorText(null, dtg.Rows[dtg.Rows.Count - 1].Cells["colVolPartic"]);
             }
