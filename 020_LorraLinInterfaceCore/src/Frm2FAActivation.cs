@@ -93,6 +93,12 @@ namespace LorraLin.Interface.Core {
 
             } catch (Exception ex) {
                 Log.Info("Frm2FActivation.InitBrowser - Exception", ex);
+                // Mono has no WebView2 (its loader library is missing): the window opens and says
+                // that the page can't be shown, as the chart window does.
+                if (ex is DllNotFoundException) {
+                    this.Show();
+                    FrmMain.Instance.ShowMsgBox(Resources.ErrorOnTwoFactorAuth, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
         private void Frm2FAActivation_Load(object sender, EventArgs e) {
