@@ -1,4 +1,5 @@
 using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
 using Xunit;
 
@@ -7,11 +8,12 @@ namespace LorraLin.Tests.InterfaceCore
 	public class LocalServerSimulatorTests
 	{
 		/// <summary>
-		/// The simulation switches (-simfeeding) log the program on to the offline simulator
-		/// instead of a server. The shared session goes back to the robot-server stand-in afterwards.
+		/// The simulation switches (-simfeeding -simoms) log the program on to the offline simulator
+		/// instead of a server and send the simulator's securities (stocks, options, DI1 futures).
+		/// The shared session goes back to the robot-server stand-in afterwards.
 		/// </summary>
 		[Fact]
-		public void Offline_simulator_logs_the_program_on()
+		public void Offline_simulator_logs_the_program_on_and_sends_its_securities()
 		{
 			FrmMain main = TheProgram.Main;
 			RobotClient client = ClientManager.RobotClient;
@@ -19,18 +21,23 @@ namespace LorraLin.Tests.InterfaceCore
 			FrmOfflineSimulator sim = null;
 			try
 			{
-				// As FrmMain.StartOfflineSimulator does for -simfeeding.
+				// As FrmMain.StartOfflineSimulator does for -simfeeding -simoms.
 				TheProgram.OnUi(() =>
 				{
 					Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("offline");
 					Config.User.TraderId = "offline";
 					sim = new FrmOfflineSimulator(main.UserContext);
 					sim.Show(main);
-					sim.SimulateLogin(false, true, false, -1);
+					sim.SimulateLogin(false, true, true, -1);
+					sim.PreInitOmsSim();
+					sim.InitOmsSim();
 					sim.InitLiveFeederSim();
 				});
 				Assert.True(client.LogonResp.Accepted);
 				Assert.Equal("Sim. Offline", client.LogonResp.ServerName);
+
+				// The OMS script sends the simulator's own securities first.
+				Assert.True(TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETRD40") != null));
 			}
 			finally
 			{
