@@ -106,6 +106,8 @@ namespace LorraLin.Interface.Core.LocalServer
                 {
                     link.ValueAsString = advices.Last().ValueAsString;
                 }
+                // The list holds the item's links: RemoveLink stops the advise loop with the last.
+                advices.Add(link);
             }
             return link;
         }
