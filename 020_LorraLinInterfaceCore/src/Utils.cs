@@ -436,6 +436,9 @@ namespace LorraLin.Interface.Core
             TimeSpan speedLoadUntil,
             bool bookHistory)
         {
+            // The loader's thread reads the user config (book history): the offline user's is
+            // loaded first, as the orders loader does.
+            Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("offline");
             MdFixFileLoader loader =
                 new MdFixFileLoader(context, ClientManager.RobotClient.FixFactory);
             loader.UseDecodingAndProcessingThreads = true;
