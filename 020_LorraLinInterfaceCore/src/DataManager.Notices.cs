@@ -127,11 +127,12 @@ namespace LorraLin.Interface.Core
 			if (string.IsNullOrEmpty(text))
 				return null;
 			var doc = new XmlDocument();
-			doc.LoadXml(text);
+			// The server sends the XML filtered for the tag=value line (EFFixClient.FilterXmlToSerialize).
+			doc.LoadXml(LorraLin.ClientServer.EFFix.EFFixClient.FilterXmlFromSerialize(text));
 			return doc;
 		}
 
-		/// <summary>"Strategy=count" pairs split by ';'.</summary>
+		/// <summary>"Strategy:count" pairs split by ';' (a notice's text holds no '=').</summary>
 		private static Dictionary<string, int> ParseCounts(string text)
 		{
 			if (text == null)
@@ -139,7 +140,7 @@ namespace LorraLin.Interface.Core
 			var counts = new Dictionary<string, int>();
 			foreach (string item in text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				string[] pair = item.Split('=');
+				string[] pair = item.Split(':');
 				int count;
 				if (pair.Length == 2 && int.TryParse(pair[1].Trim(), out count))
 					counts[pair[0].Trim()] = count;

@@ -1,7 +1,8 @@
-using System.Collections.Generic;
+using System;
 using System.IO;
 using EFMsgs;
 using IxnoZa.Structures;
+using LorraLin.ClientServer.EFFix;
 using LorraLin.Interface.Core;
 using Xunit;
 
@@ -28,14 +29,15 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// The server's licence notices: the month's BestPrice count reaches the basic package's monthly
-		/// limit, so a new BestPrice order needs the next package by serial (not the last one).
+		/// The server's licence notices (the XML filtered for the line, counts as "strategy:count"):
+		/// the month's BestPrice count reaches the basic package's monthly limit, so a new BestPrice
+		/// order needs the next package by serial (not the last one).
 		/// </summary>
 		[Fact]
 		public void A_new_order_past_the_package_limit_needs_the_next_package()
 		{
 			var client = TheProgram.LogIn();
-			const string packages = "<Packages>"
+			string packages = "<Packages>" + Environment.NewLine
 				+ "<Package id='basic' serial='1'><Name>Basico</Name><Limits><Strategies><BestPrice><Placed period='month'>3</Placed></BestPrice></Strategies></Limits></Package>"
 				+ "<Package id='top' serial='5'><Name>Topo</Name><Limits><Strategies><BestPrice/></Strategies></Limits></Package>"
 				+ "<Package id='pro' serial='2'><Name>Pro</Name><Limits><Strategies><BestPrice/></Strategies></Limits></Package>"
@@ -44,8 +46,8 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				TheProgram.OnUi(() =>
 				{
-					Notify(client, NotifyCodes.UserLicense_Packages, packages);
-					Notify(client, NotifyCodes.UserLicense_MonthStrategyCounts, "BestPrice=3");
+					Notify(client, NotifyCodes.UserLicense_Packages, EFFixClient.FilterXmlToSerialize(packages));
+					Notify(client, NotifyCodes.UserLicense_MonthStrategyCounts, "BestPrice:3");
 					Notify(client, NotifyCodes.UserLicense_PackageId, "basic");
 				});
 				var vo = new VirtualOrder { TargetStrategy = StrategyAlgorithm.BestPrice, Status = VirtualOrderStatus.ActiveAlone };
@@ -62,7 +64,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		static void Notify(RobotClient client, NotifyCodes code, string text)
 		{
-			client.EfFixClient.Receiver.ForceReceive(client.EfFixClient, new EFNotifyMsg { NotifyCode = code, TextWithEquals = text });
+			client.EfFixClient.Receiver.ForceReceive(client.EfFixClient, new EFNotifyMsg(code, text));
 		}
 	}
 }
