@@ -103,6 +103,14 @@ namespace LorraLin.Interface.Core
 				_popup.Close();
 		}
 
+		/// <summary>The popup goes with the box (Mono leaves it open when the box's parent hides).</summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (!Visible)
+				HideDropDown();
+		}
+
 		protected override void OnDropDown(EventArgs e)
 		{
 			base.OnDropDown(e);

@@ -157,7 +157,8 @@ namespace RobotServer
 				case 7: v = s.High; break;
 				case 8: v = s.Low; break;
 				case 9: v = s.Vwap; break;
-				case 11: return s.Volume > 0 ? new FixLine().Add(269, code).Add(271, s.Volume) : null;
+				// Trade volume as the client reads it: 271 number of trades, 270 cash volume, 1020 quantity.
+				case 11: return s.Volume > 0 ? new FixLine().Add(269, code).Add(270, s.Trades.Sum(t => t.Price * t.Qty)).Add(271, s.Trades.Count).Add(1020, s.Volume) : null;
 			}
 			return v == null ? null : Entry(code, v.Value, 0);
 		}
@@ -168,7 +169,8 @@ namespace RobotServer
 			{
 				case 0: return s.Bids.Select((l, i) => Level(code, l, i + 1));
 				case 1: return s.Asks.Select((l, i) => Level(code, l, i + 1));
-				case 2: return s.Trades.Skip(Math.Max(0, s.Trades.Count - 50)).Select(p => Trade(code, p));
+				// MDEntryID (278) is no field of the FIX 4.4 snapshot group: the entries go without it.
+				case 2: return s.Trades.Skip(Math.Max(0, s.Trades.Count - 50)).Select(p => { FixLine e = Trade(code, p); e.Fields.RemoveAll(f => f.Key == 278); return e; });
 				default:
 					FixLine stat = Statistic(s, code);
 					return stat == null ? Enumerable.Empty<FixLine>() : new[] { stat };

@@ -13,8 +13,13 @@ namespace LorraLin.Common.UI
     /// sort in the order added. LastItem (e.g. a totals row) always stays at the end.
     /// CompareCallback may decide a comparison itself (leaving UseDefaultSorting false).
     /// </summary>
-    public class SortableBindingList<T> : BindingList<T>
+    public class SortableBindingList<T> : BindingList<T>, ITypedList
     {
+        // Mono takes a list's row properties from its first item's class, so columns bound while it
+        // was empty read the wrong properties; rows are described by T, as .NET does.
+        PropertyDescriptorCollection ITypedList.GetItemProperties(PropertyDescriptor[] listAccessors) { return TypeDescriptor.GetProperties(typeof(T)); }
+        string ITypedList.GetListName(PropertyDescriptor[] listAccessors) { return typeof(T).Name; }
+
         public class CompareArgs
         {
             public PropertyDescriptor SortProperty;
