@@ -8,6 +8,7 @@ using LorraLin.ClientServer;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.Interface.Core.Robot.Orders;
+using LorraLin.InterfaceServer.Core;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -119,6 +120,37 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(100.0, TheProgram.OnUi(() => Convert.ToDouble(frm.ImportedValues.Rows[0]["OrderQty0"])));
 			Assert.Contains("1x0", errors);
 			TheProgram.OnUi(() => frm.Dispose());
+		}
+
+		static IUiOrder Exchange(string symbol, double qty)
+		{
+			return DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.Symbol == symbol && o.OrderQty == qty);
+		}
+
+		[Fact]
+		public void Direct_ticket_order_fills_against_the_stand_in_book_and_a_resting_one_is_cancelled()
+		{
+			var client = TheProgram.LogIn();
+			// Opened as the order list's new-order button does, then filled in as the user does and sent.
+			void Ticket(string symbol, double qty, double price) => TheProgram.OnUi(() =>
+			{
+				var ticket = new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null);
+				ticket.Side = LorraLin.Fix.Side.BUY;
+				ticket.Symbol = symbol;
+				ticket.NewOrder();
+				ticket.Show();
+				((System.Windows.Forms.Control)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("cmbClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ticket)).Text = "12345";
+				ticket.OrderQty = qty;
+				ticket.Price = price;
+				typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
+			});
+			Ticket("VALE3", 200, 61.48);
+			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 200)?.CumQty == 200));
+
+			Ticket("VALE3", 300, 61.00);
+			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300)?.OrdStatusValue == ExtendedOrdStatus.New));
+			TheProgram.OnUi(() => client.Context.Get<ChildOrderControl>().Cancel(new[] { Exchange("VALE3", 300) }));
+			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.Canceled));
 		}
 
 		/// <summary>Closes the program's message boxes (up to 2 s apart, after a first one) and returns their texts.</summary>
