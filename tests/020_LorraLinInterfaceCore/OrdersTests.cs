@@ -40,14 +40,14 @@ namespace LorraLin.Tests.InterfaceCore
 			IServer server = client.Context.Get<IServer>();
 			var control = client.Context.Get<RobotAlgoControl>();
 			TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(NewRobotOrder("VALE3", 700))));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).Any(i => i.StatusValue == VirtualOrderStatus.OnHold)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).Any(i => i.StatusValue == VirtualOrderStatus.OnHold)), "OnHold");
 
 			TheProgram.OnUi(() => control.Resume(ItemsOf("VALE3", 700)));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Open)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Open)), "Open");
 			TheProgram.OnUi(() => control.Suspend(ItemsOf("VALE3", 700)));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Suspended)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Suspended)), "Suspended");
 			TheProgram.OnUi(() => control.Cancel(ItemsOf("VALE3", 700)));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Cancelled)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Cancelled)), "Cancelled");
 		}
 
 		[Fact]
