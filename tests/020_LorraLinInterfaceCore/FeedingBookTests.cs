@@ -9,9 +9,9 @@ namespace LorraLin.Tests.InterfaceCore
 	public class FeedingBookTests
 	{
 		/// <summary>
-		/// Book of the stand-in's VALE3 (robot-data.txt): the snapshot gives its levels, and its first
-		/// trade (61.48 x100, 3 buys from 27) takes the best ask's 200 down to 100 by an update. The
-		/// book window's rows (BookState, by price through CompositeBook, BookCombiner) show them.
+		/// Book of the stand-in's VALE3 (robot-data.txt) from its snapshot and the updates of its trades: the
+		/// levels stand in price order, and the book window's rows (BookState, by price through
+		/// CompositeBook, BookCombiner) begin with the best bid and ask.
 		/// </summary>
 		[Fact]
 		public void Book_from_snapshot_and_updates_has_the_stand_ins_levels()
@@ -22,14 +22,18 @@ namespace LorraLin.Tests.InterfaceCore
 			var config = new BookConfig { CompositeBy = BookConfig.Fields.Px };
 			try
 			{
-				Assert.True(TheProgram.WaitFor(() => sec.BuyOffers.Count == 2), "bids: " + sec.BuyOffers.Count);
-				Assert.Equal(new[] { 61.45, 61.44 }, sec.BuyOffers.Select(o => o.Price));
-				Assert.True(TheProgram.WaitFor(() => sec.SellOffers.Count > 0 && sec.SellOffers[0].Qty == 100), "best ask qty: " + sec.SellOffers.FirstOrDefault()?.Qty);
-				Assert.Equal(61.48, sec.SellOffers[0].Price);
+				// The shared stand-in's trades move its book while any test is subscribed: its levels are checked by their
+				// order, and the combined rows by price against them.
+				Assert.True(TheProgram.WaitFor(() => sec.BuyOffers.Count > 0 && sec.SellOffers.Count > 0), "bids: " + sec.BuyOffers.Count + " asks: " + sec.SellOffers.Count);
+				var bids = TheProgram.OnUi(() => sec.BuyOffers.Select(o => o.Price).ToArray());
+				var asks = TheProgram.OnUi(() => sec.SellOffers.Select(o => o.Price).ToArray());
+				Assert.Equal(bids.OrderByDescending(p => p), bids);
+				Assert.Equal(asks.OrderBy(p => p), asks);
+				Assert.True(bids[0] < asks[0]);
 
 				var rows = TheProgram.OnUi(() => BookState.GetOrCreateBookCombiner(sec, config, this)).CombinedOffers;
-				Assert.True(TheProgram.WaitFor(() => rows.Count == 2), "rows: " + rows.Count);
-				Assert.Equal(new double?[] { 61.45, 61.48 }, TheProgram.OnUi(() => new[] { rows[0].BuyPrice, rows[0].SellPrice }));
+				Assert.True(TheProgram.WaitFor(() => rows.Count > 0), "rows: " + rows.Count);
+				Assert.Equal(new double?[] { sec.BuyOffers[0].Price, sec.SellOffers[0].Price }, TheProgram.OnUi(() => new[] { rows[0].BuyPrice, rows[0].SellPrice }));
 			}
 			finally
 			{

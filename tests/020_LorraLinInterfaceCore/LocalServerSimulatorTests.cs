@@ -43,7 +43,9 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				TheProgram.OnUi(() =>
 				{
-					sim?.Close();
+					// Its window refuses a close, and its quote timer would go on feeding the session.
+					((System.Timers.Timer)typeof(FrmOfflineSimulator).GetField("_timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sim))?.Dispose();
+					sim?.Dispose();
 					main.UserContext.Set<IServer>(server);
 					client.Disconnect();
 				});

@@ -42,8 +42,14 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(NewRobotOrder("VALE3", 700))));
 			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).Any(i => i.StatusValue == VirtualOrderStatus.OnHold)), "OnHold");
 
-			TheProgram.OnUi(() => control.Resume(ItemsOf("VALE3", 700)));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Open)), "Open");
+			// The first command may cross the order's own acknowledgement on the wire: the user clicks again.
+			bool open = false;
+			for (int i = 0; i < 3 && !open; i++)
+			{
+				TheProgram.OnUi(() => control.Resume(ItemsOf("VALE3", 700)));
+				open = TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(item => item.StatusValue == VirtualOrderStatus.Open));
+			}
+			Assert.True(open, "Open");
 			TheProgram.OnUi(() => control.Suspend(ItemsOf("VALE3", 700)));
 			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Suspended)), "Suspended");
 			TheProgram.OnUi(() => control.Cancel(ItemsOf("VALE3", 700)));

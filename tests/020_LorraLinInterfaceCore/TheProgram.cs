@@ -18,6 +18,9 @@ namespace LorraLin.Tests.InterfaceCore
 	static class TheProgram
 	{
 		static FrmMain s_main;
+		// Runs the tests' calls on the window thread: a control of its own, whose handle stays while the program's
+		// windows recreate theirs (Mono does when some of their properties change).
+		static Control s_invoker;
 		static readonly object s_lock = new object();
 
 		public static string Root { get; private set; }
@@ -53,6 +56,8 @@ namespace LorraLin.Tests.InterfaceCore
 				{
 					ProgramCommon.PreInit(true, false);
 					FrmBlank.DefaultClient = FrmBlank.Clients.LorraLin;
+					s_invoker = new Control();
+					s_invoker.CreateControl();
 					s_main = FrmMain.Instance;
 					ProgramCommon.InitializeCommonStrategies();
 					ProgramCommon.Initialize();
@@ -103,9 +108,10 @@ namespace LorraLin.Tests.InterfaceCore
 		public static RobotClient LogIn()
 		{
 			var main = Main;
+			var server = Server;
 			var client = ClientManager.RobotClient;
 			if (client.CurrentStatus == ConnectionStatus.Connected && client.LogonResp != null && client.LogonResp.Accepted
-				&& client.ServerAddress == Server.Address)
+				&& client.ServerAddress == server.Address)
 				return client;
 			OnUi(() =>
 			{
@@ -114,7 +120,7 @@ namespace LorraLin.Tests.InterfaceCore
 				// As the login dialog does before it connects.
 				Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("trader");
 				Config.User.TraderId = "trader";
-				client.ServerAddress = Server.Address;
+				client.ServerAddress = server.Address;
 				client.Login = "trader";
 				client.TextPassword = "secret1";
 				client.ConnectInWorkerThread();
@@ -141,12 +147,14 @@ namespace LorraLin.Tests.InterfaceCore
 		/// <summary>Runs on the program's window thread.</summary>
 		public static T OnUi<T>(Func<T> f)
 		{
-			return (T)Main.Invoke(f);
+			var main = Main;
+			return (T)s_invoker.Invoke(f);
 		}
 
 		public static void OnUi(Action a)
 		{
-			Main.Invoke(a);
+			var main = Main;
+			s_invoker.Invoke(a);
 		}
 
 		public static string RepoRoot
@@ -212,6 +220,21 @@ namespace LorraLin.Tests.InterfaceCore
 			if (!_process.HasExited)
 				_process.Kill();
 			_process.Dispose();
+		}
+	}
+}
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>
+	/// The offline simulator's test logs the one program on to the simulator, which leaves its feed and order
+	/// objects behind: it runs after every other test class (the others keep their order).
+	/// </summary>
+	public class SimulatorLastOrderer : Xunit.ITestCollectionOrderer
+	{
+		public System.Collections.Generic.IEnumerable<Xunit.Abstractions.ITestCollection> OrderTestCollections(System.Collections.Generic.IEnumerable<Xunit.Abstractions.ITestCollection> testCollections)
+		{
+			return System.Linq.Enumerable.OrderBy(testCollections, c => c.DisplayName.Contains(nameof(LocalServerSimulatorTests)) ? 1 : 0);
 		}
 	}
 }
