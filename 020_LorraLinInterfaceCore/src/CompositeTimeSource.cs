@@ -5,7 +5,8 @@ namespace LorraLin.Interface.Core
 {
     /// <summary>
     /// The program's clock over several time sources (market data, a loaded log). With no source
-    /// it is the machine's clock.
+    /// that has a time yet (a market-data clock is DateTime.MinValue until its first data) it is
+    /// the machine's clock.
     /// </summary>
     internal class CompositeTimeSource : ITimeSource
     {
@@ -31,7 +32,7 @@ namespace LorraLin.Interface.Core
                 if (time > latest)
                     latest = time;
             }
-            return latest;
+            return latest == DateTime.MinValue ? DateTime.Now : latest;
         }
 
         /// <summary>
@@ -46,10 +47,10 @@ namespace LorraLin.Interface.Core
             foreach (ITimeSource source in _timeSources)
             {
                 DateTime time = source.GetOldestDateTime();
-                if (time < oldest)
+                if (time < oldest && time != DateTime.MinValue)
                     oldest = time;
             }
-            return oldest;
+            return oldest == DateTime.MaxValue ? DateTime.Now : oldest;
         }
 
         public TimeSpan GetDifferenceToCurrentTime(DateTime time)
