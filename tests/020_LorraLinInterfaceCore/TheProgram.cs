@@ -147,13 +147,13 @@ namespace LorraLin.Tests.InterfaceCore
 		/// <summary>Runs on the program's window thread.</summary>
 		public static T OnUi<T>(Func<T> f)
 		{
-			var main = Main;
+			_ = Main;
 			return (T)s_invoker.Invoke(f);
 		}
 
 		public static void OnUi(Action a)
 		{
-			var main = Main;
+			_ = Main;
 			s_invoker.Invoke(a);
 		}
 
