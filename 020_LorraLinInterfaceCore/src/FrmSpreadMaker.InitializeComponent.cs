@@ -436,8 +436,10 @@ namespace LorraLin.Interface.Core
 			this.ctxFieldOptions = new ContextMenuStrip(this.components);
 			this.nudSellMaxPriceLimit = new NumericUpDown();
 			this.nudBuyMinPriceLimit = new NumericUpDown();
-			this.lblSellMaxPriceLimit = new Label(); // their captions are set from the code (InitControlNames)
+			this.lblSellMaxPriceLimit = new Label(); // lost from the layout; the code sets their captions and menus
 			this.lblBuyMinPriceLimit = new Label();
+			this.btnSellMaxPriceLimitOptions = new Button();
+			this.btnBuyMinPriceLimitOptions = new Button();
 			this.flpSigmaTol2.SuspendLayout();
 			this.tlpSellQty.SuspendLayout();
 			this.tlpBuyQty.SuspendLayout();

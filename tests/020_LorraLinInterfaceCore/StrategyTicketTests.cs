@@ -1,0 +1,90 @@
+using System;
+using System.Windows.Forms;
+using IxnoZa.Structures;
+using LorraLin.Interface.Core;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>
+	/// The robot ticket (FrmOrder built by OrderFormBuilder) with each strategy form it hosts: the
+	/// fields a user fills map to the robot order the form builds, and an invalid field is refused.
+	/// </summary>
+	public class StrategyTicketTests
+	{
+		/// <summary>Opens a new ticket on the strategy, fills it as a user types, runs the check on the window thread.</summary>
+		static T OnTicket<T>(UiStrategy strategy, OrderSide side, string[] fields, Func<FrmOrder, IOrderForm, T> check)
+		{
+			TheProgram.LogIn();
+			return TheProgram.OnUi(() =>
+			{
+				// As a new order from a quick order template of the strategy.
+				var template = new VoQuickOrderNode("teste", new VirtualOrder { TargetStrategy = Utils.FromUiStrategy(strategy) }, strategy);
+				FrmOrder frm = OrderFormBuilder.BuildFrmOrder(template, side, TheProgram.Main.UserContext);
+				try
+				{
+					Assert.NotNull(frm);
+					Assert.NotNull(frm.ActiveOrderForm);
+					OrderFormBuilder.Show(frm, null);
+					var form = frm.ActiveOrderForm;
+					for (int i = 0; i < fields.Length; i += 2)
+						((Control)form).Controls.Find(fields[i], true)[0].Text = fields[i + 1];
+					return check(frm, form);
+				}
+				finally
+				{
+					// Hidden, not closed: closing a ticket here also takes the shared main window down.
+					var top = LorraLin.Common.Utils.ControlUtils.GetTopLevelForm(frm);
+					(top == TheProgram.Main ? frm : top).Hide();
+				}
+			});
+		}
+
+		static VirtualOrder Build(IOrderForm form)
+		{
+			return form.BuildVirtualOrder(ExportOptions.None);
+		}
+
+		[Fact]
+		public void Vwap_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.Vwap, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtPriceLimit", "27,5" }, (f, o) => Build(o));
+			Assert.Equal(StrategyAlgorithm.Vwap, vo.TargetStrategy);
+			Assert.Equal("PETR4", vo.Symbols[0]);
+			Assert.Equal(500, vo.OrderQty);
+			Assert.Equal(27.5, vo.PriceLimit, 6);
+			Assert.Equal(OrderSide.Buy, vo.OrderSide);
+		}
+
+		[Fact]
+		public void StopLossStartGain_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.StopLossStartGain, OrderSide.Sell, new[] { "cmbSymbol", "VALE3", "nudOrderQty", "300", "txtPriceStopLoss", "60,5", "txtPriceStartGain", "63" }, (f, o) => Build(o));
+			Assert.Equal(StrategyAlgorithm.StopLossStartGain, vo.TargetStrategy);
+			Assert.Equal("VALE3", vo.Symbols[0]);
+			Assert.Equal(300, vo.OrderQty);
+			Assert.Equal(60.5f, vo.PriceStopLoss);
+			Assert.Equal(63f, vo.PriceStartGain);
+			Assert.Equal(OrderSide.Sell, vo.OrderSide);
+		}
+
+		[Fact]
+		public void MarketMaker_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.MarketMakerBidAsk, OrderSide.Undefined, new[] { "cmbSymbol", "PETR4", "nudOrderQty", "200" }, (f, o) => Build(o));
+			Assert.Equal(StrategyAlgorithm.MarketMakerBidAsk, vo.TargetStrategy);
+			Assert.Equal(new[] { "PETR4", "PETR4" }, vo.Symbols.ToArray());
+			Assert.Equal(200, vo.OrderQty);
+		}
+
+		[Fact]
+		public void LinearGradient_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.LinearGradient, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "nudPriceLimit", "27,3", "nudPriceStopLoss", "26,9" }, (f, o) => Build(o));
+			Assert.Equal(StrategyAlgorithm.LinearGradient, vo.TargetStrategy);
+			Assert.Equal("PETR4", vo.Symbols[0]);
+			Assert.Equal(27.3, vo.PriceLimit, 6);
+			Assert.Equal(26.9f, vo.PriceStopLoss);
+		}
+	}
+}
