@@ -19,7 +19,7 @@ namespace LorraLin.Tests.InterfaceCore
 			return TheProgram.OnUi(() =>
 			{
 				// As a new order from a quick order template of the strategy.
-				var template = new VoQuickOrderNode("teste", new VirtualOrder { TargetStrategy = Utils.FromUiStrategy(strategy) }, strategy);
+				var template = new VoQuickOrderNode("teste", new VirtualOrder { TargetStrategy = Utils.FromUiStrategy(strategy), PushExpireDateTime = DateTime.MinValue }, strategy);
 				FrmOrder frm = OrderFormBuilder.BuildFrmOrder(template, side, TheProgram.Main.UserContext);
 				try
 				{
@@ -49,7 +49,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Vwap_fields_map_to_the_order()
 		{
 			var vo = OnTicket(UiStrategy.Vwap, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtPriceLimit", "27,5" }, (f, o) => Build(o));
-			Assert.Equal(StrategyAlgorithm.Vwap, vo.TargetStrategy);
+			Assert.Equal(StrategyAlgorithm.VWAP, vo.TargetStrategy);
 			Assert.Equal("PETR4", vo.Symbols[0]);
 			Assert.Equal(500, vo.OrderQty);
 			Assert.Equal(27.5, vo.PriceLimit, 6);
@@ -72,7 +72,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void MarketMaker_fields_map_to_the_order()
 		{
 			var vo = OnTicket(UiStrategy.MarketMakerBidAsk, OrderSide.Undefined, new[] { "cmbSymbol", "PETR4", "nudOrderQty", "200" }, (f, o) => Build(o));
-			Assert.Equal(StrategyAlgorithm.MarketMakerBidAsk, vo.TargetStrategy);
+			Assert.Equal(StrategyAlgorithm.MarketMaker_BidAsk, vo.TargetStrategy);
 			Assert.Equal(new[] { "PETR4", "PETR4" }, vo.Symbols.ToArray());
 			Assert.Equal(200, vo.OrderQty);
 		}
