@@ -48,7 +48,7 @@ namespace LorraLin.Interface.Core
 		private readonly Dictionary<string, IxnoZa.Structures.StrategyValue> _lastValues = new Dictionary<string, IxnoZa.Structures.StrategyValue>();
 		private readonly Dictionary<string, int> _registrations = new Dictionary<string, int>();
 
-		/// <summary>Every value, received or set.</summary>
+		/// <summary>Values received; their handlers store them back with SetLastStrategyValue, which raises none.</summary>
 		public event EFMsgDelegate<EFStrategyValuesMsg> StrategyValue;
 		/// <summary>Values received from the server.</summary>
 		public event EFMsgDelegate<EFStrategyValuesMsg> RealStrategyValue;
@@ -148,9 +148,7 @@ namespace LorraLin.Interface.Core
 		{
 			lock (_syncRoot)
 				_lastValues[symbol] = value;
-			var msg = new EFStrategyValuesMsg(value);
-			Raise(ArtificialStrategyValue, null, msg);
-			Raise(StrategyValue, null, msg);
+			Raise(ArtificialStrategyValue, null, new EFStrategyValuesMsg(value));
 		}
 
 		/// <summary>EF09 from the server (subscribe it to the receiver).</summary>
