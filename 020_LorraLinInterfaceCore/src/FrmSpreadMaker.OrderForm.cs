@@ -51,11 +51,10 @@ namespace LorraLin.Interface.Core
             if (cmbClient2.Visible)
                 _utils.GetClientAccount2(cmbClient2, ref vo);
 
+            // OrderQty and SecondOrderQty are slots 0 and 1 of OrderQtys: cleared first, then set.
+            vo.OrderQtys.Clear();
             vo.OrderQty = _utils.ParseLongOrDefault(txtSellQty.Text, 0);
             vo.SecondOrderQty = _utils.ParseLongOrDefault(txtBuyQty.Text, 0);
-            vo.OrderQtys.Clear();
-            vo.OrderQtys.Add(vo.OrderQty);
-            vo.OrderQtys.Add(vo.SecondOrderQty);
             if (nudSellUnderlyingQty.Value != 0 || nudBuyUnderlyingQty.Value != 0)
             {
                 vo.OrderQtys.Add((long)nudSellUnderlyingQty.Value);

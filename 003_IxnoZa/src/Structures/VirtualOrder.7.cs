@@ -239,8 +239,9 @@ namespace IxnoZa.Structures
 				private void ConvertParametersListToFields()
 				{
 						// Entries are applied in list order. A type that occurs twice ends with
-						// the last value. Types with no case here are silently ignored.
-						foreach (var strategyParameter in parameters)
+						// the last value. Types with no case here are silently ignored. A copy is
+						// walked: property setters below (DifferenceTol, ...) rewrite the list.
+						foreach (var strategyParameter in parameters.ToArray())
 						{
 								// Any parse failure is rethrown with the parameter type and raw
 								// value attached. The first bad entry stops the loop, so entries

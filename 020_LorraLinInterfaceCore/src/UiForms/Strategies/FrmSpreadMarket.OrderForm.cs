@@ -25,11 +25,10 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
 
       _utils.GetClientAccount( cmbClient, ref vo );
 
+      // OrderQty and SecondOrderQty are slots 0 and 1 of OrderQtys: cleared first, then set.
+      vo.OrderQtys.Clear();
       vo.OrderQty = _utils.ParseLongOrDefault( txtSellQty.Text, 0 );
       vo.SecondOrderQty = _utils.ParseLongOrDefault( txtBuyQty.Text, 0 );
-      vo.OrderQtys.Clear();
-      vo.OrderQtys.Add( vo.OrderQty );
-      vo.OrderQtys.Add( vo.SecondOrderQty );
 
       vo.JumpQtys.Clear();
       vo.JumpQtys.Add( (int)nudSellJumpQty.Value );
