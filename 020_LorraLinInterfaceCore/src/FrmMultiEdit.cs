@@ -1254,6 +1254,8 @@ namespace LorraLin.Interface.Core
 			UpdateColumnAutoSize();
 			UpdateDefaultSortMenuItem();
 			dtg.SelectAll();
+			// Mono's SelectAll raises no SelectionChanged: the selection is taken here (a no-op where it was).
+			dtg_SelectionChanged( dtg, EventArgs.Empty );
 		}
 
 		private void lnkCancel_LinkClicked( object sender, LinkLabelLinkClickedEventArgs e )

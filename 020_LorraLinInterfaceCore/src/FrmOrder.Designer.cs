@@ -516,6 +516,8 @@ namespace LorraLin.Interface.Core
             // tlp
             // 
             resources.ApplyResources(this.tlp, "tlp");
+            // Its one column follows the strategy form's width (OnStrategyFormResize sets it).
+            this.tlp.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 0F));
             this.tlp.BackColor = System.Drawing.SystemColors.Control;
             this.tlp.Controls.Add(this.pnlOrderStatus, 0, 7);
             this.tlp.Controls.Add(this.tlpStrategyUserSide, 0, 1);

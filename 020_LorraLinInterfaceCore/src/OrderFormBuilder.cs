@@ -90,6 +90,16 @@ namespace LorraLin.Interface.Core
 		{
 			var multiEdit = new FrmMultiEdit(frm.Context, mode);
 			frm.MultiEdit = multiEdit;
+			// The ticket and its grid share one window (FrmMultiPanel): the ticket in its root panel
+			// (FrmOrder.Panel), the grid in the panel to its right (FrmOrder.TopRightPanel).
+			var host = new FrmMultiPanel { Text = frm.Text };
+			frm.FrmMultiPanel = host;
+			frm.Panel = host.Panel;
+			host.Panel.Control = frm;
+			multiEdit.Panel = new LeafMultiPanel { CollapseToOwner = host };
+			host.Panel.Controls.Add(multiEdit.Panel);
+			multiEdit.Panel.Control = multiEdit;
+			frm.TopRightPanel = multiEdit.Panel;
 			if (frm.TopRightPanel != null)
 				frm.MultiEditVisible = true;
 			return multiEdit;
@@ -102,7 +112,7 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		public static DialogResult Show(FrmOrder frm, IWin32Window owner)
 		{
-			if (!frm.TopLevel)
+			if (!frm.TopLevel && frm.FrmMultiPanel == null)
 			{
 				frm.Show();
 				return DialogResult.None;

@@ -314,7 +314,8 @@ namespace LorraLin.Interface.Core
 				}
 				else
 				{
-					if (!current4.Visible || string.IsNullOrEmpty(error))
+					// A multi-edit row's ticket is never shown (its controls never Visible): its errors count.
+					if ((!current4.Visible && this.ParentFrmOrder.Visible) || string.IsNullOrEmpty(error))
 					{
 						continue;
 					}
