@@ -104,14 +104,14 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(new[] { false, true }, new[] { open, filled }.Select(filter.Filter));
 		}
 
-		static VirtualOrderItem Listed(long voId, string symbol, OrderSide side, VirtualOrderStatus status)
+		static VirtualOrderItem Listed(long voId, string symbol, OrderSide side, VirtualOrderStatus status, long qty = 100, string parentOrderId = null)
 		{
-			var vo = new VirtualOrder { VirtualOrderID = voId, TraderID = "trader", OrderSide = side };
+			var vo = new VirtualOrder { VirtualOrderID = voId, TraderID = "trader", OrderSide = side, ParentOrderID = parentOrderId };
 			vo.Symbols.Add(symbol);
-			vo.OrderQtys.Add(100);
+			vo.OrderQtys.Add(qty);
 			vo.OrderSides.Add(side);
 			string line = new EFVirtualOrderMsg(vo).ToString();
-			string report = new EFVirtualExecReportMsg(new VirtualExecReport { VirtualOrderID = voId, Symbol = symbol, SymbolIndex = 0, OrderQty = 100, OrderSide = side, Status = status }).ToString();
+			string report = new EFVirtualExecReportMsg(new VirtualExecReport { VirtualOrderID = voId, Symbol = symbol, SymbolIndex = 0, OrderQty = qty, OrderSide = side, Status = status }).ToString();
 			TheProgram.OnUi(() =>
 			{
 				DataManager.VirtualOrderMapper.OnVirtualOrder(null, new EFVirtualOrderMsg(EFMsg.Parse(ref line)));
@@ -149,6 +149,29 @@ namespace LorraLin.Tests.InterfaceCore
 			filter.MinDate = filter.MaxDate = DateTime.Today.AddDays(-1);
 			Assert.False(filter.Filter(petr, ref why));
 			Assert.Equal("Date", why);
+		}
+
+		[Fact]
+		public void Bi_order_remaining_quantity_takes_off_its_robot_orders_locally_or_as_the_server_counts_them_never_below_zero()
+		{
+			var client = TheProgram.LogIn();
+			// As the program's broker makes its orders.
+			var bo = (LorraLin.InterfaceServer.Core.Order)TheProgram.OnUi(() => client.Context.Get<LorraLin.Broker.IBroker>().NewOrder());
+			bo.OrderID = "BI8801";
+			bo.OrderQty = 1000;
+			bo.CumQty = 0;
+			var bi = new LorraLin.Interface.Core.Orders.UiBiOrder(bo);
+			Listed(890011, "PETR4", OrderSide.Buy, VirtualOrderStatus.Open, 250, "BI8801");
+			var qtys = TheProgram.OnUi(() => bi.GetOrderQtys());
+			Assert.Equal(new long[] { 750, 750 }, new[] { qtys.RemainingQtyUsingLocalTotalQtys, qtys.RemainingQtyUsingServerTotalQtys });
+
+			bo.AssignedRobotQty = 400;
+			qtys = TheProgram.OnUi(() => bi.GetOrderQtys());
+			Assert.Equal(new long[] { 750, 600 }, new[] { qtys.RemainingQtyUsingLocalTotalQtys, qtys.RemainingQtyUsingServerTotalQtys });
+
+			bo.OrderQty = 200;
+			qtys = TheProgram.OnUi(() => bi.GetOrderQtys());
+			Assert.Equal(new long[] { 0, 0 }, new[] { qtys.RemainingQtyUsingLocalTotalQtys, qtys.RemainingQtyUsingServerTotalQtys });
 		}
 	}
 }
