@@ -173,5 +173,33 @@ namespace LorraLin.Tests.InterfaceCore
 			qtys = TheProgram.OnUi(() => bi.GetOrderQtys());
 			Assert.Equal(new long[] { 0, 0 }, new[] { qtys.RemainingQtyUsingLocalTotalQtys, qtys.RemainingQtyUsingServerTotalQtys });
 		}
+
+		[Fact]
+		public void Bi_order_remaining_quantity_takes_off_its_own_executions()
+		{
+			var client = TheProgram.LogIn();
+			var broker = client.Context.Get<LorraLin.Broker.IBroker>();
+			// An order executed at the stand-in stands for the BI order whose executions are booked.
+			var sent = TheProgram.OnUi(() =>
+			{
+				var o = broker.NewOrder();
+				o.Symbol = "PETR4";
+				o.Side = LorraLin.Fix.Side.BUY;
+				o.OrderQty = 100;
+				o.Price = 27.25;
+				o.OrdType = LorraLin.Fix.OrdType.Limit;
+				o.Account = "12345";
+				return broker.SendNewOrder(o);
+			});
+			string orderId = null;
+			Assert.True(TheProgram.WaitFor(() => (orderId = LorraLin.Interface.Core.Orders.DirOrdDataManager.ExecutionDataSync.Data
+				.Where(e => e.BrokerOrder.ClOrdID == sent.ClOrdID && e.BrokerOrder.CumQty == 100).Select(e => e.BrokerOrder.OrderID).FirstOrDefault()) != null), "executed");
+			var bo = (LorraLin.InterfaceServer.Core.Order)TheProgram.OnUi(() => broker.NewOrder());
+			bo.OrderID = orderId;
+			bo.OrderQty = 1000;
+			bo.CumQty = 0;
+			var qtys = TheProgram.OnUi(() => new LorraLin.Interface.Core.Orders.UiBiOrder(bo).GetOrderQtys());
+			Assert.Equal(900, qtys.RemainingQtyUsingLocalTotalQtys);
+		}
 	}
 }
