@@ -1021,6 +1021,9 @@ namespace LorraLin.Interface.Core
 
         private void FrmQuickOrders_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Mono validates every child before closing and cancels on the preview ticket's empty
+            // fields; Windows validates the focused control only. The prompts below decide.
+            e.Cancel = false;
             CheckSaveCurrentPreview();
             
             if (!_anyModified)

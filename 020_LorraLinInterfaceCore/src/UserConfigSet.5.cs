@@ -740,7 +740,8 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private VoQuickOrderNode BuildFactoryQuickOrderPrefs()
         {
-            var root = new VoQuickOrderNode(Properties.Resources.QuickOrder, null, UiStrategy.None);
+            // The group root is a Base node: the quick order window lists only Base nodes and enabled strategies.
+            var root = new VoQuickOrderNode(Properties.Resources.QuickOrder, null, UiStrategy.Base);
             root.Id = 0;
             root.FromFactory = true;
             root.AddChild(BuildQuickOrder(QuickOrderSimpleOrderId, UiStrategy.DirectOrder));

@@ -36,6 +36,8 @@ namespace LorraLin.Interface.Core
 			Visible = true;
 			SymbolTypes = new List<SymbolType>();
 			TicketParams = new Dictionary<string, string>();
+			// The quick order window compares it as a set, which takes no null.
+			HiddenSpreadMethods = new List<SpreadMethod>();
 			PositionAfterIds = new List<int>();
 			PositionBeforeIds = new List<int>();
 		}

@@ -38,5 +38,60 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(hadRobotOrders, TheProgram.OnUi(() => HasTab<FrmVirtualOrderList>()));
 			Assert.True(TheProgram.OnUi(() => TheProgram.Main.Visible));
 		}
+
+		/// <summary>Waits for the program's open dialog of the type, answers it on the window thread.</summary>
+		static void Answer(string type, System.Action<Form> answer)
+		{
+			System.Func<Form, bool> dialog = f => f.GetType().Name == type && f.Modal;
+			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.Cast<Form>().Any(dialog)), type);
+			TheProgram.Main.BeginInvoke(new System.Action(() => answer(Application.OpenForms.Cast<Form>().Last(dialog))));
+		}
+
+		[Fact]
+		public void Quick_order_template_created_and_saved_opens_a_ticket_of_its_strategy()
+		{
+			var client = TheProgram.LogIn();
+			// As the menu item "Ordens rápidas" opens it (a dialog), on a template of the first group.
+			FrmQuickOrders frm = null;
+			FrmOrder ticket = null;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
+			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var template = TheProgram.OnUi(() =>
+			{
+				var tree = Field<TreeView>(frm, "treeView");
+				var all = new System.Collections.Generic.List<TreeNode>();
+				frm.GetRecursiveNodes(tree.Nodes[0], all);
+				tree.SelectedNode = all.First(n => n.Nodes.Count == 0 && n.Tag != null);
+				return (VoQuickOrderNode)tree.SelectedNode.Tag;
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnNew").PerformClick()));
+			Answer("FrmLineInput2", f => { f.GetType().GetProperty("TextValue").SetValue(f, "Minha ordem"); f.DialogResult = DialogResult.OK; });
+			Assert.True(TheProgram.WaitFor(() => Field<TreeView>(frm, "treeView").SelectedNode?.Text == "Minha ordem"), "new node");
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnSave").PerformClick()));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+			// Closing asks again whether to save what was saved: the user says no.
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null)
+					box.DialogResult = DialogResult.No;
+				return !frm.Visible;
+			}), "saved");
+
+			var saved = TheProgram.OnUi(() => Config.User.QuickOrderPrefs.ChildrenRecursive.FirstOrDefault(n => n.Name == "Minha ordem"));
+			Assert.NotNull(saved);
+			Assert.Equal(template.UiStrategy, saved.UiStrategy);
+			// As the robot order list's buy menu opens it (a dialog of the list's window).
+			TheProgram.Main.BeginInvoke(new System.Action(() => OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(saved, global::IxnoZa.Structures.OrderSide.Buy, client.Context, TheProgram.Main)));
+			Answer("FrmOrder", f =>
+			{
+				ticket = (FrmOrder)f;
+				// Ended as a dialog, not closed: closing a ticket here also takes the shared main window down.
+				f.DialogResult = DialogResult.Cancel;
+			});
+			Assert.True(TheProgram.WaitFor(() => ticket != null && !ticket.Visible));
+			Assert.Equal(saved.UiStrategy, ticket.Strategy);
+			Assert.Contains("Minha ordem", ticket.Text);
+		}
 	}
 }
