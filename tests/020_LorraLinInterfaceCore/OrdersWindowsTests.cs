@@ -93,5 +93,43 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(saved.UiStrategy, ticket.Strategy);
 			Assert.Contains("Minha ordem", ticket.Text);
 		}
+
+		[Fact]
+		public void Bi_auto_exec_rule_with_a_robot_template_is_kept_in_the_user_config()
+		{
+			var client = TheProgram.LogIn();
+			// As the BI ticket panel's rules button opens it.
+			var frm = TheProgram.OnUi(() =>
+			{
+				var f = LorraLin.Interface.Core.Orders.FrmBiAutoExec.Instance(client.Context);
+				WindowManager.AddNewFloattingWindow(f);
+				f.Show();
+				return f;
+			});
+			try
+			{
+				TheProgram.OnUi(() =>
+				{
+					Field<Button>(frm, "btnCreate").PerformClick();
+					// The rule's robot order, picked from the template menu of its robot order button.
+					var vwap = Config.User.QuickOrderPrefs.ChildrenRecursive.First(n => n.UiStrategy == UiStrategy.Vwap);
+					frm.GetType().GetMethod("QuickOrderNodeMenu_Clicked", BindingFlags.NonPublic | BindingFlags.Instance)
+						.Invoke(frm, new object[] { new ToolStripMenuItem { Tag = vwap }, System.EventArgs.Empty });
+				});
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+			var rules = TheProgram.OnUi(() => Config.User.BiFilterExecutors);
+			Assert.Contains(rules, r => ((LorraLin.Interface.Core.Orders.VoBiOrderExecutor)r.Executor).QuickOrder?.UiStrategy == UiStrategy.Vwap);
+			Assert.True(TheProgram.OnUi(() => TheProgram.Main.Visible));
+			// No rule left to execute the other tests' orders.
+			TheProgram.OnUi(() =>
+			{
+				LorraLin.Interface.Core.Orders.DirOrdDataManager.BiExecutors.Clear();
+				Config.User.BiFilterExecutors = LorraLin.Interface.Core.Orders.DirOrdDataManager.BiExecutors;
+			});
+		}
 	}
 }
