@@ -131,5 +131,33 @@ namespace LorraLin.Tests.InterfaceCore
 				Config.User.BiFilterExecutors = LorraLin.Interface.Core.Orders.DirOrdDataManager.BiExecutors;
 			});
 		}
+
+		[Fact]
+		public void Bi_ticket_panel_keeps_a_robot_shortcut_for_the_bi_ticket()
+		{
+			TheProgram.LogIn();
+			TheProgram.OnUi(() =>
+			{
+				string was = Config.User.BiRobotShortcuts;
+				FrmConfigTree tree = FrmConfigTree.Instance;
+				tree.Context = TheProgram.Main.UserContext;
+				tree.ShowAndActivate();
+				try
+				{
+					tree.ConfigItem = FrmConfigTree.ConfigItems.BiTicket;
+					var panel = (FrmConfigBiTicket)tree.Controls.Find("lstRobotShortcuts", true).Single().Parent;
+					// Picked from the template menu of the panel's add button.
+					var vwap = Config.User.QuickOrderPrefs.ChildrenRecursive.First(n => n.UiStrategy == UiStrategy.Vwap);
+					typeof(FrmConfigBiTicket).GetMethod("OnRobotShortcutItemClick", BindingFlags.NonPublic | BindingFlags.Instance)
+						.Invoke(panel, new object[] { new ToolStripMenuItem { Tag = vwap }, System.EventArgs.Empty });
+					Assert.Contains(Config.User.BiOrderShortcutNodes, n => n.Id == vwap.Id && n.UiStrategy == UiStrategy.Vwap);
+				}
+				finally
+				{
+					tree.Close();
+					Config.User.BiRobotShortcuts = was;
+				}
+			});
+		}
 	}
 }
