@@ -1,0 +1,163 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LorraLin.Interface.Core;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>The order windows opened from the main menu and the order lists, used as a user does.</summary>
+	public class OrdersWindowsTests
+	{
+		static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		static bool HasTab<T>()
+		{
+			var tc = TheProgram.Main.TabContainer;
+			return Enumerable.Range(0, tc.NumTabs).Any(i => tc.GetControl(i) is T);
+		}
+
+		[Fact]
+		public void Initial_positions_lay_the_main_window_left_with_its_tabs_and_undo_it_on_close()
+		{
+			TheProgram.LogIn();
+			// As the menu item "Posições iniciais" opens it.
+			var frm = TheProgram.OnUi(() => { var f = new FrmInitialPositions(TheProgram.Main.UserContext); f.Show(); return f; });
+			var before = TheProgram.OnUi(() => TheProgram.Main.Bounds);
+			bool hadRobotOrders = TheProgram.OnUi(() => HasTab<FrmVirtualOrderList>());
+			TheProgram.OnUi(() => Field<RadioButton>(frm, "rbtMainLeft").Checked = true);
+			Assert.True(TheProgram.OnUi(() => HasTab<FrmVirtualOrderList>() && frm.FrmQuotes.Visible
+				&& TheProgram.Main.Location == Screen.FromControl(frm).WorkingArea.Location));
+
+			TheProgram.OnUi(() => Field<RadioButton>(frm, "rbtMainNone").Checked = true);
+			Assert.Equal(before, TheProgram.OnUi(() => TheProgram.Main.Bounds));
+			TheProgram.OnUi(() => frm.Close());
+			Assert.Equal(hadRobotOrders, TheProgram.OnUi(() => HasTab<FrmVirtualOrderList>()));
+			Assert.True(TheProgram.OnUi(() => TheProgram.Main.Visible));
+		}
+
+		/// <summary>Waits for the program's open dialog of the type, answers it on the window thread.</summary>
+		static void Answer(string type, System.Action<Form> answer)
+		{
+			System.Func<Form, bool> dialog = f => f.GetType().Name == type && f.Modal;
+			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.Cast<Form>().Any(dialog)), type);
+			TheProgram.Main.BeginInvoke(new System.Action(() => answer(Application.OpenForms.Cast<Form>().Last(dialog))));
+		}
+
+		[Fact]
+		public void Quick_order_template_created_and_saved_opens_a_ticket_of_its_strategy()
+		{
+			var client = TheProgram.LogIn();
+			// As the menu item "Ordens rápidas" opens it (a dialog), on a template of the first group.
+			FrmQuickOrders frm = null;
+			FrmOrder ticket = null;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
+			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var template = TheProgram.OnUi(() =>
+			{
+				var tree = Field<TreeView>(frm, "treeView");
+				var all = new System.Collections.Generic.List<TreeNode>();
+				frm.GetRecursiveNodes(tree.Nodes[0], all);
+				tree.SelectedNode = all.First(n => n.Nodes.Count == 0 && n.Tag != null);
+				return (VoQuickOrderNode)tree.SelectedNode.Tag;
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnNew").PerformClick()));
+			Answer("FrmLineInput2", f => { f.GetType().GetProperty("TextValue").SetValue(f, "Minha ordem"); f.DialogResult = DialogResult.OK; });
+			Assert.True(TheProgram.WaitFor(() => Field<TreeView>(frm, "treeView").SelectedNode?.Text == "Minha ordem"), "new node");
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnSave").PerformClick()));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+			// Closing asks again whether to save what was saved: the user says no.
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null)
+					box.DialogResult = DialogResult.No;
+				return !frm.Visible;
+			}), "saved");
+
+			var saved = TheProgram.OnUi(() => Config.User.QuickOrderPrefs.ChildrenRecursive.FirstOrDefault(n => n.Name == "Minha ordem"));
+			Assert.NotNull(saved);
+			Assert.Equal(template.UiStrategy, saved.UiStrategy);
+			// As the robot order list's buy menu opens it (a dialog of the list's window).
+			TheProgram.Main.BeginInvoke(new System.Action(() => OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(saved, global::IxnoZa.Structures.OrderSide.Buy, client.Context, TheProgram.Main)));
+			Answer("FrmOrder", f =>
+			{
+				ticket = (FrmOrder)f;
+				// Ended as a dialog, not closed: closing a ticket here also takes the shared main window down.
+				f.DialogResult = DialogResult.Cancel;
+			});
+			Assert.True(TheProgram.WaitFor(() => ticket != null && !ticket.Visible));
+			Assert.Equal(saved.UiStrategy, ticket.Strategy);
+			Assert.Contains("Minha ordem", ticket.Text);
+		}
+
+		[Fact]
+		public void Bi_auto_exec_rule_with_a_robot_template_is_kept_in_the_user_config()
+		{
+			var client = TheProgram.LogIn();
+			// As the BI ticket panel's rules button opens it.
+			var frm = TheProgram.OnUi(() =>
+			{
+				var f = LorraLin.Interface.Core.Orders.FrmBiAutoExec.Instance(client.Context);
+				WindowManager.AddNewFloattingWindow(f);
+				f.Show();
+				return f;
+			});
+			try
+			{
+				TheProgram.OnUi(() =>
+				{
+					Field<Button>(frm, "btnCreate").PerformClick();
+					// The rule's robot order, picked from the template menu of its robot order button.
+					var vwap = Config.User.QuickOrderPrefs.ChildrenRecursive.First(n => n.UiStrategy == UiStrategy.Vwap);
+					frm.GetType().GetMethod("QuickOrderNodeMenu_Clicked", BindingFlags.NonPublic | BindingFlags.Instance)
+						.Invoke(frm, new object[] { new ToolStripMenuItem { Tag = vwap }, System.EventArgs.Empty });
+				});
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+			var rules = TheProgram.OnUi(() => Config.User.BiFilterExecutors);
+			Assert.Contains(rules, r => ((LorraLin.Interface.Core.Orders.VoBiOrderExecutor)r.Executor).QuickOrder?.UiStrategy == UiStrategy.Vwap);
+			Assert.True(TheProgram.OnUi(() => TheProgram.Main.Visible));
+			// No rule left to execute the other tests' orders.
+			TheProgram.OnUi(() =>
+			{
+				LorraLin.Interface.Core.Orders.DirOrdDataManager.BiExecutors.Clear();
+				Config.User.BiFilterExecutors = LorraLin.Interface.Core.Orders.DirOrdDataManager.BiExecutors;
+			});
+		}
+
+		[Fact]
+		public void Bi_ticket_panel_keeps_a_robot_shortcut_for_the_bi_ticket()
+		{
+			TheProgram.LogIn();
+			TheProgram.OnUi(() =>
+			{
+				string was = Config.User.BiRobotShortcuts;
+				FrmConfigTree tree = FrmConfigTree.Instance;
+				tree.Context = TheProgram.Main.UserContext;
+				tree.ShowAndActivate();
+				try
+				{
+					tree.ConfigItem = FrmConfigTree.ConfigItems.BiTicket;
+					var panel = (FrmConfigBiTicket)tree.Controls.Find("lstRobotShortcuts", true).Single().Parent;
+					// Picked from the template menu of the panel's add button.
+					var vwap = Config.User.QuickOrderPrefs.ChildrenRecursive.First(n => n.UiStrategy == UiStrategy.Vwap);
+					typeof(FrmConfigBiTicket).GetMethod("OnRobotShortcutItemClick", BindingFlags.NonPublic | BindingFlags.Instance)
+						.Invoke(panel, new object[] { new ToolStripMenuItem { Tag = vwap }, System.EventArgs.Empty });
+					Assert.Contains(Config.User.BiOrderShortcutNodes, n => n.Id == vwap.Id && n.UiStrategy == UiStrategy.Vwap);
+				}
+				finally
+				{
+					tree.Close();
+					Config.User.BiRobotShortcuts = was;
+				}
+			});
+		}
+	}
+}
