@@ -317,6 +317,8 @@ namespace LorraLin.Interface.Core
                 base.ParentFrmOrder = value;
                 ucOrderStartEndTime.Init(im, _utils, ParentFrmOrder.OnlineHelp);
                 _utils.ParentFrmOrder = ParentFrmOrder;
+                // As the condition orders form: the start/end times exist once the control is initialised.
+                _utils.TimeUpdate = ucOrderStartEndTime.TimeUpdate;
                 UpdateOnlineHelp();
                 CreateNavigator();
             }

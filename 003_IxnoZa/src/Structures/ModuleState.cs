@@ -83,13 +83,13 @@ namespace IxnoZa.Structures {
 		/// </summary>
 		None = 9,
 		// Names 020 (LorraLin.Interface.Core) uses.
-		Aggressive = 10,
+		Aggressive = None, // "Agressão livre": no side bound, as a new order's None
 		BMFvsBolsa = 11,
 		BolsaVsBmf = 12,
-		BothFinish = 13,
+		BothFinish = SameQts, // "Ambos em qtd iguais"
 		EqualQuantities = 14,
 		Free = 15,
-		Passive = 16,
+		Passive = Buyer, // "Comprador"
 	}
 
 	public enum CxlRejReason : short {
@@ -272,7 +272,7 @@ namespace IxnoZa.Structures {
 		// Names 020 (LorraLin.Interface.Core) uses.
 		Ask = TopAsk,
 		Bid = TopBid,
-		Index = 12,
+		Index = LastPrice, // the symbol indexer's default: its one option before protocol 61
 		LastTrade = LastPrice,
 		OppositeSide = 13,
 		SameSide = 14,
@@ -1465,9 +1465,9 @@ namespace IxnoZa.Structures {
 		AP_CrossMarket = 3143,
 		BROKER_STRATEGY_STOP_GAIN = StopLossStartGain,
 		CUSTOM_STRATEGY = 3145,
-		CashAndCarry_Index = 3146,
-		CashAndCarry_OnClose = 3147,
-		CashAndCarry_Twap = 3148,
+		CashAndCarry_Index = CashCarryIndex, // the cash and carry ticket's algorithms
+		CashAndCarry_OnClose = CashCarryOnClose,
+		CashAndCarry_Twap = CashCarryTwap,
 		DMA = 3149,
 		FIXFIXSIMULATOR_or_EFA3 = 3150,
 		INAV = 3151,

@@ -1,0 +1,143 @@
+using System;
+using System.Windows.Forms;
+using IxnoZa.Structures;
+using LorraLin.Interface.Core;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>
+	/// The robot ticket with the strategy forms of cash and carry, symbol indexer, direct OTD,
+	/// intraday average and condition orders: the fields a user fills map to the robot order the
+	/// form builds, and an invalid field is refused.
+	/// </summary>
+	public class StrategyTicketMoreTests
+	{
+		/// <summary>Opens a new ticket on the strategy as a quick order template does, fills it as a user types, runs the check on the window thread.</summary>
+		static T OnTicket<T>(UiStrategy strategy, OrderSide side, string[] fields, Func<FrmOrder, IOrderForm, T> check, OrderFormBuilder.Options options = OrderFormBuilder.Options.None)
+		{
+			TheProgram.LogIn();
+			return TheProgram.OnUi(() =>
+			{
+				var template = new VoQuickOrderNode("teste", new VirtualOrder { TargetStrategy = Utils.FromUiStrategy(strategy), PushExpireDateTime = DateTime.MinValue }, strategy);
+				FrmOrder frm = OrderFormBuilder.BuildFrmOrder(template, side, TheProgram.Main.UserContext, options);
+				try
+				{
+					Assert.NotNull(frm);
+					Assert.NotNull(frm.ActiveOrderForm);
+					frm.NewVirtualOrder();
+					OrderFormBuilder.Show(frm, null);
+					var form = frm.ActiveOrderForm;
+					for (int i = 0; i < fields.Length; i += 2)
+						((Control)form).Controls.Find(fields[i], true)[0].Text = fields[i + 1];
+					return check(frm, form);
+				}
+				finally
+				{
+					// Hidden, not closed: closing a ticket here also takes the shared main window down.
+					var top = LorraLin.Common.Utils.ControlUtils.GetTopLevelForm(frm);
+					(top == TheProgram.Main ? frm : top).Hide();
+				}
+			});
+		}
+
+		static VirtualOrder Build(IOrderForm form)
+		{
+			return form.BuildVirtualOrder(ExportOptions.None);
+		}
+
+		[Fact]
+		public void CashCarry_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.CashCarryIndex, OrderSide.Buy, new[] { "cmbSymbol", "WINZ26" }, (f, o) =>
+			{
+				((NumericUpDown)((Control)o).Controls.Find("nudOrderQty", true)[0]).Value = 10;
+				return Build(o);
+			});
+			Assert.Equal(UiStrategy.CashCarryIndex, Utils.GetUiStrategy(vo));
+			Assert.Equal("WINZ26", vo.Symbols[0]);
+			Assert.Equal(10, vo.OrderQty);
+			Assert.Equal(OrderSide.Buy, vo.OrderSide);
+		}
+
+		[Fact]
+		public void SymbolIndexer_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.SymbolIndexer, OrderSide.Sell, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "300", "nudPriceLimit", "27,5" }, (f, o) => Build(o));
+			Assert.Equal(StrategyAlgorithm.SymbolIndexer, vo.TargetStrategy);
+			Assert.Equal("PETR4", vo.Symbols[0]);
+			Assert.Equal(300, vo.OrderQty);
+			Assert.Equal(27.5, vo.PriceLimit, 6);
+			Assert.Equal(OrderSide.Sell, vo.OrderSide);
+			// A new ticket takes the user's saved execution option, by default the last trade.
+			Assert.Equal(ExecutionOption.LastTrade, vo.ExecutionOption);
+		}
+
+		[Fact]
+		public void DirectOtd_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.DirectOtd, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "1000", "nudBuyPx", "27,2", "nudSellPx", "27,3" }, (f, o) => Build(o));
+			Assert.Equal(StrategyAlgorithm.DirectOtd, vo.TargetStrategy);
+			Assert.Equal("PETR4", vo.Symbols[0]);
+			Assert.Equal(1000, vo.OrderQty);
+			Assert.Equal(27.3, vo.PriceLimit, 6);
+			Assert.Equal(27.2, vo.PriceLimit2, 6);
+		}
+
+		[Fact]
+		public void IntradayAvg_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.IntradayAvg, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtOrderBuyPosition", "100", "txtOrderSellPosition", "200", "txtOrderBuyDif", "0,05" }, (f, o) => Build(o), OrderFormBuilder.Options.QuickOrderEditing);
+			Assert.Equal(StrategyAlgorithm.IntradayAvg, vo.TargetStrategy);
+			Assert.Equal("PETR4", vo.Symbols[0]);
+			Assert.Equal(500, vo.OrderQty);
+			Assert.Equal(100, vo.OrderBuyPositioning);
+			Assert.Equal(200, vo.OrderSellPositioning);
+			Assert.Equal(0.05, vo.OrderBuyDif, 6);
+		}
+
+		[Fact]
+		public void ConditionOrders_fields_map_to_the_order()
+		{
+			var vo = OnTicket(UiStrategy.Oco, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				// One condition order a row: sell PETR4 at a gain or at a loss, whichever comes first.
+				var legs = ((UcSymbolList)((Control)o).Controls.Find("ucSymbolList", true)[0]).Legs;
+				Assert.Equal(2, legs.Count);
+				legs[0].cmbSymbol.Text = "PETR4";
+				legs[0].rbtSell.Checked = true;
+				legs[0].nudQty.Text = "100";
+				legs[0].nudPrice.Value = 28;
+				legs[1].cmbSymbol.Text = "PETR4";
+				legs[1].rbtSell.Checked = true;
+				legs[1].nudQty.Text = "100";
+				legs[1].nudPrice.Value = 26;
+				((Form)o).ValidateChildren();
+				return Build(o);
+			});
+			Assert.Equal(StrategyAlgorithm.OCO, vo.TargetStrategy);
+			Assert.Equal(new[] { "PETR4", "PETR4" }, vo.Symbols.ToArray());
+			Assert.Equal(new[] { OrderSide.Sell, OrderSide.Sell }, vo.OrderSides.ToArray());
+			Assert.Equal(new long[] { 100, 100 }, vo.OrderQtys.ToArray());
+			Assert.Equal(new[] { 28.0, 26.0 }, vo.PriceLimits.ToArray());
+		}
+	
+		[Fact]
+		public void ConditionOrders_single_leg_is_refused_with_its_message()
+		{
+			// The check the send button runs first (CanExecuteOrError): it marks the row and returns the message;
+			// the send then offers a bypass in a question box, so the test stops at the check.
+			var error = OnTicket(UiStrategy.Oco, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				var legs = ((UcSymbolList)((Control)o).Controls.Find("ucSymbolList", true)[0]).Legs;
+				legs[0].cmbSymbol.Text = "PETR4";
+				legs[0].rbtSell.Checked = true;
+				legs[0].nudQty.Value = 100;
+				legs[0].nudPrice.Value = 28;
+				bool bypass = true;
+				return f.CanExecuteOrError(ref bypass);
+			});
+			Assert.Contains(string.Format(LorraLin.Interface.Core.Properties.Resources.MinimumNumLegsIsX, 2), error);
+		}
+	}
+}
