@@ -87,6 +87,8 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void IntradayAvg_fields_map_to_the_order()
 		{
+			// As a quick order template is edited: a new intraday average order is refused on opening, since its
+			// algorithm names no permission (RobotPermissions.GetPermissionFor), so no user may send it.
 			var vo = OnTicket(UiStrategy.IntradayAvg, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtOrderBuyPosition", "100", "txtOrderSellPosition", "200", "txtOrderBuyDif", "0,05" }, (f, o) => Build(o), OrderFormBuilder.Options.QuickOrderEditing);
 			Assert.Equal(StrategyAlgorithm.IntradayAvg, vo.TargetStrategy);
 			Assert.Equal("PETR4", vo.Symbols[0]);
