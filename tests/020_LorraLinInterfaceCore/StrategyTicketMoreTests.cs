@@ -13,46 +13,13 @@ namespace LorraLin.Tests.InterfaceCore
 	/// </summary>
 	public class StrategyTicketMoreTests
 	{
-		/// <summary>Opens a new ticket on the strategy as a quick order template does, fills it as a user types, runs the check on the window thread.</summary>
-		static T OnTicket<T>(UiStrategy strategy, OrderSide side, string[] fields, Func<FrmOrder, IOrderForm, T> check, OrderFormBuilder.Options options = OrderFormBuilder.Options.None)
-		{
-			TheProgram.LogIn();
-			return TheProgram.OnUi(() =>
-			{
-				var template = new VoQuickOrderNode("teste", new VirtualOrder { TargetStrategy = Utils.FromUiStrategy(strategy), PushExpireDateTime = DateTime.MinValue }, strategy);
-				FrmOrder frm = OrderFormBuilder.BuildFrmOrder(template, side, TheProgram.Main.UserContext, options);
-				try
-				{
-					Assert.NotNull(frm);
-					Assert.NotNull(frm.ActiveOrderForm);
-					frm.NewVirtualOrder();
-					OrderFormBuilder.Show(frm, null);
-					var form = frm.ActiveOrderForm;
-					for (int i = 0; i < fields.Length; i += 2)
-						((Control)form).Controls.Find(fields[i], true)[0].Text = fields[i + 1];
-					return check(frm, form);
-				}
-				finally
-				{
-					// Hidden, not closed: closing a ticket here also takes the shared main window down.
-					var top = LorraLin.Common.Utils.ControlUtils.GetTopLevelForm(frm);
-					(top == TheProgram.Main ? frm : top).Hide();
-				}
-			});
-		}
-
-		static VirtualOrder Build(IOrderForm form)
-		{
-			return form.BuildVirtualOrder(ExportOptions.None);
-		}
-
 		[Fact]
 		public void CashCarry_fields_map_to_the_order()
 		{
-			var vo = OnTicket(UiStrategy.CashCarryIndex, OrderSide.Buy, new[] { "cmbSymbol", "WINZ26" }, (f, o) =>
+			var vo = StrategyTicketTests.OnTicket(UiStrategy.CashCarryIndex, OrderSide.Buy, new[] { "cmbSymbol", "WINZ26" }, (f, o) =>
 			{
 				((NumericUpDown)((Control)o).Controls.Find("nudOrderQty", true)[0]).Value = 10;
-				return Build(o);
+				return StrategyTicketTests.Build(o);
 			});
 			Assert.Equal(UiStrategy.CashCarryIndex, Utils.GetUiStrategy(vo));
 			Assert.Equal("WINZ26", vo.Symbols[0]);
@@ -63,7 +30,7 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void SymbolIndexer_fields_map_to_the_order()
 		{
-			var vo = OnTicket(UiStrategy.SymbolIndexer, OrderSide.Sell, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "300", "nudPriceLimit", "27,5" }, (f, o) => Build(o));
+			var vo = StrategyTicketTests.OnTicket(UiStrategy.SymbolIndexer, OrderSide.Sell, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "300", "nudPriceLimit", "27,5" }, (f, o) => StrategyTicketTests.Build(o));
 			Assert.Equal(StrategyAlgorithm.SymbolIndexer, vo.TargetStrategy);
 			Assert.Equal("PETR4", vo.Symbols[0]);
 			Assert.Equal(300, vo.OrderQty);
@@ -76,7 +43,7 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void DirectOtd_fields_map_to_the_order()
 		{
-			var vo = OnTicket(UiStrategy.DirectOtd, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "1000", "nudBuyPx", "27,2", "nudSellPx", "27,3" }, (f, o) => Build(o));
+			var vo = StrategyTicketTests.OnTicket(UiStrategy.DirectOtd, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "1000", "nudBuyPx", "27,2", "nudSellPx", "27,3" }, (f, o) => StrategyTicketTests.Build(o));
 			Assert.Equal(StrategyAlgorithm.DirectOtd, vo.TargetStrategy);
 			Assert.Equal("PETR4", vo.Symbols[0]);
 			Assert.Equal(1000, vo.OrderQty);
@@ -89,7 +56,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			// As a quick order template is edited: a new intraday average order is refused on opening, since its
 			// algorithm names no permission (RobotPermissions.GetPermissionFor), so no user may send it.
-			var vo = OnTicket(UiStrategy.IntradayAvg, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtOrderBuyPosition", "100", "txtOrderSellPosition", "200", "txtOrderBuyDif", "0,05" }, (f, o) => Build(o), OrderFormBuilder.Options.QuickOrderEditing);
+			var vo = StrategyTicketTests.OnTicket(UiStrategy.IntradayAvg, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtOrderBuyPosition", "100", "txtOrderSellPosition", "200", "txtOrderBuyDif", "0,05" }, (f, o) => StrategyTicketTests.Build(o), OrderFormBuilder.Options.QuickOrderEditing);
 			Assert.Equal(StrategyAlgorithm.IntradayAvg, vo.TargetStrategy);
 			Assert.Equal("PETR4", vo.Symbols[0]);
 			Assert.Equal(500, vo.OrderQty);
@@ -101,7 +68,7 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void ConditionOrders_fields_map_to_the_order()
 		{
-			var vo = OnTicket(UiStrategy.Oco, OrderSide.Undefined, new string[0], (f, o) =>
+			var vo = StrategyTicketTests.OnTicket(UiStrategy.Oco, OrderSide.Undefined, new string[0], (f, o) =>
 			{
 				// One condition order a row: sell PETR4 at a gain or at a loss, whichever comes first.
 				var legs = ((UcSymbolList)((Control)o).Controls.Find("ucSymbolList", true)[0]).Legs;
@@ -115,7 +82,7 @@ namespace LorraLin.Tests.InterfaceCore
 				legs[1].nudQty.Text = "100";
 				legs[1].nudPrice.Value = 26;
 				((Form)o).ValidateChildren();
-				return Build(o);
+				return StrategyTicketTests.Build(o);
 			});
 			Assert.Equal(StrategyAlgorithm.OCO, vo.TargetStrategy);
 			Assert.Equal(new[] { "PETR4", "PETR4" }, vo.Symbols.ToArray());
@@ -129,7 +96,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			// The check the send button runs first (CanExecuteOrError): it marks the row and returns the message;
 			// the send then offers a bypass in a question box, so the test stops at the check.
-			var error = OnTicket(UiStrategy.Oco, OrderSide.Undefined, new string[0], (f, o) =>
+			var error = StrategyTicketTests.OnTicket(UiStrategy.Oco, OrderSide.Undefined, new string[0], (f, o) =>
 			{
 				var legs = ((UcSymbolList)((Control)o).Controls.Find("ucSymbolList", true)[0]).Legs;
 				legs[0].cmbSymbol.Text = "PETR4";

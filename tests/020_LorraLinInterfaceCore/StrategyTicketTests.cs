@@ -12,19 +12,19 @@ namespace LorraLin.Tests.InterfaceCore
 	/// </summary>
 	public class StrategyTicketTests
 	{
-		/// <summary>Opens a new ticket on the strategy, fills it as a user types, runs the check on the window thread.</summary>
-		static T OnTicket<T>(UiStrategy strategy, OrderSide side, string[] fields, Func<FrmOrder, IOrderForm, T> check)
+		/// <summary>Opens a new ticket on the strategy as a quick order template does, fills it as a user types, runs the check on the window thread.</summary>
+		internal static T OnTicket<T>(UiStrategy strategy, OrderSide side, string[] fields, Func<FrmOrder, IOrderForm, T> check, OrderFormBuilder.Options options = OrderFormBuilder.Options.None)
 		{
 			TheProgram.LogIn();
 			return TheProgram.OnUi(() =>
 			{
-				// As a new order from a quick order template of the strategy.
 				var template = new VoQuickOrderNode("teste", new VirtualOrder { TargetStrategy = Utils.FromUiStrategy(strategy), PushExpireDateTime = DateTime.MinValue }, strategy);
-				FrmOrder frm = OrderFormBuilder.BuildFrmOrder(template, side, TheProgram.Main.UserContext);
+				FrmOrder frm = OrderFormBuilder.BuildFrmOrder(template, side, TheProgram.Main.UserContext, options);
 				try
 				{
 					Assert.NotNull(frm);
 					Assert.NotNull(frm.ActiveOrderForm);
+					frm.NewVirtualOrder();
 					OrderFormBuilder.Show(frm, null);
 					var form = frm.ActiveOrderForm;
 					for (int i = 0; i < fields.Length; i += 2)
@@ -40,7 +40,7 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 		}
 
-		static VirtualOrder Build(IOrderForm form)
+		internal static VirtualOrder Build(IOrderForm form)
 		{
 			return form.BuildVirtualOrder(ExportOptions.None);
 		}
