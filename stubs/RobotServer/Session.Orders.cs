@@ -30,6 +30,8 @@ namespace RobotServer
 			{
 				Symbol s = _server.Find(vo.Symbols[i]);
 				if (s == null) return "Ativo desconhecido: " + vo.Symbols[i];
+				// The DI1 multileg ticket has no quantity column (it sends the maximum exposure): the server sizes the legs.
+				if (vo.TargetStrategy == StrategyAlgorithm.ExpDI1MultiLeg && vo.OrderQtys.Count == 0) continue;
 				string qtyError = CheckQty(s, LegQty(vo, i));
 				if (qtyError != null) return qtyError;
 			}

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Robot.Orders;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -21,6 +22,11 @@ namespace LorraLin.Tests.InterfaceCore
 		/// </summary>
 		static VirtualOrder OnTicket(UiStrategy strategy, OrderSide side, params string[] fields)
 		{
+			return OnTicket(strategy, side, fields, frm => TheProgram.OnUi(() => frm.ActiveOrderForm.BuildVirtualOrder(ExportOptions.None)));
+		}
+
+		static T OnTicket<T>(UiStrategy strategy, OrderSide side, string[] fields, Func<FrmOrder, T> use)
+		{
 			TheProgram.LogIn();
 			FrmOrder frm = TheProgram.OnUi(() =>
 			{
@@ -33,7 +39,7 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			try
 			{
-				return TheProgram.OnUi(() => frm.ActiveOrderForm.BuildVirtualOrder(ExportOptions.None));
+				return use(frm);
 			}
 			finally
 			{
@@ -45,6 +51,12 @@ namespace LorraLin.Tests.InterfaceCore
 					(top == TheProgram.Main ? frm : top).Hide();
 				});
 			}
+		}
+
+		/// <summary>Fills a new ticket as OnTicket does and sends it: the robot order the stand-in confirmed.</summary>
+		static IRobotOrder Sent(UiStrategy strategy, OrderSide side, params string[] fields)
+		{
+			return OnTicket(strategy, side, fields, frm => StrategyTicketTests.Send(frm, out _));
 		}
 
 		[Fact]
@@ -78,6 +90,15 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(new[] { "WINZ26", "PETR4" }, vo.Symbols.ToArray());
 			Assert.Equal(12, vo.DifferenceTol, 6);
 			Assert.Equal(OrderSide.Buy, vo.OrderSide);
+		}
+
+		[Fact]
+		public void ExpDI1Multileg_sent_without_leg_quantities_is_acknowledged()
+		{
+			// The ticket has no quantity column: it sends the maximum exposure and the server sizes the legs.
+			var order = Sent(UiStrategy.ExpDI1MultiLeg, OrderSide.Buy, "cmbSymbol", "WINZ26", "cmbSymbol#2", "PETR4", "txtCoef", "12");
+			Assert.NotNull(order);
+			Assert.NotEqual(VirtualOrderStatus.Rejected, order.Status);
 		}
 
 		[Fact]
