@@ -20,6 +20,16 @@ namespace RobotServer
 				|| s == VirtualOrderStatus.Rejected;
 		}
 
+		/// <summary>
+		/// An unset tolerance (double.MinValue, as the spread forms send an empty coefficient) as the program writes it:
+		/// .NET Framework prints it with 15 digits, "-1.79769313486232E+308", past double.MinValue, and reading that back
+		/// overflows. The stand-in reads (and answers) it as the exact text of double.MinValue.
+		/// </summary>
+		private static string ReadableUnset(string line)
+		{
+			return line.Replace("-1.79769313486232E+308", double.MinValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+		}
+
 		private static long LegQty(VirtualOrder vo, int i) { return vo.OrderQtys.Count > i ? vo.OrderQtys[i] : vo.OrderQty; }
 
 		/// <summary>Why the legs can't be traded: a symbol not in the data file or a quantity off its lot.</summary>

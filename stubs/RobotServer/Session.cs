@@ -133,7 +133,7 @@ namespace RobotServer
 
 		private void SendLine(string line)
 		{
-			Write(EFMsg.MessageEncoding.GetBytes(line + EFMsg.MessageNewline));
+			Write(EFMsg.MessageEncoding.GetBytes(ReadableUnset(line) + EFMsg.MessageNewline));
 		}
 
 		private void Write(byte[] bytes)
@@ -161,6 +161,7 @@ namespace RobotServer
 				HandleFix(FixLine.Parse(line));
 				return;
 			}
+			line = ReadableUnset(line);
 			EFMsg msg = EFMsg.Parse(ref line);
 			if (msg.MsgType == FixLine.WrapperType)
 			{

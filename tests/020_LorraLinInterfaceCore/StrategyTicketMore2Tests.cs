@@ -114,10 +114,18 @@ namespace LorraLin.Tests.InterfaceCore
 		public void SpreadMultiLeg_legs_map_to_the_order()
 		{
 			// Built only: the ticket leaves this embedded form hidden, and its quantities and coefficient are read
-			// from visible controls only (an empty coefficient goes out as double.MinValue, which the stand-in can't read).
+			// from visible controls only (an empty coefficient goes out as double.MinValue, the form's unset value).
 			var vo = OnTicket(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, "cmbSymbol", "VALE3", "nudQty", "700", "cmbSymbol#2", "PETR4", "nudQty#2", "800");
 			Assert.Equal(StrategyAlgorithm.SpreadMultiLeg, vo.TargetStrategy);
 			Assert.Equal(new[] { "VALE3", "PETR4" }, vo.Symbols.ToArray());
+		}
+
+		[Fact]
+		public void SpreadMultiLeg_sent_with_an_empty_coefficient_comes_back_with_it_unset()
+		{
+			var order = Sent(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, "cmbSymbol", "VALE3", "nudQty", "700", "cmbSymbol#2", "PETR4", "nudQty#2", "800");
+			Assert.NotNull(order);
+			Assert.Equal(double.MinValue, TheProgram.OnUi(() => DataManager.GetFirstBaseVirtualOrderItemFor(order.VirtualOrderId).VirtualOrder.DifferenceTol));
 		}
 
 		[Fact]
