@@ -187,6 +187,8 @@ namespace RobotServer
 		public TimeSpan End = new TimeSpan(18, 0, 0);
 		public TimeSpan EffectiveEnd = new TimeSpan(17, 55, 0);
 		public readonly Dictionary<string, Symbol> Symbols = new Dictionary<string, Symbol>(StringComparer.Ordinal);
+		/// <summary>Index compositions by index code (the cash and carry ticket reads the one of its future's index).</summary>
+		public readonly Dictionary<string, IndexComposition> Indexes = new Dictionary<string, IndexComposition>(StringComparer.Ordinal);
 
 		public static RobotData Load(string path)
 		{
@@ -273,6 +275,15 @@ namespace RobotServer
 						Buyer = f[4],
 						Seller = f[5]
 					});
+					break;
+				case "underlying":
+					Sym(f[1]).Info.UnderlyingIndex = f[2];
+					break;
+				case "index-stock":
+					IndexComposition comp;
+					if (!Indexes.TryGetValue(f[1], out comp)) Indexes[f[1]] = comp = new IndexComposition { IndexCode = f[1] };
+					comp.IndexStocks.Add(new IndexStock(Sym(f[2]).Name, f[2], D(f[3]), D(f[4]), true));
+					comp.NumberOfStocks = comp.IndexStocks.Count;
 					break;
 				default:
 					throw new InvalidDataException("unknown record '" + f[0] + "'");

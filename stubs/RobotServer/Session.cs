@@ -375,7 +375,7 @@ namespace RobotServer
 		}
 
 		/// <summary>
-		/// After the logon: symbol info (when the client takes EF14) and close prices, then the user's orders, each
+		/// After the logon: symbol info (when the client takes EF14), index compositions and close prices, then the user's orders, each
 		/// group closed by its up-to-date notice.
 		/// </summary>
 		private void StartSession()
@@ -383,6 +383,7 @@ namespace RobotServer
 			LoggedOn = true;
 			if (_subscribedMsgs.Count == 0 || _subscribedMsgs.Contains(EFSymbolInfoMsg.msgTypeCode))
 				foreach (Symbol s in _server.Data.Symbols.Values) Send(new EFSymbolInfoMsg(s.Info));
+			foreach (IndexComposition c in _server.Data.Indexes.Values) { c.UpdateDate = DateTime.Today; Send(new EFIndexCompositionMsg(c)); }
 			Send(new EFNotifyMsg(NotifyCodes.Symbols_UpToDate));
 			int position = 0;
 			foreach (Symbol s in _server.Data.Symbols.Values)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core;
@@ -25,6 +26,18 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal("WINZ26", vo.Symbols[0]);
 			Assert.Equal(10, vo.OrderQty);
 			Assert.Equal(OrderSide.Buy, vo.OrderSide);
+		}
+
+		[Fact]
+		public void CashCarry_index_composition_of_the_day_comes_with_the_logon()
+		{
+			// What the ticket's send checks before it asks whether to go on with an out-of-date composition: the
+			// composition of the future's index, dated today.
+			TheProgram.LogIn();
+			IndexComposition comp = null;
+			Assert.True(TheProgram.WaitFor(() => (comp = DataManager.GetRobotIndexComposition(DataManager.GetInfo("WINZ26").UnderlyingIndex)) != null));
+			Assert.Equal(DateTime.Today, comp.UpdateDate.Date);
+			Assert.Equal(new[] { "PETR4", "VALE3" }, comp.IndexStocks.Cast<IndexStock>().Select(s => s.Symbol).ToArray());
 		}
 
 		[Fact]
