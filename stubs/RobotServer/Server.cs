@@ -70,6 +70,12 @@ namespace RobotServer
 			foreach (Session s in _sessions.Where(x => x.LoggedOn)) s.Send(msg);
 		}
 
+		/// <summary>Sends a FIX message to every logged-on connection of the user (wrapped in EF when no FIX version is given).</summary>
+		public void ToUser(FixLine msg, string beginString)
+		{
+			foreach (Session s in _sessions.Where(x => x.LoggedOn)) s.SendFix(msg, beginString);
+		}
+
 		public Symbol Find(string symbol)
 		{
 			Symbol s;

@@ -86,6 +86,9 @@ namespace RobotServer
 				case "G":
 					if (LoggedOn) OnFixOrder(m, begin);
 					break;
+				case "8": // the desk's answer to a BI order: Session.Bi.cs
+					if (LoggedOn) OnBiAnswer(m, begin);
+					break;
 				default:
 					Console.WriteLine("{0} FIX message type '{1}' ignored", _peer, m.Get(35));
 					break;
@@ -228,7 +231,7 @@ namespace RobotServer
 		}
 
 		/// <summary>Answers in the form the request came: a FIX line with its BeginString, or wrapped in EF.</summary>
-		private void SendFix(FixLine msg, string beginString)
+		internal void SendFix(FixLine msg, string beginString)
 		{
 			if (beginString == null) Send(msg.Wrap());
 			else SendLine(msg.Encode(beginString));

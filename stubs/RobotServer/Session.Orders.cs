@@ -180,6 +180,10 @@ namespace RobotServer
 				ro.RealOrderID = _server.NewRealOrderId();
 				ro.OrderID = _server.NewExchangeOrderId();
 				ro.TransactionTime = DateTime.UtcNow;
+				// A manual order on a robot order (its ticket sends no leg index) works the leg of its symbol: a pending leg.
+				RobotOrder parent;
+				if (ro.SymbolIndex < 0 && ro.VirtualOrderID != 0 && _server.RobotOrders.TryGetValue(ro.VirtualOrderID, out parent))
+					ro.SymbolIndex = parent.Order.Symbols.IndexOf(symbolName);
 				var eo = new ExchangeOrder { Order = ro };
 				string error = sym == null ? "Ativo desconhecido: " + symbolName
 					: CheckQty(sym, ro.OrderQty) ?? (ro.OrdType != OrderType.MARKET && ro.PriceLimit <= 0 ? "Preco invalido: " + ro.PriceLimit : null);
@@ -286,6 +290,8 @@ namespace RobotServer
 			public long Qty, CumQty;
 			public double Price, Notional;
 			public string Status = "0";
+			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
+			public string Begin; // the FIX version the BI order came in (null: wrapped in EF)
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
 		}
@@ -313,6 +319,11 @@ namespace RobotServer
 					: CheckQty(sym, fo.Qty) ?? (fo.OrdType != "1" && fo.Price <= 0 ? "Preco invalido: " + m.Get(44) : null);
 				s_fixOrders[fo.OrderID] = s_fixOrders[fo.ClOrdID ?? fo.OrderID] = fo;
 				fo.Status = error == null ? "0" : "8";
+				if (error == null && m.Get(21) == "3")
+				{
+					HoldBiOrder(fo, begin);
+					return;
+				}
 				Console.WriteLine("{0} FIX order {1} {2} {3} {4}@{5}: {6}", _peer, fo.OrderID, fo.Side == "1" ? "Buy" : "Sell", fo.Symbol, fo.Qty, fo.Price, error ?? "new");
 				SendFix(FixReport(fo, fo.Status, error), begin);
 				if (error == null) MatchFix(fo, sym, begin);

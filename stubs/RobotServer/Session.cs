@@ -398,6 +398,7 @@ namespace RobotServer
 				Send(new EFRealOrderMsg(eo.Order));
 				Send(new EFRealExecReportMsg(_server.Report(eo)));
 			}
+			SendBiOrders();
 			Send(new EFNotifyMsg(NotifyCodes.Orders_UpToDate));
 			SendHeartbeat(false);
 			Send(new EFNotifyMsg(NotifyCodes.SystemStatus_UpToDate));

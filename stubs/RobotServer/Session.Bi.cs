@@ -1,0 +1,72 @@
+// Stand-in for the robot (strategy) server: BI orders, the orders a client places for the broker's desk
+// (FIX 35=D with HandlInst 21=3, IxnoZa HandlInst.BI). Each is held pending new and reported to every
+// logged-on connection as a BI report (35=8, tag 6001 ReportType 2); the desk's answer comes as a 35=8
+// whose ExecType (150, coded) is ExtendedExecType AcceptNew, RejectNew or UnsolicitedlyCancel.
+using System;
+using System.Linq;
+
+namespace RobotServer
+{
+	public partial class Session
+	{
+		private const string BiReport = "2"; // ReportType.BiOrder
+		private const int AcceptNew = 100, RejectNew = 103, UnsolicitedlyCancel = 106; // ExtendedExecType
+
+		/// <summary>A new BI order: status pending new (39=A, 150=A) until the desk answers.</summary>
+		private void HoldBiOrder(FixOrder fo, string begin)
+		{
+			fo.Bi = true;
+			fo.Begin = begin;
+			fo.Status = "A";
+			Console.WriteLine("{0} BI order {1} {2} {3} {4}@{5}: pending new", _peer, fo.OrderID, fo.Side == "1" ? "Buy" : "Sell", fo.Symbol, fo.Qty, fo.Price);
+			_server.ToUser(FixReport(fo, "A", null, BiReport), begin);
+		}
+
+		/// <summary>The BI orders not over, as the desk sees them after its logon (150=I, order status).</summary>
+		private void SendBiOrders()
+		{
+			foreach (FixOrder fo in s_fixOrders.Values.Distinct().Where(f => f.Bi && !f.IsOver))
+				SendFix(FixReport(fo, "I", null, BiReport), fo.Begin);
+		}
+
+		/// <summary>
+		/// The desk's 35=8 on a BI order (found by ClOrdID 11, or OrderID 37 after its "BI_"): accept
+		/// makes a pending order working (New), reject refuses it (Rejected, with the desk's reason 58),
+		/// an unsolicited cancel ends a working one (Canceled). Every connection sees the new state.
+		/// </summary>
+		private void OnBiAnswer(FixLine m, string begin)
+		{
+			string id = m.Get(37) != null && m.Get(37).StartsWith("BI_", StringComparison.Ordinal) ? m.Get(37).Substring(3) : m.Get(37);
+			FixOrder fo;
+			if (!(m.Get(11) != null && s_fixOrders.TryGetValue(m.Get(11), out fo) && fo.Bi) && !(id != null && s_fixOrders.TryGetValue(id, out fo) && fo.Bi))
+			{
+				Console.WriteLine("{0} BI answer for unknown order {1}/{2} ignored", _peer, m.Get(11), m.Get(37));
+				return;
+			}
+			int execType = Coded(m.Get(150));
+			string status = execType == AcceptNew && fo.Status == "A" ? "0"
+				: execType == RejectNew && fo.Status == "A" ? "8"
+				: execType == UnsolicitedlyCancel && !fo.IsOver && fo.Status != "A" ? "4" : null;
+			if (status == null)
+			{
+				Console.WriteLine("{0} BI order {1}: answer {2} refused in status {3}", _peer, fo.OrderID, execType, fo.Status);
+				SendFix(FixReport(fo, "I", "Resposta " + execType + " invalida para a ordem BI " + fo.OrderID + " no estado " + fo.Status, BiReport), begin);
+				return;
+			}
+			fo.Status = status;
+			Console.WriteLine("{0} BI order {1}: {2}", _peer, fo.OrderID, status == "0" ? "accepted" : status == "8" ? "rejected" : "canceled");
+			_server.ToUser(FixReport(fo, status, m.Get(58), BiReport), fo.Begin);
+		}
+
+		/// <summary>A FIX coded int: one character 0-9A-Za-z is 0..61, two upper case letters are 62 on (base 26).</summary>
+		private static int Coded(string text)
+		{
+			const string one = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
+			if (string.IsNullOrEmpty(text)) return -1;
+			if (text.Length == 1) return one.IndexOf(text[0]);
+			int value = 0;
+			foreach (char c in text) value = value * 26 + (c - 'A');
+			return value + one.Length;
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EFMsgs;
+using IxnoZa.Structures;
+using LorraLin.Broker;
+using LorraLin.Fix;
+using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Orders;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>
+	/// BI orders (HandlInst 3) the stand-in holds pending new for the desk, accepted or rejected from the
+	/// program; a robot order's manual leg in the pending legs window.
+	/// </summary>
+	public class OrdersBiTests
+	{
+		/// <summary>A client's BI order as the program's FIX order server passes it on: through the session's broker.</summary>
+		static UiBiOrder SendBi(double qty)
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() =>
+			{
+				IBroker broker = client.Context.Get<IBroker>();
+				LorraLin.Broker.IOrder order = broker.NewOrder();
+				order.Symbol = "PETR4";
+				order.Side = Side.Buy;
+				order.OrderQty = qty;
+				order.Price = 27.00;
+				order.Account = "12345";
+				order.HandlInst = LorraLin.Fix.HandlInst.Manual;
+				broker.SendNewOrder(order);
+			});
+			Assert.True(TheProgram.WaitFor(() => Bi(qty)?.BrokerOrder.OrdStatus == OrdStatus.PendingNew), "pending new");
+			return Bi(qty);
+		}
+
+		static UiBiOrder Bi(double qty) => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>()
+			.FirstOrDefault(o => o.BrokerOrder.Symbol == "PETR4" && o.BrokerOrder.OrderQty == qty);
+
+		[Fact]
+		public void Bi_order_accepted_by_the_desk_becomes_working()
+		{
+			UiBiOrder order = SendBi(1100);
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(order));
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New), order.BrokerOrder.OrdStatus.ToString());
+		}
+
+		[Fact]
+		public void Bi_order_rejected_with_a_reason_is_refused()
+		{
+			UiBiOrder order = SendBi(1200);
+			// The reject asks the reason in a dialog: typed and confirmed as the user does.
+			TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<BiOrderControl>().RejectNew(order))));
+			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.OfType<FrmSingleLineEdit>().Any(f => f.Visible)), "reason dialog");
+			TheProgram.OnUi(() =>
+			{
+				Form dialog = Application.OpenForms.OfType<FrmSingleLineEdit>().First();
+				dialog.Controls.OfType<ComboBox>().Single().Text = "Sem limite";
+				dialog.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+			});
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.Rejected), order.BrokerOrder.OrdStatus.ToString());
+			Assert.Equal("Sem limite", order.BrokerOrder.Text);
+		}
+
+		[Fact]
+		public void Manual_order_of_a_robot_order_shows_as_its_pending_leg()
+		{
+			var client = TheProgram.LogIn();
+			IServer server = client.Context.Get<IServer>();
+			var vo = new VirtualOrder { TraderID = "trader", Status = VirtualOrderStatus.OnHold };
+			vo.Symbols.Add("VALE3");
+			vo.OrderQtys.Add(900);
+			vo.OrderSides.Add(OrderSide.Buy);
+			TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(vo)));
+			VirtualOrderItem Leg() => DataManager.VirtualOrderMapper.BaseData.Data.FirstOrDefault(i => i.Symbol == "VALE3" && i.VirtualOrder?.OrderQtys.FirstOrDefault() == 900);
+			Assert.True(TheProgram.WaitFor(() => Leg() != null), "robot order");
+
+			// As the robot order list's manual order ticket (FrmRealOrder) sends it: below the book, so it rests.
+			var ro = new RealOrder { Manual = true, Symbol = "VALE3", OrderSide = OrderSide.Buy, OrderQty = 300, PriceLimit = 60.00f, OrdType = OrderType.LIMIT,
+				VirtualOrderID = Leg().VirtualOrder.VirtualOrderID, TraderID = "trader", OrderStatus = RealOrderStatus.MessageQueuedRoSend };
+			TheProgram.OnUi(() => server.Send(new EFRealOrderMsg(ro)));
+			Assert.True(TheProgram.WaitFor(() => Leg().HasOpenManualOrders), "open manual order");
+
+			FrmPendingLeg form = null;
+			TheProgram.OnUi(() =>
+			{
+				form = new FrmPendingLeg(client.Context);
+				form.Show(TheProgram.Main);
+				form.VirtualOrder = Leg().VirtualOrder;
+			});
+			try
+			{
+				var grid = (DataGridView)typeof(FrmPendingLeg).GetField("dtg", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count == 1), "pending leg row");
+				Assert.Equal("VALE3", TheProgram.OnUi(() => ((FrmPendingLeg.IItem)grid.Rows[0].DataBoundItem).Symbol));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => form.Close());
+			}
+		}
+	}
+}
