@@ -60,7 +60,12 @@ namespace LorraLin.Interface.Core
 			public void Play(string sound)
 			{
 				using (var player = new SoundPlayer(sound))
+				{
+					// Mono loads in Play on a worker thread, where a missing file ends the program: loaded here, its
+					// error reaches PlaySound's catch.
+					player.Load();
 					player.Play();
+				}
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace RobotServer
 		}
 
 		/// <summary>
-		/// The desk's 35=8 on a BI order (found by ClOrdID 11, or OrderID 37 after its "BI_"): accept
+		/// The desk's 35=8 on a BI order (found by OrderID 37 after its "BI_", or by ClOrdID 11): accept
 		/// makes a pending order working (New), reject refuses it (Rejected, with the desk's reason 58),
 		/// an unsolicited cancel ends a working one (Canceled). Every connection sees the new state.
 		/// </summary>
@@ -38,7 +38,7 @@ namespace RobotServer
 		{
 			string id = m.Get(37) != null && m.Get(37).StartsWith("BI_", StringComparison.Ordinal) ? m.Get(37).Substring(3) : m.Get(37);
 			FixOrder fo;
-			if (!(m.Get(11) != null && s_fixOrders.TryGetValue(m.Get(11), out fo) && fo.Bi) && !(id != null && s_fixOrders.TryGetValue(id, out fo) && fo.Bi))
+			if (!(id != null && s_fixOrders.TryGetValue(id, out fo) && fo.Bi) && !(m.Get(11) != null && s_fixOrders.TryGetValue(m.Get(11), out fo) && fo.Bi))
 			{
 				Console.WriteLine("{0} BI answer for unknown order {1}/{2} ignored", _peer, m.Get(11), m.Get(37));
 				return;
