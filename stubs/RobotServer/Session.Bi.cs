@@ -1,7 +1,8 @@
 // Stand-in for the robot (strategy) server: BI orders, the orders a client places for the broker's desk
 // (FIX 35=D with HandlInst 21=3, IxnoZa HandlInst.BI). Each is held pending new and reported to every
 // logged-on connection as a BI report (35=8, tag 6001 ReportType 2); the desk's answer comes as a 35=8
-// whose ExecType (150, coded) is ExtendedExecType AcceptNew, RejectNew or UnsolicitedlyCancel.
+// whose ExecType (150, coded) is ExtendedExecType AcceptNew, RejectNew, UnsolicitedlyCancel or
+// AssignExecutingTrader.
 using System;
 using System.Linq;
 
@@ -9,8 +10,7 @@ namespace RobotServer
 {
 	public partial class Session
 	{
-		private const string BiReport = "2"; // ReportType.BiOrder
-		private const int AcceptNew = 100, RejectNew = 103, UnsolicitedlyCancel = 106; // ExtendedExecType
+		private const int AcceptNew = 100, RejectNew = 103, UnsolicitedlyCancel = 106, AssignExecutingTrader = 108; // ExtendedExecType
 
 		/// <summary>A new BI order: status pending new (39=A, 150=A) until the desk answers.</summary>
 		private void HoldBiOrder(FixOrder fo, string begin)
@@ -19,14 +19,14 @@ namespace RobotServer
 			fo.Begin = begin;
 			fo.Status = "A";
 			Console.WriteLine("{0} BI order {1} {2} {3} {4}@{5}: pending new", _peer, fo.OrderID, fo.Side == "1" ? "Buy" : "Sell", fo.Symbol, fo.Qty, fo.Price);
-			_server.ToUser(FixReport(fo, "A", null, BiReport), begin);
+			_server.ToUser(BiReport(fo, "A"), begin);
 		}
 
 		/// <summary>The BI orders not over, as the desk sees them after its logon (150=I, order status).</summary>
 		private void SendBiOrders()
 		{
 			foreach (FixOrder fo in s_fixOrders.Values.Distinct().Where(f => f.Bi && !f.IsOver))
-				SendFix(FixReport(fo, "I", null, BiReport), fo.Begin);
+				SendFix(BiReport(fo, "I"), fo.Begin);
 		}
 
 		/// <summary>
@@ -44,18 +44,38 @@ namespace RobotServer
 				return;
 			}
 			int execType = Coded(m.Get(150));
+			if (execType == AssignExecutingTrader)
+			{
+				// The executing trader party (452=12) of the answer; reported back in the server's own form (447=D).
+				string trader = null;
+				for (int i = 0; i < m.Fields.Count; i++)
+					if (m.Fields[i].Key == 452 && m.Fields[i].Value == "12")
+						trader = m.Fields.Take(i).LastOrDefault(f => f.Key == 448).Value;
+				fo.ExecTrader = trader;
+				Console.WriteLine("{0} BI order {1}: assigned to '{2}'", _peer, fo.OrderID, trader);
+				_server.ToUser(BiReport(fo, "I"), fo.Begin);
+				return;
+			}
 			string status = execType == AcceptNew && fo.Status == "A" ? "0"
 				: execType == RejectNew && fo.Status == "A" ? "8"
 				: execType == UnsolicitedlyCancel && !fo.IsOver && fo.Status != "A" ? "4" : null;
 			if (status == null)
 			{
 				Console.WriteLine("{0} BI order {1}: answer {2} refused in status {3}", _peer, fo.OrderID, execType, fo.Status);
-				SendFix(FixReport(fo, "I", "Resposta " + execType + " invalida para a ordem BI " + fo.OrderID + " no estado " + fo.Status, BiReport), begin);
+				SendFix(BiReport(fo, "I", "Resposta " + execType + " invalida para a ordem BI " + fo.OrderID + " no estado " + fo.Status), begin);
 				return;
 			}
 			fo.Status = status;
 			Console.WriteLine("{0} BI order {1}: {2}", _peer, fo.OrderID, status == "0" ? "accepted" : status == "8" ? "rejected" : "canceled");
-			_server.ToUser(FixReport(fo, status, m.Get(58), BiReport), fo.Begin);
+			_server.ToUser(BiReport(fo, status, m.Get(58)), fo.Begin);
+		}
+
+		/// <summary>35=8 on a BI order (6001=2, ReportType.BiOrder), with the trader it is assigned to.</summary>
+		private FixLine BiReport(FixOrder fo, string execType, string text = null)
+		{
+			FixLine r = FixReport(fo, execType, text, "2");
+			if (fo.ExecTrader != null) r.Add(453, 1).Add(448, fo.ExecTrader).Add(447, "D").Add(452, 12);
+			return r;
 		}
 
 		/// <summary>A FIX coded int: one character 0-9A-Za-z is 0..61, two upper case letters are 62 on (base 26).</summary>

@@ -292,6 +292,7 @@ namespace RobotServer
 			public string Status = "0";
 			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
 			public string Begin; // the FIX version the BI order came in (null: wrapped in EF)
+			public string ExecTrader; // the desk trader a BI order is assigned to
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
 		}

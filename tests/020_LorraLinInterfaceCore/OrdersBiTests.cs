@@ -67,6 +67,26 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
+		public void Bi_order_assigned_to_the_trader_is_auto_executed_as_a_robot_order()
+		{
+			UiBiOrder order = SendBi(1300);
+			var control = TheProgram.LogIn().Context.Get<BiOrderControl>();
+			TheProgram.OnUi(() =>
+			{
+				control.AcceptNew(order);
+				control.AssignUsers(new IUiOrder[] { order }, "trader;1");
+			});
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New && order.ExecBroker == "trader"), "assigned: " + order.ExecBroker);
+
+			// A BI auto exec rule's executor, as the order list's menu runs it: the VWAP template with its tolerance typed in
+			// (the templates' "no tolerance" value, double.MinValue, does not read back from the EF10 text: see the report).
+			var executor = new VoBiOrderExecutor { QuickOrder = (VoQuickOrderNode)Config.User.FindQuickOrder("VWAP", true).Clone() };
+			executor.QuickOrder.VirtualOrder.DifferenceTol = 0.01;
+			Assert.Null(TheProgram.OnUi(() => executor.Execute(order)));
+			Assert.True(TheProgram.WaitFor(() => DataManager.VirtualOrderMapper.BaseData.Data.Any(i => i.VirtualOrder?.OrderID == order.OrderID && i.Symbol == "PETR4")), "robot order");
+		}
+
+		[Fact]
 		public void Manual_order_of_a_robot_order_shows_as_its_pending_leg()
 		{
 			var client = TheProgram.LogIn();
