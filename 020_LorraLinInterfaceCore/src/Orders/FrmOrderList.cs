@@ -70,6 +70,10 @@ namespace LorraLin.Interface.Core.Orders
             _parentOrders.DataGrid.Enter += new EventHandler(dtgParentOrders_Enter);
             _childOrders.DataGrid.Enter += new EventHandler(dtgChildOrders_Enter);
             _executions.DataGrid.Enter += new EventHandler(dtgExecutions_Enter);
+            // Mono raises no Enter for the grids of these nested forms: a grid that takes the focus is selected as well.
+            _parentOrders.DataGrid.GotFocus += new EventHandler(dtgParentOrders_Enter);
+            _childOrders.DataGrid.GotFocus += new EventHandler(dtgChildOrders_Enter);
+            _executions.DataGrid.GotFocus += new EventHandler(dtgExecutions_Enter);
             _parentOrders.DataGrid.SelectionChanged += new EventHandler(dtgParentOrders_SelectionChanged);
             _childOrders.DataGrid.SelectionChanged += new EventHandler(dtgChildOrders_SelectionChanged);
             _executions.DataGrid.SelectionChanged += new EventHandler(dtgExecutions_SelectionChanged);
