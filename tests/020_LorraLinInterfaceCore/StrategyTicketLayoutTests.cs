@@ -1,0 +1,58 @@
+using System.Windows.Forms;
+using IxnoZa.Structures;
+using LorraLin.Interface.Core;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>
+	/// The layouts the strategy forms read from their .resx: leg columns side by side, the leg grid
+	/// sized to its cells, and the spread history window that reads a .resx of its own.
+	/// </summary>
+	public class StrategyTicketLayoutTests
+	{
+		static Control Find(IOrderForm form, string name)
+		{
+			return ((Control)form).Controls.Find(name, true)[0];
+		}
+
+		[Fact]
+		public void SpreadMaker_buy_and_sell_columns_stand_side_by_side()
+		{
+			StrategyTicketTests.OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				Control buy = Find(o, "tlpBuySymbol"), sell = Find(o, "tlpSellSymbol"), client = Find(o, "pnlClient");
+				Assert.True(buy.Right <= sell.Left, buy.Bounds + " / " + sell.Bounds);
+				Assert.True(sell.Right <= client.Left, sell.Bounds + " / " + client.Bounds);
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void MultiLeg_leg_grid_shows_its_first_leg_row()
+		{
+			StrategyTicketTests.OnTicket(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				var grid = (TableLayoutPanel)Find(o, "tlp");
+				Control symbol = Find(o, "cmbSymbol"), qty = Find(o, "nudQty");
+				// The table grows to its cells, so the first leg's fields lie inside it, side by side.
+				Assert.True(grid.Width >= qty.Right && grid.Height >= symbol.Bottom, grid.Bounds + " / " + qty.Bounds);
+				Assert.True(symbol.Right <= qty.Left);
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void SpreadHistory_window_opens_with_its_grid_below_the_filters()
+		{
+			TheProgram.OnUi(() =>
+			{
+				using (var frm = new FrmSpreadHistory())
+				{
+					Control top = frm.Controls["flpTop"], grid = frm.Controls["dtg"];
+					Assert.True(top.Bottom <= grid.Top && grid.Height > 100, top.Bounds + " / " + grid.Bounds);
+				}
+			});
+		}
+	}
+}
