@@ -111,6 +111,10 @@ namespace LorraLin.Interface.Core
 			_voFilter = new VirtualOrderFilter();
 			_roFilter = new RealOrderFilter();
 			_utils = new OrderFormUtils();
+			// The grids' column managers that SaveState, LoadState and InitColumnGroups read (nothing created them).
+			_dtgVirtualOrderColumnManager = new GroupedDtgColumnManager<VoColumnGroups>(this, dtgVo);
+			_dtgRealOrderColumnManager = new DtgColumnManager(this, dtgRo);
+			InitColumnGroups();
 
 			_roAddedOrUpdatedSignal = new TimerUiSignal(this, "FrmVirtualOrderList.RoAddedOrUpdated");
 			_roAddedOrUpdatedSignal.Callback += OnRoAddedOrUpdated_UI;

@@ -74,7 +74,7 @@ namespace LorraLin.Tests.InterfaceCore
 					started.Set();
 					return;
 				}
-				Application.Run(s_main);
+				ProgramCommon.MainLoop(s_main); // as the editions do: unexpected errors are logged, the window keeps running
 			});
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.IsBackground = true;
