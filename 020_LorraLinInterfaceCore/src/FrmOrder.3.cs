@@ -364,6 +364,9 @@ namespace LorraLin.Interface.Core
                         if (height != 0)
                         {
                                 var size = new Size(c.Width + 1, tlp.Height);
+                                // A ticket in its own window gives the table its client area.
+                                if (TopLevel)
+                                    size = SizeFromClientSize(size);
                                 Form myform = ParentForm ?? this;
                                 Screen my_screen;
                                 try
@@ -421,6 +424,8 @@ namespace LorraLin.Interface.Core
                                 size.Height != MaximumSize.Height)
                             {
                                 MaximumSize = size;
+                                // Mono doesn't shrink a window to a smaller MaximumSize.
+                                Size = size;
                                 Log.Trace("FrmOrder.UpdateSizeInternal() - Size adjusted to {0} - Screen.WorkingArea: {1}; {2} - Scroll: {3} - FrmOrder.Text: {4}",
                                           size, screenWidth, screenHeight, enableScroll, Text);
 

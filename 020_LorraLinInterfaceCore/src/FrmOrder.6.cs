@@ -622,6 +622,9 @@ namespace LorraLin.Interface.Core
 			// The border painter follows whichever control is active.
 			_borderPainter.Control = actualControl;
 
+			// The column takes the form's width before the form goes in: Mono's table layout cuts a
+			// control down to its cell, and the column starts 0 wide.
+			OnStrategyFormResize(null, null);
 			// Embeding the form
 			tlp.Controls.Add(actualControl, 0, 0);
 		}
