@@ -109,6 +109,12 @@ namespace LorraLin.Interface.Core
 
 			_showRealOrdersMode = Config.User != null ? Config.User.ShowRealOrdersMode : ShowRoModes.OnlyForSelectedVirtualOrders;
 			_voFilter = new VirtualOrderFilter();
+			// The robot order filter's entering firm and robot id boxes, in their panels (the list
+			// adds an item for each robot order it shows, from its first load on).
+			_voEnteringFirmNameFilterGroup = new FilterGroup<string>(flpEnteringFirmName.Controls) { SyncControl = this };
+			_voEnteringFirmNameFilterGroup.EnabledItemsUpdated += UpdateEnteringFirmNameFilter;
+			_voRobotIdFilterGroup = new FilterGroup<string>(flpRobotId.Controls) { SyncControl = this };
+			_voRobotIdFilterGroup.EnabledItemsUpdated += UpdateRobotIdFilter;
 			_roFilter = new RealOrderFilter();
 			_utils = new OrderFormUtils();
 
