@@ -76,10 +76,13 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => qty.Text = "1x0");
 			string refused = Execute(multiEdit, DialogResult.Cancel);
 			Assert.Contains("não é possível importar 2 de 2", refused);
-			Assert.Contains("Valor deve ser mais que 0", refused);
+			// The ticket's strategy form is on screen: its checks name the field.
+			Assert.Contains("Valor de Quantidade deve ser maior que 0", refused);
 			Assert.Equal(new long[] { 100, 100 }, Orders(3.21).Select(v => v.OrderQty));
 
 			TheProgram.OnUi(() => qty.Text = "700");
+			// The maximum participation the orders were sent without, which the visible form asks for.
+			TheProgram.OnUi(() => ((Control)group.FrmOrder.ActiveOrderForm).Controls.Find("txtMaxVolumePartic", true)[0].Text = "1000");
 			Assert.Equal(new[] { "700", "700" }, TheProgram.OnUi(() => multiEdit.DataTable.Rows.Cast<System.Data.DataRow>().Select(r => r["OrderQty"].ToString()).ToArray()));
 			// The stand-in has no quote yet for the fat finger check: the user sends anyway.
 			Execute(multiEdit, DialogResult.Yes);
