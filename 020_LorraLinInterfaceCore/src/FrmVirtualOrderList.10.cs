@@ -450,6 +450,10 @@ namespace LorraLin.Interface.Core
             }
            
             InitControlNames();
+            // The pending-leg menu options and the shortcut handler UpdateVoStatus reads (nothing else built them).
+            BuildVoMissLegOptions();
+            _shortcutHandler = new ShortcutHandler();
+            _shortcutHandler.AddHandledForm(this);
            
             this._notifyProcessor = _context.Get<NotifyProcessor>();
 
