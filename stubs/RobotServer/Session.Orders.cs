@@ -20,6 +20,16 @@ namespace RobotServer
 				|| s == VirtualOrderStatus.Rejected;
 		}
 
+		/// <summary>
+		/// An unset tolerance (double.MinValue, as the spread forms send an empty coefficient) as the program writes it:
+		/// .NET Framework prints it with 15 digits, "-1.79769313486232E+308", past double.MinValue, and reading that back
+		/// overflows. The stand-in reads (and answers) it as the exact text of double.MinValue.
+		/// </summary>
+		private static string ReadableUnset(string line)
+		{
+			return line.Replace("-1.79769313486232E+308", double.MinValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+		}
+
 		private static long LegQty(VirtualOrder vo, int i) { return vo.OrderQtys.Count > i ? vo.OrderQtys[i] : vo.OrderQty; }
 
 		/// <summary>Why the legs can't be traded: a symbol not in the data file or a quantity off its lot.</summary>
@@ -30,6 +40,8 @@ namespace RobotServer
 			{
 				Symbol s = _server.Find(vo.Symbols[i]);
 				if (s == null) return "Ativo desconhecido: " + vo.Symbols[i];
+				// The DI1 multileg ticket has no quantity column (it sends the maximum exposure): the server sizes the legs.
+				if (vo.TargetStrategy == StrategyAlgorithm.ExpDI1MultiLeg && vo.OrderQtys.Count == 0) continue;
 				string qtyError = CheckQty(s, LegQty(vo, i));
 				if (qtyError != null) return qtyError;
 			}
@@ -180,6 +192,10 @@ namespace RobotServer
 				ro.RealOrderID = _server.NewRealOrderId();
 				ro.OrderID = _server.NewExchangeOrderId();
 				ro.TransactionTime = DateTime.UtcNow;
+				// A manual order on a robot order (its ticket sends no leg index) works the leg of its symbol: a pending leg.
+				RobotOrder parent;
+				if (ro.SymbolIndex < 0 && ro.VirtualOrderID != 0 && _server.RobotOrders.TryGetValue(ro.VirtualOrderID, out parent))
+					ro.SymbolIndex = parent.Order.Symbols.IndexOf(symbolName);
 				var eo = new ExchangeOrder { Order = ro };
 				string error = sym == null ? "Ativo desconhecido: " + symbolName
 					: CheckQty(sym, ro.OrderQty) ?? (ro.OrdType != OrderType.MARKET && ro.PriceLimit <= 0 ? "Preco invalido: " + ro.PriceLimit : null);
@@ -286,6 +302,9 @@ namespace RobotServer
 			public long Qty, CumQty;
 			public double Price, Notional;
 			public string Status = "0";
+			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
+			public string Begin; // the FIX version the BI order came in (null: wrapped in EF)
+			public string ExecTrader; // the desk trader a BI order is assigned to
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
 		}
@@ -313,6 +332,11 @@ namespace RobotServer
 					: CheckQty(sym, fo.Qty) ?? (fo.OrdType != "1" && fo.Price <= 0 ? "Preco invalido: " + m.Get(44) : null);
 				s_fixOrders[fo.OrderID] = s_fixOrders[fo.ClOrdID ?? fo.OrderID] = fo;
 				fo.Status = error == null ? "0" : "8";
+				if (error == null && m.Get(21) == "3")
+				{
+					HoldBiOrder(fo, begin);
+					return;
+				}
 				Console.WriteLine("{0} FIX order {1} {2} {3} {4}@{5}: {6}", _peer, fo.OrderID, fo.Side == "1" ? "Buy" : "Sell", fo.Symbol, fo.Qty, fo.Price, error ?? "new");
 				SendFix(FixReport(fo, fo.Status, error), begin);
 				if (error == null) MatchFix(fo, sym, begin);
