@@ -116,6 +116,17 @@ namespace LorraLin.Interface.Core
 			_voRobotIdFilterGroup = new FilterGroup<string>(flpRobotId.Controls) { SyncControl = this };
 			_voRobotIdFilterGroup.EnabledItemsUpdated += UpdateRobotIdFilter;
 			_roFilter = new RealOrderFilter();
+			// The sent order status filter in its panel (nothing created it): a box for each status the
+			// list names (Utils.GetRoStatusName) and each status its presets check.
+			_roStatusFilterGroup = new FilterGroup<RealOrderStatus>(pnlRoStatus.Controls) { SyncControl = this };
+			foreach (var status in new[] { RealOrderStatus.Created, RealOrderStatus.PendingNew, RealOrderStatus.New, RealOrderStatus.Open,
+				RealOrderStatus.PartFilled, RealOrderStatus.Filled, RealOrderStatus.PendingReplace, RealOrderStatus.Replaced,
+				RealOrderStatus.PendingCancel, RealOrderStatus.Canceled, RealOrderStatus.Rejected, RealOrderStatus.Suspended,
+				RealOrderStatus.Stopped, RealOrderStatus.Expired, RealOrderStatus.DoneForDay, RealOrderStatus.Dead,
+				RealOrderStatus.AcceptedForBidding, RealOrderStatus.CancelRequestRejected, RealOrderStatus.CancelReplaceRequestReject,
+				RealOrderStatus.OMSLOSTOFFER, RealOrderStatus.NotInFeeding, RealOrderStatus.Unknown })
+				_roStatusFilterGroup.AddItem(status, RealOrderMapper.BuildStatusString(status));
+			_roStatusFilterGroup.EnabledItemsUpdated += UpdateRealOrderStatusFilter;
 			_utils = new OrderFormUtils();
 			// The grids' column managers that SaveState, LoadState and InitColumnGroups read (nothing created them).
 			_dtgVirtualOrderColumnManager = new GroupedDtgColumnManager<VoColumnGroups>(this, dtgVo);
