@@ -397,6 +397,7 @@ namespace LorraLin.Interface.Core
             this.flpCheckBoxes.Controls.Add(this.chkSuspendSpreadClose);
             this.flpCheckBoxes.Controls.Add(this.btnSuspendSpreadClose);
             this.flpCheckBoxes.Name = "flpCheckBoxes";
+            resources.ApplyResources(this.chkProclaim, "chkProclaim");
             resources.ApplyResources(this.btnCompensateCoefOptions, "btnCompensateCoefOptions");
             this.btnCompensateCoefOptions.FlatAppearance.BorderSize = 0;
             this.btnCompensateCoefOptions.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -624,6 +625,9 @@ namespace LorraLin.Interface.Core
             this.pnlCoefficient.Controls.Add(this.lblCoef);
             this.pnlCoefficient.Controls.Add(this.lblCoefByLast);
             this.pnlCoefficient.Name = "pnlCoefficient";
+            resources.ApplyResources(this.txtCoef, "txtCoef");
+            this.txtCoef.Name = "txtCoef";
+            resources.ApplyResources(this.lblCoef, "lblCoef");
             resources.ApplyResources(this.btnCoefficientOptions, "btnCoefficientOptions");
             this.pnlCoefficient.SetFlowBreak(this.btnCoefficientOptions, true);
             this.btnCoefficientOptions.Image = global::LorraLin.Interface.Core.Properties.Resources.dropdown_arrow;
@@ -649,11 +653,15 @@ namespace LorraLin.Interface.Core
             this.pnlClient.Controls.Add(this.cmbClient);
             this.pnlClient.Controls.Add(this.lblClient);
             this.pnlClient.Name = "pnlClient";
+            resources.ApplyResources(this.cmbClient, "cmbClient");
+            resources.ApplyResources(this.lblClient, "lblClient");
             resources.ApplyResources(this.pnlStartTime, "pnlStartTime");
             this.pnlStartTime.Controls.Add(this.dtpStartTime);
             this.pnlStartTime.Controls.Add(this.lblStartTime);
             this.pnlStartTime.Controls.Add(this.chkUseExecutionStartTime);
             this.pnlStartTime.Name = "pnlStartTime";
+            resources.ApplyResources(this.dtpStartTime, "dtpStartTime");
+            resources.ApplyResources(this.chkUseExecutionStartTime, "chkUseExecutionStartTime");
             this.btnBuyQtyOptions.Image = global::LorraLin.Interface.Core.Properties.Resources.dropdown_arrow;
             resources.ApplyResources(this.btnBuyQtyOptions, "btnBuyQtyOptions");
             this.btnBuyQtyOptions.Name = "btnBuyQtyOptions";
@@ -666,6 +674,8 @@ namespace LorraLin.Interface.Core
             this.pnlSpreadMethod.Controls.Add(this.cmbMethod);
             this.pnlSpreadMethod.Controls.Add(this.chkRevertTol);
             this.pnlSpreadMethod.Name = "pnlSpreadMethod";
+            resources.ApplyResources(this.cmbMethod, "cmbMethod");
+            resources.ApplyResources(this.chkRevertTol, "chkRevertTol");
             resources.ApplyResources(this.btnSpreadMethodOptions, "btnSpreadMethodOptions");
             this.btnSpreadMethodOptions.FlatAppearance.BorderSize = 0;
             this.btnSpreadMethodOptions.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -678,6 +688,7 @@ namespace LorraLin.Interface.Core
             this.pnlEndTime.Controls.Add(this.dtpEndTime);
             this.pnlEndTime.Controls.Add(this.chkEndTime);
             this.pnlEndTime.Name = "pnlEndTime";
+            resources.ApplyResources(this.dtpEndTime, "dtpEndTime");
             resources.ApplyResources(this.chkEndTime, "chkEndTime");
             this.chkEndTime.AutoEllipsis = true;
             this.chkEndTime.Name = "chkEndTime";
@@ -718,6 +729,8 @@ namespace LorraLin.Interface.Core
             this.pnlBuyBookDepth.Controls.Add(this.cmbBuyBookDepth);
             this.pnlBuyBookDepth.Controls.Add(this.lblBookDepthColorBuy);
             this.pnlBuyBookDepth.Name = "pnlBuyBookDepth";
+            resources.ApplyResources(this.lblBuyBookDepth, "lblBuyBookDepth");
+            resources.ApplyResources(this.cmbBuyBookDepth, "cmbBuyBookDepth");
             resources.ApplyResources(this.btnBuyBookDepth, "btnBuyBookDepth");
             this.btnBuyBookDepth.FlatAppearance.BorderSize = 0;
             this.btnBuyBookDepth.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -731,6 +744,8 @@ namespace LorraLin.Interface.Core
             this.pnlSellBookDepth.Controls.Add(this.cmbSellBookDepth);
             this.pnlSellBookDepth.Controls.Add(this.lblBookDepthColorSell);
             this.pnlSellBookDepth.Name = "pnlSellBookDepth";
+            resources.ApplyResources(this.lblSellBookDepth, "lblSellBookDepth");
+            resources.ApplyResources(this.cmbSellBookDepth, "cmbSellBookDepth");
             resources.ApplyResources(this.btnSellBookDepth, "btnSellBookDepth");
             this.btnSellBookDepth.FlatAppearance.BorderSize = 0;
             this.btnSellBookDepth.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -759,6 +774,7 @@ namespace LorraLin.Interface.Core
             this.pnlBuyRate.Controls.Add(this.lblBuyRateColor);
             this.pnlBuyRate.Controls.Add(this.lblBuyRateSource);
             this.pnlBuyRate.Name = "pnlBuyRate";
+            resources.ApplyResources(this.txtBuyRate, "txtBuyRate");
             resources.ApplyResources(this.btnBuyRateOptions, "btnBuyRateOptions");
             this.btnBuyRateOptions.FlatAppearance.BorderSize = 0;
             this.btnBuyRateOptions.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;

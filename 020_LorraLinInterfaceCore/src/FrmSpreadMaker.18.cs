@@ -31,6 +31,7 @@ namespace LorraLin.Interface.Core
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmSpreadMaker));
 			this.flpDapLastPriceMaxPercentVar.Controls.Add(this.txtDapLastPriceMaxPercentVar);
 			this.flpDapLastPriceMaxPercentVar.Name = "flpDapLastPriceMaxPercentVar";
+			resources.ApplyResources(this.txtDapLastPriceMaxPercentVar, "txtDapLastPriceMaxPercentVar");
 			resources.ApplyResources(this.lblDapLastPriceMaxPercentVar, "lblDapLastPriceMaxPercentVar");
 			this.lblDapLastPriceMaxPercentVar.BackColor = System.Drawing.Color.Transparent;
 			this.lblDapLastPriceMaxPercentVar.Name = "lblDapLastPriceMaxPercentVar";
@@ -39,6 +40,7 @@ namespace LorraLin.Interface.Core
 			this.flpFirstTradeAsLimPrice.Controls.Add(this.btnFirstTradeAsLimPriceOptions);
 			this.flpFirstTradeAsLimPrice.Controls.Add(this.txtFirstTradeAsLimPrice);
 			this.flpFirstTradeAsLimPrice.Name = "flpFirstTradeAsLimPrice";
+			resources.ApplyResources(this.txtFirstTradeAsLimPrice, "txtFirstTradeAsLimPrice");
 			resources.ApplyResources(this.lblFirstTradeAsLimPrice, "lblFirstTradeAsLimPrice");
 			this.lblFirstTradeAsLimPrice.BackColor = System.Drawing.Color.Transparent;
 			this.lblFirstTradeAsLimPrice.Name = "lblFirstTradeAsLimPrice";
@@ -60,6 +62,7 @@ namespace LorraLin.Interface.Core
 			this.tlpBuyQty.Controls.Add(this.txtBuyQtyMult, 2, 2);
 			this.tlpBuyQty.Controls.Add(this.lblBuyEstimatedQty1, 1, 4);
 			this.tlpBuyQty.Name = "tlpBuyQty";
+			resources.ApplyResources(this.txtBuyQty, "txtBuyQty");
 			resources.ApplyResources(this.lblBuyQty, "lblBuyQty");
 			this.lblBuyQty.BackColor = System.Drawing.Color.Transparent;
 			this.tlpBuyQty.SetColumnSpan(this.lblBuyQty, 2);
@@ -127,6 +130,7 @@ namespace LorraLin.Interface.Core
 			this.flpRevertTol.Controls.Add(this.txtRevertTol);
 			this.flpRevertTol.Controls.Add(this.lblRevertInfo);
 			this.flpRevertTol.Name = "flpRevertTol";
+			resources.ApplyResources(this.txtRevertTol, "txtRevertTol");
 			resources.ApplyResources(this.lblRevertTolTitle, "lblRevertTolTitle");
 			this.lblRevertTolTitle.AutoEllipsis = true;
 			this.lblRevertTolTitle.BackColor = System.Drawing.Color.Transparent;
@@ -162,6 +166,7 @@ namespace LorraLin.Interface.Core
 			this.pnlStopCoef.Controls.Add(this.lblStopCoefTrigger);
 			this.pnlStopCoef.Controls.Add(this.txtStopCoefTrigger);
 			this.pnlStopCoef.Name = "pnlStopCoef";
+			resources.ApplyResources(this.txtStopCoefTrigger, "txtStopCoefTrigger");
 			this.pnlStopCoef.VisibleChanged += new System.EventHandler(this.UpdateStopIntervalVisibility);
 			resources.ApplyResources(this.lblStopInfo, "lblStopInfo");
 			this.lblStopInfo.BackColor = System.Drawing.Color.Transparent;
@@ -179,6 +184,7 @@ namespace LorraLin.Interface.Core
 			this.flpMaxReplacement.Controls.Add(this.txtMaxReplacement);
 			this.flpMaxReplacement.Controls.Add(this.flowLayoutPanel2);
 			this.flpMaxReplacement.Name = "flpMaxReplacement";
+			resources.ApplyResources(this.txtMaxReplacement, "txtMaxReplacement");
 			resources.ApplyResources(this.flowLayoutPanel2, "flowLayoutPanel2");
 			this.flowLayoutPanel2.Name = "flowLayoutPanel2";
 			resources.ApplyResources(this.flpSpreadCloseInterval, "flpSpreadCloseInterval");
@@ -186,6 +192,7 @@ namespace LorraLin.Interface.Core
 			this.flpSpreadCloseInterval.Controls.Add(this.btnSpreadCloseIntervalOptions);
 			this.flpSpreadCloseInterval.Controls.Add(this.txtSpreadCloseInterval);
 			this.flpSpreadCloseInterval.Name = "flpSpreadCloseInterval";
+			resources.ApplyResources(this.txtSpreadCloseInterval, "txtSpreadCloseInterval");
 			this.flpSpreadCloseInterval.VisibleChanged += new System.EventHandler(this.flpSpreadCloseInterval_VisibleChanged);
 			resources.ApplyResources(this.cmbSellSymbol, "cmbSellSymbol");
 			this.cmbSellSymbol.AllowResizeDropDown = false;
@@ -228,6 +235,7 @@ namespace LorraLin.Interface.Core
 			this.flpCoefWould.Controls.Add(this.btnCoefWould);
 			this.flpCoefWould.Controls.Add(this.txtCoefWould);
 			this.flpCoefWould.Name = "flpCoefWould";
+			resources.ApplyResources(this.txtCoefWould, "txtCoefWould");
 			resources.ApplyResources(this.lblCoefWould, "lblCoefWould");
 			this.lblCoefWould.BackColor = System.Drawing.Color.Transparent;
 			this.lblCoefWould.Name = "lblCoefWould";
@@ -290,6 +298,7 @@ namespace LorraLin.Interface.Core
 			this.flpSpreadCloseIncrement.Controls.Add(this.btnSpreadCloseIncrement);
 			this.flpSpreadCloseIncrement.Controls.Add(this.txtSpreadCloseIncrement);
 			this.flpSpreadCloseIncrement.Name = "flpSpreadCloseIncrement";
+			resources.ApplyResources(this.txtSpreadCloseIncrement, "txtSpreadCloseIncrement");
 			resources.ApplyResources(this.lblSpreadCloseIncrement, "lblSpreadCloseIncrement");
 			this.lblSpreadCloseIncrement.BackColor = System.Drawing.Color.Transparent;
 			this.lblSpreadCloseIncrement.Name = "lblSpreadCloseIncrement";
@@ -307,6 +316,8 @@ namespace LorraLin.Interface.Core
 			this.flpChangeInterval.Controls.Add(this.btnChangeInterval);
 			this.flpChangeInterval.Controls.Add(this.txtChangeInterval);
 			this.flpChangeInterval.Name = "flpChangeInterval";
+			resources.ApplyResources(this.lblChangeInterval, "lblChangeInterval");
+			resources.ApplyResources(this.txtChangeInterval, "txtChangeInterval");
 			resources.ApplyResources(this.btnChangeInterval, "btnChangeInterval");
 			this.btnChangeInterval.FlatAppearance.BorderSize = 0;
 			this.btnChangeInterval.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -320,6 +331,7 @@ namespace LorraLin.Interface.Core
 			this.flpCoef2.Controls.Add(this.btnCoef2);
 			this.flpCoef2.Controls.Add(this.txtCoef2);
 			this.flpCoef2.Name = "flpCoef2";
+			resources.ApplyResources(this.lblCoef2, "lblCoef2");
 			resources.ApplyResources(this.btnCoef2, "btnCoef2");
 			this.btnCoef2.FlatAppearance.BorderSize = 0;
 			this.btnCoef2.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;

@@ -180,6 +180,7 @@ namespace LorraLin.Interface.Core
             this.flpCash.Controls.Add(this.lblCashInfo0);
             this.flpCash.Controls.Add(this.lblCashInfo1);
             this.flpCash.Name = "flpCash";
+            resources.ApplyResources(this.txtCash, "txtCash");
             // Configure cash info 0 label
             resources.ApplyResources(this.lblCashInfo0, "lblCashInfo0");
             this.lblCashInfo0.AutoEllipsis = true;
@@ -776,6 +777,7 @@ namespace LorraLin.Interface.Core
             this.flpPartialQty.Controls.Add(this.btnPartialQtyOptions);
             this.flpPartialQty.Controls.Add(this.txtPartialQty);
             this.flpPartialQty.Name = "flpPartialQty";
+            resources.ApplyResources(this.txtPartialQty, "txtPartialQty");
             // Configure label3
             resources.ApplyResources(this.label3, "label3");
             this.label3.BackColor = System.Drawing.Color.Transparent;
@@ -804,6 +806,7 @@ namespace LorraLin.Interface.Core
             this.pnlBuyPriceLimit.Controls.Add(this.nudBuyPriceLimit);
             this.pnlBuyPriceLimit.Controls.Add(this.lblBuyPriceLimitColor);
             this.pnlBuyPriceLimit.Name = "pnlBuyPriceLimit";
+            resources.ApplyResources(this.nudBuyPriceLimit, "nudBuyPriceLimit");
             // Configure buy price limit options button
             resources.ApplyResources(this.btnBuyPriceLimitOptions, "btnBuyPriceLimitOptions");
             this.btnBuyPriceLimitOptions.FlatAppearance.BorderSize = 0;
@@ -827,6 +830,7 @@ namespace LorraLin.Interface.Core
             this.pnlSellPriceLimit.Controls.Add(this.nudSellPriceLimit);
             this.pnlSellPriceLimit.Controls.Add(this.lblSellPriceLimitColor);
             this.pnlSellPriceLimit.Name = "pnlSellPriceLimit";
+            resources.ApplyResources(this.nudSellPriceLimit, "nudSellPriceLimit");
             // Configure sell price limit options button
             resources.ApplyResources(this.btnSellPriceLimitOptions, "btnSellPriceLimitOptions");
             this.btnSellPriceLimitOptions.FlatAppearance.BorderSize = 0;
@@ -843,6 +847,22 @@ namespace LorraLin.Interface.Core
             resources.ApplyResources(this.lblSellPriceLimitColor, "lblSellPriceLimitColor");
             this.lblSellPriceLimitColor.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(215)))), ((int)(((byte)(186)))));
             this.lblSellPriceLimitColor.Name = "lblSellPriceLimitColor";
+            // Configure buy min price limit panel
+            resources.ApplyResources(this.pnlBuyMinPriceLimit, "pnlBuyMinPriceLimit");
+            this.pnlBuyMinPriceLimit.Controls.Add(this.btnBuyMinPriceLimitOptions);
+            this.pnlBuyMinPriceLimit.Controls.Add(this.lblBuyMinPriceLimit);
+            this.pnlBuyMinPriceLimit.Controls.Add(this.nudBuyMinPriceLimit);
+            resources.ApplyResources(this.btnBuyMinPriceLimitOptions, "btnBuyMinPriceLimitOptions");
+            resources.ApplyResources(this.lblBuyMinPriceLimit, "lblBuyMinPriceLimit");
+            resources.ApplyResources(this.nudBuyMinPriceLimit, "nudBuyMinPriceLimit");
+            // Configure sell max price limit panel
+            resources.ApplyResources(this.pnlSellMaxPriceLimit, "pnlSellMaxPriceLimit");
+            this.pnlSellMaxPriceLimit.Controls.Add(this.btnSellMaxPriceLimitOptions);
+            this.pnlSellMaxPriceLimit.Controls.Add(this.lblSellMaxPriceLimit);
+            this.pnlSellMaxPriceLimit.Controls.Add(this.nudSellMaxPriceLimit);
+            resources.ApplyResources(this.btnSellMaxPriceLimitOptions, "btnSellMaxPriceLimitOptions");
+            resources.ApplyResources(this.lblSellMaxPriceLimit, "lblSellMaxPriceLimit");
+            resources.ApplyResources(this.nudSellMaxPriceLimit, "nudSellMaxPriceLimit");
             // Configure numeric up/down 2
             this.numericUpDown2.DecimalPlaces = 1;
             resources.ApplyResources(this.numericUpDown2, "numericUpDown2");
@@ -927,6 +947,7 @@ namespace LorraLin.Interface.Core
             this.flpMinQty.Controls.Add(this.btnMinQtyOptions);
             this.flpMinQty.Controls.Add(this.txtMinQty);
             this.flpMinQty.Name = "flpMinQty";
+            resources.ApplyResources(this.txtMinQty, "txtMinQty");
             // Configure minimum quantity label
             resources.ApplyResources(this.lblMinQty, "lblMinQty");
             this.lblMinQty.BackColor = System.Drawing.Color.Transparent;
@@ -945,6 +966,7 @@ namespace LorraLin.Interface.Core
             this.flpDapPriceStartGain.Controls.Add(this.lblDapPriceStartGain);
             this.flpDapPriceStartGain.Controls.Add(this.txtDapPriceStartGain);
             this.flpDapPriceStartGain.Name = "flpDapPriceStartGain";
+            resources.ApplyResources(this.txtDapPriceStartGain, "txtDapPriceStartGain");
             // Configure DAP price start gain label
             resources.ApplyResources(this.lblDapPriceStartGain, "lblDapPriceStartGain");
             this.lblDapPriceStartGain.BackColor = System.Drawing.Color.Transparent;

@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core;
@@ -16,6 +17,11 @@ namespace LorraLin.Tests.InterfaceCore
 			return ((Control)form).Controls.Find(name, true)[0];
 		}
 
+		static Control Field(IOrderForm form, string name)
+		{
+			return (Control)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+		}
+
 		[Fact]
 		public void SpreadMaker_buy_and_sell_columns_stand_side_by_side()
 		{
@@ -24,6 +30,22 @@ namespace LorraLin.Tests.InterfaceCore
 				Control buy = Find(o, "tlpBuySymbol"), sell = Find(o, "tlpSellSymbol"), client = Find(o, "pnlClient");
 				Assert.True(buy.Right <= sell.Left, buy.Bounds + " / " + sell.Bounds);
 				Assert.True(sell.Right <= client.Left, sell.Bounds + " / " + client.Bounds);
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void SpreadMaker_client_method_time_and_book_depth_fields_sit_below_their_labels_in_their_panels()
+		{
+			StrategyTicketTests.OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				string[] pairs = { "lblClient", "cmbClient", "lblSpreadMethod", "cmbMethod", "lblStartTime", "dtpStartTime", "chkEndTime", "dtpEndTime", "lblBuyBookDepth", "cmbBuyBookDepth" };
+				for (int i = 0; i < pairs.Length; i += 2)
+				{
+					// Unnamed in the designer, so read through the form's fields.
+					Control label = Field(o, pairs[i]), field = Field(o, pairs[i + 1]);
+					Assert.True(label.Bottom <= field.Top && field.Right <= field.Parent.Width && field.Bottom <= field.Parent.Height, label.Bounds + " / " + field.Bounds + " in " + field.Parent.Size);
+				}
 				return 0;
 			});
 		}
