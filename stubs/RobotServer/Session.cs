@@ -133,7 +133,7 @@ namespace RobotServer
 
 		private void SendLine(string line)
 		{
-			Write(EFMsg.MessageEncoding.GetBytes(line + EFMsg.MessageNewline));
+			Write(EFMsg.MessageEncoding.GetBytes(ReadableUnset(line) + EFMsg.MessageNewline));
 		}
 
 		private void Write(byte[] bytes)
@@ -161,6 +161,7 @@ namespace RobotServer
 				HandleFix(FixLine.Parse(line));
 				return;
 			}
+			line = ReadableUnset(line);
 			EFMsg msg = EFMsg.Parse(ref line);
 			if (msg.MsgType == FixLine.WrapperType)
 			{
@@ -374,7 +375,7 @@ namespace RobotServer
 		}
 
 		/// <summary>
-		/// After the logon: symbol info (when the client takes EF14) and close prices, then the user's orders, each
+		/// After the logon: symbol info (when the client takes EF14), index compositions and close prices, then the user's orders, each
 		/// group closed by its up-to-date notice.
 		/// </summary>
 		private void StartSession()
@@ -382,6 +383,7 @@ namespace RobotServer
 			LoggedOn = true;
 			if (_subscribedMsgs.Count == 0 || _subscribedMsgs.Contains(EFSymbolInfoMsg.msgTypeCode))
 				foreach (Symbol s in _server.Data.Symbols.Values) Send(new EFSymbolInfoMsg(s.Info));
+			foreach (IndexComposition c in _server.Data.Indexes.Values) { c.UpdateDate = DateTime.Today; Send(new EFIndexCompositionMsg(c)); }
 			Send(new EFNotifyMsg(NotifyCodes.Symbols_UpToDate));
 			int position = 0;
 			foreach (Symbol s in _server.Data.Symbols.Values)
@@ -398,6 +400,7 @@ namespace RobotServer
 				Send(new EFRealOrderMsg(eo.Order));
 				Send(new EFRealExecReportMsg(_server.Report(eo)));
 			}
+			SendBiOrders();
 			Send(new EFNotifyMsg(NotifyCodes.Orders_UpToDate));
 			SendHeartbeat(false);
 			Send(new EFNotifyMsg(NotifyCodes.SystemStatus_UpToDate));

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Robot.Orders;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -21,6 +22,11 @@ namespace LorraLin.Tests.InterfaceCore
 		/// </summary>
 		static VirtualOrder OnTicket(UiStrategy strategy, OrderSide side, params string[] fields)
 		{
+			return OnTicket(strategy, side, fields, frm => TheProgram.OnUi(() => frm.ActiveOrderForm.BuildVirtualOrder(ExportOptions.None)));
+		}
+
+		static T OnTicket<T>(UiStrategy strategy, OrderSide side, string[] fields, Func<FrmOrder, T> use)
+		{
 			TheProgram.LogIn();
 			FrmOrder frm = TheProgram.OnUi(() =>
 			{
@@ -33,7 +39,7 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			try
 			{
-				return TheProgram.OnUi(() => frm.ActiveOrderForm.BuildVirtualOrder(ExportOptions.None));
+				return use(frm);
 			}
 			finally
 			{
@@ -45,6 +51,12 @@ namespace LorraLin.Tests.InterfaceCore
 					(top == TheProgram.Main ? frm : top).Hide();
 				});
 			}
+		}
+
+		/// <summary>Fills a new ticket as OnTicket does and sends it: the robot order the stand-in confirmed.</summary>
+		static IRobotOrder Sent(UiStrategy strategy, OrderSide side, params string[] fields)
+		{
+			return OnTicket(strategy, side, fields, frm => StrategyTicketTests.Send(frm, out _));
 		}
 
 		[Fact]
@@ -81,6 +93,15 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
+		public void ExpDI1Multileg_sent_without_leg_quantities_is_acknowledged()
+		{
+			// The ticket has no quantity column: it sends the maximum exposure and the server sizes the legs.
+			var order = Sent(UiStrategy.ExpDI1MultiLeg, OrderSide.Buy, "cmbSymbol", "WINZ26", "cmbSymbol#2", "PETR4", "txtCoef", "12");
+			Assert.NotNull(order);
+			Assert.NotEqual(VirtualOrderStatus.Rejected, order.Status);
+		}
+
+		[Fact]
 		public void SpreadMarket_legs_and_quantities_map_to_the_order_the_stand_in_lists()
 		{
 			var vo = OnTicket(UiStrategy.MarketMakerFuture, OrderSide.Undefined, "cmbSellSymbol", "WINZ26", "cmbBuySymbol", "VALE3", "txtSellQty", "5", "txtBuyQty", "600");
@@ -93,10 +114,18 @@ namespace LorraLin.Tests.InterfaceCore
 		public void SpreadMultiLeg_legs_map_to_the_order()
 		{
 			// Built only: the ticket leaves this embedded form hidden, and its quantities and coefficient are read
-			// from visible controls only (an empty coefficient goes out as double.MinValue, which the stand-in can't read).
+			// from visible controls only (an empty coefficient goes out as double.MinValue, the form's unset value).
 			var vo = OnTicket(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, "cmbSymbol", "VALE3", "nudQty", "700", "cmbSymbol#2", "PETR4", "nudQty#2", "800");
 			Assert.Equal(StrategyAlgorithm.SpreadMultiLeg, vo.TargetStrategy);
 			Assert.Equal(new[] { "VALE3", "PETR4" }, vo.Symbols.ToArray());
+		}
+
+		[Fact]
+		public void SpreadMultiLeg_sent_with_an_empty_coefficient_comes_back_with_it_unset()
+		{
+			var order = Sent(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, "cmbSymbol", "VALE3", "nudQty", "700", "cmbSymbol#2", "PETR4", "nudQty#2", "800");
+			Assert.NotNull(order);
+			Assert.Equal(double.MinValue, TheProgram.OnUi(() => DataManager.GetFirstBaseVirtualOrderItemFor(order.VirtualOrderId).VirtualOrder.DifferenceTol));
 		}
 
 		[Fact]
