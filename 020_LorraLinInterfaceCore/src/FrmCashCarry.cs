@@ -196,6 +196,15 @@ namespace LorraLin.Interface.Core
 			var isBasketUpdate = Strategy == UiStrategy.PortfolioUpdateCashCarry;
 			var isCashCarryOnClose = Strategy == UiStrategy.CashCarryOnClose;
 
+			// The layout is made again on each strategy set. Each control's Tag holds its item of the
+			// old layout, which the new one would reuse without listing: it then measures nothing
+			// (Bottom 0, so UpdateFormSize put tlpFormula above the form) while the old one still lays out.
+			if (_gridLayout != null)
+			{
+				_gridLayout.Enabled = false;
+				foreach (var item in _gridLayout.Items)
+					item.Control.Tag = null;
+			}
 			_gridLayout = new GridLayout(this);
 			_gridLayout.ParentControl = this;
 			_gridLayout.AreaUpdated += OnGridLayoutAreaUpdated;

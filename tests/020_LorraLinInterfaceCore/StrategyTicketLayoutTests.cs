@@ -51,6 +51,27 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
+		public void CashCarry_formula_stays_below_the_index_stocks_when_the_ticket_sizes_the_form()
+		{
+			StrategyTicketTests.OnTicket(UiStrategy.CashCarryIndex, OrderSide.Buy, new string[0], (f, o) =>
+			{
+				Control formula = Find(o, "tlpFormula"), stocks = Find(o, "pnlIndexStocks");
+				// The grid lays the shown form out from its window messages; the ticket then sizes the form
+				// on every layout change, and the formula must not climb.
+				((Control)o).Visible = true;
+				for (int i = 0; i < 40 && stocks.Top == 0; i++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(50);
+				}
+				o.UpdateFormSize();
+				o.UpdateFormSize();
+				Assert.True(formula.Top >= stocks.Bottom && formula.Bottom <= ((Control)o).Height, formula.Bounds + " / " + stocks.Bounds + " in " + ((Control)o).Size);
+				return 0;
+			});
+		}
+
+		[Fact]
 		public void MultiLeg_leg_grid_shows_its_first_leg_row()
 		{
 			StrategyTicketTests.OnTicket(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, new string[0], (f, o) =>
