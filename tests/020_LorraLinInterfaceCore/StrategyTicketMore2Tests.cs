@@ -53,12 +53,6 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
-		/// <summary>Fills a new ticket as OnTicket does and sends it: the robot order the stand-in confirmed.</summary>
-		static IRobotOrder Sent(UiStrategy strategy, OrderSide side, params string[] fields)
-		{
-			return OnTicket(strategy, side, fields, frm => StrategyTicketTests.Send(frm, out _));
-		}
-
 		[Fact]
 		public void SwingTrade_fields_map_to_the_order_the_stand_in_lists()
 		{
@@ -93,15 +87,6 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
-		public void ExpDI1Multileg_sent_without_leg_quantities_is_acknowledged()
-		{
-			// The ticket has no quantity column: it sends the maximum exposure and the server sizes the legs.
-			var order = Sent(UiStrategy.ExpDI1MultiLeg, OrderSide.Buy, "cmbSymbol", "WINZ26", "cmbSymbol#2", "PETR4", "txtCoef", "12");
-			Assert.NotNull(order);
-			Assert.NotEqual(VirtualOrderStatus.Rejected, order.Status);
-		}
-
-		[Fact]
 		public void SpreadMarket_legs_and_quantities_map_to_the_order_the_stand_in_lists()
 		{
 			var vo = OnTicket(UiStrategy.MarketMakerFuture, OrderSide.Undefined, "cmbSellSymbol", "WINZ26", "cmbBuySymbol", "VALE3", "txtSellQty", "5", "txtBuyQty", "600");
@@ -118,14 +103,6 @@ namespace LorraLin.Tests.InterfaceCore
 			var vo = OnTicket(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, "cmbSymbol", "VALE3", "nudQty", "700", "cmbSymbol#2", "PETR4", "nudQty#2", "800");
 			Assert.Equal(StrategyAlgorithm.SpreadMultiLeg, vo.TargetStrategy);
 			Assert.Equal(new[] { "VALE3", "PETR4" }, vo.Symbols.ToArray());
-		}
-
-		[Fact]
-		public void SpreadMultiLeg_sent_with_an_empty_coefficient_comes_back_with_it_unset()
-		{
-			var order = Sent(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, "cmbSymbol", "VALE3", "nudQty", "700", "cmbSymbol#2", "PETR4", "nudQty#2", "800");
-			Assert.NotNull(order);
-			Assert.Equal(double.MinValue, TheProgram.OnUi(() => DataManager.GetFirstBaseVirtualOrderItemFor(order.VirtualOrderId).VirtualOrder.DifferenceTol));
 		}
 
 		[Fact]

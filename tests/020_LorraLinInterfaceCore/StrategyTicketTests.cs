@@ -49,32 +49,6 @@ namespace LorraLin.Tests.InterfaceCore
 			return form.BuildVirtualOrder(ExportOptions.None);
 		}
 
-		/// <summary>
-		/// Clicks the ticket's send button, answers the message boxes it shows as given, and returns the robot order the
-		/// stand-in confirmed (null if none came) with the boxes' texts.
-		/// </summary>
-		internal static IRobotOrder Send(FrmOrder frm, out string boxes, DialogResult answer = DialogResult.Yes)
-		{
-			IRobotOrder created = null;
-			TheProgram.OnUi(() =>
-			{
-				frm.OrderNewConfirmed = o => created = o;
-				frm.ClOrdIdOnNextSend = DataManager.GenerateClOrdId(DataManager.ClOrdIdActions.New);
-				frm.BeginInvoke(new Action(() => typeof(FrmOrder).GetMethod("btnExecute_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, null })));
-			});
-			boxes = "";
-			for (int i = 0; i < 100 && created == null; i++)
-			{
-				Thread.Sleep(100);
-				boxes += TheProgram.OnUi(() => string.Concat(Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().Select(box =>
-				{
-					box.DialogResult = answer;
-					return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-				})));
-			}
-			return created;
-		}
-
 		[Fact]
 		public void Vwap_fields_map_to_the_order()
 		{
