@@ -398,6 +398,7 @@ namespace LorraLin.Interface.Core
             this.flpCheckBoxes.Controls.Add(this.btnSuspendSpreadClose);
             this.flpCheckBoxes.Name = "flpCheckBoxes";
             resources.ApplyResources(this.chkProclaim, "chkProclaim");
+            this.chkProclaim.CheckedChanged += new System.EventHandler(this.chkProclaim_CheckedChanged);
             resources.ApplyResources(this.btnCompensateCoefOptions, "btnCompensateCoefOptions");
             this.btnCompensateCoefOptions.FlatAppearance.BorderSize = 0;
             this.btnCompensateCoefOptions.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -627,6 +628,7 @@ namespace LorraLin.Interface.Core
             this.pnlCoefficient.Name = "pnlCoefficient";
             resources.ApplyResources(this.txtCoef, "txtCoef");
             this.txtCoef.Name = "txtCoef";
+            this.txtCoef.Validating += new System.ComponentModel.CancelEventHandler(this.txtCoef_Validating);
             resources.ApplyResources(this.lblCoef, "lblCoef");
             resources.ApplyResources(this.btnCoefficientOptions, "btnCoefficientOptions");
             this.pnlCoefficient.SetFlowBreak(this.btnCoefficientOptions, true);
@@ -675,7 +677,11 @@ namespace LorraLin.Interface.Core
             this.pnlSpreadMethod.Controls.Add(this.chkRevertTol);
             this.pnlSpreadMethod.Name = "pnlSpreadMethod";
             resources.ApplyResources(this.cmbMethod, "cmbMethod");
+            this.cmbMethod.SelectedIndexChanged += new System.EventHandler(this.cmbMethod_SelectedIndexChanged);
+            this.cmbMethod.Validating += new System.ComponentModel.CancelEventHandler(this.cmbMethod_Validating);
             resources.ApplyResources(this.chkRevertTol, "chkRevertTol");
+            this.chkRevertTol.CheckedChanged += new System.EventHandler(this.chkRevertTol_CheckedChanged);
+            this.chkRevertTol.Click += new System.EventHandler(this.chkRevertTol_Click);
             resources.ApplyResources(this.btnSpreadMethodOptions, "btnSpreadMethodOptions");
             this.btnSpreadMethodOptions.FlatAppearance.BorderSize = 0;
             this.btnSpreadMethodOptions.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -731,6 +737,7 @@ namespace LorraLin.Interface.Core
             this.pnlBuyBookDepth.Name = "pnlBuyBookDepth";
             resources.ApplyResources(this.lblBuyBookDepth, "lblBuyBookDepth");
             resources.ApplyResources(this.cmbBuyBookDepth, "cmbBuyBookDepth");
+            this.cmbBuyBookDepth.SelectedIndexChanged += new System.EventHandler(this.cmbBuyBookDepth_SelectedIndexChanged);
             resources.ApplyResources(this.btnBuyBookDepth, "btnBuyBookDepth");
             this.btnBuyBookDepth.FlatAppearance.BorderSize = 0;
             this.btnBuyBookDepth.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -746,6 +753,7 @@ namespace LorraLin.Interface.Core
             this.pnlSellBookDepth.Name = "pnlSellBookDepth";
             resources.ApplyResources(this.lblSellBookDepth, "lblSellBookDepth");
             resources.ApplyResources(this.cmbSellBookDepth, "cmbSellBookDepth");
+            this.cmbSellBookDepth.SelectedIndexChanged += new System.EventHandler(this.cmbSellBookDepth_SelectedIndexChanged);
             resources.ApplyResources(this.btnSellBookDepth, "btnSellBookDepth");
             this.btnSellBookDepth.FlatAppearance.BorderSize = 0;
             this.btnSellBookDepth.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;
@@ -775,6 +783,8 @@ namespace LorraLin.Interface.Core
             this.pnlBuyRate.Controls.Add(this.lblBuyRateSource);
             this.pnlBuyRate.Name = "pnlBuyRate";
             resources.ApplyResources(this.txtBuyRate, "txtBuyRate");
+            this.txtBuyRate.TextChanged += new System.EventHandler(this.txtBuyRate_txtSellRate_TextChanged);
+            this.txtBuyRate.Validating += new System.ComponentModel.CancelEventHandler(this.txtBuyRate_Validating);
             resources.ApplyResources(this.btnBuyRateOptions, "btnBuyRateOptions");
             this.btnBuyRateOptions.FlatAppearance.BorderSize = 0;
             this.btnBuyRateOptions.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;

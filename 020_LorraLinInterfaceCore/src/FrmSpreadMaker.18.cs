@@ -63,6 +63,7 @@ namespace LorraLin.Interface.Core
 			this.tlpBuyQty.Controls.Add(this.lblBuyEstimatedQty1, 1, 4);
 			this.tlpBuyQty.Name = "tlpBuyQty";
 			resources.ApplyResources(this.txtBuyQty, "txtBuyQty");
+			this.txtBuyQty.TextChanged += new System.EventHandler(this.txtBuyQty_TextChanged);
 			resources.ApplyResources(this.lblBuyQty, "lblBuyQty");
 			this.lblBuyQty.BackColor = System.Drawing.Color.Transparent;
 			this.tlpBuyQty.SetColumnSpan(this.lblBuyQty, 2);
@@ -131,6 +132,8 @@ namespace LorraLin.Interface.Core
 			this.flpRevertTol.Controls.Add(this.lblRevertInfo);
 			this.flpRevertTol.Name = "flpRevertTol";
 			resources.ApplyResources(this.txtRevertTol, "txtRevertTol");
+			this.txtRevertTol.TextChanged += new System.EventHandler(this.txtRevertTol_TextChanged);
+			this.txtRevertTol.Validating += new System.ComponentModel.CancelEventHandler(this.txtRevertTol_Validating);
 			resources.ApplyResources(this.lblRevertTolTitle, "lblRevertTolTitle");
 			this.lblRevertTolTitle.AutoEllipsis = true;
 			this.lblRevertTolTitle.BackColor = System.Drawing.Color.Transparent;
@@ -167,6 +170,7 @@ namespace LorraLin.Interface.Core
 			this.pnlStopCoef.Controls.Add(this.txtStopCoefTrigger);
 			this.pnlStopCoef.Name = "pnlStopCoef";
 			resources.ApplyResources(this.txtStopCoefTrigger, "txtStopCoefTrigger");
+			this.txtStopCoefTrigger.Validating += new System.ComponentModel.CancelEventHandler(this.txtStopCoefTrigger_Validating);
 			this.pnlStopCoef.VisibleChanged += new System.EventHandler(this.UpdateStopIntervalVisibility);
 			resources.ApplyResources(this.lblStopInfo, "lblStopInfo");
 			this.lblStopInfo.BackColor = System.Drawing.Color.Transparent;
@@ -318,6 +322,7 @@ namespace LorraLin.Interface.Core
 			this.flpChangeInterval.Name = "flpChangeInterval";
 			resources.ApplyResources(this.lblChangeInterval, "lblChangeInterval");
 			resources.ApplyResources(this.txtChangeInterval, "txtChangeInterval");
+			this.txtChangeInterval.TextChanged += new System.EventHandler(this.txtChangeInterval_TextChanged);
 			resources.ApplyResources(this.btnChangeInterval, "btnChangeInterval");
 			this.btnChangeInterval.FlatAppearance.BorderSize = 0;
 			this.btnChangeInterval.FlatAppearance.MouseOverBackColor = System.Drawing.Color.WhiteSmoke;

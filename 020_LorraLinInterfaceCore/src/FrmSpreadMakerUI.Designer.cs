@@ -807,6 +807,8 @@ namespace LorraLin.Interface.Core
             this.pnlBuyPriceLimit.Controls.Add(this.lblBuyPriceLimitColor);
             this.pnlBuyPriceLimit.Name = "pnlBuyPriceLimit";
             resources.ApplyResources(this.nudBuyPriceLimit, "nudBuyPriceLimit");
+            this.nudBuyPriceLimit.ValueChanged += new System.EventHandler(this.nudBuyPriceLimit_ValueChanged);
+            this.nudBuyPriceLimit.Validating += new System.ComponentModel.CancelEventHandler(this.nudBuyPriceLimit_Validating);
             // Configure buy price limit options button
             resources.ApplyResources(this.btnBuyPriceLimitOptions, "btnBuyPriceLimitOptions");
             this.btnBuyPriceLimitOptions.FlatAppearance.BorderSize = 0;
@@ -831,6 +833,8 @@ namespace LorraLin.Interface.Core
             this.pnlSellPriceLimit.Controls.Add(this.lblSellPriceLimitColor);
             this.pnlSellPriceLimit.Name = "pnlSellPriceLimit";
             resources.ApplyResources(this.nudSellPriceLimit, "nudSellPriceLimit");
+            this.nudSellPriceLimit.ValueChanged += new System.EventHandler(this.nudSellPriceLimit_ValueChanged);
+            this.nudSellPriceLimit.Validating += new System.ComponentModel.CancelEventHandler(this.nudSellPriceLimit_Validating);
             // Configure sell price limit options button
             resources.ApplyResources(this.btnSellPriceLimitOptions, "btnSellPriceLimitOptions");
             this.btnSellPriceLimitOptions.FlatAppearance.BorderSize = 0;
@@ -855,6 +859,7 @@ namespace LorraLin.Interface.Core
             resources.ApplyResources(this.btnBuyMinPriceLimitOptions, "btnBuyMinPriceLimitOptions");
             resources.ApplyResources(this.lblBuyMinPriceLimit, "lblBuyMinPriceLimit");
             resources.ApplyResources(this.nudBuyMinPriceLimit, "nudBuyMinPriceLimit");
+            this.nudBuyMinPriceLimit.ValueChanged += new System.EventHandler(this.nudBuyMinPriceLimit_ValueChanged);
             // Configure sell max price limit panel
             resources.ApplyResources(this.pnlSellMaxPriceLimit, "pnlSellMaxPriceLimit");
             this.pnlSellMaxPriceLimit.Controls.Add(this.btnSellMaxPriceLimitOptions);
@@ -863,6 +868,7 @@ namespace LorraLin.Interface.Core
             resources.ApplyResources(this.btnSellMaxPriceLimitOptions, "btnSellMaxPriceLimitOptions");
             resources.ApplyResources(this.lblSellMaxPriceLimit, "lblSellMaxPriceLimit");
             resources.ApplyResources(this.nudSellMaxPriceLimit, "nudSellMaxPriceLimit");
+            this.nudSellMaxPriceLimit.ValueChanged += new System.EventHandler(this.nudSellMaxPriceLimit_ValueChanged);
             // Configure numeric up/down 2
             this.numericUpDown2.DecimalPlaces = 1;
             resources.ApplyResources(this.numericUpDown2, "numericUpDown2");

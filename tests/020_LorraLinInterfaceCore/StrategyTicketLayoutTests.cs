@@ -1,6 +1,8 @@
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using IxnoZa.Structures;
+using LorraLin.Common.Utils;
 using LorraLin.Interface.Core;
 using Xunit;
 
@@ -46,6 +48,23 @@ namespace LorraLin.Tests.InterfaceCore
 					Control label = Field(o, pairs[i]), field = Field(o, pairs[i + 1]);
 					Assert.True(label.Bottom <= field.Top && field.Right <= field.Parent.Width && field.Bottom <= field.Parent.Height, label.Bounds + " / " + field.Bounds + " in " + field.Parent.Size);
 				}
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void SpreadMaker_choosing_a_method_without_extra_order_clears_the_extra_order_box()
+		{
+			StrategyTicketTests.OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				var method = (ComboBox)Field(o, "cmbMethod");
+				var extra = (CheckBox)Field(o, "chkProclaimExtraOrder");
+				extra.Checked = true;
+				// Only Ratio, Diff, WeightedDiff, Fra and TaxRatio keep the proclaim-extra-order box.
+				var keep = new[] { SpreadMethod.Ratio, SpreadMethod.Diff, SpreadMethod.WeightedDiff, SpreadMethod.Fra, SpreadMethod.TaxRatio };
+				var other = method.Items.Cast<DataItem<SpreadMethod>>().First(i => i != method.SelectedItem && !keep.Contains(i.Value));
+				method.SelectedItem = other;
+				Assert.False(extra.Checked, other.Value.ToString());
 				return 0;
 			});
 		}
