@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using EFMsgs;
 using IxnoZa.Structures;
 using LorraLin.ClientServer;
@@ -54,6 +55,19 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Suspended)), "Suspended");
 			TheProgram.OnUi(() => control.Cancel(ItemsOf("VALE3", 700)));
 			Assert.True(TheProgram.WaitFor(() => ItemsOf("VALE3", 700).All(i => i.StatusValue == VirtualOrderStatus.Cancelled)), "Cancelled");
+		}
+
+		[Fact]
+		public void Robot_order_list_opened_from_the_menu_shows_the_robot_order_as_a_row()
+		{
+			var client = TheProgram.LogIn();
+			IServer server = client.Context.Get<IServer>();
+			TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(NewRobotOrder("PETR4", 1234))));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1234).Any()), "acknowledged");
+			// As the menu item "Ordens algorítmicas" opens it.
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => ((DataGridView)list.Controls.Find("dtgVo", true)[0]).Rows.Cast<DataGridViewRow>()
+				.Any(r => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "PETR4" && i.VirtualOrder.OrderQtys.FirstOrDefault() == 1234))), "row");
 		}
 
 		[Fact]
