@@ -240,6 +240,7 @@ namespace LorraLin.Interface.Core
 			this.flpCoefWould.Controls.Add(this.txtCoefWould);
 			this.flpCoefWould.Name = "flpCoefWould";
 			resources.ApplyResources(this.txtCoefWould, "txtCoefWould");
+			this.txtCoefWould.Validating += new System.ComponentModel.CancelEventHandler(this.txtCoefWould_Validating);
 			resources.ApplyResources(this.lblCoefWould, "lblCoefWould");
 			this.lblCoefWould.BackColor = System.Drawing.Color.Transparent;
 			this.lblCoefWould.Name = "lblCoefWould";
