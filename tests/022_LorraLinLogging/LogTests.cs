@@ -44,9 +44,16 @@ namespace LorraLin.Tests.LorraLinLogging
 		static readonly System.Text.RegularExpressions.Regex s_ours = new System.Text.RegularExpressions.Regex(
 			"^(falha 1|info|trace( 2)?|n[0-9]+|repetido [0-9]|com categoria|confirme|via adaptador|debug|Null or empty message)");
 
+		/// <summary>The listener's entries as they stand: the shared program's threads log into it meanwhile.</summary>
+		static ILogEntry[] Snapshot(MemoryLog log)
+		{
+			lock (log.LogItems)
+				return log.LogItems.ToArray();
+		}
+
 		ILogEntry[] Entries()
 		{
-			return _listener.LogItems.Where(e => s_ours.IsMatch(e.Message)).ToArray();
+			return Snapshot(_listener).Where(e => s_ours.IsMatch(e.Message)).ToArray();
 		}
 
 		string[] Messages()
@@ -75,7 +82,7 @@ namespace LorraLin.Tests.LorraLinLogging
 			{
 				Log.Trace("trace 2");
 				Assert.True(Log.HasTrace);
-				Assert.Equal(new[] { "trace 2" }, detailed.LogItems.Select(e => e.Message).Where(m => s_ours.IsMatch(m)).ToArray());
+				Assert.Equal(new[] { "trace 2" }, Snapshot(detailed).Select(e => e.Message).Where(m => s_ours.IsMatch(m)).ToArray());
 				Assert.DoesNotContain("trace 2", Messages());
 			}
 			finally
