@@ -33,7 +33,7 @@ namespace LorraLin.Tests.LorraLinClientServer
 				TcpReceiver = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop },
 			};
 			var statuses = new List<ConnectionStatus>();
-			client.StatusUpdated += (c, status) => statuses.Add(status);
+			client.StatusUpdated += (c, status) => { lock (statuses) statuses.Add(status); };
 			try
 			{
 				client.Start();
@@ -49,8 +49,11 @@ namespace LorraLin.Tests.LorraLinClientServer
 
 				client.Stop();
 				Assert.Equal(ConnectionStatus.Stopped, client.Status);
-				Assert.Equal(new[] { ConnectionStatus.Starting, ConnectionStatus.Error }, statuses.GetRange(0, 2).ToArray());
-				Assert.Contains(ConnectionStatus.Started, statuses);
+				// The receiver thread may still report while the list is read.
+				ConnectionStatus[] seen;
+				lock (statuses) seen = statuses.ToArray();
+				Assert.Equal(new[] { ConnectionStatus.Starting, ConnectionStatus.Error }, new[] { seen[0], seen[1] });
+				Assert.Contains(ConnectionStatus.Started, seen);
 			}
 			finally
 			{
