@@ -71,12 +71,11 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			UiBiOrder order = SendBi(1300);
 			var control = TheProgram.LogIn().Context.Get<BiOrderControl>();
-			TheProgram.OnUi(() =>
-			{
-				control.AcceptNew(order);
-				control.AssignUsers(new IUiOrder[] { order }, "trader;1");
-			});
-			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New && order.ExecBroker == "trader"), "assigned: " + order.ExecBroker);
+			// Accepted, then assigned once the acceptance is back, as the desk does it.
+			TheProgram.OnUi(() => control.AcceptNew(order));
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
+			TheProgram.OnUi(() => control.AssignUsers(new IUiOrder[] { order }, "trader;1"));
+			Assert.True(TheProgram.WaitFor(() => order.ExecBroker == "trader"), "assigned: " + order.ExecBroker);
 
 			// A BI auto exec rule's executor, as the order list's menu runs it: the VWAP template with its tolerance typed in
 			// (the templates' "no tolerance" value, double.MinValue, does not read back from the EF10 text: see the report).
