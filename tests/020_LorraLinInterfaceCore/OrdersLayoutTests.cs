@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using LorraLin.Interface.Core;
 using Xunit;
@@ -9,11 +8,6 @@ namespace LorraLin.Tests.InterfaceCore
 	/// <summary>The order windows' layouts (.resx) and what their users do in them.</summary>
 	public class OrdersLayoutTests
 	{
-		static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
 		/// <summary>Names of the visible children of the container whose bounds overlap another's.</summary>
 		static string[] Overlapping(Control container)
 		{
@@ -29,9 +23,9 @@ namespace LorraLin.Tests.InterfaceCore
 			var frm = TheProgram.OnUi(() => { var f = new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null); f.Show(); return f; });
 			try
 			{
-				Assert.Empty(TheProgram.OnUi(() => Overlapping(Field<Panel>(frm, "pnlMain"))));
+				Assert.Empty(TheProgram.OnUi(() => Overlapping(OrdersWindowsTests.Field<Panel>(frm, "pnlMain"))));
 				Assert.True(TheProgram.OnUi(() => new[] { "btnBuy", "btnSell", "rbtBuy", "rbtSell", "btnClose" }
-					.All(n => Field<Control>(frm, n).Visible && Field<Control>(frm, n).Width > 20)));
+					.All(n => OrdersWindowsTests.Field<Control>(frm, n).Visible && OrdersWindowsTests.Field<Control>(frm, n).Width > 20)));
 			}
 			finally
 			{

@@ -9,7 +9,7 @@ namespace LorraLin.Tests.InterfaceCore
 	/// <summary>The order windows opened from the main menu and the order lists, used as a user does.</summary>
 	public class OrdersWindowsTests
 	{
-		static T Field<T>(object o, string name)
+		internal static T Field<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}

@@ -40,7 +40,6 @@ namespace LorraLin.Tests.InterfaceCore
 			var problems = StrategyTicketTests.OnTicket(strategy, OrderSide.Buy, new string[0], (f, o) =>
 			{
 				var form = (Form)o;
-				form.Visible = true;
 				Application.DoEvents();
 				var fields = new List<KeyValuePair<Control, Rectangle>>();
 				Fields(form, Point.Empty, fields);

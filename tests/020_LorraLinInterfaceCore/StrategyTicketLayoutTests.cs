@@ -77,7 +77,6 @@ namespace LorraLin.Tests.InterfaceCore
 				Control formula = Find(o, "tlpFormula"), stocks = Find(o, "pnlIndexStocks");
 				// The grid lays the shown form out from its window messages; the ticket then sizes the form
 				// on every layout change, and the formula must not climb.
-				((Control)o).Visible = true;
 				for (int i = 0; i < 40 && stocks.Top == 0; i++)
 				{
 					Application.DoEvents();
