@@ -47,9 +47,9 @@ namespace LorraLin.AutoUpdate
 		}
 
 		/// <summary>
-		/// Texts of which a tagged file name must hold one for Check to take it; untagged files are always taken.
+		/// Texts of which a file name holding one is left out by Check (e.g. the RC and beta tags); none leaves out nothing.
 		/// </summary>
-		public string[] AcceptedTags { get; set; }
+		public string[] IgnoredTags { get; set; }
 
 		public IUpdateFile FoundFile
 		{
@@ -146,7 +146,7 @@ namespace LorraLin.AutoUpdate
 			foreach (IUpdateFile file in files)
 			{
 				Version version = ExtractVersion(file.Name);
-				if (version.Tags.Length != 0 && (AcceptedTags == null || !AcceptedTags.Any(t => file.Name.Contains(t))))
+				if (IgnoredTags != null && IgnoredTags.Any(t => file.Name.Contains(t)))
 					continue;
 				if (version.CompareTo(CurrentVersion) <= 0)
 					continue;

@@ -38,15 +38,15 @@ namespace LorraLin.AutoUpdate
 		}
 
 		/// <summary>
-		/// Checks for a newer file whose tags are untagged or among acceptedTags; the window shows
+		/// Checks for a newer file whose name holds none of ignoredTags; the window shows
 		/// after suppressVisibilityFor ms (0 at once) or when an update is found. A check still
 		/// running is left alone.
 		/// </summary>
-		public void CheckForUpdates(int suppressVisibilityFor, TimeSpan autoInstallTimer, string[] acceptedTags)
+		public void CheckForUpdates(int suppressVisibilityFor, TimeSpan autoInstallTimer, string[] ignoredTags)
 		{
 			if (_operation != null && !FrmBackgroundOperation.IsOperationFinished(_operation))
 				return;
-			_updater.AcceptedTags = acceptedTags;
+			_updater.IgnoredTags = ignoredTags;
 			_autoInstallTimer = autoInstallTimer;
 			_operation = new UpdateCheckerOperation(_updater);
 			FrmBackgroundOperation.RunOperationsInBackground(new IOperation[] { _operation }, Screen.PrimaryScreen, suppressVisibilityFor);

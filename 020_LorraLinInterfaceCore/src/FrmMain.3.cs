@@ -813,8 +813,9 @@ namespace LorraLin.Interface.Core
             Config.SaveApplicationConfig(true);
 
             // SaveUserConfig_UI is marshalled to the UI thread, because this updater callback is
-            // not assumed to run there.
-            Invoke(new Action(SaveUserConfig_UI));
+            // not assumed to run there. At the login dialog no user config is loaded yet.
+            if (Config.User != null)
+                Invoke(new Action(SaveUserConfig_UI));
 
             // Clearing these flags makes FrmMain_FormClosing skip its own save and window closing,
             // since the configs were just saved here.
@@ -835,6 +836,7 @@ namespace LorraLin.Interface.Core
             // an update restart.
             _closeAutomatically = true;
             WindowManager.CloseWindows(false);
+            Close();
         }
 
         #endregion

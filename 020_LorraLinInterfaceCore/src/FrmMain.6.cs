@@ -528,7 +528,7 @@ namespace LorraLin.Interface.Core
         private static readonly TimeSpan AutoInstallDelay = TimeSpan.FromMinutes(1);
 
         /// <summary>
-        /// Checks the update path for versions with the given tags; the check's window shows after
+        /// Checks the update path for versions without the given tags; the check's window shows after
         /// suppressVisibilityFor ms, or when an update is found. A found update installs by itself
         /// when asked for and the market is closed (and the config allows it) or nobody is logged
         /// on.

@@ -107,6 +107,8 @@ namespace LorraLin.Interface.Core {
 
             // Load app.config values
             LoadAppConfig();
+            // The edition's exe, which an update's installer starts again.
+            Config.Application.ApplicationExeName = Path.GetFileName( Application.ExecutablePath );
 
             // This must precede the first window handle, and EnableVisualStyles must precede the
             // first control. SetUnhandledExceptionMode and SetCompatibleTextRenderingDefault throw

@@ -31,16 +31,16 @@ namespace LorraLin.Tests.LorraLinAutoUpdate
 		}
 
 		[Fact]
-		public void CheckFindsNewestFileWhoseTagsAreAccepted()
+		public void CheckFindsNewestFileWhoseTagsAreNotIgnored()
 		{
 			Updater updater = NewUpdater(201);
 			Assert.Equal(Updater.Status.Completed_UpdateFound, updater.Check());
-			Assert.Equal("setup_3.0.0203.exe", updater.FoundFile.Name);
-
-			updater.AcceptedTags = new[] { "_beta_", "_BETA_" };
-			Assert.Equal(Updater.Status.Completed_UpdateFound, updater.Check());
 			Assert.Equal("setup_3.0.0205_beta_.exe", updater.FoundFile.Name);
 			Assert.Equal("3.0.205 BETA", updater.FoundVersion.ToString());
+
+			updater.IgnoredTags = new[] { "_beta_", "_BETA_" };
+			Assert.Equal(Updater.Status.Completed_UpdateFound, updater.Check());
+			Assert.Equal("setup_3.0.0203.exe", updater.FoundFile.Name);
 
 			updater.Copy(updater.FoundFile);
 			Assert.True(File.Exists(updater.TempLocalInstallFile));
@@ -50,7 +50,7 @@ namespace LorraLin.Tests.LorraLinAutoUpdate
 		[Fact]
 		public void CheckReportsNoUpdateAndNoAccess()
 		{
-			Assert.Equal(Updater.Status.Completed_NoUpdates, NewUpdater(203).Check());
+			Assert.Equal(Updater.Status.Completed_NoUpdates, NewUpdater(205).Check());
 			Updater updater = NewUpdater(201);
 			updater.UpdatePath = Path.Combine(_dir, "nao-existe");
 			Assert.Equal(Updater.Status.Error_NoAccess, updater.Check());
