@@ -295,7 +295,7 @@ namespace LorraLin.App.Fix
 		/// <summary>
 		/// Returns the message SendingTime, or MinValue if decoding gave no message. MessageBytes
 		/// subscribers receive the ASCII bytes of the line with its timestamp stripped, and may
-		/// receive a null message.
+		/// receive a null message; a null is not queued (the processing thread stops at one).
 		/// </summary>
 		protected virtual DateTime ProcessLine(ref string line)
 		{
@@ -314,7 +314,7 @@ namespace LorraLin.App.Fix
 			{
 				ProcessMsg(message);
 			}
-			else
+			else if (message != null)
 			{
 				_msgQueue.Enqueue(message);
 			}
