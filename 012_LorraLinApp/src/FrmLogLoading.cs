@@ -325,7 +325,8 @@ namespace LorraLin.App
             }
             if (_logLastTime == DateTime.MinValue)
                 return;
-
+            if (_loader != null)
+                _loader.TimeAcceleration = (double)nudTimeAccel.Value;
         }
 
         double CalculateExponencialSpeed(TimeSpan time)
