@@ -28,8 +28,10 @@ namespace LorraLin.Interface.Core
                 FrmMiniLog miniLog = FrmMiniLog.Instance;
                 if (!miniLog.Visible)
                 {
-                    // The mini log reads the log only once loaded, so the first entry is given.
-                    miniLog.ForceLogMessage(logEntry.Level, logEntry.Message);
+                    // The mini log reads the log only once loaded (first shown), so only the entry
+                    // that first shows it is given; later ones it has from the log already.
+                    if (!miniLog.Created)
+                        miniLog.ForceLogMessage(logEntry.Level, logEntry.Message);
                     miniLog.Show();
                 }
             }));
