@@ -67,7 +67,7 @@ namespace LorraLin.Fix
         SessionLowTrade = TradingSessionLowPrice,
         SimpleOpeningPrice = 54,
         TheoreticalOpeningPrice = 55,
-        TradeInfo = Trade,
+        TradeInfo = 59,
         TradePrice = Trade,
         TradeSummary = 56,
         TradingSessionHighPx = TradingSessionHighPrice,
