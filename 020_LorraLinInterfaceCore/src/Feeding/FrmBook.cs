@@ -469,7 +469,7 @@ namespace LorraLin.Interface.Core.Feeding
             dtg.Name = "dtg";
             dtg.ReadOnly = true;
             dtg.RowHeadersVisible = false;
-            dtg.RowTemplate.Height = 16;
+            dtg.RowTemplate.Height = 17;
             dtg.SelectionMode = DataGridViewSelectionMode.CellSelect;
             dtg.CellFormatting += dtg_CellFormatting;
             dtg.CellPainting += dtg_CellPainting;
