@@ -284,6 +284,7 @@ namespace LorraLin.Interface.Core.Feeding
 			this.dtg.Name = "dtg";
 			this.dtg.RowHeadersVisible = false;
 			this.dtg.RowTemplate.Height = 16;
+			this.dtg.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dtg_CellFormatting);
 			// 
 			// colBroker
 			// 
