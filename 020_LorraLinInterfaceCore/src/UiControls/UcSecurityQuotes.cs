@@ -58,6 +58,9 @@ namespace LorraLin.Interface.Core.UiControls
 
             _dataSync = new ListDataSync<int, IUiSecurity>(UiSecurity.GetKey, _list, this);
             _dataSync.ManualAdd = true;
+            // The rows follow the securities' updates while the control lives, as the quotes window's do.
+            FeedDataMngr.UiSecurities.AddSync(_dataSync);
+            Disposed += (s, e) => FeedDataMngr.UiSecurities.RemoveSync(_dataSync);
 
             dtg.AutoGenerateColumns = false; // In order to use DisplayedIndex property.
 
