@@ -2593,6 +2593,9 @@ namespace LorraLin.Interface.Core.Feeding
 			UiTrade trade = new UiTrade();
 
 			trade.Security = sec;
+			StockInfo info = DataManager.GetInfo(sec.Symbol);
+			if (info != null)
+				trade.MarketSegment = info.MarketSegment;
 			trade.Price = entry.MDEntryPx;
 			// Volume is truncated to int.
 			trade.Volume = (int) entry.MDEntrySize;
