@@ -230,7 +230,7 @@ namespace LorraLin.Interface.Core
 
                      // When the logon response asks for data to be cleared, open windows are
                      // closed and rebuilt from the saved Windows element. Subscriptions are
-                     // disabled first, and this method does not re-enable them.
+                     // disabled first and enabled again below, once the feed is active.
                      WindowManager.CloseWindows(false);
                      if (elementForm != null)
                      {
@@ -282,6 +282,8 @@ namespace LorraLin.Interface.Core
             if (ClientManager.FeedActive)
             {
                _compTimeSource.TimeSources.Add(FeedDataMngr.MdTimeSource);
+               // The connection's subscriptions are live: closing a window unsubscribes at the server.
+               FeedDataMngr.SubscriptionManager.Enabled = true;
 
                //
                // Show initial positions

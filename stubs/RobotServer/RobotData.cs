@@ -51,6 +51,8 @@ namespace RobotServer
 		public readonly List<Level> Asks = new List<Level>();
 		public readonly List<Print> Trades = new List<Print>();
 		public int NextFileTrade;
+		/// <summary>The trading status (FIX 326) of the symbol and its quotation group.</summary>
+		public string Status;
 
 		public string Name { get { return Info.Symbol; } }
 		public double? Open { get { return Trades.Count > 0 ? Trades[0].Price : (double?)null; } }
@@ -284,6 +286,13 @@ namespace RobotServer
 					if (!Indexes.TryGetValue(f[1], out comp)) Indexes[f[1]] = comp = new IndexComposition { IndexCode = f[1] };
 					comp.IndexStocks.Add(new IndexStock(Sym(f[2]).Name, f[2], D(f[3]), D(f[4]), true));
 					comp.NumberOfStocks = comp.IndexStocks.Count;
+					break;
+				case "group":
+					for (int i = 3; i < f.Length; i++)
+					{
+						Sym(f[i]).Info.QuotationGroup = f[1];
+						Sym(f[i]).Status = f[2];
+					}
 					break;
 				default:
 					throw new InvalidDataException("unknown record '" + f[0] + "'");

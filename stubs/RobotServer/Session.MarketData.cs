@@ -1,7 +1,8 @@
 // Stand-in for the robot (strategy) server: market data on the robot connection. The client asks with
 // FIX MarketDataRequests (35=V), as FIX lines or wrapped in EF FixEFMsg lines; quotes, book levels and
-// trades of the data file come back the same way as a snapshot (35=W) and, while subscribed,
-// incremental refreshes (35=X); unknown symbols get 35=Y. Market values (EF08/EF09) from the same trades.
+// trades of the data file come back the same way as a snapshot (35=W), followed by the trading status of
+// the symbol and its group (35=f), and, while subscribed, incremental refreshes (35=X); unknown symbols get
+// 35=Y. Market values (EF08/EF09) from the same trades.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -96,8 +97,9 @@ namespace RobotServer
 		}
 
 		/// <summary>
-		/// 263=0 snapshot, 1 snapshot and updates, 2 stop updates of that request id. Each symbol of the
-		/// request (55) is answered alone with the entry types asked for (269).
+		/// 263=0 snapshot, 1 snapshot and updates, 2 stop updates of that request id or of the symbols
+		/// (55) and entry types (269) it names. Each symbol of the request is answered alone with the
+		/// entry types asked for, then its trading status.
 		/// </summary>
 		private void OnMarketDataRequest(FixLine m, string begin)
 		{
@@ -106,7 +108,9 @@ namespace RobotServer
 			List<string> types = m.All(269);
 			if (type == "2")
 			{
-				_subscriptions.RemoveAll(s => s.ReqId == reqId);
+				// The program's unsubscribe names its symbol and entry types (request id 0): those end too.
+				foreach (Subscription s in _subscriptions.Where(s => m.All(55).Contains(s.Symbol))) s.Types.RemoveAll(types.Contains);
+				_subscriptions.RemoveAll(s => s.ReqId == reqId || s.Types.Count == 0);
 				return;
 			}
 			foreach (string name in m.All(55))
@@ -124,12 +128,24 @@ namespace RobotServer
 				snap.Add(268, entries.Count);
 				foreach (FixLine e in entries) snap.Fields.AddRange(e.Fields);
 				SendFix(snap, begin);
+				SendStatus(sym, begin);
 				if (type == "1")
 				{
 					_subscriptions.RemoveAll(s => s.ReqId == reqId && s.Symbol == sym.Name);
 					_subscriptions.Add(new Subscription { ReqId = reqId, Symbol = sym.Name, Types = types, BeginString = begin });
 				}
 			}
+		}
+
+		/// <summary>
+		/// The trading status (35=f, 326) of a symbol's quotation group (1151) and of the symbol (55), as
+		/// a server reports it after the symbol's opening; a symbol of no group gets none.
+		/// </summary>
+		private void SendStatus(Symbol sym, string begin)
+		{
+			if (sym.Info.QuotationGroup == null) return;
+			SendFix(Fix("f").Add(1151, sym.Info.QuotationGroup).Add(326, sym.Status), begin);
+			SendFix(Fix("f").Add(55, sym.Name).Add(326, sym.Status), begin);
 		}
 
 		private static FixLine Entry(string code, double price, long qty)
@@ -187,7 +203,8 @@ namespace RobotServer
 
 		/// <summary>
 		/// One incremental refresh (35=X) per subscription of the symbol, with the entry types it asked
-		/// for: the new trade, the book changes (279 = 0 new, 1 change, 2 delete) and the statistics.
+		/// for: the new trade, the book changes (279 = 0 new, 1 change, 2 delete) and the statistics; the
+		/// opening price goes once, with the day's first trade, and the trading status follows it.
 		/// </summary>
 		public void SendUpdate(Symbol sym, Print print, List<BookChange> changes)
 		{
@@ -204,7 +221,7 @@ namespace RobotServer
 					if (t == 2 && print != null) entries.Add(Trade(code, print));
 					else if (t == 0 || t == 1)
 						entries.AddRange(changes.Where(c => c.Bid == (t == 0)).Select(c => Level(code, c.Level, c.Position).Add(279, c.Action.ToString())));
-					else if (t != 5 && print != null)
+					else if (t != 5 && (t != 4 || sym.Trades.Count == 1) && print != null)
 					{
 						FixLine stat = Statistic(sym, code);
 						if (stat != null) entries.Add(stat.Add(279, "0"));
@@ -221,6 +238,7 @@ namespace RobotServer
 					x.Fields.AddRange(fields);
 				}
 				SendFix(x, sub.BeginString);
+				if (print != null && sym.Trades.Count == 1) SendStatus(sym, sub.BeginString);
 			}
 		}
 
