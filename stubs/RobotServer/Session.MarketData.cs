@@ -109,7 +109,7 @@ namespace RobotServer
 			if (type == "2")
 			{
 				// The program's unsubscribe names its symbol and entry types (request id 0): those end too.
-				foreach (Subscription s in _subscriptions.Where(s => m.All(55).Contains(s.Symbol))) s.Types.RemoveAll(types.Contains);
+				foreach (Subscription s in _subscriptions.Where(x => m.All(55).Contains(x.Symbol))) s.Types.RemoveAll(types.Contains);
 				_subscriptions.RemoveAll(s => s.ReqId == reqId || s.Types.Count == 0);
 				return;
 			}

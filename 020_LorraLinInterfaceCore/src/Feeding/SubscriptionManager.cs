@@ -699,6 +699,11 @@ namespace LorraLin.Interface.Core.Feeding
 
                 var targetKey = tuple.Make(sec.Id, entryType);
                 _snapshotsRequested.Remove(targetKey);
+                // The server ends what the unsubscription names: a snapshot still due for the target's
+                // request is a late arrival, no longer pending, and leaves the target cancelled.
+                foreach (var id in _pendingRequestsById.Where(p => p.Value == target).Select(p => p.Key).ToList())
+                    _pendingRequestsById.Remove(id);
+                _pendingRequestsBySecIdAndType.Remove(targetKey);
                 if (Log.HasInfo)
                     Log.Info("Unsubscribing '{0}' - Sending unsubscription to server", subscription.ShortDescription);
             }
