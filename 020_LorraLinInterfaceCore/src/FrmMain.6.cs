@@ -271,7 +271,7 @@ namespace LorraLin.Interface.Core
                 ShowLog();
             }
 
-            if (_feedingSimulationMode || _robotEchoMode || _robotSimulatedOrdersMode || _omsSimulationMode)
+            if (_feedingSimulationMode || _robotEchoMode || _robotSimulatedOrdersMode || _omsSimulationMode || _userLicenseSimulation)
             {
                 StartOfflineSimulator();
                 return;

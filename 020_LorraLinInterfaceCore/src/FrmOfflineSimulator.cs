@@ -302,8 +302,9 @@ namespace LorraLin.Interface.Core
                 resp.Permissions.Add("Interface.BI.Robot.AssignMultileg");
             }
 
-            // Quote permissions for both exchanges follow the feeder login flag.
-            if (loginToFeeder)
+            // Quote permissions for both exchanges follow the feeder login flag, and the OMS one
+            // (its script asks for feed updates).
+            if (loginToFeeder || loginToOms)
             {
                 resp.Permissions.Add("Interface.Quotes.Book.BVSP");
                 resp.Permissions.Add("Interface.Quotes.Book.BMF");
@@ -391,6 +392,11 @@ namespace LorraLin.Interface.Core
 
             // The client-connected notice is the last message of the simulated login.
             Receive(new EFNotifyMsg(NotifyCodes.Trading_ClientConnected, "0907"));
+
+            // Then, as a server's data follows its logon, the simulator's securities and its timer
+            // (module statuses, strategy values and quotes).
+            if (!_securitiesInitialized) InitSecurities();
+            UpdateTimerInterval();
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
@@ -5,33 +6,60 @@ using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
 {
-	public class LocalServerSimulatorTests
+	public partial class LocalServerSimulatorTests
 	{
+		/// <summary>
+		/// Opens the offline simulator as FrmMain.StartOfflineSimulator does and runs a switch's start on
+		/// it (the simulated logon first).
+		/// </summary>
+		internal static FrmOfflineSimulator StartSimulator(Action<FrmOfflineSimulator> start)
+		{
+			FrmOfflineSimulator sim = null;
+			TheProgram.OnUi(() =>
+			{
+				Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("offline");
+				Config.User.TraderId = "offline";
+				sim = new FrmOfflineSimulator(TheProgram.Main.UserContext);
+				sim.Show(TheProgram.Main);
+				start(sim);
+			});
+			return sim;
+		}
+
+		/// <summary>
+		/// Its window refuses a close, and its timer would go on feeding the session: disposed. The shared
+		/// session goes back to the robot-server stand-in.
+		/// </summary>
+		internal static void StopSimulator(FrmOfflineSimulator sim, IServer server)
+		{
+			TheProgram.OnUi(() =>
+			{
+				((System.Timers.Timer)typeof(FrmOfflineSimulator).GetField("_timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sim))?.Dispose();
+				sim?.Dispose();
+				TheProgram.Main.UserContext.Set<IServer>(server);
+				ClientManager.RobotClient.Disconnect();
+			});
+		}
+
 		/// <summary>
 		/// The simulation switches (-simfeeding -simoms) log the program on to the offline simulator
 		/// instead of a server and send the simulator's securities (stocks, options, DI1 futures).
-		/// The shared session goes back to the robot-server stand-in afterwards.
 		/// </summary>
 		[Fact]
 		public void Offline_simulator_logs_the_program_on_and_sends_its_securities()
 		{
-			FrmMain main = TheProgram.Main;
 			RobotClient client = ClientManager.RobotClient;
-			IServer server = TheProgram.OnUi(() => main.UserContext.Get<IServer>());
+			IServer server = TheProgram.OnUi(() => TheProgram.Main.UserContext.Get<IServer>());
 			FrmOfflineSimulator sim = null;
 			try
 			{
 				// As FrmMain.StartOfflineSimulator does for -simfeeding -simoms.
-				TheProgram.OnUi(() =>
+				sim = StartSimulator(s =>
 				{
-					Config.LoadOrCreateUserConfigIfNotAlreadyLoaded("offline");
-					Config.User.TraderId = "offline";
-					sim = new FrmOfflineSimulator(main.UserContext);
-					sim.Show(main);
-					sim.SimulateLogin(false, true, true, -1);
-					sim.PreInitOmsSim();
-					sim.InitOmsSim();
-					sim.InitLiveFeederSim();
+					s.SimulateLogin(false, true, true, -1);
+					s.PreInitOmsSim();
+					s.InitOmsSim();
+					s.InitLiveFeederSim();
 				});
 				Assert.True(client.LogonResp.Accepted);
 				Assert.Equal("Sim. Offline", client.LogonResp.ServerName);
@@ -41,14 +69,7 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			finally
 			{
-				TheProgram.OnUi(() =>
-				{
-					// Its window refuses a close, and its quote timer would go on feeding the session.
-					((System.Timers.Timer)typeof(FrmOfflineSimulator).GetField("_timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sim))?.Dispose();
-					sim?.Dispose();
-					main.UserContext.Set<IServer>(server);
-					client.Disconnect();
-				});
+				StopSimulator(sim, server);
 			}
 		}
 	}

@@ -790,7 +790,8 @@ namespace LorraLin.Interface.Core.Feeding
             _lastSentRequestSw = Stopwatch.StartNew();
             mdReq.MDEntryTypes.Clear();
             mdReq.MDEntryTypes.Add(type);
-            _fixClient.Sender.Send(mdReq);
+            // Through the session's server, as its other requests go (a simulated server answers it).
+            _context.Get<IServer>().Send(mdReq);
             Log.Info("Requesting MD {3} {0} of '{1}' - '{4}' - id='{2}'", type, req.Symbol, req.ReqId, req.ReqType, requestReason);
 
             if (_fixClient.Sender is not FixSenderAdapter)
