@@ -658,7 +658,7 @@ namespace LorraLin.Interface.Core
 
         private void tsiRemoteStatus_Click(object sender, EventArgs e)
         {
-            FrmStatusView frm = new FrmStatusView();
+            FrmStatusView frm = new FrmStatusView(_flowServerStatus);
             frm.Show();
         }
 

@@ -1,14 +1,17 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
+using EFMsgs;
+using IxnoZa.Structures;
 using LorraLin.Interface.Core.Properties;
 
 namespace LorraLin.Interface.Core
 {
     /// <summary>
     /// A fixed tool-window grid with Name, Status and Other columns, where Status is an image
-    /// column. No data source is set here, so rows must expose those names.
+    /// column; a row for each status it is given.
     /// </summary>
     public class FrmStatusView : Form
     {
@@ -21,6 +24,33 @@ namespace LorraLin.Interface.Core
         public FrmStatusView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// One row a server module, as the main window's status icons hold them: its name and id,
+        /// its state's image, and the state with its description.
+        /// </summary>
+        public FrmStatusView(IEnumerable<EFSystemStatusMsg> statuses)
+            : this()
+        {
+            dtg.DataSource = statuses.Select(msg => new
+            {
+                Name = Utils.GetModuleName(msg.Module) + (string.IsNullOrEmpty(msg.ModuleID) ? "" : " - " + msg.ModuleID),
+                Status = GetStatusImage(msg.Status),
+                Other = Utils.GetModuleStateName(msg.Status) + ": " + msg.Description,
+            }).ToList();
+        }
+
+        private static Image GetStatusImage(ModuleState state)
+        {
+            switch (state)
+            {
+                case ModuleState.Ok: return Resources.task_complete;
+                case ModuleState.Error: return Resources.task_error;
+                case ModuleState.Warning:
+                case ModuleState.Recovery: return Resources.task_warning;
+                default: return Resources.task_running;
+            }
         }
 
         protected override void Dispose(bool disposing)

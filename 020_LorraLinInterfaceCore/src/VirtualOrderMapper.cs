@@ -1104,6 +1104,8 @@ namespace LorraLin.Interface.Core
             CheckSavePastStatus(curItem, ve.Status, ve.ErrorDescription, null, ve.ErrorCode, ve.StockStatus, ve.GroupStatus);
 
             curItem.VirtualExecReport = ve;
+            // The latency of its hops, for the order's row and the diagnostics menu.
+            curItem.LastHops = SendingTimeManager.AddHops(ve.Hops, DateTime.Now);
             curItem.StatusTime = ve.ErrorDescriptionTime;
 
             // The three past lists may differ in length. Missing entries default to None, null and

@@ -88,6 +88,7 @@ namespace RobotServer
 					ve.ErrorCode = error;
 					ve.ErrorDescription = text;
 				}
+				ve.Hops.Add(new Hop(_server.Data.ServerName.Replace(' ', '_'), ve.SendingTime)); // its own hop, as a server's reports carry
 				_server.ToUser(new EFVirtualExecReportMsg(ve));
 			}
 		}
