@@ -50,9 +50,10 @@ namespace LorraLin.Interface.Core
                 _validator.Version = LorraLin.Interface.Core.Version.Text;
                 _validator.Owner = FrmMain.Instance;
                 _validator.ShowErrorUi = true;
-                // The handler is added on every call, so calling Validate twice would log each
-                // validation error twice.
+                // The handlers are added on every call, so calling Validate twice would log each
+                // validation error and warning twice.
                 _validator.ValidationError += OnValidationError;
+                _validator.ValidationWarning += OnValidationWarning;
 
                 // Any result other than Success ends the application.
                 LorraLin.License.Validator.Result result = _validator.ValidateFile("license.lic", "Interface");
