@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using EFMsgs;
 using LorraLin.ClientServer.EFFix;
@@ -35,6 +37,9 @@ namespace LorraLin.Tests.InterfaceCore
 				});
 				Assert.Equal(1, infos);
 
+				// The manager holds requests back for 10 s after its last one (the earlier tests'): that passes first.
+				var lastSent = typeof(SubscriptionManager).GetField("_lastSentRequestSw", BindingFlags.NonPublic | BindingFlags.Instance);
+				Assert.True(TheProgram.WaitFor(() => !(lastSent.GetValue(FeedDataMngr.SubscriptionManager) is Stopwatch sw) || sw.Elapsed.TotalSeconds > 10));
 				// Cotações from the toolbar; the user types the symbol and confirms.
 				quotes = TheProgram.OnUi(() =>
 				{
