@@ -293,6 +293,7 @@ namespace LorraLin.Interface.Core {
             IServer server = _context.Get<IServer>();
             EFFixReceiver receiver = server.MessageReceiver;
             receiver.TwoFactorAutheticationResponse -= OnTwoFactorAuthResponse;
+            ClientManager.RobotClient.TwoFactorAuthResponse_UI -= OnTwoFactorAuthResponse;
         }
 
         // The form is about to close.

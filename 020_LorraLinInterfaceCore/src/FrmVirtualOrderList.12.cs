@@ -827,6 +827,9 @@ namespace LorraLin.Interface.Core
             var reader = server.MessageReceiver;
 
             DataManager.SortUpdated -= CheckUpdateSort;
+            DataManager.UpToDateChanged -= OnUpToDateChanged;
+            DataManager.RealOrders.ItemAddedOrUpdated -= OnRoAddedOrUpdated;
+            DataManager.VirtualOrders.ItemAddedOrUpdated -= OnVoAddedOrUpdated;
             reader.VirtualOrder -= OnVirtualOrder;
 
             foreach (var form in _disposables)

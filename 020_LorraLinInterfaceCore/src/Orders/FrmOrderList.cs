@@ -946,6 +946,8 @@ namespace LorraLin.Interface.Core.Orders
 			_parentOrders.DataGrid.Columns.Clear();
 			_childOrders.DataGrid.Columns.Clear();
 			_executions.DataGrid.Columns.Clear();
+			DirOrdDataManager.BiExecutorScheduler.ExecutorsUpdated -= OnBiExecutorsUpdated;
+			DirOrdDataManager.HasBiExecutorsChanged -= UpdateSvr;
 		}
 
         void FrmOrderList_FormClosing(object sender, FormClosingEventArgs e)
