@@ -142,7 +142,7 @@ namespace LorraLin.Interface.Core
 
 		/// <summary>
 		/// Asks the server to reset the user's password (EMailPasswordReset notice with login, e-mail
-		/// and taxpayer id), logging on without a password first when not connected.
+		/// and taxpayer id), connecting first when not connected (the notice then goes in place of the logon request).
 		/// </summary>
 		public void RequestPasswordReset(string login, string email, string taxPayerId)
 		{
@@ -150,9 +150,14 @@ namespace LorraLin.Interface.Core
 			TextPassword = null;
 			Md5Password = null;
 			Sha1Password = null;
+			var notice = new EFNotifyMsg(NotifyCodes.EMailPasswordReset, string.Join(";", login, email, taxPayerId));
 			if (CurrentStatus != ConnectionStatus.Connected && CurrentStatus != ConnectionStatus.Connecting)
+			{
+				_efFixClient.FirstMsgToSendInsteadOfLogonRequest = notice;
 				Connect();
-			_efFixClient.Sender.Send(new EFNotifyMsg(NotifyCodes.EMailPasswordReset, string.Join(";", login, email, taxPayerId)));
+			}
+			else
+				_efFixClient.Sender.Send(notice);
 		}
 
 		public void ConnectInWorkerThread()

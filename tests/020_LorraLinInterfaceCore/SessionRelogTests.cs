@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using LorraLin.ClientServer;
+using LorraLin.Interface.Core;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>Log off and on again through the main window's toolbar and the login dialog, as a user does.</summary>
+	public class SessionRelogTests
+	{
+		static void Click(string toolItem)
+		{
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<ToolStripItem>(TheProgram.Main, toolItem).PerformClick());
+		}
+
+		/// <summary>Logoff on the toolbar: the login dialog it opens, filled in with the login and password.</summary>
+		static FrmLogin LogOff(string address, string password)
+		{
+			Click("tbtLogoff");
+			return TheProgram.OnUi(() =>
+			{
+				FrmLogin login = Application.OpenForms.OfType<FrmLogin>().Last();
+				login.RobotAddress = address;
+				login.Login = "trader";
+				login.Password = password;
+				return login;
+			});
+		}
+
+		/// <summary>Waits for the condition, answering OK to the message boxes that come meanwhile (the debug warning, a notice).</summary>
+		static bool WaitAnsweringBoxes(Func<bool> condition)
+		{
+			return TheProgram.WaitFor(() =>
+			{
+				foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+					box.DialogResult = DialogResult.OK;
+				return condition();
+			});
+		}
+
+		static void Connect(FrmLogin login)
+		{
+			// Later, as the connect button's debug warning box is modal.
+			TheProgram.Main.BeginInvoke(new Action(() => OrdersWindowsTests.Field<Button>(login, "btnConnect").PerformClick()));
+		}
+
+		/// <summary>
+		/// The robot order list and the order list opened from the toolbar, each replaced (closed) by the next; after a
+		/// logoff the login dialog's logon completes: the dialog closes.
+		/// </summary>
+		[Fact]
+		public void Log_in_again_after_list_tabs_were_closed_completes()
+		{
+			TheProgram.LogIn();
+			Click("tbtRobotOrder");
+			var robotOrders = TheProgram.OnUi(() => TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab));
+			Click("tbtOrders");
+			var orders = TheProgram.OnUi(() => TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab));
+			Click("tbtRobotOrder");
+			Assert.IsType<FrmVirtualOrderList>(robotOrders);
+			Assert.IsType<LorraLin.Interface.Core.Orders.FrmOrderList>(orders);
+			Assert.True(TheProgram.OnUi(() => robotOrders.IsDisposed && orders.IsDisposed));
+
+			FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
+			Connect(login);
+			Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible), "login dialog still up: " + ClientManager.RobotClient.LastMessage);
+			Assert.True(ClientManager.RobotClient.LogonResp.Accepted);
+		}
+
+		/// <summary>
+		/// A wrong password on the login dialog offers the reset link; its form's request reaches the server, which
+		/// gives the account a new password (the old one is then refused).
+		/// </summary>
+		[Fact]
+		public void Password_reset_request_reaches_the_server()
+		{
+			using (var server = new RobotServer("trader", "secret1"))
+			{
+				TheProgram.LogIn();
+				FrmLogin login = LogOff(server.Address, "errada1");
+				try
+				{
+					Connect(login);
+					var link = OrdersWindowsTests.Field<LinkLabel>(login, "lnkMessage");
+					Assert.True(WaitAnsweringBoxes(() => link.Visible && ClientManager.RobotClient.LastPasswordResetLogonResp != null), "no reset link");
+
+					// The link's click opens the reset form as a dialog.
+					TheProgram.Main.BeginInvoke(new Action(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { EventArgs.Empty })));
+					Form reset = null;
+					Assert.True(TheProgram.WaitFor(() => (reset = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "FrmResetPassword" && f.Visible)) != null));
+					TheProgram.OnUi(() => OrdersWindowsTests.Field<TextBox>(reset, "txtEmail").Text = "teste@example.com");
+					var refusal = ClientManager.RobotClient.LastLogonResp;
+					TheProgram.Main.BeginInvoke(new Action(() => ((Button)reset.AcceptButton).PerformClick()));
+					Assert.True(WaitAnsweringBoxes(() => reset.IsDisposed || !reset.Visible));
+					// No logon went with the request: its refusal would drop the connection the request is on.
+					Assert.Same(refusal, ClientManager.RobotClient.LastLogonResp);
+
+					bool refused = false;
+					for (int i = 0; i < 5 && !refused; i++)
+					{
+						var client = new RobotClient { ServerAddress = server.Address, Login = "trader", TextPassword = "secret1" };
+						client.Connect();
+						for (int j = 0; j < 100 && client.LastLogonResp == null; j++)
+							Thread.Sleep(100);
+						client.Disconnect();
+						refused = client.LastLogonResp != null && !client.LastLogonResp.Accepted;
+						if (!refused)
+							Thread.Sleep(500);
+					}
+					Assert.True(refused, "the stand-in kept the old password");
+				}
+				finally
+				{
+					// Logged in again to the shared stand-in: the login dialog closes with that logon.
+					TheProgram.LogIn();
+					Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible));
+				}
+			}
+		}
+	}
+}
