@@ -580,8 +580,8 @@ namespace LorraLin.Interface.Core
             if (msg.Accepted)
             {
                 // The form closes only once the logon is fully complete: accepted, and either
-                // without two-factor or with two-factor finished.
-                if (!msg.HasTwoFactorAuthentication || (msg.HasTwoFactorAuthentication && msg.TwoFactorTerminated))
+                // without two-factor (code or enrolment) or with two-factor finished.
+                if (!msg.TwoFAVerification || msg.TwoFactorTerminated)
                 {
                     if (tsiRequestBinaryProtocol.Checked)
                     {
@@ -887,7 +887,7 @@ namespace LorraLin.Interface.Core
             Config.User.TraderId = newTraderId;
 
             SeparatorStringBuilder msgs = new SeparatorStringBuilder (Environment.NewLine);
-            if (Config.User.MeasureOperationTimes != Log.Level.Error)
+            if (Config.User.MeasureOperationTimes != Log.Level.Debug)
             {
                 msgs.Append("- " + Resources.OperationTimeMeasuringActive);
             }

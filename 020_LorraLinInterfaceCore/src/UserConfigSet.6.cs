@@ -371,9 +371,9 @@ namespace LorraLin.Interface.Core
 
         private void UpdateMeasureOperationTimes()
         {
-            // Any level other than Warn turns measuring on. Each call while it is on replaces the
+            // Any level other than Debug turns measuring on. Each call while it is on replaces the
             // stopwatch with a new one. The log line is written only when the state switches.
-            if (MeasureOperationTimes != Log.Level.Warn)
+            if (MeasureOperationTimes != Log.Level.Debug)
             {
                 if (Utils.Stopwatch == null)
                     Log.Info("Multilevel Stopwatch STARTED.");
