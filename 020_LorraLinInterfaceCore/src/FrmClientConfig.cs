@@ -64,12 +64,21 @@ namespace LorraLin.Interface.Core
                 return;
             }
             _clients = Config.User.ClientsFromConfig;
-            dtgClients.DataSource = _clients;
+            // The rows are filled here and read back on save, not bound: under Mono a grid bound to
+            // the list throws (and loses the row) when the user types into its new row.
+            foreach (TradingClient client in _clients)
+                dtgClients.Rows.Add(client.Name, client.BvspAccount, client.BmfAccount, client.Visible);
         }
 
         private void btnSave_Click(object sender, EventArgs e)
         {
             dtgClients.EndEdit();
+            _clients = new BindingList<TradingClient>();
+            foreach (DataGridViewRow row in dtgClients.Rows)
+            {
+                if (!row.IsNewRow)
+                    _clients.Add(new TradingClient((string)row.Cells[0].Value, (string)row.Cells[1].Value, (string)row.Cells[2].Value) { Visible = true.Equals(row.Cells[3].Value) });
+            }
             foreach (TradingClient client in _clients)
             {
                 if (string.IsNullOrEmpty(client.Name))

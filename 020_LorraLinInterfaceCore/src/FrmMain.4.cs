@@ -190,11 +190,14 @@ namespace LorraLin.Interface.Core
                {
                   // open robot package tracker
                   string traderId = Config.User.TraderId;
-                  // The trader id is copied into a local before the thread starts, so the thread
-                  // keeps the id it started with even after Disconnect sets Config.User.TraderId
+                  // The trader id is copied into a local before the thread starts, so the thread (one, started at the
+                  // first login, ending with the program) keeps the id it started with even after Disconnect sets Config.User.TraderId
                   // to null.
-                  _packetLossThread = new Thread(() => RunPacketLossStatistics(traderId));
-                  _packetLossThread.Start();
+                  if (_packetLossThread == null)
+                  {
+                     _packetLossThread = new Thread(() => RunPacketLossStatistics(traderId)) { IsBackground = true };
+                     _packetLossThread.Start();
+                  }
 
                   // CreateSpecificCulture throws for an unknown culture name. The catch at the end
                   // of this method then skips everything after it: window state, auto-disconnect

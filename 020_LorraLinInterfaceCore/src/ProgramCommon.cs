@@ -88,6 +88,7 @@ namespace LorraLin.Interface.Core {
             }
 
             Log.FileLog.Flush();
+            Environment.Exit(1);
         }
 
         public static void PreInit( bool isRetail ) {
