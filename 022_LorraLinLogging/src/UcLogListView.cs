@@ -80,11 +80,11 @@ namespace LorraLin.Logging {
           // Collapsing to zero drops the padding too, so the panel closes fully.
           if(value == 0)
             paddingSize = 0;
-          if(sc.Controls[0].Controls.Contains(this)) {
+          if(sc.Panel1.Controls.Contains(this)) {
             sc.Panel1MinSize = 0;
             sc.SplitterDistance = value + paddingSize;
           }
-          else if(sc.Controls[1].Controls.Contains(this)) {
+          else if(sc.Panel2.Controls.Contains(this)) {
             // A Component in the second panel cannot be collapsed. Therefore we must hide it from the bottom
             int dist = sc.ClientSize.Height - value - paddingSize - sc.SplitterWidth - 2;
             if(dist < 0)
