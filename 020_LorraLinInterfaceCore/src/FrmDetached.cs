@@ -124,7 +124,9 @@ public partial class FrmDetached : FrmBase
             return;
         }
 
-        control.AutoSize = true;
+        // A form docked in the container takes the container's size: sized to its own content it
+        // would grow without end.
+        control.AutoSize = !(control is Form);
         
         if (control is Form)
         {
