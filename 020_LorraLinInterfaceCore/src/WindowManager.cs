@@ -722,7 +722,12 @@ namespace LorraLin.Interface.Core
                         else
                         {
                             FrmDetached detached = new FrmDetached();
+                            // The saved place and size, read into the window by its LoadState, go to
+                            // the window it floats in.
+                            var bounds = frm.Bounds;
                             detached.Detach(frm);
+                            if (Xml.GetElement(element, "Width") != null)
+                                detached.Bounds = bounds;
                             Utils.CorrectWindowPosition(detached);
                         }
                     }
