@@ -680,9 +680,9 @@ namespace LorraLin.Interface.Core
 
         private void tsiWidows_DropDownOpened(object sender, EventArgs e)
         {
-            // The first three entries are fixed menu items. Everything after them is the previous
+            // The first four entries are fixed menu items. Everything after them is the previous
             // window list and is rebuilt on each open.
-            while (tsiWindows.DropDownItems.Count > 3)
+            while (tsiWindows.DropDownItems.Count > 4)
             {
                 tsiWindows.DropDownItems.RemoveAt(tsiWindows.DropDownItems.Count - 1);
             }
