@@ -67,7 +67,7 @@ namespace LorraLin.Interface.Core
 
                 if (i + 1 >= args.Length)
                 {
-                    return CommandLineError("Falta o valor de '" + arg + "'.");
+                    return CommandLineError(Array.IndexOf(ValueSwitches, name) < 0 ? "Opção desconhecida: '" + arg + "'." : "Falta o valor de '" + arg + "'.");
                 }
                 string value = args[++i];
 
@@ -118,6 +118,9 @@ namespace LorraLin.Interface.Core
 
             return true;
         }
+
+        /// <summary>The switches that take a value (the second switch of ProcessCommandLine).</summary>
+        private static readonly string[] ValueSwitches = { "address", "login", "password", "passwordsha1", "loadlog", "loadfixlog", "loadmdfixlog", "loaddat", "logdate", "logtime", "goto" };
 
         private const string CommandLineUsage =
             "Opções:" + "\n" +
