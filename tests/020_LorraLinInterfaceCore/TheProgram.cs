@@ -95,7 +95,11 @@ namespace LorraLin.Tests.InterfaceCore
 				lock (s_lock)
 				{
 					if (s_server == null)
+					{
 						s_server = new RobotServer("trader", "secret1");
+						// Ended with the test run.
+						AppDomain.CurrentDomain.ProcessExit += (s, e) => s_server.Dispose();
+					}
 					return s_server;
 				}
 			}
