@@ -419,6 +419,12 @@ namespace LorraLin.Interface.Core
                 }
             }
 
+            // Under Mono Load comes again when the window's handle is made again (its tab shown again):
+            // removed before they are added, the handlers stay single and FormClosed removes them all.
+            DataManager.SortUpdated -= CheckUpdateSort;
+            DataManager.UpToDateChanged -= OnUpToDateChanged;
+            DataManager.RealOrders.ItemAddedOrUpdated -= OnRoAddedOrUpdated;
+            DataManager.VirtualOrders.ItemAddedOrUpdated -= OnVoAddedOrUpdated;
             DataManager.SortUpdated += CheckUpdateSort;
             DataManager.UpToDateChanged += OnUpToDateChanged;
             DataManager.RealOrders.ItemAddedOrUpdated += OnRoAddedOrUpdated;
@@ -432,6 +438,7 @@ namespace LorraLin.Interface.Core
 
             IServer server = _context.Get<IServer>();
             EFFixReceiver efFixReceiver = server.MessageReceiver;
+            efFixReceiver.VirtualOrder -= OnVirtualOrder;
             efFixReceiver.VirtualOrder += OnVirtualOrder;
 
             // Existing orders are replayed inside the _selfUpdate lock.

@@ -56,19 +56,42 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Log_in_again_after_list_tabs_were_closed_completes()
 		{
 			TheProgram.LogIn();
-			Click("tbtRobotOrder");
-			var robotOrders = TheProgram.OnUi(() => TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab));
-			Click("tbtOrders");
-			var orders = TheProgram.OnUi(() => TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab));
-			Click("tbtRobotOrder");
-			Assert.IsType<FrmVirtualOrderList>(robotOrders);
-			Assert.IsType<LorraLin.Interface.Core.Orders.FrmOrderList>(orders);
-			Assert.True(TheProgram.OnUi(() => robotOrders.IsDisposed && orders.IsDisposed));
+			var tabs = TheProgram.Main.TabContainer;
+			var before = TheProgram.OnUi(() => Enumerable.Range(0, tabs.NumTabs).Select(tabs.GetControl).ToList());
+			try
+			{
+				Click("tbtRobotOrder");
+				var robotOrders = TheProgram.OnUi(() => tabs.GetControl(tabs.ActiveTab));
+				Click("tbtOrders");
+				var orders = TheProgram.OnUi(() => tabs.GetControl(tabs.ActiveTab));
+				Click("tbtRobotOrder");
+				Assert.IsType<FrmVirtualOrderList>(robotOrders);
+				Assert.IsType<LorraLin.Interface.Core.Orders.FrmOrderList>(orders);
+				Assert.True(TheProgram.OnUi(() => robotOrders.IsDisposed && orders.IsDisposed));
 
-			FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
-			Connect(login);
-			Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible), "login dialog still up: " + ClientManager.RobotClient.LastMessage);
-			Assert.True(ClientManager.RobotClient.LogonResp.Accepted);
+				FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
+				Connect(login);
+				Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible), "login dialog still up: " + ClientManager.RobotClient.LastMessage);
+				Assert.True(ClientManager.RobotClient.LogonResp.Accepted);
+			}
+			finally
+			{
+				// The lists left (the last one and the one the logon restored) are closed as the user does: the tab is
+				// chosen, its close button closes the window and removes the tab.
+				TheProgram.OnUi(() =>
+				{
+					for (int i = tabs.NumTabs - 1; i >= 0; i--)
+					{
+						if (tabs.GetControl(i) is Form list && !before.Contains(list) && (list is FrmVirtualOrderList || list is LorraLin.Interface.Core.Orders.FrmOrderList))
+						{
+							tabs.ActiveTab = i;
+							list.Close();
+							if (i < tabs.NumTabs && tabs.GetControl(i) == list)
+								tabs.RemoveTab(i, false);
+						}
+					}
+				});
+			}
 		}
 
 		/// <summary>

@@ -898,6 +898,8 @@ namespace LorraLin.Interface.Core.Orders
             #endregion
             #region [ BiExecutors ]
 
+            // Removed first: under Mono Load comes again when the window's handle is made again.
+            DirOrdDataManager.BiExecutorScheduler.ExecutorsUpdated -= OnBiExecutorsUpdated;
             DirOrdDataManager.BiExecutorScheduler.ExecutorsUpdated += OnBiExecutorsUpdated;
 
             #endregion
@@ -931,6 +933,7 @@ namespace LorraLin.Interface.Core.Orders
             UpdateSvrVisibility();
             UpdateControlPositions();
             UpdateBiExecutorPanel();
+            DirOrdDataManager.HasBiExecutorsChanged -= UpdateSvr;
             DirOrdDataManager.HasBiExecutorsChanged += UpdateSvr;
 
             rtbBiExecutor.Disposed += OnRtbDisposed;
