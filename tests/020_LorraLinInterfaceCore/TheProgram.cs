@@ -97,8 +97,10 @@ namespace LorraLin.Tests.InterfaceCore
 					if (s_server == null)
 					{
 						s_server = new RobotServer("trader", "secret1");
-						// Ended with the test run.
-						AppDomain.CurrentDomain.ProcessExit += (s, e) => s_server.Dispose();
+						// Ended with the test run (the tests' domain is unloaded, or the process exits).
+						EventHandler end = (s, e) => { s_server?.Dispose(); s_server = null; };
+						AppDomain.CurrentDomain.DomainUnload += end;
+						AppDomain.CurrentDomain.ProcessExit += end;
 					}
 					return s_server;
 				}
