@@ -183,6 +183,8 @@ namespace RobotServer
 		public readonly List<KeyValuePair<string, string>> BmfAccounts = new List<KeyValuePair<string, string>>();
 		public readonly List<int> BvspAccountIds = new List<int>();
 		public readonly List<int> BmfAccountIds = new List<int>();
+		/// <summary>The BI desk's users, "LOGIN;ID" (the logon's BiUsersAndGroups).</summary>
+		public readonly List<string> DeskUsers = new List<string>();
 		public TimeSpan Start = new TimeSpan(10, 0, 0);
 		public TimeSpan End = new TimeSpan(18, 0, 0);
 		public TimeSpan EffectiveEnd = new TimeSpan(17, 55, 0);
@@ -247,6 +249,7 @@ namespace RobotServer
 					(bmf ? BmfAccounts : BvspAccounts).Add(new KeyValuePair<string, string>(Rest(f, 4), f[2]));
 					(bmf ? BmfAccountIds : BvspAccountIds).Add(int.Parse(f[3], CultureInfo.InvariantCulture));
 					break;
+				case "desk-user": DeskUsers.Add(f[1] + ";" + int.Parse(f[2], CultureInfo.InvariantCulture)); break;
 				case "symbol":
 					var info = new StockInfo();
 					info.Symbol = f[1];

@@ -130,11 +130,11 @@ namespace RobotServer
 
 		/// <summary>
 		/// Market data requests of the binary protocol, answered as their FIX form (35=V) is; the
-		/// answers go back in EF containers as FixEFMsg.
+		/// answers go back in EF containers as FixEFMsg. Risk requests: Session.Risk.cs.
 		/// </summary>
 		private void OnStructured(StructuredNode msg)
 		{
-			if (!LoggedOn) return;
+			if (!LoggedOn || OnRiskRequest(msg)) return;
 			IEnumerable<StructuredNode> requests = msg.Name == "MdRequests" ? msg.Children.Where(n => n.Name == "MdRequest")
 				: msg.Name == "MdRequest" ? new[] { msg } : Enumerable.Empty<StructuredNode>();
 			foreach (StructuredNode r in requests)

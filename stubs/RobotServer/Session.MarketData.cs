@@ -89,6 +89,9 @@ namespace RobotServer
 				case "8": // the desk's answer to a BI order: Session.Bi.cs
 					if (LoggedOn) OnBiAnswer(m, begin);
 					break;
+				case "AF": // the executions the report asks for: Session.Report.cs
+					if (LoggedOn) OnOrderMassStatus(m, begin);
+					break;
 				default:
 					Console.WriteLine("{0} FIX message type '{1}' ignored", _peer, m.Get(35));
 					break;

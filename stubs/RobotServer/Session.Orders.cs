@@ -298,13 +298,14 @@ namespace RobotServer
 		/// <summary>A direct (ticket) order that came as FIX; its state as the 35=8 reports tell it.</summary>
 		private class FixOrder
 		{
-			public string ClOrdID, OrderID, Symbol, Side, OrdType, Account, Exchange;
+			public string ClOrdID, OrderID, Symbol, Side, OrdType, Account, Exchange, TimeInForce, ExpireDate;
 			public long Qty, CumQty;
 			public double Price, Notional;
 			public string Status = "0";
 			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
 			public string Begin; // the FIX version the BI order came in (null: wrapped in EF)
 			public string ExecTrader; // the desk trader a BI order is assigned to
+			public readonly List<FixLine> Executions = new List<FixLine>(); // its fills as reported (6001=3), for the report's request
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
 		}
@@ -325,7 +326,8 @@ namespace RobotServer
 				var fo = new FixOrder
 				{
 					ClOrdID = m.Get(11), OrderID = _server.NewExchangeOrderId(), Symbol = (m.Get(55) ?? "").Trim(), Side = m.Get(54),
-					OrdType = m.Get(40) ?? "2", Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44))
+					OrdType = m.Get(40) ?? "2", Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44)),
+					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432)
 				};
 				Symbol sym = _server.Find(fo.Symbol);
 				string error = sym == null ? "Ativo desconhecido: " + fo.Symbol
@@ -373,6 +375,8 @@ namespace RobotServer
 			s_fixOrders[stored.ClOrdID] = stored;
 			stored.Qty = qty;
 			stored.Price = price;
+			stored.TimeInForce = m.Get(59) ?? stored.TimeInForce;
+			stored.ExpireDate = m.Get(432) ?? stored.ExpireDate;
 			stored.Status = stored.Leaves == 0 ? "2" : stored.CumQty > 0 ? "1" : "0";
 			Console.WriteLine("{0} FIX order {1} replaced {2}@{3}", _peer, stored.OrderID, qty, price);
 			SendFix(FixReport(stored, "5").Add(41, orig), begin);
@@ -395,6 +399,8 @@ namespace RobotServer
 				.Add(55, fo.Symbol).Add(54, fo.Side ?? "1").Add(40, fo.OrdType).Add(38, fo.Qty).Add(14, fo.CumQty)
 				.Add(151, fo.IsOver ? 0 : fo.Leaves).Add(6, fo.CumQty > 0 ? fo.Notional / fo.CumQty : 0).Add(60, DateTime.UtcNow);
 			if (fo.OrdType != "1") r.Add(44, fo.Price);
+			r.Add(59, fo.TimeInForce);
+			if (fo.ExpireDate != null) r.Add(432, fo.ExpireDate);
 			if (fo.Account != null) r.Add(1, fo.Account);
 			if (fo.Exchange != null) r.Add(207, fo.Exchange);
 			if (text != null) r.Add(58, text);
@@ -428,7 +434,9 @@ namespace RobotServer
 				fo.Notional += fill.Price * fill.Qty;
 				fo.Status = fo.Leaves == 0 ? "2" : "1";
 				SendFix(FixReport(fo, "F").Add(31, fill.Price).Add(32, fill.Qty), begin);
-				SendFix(FixReport(fo, "F", null, "3").Add(31, fill.Price).Add(32, fill.Qty), begin);
+				FixLine execution = FixReport(fo, "F", null, "3").Add(31, fill.Price).Add(32, fill.Qty);
+				fo.Executions.Add(execution);
+				SendFix(execution, begin);
 				_server.Publish(sym, print, changes);
 				changes = new List<BookChange>();
 			}

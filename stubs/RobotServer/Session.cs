@@ -203,7 +203,10 @@ namespace RobotServer
 				case EFVirtualOrderMsg.msgTypeCode: OnRobotOrder(new EFVirtualOrderMsg(msg).VirtualOrder); break;
 				case EFVirtualExecReportMsg.msgTypeCode: OnRobotOrderStatus(new EFVirtualExecReportMsg(msg).VirtualExecReport); break;
 				case EFRealOrderMsg.msgTypeCode: OnExchangeOrder(new EFRealOrderMsg(msg).RealOrder); break;
-				case EFNotifyMsg.msgTypeCode: break; // notices from the client need no answer
+				case EFNotifyMsg.msgTypeCode: // notices from the client need no answer; a structured text request (risk, ...) does
+					var request = new EFNotifyMsg(msg);
+					if (request.NotifyCode == NotifyCodes.StructuredTextMessage) OnStructured(StructuredNode.Parse(request.Text));
+					break;
 				default:
 					Send(new EFErrorMsg(ErrorCodes.InvalidMsgType, "Tipo de mensagem nao atendido: " + msg.MsgType));
 					break;
@@ -298,7 +301,7 @@ namespace RobotServer
 			resp.DetailsText = text;
 		}
 
-		/// <summary>Permissions, accounts, trading hours and user data of the data file.</summary>
+		/// <summary>Permissions, accounts, BI desk users, trading hours and user data of the data file.</summary>
 		private void FillProfile(EFSystemLogonResponseMsg resp)
 		{
 			RobotData data = _server.Data;
@@ -308,6 +311,7 @@ namespace RobotServer
 			resp.BmfAccounts = new List<KeyValuePair<string, string>>(data.BmfAccounts);
 			resp.BvspAccountIds = new List<int>(data.BvspAccountIds);
 			resp.BmfAccountIds = new List<int>(data.BmfAccountIds);
+			resp.BiUsersAndGroups = new List<string>(data.DeskUsers);
 			resp.StartOfTradingDay = resp.StartOfTradingDayBMF = today + data.Start;
 			resp.EndOfTradingDay = today + data.End;
 			resp.EffectiveEndOfTradingDay = resp.EffectiveEndOfTradingDayBMF = today + data.EffectiveEnd;
