@@ -47,6 +47,10 @@ namespace LorraLin.Interface.Core
 					_robotOrdersUpToDate = true;
 					break;
 				case NotifyCodes.Orders_UpToDate:
+					// The exchange orders' initial state is in: their updates are news again (FIX clients, sounds, BI pop-ups).
+					Orders.DirOrdDataManager.ReceivingInitialState = false;
+					_sentOrdersUpToDate = true;
+					break;
 				case NotifyCodes.RobotSentOrders_UpToDate:
 					_sentOrdersUpToDate = true;
 					break;

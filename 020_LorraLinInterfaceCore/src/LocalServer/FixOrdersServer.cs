@@ -223,7 +223,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			if (price == null) {
 				validationMessages.Append("Field Price (44) must be filled");
 			}
-			if (side == default(Side)) {
+			if (side == Side.Undefined) {
 				validationMessages.Append("Field Side (54) must be filled");
 			}
 			if (account == null || account.Trim().Length == 0) {

@@ -490,7 +490,13 @@ namespace LorraLin.Interface.Core.Orders
 
 			var biOrderControl = _context.Get<BiOrderControl>();
 
-			UiBiOrder order = (UiBiOrder)dataGrid.SelectedRows[0].DataBoundItem;
+			// The details are a BI order's (the buttons offer them for BI rows only).
+			UiBiOrder order = dataGrid.SelectedRows[0].DataBoundItem as UiBiOrder;
+			if (order == null)
+			{
+				MessageBox.Show(this, "Por favor, selecione uma ordem BI para exibir detalhes.", "Detalhes da Ordem", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
 			biOrderControl.ShowBiOrderDetails(order, false);
 		}
 

@@ -57,7 +57,7 @@ namespace LorraLin.Interface.Core.Orders
 			{
 				long qty = NetQty;
 				if (qty == 0) return 0;
-				return Utils.CalcPriceFromVolume(Symbol, BuyCashQty - SellCashQty, qty);
+				return Utils.CalcPriceFromVolume(Symbol, qty, BuyCashQty - SellCashQty);
 			}
 		}
 
