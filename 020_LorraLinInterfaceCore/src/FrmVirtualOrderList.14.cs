@@ -275,6 +275,8 @@ namespace LorraLin.Interface.Core
                 {
                     _selectedVoItems = null;
                     _selectedExpandedVoItems = null;
+                    // The buttons follow the selected order's new status (Suspender/Retomar).
+                    _dtgVoButtonUpdateSignal.Signal();
                     return;
                 }
             }

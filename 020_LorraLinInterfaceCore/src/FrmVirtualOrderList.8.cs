@@ -618,8 +618,8 @@ namespace LorraLin.Interface.Core {
         private void btnPauseResumeExtension_Click(object sender, EventArgs e) {
             ContextMenuStrip ctx = new ContextMenuStrip();
 
-            List<ToolStripItem> listitemsresume = GetToolStripItemsButtonExtension(VirtualOrderStatus.Paused);
-            List<ToolStripItem> listitemspause = GetToolStripItemsButtonExtension(VirtualOrderStatus.Working);
+            List<ToolStripItem> listitemsresume = GetToolStripItemsButtonExtension(VirtualOrderStatus.Active);
+            List<ToolStripItem> listitemspause = GetToolStripItemsButtonExtension(VirtualOrderStatus.NotActive);
             // Items for the button's current mode come first. The other mode's items follow after
             // a separator.
             if(_pauseButtonOption == PauseResumeOptions.Pause) {

@@ -309,14 +309,14 @@ namespace LorraLin.Interface.Core
 			}
 		}
 
-		/// <summary>Filters the robot orders again, after the filter changed.</summary>
+		/// <summary>Filters the robot orders again, after the filter changed: every visible order is offered to the list again.</summary>
 		private void RefreshVoList()
 		{
 			if (_voSync == null)
 				return;
 			using (Safe.Lock(DataManager.VirtualOrders.SyncRoot))
 			{
-				_voSync.FullRefresh();
+				DataManager.VisibleVirtualOrders.FullRefresh(_voSync);
 			}
 		}
 
