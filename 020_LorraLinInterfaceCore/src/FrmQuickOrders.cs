@@ -105,6 +105,9 @@ namespace LorraLin.Interface.Core
             }
 
             this.treeView.Nodes.Clear();
+            // Mono keeps a removed node selected (Windows clears it): restoring the selection below
+            // would ask to save the template just saved again, rebuilding its preview each time.
+            this.treeView.SelectedNode = null;
             LoadQuickOrders(_quickOrdersTree, this.treeView.Nodes);
 
             if (this.treeView.Nodes.Count > 0)
@@ -273,10 +276,12 @@ namespace LorraLin.Interface.Core
             TreeNode nodeAux = new TreeNode();
             nodeAux.Text = frmLineInput.TextValue;
             nodeAux.Tag = qOrder;
-            TreeNode selectedNode = this.treeView.SelectedNode;
+            // With nothing selected (as the dialog opens) the new order goes under the root, whose
+            // order it starts from.
+            TreeNode selectedNode = this.treeView.SelectedNode ?? this.treeView.Nodes[0];
             // With a leaf selected, the new order becomes the sibling right after it and records
             // the leaf's Id as its position anchor. With a group selected, it becomes the group's
-            // last child. A node must be selected.
+            // last child.
             if (selectedNode.Nodes.Count == 0)
             {
                 VoQuickOrderNode parent = (VoQuickOrderNode)selectedNode.Parent.Tag;
