@@ -32,6 +32,8 @@ namespace LorraLin.Interface.Core
 			base.Sorted = false;
 
 			_utils = new OrderFormUtils();
+			// Its own helper's account box, until a ticket registers it with its helper (ConfigureClientAccountsCtrl).
+			Tag = new OrderFormUtils.ClientAccountData(this, null, 0);
 
 			this.KeyDown += OrderFormUtils.cmbClient_KeyDown;
 			this.TextChanged += this.cmbClient_TextChanged;

@@ -403,6 +403,10 @@ namespace LorraLin.Interface.Core
             PermissionSet permissions = new PermissionSet(msg.Permissions);
             _userContext.Set(permissions);
             EnabledStrategies.PermissionSet = permissions;
+            // The BI desk's users come as "TraderId;UserId" (what assigning a BI order sends): the user's own id.
+            foreach (string userAndId in msg.BiUsersAndGroups ?? new List<string>())
+                if (userAndId.StartsWith(Config.User.TraderId + ";", StringComparison.OrdinalIgnoreCase) && int.TryParse(userAndId.Substring(Config.User.TraderId.Length + 1), out int userId))
+                    Config.User.UserId = userId;
         }
 
         /// <summary>

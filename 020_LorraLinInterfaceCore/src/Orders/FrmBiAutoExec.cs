@@ -102,7 +102,9 @@ namespace LorraLin.Interface.Core.Orders {
             EnableControls(enable);
 
             btnApplyChanges.Enabled = false;
-            chkAuto.Checked = true;
+            // Set by the form, not the user: with no rule selected yet there is nothing to name.
+            using (_selfUpdate.CreateLock())
+                chkAuto.Checked = true;
             if (lstRules.Items.Count <= 0) {
                 btnCopy.Enabled = false;
             }
