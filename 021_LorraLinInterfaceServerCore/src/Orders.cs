@@ -122,7 +122,8 @@ namespace LorraLin.InterfaceServer.Core
 
 		/// <summary>
 		/// Names the interface code uses for the types above: BI orders, their child (exchange)
-		/// orders, executions, replaces and FIX algo orders.
+		/// orders, executions (the report reads them as post-trade detailed), replaces and FIX algo
+		/// orders.
 		/// </summary>
 		Bi = BiOrder,
 		BI = BiOrder,
@@ -134,6 +135,7 @@ namespace LorraLin.InterfaceServer.Core
 		Exec = Execution,
 		Trade = Execution,
 		TradeReport = Execution,
+		PostTradeOrderDetailed = Execution,
 		Replace = ReplaceRequest,
 		BIReplace = ReplaceRequest,
 		FixAlgo = FixAlgoOrder,
@@ -152,7 +154,6 @@ namespace LorraLin.InterfaceServer.Core
 		CompleteBlock = 13,
 		Confirmation = 14,
 		Allocation = 15,
-		PostTradeOrderDetailed = 16,
 		SubmitToEabs = 17
 		}
 
