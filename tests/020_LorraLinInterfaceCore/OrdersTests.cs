@@ -17,7 +17,7 @@ namespace LorraLin.Tests.InterfaceCore
 	/// <summary>Robot orders, imports and positions through the logged-in program and the stand-in.</summary>
 	public class OrdersTests
 	{
-		static VirtualOrder NewRobotOrder(string symbol, long qty)
+		internal static VirtualOrder NewRobotOrder(string symbol, long qty)
 		{
 			var vo = new VirtualOrder();
 			vo.TraderID = "trader";
@@ -28,7 +28,7 @@ namespace LorraLin.Tests.InterfaceCore
 			return vo;
 		}
 
-		static List<VirtualOrderItem> ItemsOf(string symbol, long qty)
+		internal static List<VirtualOrderItem> ItemsOf(string symbol, long qty)
 		{
 			return DataManager.VirtualOrderMapper.BaseData.Data
 				.Where(i => i.Symbol == symbol && i.VirtualOrder != null && i.VirtualOrder.OrderQtys.FirstOrDefault() == qty).ToList();
