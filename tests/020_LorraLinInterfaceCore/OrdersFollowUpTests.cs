@@ -70,7 +70,9 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(OrdersTests.NewRobotOrder("VALE3", 2200))));
 			Assert.True(TheProgram.WaitFor(() => OrdersTests.ItemsOf("VALE3", 2200).Any()), "acknowledged");
-			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			// The robot order list of the main window's tabs, or one the menu opens (a tab put in another's place leaves that one subscribed).
+			var list = TheProgram.OnUi(() => Enumerable.Range(0, TheProgram.Main.TabContainer.NumTabs).Select(i => TheProgram.Main.TabContainer.GetControl(i))
+				.OfType<FrmVirtualOrderList>().FirstOrDefault(f => f.Visible && !f.IsHistoryTab) ?? TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
 			var grid = TheProgram.OnUi(() => (DataGridView)list.Controls.Find("dtgVo", true)[0]);
 			var button = TheProgram.OnUi(() => (Button)list.Controls.Find("btnPauseResume", true)[0]);
 			Assert.True(TheProgram.WaitFor(() =>
@@ -92,7 +94,6 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => button.PerformClick());
 			Assert.True(TheProgram.WaitFor(() => OrdersTests.ItemsOf("VALE3", 2200).All(i => i.StatusValue == VirtualOrderStatus.Active)), "resumed");
 			Assert.True(TheProgram.WaitFor(() => button.Text == LorraLin.Interface.Core.Properties.Resources.Suspend), "Suspender again: " + button.Text);
-			TheProgram.OnUi(() => list.Close());
 		}
 	}
 }
