@@ -109,6 +109,7 @@ namespace LorraLin.Interface.Core
 			receiver.ClosePriceUpdate += OnClosePriceUpdate;
 			receiver.OpenPriceUpdate += OnOpenPriceUpdate;
 			receiver.Rates += OnRates;
+			receiver.News += s_virtualOrderMapper.OnNewsMessage;
 			receiver.SystemLogonResponse += OnSystemLogonResponse;
 		}
 

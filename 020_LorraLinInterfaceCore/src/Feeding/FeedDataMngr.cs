@@ -882,11 +882,20 @@ namespace LorraLin.Interface.Core.Feeding
         #region News
         public static void OnNews(object sender, MessageEventArgs<INews> e)
 		{
+			OnNews(new UiNews(e.Message), e.Message);
 		}
 		
 		public static void OnNews(object sender, EFMsgs.EFMsg msg)
 		{
-			UiNews news = new UiNews((EFMsgs.EFNewsMsg) msg);
+			OnNews(new UiNews((EFMsgs.EFNewsMsg) msg), null);
+		}
+
+		/// <summary>
+		/// Keeps the news (once: the same original time and text again is dropped), by symbol as
+		/// GetNewsBySymbol reads it, and raises NewsReceived with the FIX message it came in (null for EF).
+		/// </summary>
+		private static void OnNews(UiNews news, INews msg)
+		{
 			lock(_newsSync)
 			{
 				foreach(UiNews existingNews in _newsSync.Data)
@@ -906,9 +915,10 @@ namespace LorraLin.Interface.Core.Feeding
 				_newsSync.AddOrUpdate(news);
 				
 				string key = LorraLin.Interface.Core.Feeding.UiNews.GetKey(news);
-				Dictionary<string, IUiNews> newsDic = _newsBySymbolDic.GetOrCreate(tuple.Make(news.Symbol, news.Exchange));
+				Dictionary<string, IUiNews> newsDic = _newsBySymbol.GetOrCreate(tuple.Make(news.Symbol, news.Symbol != null ? GetExchangeBySymbol(news.Symbol) : Exchange.None));
 				newsDic[key] = news;
 			}
+			NewsReceived?.Invoke(news, msg);
 		}
         #endregion
 

@@ -37,6 +37,8 @@ namespace LorraLin.Interface.Core.Feeding
             _sync.Filter = _filter;
             dtg.DataSource = _list;
             FeedDataMngr.UiNews.AddSync(_sync);
+            // The news already received are rows now: the window has no handle yet to take them later.
+            _sync.Update();
         }
 
         protected override void OnClosed(EventArgs e)

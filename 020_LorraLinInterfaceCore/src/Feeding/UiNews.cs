@@ -1,6 +1,7 @@
 using EFMsgs;
 using LorraLin.Fix;
 using System;
+using System.Linq;
 using System.Text;
 
 namespace LorraLin.Interface.Core.Feeding
@@ -29,9 +30,21 @@ namespace LorraLin.Interface.Core.Feeding
         /// </summary>
         private int _seqNum = -1;
 
+        /// <summary>
+        /// From a FIX news message: its lines joined as the EF news text is, the first related
+        /// instrument's symbol and exchange.
+        /// </summary>
         public UiNews( INews news )
         {
             _news = news;
+            _headline = news.Headline;
+            _origTime = news.OrigTime;
+            _urllink = news.URLLink;
+            _text = string.Join( "\n", news.Lines.Select( line => line.Text ) );
+            if( news.Instruments.Count != 0 ) {
+                _symbol = news.Instruments[0].Symbol;
+                _exchange = news.Instruments[0].SecurityExchangeString;
+            }
         }
 
         /// <summary>
