@@ -6,7 +6,7 @@ using LorraLin.Interface.Core.Feeding.MdWriter;
 namespace LorraLin.Interface.Core.Feeding
 {
     /// <summary>
-    /// Front of the market data writer: one output path (with the "date" and "symbol" tags), the
+    /// Front of the market data writer: one output path (with the "{date:FORMAT}" and "{symbol}" tags), the
     /// symbols and an active switch, handed to MdWriterManager on Apply. There is one window for the
     /// whole program; closing it only hides it, so the settings stay.
     /// </summary>
@@ -70,7 +70,7 @@ namespace LorraLin.Interface.Core.Feeding
             tlp.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             tlp.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             tlp.Dock = DockStyle.Fill;
-            tlp.Controls.Add(new Label { Text = "Arquivo (date, symbol):", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 0);
+            tlp.Controls.Add(new Label { Text = "Arquivo ({symbol}, {date:yyyyMMdd}):", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 0);
             tlp.Controls.Add(txtPath, 1, 0);
             tlp.Controls.Add(new Label { Text = "Ativos:", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 1);
             tlp.Controls.Add(txtSymbols, 1, 1);

@@ -9,6 +9,9 @@ using LorraLin.Fix;
 using LorraLin.InterfaceServer.Core;
 using LorraLin.Common.Utils;
 using LorraLin.Interface.Core.Feeding;
+using LorraLin.Fix.Text;
+using EFMsgs;
+using IxnoZa.Structures;
 
 namespace LorraLin.Interface.Core.Feeding.MdWriter
 {
@@ -16,34 +19,92 @@ namespace LorraLin.Interface.Core.Feeding.MdWriter
     {
         private StreamWriter _writer;
         private MdWriterConfig _activeConfig;
+        private IEnumerable<ISubscription> _subscriptions;
+        // Its own encoder: the connection's one encodes on the sending threads.
+        private readonly FixEncoder _encoder = new FixEncoder();
         
         /// <summary>
-        /// If the configured directory is missing, the user is asked. OK creates it; Cancel marks
-        /// the config inactive.
+        /// If the configured file's directory is missing, the user is asked. OK creates it; Cancel
+        /// marks the config inactive and nothing is written. Otherwise the config's symbols are
+        /// subscribed and each market data message of them received is appended to the file, one
+        /// a line, as the robot connection carries it, after their symbol info (what the .dat
+        /// loader reads back).
         /// </summary>
         public void ApplyConfig(MdWriterConfig config, Form mainForm)
         {
             string path = config.Path;
 
-            DirectoryInfo info = new DirectoryInfo(path);
+            DirectoryInfo info = new DirectoryInfo(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(path)));
             if (!info.Exists)
             {
-                DialogResult result = MessageBox.Show(mainForm, string.Format(Properties.Resources.PathX0DoesNotExistCreate, path), mainForm.Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                DialogResult result = MessageBox.Show(mainForm, string.Format(Properties.Resources.PathX0DoesNotExistCreate, info.FullName), mainForm.Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                 if (result == DialogResult.OK)
                 {
-                    DirectorySecurity security = new DirectorySecurity(path, AccessControlSections.All);
+                    DirectorySecurity security = new DirectorySecurity();
                     info.Create(security);
                 }
                 else
                 {
                     config.Active = false;
+                    return;
                 }
             }
 
             // append: true keeps existing content and adds new text at the end.
             _writer = new StreamWriter(path, true);
+            _writer.AutoFlush = true;
+            foreach (string symbol in config.Symbols)
+            {
+                StockInfo stockInfo = DataManager.GetInfo(symbol);
+                if (stockInfo != null)
+                    _writer.WriteLine(new EFSymbolInfoMsg(stockInfo).ToString());
+            }
+            _activeConfig = config;
+            FixReceiver receiver = ClientManager.RobotClient.FixReceiver;
+            receiver.MarketDataSnapshot += OnMdSnapshot;
+            receiver.MarketDataIncrementalRefresh += OnMdIncRefresh;
+            _subscriptions = FeedDataMngr.SubscriptionManager.Subscribe(config.Symbols, "Md writer", SubscriptionSource.Feed,
+                MDEntryType.Bid, MDEntryType.Offer, MDEntryType.Trade);
         }
 
+        /// <summary>Stops writing: the subscriptions end and the file is closed.</summary>
+        public void Close()
+        {
+            FixReceiver receiver = ClientManager.RobotClient.FixReceiver;
+            receiver.MarketDataSnapshot -= OnMdSnapshot;
+            receiver.MarketDataIncrementalRefresh -= OnMdIncRefresh;
+            // Symbols the feed does not know have no subscription (null).
+            if (_subscriptions != null)
+                FeedDataMngr.SubscriptionManager.Unsubscribe(_subscriptions.Where(sub => sub != null).ToList(), "Md writer");
+            lock (this)
+            {
+                if (_writer != null)
+                    _writer.Close();
+                _writer = null;
+            }
+        }
+
+        private void OnMdSnapshot(object sender, MessageEventArgs<IMarketDataSnapshot> e)
+        {
+            if (_activeConfig.Symbols.Contains(e.Message.Symbol))
+                Write(e.Message);
+        }
+
+        private void OnMdIncRefresh(object sender, MessageEventArgs<IMarketDataIncrementalRefresh> e)
+        {
+            if (e.Message.MarketDataEntries.Any(entry => _activeConfig.Symbols.Contains(entry.Symbol)))
+                Write(e.Message);
+        }
+
+        private void Write(IMessage msg)
+        {
+            string line = _encoder.ToString(msg);
+            lock (this)
+            {
+                if (_writer != null)
+                    _writer.WriteLine(line);
+            }
+        }
     }
 
     class MdWriterManager
@@ -56,27 +117,47 @@ namespace LorraLin.Interface.Core.Feeding.MdWriter
 
         private List<MdWriter> _writers = new List<MdWriter>();
 
+        /// <summary>
+        /// The writers of the configs applied before stop; each active config then writes its
+        /// symbols, each to the file its path names with the date tag ("{date:yyyyMMdd}", today in
+        /// that format, yyyyMMdd when none is given) and the symbol tag ("{symbol}") replaced.
+        /// Symbols whose paths come out the same (all of them when the path has no symbol tag)
+        /// share one file.
+        /// </summary>
         public void ApplyConfigs(IList<MdWriterConfig> configs)
         {
+            foreach (MdWriter writer in _writers)
+                writer.Close();
+            _writers.Clear();
             foreach (MdWriterConfig config in configs)
             {
                 if (config.Active)
                 {
                     string path = config.Path;
-                    string parameters = "";
+                    string parameters;
                     int index;
-                    // An empty format string gives DateTime's general ("G") format.
-                    index = GetTagIndex(ref path, DATE_TAG);
+                    index = GetTagIndexAndParameters(ref path, DATE_TAG, out parameters);
                     if (index != -1)
-                        path = ReplaceTag(path, index, DateTime.Now.ToString(parameters));
+                        path = ReplaceTag(path, index, DateTime.Now.ToString(parameters ?? "yyyyMMdd"));
+                    var symbolConfigs = new Dictionary<string, MdWriterConfig>();
                     foreach (string symbolName in config.Symbols)
                     {
-                        index = GetTagIndex(ref path, SYMBOL_TAG);
-                        if (index == -1)
-                            continue;
-                        path = path.Replace(SYMBOL_TAG, symbolName);
+                        string symbolPath = path;
+                        index = GetTagIndex(ref symbolPath, SYMBOL_TAG);
+                        if (index != -1)
+                            symbolPath = ReplaceTag(symbolPath, index, symbolName);
+                        MdWriterConfig symbolConfig = symbolConfigs.GetOrCreate(symbolPath);
+                        symbolConfig.Active = true;
+                        symbolConfig.Path = symbolPath;
+                        symbolConfig.Symbols.Add(symbolName);
                     }
-                
+                    foreach (MdWriterConfig symbolConfig in symbolConfigs.Values)
+                    {
+                        MdWriter writer = new MdWriter();
+                        writer.ApplyConfig(symbolConfig, FrmMain.Instance);
+                        if (symbolConfig.Active)
+                            _writers.Add(writer);
+                    }
                 }
             }
         }
@@ -109,8 +190,8 @@ namespace LorraLin.Interface.Core.Feeding.MdWriter
         }
         /// <summary>
         /// Parameters are set only when the tag is directly followed by ':' and a '}' appears
-        /// later. They then run from the tag's start up to the '}', excluding it: "date:yyyyMMdd}"
-        /// gives "date:yyyyMMdd". Otherwise they stay null.
+        /// later. They then run from after the ':' up to the '}', excluding it: "date:yyyyMMdd}"
+        /// gives "yyyyMMdd". Otherwise they stay null.
         /// </summary>
         private int GetTagIndexAndParameters(ref string str, string tag, out string parameters)
         {
@@ -124,13 +205,29 @@ namespace LorraLin.Interface.Core.Feeding.MdWriter
             int parametersEnd = str.IndexOf('}', index + tagLen);
             if (parametersEnd == -1)
                 return index;
-            parameters = str.Substring(index, parametersEnd - index);
+            parameters = str.Substring(index + tagLen + 1, parametersEnd - index - tagLen - 1);
             return index;
         }
 
+        /// <summary>
+        /// Replaces the tag found at index by value: from its '{' to its '}' when it is written in
+        /// braces ("{date:yyyyMMdd}", "{symbol}"), else its word ("C:\MD\Date\x" gives "C:\MD\value\x").
+        /// </summary>
         private string ReplaceTag(string path, int index, string value)
         {
-            return path;
+            int start = index;
+            int end = index;
+            if (index > 0 && path[index - 1] == '{' && path.IndexOf('}', index) != -1)
+            {
+                start = index - 1;
+                end = path.IndexOf('}', index) + 1;
+            }
+            else
+            {
+                while (end < path.Length && Char.IsLetter(path[end]))
+                    end++;
+            }
+            return path.Substring(0, start) + value + path.Substring(end);
         }
     }
 
