@@ -9,6 +9,9 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
     public partial class FrmStratker : Form
     {
         private Stratker _stratker;
+        private readonly List<IUiSecurity> _hooked = new List<IUiSecurity>();
+        private readonly Timer _refreshTimer = new Timer();
+        private int _shownVersion = -1;
 
         /// <summary>
         /// First subscribes to targets that are already Active or Requested and have a symbol.
@@ -29,6 +32,33 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
             // Targets raised by this event go to Subscribe without the status and symbol checks
             // above.
             FeedDataMngr.SubscriptionManager.TargetRequested += OnSubscriptionTargetOrRequested;
+            // What Stratker gathered is shown once a second, when it changed.
+            _refreshTimer.Interval = 1000;
+            _refreshTimer.Tick += OnRefreshTick;
+            _refreshTimer.Start();
+            FormClosed += OnFormClosed;
+        }
+
+        private void OnRefreshTick(object sender, EventArgs e)
+        {
+            if (_stratker.Version == _shownVersion)
+                return;
+            _shownVersion = _stratker.Version;
+            dataGridView1.DataSource = _stratker.GetSymbolSets();
+        }
+
+        /// <summary>The handlers the window added come off: the subscription manager's and every security's.</summary>
+        private void OnFormClosed(object sender, FormClosedEventArgs e)
+        {
+            _refreshTimer.Stop();
+            FeedDataMngr.SubscriptionManager.TargetRequested -= OnSubscriptionTargetOrRequested;
+            foreach (IUiSecurity uiSecurity in _hooked)
+            {
+                uiSecurity.BidsUpdated -= _stratker.OnBidsUpdated;
+                uiSecurity.AsksUpdated -= _stratker.OnAsksUpdated;
+                uiSecurity.Trade -= _stratker.OnSecurityTrade;
+            }
+            _hooked.Clear();
         }
 
         private void OnSubscriptionTargetOrRequested(ISecurity sec, SubscriptionManager.SubscriptionTarget target)
@@ -37,8 +67,8 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
         }
 
         /// <summary>
-        /// Wires one handler for the target's entry type; other entry types are ignored. Each call
-        /// adds a handler, and nothing here removes one.
+        /// Wires one handler for the target's entry type; other entry types are ignored. A target
+        /// requested again keeps its one handler; closing the window removes them.
         /// </summary>
         private void Subscribe(SubscriptionManager.SubscriptionTarget target)
         {
@@ -46,15 +76,20 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
             int secId = sec.Id;
             LorraLin.Fix.MDEntryType type = target.EntryType;
             IUiSecurity uiSecurity = FeedDataMngr.GetUiSecurity(sec);
+            if (!_hooked.Contains(uiSecurity))
+                _hooked.Add(uiSecurity);
             switch (type)
             {
                 case MDEntryType.Bid:
+                    uiSecurity.BidsUpdated -= _stratker.OnBidsUpdated;
                     uiSecurity.BidsUpdated += _stratker.OnBidsUpdated;
                     break;
                 case MDEntryType.Offer:
+                    uiSecurity.AsksUpdated -= _stratker.OnAsksUpdated;
                     uiSecurity.AsksUpdated += _stratker.OnAsksUpdated;
                     break;
                 case MDEntryType.Trade:
+                    uiSecurity.Trade -= _stratker.OnSecurityTrade;
                     uiSecurity.Trade += _stratker.OnSecurityTrade;
                     break;
             }
@@ -67,16 +102,50 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
         {
         }
 
+        /// <summary>Grows with each trade gathered into a symbol set.</summary>
+        public int Version { get { return _version; } }
+
+        /// <summary>
+        /// The symbol sets that gathered trades: their symbols, how many trades and the time of
+        /// the last.
+        /// </summary>
+        public List<SymbolSetRow> GetSymbolSets()
+        {
+            List<KeyValuePair<List<int>, SymbolSetRow>> sets;
+            lock (_symbolSets)
+            {
+                sets = _symbolSets.Where(set => set.Value.Trades.Count != 0).Select(set => new KeyValuePair<List<int>, SymbolSetRow>(set.Key, new SymbolSetRow
+                {
+                    Trades = set.Value.Trades.Count,
+                    LastTrade = set.Value.Trades[set.Value.Trades.Count - 1].TransactTime.ToLocalTime(),
+                })).ToList();
+            }
+            // The symbols are looked up outside the lock (the feed's lock is taken there).
+            foreach (KeyValuePair<List<int>, SymbolSetRow> set in sets)
+                set.Value.Symbols = string.Join(" ", set.Key.Select(id => FeedDataMngr.GetUiSecurityById(id)?.Symbol ?? id.ToString()));
+            return sets.Select(set => set.Value).ToList();
+        }
+
+        public class SymbolSetRow
+        {
+            public string Symbols { get; set; }
+            public int Trades { get; set; }
+            public DateTime LastTrade { get; set; }
+        }
+
         /// <summary>
         /// The trade is analysed once per party that has an exchange code. If both sides share a
         /// code, the second pass finds the security already queued and adds nothing.
         /// </summary>
         public void OnSecurityTrade(IUiSecurity sec, UiTrade trade)
         {
-            if (trade.BuyingParty != null && trade.BuyingParty.ExchangeCode != null)
-                OnSecurityTrade(sec, trade, trade.BuyingParty.ExchangeCode);
-            if (trade.SellingParty != null && trade.SellingParty.ExchangeCode != null)
-                OnSecurityTrade(sec, trade, trade.SellingParty.ExchangeCode);
+            lock (_symbolSets)
+            {
+                if (trade.BuyingParty != null && trade.BuyingParty.ExchangeCode != null)
+                    OnSecurityTrade(sec, trade, trade.BuyingParty.ExchangeCode);
+                if (trade.SellingParty != null && trade.SellingParty.ExchangeCode != null)
+                    OnSecurityTrade(sec, trade, trade.SellingParty.ExchangeCode);
+            }
         }
 
         public void OnBidsUpdated(IUiSecurity sec, System.ComponentModel.BindingList<UiOffer> bids)
@@ -149,8 +218,8 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
                 // queued.
                 if (perPartyData.RecentTrades.Count >= 2)
                 {
-                    List<int> symbolIds = new List<int>(perPartyData.RecentTrades.Count + 1);
-                    symbolIds.Add(trade.Security.Id);
+                    // The queue holds this trade already: each of its securities once.
+                    List<int> symbolIds = new List<int>(perPartyData.RecentTrades.Count);
                     foreach (UiTrade t in perPartyData.RecentTrades)
                         symbolIds.Add(t.Security.Id);
                     symbolIds.Sort();
@@ -158,6 +227,7 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
                     // uzregistruoti tik tas sutapmenas kurios nera registruotos
                     SymbolSetData dataForAll = LorraLin.Common.Utils.Collections.GetOrCreate(_symbolSets, symbolIds);
                     dataForAll.Trades.Add(trade);
+                    _version++;
 
                     // Subset sizes run from pairs up to the full id list.
                     for (int currSubsetSize = 2; currSubsetSize <= symbolIds.Count; currSubsetSize++)
@@ -168,7 +238,8 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
                             subset.Add(symbolIds[i]);
                         while (IterateIndices(indices, symbolIds, subset, symbolIds.Count))
                         {
-                            dataForAll = LorraLin.Common.Utils.Collections.GetOrCreate(_symbolSets, subset);
+                            // A copy is the key: subset changes with the next indices.
+                            dataForAll = LorraLin.Common.Utils.Collections.GetOrCreate(_symbolSets, new List<int>(subset));
                             dataForAll.AddTrade(trade);
                         }
 
@@ -234,7 +305,15 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
             public Queue<UiTrade> RecentTrades = new Queue<UiTrade>();
         }
         
-        private Dictionary<List<int>, SymbolSetData> _symbolSets = new Dictionary<List<int>, SymbolSetData>();
+        /// <summary>Sets holding the same ids in the same order are one set.</summary>
+        private class IdsComparer : IEqualityComparer<List<int>>
+        {
+            public bool Equals(List<int> a, List<int> b) { return a.SequenceEqual(b); }
+            public int GetHashCode(List<int> ids) { return ids.Aggregate(17, (hash, id) => hash * 31 + id); }
+        }
+
+        private Dictionary<List<int>, SymbolSetData> _symbolSets = new Dictionary<List<int>, SymbolSetData>(new IdsComparer());
+        private int _version;
         private Dictionary<string, PerPartyData> _perPartyData = new Dictionary<string, PerPartyData>();
         /// <summary>
         /// Upper bound on queued trades per party before the oldest is dropped, regardless of age.
