@@ -73,11 +73,10 @@ using LorraLin.Logging;
                 }
             }
 
-            // An arithmetic expression is not a true/false condition, so it is wrapped as
-            // "expression <= its current value". For example, if it evaluates to 12.5 now, the
-            // condition becomes "expression <= 12.5", fixed at creation time.
-            DoubleOperator dop = stat as DoubleOperator;
-            if(dop != null) {
+            // An arithmetic expression or a symbol's price is not a true/false condition, so it is
+            // wrapped as "expression <= its current value". For example, if it evaluates to 12.5
+            // now, the condition becomes "expression <= 12.5", fixed at creation time.
+            if(stat is DoubleOperator || stat is SymbolProperty) {
                 DoubleValue dv = new DoubleValue();
                 dv.Value = stat.EvalDouble();
  
@@ -156,8 +155,22 @@ using LorraLin.Logging;
             }
         }
 
+        /// <summary>
+        /// Asks for a symbol and adds a condition on its last price (see CheckAddTrigger), whose
+        /// value and alert the user then edits and applies.
+        /// </summary>
         private void btnAdd_Click(Object sender, EventArgs e)
         {
+            var frmInput = new FrmLineInput2();
+            frmInput.ItemTitle = Resources.Symbol;
+            frmInput.FormTitle = Text;
+            if(frmInput.ShowDialog(this) != DialogResult.OK || frmInput.TextValue.Trim().Length == 0) {
+                return;
+            }
+            SymbolProperty price = new SymbolProperty();
+            price.Property = SymbolProperty.Properties.LastTrade;
+            price.Symbol = frmInput.TextValue.Trim().ToUpperInvariant();
+            CheckAddTrigger(price);
         }
 
         /// <summary>
@@ -297,8 +310,8 @@ using LorraLin.Logging;
         }
 
         /// <summary>
-        /// The save prompt reads the currently selected row, so it must run before the selection
-        /// moves.
+        /// Pending changes of the row edited so far are settled (saved or not) before the row at
+        /// index becomes the edited one.
         /// </summary>
         private void SelectItem(Int32 index)
         {
@@ -311,11 +324,12 @@ using LorraLin.Logging;
         }
 
         /// <summary>
-        /// Returns true only on Cancel. Yes saves and No discards; both clear the pending flag.
+        /// Asks about the row being edited (whichever row is selected now). Returns true only on
+        /// Cancel. Yes saves and No discards; both clear the pending flag.
         /// </summary>
         private Boolean CheckSavePendingChanges()
         {
-            IfThen ifThen = GetSingleSelectedIfThen();
+            IfThen ifThen = _statements[_editIndex];
             var r = MessageBox.Show(this,
                                     Resources.SaveChanges + NewLine + NewLine + Resources.Trigger + ":   " + ifThen,
                                     FrmMain.Instance.Text,
