@@ -659,6 +659,11 @@ namespace LorraLin.Fix {
                     DecodeMessage(decoder, reqReject, factory);
                     return reqReject;
 
+                case MsgType.SecurityStatus:
+                    var secStatus = factory.NewSecurityStatus();
+                    DecodeMessage(decoder, secStatus, factory);
+                    return secStatus;
+
                 case MsgType.SequenceReset:
                     var seqReset = factory.NewSequenceReset();
                     DecodeMessage(decoder, seqReset, factory);

@@ -653,8 +653,8 @@ namespace LorraLin.Interface.Core
 		{
 			if (!date.HasValue) return "";
 
-			// Needs FrmMain.Instance and a culture in its user context.
-			var culture = FrmMain.Instance.UserContext.Get<System.Globalization.CultureInfo>();
+			// Needs FrmMain.Instance and the culture its user context holds as the format provider.
+			var culture = (System.Globalization.CultureInfo)FrmMain.Instance.UserContext.Get<IFormatProvider>();
 			var today = DateTime.Today;
 			var monthDayPattern = culture.DateTimeFormat.MonthDayPattern;
 			// A month-day pattern whose first letter is M means the culture puts the month first.

@@ -40,7 +40,7 @@ namespace RobotServer
 	}
 
 	/// <summary>A symbol of the data file and its market state.</summary>
-	public class Symbol
+	public partial class Symbol
 	{
 		public StockInfo Info;
 		public double Close;
@@ -169,7 +169,7 @@ namespace RobotServer
 	/// The data file: user profile (permissions, accounts, trading hours) and symbols with their book
 	/// levels and trades. See robot-data.txt for the format.
 	/// </summary>
-	public class RobotData
+	public partial class RobotData
 	{
 		public string ServerName = "RobotServer";
 		public int Version = 100;
@@ -286,7 +286,8 @@ namespace RobotServer
 					comp.NumberOfStocks = comp.IndexStocks.Count;
 					break;
 				default:
-					throw new InvalidDataException("unknown record '" + f[0] + "'");
+					if (!ReadWindowRecord(f)) throw new InvalidDataException("unknown record '" + f[0] + "'");
+					break;
 			}
 		}
 	}

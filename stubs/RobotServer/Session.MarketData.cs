@@ -118,6 +118,7 @@ namespace RobotServer
 					else SendFix(Fix("Y").Add(262, reqId).Add(281, "0").Add(58, "Ativo desconhecido: " + name), begin);
 					continue;
 				}
+				SendAuctionStatus(sym, begin);
 				var snap = Fix("W").Add(262, reqId).Add(55, sym.Name);
 				var entries = new List<FixLine>();
 				foreach (string code in types) entries.AddRange(SnapshotEntries(sym, code));
@@ -173,6 +174,8 @@ namespace RobotServer
 
 		private static IEnumerable<FixLine> SnapshotEntries(Symbol s, string code)
 		{
+			FixLine[] auction = AuctionEntries(s, code);
+			if (auction != null) return auction;
 			switch (EntryType(code))
 			{
 				case 0: return s.Bids.Select((l, i) => Level(code, l, i + 1));

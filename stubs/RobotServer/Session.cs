@@ -375,7 +375,7 @@ namespace RobotServer
 		}
 
 		/// <summary>
-		/// After the logon: symbol info (when the client takes EF14), index compositions and close prices, then the user's orders, each
+		/// After the logon: symbol info (when the client takes EF14), index compositions and close prices, rate curves and news, then the user's orders, each
 		/// group closed by its up-to-date notice.
 		/// </summary>
 		private void StartSession()
@@ -389,6 +389,7 @@ namespace RobotServer
 			foreach (Symbol s in _server.Data.Symbols.Values)
 				Send(new EFClosePriceUpdateMsg { StockSymbol = s.Name, Price = (float)s.Close, Position = ++position, UpdateDateTime = DateTime.Today });
 			Send(new EFNotifyMsg(NotifyCodes.ClosePrices_UpToDate));
+			SendRatesAndNews();
 			foreach (RobotOrder ro in _server.RobotOrders.Values)
 			{
 				Send(new EFVirtualOrderMsg(ro.Order));

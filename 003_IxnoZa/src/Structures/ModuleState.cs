@@ -371,7 +371,7 @@ namespace IxnoZa.Structures {
 		Opcoes = Options,
 		OpcoesFut = FOptions,
 		Option = Options,
-		Spot = 30,
+		Spot = Cash,
 		StockOption = 31,
 		StockSpot = 32,
 		Vista = Cash,
