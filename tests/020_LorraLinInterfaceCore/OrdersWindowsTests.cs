@@ -40,7 +40,7 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>Waits for the program's open dialog of the type, answers it on the window thread.</summary>
-		static void Answer(string type, System.Action<Form> answer)
+		internal static void Answer(string type, System.Action<Form> answer)
 		{
 			System.Func<Form, bool> dialog = f => f.GetType().Name == type && f.Modal;
 			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.Cast<Form>().Any(dialog)), type);

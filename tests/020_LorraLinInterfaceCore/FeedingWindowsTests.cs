@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Feeding;
+using LorraLin.Interface.Core.Feeding.Condition;
+using Xunit;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>Market data windows opened from the main window's toolbar and menus, used as a user does.</summary>
+	public class FeedingWindowsTests
+	{
+		static T Open<T>(string item) where T : Form
+		{
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<ToolStripItem>(TheProgram.Main, item).PerformClick());
+			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.OfType<T>().Any()), typeof(T).Name);
+			return TheProgram.OnUi(() => Application.OpenForms.OfType<T>().Last());
+		}
+
+		/// <summary>
+		/// Gravador de market data as a user fills it: the chosen symbol's market data goes to the file its path names
+		/// ({symbol} and {date:...} replaced), one robot line each after the symbol's info, as the .dat loader reads it.
+		/// </summary>
+		[Fact]
+		public void Md_writer_records_the_chosen_symbols_market_data_in_its_file()
+		{
+			TheProgram.LogIn();
+			string dir = Path.Combine(TheProgram.Root, "md-writer");
+			Directory.CreateDirectory(dir);
+			string file = Path.Combine(dir, "VALE3_" + DateTime.Now.ToString("yyyyMMdd") + ".dat");
+			var frm = Open<FrmMdWriter>("tsiMdWriter");
+			Action<bool> apply = active => TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<TextBox>(frm, "txtPath").Text = Path.Combine(dir, "{symbol}_{date:yyyyMMdd}.dat");
+				OrdersWindowsTests.Field<TextBox>(frm, "txtSymbols").Text = "vale3";
+				OrdersWindowsTests.Field<CheckBox>(frm, "chkActive").Checked = active;
+				OrdersWindowsTests.Field<Button>(frm, "btnApply").PerformClick();
+			});
+			// The file is read as another program would, while the writer has it open.
+			Func<string[]> lines = () =>
+			{
+				if (!File.Exists(file))
+					return new string[0];
+				using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+					return reader.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			};
+			try
+			{
+				apply(true);
+				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.Contains("\u000135=X\u0001"))), string.Join("\n", lines()));
+			}
+			finally
+			{
+				apply(false);
+				TheProgram.OnUi(() => frm.Close());
+			}
+			Assert.StartsWith("8=FIX.EF1\u000135=EF14\u000155=VALE3\u0001", lines()[0]);
+			Assert.All(lines().Skip(1), l => Assert.Matches("^8=FIX\\.4\\.4\u0001.*\u000135=[WX]\u0001.*\u000155=VALE3\u0001", l));
+		}
+
+		/// <summary>
+		/// Condições e alertas: Adicionar asks for a symbol and lists a condition on its price; the user deselects the
+		/// row with the edit pending and says Yes to the save question, which names that condition: it is saved.
+		/// </summary>
+		[Fact]
+		public void Condition_added_on_a_symbols_price_is_saved_from_the_save_question()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmConditionList>("tsiConditions");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+			IfThen added = null;
+			try
+			{
+				TheProgram.Main.BeginInvoke(new Action(() => OrdersWindowsTests.Field<Button>(frm, "btnAdd").PerformClick()));
+				OrdersWindowsTests.Answer("FrmLineInput2", f => { f.GetType().GetProperty("TextValue").SetValue(f, "petr4"); f.DialogResult = DialogResult.OK; });
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count == FeedDataMngr.IfThenTriggers.Count + 1), "row added");
+				added = TheProgram.OnUi(() => (IfThen)grid.Rows[grid.Rows.Count - 1].DataBoundItem);
+				Assert.StartsWith("PETR4 ", added.IfClause.ToString());
+
+				string question = null;
+				TheProgram.Main.BeginInvoke(new Action(() => grid.ClearSelection()));
+				OrdersWindowsTests.Answer("MessageBoxForm", f =>
+				{
+					question = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+					f.DialogResult = DialogResult.Yes;
+				});
+				Assert.True(TheProgram.WaitFor(() => FeedDataMngr.IfThenTriggers.Contains(added)), "saved");
+				Assert.Contains(added.ToString(), question);
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					if (added != null)
+					{
+						FeedDataMngr.IfThenTriggers.Remove(added);
+						added.Active = false;
+					}
+				});
+				// A condition left unsaved asks again on closing: the user says no.
+				TheProgram.Main.BeginInvoke(new Action(() => frm.Close()));
+				TheProgram.WaitFor(() =>
+				{
+					foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+						box.DialogResult = DialogResult.No;
+					return !frm.Visible;
+				});
+			}
+		}
+
+		/// <summary>The stand-in's news of the day (robot-data.txt, EF23 after the logon) are rows of Notícias.</summary>
+		[Fact]
+		public void News_window_lists_the_stand_ins_news()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmNews>("tbtNews");
+			try
+			{
+				var grid = TheProgram.OnUi(() => frm.Controls.OfType<DataGridView>().Single());
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Cast<DataGridViewRow>().Any(r => ((IUiNews)r.DataBoundItem).Headline == "Petrobras anuncia dividendos")),
+					"rows: " + TheProgram.OnUi(() => grid.Rows.Count) + " news: " + FeedDataMngr.UiNews.Count);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+	}
+}
