@@ -75,7 +75,13 @@ namespace LorraLin.Interface.Core.Feeding.MdWriter
             receiver.MarketDataIncrementalRefresh -= OnMdIncRefresh;
             // Symbols the feed does not know have no subscription (null).
             if (_subscriptions != null)
-                FeedDataMngr.SubscriptionManager.Unsubscribe(_subscriptions.Where(sub => sub != null).ToList(), "Md writer");
+            {
+                foreach (ISubscription sub in _subscriptions)
+                {
+                    if (sub != null)
+                        sub.Unsubscribe();
+                }
+            }
             lock (this)
             {
                 if (_writer != null)
