@@ -279,6 +279,9 @@ namespace RobotServer
 				case "underlying":
 					Sym(f[1]).Info.UnderlyingIndex = f[2];
 					break;
+				case "underlying-symbol":
+					Sym(f[1]).Info.UnderlyingSymbol = Sym(f[2]).Name;
+					break;
 				case "index-stock":
 					IndexComposition comp;
 					if (!Indexes.TryGetValue(f[1], out comp)) Indexes[f[1]] = comp = new IndexComposition { IndexCode = f[1] };

@@ -30,7 +30,12 @@ namespace RobotServer
 			return line.Replace("-1.79769313486232E+308", double.MinValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
 		}
 
-		private static long LegQty(VirtualOrder vo, int i) { return vo.OrderQtys.Count > i ? vo.OrderQtys[i] : vo.OrderQty; }
+		private static long LegQty(VirtualOrder vo, int i)
+		{
+			// A linear gradient sends its levels and the quantity of each level.
+			if (vo.TargetStrategy == StrategyAlgorithm.LinearGradient) return (long)vo.PartialQty * vo.MaxExposure;
+			return vo.OrderQtys.Count > i ? vo.OrderQtys[i] : vo.OrderQty;
+		}
 
 		/// <summary>Why the legs can't be traded: a symbol not in the data file or a quantity off its lot.</summary>
 		private string CheckLegs(VirtualOrder vo)
@@ -42,6 +47,8 @@ namespace RobotServer
 				if (s == null) return "Ativo desconhecido: " + vo.Symbols[i];
 				// The DI1 multileg ticket has no quantity column (it sends the maximum exposure): the server sizes the legs.
 				if (vo.TargetStrategy == StrategyAlgorithm.ExpDI1MultiLeg && vo.OrderQtys.Count == 0) continue;
+				// The spread market ticket sends the future's quantity only: the server works out the stock leg's.
+				if (vo.TargetStrategy == StrategyAlgorithm.MarketMakerFutures && i > 0 && LegQty(vo, i) == 0) continue;
 				string qtyError = CheckQty(s, LegQty(vo, i));
 				if (qtyError != null) return qtyError;
 			}
