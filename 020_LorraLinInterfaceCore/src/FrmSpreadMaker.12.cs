@@ -119,6 +119,19 @@ namespace LorraLin.Interface.Core {
         }
 
         /// <summary>
+        /// The strategy the ticket sets is applied to the form, unless this form worked it out
+        /// itself from its method and symbols (UpdateStrategyFromUi).
+        /// </summary>
+        public override UiStrategy Strategy {
+            get { return base.Strategy; }
+            set {
+                base.Strategy = value;
+                if (value != _lastSetUiStrategy)
+                    UpdateUiFromStrategy();
+            }
+        }
+
+        /// <summary>
         /// Applies the parent's strategy to the form. It selects the matching spread method and,
         /// where the strategy needs a certain instrument kind on a leg, replaces that leg's symbol
         /// type only if the current one is not of that kind. A compatible choice the user already

@@ -265,6 +265,9 @@ namespace LorraLin.Interface.Core {
             useLayout = SetControlSystemVisible(_rateHc, showRate);
           if (_workDaysHc != null)
             SetControlSystemVisible(_workDaysHc, showRate);
+          // The underlying's rate goes with the underlying symbol.
+          if (_undRateHc != null)
+            SetControlSystemVisible(_undRateHc, showRate && showUndSymbol);
 
           if (useLayout && showRate) {
             if (_utils.CheckRate(cmbBuySymbol))

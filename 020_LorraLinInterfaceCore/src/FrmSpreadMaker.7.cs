@@ -181,7 +181,7 @@ namespace LorraLin.Interface.Core
 
             // The required permission depends on the method and on both legs' segments. Without
             // it, no further method check runs.
-            string perm = IxnoZa.Structures.RobotPermissions.GetPermissionFor(StrategyAlgorithm.CreateVolCurve, method, BuySegment, SellSegment);
+            string perm = IxnoZa.Structures.RobotPermissions.GetPermissionFor(Utils.FromUiStrategy(Strategy), method, BuySegment, SellSegment);
             var perms = im.Get<PermissionSet>();
             if (!perms.Has(perm))
             {

@@ -652,7 +652,9 @@ namespace LorraLin.Interface.Core
             bool isNormalPause = dtValue.TimeOfDay.Ticks == 0;
             bool visible = !isNormalPause && !((int)ProtocolFeatures < 109);
             dtpSuspendTime.Font = Utils.SetFontStrikeout(dtpSuspendTime.Font, isNormalPause);
-            this.SetControlSystemVisible(_suspendSpreadCloseHc, visible);
+            // The time helper sets the first value before the hideable controls exist.
+            if (_suspendSpreadCloseHc != null)
+                this.SetControlSystemVisible(_suspendSpreadCloseHc, visible);
         }
 
         /// <summary>

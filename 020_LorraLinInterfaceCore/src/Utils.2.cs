@@ -270,8 +270,8 @@ namespace LorraLin.Interface.Core
 		#endregion
 		#region IsNotDirectional(IxnoZa.Structures.StrategyAlgorithm strategy)
 		/// <summary>
-		/// The stiff and arbitrage algorithms are decided here. Every other algorithm is decided by
-		/// its mapped UI strategy.
+		/// The stiff, arbitrage and two-leg spread algorithms are decided here (a spread's UI strategy
+		/// needs its method). Every other algorithm is decided by its mapped UI strategy.
 		/// </summary>
 		public static bool IsNotDirectional(StrategyAlgorithm strategy)
 		{
@@ -284,6 +284,7 @@ namespace LorraLin.Interface.Core
 				case StrategyAlgorithm.SpreadMultiLegStiff:
 				case StrategyAlgorithm.SpreadMultiLegCrossStiff:
 				case StrategyAlgorithm.Arbitrage:
+				case StrategyAlgorithm.SpreadMaker:
 					return true;
 			}
 			return IsNotDirectional(GetUiStrategy(strategy));

@@ -1036,7 +1036,6 @@ namespace IxnoZa.Structures {
 		DeltaNeutro,
 		DI1_IcpMinusCdi_CrossRates,
 		Dif,
-		Diff,
 		DifferenceByLast,
 		DifferenceCompensation,
 		DifferenceDivision,
@@ -1115,7 +1114,6 @@ namespace IxnoZa.Structures {
 		LinearInverseLoss,
 		LongMinusShort,
 		LongMinusShortKey,
-		LongShort,
 		LotPrimes,
 		Manual,
 		ManualDif,
@@ -1240,7 +1238,10 @@ namespace IxnoZa.Structures {
 		FutTrace,
 		Sell,
 		SellOption,
-		VwapAuto
+		VwapAuto,
+		// The spread ticket's names for the two first methods (its method list and its templates).
+		Diff = Difference,
+		LongShort = Ratio
 	}
 
 	/// <summary>
