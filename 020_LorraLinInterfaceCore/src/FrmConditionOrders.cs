@@ -780,7 +780,7 @@ namespace LorraLin.Interface.Core {
             UcOnlineHelp onlineHelp = ParentFrmOrder.OnlineHelp;
 
             onlineHelp.SetHelpText(cmbClient, OnlineHelpTexts.ClientAccount);
-            onlineHelp.SetRelatedControl(lblClient, cmbClient);
+            onlineHelp.SetRelatedControl(cmbClient, lblClient);
 
             onlineHelp.SetHelpText(nudPartialQty, OnlineHelpTexts.SpreadPartialQty);
             onlineHelp.SetRelatedControl(nudPartialQty, lblPartialQty);
@@ -841,6 +841,9 @@ namespace LorraLin.Interface.Core {
             ucSymbolList.Navigator = navigator;
         }
         private void ucSymbolList_Resize(object sender, EventArgs e) {
+            // The leg list spans the table's columns, which Mono leaves out of the table's size (and
+            // cuts the list to): the table takes the list's width.
+            tlp.MinimumSize = new Size(ucSymbolList.Right + ucSymbolList.Margin.Right, 0);
             UpdateFormSize();
         }
 

@@ -828,6 +828,8 @@ namespace LorraLin.Interface.Core {
 		}
 
 		private void InitAfterShown(Control c) {
+			// A leg list takes the size of its rows now (its requests before the ticket was on screen were dropped).
+			(c as UcSymbolList)?.UpdateSize();
 			foreach (Control child in c.Controls) {
 				InitAfterShown(child);
 			}

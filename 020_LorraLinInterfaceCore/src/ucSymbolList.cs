@@ -2183,14 +2183,16 @@ namespace LorraLin.Interface.Core
 
 		/// <summary>
 		/// Quantity and cash quantity exclude each other: a row needs exactly one of them unless
-		/// empty quantity is allowed. A QtyValidate handler returning true skips all of this.
+		/// empty quantity is allowed. A QtyValidate handler returning true skips all of this. A
+		/// cash quantity of zero is none (its box shows the zero once Mono formats it; a cash quantity
+		/// must be above zero).
 		/// </summary>
 		private void QtyFinancialLim_Validating(Control control, LegControls leg, CancelEventArgs e)
 		{
 			var validate = QtyValidate;
 			if (validate != null && validate(control, leg)) return;
 
-			if (FinancialLimVisible && !leg.nudFinancialLim.Text.IsNullOrWhiteSpace())
+			if (FinancialLimVisible && leg.nudFinancialLim.Value != 0)
 			{
 				if (leg.nudQty.Text.IsNullOrWhiteSpace())
 				{
@@ -2224,7 +2226,7 @@ namespace LorraLin.Interface.Core
 			// checked.
 			if (!leg.nudQty.Text.IsNullOrWhiteSpace())
 			{
-				if (!leg.nudFinancialLim.Text.IsNullOrWhiteSpace())
+				if (leg.nudFinancialLim.Value != 0)
 				{
 					e.Cancel = true;
 					_utils.ErrorValidator.ValidateError(leg.nudFinancialLim,
