@@ -999,7 +999,7 @@ namespace LorraLin.Interface.Core
 
       // Partial Qty
       help.SetHelpText(nudPartialQty, OnlineHelpTexts.DirectionalPartialQty);
-      help.SetRelatedControl(lblPartialQty, lblClient);
+      help.SetRelatedControl(nudPartialQty, lblPartialQty);
 
       // Sell Difference / Percentage
       help.SetHelpText(nudOrderSellDiffPerc, lblOrderSellDiffPerc.Text, Resources.MarketMakerOrderSellDiffHelp, OnlineHelpTexts.Mandatory);

@@ -808,6 +808,8 @@ namespace LorraLin.Interface.Core
                 {
                     case UiStrategy.MarketMaker:
                     case UiStrategy.MrktMakerQueue:
+                    case UiStrategy.MarketMakerTrade:
+                    case UiStrategy.MarketMakerBidAsk:
                         return true;
                     default:
                         return false;

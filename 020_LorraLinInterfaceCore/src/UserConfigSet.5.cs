@@ -752,12 +752,18 @@ namespace LorraLin.Interface.Core
             root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.StopLossStartGain, UiStrategy.StopLossStartGain));
             root.AddChild(BuildQuickOrder(QuickOrderSwingTradeId, UiStrategy.SwingTrade));
             root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.DirectOtd, UiStrategy.DirectOtd));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.LinearGradient, UiStrategy.LinearGradient));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.SymbolIndexer, UiStrategy.SymbolIndexer));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.MarketMakerBidAsk, UiStrategy.MarketMakerBidAsk));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.Oco, UiStrategy.Oco));
             root.AddChild(BuildSpreadQuickOrder(QuickOrderLongShortId, UiStrategy.SpreadLongshort));
             root.AddChild(BuildSpreadQuickOrder(QuickOrderSpreadPriceDifId, UiStrategy.SpreadDifference));
             root.AddChild(BuildDi1SpreadQuickOrder(100 + (int)UiStrategy.SpreadRateDifference, UiStrategy.SpreadRateDifference));
             root.AddChild(BuildSpreadMultilegQuickOrder(100 + (int)UiStrategy.SpreadMultiLeg, UiStrategy.SpreadMultiLeg));
             root.AddChild(BuildExpDi1MultilegQuickOrder(100 + (int)UiStrategy.ExpDI1MultiLeg, UiStrategy.ExpDI1MultiLeg, 4));
             root.AddChild(BuildCashAndCarryQuickOrder(100 + (int)UiStrategy.CashCarryIndex));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.PortfolioUpdate, UiStrategy.PortfolioUpdate));
+            root.AddChild(BuildQuickOrder(100 + (int)UiStrategy.MarketMakerFuture, UiStrategy.MarketMakerFuture));
             return root;
         }
 
