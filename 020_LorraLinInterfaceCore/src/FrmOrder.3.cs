@@ -404,6 +404,12 @@ namespace LorraLin.Interface.Core
                                     Left = 20;
                                     enableScroll = true;
                                 }
+                                // A ticket that grows once on screen (Mono sizes it after showing it) stays on the screen.
+                                Rectangle area = my_screen.WorkingArea;
+                                if (myform.Top + size.Height > area.Bottom)
+                                    myform.Top = Math.Max(area.Top, area.Bottom - size.Height);
+                                if (myform.Left + size.Width > area.Right)
+                                    myform.Left = Math.Max(area.Left, area.Right - size.Width);
                             // Coloca novo tamanho na tela
                             if (Size == size) return;
                             AutoScroll = enableScroll;

@@ -157,6 +157,8 @@ namespace LorraLin.Interface.Core
 				CmbSymbolType = cmbSymbolType;
 				SymbolType = SymbolType.All;
 				FillSymbolsOnFocus = true;
+				// The lot quantities are rescaled from when the symbol's own lot is known (as an empty symbol's on a new order).
+				RoundLot = Config.User.DefaultRoundLot;
 				RelatedQtyTextBoxes = new List<TextBox>();
 				RelatedQtyUpDowns = new List<NumericUpDown>();
 				ProportionalQtyTextBoxes = new List<TextBox>();
