@@ -248,6 +248,10 @@ namespace LorraLin.InterfaceServer.Core
                 case IxnoZa.Structures.StrategyAlgorithm.MultiSniper:
                     return Properties.Resources.MultiSniperStrategy;
 
+                case IxnoZa.Structures.StrategyAlgorithm.OTD:
+                case IxnoZa.Structures.StrategyAlgorithm.OTD2:
+                    return Properties.Resources.DirectOtdStrategy;
+
                 case IxnoZa.Structures.StrategyAlgorithm.CrossTwap:
                     return Properties.Resources.CrossTwapStrategy;
 

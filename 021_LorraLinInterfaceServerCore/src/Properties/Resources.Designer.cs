@@ -150,6 +150,15 @@ namespace LorraLin.InterfaceServer.Core.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to OTD.
+        /// </summary>
+        internal static string DirectOtdStrategy {
+            get {
+                return ResourceManager.GetString("DirectOtdStrategy", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Exp DI1 Curve.
         /// </summary>
         internal static string ExpDI1MultiLegStrategy {
