@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using IxnoZa.Structures;
+using LorraLin.Interface.Core;
+
+namespace LorraLin.Tests.InterfaceCore
+{
+	/// <summary>
+	/// Robot tickets opened from the templates the robot order list's Compra/Venda menu lists, filled as a user
+	/// types and sent to the stand-in.
+	/// </summary>
+	public class RobotTicketTemplatesTests
+	{
+		/// <summary>The enabled template of the strategy in the robot order menu (null when none).</summary>
+		static IQuickOrderNode MenuTemplate(UiStrategy strategy)
+		{
+			var menu = AlgorithmOrderMenu.BuildAlgorithmMenu((s, e) => { });
+			return menu.Items.OfType<ToolStripMenuItem>().Where(i => i.Enabled).Select(i => i.Tag as IQuickOrderNode)
+				.FirstOrDefault(n => n != null && n.UiStrategy == strategy);
+		}
+
+		/// <summary>A control of the strategy form by its field (designer fields without a name) or its name.</summary>
+		static Control Field(Control form, string name)
+		{
+			return (Control)form.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(form) ?? form.Controls.Find(name, true)[0];
+		}
+
+		/// <summary>
+		/// Opens the strategy's template as the menu item does, fills it, presses Executar and answers Yes to the
+		/// questions the send asks; returns the order as the stand-in acknowledged it (null when none came).
+		/// </summary>
+		static VirtualOrder Send(UiStrategy strategy, Action<Control> fill)
+		{
+			TheProgram.LogIn();
+			LorraLin.Interface.Core.Robot.Orders.IRobotOrder created = null;
+			FrmOrder frm = TheProgram.OnUi(() =>
+			{
+				FrmOrder f = OrderFormBuilder.BuildFrmOrder(MenuTemplate(strategy), OrderSide.Buy, TheProgram.Main.UserContext);
+				f.NewVirtualOrder();
+				OrderFormBuilder.Show(f, null);
+				fill((Control)f.ActiveOrderForm);
+				return f;
+			});
+			try
+			{
+				// The client accounts the user picks from (the form lists them once it is on screen): the Bovespa one.
+				var client = TheProgram.OnUi(() => (ComboBox)Field((Control)frm.ActiveOrderForm, "cmbClient"));
+				TheProgram.WaitFor(() => client.Items.Count > 0);
+				TheProgram.OnUi(() =>
+				{
+					client.SelectedIndex = 0;
+					frm.OrderNewConfirmed = o => created = o;
+					frm.ClOrdIdOnNextSend = DataManager.GenerateClOrdId(DataManager.ClOrdIdActions.New);
+					frm.BeginInvoke(new Action(((Button)frm.Controls.Find("btnExecute", true)[0]).PerformClick));
+				});
+				TheProgram.WaitFor(() =>
+				{
+					Application.OpenForms.OfType<Form>().Where(b => b.GetType().Name == "MessageBoxForm").ToList().ForEach(b => b.DialogResult = DialogResult.Yes);
+					return created != null;
+				});
+				return created == null ? null : TheProgram.OnUi(() => DataManager.GetVirtualOrder(created.VirtualOrderId));
+			}
+			finally
+			{
+				// Hidden, not closed: closing a ticket here also takes the shared main window down.
+				TheProgram.OnUi(() => { if (!frm.IsDisposed) frm.Hide(); });
+			}
+		}
+
+		[Fact]
+		public void Spread_longshort_opens_on_its_method_and_is_acknowledged_with_the_typed_legs()
+		{
+			SpreadMethod method = SpreadMethod.None;
+			var vo = Send(UiStrategy.SpreadLongshort, form =>
+			{
+				method = ((LorraLin.Common.Utils.DataItem<SpreadMethod>)((ComboBox)Field(form, "cmbMethod")).SelectedItem).Value;
+				Field(form, "cmbBuySymbol").Text = "VALE3";
+				Field(form, "cmbSellSymbol").Text = "PETR4";
+				Field(form, "txtSellQty").Text = "900";
+				Field(form, "txtBuyQty").Text = "400";
+				Field(form, "txtCoef").Text = "2,25";
+			});
+			Assert.Equal(SpreadMethod.Ratio, method);
+			Assert.NotNull(vo);
+			Assert.Equal(VirtualOrderStatus.OnHold, vo.Status);
+			Assert.Equal(SpreadMethod.Ratio, vo.SpreadMethod);
+			Assert.Equal(new[] { "PETR4", "VALE3" }, vo.Symbols.ToArray());
+			Assert.Equal(new long[] { 900, 400 }, vo.OrderQtys.ToArray());
+		}
+
+		[Fact]
+		public void Oco_legs_are_acknowledged_with_their_typed_values()
+		{
+			// The leg list's coefficient, partial and participation columns are hidden: good legs pass its checks.
+			var vo = Send(UiStrategy.Oco, form =>
+			{
+				var legs = ((UcSymbolList)Field(form, "ucSymbolList")).Legs;
+				legs[0].cmbSymbol.Text = "PETR4";
+				legs[0].rbtSell.Checked = true;
+				legs[0].nudQty.Value = 100;
+				legs[0].nudPrice.Value = 28;
+				legs[1].cmbSymbol.Text = "PETR4";
+				legs[1].rbtSell.Checked = true;
+				legs[1].nudQty.Value = 100;
+				legs[1].nudPrice.Value = 26;
+			});
+			Assert.NotNull(vo);
+			Assert.Equal(StrategyAlgorithm.OCO, vo.TargetStrategy);
+			Assert.Equal(new long[] { 100, 100 }, vo.OrderQtys.ToArray());
+			Assert.Equal(new[] { 28.0, 26.0 }, vo.PriceLimits.ToArray());
+		}
+
+		[Theory]
+		[InlineData(UiStrategy.LinearGradient, typeof(FrmLinearGradient))]
+		[InlineData(UiStrategy.SymbolIndexer, typeof(FrmSymbolIndexer))]
+		[InlineData(UiStrategy.PortfolioUpdate, typeof(FrmPortfolioUpdate))]
+		[InlineData(UiStrategy.MarketMakerFuture, typeof(LorraLin.Interface.Core.UiForms.Strategies.FrmSpreadMarket))]
+		[InlineData(UiStrategy.Oco, typeof(FrmConditionOrders))]
+		[InlineData(UiStrategy.MarketMakerBidAsk, typeof(FrmMarketMaker))]
+		public void Robot_order_menu_opens_a_ticket_of_the_strategy_form(UiStrategy strategy, Type form)
+		{
+			TheProgram.LogIn();
+			var opened = TheProgram.OnUi(() =>
+			{
+				var template = MenuTemplate(strategy);
+				Assert.NotNull(template);
+				FrmOrder f = OrderFormBuilder.BuildFrmOrder(template, OrderSide.Buy, TheProgram.Main.UserContext);
+				// The market maker ticket's strategy menu lists the market maker strategies (FrmMarketMaker's).
+				Assert.Equal(strategy == UiStrategy.MarketMakerBidAsk, f.IsMarketMaker);
+				return f.ActiveOrderForm.GetType();
+			});
+			Assert.Equal(form, opened);
+		}
+	}
+}
