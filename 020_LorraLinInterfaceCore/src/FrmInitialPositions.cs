@@ -106,7 +106,7 @@ namespace LorraLin.Interface.Core
                 {
                     var ctr = tc.GetControl(i);
                     if (_createdTabs.Contains(ctr))
-                        tc.RemoveTab(i, false);
+                        CloseTab(tc, i);
                 }
             }
             else
@@ -380,10 +380,22 @@ namespace LorraLin.Interface.Core
             for (int i = 0; i < numTabs; i++)
                 if (tc.GetControl(i) is T)
                 {
-                    tc.RemoveTab(i, false);
+                    CloseTab(tc, i);
                     return true;
                 }
             return false;
+        }
+
+        /// <summary>
+        /// Closes the tab's window as the tab's close button does (a window only taken off its tab
+        /// stayed alive and subscribed), then removes the tab if it still holds it.
+        /// </summary>
+        private static void CloseTab(TabContainer tc, int i)
+        {
+            Control ctr = tc.GetControl(i);
+            (ctr as Form)?.Close();
+            if (i < tc.NumTabs && tc.GetControl(i) == ctr)
+                tc.RemoveTab(i, false);
         }
     }
 }

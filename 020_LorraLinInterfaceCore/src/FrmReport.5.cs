@@ -528,7 +528,8 @@ namespace LorraLin.Interface.Core
 		private void FrmReport_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			// Closing stops the progress control, unregisters the symbols and cancels pending work
-			// through _cts.
+			// through _cts; the history handler goes with the window.
+			HistoryManager.AvailableHistoryDaysUpdated -= OnAvailableHistoryDaysUpdated;
 			ucProgress.Canceled = true;
 			svr.ClearSymbols();
 			_cts.Cancel();
