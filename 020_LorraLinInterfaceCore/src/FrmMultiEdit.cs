@@ -2030,6 +2030,7 @@ namespace LorraLin.Interface.Core
 		private void btnSelectAll_Click( object sender, EventArgs e )
 		{
 			dtg.SelectAll();
+			dtg_SelectionChanged( dtg, EventArgs.Empty );
 		}
 
 		private void btnExecute_Click( object sender, EventArgs e )

@@ -86,6 +86,8 @@ namespace LorraLin.Interface.Core {
                     // made in between.
                     _allVoSelected = !_allVoSelected;
                 }
+                _selectedVoItems = null;
+                _selectedExpandedVoItems = null;
                 UpdateDtgVoButtons();
 				
                 if(selectedAllRows) {
