@@ -297,7 +297,8 @@ namespace LorraLin.Interface.Core
                 _errorValidator.ValidateSuccess(txtJumpLimQtyTrades);
                 return;
             }
-            _errorValidator.ValidateDoubleWithName(txtJumpLimQtyTrades, txtJumpLimQtyTrades.Text, Validator.Compare.IsGreaterOrEqual, 0, Validator.Compare.IsLessOrEqual, 100, lblMaxVolumePartic.Text);
+            if (!_errorValidator.ValidateEmpty(txtJumpLimQtyTrades))
+                _errorValidator.ValidateDoubleWithName(txtJumpLimQtyTrades, txtJumpLimQtyTrades.Text, Validator.Compare.IsGreaterOrEqual, 0, Validator.Compare.IsLessOrEqual, 100, lblJumpLimQtyTrades.Text);
         }
 
         private void nudMaxShow_Validating(object sender, System.ComponentModel.CancelEventArgs e)
