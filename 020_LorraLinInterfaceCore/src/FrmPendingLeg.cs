@@ -991,7 +991,8 @@ namespace LorraLin.Interface.Core
 
         private void dtg_SelectionChanged( object sender, EventArgs e )
         {
-            if( _selfUpdate.Locked )
+            // The grid's dispose raises a selection change too: it would restart the disposed timer.
+            if( _selfUpdate.Locked || Disposing )
                 return;
 
             Log.Trace( "FrmPendingLeg - Leg changed (Symbols={0} SelectionCount={1})", Symbols.PrintEnumerable( ", " ), dtg.SelectedRows.Count );
