@@ -446,6 +446,7 @@ namespace LorraLin.Interface.Core
 
         private void tbtBasketImport_Click(object sender, EventArgs e)
         {
+            LoadBasketImportCtx();
             Utils.ShowContextMenu(toolStrip, tbtBasketImport.Bounds.Left, toolStrip.Bounds.Top + toolStrip.Bounds.Height, _ctxBasketImport);
         }
 
