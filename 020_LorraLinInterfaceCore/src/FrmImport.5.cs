@@ -494,6 +494,7 @@ namespace LorraLin.Interface.Core
                             AllocateOrderImporter();
                             importedSuccessfully = soi.Import(this);
                             break;
+                        case OrderType.Directional:
                         case OrderType.StopLoss:
                         case OrderType.Multileg:
                             if (CurrentOrderType == OrderType.Multileg)

@@ -199,7 +199,7 @@ namespace LorraLin.Interface.Core
                 return false;
             }
 
-            foreach (CheckBox chk in flpCheckBoxes.Controls)
+            foreach (CheckBox chk in flpCheckBoxes.Controls.OfType<CheckBox>())
             {
                 // Because && binds tighter than ||, any "Qty. <digit>" header counts here, while a
                 // "Qtd. <digit>" header must also start with the quantity text.

@@ -167,6 +167,8 @@ namespace LorraLin.Interface.Core
 			UpdateFormTitle();
 			UpdateBtnExecute();
 			UpdateHintText();
+			UpdatePriceVisibility();
+			UpdateClientAccountColumn();
 			if (!_selfUpdate.Locked && _loadPreferences)
 				Config.User.ImportOrderType = CurrentOrderType;
 		}
