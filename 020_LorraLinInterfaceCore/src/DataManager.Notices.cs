@@ -161,6 +161,7 @@ namespace LorraLin.Interface.Core
 				var license = new UserLicense(ClientManager.RobotClient.Context);
 				license.Init();
 				s_userLicense = license;
+				ClientManager.RobotClient.Context.Set<IUserLicense>(license);
 			}
 			else
 			{

@@ -71,6 +71,8 @@ namespace LorraLin.Interface.Core
         public void SetRequiredPackageForNewOrder(LicensePackage pack, string actionDesc, string packUpgradeReason)
         {
             _requiredPackage = pack;
+            if (pack == null)
+                return;
             string packName = pack != null && pack != LicensePackage.Inexistent ? pack.PackageName : "(nenhum)";
             lblMessage.Text = string.Format("{0}: {1}{2}Pacote necessário: {3}", actionDesc, packUpgradeReason, Environment.NewLine, packName);
         }

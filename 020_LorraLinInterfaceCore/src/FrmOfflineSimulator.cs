@@ -330,13 +330,14 @@ namespace LorraLin.Interface.Core
             EFNotifyMsg notifyMsg3;
 
             // Sent only when UserLicenseSimulation is set. The order is the licensing warning
-            // first, then the selected package "F1", then the package definitions.
+            // first, then the selected package "F1", then the package definitions and the month's
+            // counts. An order past F1's limits is refused (block).
             if (UserLicenseSimulation)
             {
                 notifyMsg = new EFNotifyMsg(NotifyCodes.Warning_LicensingOrange, EFFixClient.FilterXmlToSerialize(
                                                                                      "<User login=\"demotrader\">" +
                                                                                      Environment.NewLine +
-                                                                                     "<Package acceptedOnDate=\"14-07-2014\" acceptedOnMethod=\"User clicked 'accept' on displayed dialog\" blockMethod=\"silent\">F1</Package>" +
+                                                                                     "<Package acceptedOnDate=\"14-07-2014\" acceptedOnMethod=\"User clicked 'accept' on displayed dialog\" blockMethod=\"block\">F1</Package>" +
                                                                                      Environment.NewLine + "</User>"));
                 Receive(notifyMsg);
 
@@ -353,6 +354,7 @@ namespace LorraLin.Interface.Core
                 Receive(notifyMsg3);
 
                 var notifyMsg4 = new EFNotifyMsg(NotifyCodes.Warning_LicensingSubscribedUsage, "VWAP:52;TWAP:50;MarketOnReserved:51;MarketOnReserved:51;BestOffer:40");
+                Receive(notifyMsg4);
             }
 
             // The same message object is reused for every robot step, with Status and StatusTime

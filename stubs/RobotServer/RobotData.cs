@@ -169,7 +169,7 @@ namespace RobotServer
 	/// The data file: user profile (permissions, accounts, trading hours) and symbols with their book
 	/// levels and trades. See robot-data.txt for the format.
 	/// </summary>
-	public class RobotData
+	public partial class RobotData
 	{
 		public string ServerName = "RobotServer";
 		public int Version = 100;
@@ -286,6 +286,7 @@ namespace RobotServer
 					comp.NumberOfStocks = comp.IndexStocks.Count;
 					break;
 				default:
+					if (ReadLicense(f)) break;
 					throw new InvalidDataException("unknown record '" + f[0] + "'");
 			}
 		}

@@ -402,6 +402,7 @@ namespace RobotServer
 			}
 			SendBiOrders();
 			Send(new EFNotifyMsg(NotifyCodes.Orders_UpToDate));
+			SendUserLicense();
 			SendHeartbeat(false);
 			Send(new EFNotifyMsg(NotifyCodes.SystemStatus_UpToDate));
 		}

@@ -501,10 +501,10 @@ namespace IxnoZa.Structures {
 		Info_Orders_UpToDate = 57,
 		LOGON = 58,
 		Trading_ClientConnected = 59,
-		Warning_LicensingOrange = 60,
-		Warning_LicensingPackageTypes = 61,
-		Warning_LicensingSelected = 62,
-		Warning_LicensingSubscribedUsage = 63,
+		Warning_LicensingOrange = UserLicense_UserDetails,
+		Warning_LicensingPackageTypes = UserLicense_Packages,
+		Warning_LicensingSelected = UserLicense_PackageId,
+		Warning_LicensingSubscribedUsage = UserLicense_MonthStrategyCounts,
 	}
 
 	/// <summary>
