@@ -31,7 +31,7 @@ namespace LorraLin.Interface.Core.Orders
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            _items = new BindingList<IUiOrder>();
+            _items = new SortableBindingList<IUiOrder>(); // rows read as IUiOrder (see SortableBindingList) whatever class the first one is
             _dataSync = new ListDataSync2<long, IUiOrder>((KeyRetriever<long, IUiOrder>)UiExec.GetExecKey, _items, this.dtg, "UnmatchedExecs");
             var filter = new CallbackDataFilter<IUiOrder>(FilterExec);
             // The filter is set before the sync is registered and refreshed, so the first load
@@ -235,7 +235,7 @@ namespace LorraLin.Interface.Core.Orders
             // 
             // colPx
             // 
-            this.colPx.DataPropertyName = "LastPX";
+            this.colPx.DataPropertyName = "LastPx";
             resources.ApplyResources(this.colPx, "colPx");
             this.colPx.Name = "colPx";
             // 
