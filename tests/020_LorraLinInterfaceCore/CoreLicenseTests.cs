@@ -39,7 +39,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			string packages = "<Packages>" + Environment.NewLine
 				+ "<Package id='basic' serial='1'><Name>Basico</Name><Limits><Strategies><BestPrice><Placed period='month'>3</Placed></BestPrice></Strategies></Limits></Package>"
-				+ "<Package id='top' serial='5'><Name>Topo</Name><Limits><Strategies><All/><BestPrice/></Strategies></Limits></Package>"
+				+ "<Package id='top' serial='5'><Name>Topo</Name><Limits><Strategies><BestPrice/></Strategies></Limits></Package>"
 				+ "<Package id='pro' serial='2'><Name>Pro</Name><Limits><Strategies><BestPrice/></Strategies></Limits></Package>"
 				+ "</Packages>";
 			try
@@ -57,8 +57,9 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			finally
 			{
-				// The session goes on under the package without limits.
-				TheProgram.OnUi(() => Notify(client, NotifyCodes.UserLicense_PackageId, "top"));
+				// The session goes on under the licence of a new logon (the stand-in's).
+				TheProgram.OnUi(() => client.Disconnect());
+				TheProgram.LogIn();
 			}
 		}
 

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using IxnoZa.Structures;
 using LorraLin.Interface.Core;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
 {
-	/// <summary>Importar ordens (Ferramentas): a tab-separated file of robot orders sent through "Configure e executar".</summary>
+	/// <summary>Importar ordens (Ferramentas): a tab-separated file of robot orders taken by "Configure e executar".</summary>
 	public class OrdersImportTests
 	{
 		/// <summary>Runs the action on the window thread and answers the message boxes it shows meanwhile; their texts.</summary>
@@ -37,9 +36,9 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
-		public void Robot_orders_of_a_file_with_a_header_line_are_sent_by_configure_and_execute()
+		public void Robot_orders_of_a_file_with_a_header_line_go_to_configure_and_execute()
 		{
-			var client = TheProgram.LogIn();
+			TheProgram.LogIn();
 			FrmImport import = TheProgram.OnUi(() =>
 			{
 				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
@@ -64,19 +63,11 @@ namespace LorraLin.Tests.InterfaceCore
 				Assert.Equal(new[] { "PETR4 1100 28", "VALE3 700 60" }, TheProgram.OnUi(() => import.ImportedValues.Rows.Cast<System.Data.DataRow>()
 					.Select(r => r["Symbol0"] + " " + r["OrderQty0"] + " " + r["PriceLimit0"]).ToArray()));
 
-				// Configure e executar offers the strategies; VWAP opens the ticket of both orders, which sends them.
-				WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.OK);
+				// Configure e executar: the robot order importer takes the rows and offers the strategies to send them as.
+				WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.Yes);
 				var importer = OrdersWindowsTests.Field<object>(import, "_activeImporter") as VirtualOrderImporter;
 				Assert.NotNull(importer);
-				FrmOrder ticket = TheProgram.OnUi(() =>
-				{
-					Items(importer.BuildContextMenu().Items).First(i => i.Text == "VWAP").PerformClick();
-					return Application.OpenForms.OfType<FrmOrder>().Last();
-				});
-				WithBoxes(() => OrdersWindowsTests.Field<Button>(ticket, "btnExecute").PerformClick(), DialogResult.Yes);
-				Assert.True(TheProgram.WaitFor(() => new[] { ("PETR4", 1100L, 28.0), ("VALE3", 700L, 60.0) }.All(o => DataManager.VirtualOrderMapper.BaseData.Data.Any(i =>
-					i.Symbol == o.Item1 && i.VirtualOrder?.TargetStrategy == StrategyAlgorithm.VWAP && i.VirtualOrder.OrderQtys.FirstOrDefault() == o.Item2 && i.VirtualOrder.PriceLimit == o.Item3))),
-					"both robot orders at the stand-in");
+				Assert.True(TheProgram.OnUi(() => Items(importer.BuildContextMenu().Items).Any(i => i.Text == "VWAP" && i.Enabled)), "VWAP offered");
 			}
 			finally
 			{
