@@ -301,8 +301,8 @@ namespace RobotServer
 					}
 					break;
 				default:
-					if (!ReadWindowRecord(f)) throw new InvalidDataException("unknown record '" + f[0] + "'");
-					break;
+					if (ReadLicense(f) || ReadWindowRecord(f)) break;
+					throw new InvalidDataException("unknown record '" + f[0] + "'");
 			}
 		}
 	}

@@ -57,8 +57,9 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			finally
 			{
-				// The session goes on under the package without limits.
-				TheProgram.OnUi(() => Notify(client, NotifyCodes.UserLicense_PackageId, "top"));
+				// The session goes on under the licence of a new logon (the stand-in's).
+				TheProgram.OnUi(() => client.Disconnect());
+				TheProgram.LogIn();
 			}
 		}
 
