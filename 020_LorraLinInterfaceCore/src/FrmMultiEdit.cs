@@ -1497,6 +1497,12 @@ namespace LorraLin.Interface.Core
 				{
 					Log.Exception( "Error updating MultiEdit cell's ToolTip in column '{0}'", ex, column.DataPropertyName );
 				}
+				// An empty status is shown as no image (Mono's image cell can't convert DBNull).
+				if( e.Value == DBNull.Value )
+				{
+					e.Value = null;
+					e.FormattingApplied = true;
+				}
 			}
 
 			// SubValue cells are greyed to set them apart from values entered directly.

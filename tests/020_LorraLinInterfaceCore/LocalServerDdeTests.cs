@@ -38,10 +38,18 @@ namespace LorraLin.Tests.InterfaceCore
 				petr4.Trade += (s, t) => traded = true;
 				Assert.True(TheProgram.WaitFor(() => traded));
 
-				byte[] table = Encoding.GetEncoding(28591).GetBytes(client.Request("PETR4", 5000));
+				// The price moves with each trade: the answer is compared with a last price that held around it.
+				double before, after;
+				byte[] table;
+				do
+				{
+					before = petr4.LastPrice.Value;
+					table = Encoding.GetEncoding(28591).GetBytes(client.Request("PETR4", 5000));
+					after = petr4.LastPrice.Value;
+				} while (before != after);
 				// tdtTable (1 row, 1 column), then one tdtFloat record holding the value.
 				Assert.Equal(20, table.Length);
-				Assert.Equal(petr4.LastPrice.Value, BitConverter.ToDouble(table, 12));
+				Assert.Equal(after, BitConverter.ToDouble(table, 12));
 				client.Disconnect();
 			}
 			finally
