@@ -1,7 +1,9 @@
 // Stand-in for the robot (strategy) server: the user licence. After the logon the user's package, the
 // packages with their limits and the month's placed counts go out as the server's licence notices
 // (UserLicense_UserDetails, _Packages, _PackageId, _MonthStrategyCounts), from the data file's license-*
-// records. The program checks new robot orders against them; the stand-in unlocks nothing.
+// records. The program checks new robot orders against them; the stand-in unlocks nothing, and as the
+// server it refuses (rejects) a new robot order past the package's Placed limits (per day, per month) on its
+// strategy or a group it counts in: this run's placed orders, and for the month the license-month counts too.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,6 +61,13 @@ namespace RobotServer
 			}
 			return false;
 		}
+
+		/// <summary>Whether the strategy (or group) counts in the group: itself, a group above it, or All.</summary>
+		public bool CountsIn(string member, string group)
+		{
+			string parent = LicenseGroups.FirstOrDefault(m => m.Key == member).Value;
+			return group == "All" || member == group || (parent != null && CountsIn(parent, group));
+		}
 	}
 
 	public partial class Session
@@ -82,6 +91,23 @@ namespace RobotServer
 			Send(new EFNotifyMsg(NotifyCodes.UserLicense_PackageId, data.LicensePackageId));
 			Send(new EFNotifyMsg(NotifyCodes.UserLicense_MonthStrategyCounts, string.Join(";", data.LicenseMonthCounts.Select(c => c.Key + ":" + c.Value))));
 			Console.WriteLine("{0} user licence: package '{1}' ({2})", _peer, data.LicensePackageId, data.LicenseBlockMethod);
+		}
+
+		/// <summary>Why the user's package refuses a new robot order (a Placed limit reached); null when it allows it.</summary>
+		private string CheckLicense(VirtualOrder vo)
+		{
+			RobotData data = _server.Data;
+			LicensePackage pack = data.LicensePackages.FirstOrDefault(p => p.Id == data.LicensePackageId);
+			if (pack == null) return null;
+			foreach (var group in pack.Limits.Where(g => data.CountsIn(vo.TargetStrategy.ToString(), g.Key)))
+			{
+				int day = _server.RobotOrders.Values.Count(o => o.Order.Status != VirtualOrderStatus.Rejected && data.CountsIn(o.Order.TargetStrategy.ToString(), group.Key));
+				int month = day + data.LicenseMonthCounts.Where(c => data.CountsIn(c.Key, group.Key)).Sum(c => c.Value);
+				foreach (var limit in group.Value)
+					if ((limit.Key == "Placed/day" && day >= limit.Value) || (limit.Key == "Placed/month" && month >= limit.Value))
+						return "Pacote " + pack.Name + ": limite de " + limit.Value + " ordens " + group.Key + (limit.Key == "Placed/day" ? " por dia" : " por mes") + " atingido";
+			}
+			return null;
 		}
 
 		/// <summary>A strategy (group) of a package with the package's limits on it: Placed/day becomes &lt;Placed period="day"&gt;.</summary>

@@ -102,8 +102,8 @@ namespace RobotServer
 
 		/// <summary>
 		/// EF10 without an id: a new robot order, numbered and acknowledged (EF10 back and one EF12 a
-		/// leg), rejected when a leg is bad. With an id: an edit, reported Replaced and then back in its
-		/// status.
+		/// leg), rejected when a leg is bad or the user's licence package refuses it. With an id: an edit,
+		/// reported Replaced and then back in its status.
 		/// </summary>
 		private void OnRobotOrder(VirtualOrder vo)
 		{
@@ -111,6 +111,7 @@ namespace RobotServer
 			RobotOrder stored;
 			if (vo.VirtualOrderID == 0)
 			{
+				if (error == null) error = CheckLicense(vo);
 				vo.VirtualOrderID = _server.NewVirtualOrderId();
 				vo.CreateDateTime = DateTime.UtcNow;
 				if (vo.Status == VirtualOrderStatus.Unknown) vo.Status = VirtualOrderStatus.OnHold;

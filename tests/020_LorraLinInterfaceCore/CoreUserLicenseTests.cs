@@ -1,3 +1,4 @@
+using EFMsgs;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core;
 using System.Linq;
@@ -8,7 +9,8 @@ namespace LorraLin.Tests.InterfaceCore
 {
 	/// <summary>
 	/// The user licence the stand-in sends at logon (its data file: package Basico, whose On Schedule orders
-	/// for the month are all placed): the packages window lists it and a new order past it is refused.
+	/// for the month are all placed): the packages window lists it and a new order past it is refused, by the
+	/// program and, sent anyway, by the server.
 	/// </summary>
 	public class CoreUserLicenseTests
 	{
@@ -26,7 +28,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			// A new logon, so the licence is the one the stand-in sends.
 			TheProgram.OnUi(() => client.Disconnect());
-			TheProgram.LogIn();
+			client = TheProgram.LogIn();
 			Assert.True(TheProgram.WaitFor(() => DataManager.UserLicenseId == "basico" && DataManager.UserLicense != null), "licence notices");
 
 			// Ferramentas -> Pacotes de licença...
@@ -54,6 +56,10 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Contains("Profissional", TheProgram.OnUi(() => OrdersWindowsTests.Field<Label>(window, "lblMessage").Text));
 			TheProgram.OnUi(() => window.Close());
 			Assert.True(TheProgram.WaitFor(() => refusal != null), "refused");
+
+			// Sent anyway, as the ticket's "Continuar mesmo assim" does: the server rejects it.
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(order)));
+			Assert.True(TheProgram.WaitFor(() => OrdersTests.ItemsOf("PETR4", 100).Any(i => i.VirtualOrder.TargetStrategy == StrategyAlgorithm.OnSchedule && i.StatusValue == VirtualOrderStatus.Rejected)), "rejected by the server");
 		}
 	}
 }
