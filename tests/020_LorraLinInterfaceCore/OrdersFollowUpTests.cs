@@ -19,7 +19,7 @@ namespace LorraLin.Tests.InterfaceCore
 	/// </summary>
 	public class OrdersFollowUpTests
 	{
-		/// <summary>A FIX client's order that fills against the stand-in's book: the client hears New and the fill.</summary>
+		/// <summary>A FIX client's order that fills against the stand-in's book: the client hears New and the fill, each naming its ClOrdID and the OrderID.</summary>
 		[Fact]
 		public void Fix_client_hears_its_order_become_new_and_fill()
 		{
@@ -31,6 +31,7 @@ namespace LorraLin.Tests.InterfaceCore
 				client.Sender.Send(LocalServerFixOrdersTests.NewOrder(client, "FU-1", LorraLin.Fix.Side.Buy, 100, 27.30));
 				Assert.True(SpinWait.SpinUntil(() => { lock (reports) return reports.Any(r => r.OrdStatus == OrdStatus.New); }, 10000), "new");
 				Assert.True(SpinWait.SpinUntil(() => { lock (reports) return reports.Any(r => r.ExecType == ExecType.Trade); }, 10000), "fill");
+				lock (reports) Assert.All(reports.Where(r => r.OrdStatus != OrdStatus.PendingNew), r => { Assert.Equal("FU-1", r.ClOrdID); Assert.False(string.IsNullOrEmpty(r.OrderID)); });
 			}
 			finally
 			{

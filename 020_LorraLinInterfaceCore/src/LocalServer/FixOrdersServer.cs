@@ -462,7 +462,10 @@ namespace LorraLin.Interface.Core.LocalServer {
 			if (order.CumQty > lastCumQty + 0.00001) {
 				IExecutionReport execReport = CreateExecReport(order);
 				execReport.ExecType = ExecType.Trade;
+				execReport.ClOrdID = clOrdId;
+				execReport.OrderID = order.OrderID;
 				client.Sender.Send(execReport);
+				odata.ExecReport = execReport;
 				return;
 			} else if (lastReport != null && (int)order.OrdStatusValue == (int)lastReport.OrdStatus) {
 				// Same status... do not update client
@@ -475,6 +478,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			}
 			report.OrderID = order.OrderID;
 			client.Sender.Send(report);
+			odata.ExecReport = report;
 		}
 
 		private void RejectOrderWithExecReport(FixClient client, IOrder2 msg, IUiOrder order, string reason) {
