@@ -47,6 +47,8 @@ namespace LorraLin.ClientServer.EFFix
             // This takes the body list without copying, so the decoder's newline rewrite also
             // changes the source message's list.
             bodyContents = msg.BodyContents;
+            _factory = new FixFactory_44();
+            _factory.Init();
         }
 
         public FixEFMsg(IFieldSet fieldSet) : this()

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using LorraLin.Fix;
 using LorraLin.Fix.Text;
 using LorraLin.Interface.Core;
@@ -37,6 +40,40 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			finally
 			{
+				File.Delete(file);
+			}
+		}
+
+		/// <summary>
+		/// An interface log replayed as -loadlog does: a received execution report (FIX wrapped in an
+		/// EF line, as the robot client logs it) with no OrderID opens Execuções não associadas with
+		/// the execution's id, quantity and price.
+		/// </summary>
+		[Fact]
+		public void A_replayed_execution_without_OrderID_is_listed_as_unmatched()
+		{
+			TheProgram.Main.ToString();
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(file, "i 10:15:30.120 - Thread Pool Worker: Robot recv: 8=FIX.EF1\u000135=FixEFMsg\u0001372=8\u000134=7\u00016001=3"
+					+ "\u000111=LOGU-1\u000117=LOGU-E1\u0001150=F\u000139=2\u000155=PETR4\u000154=2\u000138=100\u000132=100\u000131=27.2\r\n", Encoding.ASCII);
+
+				TheProgram.OnUi(() => new LogLoader().LoadLogFile(file, FrmMain.Instance, FrmMain.Instance.UserContext, false));
+
+				DataGridViewRow row = null;
+				Assert.True(TheProgram.WaitFor(() =>
+				{
+					var frm = Application.OpenForms.OfType<FrmUnmatchedExecutions>().FirstOrDefault(f => f.Visible);
+					row = frm?.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().FirstOrDefault(r => "LOGU-E1".Equals(r.Cells["colExecId"].Value));
+					return row != null;
+				}));
+				Assert.Equal(100d, Convert.ToDouble(row.Cells["colQty"].Value));
+				Assert.Equal(27.2, Convert.ToDouble(row.Cells["colPx"].Value));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { foreach (var frm in Application.OpenForms.OfType<FrmUnmatchedExecutions>().ToList()) frm.Close(); });
 				File.Delete(file);
 			}
 		}
