@@ -11,10 +11,11 @@ namespace LorraLin.Tests.IxnoZa
 		public void DailyTimerFiresAtItsTimeOfDayAndNotForAPassedOne()
 		{
 			if (DateTime.Now.TimeOfDay > new TimeSpan(23, 59, 55))
-				Thread.Sleep(TimeSpan.FromSeconds(6)); // a trigger one second ahead must still be today
+				Thread.Sleep(TimeSpan.FromSeconds(6)); // a trigger two seconds ahead must still be today
 			var due = new ManualResetEventSlim();
 			var passed = new ManualResetEventSlim();
-			var soon = new DailyTimer(DateTime.Now.AddSeconds(1).TimeOfDay, () => due.Set());
+			// The timer keeps whole seconds: a trigger one second ahead may be under 0.1 s ahead and pass before Run.
+			var soon = new DailyTimer(DateTime.Now.AddSeconds(2).TimeOfDay, () => due.Set());
 			var gone = new DailyTimer(DateTime.Now.AddSeconds(-5).TimeOfDay, () => passed.Set());
 			soon.Run();
 			gone.Run();
