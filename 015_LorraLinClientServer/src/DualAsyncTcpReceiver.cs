@@ -23,6 +23,8 @@ namespace LorraLin.ClientServer
 		{
 			public int BufferIndex;
 			public bool QueueIfCompletedSynchronously;
+			/// <summary>The socket the receive was issued on.</summary>
+			public System.Net.Sockets.TcpClient Socket;
 
 			public ReceiveData(int bufferIndex, bool queueIfCompletedSynchronously)
 			{
@@ -181,8 +183,8 @@ namespace LorraLin.ClientServer
 			if (_receiver != receiver)
 				return false;
 			_receiver = null;
-			// Clearing the flag lets a later receiver start processing, although a receive still
-			// pending for the old client may complete afterwards.
+			// Clearing the flag lets a later receiver start processing; a receive still pending on
+			// the old socket is dropped when it completes (OnReceive).
 			_processThreadActive = false;
 			return true;
 		}
@@ -228,6 +230,7 @@ namespace LorraLin.ClientServer
 				DeadlockMonitor.RemoveCurrentThread();
 				if (_traceLogging)
 					Log.Trace("DualAsyncTcpReceiver[{0}] - BeginReceive( data.BufferIndex={1} )", Thread.CurrentThread.ManagedThreadId, data.BufferIndex);
+				data.Socket = receiver.DotNetTcpClient;
 				receiver.BeginReceive(_buffers[data.BufferIndex], OnReceive, data);
 			}
 			catch (Exception ex)
@@ -250,6 +253,11 @@ namespace LorraLin.ClientServer
                     DeadlockMonitor.NotifyCurrentThreadAlive();
 
 				    ReceiveData     data	= (ReceiveData)ar.AsyncState;
+					// A receive issued on an earlier socket of the client (stopped and started again
+					// since) ends here: the new socket has a receive of its own, and a second one
+					// would fill the same buffers.
+					if (data.Socket != receiver.DotNetTcpClient)
+						return;
 				    int             bytesRead	= receiver.EndReceive(ar);
 					// Zero bytes means the remote side closed; no further receive is issued, so
 					// the loop ends.

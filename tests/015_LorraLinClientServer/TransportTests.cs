@@ -62,6 +62,48 @@ namespace LorraLin.Tests.LorraLinClientServer
 			}
 		}
 
+		/// <summary>
+		/// A client started again without a stop gets a new socket while the old one stays open (as a logon to
+		/// another address does): what still comes on the old socket is no data of the new connection (taken as
+		/// such, it also started a second receive on the new socket, and the two filled the same buffers).
+		/// </summary>
+		[Fact]
+		public void ADualReceiverClientStartedAgainReadsOnlyItsNewSocket()
+		{
+			var server = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			var received = new StringBuilder();
+			var gotData = new ManualResetEventSlim();
+			var client = new TcpClient
+			{
+				Address = "127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port,
+				TcpReceiver = new DualAsyncTcpReceiver { ThreadType = ThreadTypes.LongLived },
+			};
+			client.DataReceived += (s, e) => { lock (received) received.Append(Encoding.ASCII.GetString(e.Data, 0, e.BytesRead)); gotData.Set(); };
+			try
+			{
+				client.Start();
+				using (var first = server.AcceptTcpClient())
+				{
+					client.Start();
+					using (var second = server.AcceptTcpClient())
+					{
+						first.GetStream().Write(Encoding.ASCII.GetBytes("old"), 0, 3);
+						Thread.Sleep(300);
+						second.GetStream().Write(Encoding.ASCII.GetBytes("new"), 0, 3);
+						Assert.True(gotData.Wait(5000));
+						Thread.Sleep(300);
+						lock (received) Assert.Equal("new", received.ToString());
+					}
+				}
+			}
+			finally
+			{
+				client.Stop();
+				server.Stop();
+			}
+		}
+
 		[Fact]
 		public void ListenerReopensItsPortByItselfAfterItWasBusy()
 		{
