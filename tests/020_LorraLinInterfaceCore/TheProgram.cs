@@ -46,6 +46,11 @@ namespace LorraLin.Tests.InterfaceCore
 			Directory.CreateDirectory(Path.Combine(Root, "cfg"));
 			Directory.CreateDirectory(Path.Combine(Root, "log"));
 			File.Copy(Path.Combine(RepoRoot, "019_LorraLinInterface/cfg/algotrading_interface.config"), Path.Combine(Root, "cfg/algotrading_interface.config"), true);
+			// The tests' users have their daily reset a minute before the run starts, so it falls a day later: at
+			// its default time (03:01 UTC) it restarts the program, here the test host, and a run then ended there.
+			foreach (string user in new[] { "trader", "offline" })
+				File.WriteAllText(Path.Combine(Root, "cfg/user_" + user + ".config"), "<Configuration><Maintenance><AutoDisconnectTime>"
+					+ DateTime.UtcNow.AddMinutes(-1).TimeOfDay.ToString(@"hh\:mm\:ss") + "</AutoDisconnectTime></Maintenance></Configuration>");
 			Directory.SetCurrentDirectory(bin);
 
 			var started = new ManualResetEventSlim();
