@@ -608,9 +608,9 @@ namespace LorraLin.Interface.Core
                 var allReqApproval = true;
                 var allCanBeResumed = true;
 
-                // allCanBeResumed needs every item to be NotActive (as Suspender leaves it) or EXTENDING. allPaused turns true
-                // when any item requires approval, and allReqApproval stays true only if every
-                // item does.
+                // allCanBeResumed needs every item to be NotActive (as Suspender leaves it) or
+                // EXTENDING. allPaused turns true when any item requires approval, and
+                // allReqApproval stays true only if every item does.
                 foreach (var item in selectedVoItems)
                 {
                     if (!(item.HasStatus(VirtualOrderStatus.NotActive) || item.HasStatus(VirtualOrderStatus.EXTENDING)))
