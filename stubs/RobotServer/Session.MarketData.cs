@@ -199,8 +199,8 @@ namespace RobotServer
 			{
 				case 0: return s.Bids.Select((l, i) => Level(code, l, i + 1));
 				case 1: return s.Asks.Select((l, i) => Level(code, l, i + 1));
-				// MDEntryID (278) is no field of the FIX 4.4 snapshot group: the entries go without it.
-				case 2: return s.Trades.Skip(Math.Max(0, s.Trades.Count - 50)).Select(p => { FixLine e = Trade(code, p); e.Fields.RemoveAll(f => f.Key == 278); return e; });
+				// Each trade with its id (278), as in the incremental refresh: the client tells trades apart by it.
+				case 2: return s.Trades.Skip(Math.Max(0, s.Trades.Count - 50)).Select(p => Trade(code, p));
 				default:
 					FixLine stat = Statistic(s, code);
 					return stat == null ? Enumerable.Empty<FixLine>() : new[] { stat };

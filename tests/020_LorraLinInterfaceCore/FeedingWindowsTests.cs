@@ -111,6 +111,30 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// Monitor de preço de leilão on the stand-in's auction (ABEV3, its book crossed), no book window open: the levels
+		/// come from the monitor's own subscription (-1 = 1.800 @ 12,44; with no book each is one lot, 100).
+		/// </summary>
+		[Fact]
+		public void Auction_price_monitor_levels_come_from_its_own_subscription()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmAuctionPriceMonitor>("tsiAuctionPriceMonitor");
+			try
+			{
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<StringCallbackFilterClass>(frm, "_symbolFc").SetEnabledItems(new[] { "ABEV3" }));
+				var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+				Func<string, double> level = get => TheProgram.OnUi(() => grid.Rows.Count == 0 ? 0
+					: (double)grid.Rows[0].DataBoundItem.GetType().GetMethod(get).Invoke(grid.Rows[0].DataBoundItem, new object[] { 1 }));
+				Assert.True(TheProgram.WaitFor(() => level("GetPxMinusQty") == 1800), "-1: " + level("GetPxMinusQty"));
+				Assert.Equal(12.44, level("GetPxMinusPx"), 6);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
 		/// <summary>The stand-in's news of the day (robot-data.txt, EF23 after the logon) are rows of Notícias.</summary>
 		[Fact]
 		public void News_window_lists_the_stand_ins_news()

@@ -1195,7 +1195,8 @@ namespace LorraLin.Interface.Core.Feeding
 
       // The subscription request is made outside the lock and stored afterwards.
       var sub2 = FeedDataMngr.SubscriptionManager.Subscribe(uiSec.Security, "Auct Px Mon", SubscriptionSource.OnDemand,
-                                                                  MDEntryType.ImbalanceQty, MDEntryType.OpeningPrice, MDEntryType.OpenClose_Settle_Price_Bid, MDEntryType.OpenClose_Settle_Price_Offer);
+                                                                  MDEntryType.ImbalanceQty, MDEntryType.OpeningPrice, MDEntryType.OpenClose_Settle_Price_Bid, MDEntryType.OpenClose_Settle_Price_Offer,
+                                                                  MDEntryType.Bid, MDEntryType.Offer);
       using (_subscriptions.Lock())
       {
         _subscriptions[uiSec.Id] = sub2;
