@@ -326,6 +326,7 @@ namespace LorraLin.Interface.Core
                         if (vo.DifferenceTol != double.MinValue)
                             txtCoef.Text = vo.InversibleDifferenceTol.ToString();
                         break;
+                    case SpreadMethod.Ratio:
                     case SpreadMethod.Division:
                     case SpreadMethod.WeightedDivision:
                         DataItem<SpreadMethod>.SetSelectedItem(cmbMethod, vo.SpreadMethod);

@@ -204,6 +204,7 @@ namespace LorraLin.Interface.Core
                             vo.InversibleLossDifferenceTol = lossCoef;
                     }
                     break;
+                case SpreadMethod.Ratio:
                 case SpreadMethod.Division:
                 case SpreadMethod.WeightedDivision:
                     if (method == SpreadMethod.WeightedDivision)

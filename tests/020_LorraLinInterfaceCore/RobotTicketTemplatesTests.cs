@@ -70,7 +70,7 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
-		public void Spread_longshort_opens_on_its_method_and_is_acknowledged_with_the_typed_legs()
+		public void Spread_longshort_opens_on_its_method_and_is_acknowledged_with_the_typed_legs_and_ratio()
 		{
 			SpreadMethod method = SpreadMethod.None;
 			var vo = Send(UiStrategy.SpreadLongshort, form =>
@@ -88,6 +88,14 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(SpreadMethod.Ratio, vo.SpreadMethod);
 			Assert.Equal(new[] { "PETR4", "VALE3" }, vo.Symbols.ToArray());
 			Assert.Equal(new long[] { 900, 400 }, vo.OrderQtys.ToArray());
+			// The ratio typed is the order's division tolerance, and a ticket opened on the order (Alterar) shows it.
+			Assert.Equal(2.25, vo.DivisionTol, 6);
+			Assert.Equal("2,25", TheProgram.OnUi(() =>
+			{
+				FrmOrder f = OrderFormBuilder.BuildFrmOrder(vo, TheProgram.Main.UserContext);
+				f.ImportVirtualOrder(vo, false);
+				return Field((Control)f.ActiveOrderForm, "txtCoef").Text.TrimEnd('0');
+			}));
 		}
 
 		[Fact]
