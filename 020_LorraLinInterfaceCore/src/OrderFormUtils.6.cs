@@ -26,7 +26,7 @@ namespace LorraLin.Interface.Core
             // The spin arrows step by one default round lot rather than by one.
             nudQty.Increment = Config.User.DefaultRoundLot;
 
-            if ((options & ValidationOptions.ValidNonZero) != 0)
+            if ((options & (ValidationOptions.ValidNonZero | ValidationOptions.DoNotAllowZeros)) != 0)
             {
                 nudQty.Validating += new CancelEventHandler(ValidateQtyValidNonZero);
             }
