@@ -169,7 +169,7 @@ namespace LorraLin.Interface.Core
                     
                     if( IsMultiEdit || incJumpQty )
                     {
-                        order.JumpQtys.Add( (int)leg.nudJumpQty.Value );
+                        order.JumpQtys.Add( _utils.ParseIntOrDefault( leg.nudJumpQty.Text, 0 ) );
                     }
                     
                     if( IsMultiEdit || incMQtys )
