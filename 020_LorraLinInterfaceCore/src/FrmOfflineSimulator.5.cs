@@ -312,6 +312,11 @@ namespace LorraLin.Interface.Core {
             // server.
             _server.ClearForcedPrices();
             foreach (DataRow row in _fixedPrices.Rows) {
+                // A row with no symbol yet (Mono's grid puts the new row in the table on its first
+                // click) forces no price.
+                if (row["Symbol"] == DBNull.Value) {
+                    continue;
+                }
                 string symbol = (string)row["Symbol"];
                 double? bid = null;
                 double? ask = null;
@@ -379,6 +384,10 @@ namespace LorraLin.Interface.Core {
             userConfig.ClearKey("//Configuration/Simulation/FixedPrices");
 
             foreach (DataRow row in _fixedPrices.Rows) {
+                // A row with no symbol yet is not saved.
+                if (row["Symbol"] == DBNull.Value) {
+                    continue;
+                }
                 string symbol = (string)row["Symbol"];
                 string bid = "";
                 string ask = "";
