@@ -121,23 +121,30 @@ namespace LorraLin.InterfaceServer.Core
 		FixAlgoOrder = 5,
 
 		/// <summary>
-		/// Names the interface code uses for the types above: BI orders, their child (exchange)
-		/// orders, executions (the report reads them as post-trade detailed), replaces and FIX algo
-		/// orders.
+		/// Names the interface code uses for the types above: BI orders (as the broker acknowledges
+		/// them), their child (exchange) orders (as the interface submits them), executions (the
+		/// report reads them as post-trade detailed; fills as complete blocks), replaces (a BI
+		/// order's pending replace, as the broker's reject) and FIX algo orders.
 		/// </summary>
 		Bi = BiOrder,
 		BI = BiOrder,
 		BiNew = BiOrder,
+		BrokerAck = BiOrder,
+		Ack = BiOrder,
 		Child = SimpleOrder,
 		ChildOrder = SimpleOrder,
 		ExchangeOrder = SimpleOrder,
 		Exchange = SimpleOrder,
+		SubmitToEabs = SimpleOrder,
+		Order = SimpleOrder,
 		Exec = Execution,
 		Trade = Execution,
 		TradeReport = Execution,
 		PostTradeOrderDetailed = Execution,
+		CompleteBlock = Execution,
 		Replace = ReplaceRequest,
 		BIReplace = ReplaceRequest,
+		BrokerReject = ReplaceRequest,
 		FixAlgo = FixAlgoOrder,
 
 		/// <summary>
@@ -145,16 +152,10 @@ namespace LorraLin.InterfaceServer.Core
 		/// </summary>
 		Robot = 6,
 		New = 7,
-		BrokerAck = 8,
-		Ack = BrokerAck,
-		BrokerReject = 9,
-		Order = 10,
 		OrderUpdate = 11,
 		OrderStatus = 12,
-		CompleteBlock = 13,
 		Confirmation = 14,
 		Allocation = 15,
-		SubmitToEabs = 17
 		}
 
 	/// <summary>

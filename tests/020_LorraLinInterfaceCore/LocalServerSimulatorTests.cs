@@ -2,6 +2,7 @@ using System;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
+using LorraLin.Logging;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -43,7 +44,9 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// The simulation switches (-simfeeding -simoms) log the program on to the offline simulator
-		/// instead of a server and send the simulator's securities (stocks, options, DI1 futures).
+		/// instead of a server and send the simulator's securities (stocks, options, DI1 futures); the
+		/// OMS script's broker reports (BI orders, their replaces, child orders, fills) are each of a
+		/// report type the order lists take.
 		/// </summary>
 		[Fact]
 		public void Offline_simulator_logs_the_program_on_and_sends_its_securities()
@@ -51,6 +54,8 @@ namespace LorraLin.Tests.InterfaceCore
 			RobotClient client = ClientManager.RobotClient;
 			IServer server = TheProgram.OnUi(() => TheProgram.Main.UserContext.Get<IServer>());
 			FrmOfflineSimulator sim = null;
+			var errors = new MemoryLog { LogLevel = Log.Level.Error };
+			Log.AddListener(errors);
 			try
 			{
 				// As FrmMain.StartOfflineSimulator does for -simfeeding -simoms.
@@ -66,9 +71,13 @@ namespace LorraLin.Tests.InterfaceCore
 
 				// The OMS script sends the simulator's own securities first.
 				Assert.True(TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETRD40") != null));
+				Log.Flush();
+				lock (errors.LogItems)
+					Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains("ReportType"));
 			}
 			finally
 			{
+				Log.RemoveListener(errors);
 				StopSimulator(sim, server);
 			}
 		}

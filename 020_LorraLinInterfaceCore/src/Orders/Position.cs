@@ -200,6 +200,9 @@ namespace LorraLin.Interface.Core.Orders
 
 		internal bool UpdatePositionAndTotal(string symbol, Exchange exchange, string orderDesc, Side side, double cumQty, double avgPx, double prevCumQty, double prevAvgPx)
 		{
+			// An order without a symbol (the offline simulator's script sends some) counts toward no
+			// position, as CreatePostitionDataFromOrders skips a real order without one.
+			if (symbol == null) return false;
 			InstrumentPosition pos = GetOrCreateInstrumentPosition(symbol, exchange);
 			var info = DataManager.GetInfo(symbol);
 
