@@ -795,8 +795,10 @@ namespace LorraLin.Interface.Core.Feeding
             _lastSentRequestSw = Stopwatch.StartNew();
             mdReq.MDEntryTypes.Clear();
             mdReq.MDEntryTypes.Add(type);
-            // Through the session's server, as its other requests go (a simulated server answers it).
-            _context.Get<IServer>().Send(mdReq);
+            // Through the session's server, as its other requests go (a simulated server answers it);
+            // not in log analysis, whose simulated server would feed random data over the loaded file's.
+            if (Config.Application.LogAnalysisMode) _fixClient.Sender.Send(mdReq);
+            else _context.Get<IServer>().Send(mdReq);
             Log.Info("Requesting MD {3} {0} of '{1}' - '{4}' - id='{2}'", type, req.Symbol, req.ReqId, req.ReqType, requestReason);
 
             if (_fixClient.Sender is not FixSenderAdapter)
