@@ -60,6 +60,19 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// The stand-in's options on PETR4 (robot-data.txt): its call PETRA265 is no put and its put PETRM265 is one, as the
+		/// option monitor's Tipo and the security list's Put column read them.
+		/// </summary>
+		[Fact]
+		public void A_call_is_no_put_and_a_put_is_one()
+		{
+			TheProgram.LogIn();
+			Assert.True(TheProgram.WaitFor(() => FeedDataMngr.GetUiSecurity("PETRA265") != null && FeedDataMngr.GetUiSecurity("PETRM265") != null));
+			Assert.False(TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETRA265").IsPut));
+			Assert.True(TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETRM265").IsPut));
+		}
+
 		/// <summary>A ratio and a difference of two legs price from the legs' books (bid against the other's ask).</summary>
 		[Fact]
 		public void Formula_securities_compute_from_their_legs()

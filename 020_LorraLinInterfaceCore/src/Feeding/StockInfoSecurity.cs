@@ -224,8 +224,9 @@ namespace LorraLin.Interface.Core.Feeding
 
 					case MarketSegmentEF.Option:
 					{
-						// PUT maps to Option; any other option type maps to OptionExc.
-						if ( _info.OptionType == PutOrCall.Put )
+						// A call maps to Option, as every option of a FIX list does; a put maps to
+						// OptionExc, the type UiSecurity.IsPut reads.
+						if ( _info.OptionType == PutOrCall.Call )
 							return SecurityType.Option;
 
 						return SecurityType.OptionExc;
