@@ -135,12 +135,15 @@ public partial class FrmDetached : FrmBase
     }
 
     /// <summary>
-    /// Dropping the child makes Text use this form's own text again.
+    /// A child still hosted here closes with this window, as a closed tab does, so its own clean-up
+    /// runs. Dropping the child makes Text use this form's own text again.
     /// </summary>
     private void FrmDetached_FormClosed(object? sender, FormClosedEventArgs e)
     {
         if (_childForm != null)
         {
+            if (_childForm.Parent == pnlContainer)
+                _childForm.Close();
             _childForm = null!;
         }
     }

@@ -48,6 +48,15 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.Main.BeginInvoke(new Action(() => OrdersWindowsTests.Field<Button>(login, "btnConnect").PerformClick()));
 		}
 
+		/// <summary>Logoff, then the login dialog's logon to the shared stand-in: it completes, the dialog closes.</summary>
+		static void LogOffAndOn()
+		{
+			FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
+			Connect(login);
+			Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible), "login dialog still up: " + ClientManager.RobotClient.LastMessage);
+			Assert.True(ClientManager.RobotClient.LogonResp.Accepted);
+		}
+
 		/// <summary>
 		/// The robot order list and the order list opened from the toolbar, each replaced (closed) by the next; after a
 		/// logoff the login dialog's logon completes: the dialog closes.
@@ -69,10 +78,7 @@ namespace LorraLin.Tests.InterfaceCore
 				Assert.IsType<LorraLin.Interface.Core.Orders.FrmOrderList>(orders);
 				Assert.True(TheProgram.OnUi(() => robotOrders.IsDisposed && orders.IsDisposed));
 
-				FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
-				Connect(login);
-				Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible), "login dialog still up: " + ClientManager.RobotClient.LastMessage);
-				Assert.True(ClientManager.RobotClient.LogonResp.Accepted);
+				LogOffAndOn();
 			}
 			finally
 			{
@@ -92,6 +98,21 @@ namespace LorraLin.Tests.InterfaceCore
 					}
 				});
 			}
+		}
+
+		/// <summary>
+		/// The robot order list detached from its tab (Destacar aba) and closed with its window's close button: after a
+		/// logoff the logon completes (the list had stayed subscribed to the data the logon resets).
+		/// </summary>
+		[Fact]
+		public void Log_in_again_after_a_list_closed_in_its_detached_window_completes()
+		{
+			TheProgram.LogIn();
+			Click("tbtRobotOrder");
+			Click("tsiDetachWindow");
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<TableLayoutPanel>(Application.OpenForms.OfType<FrmDetached>().Last(), "tlpInfo")
+				.Controls.OfType<CloseButton>().Single().PerformClick());
+			LogOffAndOn();
 		}
 
 		/// <summary>
