@@ -231,25 +231,26 @@ namespace LorraLin.Interface.Core
 
         public virtual void SaveState(XmlDocument doc, XmlElement elem)
         {
-            // Only a floating window in the normal state saves its geometry. Docked, maximized and
-            // minimized windows write no size or position, so LoadState keeps the form's current
-            // values.
-            if(!Attached && WindowState == FormWindowState.Normal) // We don't save the state of a maximized window
+            // Only a floating window in the normal state saves its geometry; one hosted in a
+            // FrmDetached saves that window's. Docked, maximized and minimized windows write no size
+            // or position, so LoadState keeps the form's current values.
+            Form frame = Attached ? ControlUtils.GetTopLevelForm(this) as FrmDetached : this;
+            if(frame != null && frame.WindowState == FormWindowState.Normal) // We don't save the state of a maximized window
             {
                 var wElem = doc.CreateElement("Width");
-                wElem.InnerText = Width.ToString();
+                wElem.InnerText = frame.Width.ToString();
                 elem.AppendChild(wElem);
 
                 var hElem = doc.CreateElement("Height");
-                hElem.InnerText = Height.ToString();
+                hElem.InnerText = frame.Height.ToString();
                 elem.AppendChild(hElem);
 
                 var xElem = doc.CreateElement("Left");
-                xElem.InnerText = Left.ToString();
+                xElem.InnerText = frame.Left.ToString();
                 elem.AppendChild(xElem);
 
                 var yElem = doc.CreateElement("Top");
-                yElem.InnerText = Top.ToString();
+                yElem.InnerText = frame.Top.ToString();
                 elem.AppendChild(yElem);
             }
 

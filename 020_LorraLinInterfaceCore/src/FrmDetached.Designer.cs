@@ -47,7 +47,6 @@ partial class FrmDetached
         // tlpDetached
         // 
         this.tlpDetached.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-        this.tlpDetached.AutoSize = true;
         this.tlpDetached.BackColor = Color.White;
         this.tlpDetached.ColumnCount = 1;
         this.tlpDetached.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
