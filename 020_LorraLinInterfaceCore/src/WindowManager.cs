@@ -154,6 +154,10 @@ namespace LorraLin.Interface.Core
 
             if (loadingState)
                 _activeTabContainer.ActiveTab = 0;
+            else if (_activeTabContainer.ActiveTab == _activeTabContainer.LastTabIndex)
+                // The tab went in at the index already active (the new-tab shortcut's), which
+                // ActiveTab skips as unchanged: it is shown here.
+                _activeTabContainer.RefreshCurrentTab();
             else
                 _activeTabContainer.ActiveTab = _activeTabContainer.LastTabIndex;
 
@@ -303,8 +307,8 @@ namespace LorraLin.Interface.Core
         }
 
         /// <summary>
-        /// Replaces the form in the current tab instead of adding a tab. The old form is
-        /// unsubscribed and dropped from tracking but not closed.
+        /// Replaces the form in the current tab instead of adding a tab (the new-tab shortcut's
+        /// excepted). The old form is unsubscribed and dropped from tracking but not closed.
         /// </summary>
         public static void SetActiveWindow(Form frm)
         {
@@ -316,6 +320,11 @@ namespace LorraLin.Interface.Core
             // Clamps an out-of-range ActiveTab to the last tab.
             if (index >= _activeTabContainer.NumTabs)
                 index = _activeTabContainer.NumTabs - 1;
+
+            // The new-tab shortcut (past the last real tab) is not replaced: the window goes in a
+            // tab inserted before it.
+            if (index > _activeTabContainer.LastTabIndex)
+                _activeTabContainer.InsertTab(index, GetTitle(frm), null);
 
             Control currentControl = _activeTabContainer.GetControl(index);
 
