@@ -642,7 +642,9 @@ namespace LorraLin.Fix {
                         return factory.NewOrderCancelRequest();
                         
                 case MsgType.OrderCancelReject:
-                        return factory.NewOrderCancelReject();
+                    var cancelReject = factory.NewOrderCancelReject();
+                    DecodeMessage(decoder, cancelReject, factory);
+                    return cancelReject;
 
                 case MsgType.MarketDataIncrementalRefresh:
                     var updateFeed = factory.NewMarketDataIncrementalRefresh();

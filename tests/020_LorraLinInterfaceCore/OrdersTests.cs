@@ -148,7 +148,7 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
-		public void Direct_ticket_order_fills_against_the_stand_in_book_and_a_resting_one_is_cancelled()
+		public void Direct_ticket_order_fills_against_the_stand_in_book_and_a_resting_one_refused_a_replace_stays_new_and_is_cancelled()
 		{
 			var client = TheProgram.LogIn();
 			// Opened as the order list's new-order button does, then filled in as the user does and sent.
@@ -169,6 +169,15 @@ namespace LorraLin.Tests.InterfaceCore
 
 			Ticket("VALE3", 300, 61.00);
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300)?.OrdStatusValue == ExtendedOrdStatus.New));
+			// Opened as the order list's Alterar does, then changed to 150 (off VALE3's lot of 100) and sent: the stand-in
+			// refuses the replace (35=9); the order is new again and the connection reads on (the cancel below is answered).
+			var change = TheProgram.OnUi(() => new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null));
+			TheProgram.OnUi(() => { change.LoadOrder(Exchange("VALE3", 300).BrokerOrder); change.Show(); });
+			// Its client box takes the order's account once the symbol's info says its exchange (Bovespa only).
+			Assert.True(TheProgram.WaitFor(() => !((CmbClientAccount)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("cmbClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(change)).HasBmf), "exchange");
+			TheProgram.OnUi(() => { change.OrderQty = 150; typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(change, null); });
+			Assert.True(change.IsDisposed, "replace not sent");
+			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.New), "refused replace");
 			TheProgram.OnUi(() => client.Context.Get<ChildOrderControl>().Cancel(new[] { Exchange("VALE3", 300) }));
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.Canceled));
 		}

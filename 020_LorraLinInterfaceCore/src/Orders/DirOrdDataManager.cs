@@ -246,6 +246,7 @@ namespace LorraLin.Interface.Core.Orders
             _context = context;
             var interfaceBroker = _context.Get<InterfaceBroker>();
             interfaceBroker.Execution += OnExecutionReport;
+            interfaceBroker.CancelReject += OnCancelReject;
             _biExecutorScheduler = new BiExecutorScheduler();
             ClientManager.RobotClient.Connected += OnConnected;
             StrategyValueManager.Instance.StrategyValue += OnStrategyValue;
@@ -390,6 +391,21 @@ namespace LorraLin.Interface.Core.Orders
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// A replace or cancel the server refused: the refusal is logged and the order leaves its
+        /// pending status for the one the reject gives (the order's last), as a report would set it.
+        /// </summary>
+        private static void OnCancelReject(Broker.Broker sender, IOrderCancelReject reject)
+        {
+            Log.Error("Pedido de {0} da ordem #{1} recusado: {2}", reject.CxlRejResponseTo == CxlRejResponseTo.OrderCancelRequest ? "cancelamento" : "alteração", reject.OrderID, reject.Text);
+            long id = GetExsitingLongOrderId(reject.OrderID);
+            var uiOrder = id == long.MinValue ? null : _childValroVanSync.Get(id) as UiOrder;
+            if (uiOrder == null)
+                return;
+            uiOrder.BrokerOrder.OrdStatus = reject.OrdStatus;
+            OnChildOrder(uiOrder.BrokerOrder);
         }
 
         public static void RegisterMassStatusReqUpdateCallback(string reqId, Deleg<int, int> callback)

@@ -8,7 +8,8 @@ namespace LorraLin.Broker
 {
 	/// <summary>
 	/// Sends orders as FIX messages over a FIX connection and turns the execution reports it
-	/// receives into orders, raised through Execution.
+	/// receives into orders, raised through Execution; a replace or cancel the other side
+	/// refuses is raised through CancelReject.
 	/// </summary>
 	public class Broker : IBroker
 	{
@@ -16,6 +17,11 @@ namespace LorraLin.Broker
 		/// Raised for every execution report received, with the order built from it.
 		/// </summary>
 		public event Deleg<Broker, IOrder, IExecutionReport> Execution;
+
+		/// <summary>
+		/// Raised for every order cancel reject received (a replace or cancel refused).
+		/// </summary>
+		public event Deleg<Broker, IOrderCancelReject> CancelReject;
 
 		protected IFixClient _fixClient;
 		protected IFixSender _fixSender;
@@ -42,6 +48,7 @@ namespace LorraLin.Broker
 			_fixReceiver = receiver;
 			_factory = factory;
 			_fixReceiver.ExecutionReport += OnExecutionReport;
+			_fixReceiver.OrderCancelReject += OnOrderCancelReject;
 		}
 
 		public virtual ConnectionStatus Status => _fixClient.Status;
@@ -136,6 +143,11 @@ namespace LorraLin.Broker
 			IOrder order = NewOrder();
 			((IFieldMapper)order).CopyFields(e.Message, false);
 			Execution?.Invoke(this, order, e.Message);
+		}
+
+		private void OnOrderCancelReject(object sender, MessageEventArgs<IOrderCancelReject> e)
+		{
+			CancelReject?.Invoke(this, e.Message);
 		}
 	}
 }
