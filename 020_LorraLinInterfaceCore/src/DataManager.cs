@@ -617,11 +617,15 @@ namespace LorraLin.Interface.Core
 				m.NumEqualVos, m.NumEqualVes, m.NumDifferentVos, m.NumDifferentVes);
 		}
 
-		/// <summary>The legs of an order not (yet) in the lists, as rows (licence counts).</summary>
+		/// <summary>
+		/// The legs of an order not (yet) in the lists, as rows (licence counts). An order has one at
+		/// least: the import's template, whose symbols each row gives (its ticket shows "Múltiplo"), has
+		/// none of its own, so its leg is the row of no symbol (index -1, symbol "?").
+		/// </summary>
 		public static List<VirtualOrderItem> CreateVoItems(VirtualOrder vo)
 		{
 			var items = new List<VirtualOrderItem>(vo.Symbols.Count);
-			for (int i = 0; i < vo.Symbols.Count; i++)
+			for (int i = vo.Symbols.Count == 0 ? -1 : 0; i < vo.Symbols.Count; i++)
 			{
 				var item = new VirtualOrderItem(ClientManager.RobotClient.Context);
 				item.SymbolIndex = i;

@@ -1830,6 +1830,13 @@ namespace LorraLin.Interface.Core {
 								merged.PartialQtys = confVo.PartialQtys;
 							}
 
+							// The row's prices too: the template's price box, which shows "<Múltiplo>", gives
+							// double.MinValue, and the merge would keep it.
+							if(confVo.PriceLimits.Count != 0)
+							{
+								merged.PriceLimits = confVo.PriceLimits;
+							}
+
 							if(confVo.LdivisionTols.Count != 0)
 							{
 								merged.LdivisionTols = confVo.LdivisionTols;

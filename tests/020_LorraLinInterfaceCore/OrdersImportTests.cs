@@ -36,7 +36,7 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
-		public void Robot_orders_of_a_file_with_a_header_line_go_to_configure_and_execute()
+		public void Robot_orders_of_a_file_with_a_header_line_go_to_configure_and_execute_and_each_is_sent_at_its_row_price()
 		{
 			TheProgram.LogIn();
 			FrmImport import = TheProgram.OnUi(() =>
@@ -68,6 +68,19 @@ namespace LorraLin.Tests.InterfaceCore
 				var importer = OrdersWindowsTests.Field<object>(import, "_activeImporter") as VirtualOrderImporter;
 				Assert.NotNull(importer);
 				Assert.True(TheProgram.OnUi(() => Items(importer.BuildContextMenu().Items).Any(i => i.Text == "VWAP" && i.Enabled)), "VWAP offered");
+
+				// VWAP: its ticket of all rows ("<Múltiplo>" symbols and prices) sends one order a row, each with the row's price.
+				TheProgram.Main.BeginInvoke(new Action(() => Items(importer.BuildContextMenu().Items).First(i => i.Text == "VWAP").PerformClick()));
+				Assert.True(TheProgram.WaitFor(() => Application.OpenForms.OfType<FrmOrder>().Any(f => f.Visible)), "ticket");
+				var ticket = TheProgram.OnUi(() => Application.OpenForms.OfType<FrmOrder>().Last(f => f.Visible));
+				string sent = WithBoxes(() => OrdersWindowsTests.Field<Button>(ticket, "btnExecute").PerformClick(), DialogResult.Yes);
+				Assert.DoesNotContain("Exception", sent);
+				Assert.True(TheProgram.WaitFor(() => OrdersTests.ItemsOf("PETR4", 1100).Any(i => i.VirtualOrder.PriceLimit == 28)
+					&& OrdersTests.ItemsOf("VALE3", 700).Any(i => i.VirtualOrder.PriceLimit == 60)), "orders at the rows' prices");
+				// The ticket's licence check of its template (no symbols of its own) on a day with no robot order yet.
+				var license = (UserLicense)DataManager.UserLicense;
+				var check = typeof(UserLicense).GetMethod("GetRequiredPackageForNewOrders", BindingFlags.NonPublic | BindingFlags.Instance);
+				TheProgram.OnUi(() => check.Invoke(license, new object[] { new List<global::IxnoZa.Structures.VirtualOrder> { ticket.LastVirtualOrder }, new List<VirtualOrderItem>(), 0, null }));
 			}
 			finally
 			{
