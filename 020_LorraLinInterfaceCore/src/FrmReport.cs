@@ -293,7 +293,8 @@ namespace LorraLin.Interface.Core
                 {
                     return TradingClient.AllClients;
                 }
-                TradingClient tc = DataItem<TradingClient>.GetSelectedItemOrDefault(cmbClient, (TradingClient)null);
+                // The box holds its clients as DataItem<ITradingClient>.
+                TradingClient tc = DataItem<ITradingClient>.GetSelectedItemOrDefault(cmbClient, null) as TradingClient;
                 if (tc != null)
                 {
                     return tc;
