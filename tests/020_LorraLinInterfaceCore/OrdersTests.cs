@@ -166,6 +166,8 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			Ticket("VALE3", 200, 61.48);
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 200)?.CumQty == 200));
+			// A ticket opened on its group (the order list's Compra on the group row) asks the group its quantities.
+			Assert.NotNull(TheProgram.OnUi(() => DirOrdDataManager.GetParentOrder(Exchange("VALE3", 200).ParentOrderID).GetOrderQtys()));
 
 			Ticket("VALE3", 300, 61.00);
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300)?.OrdStatusValue == ExtendedOrdStatus.New));

@@ -185,6 +185,14 @@ namespace LorraLin.Interface.Core.Orders
         }
 
         /// <summary>
+        /// The group's quantity is its children's, so none of it remains to assign (0, 0).
+        /// </summary>
+        public override OrderQtys GetOrderQtys()
+        {
+            return new OrderQtys();
+        }
+
+        /// <summary>
         /// Returns the dictionary's live value collection, so it reflects later adds and removes.
         /// </summary>
         public System.Collections.Generic.ICollection<IUiOrder> ChildOrders
