@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using EFMsgs;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.Common.Utils;
@@ -19,10 +20,18 @@ namespace LorraLin.Interface.Core
 				Republish(msg.strategyValue.securitySymbol);
 		}
 
+		/// <summary>
+		/// Raised under StrategyValueManager.SyncRoot, which the caller (StrategyValueRequest) holds and
+		/// which comes after the rows' locks (VoMultiEdit.BeforeInsertItems takes VirtualOrders, its
+		/// SyncRoot, then it): republished on the thread pool, out of that lock, or the two deadlock.
+		/// </summary>
 		public void OnArtificialStrategyValue(EFFixClient sender, EFStrategyValuesMsg msg)
 		{
 			if (msg.strategyValue != null)
-				Republish(msg.strategyValue.securitySymbol);
+			{
+				string symbol = msg.strategyValue.securitySymbol;
+				ThreadPool.QueueUserWorkItem(state => Republish(symbol));
+			}
 		}
 
 		public void OnDisconnect(EFFixClient sender)
