@@ -174,7 +174,7 @@ namespace LorraLin.Interface.Core
                     
                     if( IsMultiEdit || incMQtys )
                     {
-                        order.MissLegQtys.Add( (int)leg.nudMissLegQty.Value );
+                        order.MissLegQtys.Add( _utils.ParseIntOrDefault( leg.nudMissLegQty.Text, 0 ) );
                     }
                     
                     if( IsMultiEdit || incMissLegPartial )
