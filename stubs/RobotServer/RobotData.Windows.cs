@@ -70,6 +70,7 @@ namespace RobotServer
 					info.OptionType = (PutOrCall)Enum.Parse(typeof(PutOrCall), f[3]);
 					info.StrikePrice = (float)D(f[4]);
 					info.MaturityDate = DateTime.Today.AddDays(int.Parse(f[5], CultureInfo.InvariantCulture));
+					info.ExerciseStyle = (ExerciseStyle)Enum.Parse(typeof(ExerciseStyle), f[6]);
 					break;
 				case "rate":
 					Commodity commodity = (Commodity)Enum.Parse(typeof(Commodity), f[1]);
