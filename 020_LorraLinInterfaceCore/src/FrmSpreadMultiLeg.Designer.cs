@@ -21,7 +21,7 @@ namespace LorraLin.Interface.Core
             this.tsiChangeBookDepthTo4 = new System.Windows.Forms.ToolStripMenuItem();
             this.tsiChangeToBuy = new System.Windows.Forms.ToolStripMenuItem();
             this.tsiChangeToSell = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
             this.inverterCompraVendaToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.tsiSellLegs = new System.Windows.Forms.ToolStripMenuItem();
             this.tsiBookDepth0 = new System.Windows.Forms.ToolStripMenuItem();

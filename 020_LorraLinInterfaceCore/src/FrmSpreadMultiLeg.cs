@@ -194,7 +194,7 @@ namespace LorraLin.Interface.Core
         FlowLayoutPanel flpButtons;
         Button btnPaste;
         Button btnEditLegs;
-        ToolStripMenuItem toolStripMenuItem1;
+        ToolStripSeparator toolStripMenuItem1;
         Panel pnlFormula;
         FlowLayoutPanel flpProclaim;
         Label lblProclaim;

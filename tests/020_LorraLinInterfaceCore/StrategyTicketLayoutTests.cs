@@ -104,6 +104,20 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
+		public void SpreadMaker_and_MultiLeg_option_and_leg_menus_name_each_item()
+		{
+			foreach (var strategy in new[] { UiStrategy.SpreadDifference, UiStrategy.SpreadMultiLeg })
+				StrategyTicketTests.OnTicket(strategy, OrderSide.Undefined, new string[0], (f, o) =>
+				{
+					// The items read their texts from the form's .resx only.
+					foreach (var menu in o.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(m => m.FieldType == typeof(ContextMenuStrip)))
+						foreach (var item in ((ContextMenuStrip)menu.GetValue(o)).Items.OfType<ToolStripMenuItem>())
+							Assert.False(string.IsNullOrEmpty(item.Text), menu.Name + " / " + item.Name);
+					return 0;
+				});
+		}
+
+		[Fact]
 		public void SpreadHistory_window_opens_with_its_grid_below_the_filters()
 		{
 			TheProgram.OnUi(() =>
