@@ -429,6 +429,11 @@ namespace LorraLin.Interface.Core
 			resources.ApplyResources(this.lblSpreadStopInterval, "lblSpreadStopInterval");
 			this.lblSpreadStopInterval.BackColor = System.Drawing.Color.Transparent;
 			this.lblSpreadStopInterval.Name = "lblSpreadStopInterval";
+			this.ctxFieldOptions.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.tsiHideField});
+			this.tsiHideField.Name = "tsiHideField";
+			resources.ApplyResources(this.tsiHideField, "tsiHideField");
+			this.tsiHideField.Click += new System.EventHandler(this.tsiHideField_Click);
 			this.toolTip.AutoPopDelay = 60000;
 			this.toolTip.InitialDelay = 200;
 			this.toolTip.ReshowDelay = 5;

@@ -434,6 +434,7 @@ namespace LorraLin.Interface.Core
 			this.pnlSellMaxPriceLimit = new Panel();
 			this.pnlBuyMinPriceLimit = new Panel();
 			this.ctxFieldOptions = new ContextMenuStrip(this.components);
+			this.tsiHideField = new ToolStripMenuItem();
 			this.nudSellMaxPriceLimit = new NumericUpDown();
 			this.nudBuyMinPriceLimit = new NumericUpDown();
 			this.lblSellMaxPriceLimit = new Label(); // lost from the layout; the code sets their captions and menus

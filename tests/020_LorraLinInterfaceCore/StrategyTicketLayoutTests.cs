@@ -118,6 +118,23 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
+		public void SpreadMaker_field_options_button_opens_the_field_menu_whose_hide_item_hides_the_field()
+		{
+			StrategyTicketTests.OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				var menu = (ContextMenuStrip)o.GetType().GetField("ctxFieldOptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+				Control field = Find(o, "flpPartialQty");
+				Assert.True(field.Visible);
+				((Button)Find(o, "btnPartialQtyOptions")).PerformClick();
+				var hide = menu.Items.OfType<ToolStripMenuItem>().Single();
+				Assert.True(menu.Visible && hide.Text.StartsWith("Ocultar "), hide.Text);
+				hide.PerformClick();
+				Assert.False(field.Visible);
+				return 0;
+			});
+		}
+
+		[Fact]
 		public void SpreadHistory_window_opens_with_its_grid_below_the_filters()
 		{
 			TheProgram.OnUi(() =>
