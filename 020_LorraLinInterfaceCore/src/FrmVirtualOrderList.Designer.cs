@@ -242,7 +242,7 @@ namespace LorraLin.Interface.Core
             this.lblNumReceivedMsgs = new System.Windows.Forms.Label();
             this.label11 = new System.Windows.Forms.Label();
             this.label9 = new System.Windows.Forms.Label();
-            this.dtgVo = new System.Windows.Forms.DataGridView();
+            this.dtgVo = new SafeDataGridView();
             this.colCreateTime = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colVoRobotId = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colVirtualOrder = new System.Windows.Forms.DataGridViewTextBoxColumn();

@@ -401,7 +401,7 @@ namespace LorraLin.Interface.Core
         private System.Windows.Forms.ToolStripMenuItem tsiPasteOrderParams;
         private System.Windows.Forms.FlowLayoutPanel flpSentOrders;
         private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.DataGridView dtgVo;
+        private SafeDataGridView dtgVo;
         private System.Windows.Forms.ToolStripMenuItem tsiRequestSupport;
         private System.Windows.Forms.PictureBox picAutoFilterInfo;
         private System.Windows.Forms.Label lblStartDateTitle;

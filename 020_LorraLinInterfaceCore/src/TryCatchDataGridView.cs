@@ -45,5 +45,21 @@ namespace LorraLin.Interface.Core
 				Log.Exception(Log.Level.Error, "TryCatchDataGridView.OnMouseDown", ex);
 			}
 		}
+
+		/// <summary>
+		/// Mono's grid never raises CellContextMenuStripNeeded (a right click shows only the grid's own
+		/// ContextMenuStrip): on a cell it is raised here and the menu its handlers give is shown.
+		/// </summary>
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			HitTestInfo hit = HitTest(e.X, e.Y);
+			if (e.Button != MouseButtons.Right || hit.Type != DataGridViewHitTestType.Cell || Type.GetType("Mono.Runtime") == null)
+				return;
+			var args = new DataGridViewCellContextMenuStripNeededEventArgs(hit.ColumnIndex, hit.RowIndex);
+			OnCellContextMenuStripNeeded(args);
+			if (args.ContextMenuStrip != null)
+				args.ContextMenuStrip.Show(this, e.Location);
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using EFMsgs;
 using LorraLin.Interface.Core;
 using Xunit;
 
@@ -158,6 +159,32 @@ namespace LorraLin.Tests.InterfaceCore
 					Config.User.BiRobotShortcuts = was;
 				}
 			});
+		}
+
+		[Fact]
+		public void Right_click_on_a_robot_order_row_opens_the_robot_order_list_menu()
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(OrdersTests.NewRobotOrder("VALE3", 2300))));
+			var list = TheProgram.OnUi(() => Enumerable.Range(0, TheProgram.Main.TabContainer.NumTabs).Select(i => TheProgram.Main.TabContainer.GetControl(i))
+				.OfType<FrmVirtualOrderList>().FirstOrDefault(f => f.Visible && !f.IsHistoryTab) ?? TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			var grid = Field<DataGridView>(list, "dtgVo");
+			DataGridViewRow row = null;
+			Assert.True(TheProgram.WaitFor(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "VALE3"
+				&& i.VirtualOrder.OrderQtys.FirstOrDefault() == 2300)) != null), "row");
+			var menu = Field<ContextMenuStrip>(list, "ctxVoList");
+			// The right button pressed and released on the row's first shown cell, as the window system gives it to the grid.
+			TheProgram.OnUi(() =>
+			{
+				grid.FirstDisplayedScrollingRowIndex = row.Index;
+				var cell = grid.GetCellDisplayRectangle(grid.FirstDisplayedScrollingColumnIndex, row.Index, false);
+				var at = (System.IntPtr)((cell.Y + cell.Height / 2) << 16 | (cell.X + cell.Width / 2));
+				var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+				wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x204, (System.IntPtr)2, at) });
+				wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x205, System.IntPtr.Zero, at) });
+			});
+			Assert.True(TheProgram.OnUi(() => menu.Visible && row.Selected), "menu");
+			TheProgram.OnUi(() => menu.Close());
 		}
 	}
 }
