@@ -355,22 +355,26 @@ namespace LorraLin.Interface.Core {
             //Fixed Prices
             var fixReqConfigs = userConfig.BuildConfigsForKeysIn("//Configuration/Simulation/FixedPrices", true);
             if (fixReqConfigs != null) {
+                // Mono's grid, bound, shows the last row added to the table as its new row (the row is
+                // lost from view): the rows go in unbound.
+                dtgPrices.DataSource = null;
                 foreach (LorraLin.Common.Config.IConfig reqCfg in fixReqConfigs) {
-                    string symbol = reqCfg.GetString("Symbol", null);
-                    double? bid = reqCfg.GetDouble("Bid", (double?)null);
-                    double? ask = reqCfg.GetDouble("Ask", (double?)null);
-                    double? trade = reqCfg.GetDouble("Trade", (double?)null);
+                    string symbol = reqCfg.GetString(null, "Symbol", null);
+                    string bid = reqCfg.GetString(null, "Bid", "");
+                    string ask = reqCfg.GetString(null, "Ask", "");
+                    string trade = reqCfg.GetString(null, "Trade", "");
                     
 
                     var row = _fixedPrices.NewRow();
                     row["Symbol"] = symbol;
-                    row["Bid"] = bid != null ? (object)bid.Value : DBNull.Value;
-                    row["Ask"] = ask != null ? (object)ask.Value : DBNull.Value;
+                    row["Bid"] = bid != "" ? (object)double.Parse(bid, CultureInfo.InvariantCulture) : DBNull.Value;
+                    row["Ask"] = ask != "" ? (object)double.Parse(ask, CultureInfo.InvariantCulture) : DBNull.Value;
 
-                    row["Trade"] = trade != null ? (object)trade : DBNull.Value;
+                    row["Trade"] = trade != "" ? (object)double.Parse(trade, CultureInfo.InvariantCulture) : DBNull.Value;
 
                     _fixedPrices.Rows.Add(row);
                 }
+                dtgPrices.DataSource = _fixedPrices;
             }
 
             UpdateServerFromDtgFixedPrices();

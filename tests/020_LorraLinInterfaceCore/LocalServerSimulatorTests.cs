@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Windows.Forms;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.InterfaceServer.Core;
@@ -78,6 +80,42 @@ namespace LorraLin.Tests.InterfaceCore
 			finally
 			{
 				Log.RemoveListener(errors);
+				StopSimulator(sim, server);
+			}
+		}
+
+		/// <summary>
+		/// Prices typed in the simulator's price grid are forced and saved; the next start loads them back
+		/// into the grid and forces them again.
+		/// </summary>
+		[Fact]
+		public void Offline_simulator_fixed_prices_come_back_at_the_next_start()
+		{
+			IServer server = TheProgram.OnUi(() => TheProgram.Main.UserContext.Get<IServer>());
+			FrmOfflineSimulator sim = null;
+			try
+			{
+				sim = StartSimulator(s => s.SimulateLogin(false, true, false, -1));
+				TheProgram.OnUi(() =>
+				{
+					var prices = OrdersWindowsTests.Field<System.Data.DataTable>(sim, "_fixedPrices");
+					prices.Rows.Add("PETR4", 30.10, 30.20, 30.15);
+					prices.Rows.Add("VALE3", 60.50, 60.70, 60.60);
+					// As the grid does when the user leaves an edited cell.
+					typeof(FrmOfflineSimulator).GetMethod("dtgPrices_CellEndEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+						.Invoke(sim, new object[] { null, null });
+				});
+				StopSimulator(sim, server);
+
+				sim = StartSimulator(s => s.SimulateLogin(false, true, false, -1));
+				var rows = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(sim, "dtgPrices").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
+					.Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value, System.Globalization.CultureInfo.InvariantCulture)))).ToList());
+				Assert.Equal(new[] { "PETR4 30.1 30.2 30.15", "VALE3 60.5 60.7 60.6" }, rows);
+				Assert.Equal(30.15, TheProgram.OnUi(() => OrdersWindowsTests.Field<SimulatedServer>(sim, "_server").GetTradePrice("PETR4")));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => Config.User.InternalConfig.ClearKey("//Configuration/Simulation/FixedPrices"));
 				StopSimulator(sim, server);
 			}
 		}
