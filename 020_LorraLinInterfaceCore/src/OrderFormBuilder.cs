@@ -61,6 +61,9 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		public static FrmOrder BuildFrmOrder(IQuickOrderNode node, OrderSide side, IRegistry context, Options options)
 		{
+			// A Base node (the root) groups templates and holds no order: no ticket.
+			if (node != null && node.UiStrategy == UiStrategy.Base)
+				return null;
 			if (node == null || node.UiStrategy == UiStrategy.None)
 			{
 				Log.Warning("OrderFormBuilder.BuildFrmOrder() - quick order '{0}' has no strategy", node == null ? "<null>" : node.Name);

@@ -56,9 +56,13 @@ namespace LorraLin.Tests.InterfaceCore
 			FrmOrder ticket = null;
 			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
 			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
+			LorraLin.Logging.Log.AddListener(errors);
 			var template = TheProgram.OnUi(() =>
 			{
 				var tree = Field<TreeView>(frm, "treeView");
+				// The first click lands on the root: a group, with no ticket to preview.
+				tree.SelectedNode = tree.Nodes[0];
 				var all = new System.Collections.Generic.List<TreeNode>();
 				frm.GetRecursiveNodes(tree.Nodes[0], all);
 				tree.SelectedNode = all.First(n => n.Nodes.Count == 0 && n.Tag != null);
@@ -77,6 +81,10 @@ namespace LorraLin.Tests.InterfaceCore
 					box.DialogResult = DialogResult.No;
 				return !frm.Visible;
 			}), "saved");
+			LorraLin.Logging.Log.Flush();
+			LorraLin.Logging.Log.RemoveListener(errors);
+			lock (errors.LogItems)
+				Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains("quick order preview"));
 
 			var saved = TheProgram.OnUi(() => Config.User.QuickOrderPrefs.ChildrenRecursive.FirstOrDefault(n => n.Name == "Minha ordem"));
 			Assert.NotNull(saved);
