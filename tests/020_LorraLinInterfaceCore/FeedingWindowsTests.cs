@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using LorraLin.Fix;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Feeding.Condition;
+using LorraLin.InterfaceServer.Core;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -132,6 +134,43 @@ namespace LorraLin.Tests.InterfaceCore
 			finally
 			{
 				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
+		/// <summary>
+		/// Ranking de corretoras on PETR4, switched to VALE3 in its symbol box while PETR4 still trades (another
+		/// window holds its trades): after PETR4's next trades every row is a VALE3 broker's.
+		/// </summary>
+		[Fact]
+		public void Ranking_switched_to_another_symbol_shows_only_its_brokers()
+		{
+			TheProgram.LogIn();
+			var petr4 = TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETR4"));
+			var sub = TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Subscribe("PETR4", "test", SubscriptionSource.Unknown, MDEntryType.Trade));
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+			// The symbol box takes the symbol as its OK button does (AcceptSymbol).
+			Action<string> symbol = text => TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef(text));
+			try
+			{
+				symbol("PETR4");
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "PETR4 rows");
+				symbol("VALE3");
+				var last = TheProgram.OnUi(() => petr4.LastTrade);
+				int trades = 0;
+				Assert.True(TheProgram.WaitFor(() => { if (petr4.LastTrade != last) { last = petr4.LastTrade; trades++; } return trades == 2; }), "PETR4 trades");
+				// A row's text ends with its security ("Link - B 61,48 @ 100 - S 0 @ 0 - VALE3/XBSP").
+				var rows = TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem.ToString()).ToArray());
+				Assert.NotEmpty(rows);
+				Assert.All(rows, r => Assert.EndsWith(" - VALE3/XBSP", r));
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					frm.Close();
+					FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "test");
+				});
 			}
 		}
 

@@ -716,6 +716,8 @@ namespace LorraLin.Interface.Core.Feeding
 			}
 
 			CompositeDataSync<string, UiBrokerStatisticsLine> newStats = brokerStats.Lines;
+			if ( _statsGroup != null )
+				_statsGroup.Lines.RemoveSync( _dataSync );
 			_statsGroup = brokerStats;
 			ctxPeriod.Enabled = true;
 
