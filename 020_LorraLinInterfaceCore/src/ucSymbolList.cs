@@ -1310,10 +1310,14 @@ namespace LorraLin.Interface.Core
 				{
 					// Shrinking works on table rows, not on leg objects. Row 0 holds the column
 					// titles, so a control in table row r belongs to leg r - 1. Example: value 3
-					// removes every control in rows 4 and up and leaves RowCount at 4.
+					// removes every control in rows 4 and up and leaves RowCount at 4. The dropped
+					// legs' errors leave the ticket's validator first, and their controls are disposed
+					// (Mono keeps blinking a merely removed control's error icon, and aborts the
+					// program when the icon's form is gone).
 					if (value < _legControls.Count) // Tirar Linhas
 					{
 						int newLegCount = value;
+						for (int i = value; i < _legControls.Count; ++i) _legControls[i].Reset(_utils.ErrorValidator);
 						var removeCtrls = new List<Control>();
 						foreach (Control ctrl in this.tlp.Controls)
 						{
@@ -1322,7 +1326,7 @@ namespace LorraLin.Interface.Core
 						}
 						foreach (Control removed in removeCtrls)
 						{
-							this.tlp.Controls.Remove(removed);
+							removed.Dispose();
 						}
 						this.tlp.RowCount = value + 1;
 						while (_legControls.Count > value) _legControls.RemoveAt(_legControls.Count - 1);

@@ -28,10 +28,11 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Opens the strategy's template as the menu item does, fills it, presses Executar and answers Yes to the
-		/// questions the send asks; returns the order as the stand-in acknowledged it (null when none came).
+		/// Opens the strategy's template as the menu item does, fills it, picks the client account (by default the
+		/// first), presses Executar and answers Yes to the questions the send asks; returns the order as the
+		/// stand-in acknowledged it (null when none came).
 		/// </summary>
-		static VirtualOrder Send(UiStrategy strategy, Action<Control> fill)
+		static VirtualOrder Send(UiStrategy strategy, Action<Control> fill, int account = 0)
 		{
 			TheProgram.LogIn();
 			LorraLin.Interface.Core.Robot.Orders.IRobotOrder created = null;
@@ -45,12 +46,13 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			try
 			{
-				// The client accounts the user picks from (the form lists them once it is on screen): the Bovespa one.
+				// The client accounts the user picks from (the form lists them once it is on screen): the first is the
+				// Bovespa one, the second the client with a Bovespa and a BM&F account.
 				var client = TheProgram.OnUi(() => (ComboBox)Field((Control)frm.ActiveOrderForm, "cmbClient"));
-				TheProgram.WaitFor(() => client.Items.Count > 0);
+				TheProgram.WaitFor(() => client.Items.Count > account);
 				TheProgram.OnUi(() =>
 				{
-					client.SelectedIndex = 0;
+					client.SelectedIndex = account;
 					frm.OrderNewConfirmed = o => created = o;
 					frm.ClOrdIdOnNextSend = DataManager.GenerateClOrdId(DataManager.ClOrdIdActions.New);
 					frm.BeginInvoke(new Action(((Button)frm.Controls.Find("btnExecute", true)[0]).PerformClick));
@@ -118,6 +120,34 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(StrategyAlgorithm.OCO, vo.TargetStrategy);
 			Assert.Equal(new long[] { 100, 100 }, vo.OrderQtys.ToArray());
 			Assert.Equal(new[] { 28.0, 26.0 }, vo.PriceLimits.ToArray());
+		}
+
+		/// <summary>
+		/// Exp DI1 Curve with DI1F27 and DI1F28 and the other legs empty: Executar refuses the empty leg #3; once
+		/// that leg is removed with its button, Executar sends the order.
+		/// </summary>
+		[Fact]
+		public void Exp_di1_curve_is_sent_once_the_refused_empty_leg_is_removed()
+		{
+			string refused = null;
+			var vo = Send(UiStrategy.ExpDI1MultiLeg, form =>
+			{
+				var legs = ((UcSymbolList)Field(form, "ucSymbolList")).Legs;
+				legs[0].cmbSymbol.Text = "DI1F27";
+				legs[1].cmbSymbol.Text = "DI1F28";
+				foreach (var leg in legs.Skip(2))
+					leg.cmbSymbol.Text = "";
+				Field(form, "txtCoef").Text = "12";
+				Field(form, "txtCoef2").Text = "2";
+				Field(form, "txtSpreadCloseInterval").Text = "3";
+				// The check Executar runs first.
+				bool bypass = true;
+				refused = ((FrmOrder)LorraLin.Common.Utils.ControlUtils.GetTopLevelForm(form)).CanExecuteOrError(ref bypass);
+				((Button)Field(form, "btnRemoveLeg#3")).PerformClick();
+			}, 1);
+			Assert.Contains("Linha tabela #3", refused);
+			Assert.NotNull(vo);
+			Assert.Equal(new[] { "DI1F27", "DI1F28" }, vo.Symbols.ToArray());
 		}
 
 		[Theory]
