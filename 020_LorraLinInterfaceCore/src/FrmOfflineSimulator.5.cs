@@ -311,9 +311,15 @@ namespace LorraLin.Interface.Core {
             // Cleared first so symbols removed from the grid lose their forced prices on the
             // server.
             _server.ClearForcedPrices();
+            // The grid is not bound (see LoadState): its rows are read into _fixedPrices first.
+            _fixedPrices.Rows.Clear();
+            foreach (DataGridViewRow gridRow in dtgPrices.Rows) {
+                if (!gridRow.IsNewRow) {
+                    _fixedPrices.Rows.Add(gridRow.Cells[0].Value, gridRow.Cells[1].Value, gridRow.Cells[2].Value, gridRow.Cells[3].Value);
+                }
+            }
             foreach (DataRow row in _fixedPrices.Rows) {
-                // A row with no symbol yet (Mono's grid puts the new row in the table on its first
-                // click) forces no price.
+                // A row with no symbol yet (prices typed first) forces no price.
                 if (row["Symbol"] == DBNull.Value) {
                     continue;
                 }
@@ -355,9 +361,9 @@ namespace LorraLin.Interface.Core {
             //Fixed Prices
             var fixReqConfigs = userConfig.BuildConfigsForKeysIn("//Configuration/Simulation/FixedPrices", true);
             if (fixReqConfigs != null) {
-                // Mono's grid, bound, shows the last row added to the table as its new row (the row is
-                // lost from view): the rows go in unbound.
-                dtgPrices.DataSource = null;
+                // The rows are put in the grid here and read back into _fixedPrices on each edit, not
+                // bound: under Mono a grid bound to the table throws (and aborts the program) when the
+                // user types into its new row.
                 foreach (LorraLin.Common.Config.IConfig reqCfg in fixReqConfigs) {
                     string symbol = reqCfg.GetString(null, "Symbol", null);
                     string bid = reqCfg.GetString(null, "Bid", "");
@@ -372,9 +378,8 @@ namespace LorraLin.Interface.Core {
 
                     row["Trade"] = trade != "" ? (object)double.Parse(trade, CultureInfo.InvariantCulture) : DBNull.Value;
 
-                    _fixedPrices.Rows.Add(row);
+                    dtgPrices.Rows.Add(row.ItemArray);
                 }
-                dtgPrices.DataSource = _fixedPrices;
             }
 
             UpdateServerFromDtgFixedPrices();

@@ -153,7 +153,9 @@ namespace LorraLin.Interface.Core
             _fixedPrices.Columns.Add("Bid", typeof(double));
             _fixedPrices.Columns.Add("Ask", typeof(double));
             _fixedPrices.Columns.Add("Trade", typeof(double));
-            dtgPrices.DataSource = _fixedPrices;
+            // The grid is not bound to the table (see LoadState): its price cells parse what is typed
+            // into doubles themselves.
+            colBid.CellTemplate.ValueType = colAsk.CellTemplate.ValueType = colTrade.CellTemplate.ValueType = typeof(double);
 
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so timer_Tick must reach
             // any control through Invoke. The interval and start are not set here.

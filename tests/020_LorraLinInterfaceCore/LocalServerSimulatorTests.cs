@@ -86,7 +86,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// Prices typed in the simulator's price grid are forced and saved; the next start loads them back
-		/// into the grid and forces them again.
+		/// into the grid and forces them again, and a row then typed into its new row is taken too.
 		/// </summary>
 		[Fact]
 		public void Offline_simulator_fixed_prices_come_back_at_the_next_start()
@@ -96,15 +96,8 @@ namespace LorraLin.Tests.InterfaceCore
 			try
 			{
 				sim = StartSimulator(s => s.SimulateLogin(false, true, false, -1));
-				TheProgram.OnUi(() =>
-				{
-					var prices = OrdersWindowsTests.Field<System.Data.DataTable>(sim, "_fixedPrices");
-					prices.Rows.Add("PETR4", 30.10, 30.20, 30.15);
-					prices.Rows.Add("VALE3", 60.50, 60.70, 60.60);
-					// As the grid does when the user leaves an edited cell.
-					typeof(FrmOfflineSimulator).GetMethod("dtgPrices_CellEndEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-						.Invoke(sim, new object[] { null, null });
-				});
+				TypePrices(sim, "PETR4", 30.10, 30.20, 30.15);
+				TypePrices(sim, "VALE3", 60.50, 60.70, 60.60);
 				StopSimulator(sim, server);
 
 				sim = StartSimulator(s => s.SimulateLogin(false, true, false, -1));
@@ -112,12 +105,37 @@ namespace LorraLin.Tests.InterfaceCore
 					.Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value, System.Globalization.CultureInfo.InvariantCulture)))).ToList());
 				Assert.Equal(new[] { "PETR4 30.1 30.2 30.15", "VALE3 60.5 60.7 60.6" }, rows);
 				Assert.Equal(30.15, TheProgram.OnUi(() => OrdersWindowsTests.Field<SimulatedServer>(sim, "_server").GetTradePrice("PETR4")));
+
+				// A row typed into the new row after the reload is forced and saved with the loaded ones.
+				TypePrices(sim, "MGLU3", 10.10, 10.30, 10.20);
+				Assert.Equal(10.20, TheProgram.OnUi(() => OrdersWindowsTests.Field<SimulatedServer>(sim, "_server").GetTradePrice("MGLU3")));
+				Assert.Equal(3, TheProgram.OnUi(() => Config.User.InternalConfig.BuildConfigsForKeysIn("//Configuration/Simulation/FixedPrices", true).Count()));
 			}
 			finally
 			{
 				TheProgram.OnUi(() => Config.User.InternalConfig.ClearKey("//Configuration/Simulation/FixedPrices"));
 				StopSimulator(sim, server);
 			}
+		}
+
+		/// <summary>
+		/// Types a symbol and its prices into the price grid's new row as the user does: each cell edited
+		/// in turn and left with Tab, as the grid gets it from its editing box.
+		/// </summary>
+		static void TypePrices(FrmOfflineSimulator sim, string symbol, params double[] prices)
+		{
+			TheProgram.OnUi(() =>
+			{
+				var grid = OrdersWindowsTests.Field<DataGridView>(sim, "dtgPrices");
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+				foreach (string text in new[] { symbol }.Concat(prices.Select(p => p.ToString())))
+				{
+					grid.BeginEdit(true);
+					grid.EditingControl.Text = text;
+					typeof(DataGridView).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+						.Invoke(grid, new object[] { Keys.Tab });
+				}
+			});
 		}
 	}
 }
