@@ -43,7 +43,7 @@ namespace LorraLin.Interface.Core
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle16 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle17 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle18 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.dtg = new System.Windows.Forms.DataGridView();
+            this.dtg = new TryCatchDataGridView();
             this.ctxReport = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.tsiCopy = new System.Windows.Forms.ToolStripMenuItem();
             this.tsiMaxDecimalPlaces = new System.Windows.Forms.ToolStripMenuItem();

@@ -6,7 +6,7 @@ namespace LorraLin.Interface.Core
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.DataGridView dtg;
+        private TryCatchDataGridView dtg;
         private System.Windows.Forms.Label label2;
         private CmbClientAccount cmbClient;
         private System.Windows.Forms.Button btnRefresh;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -173,18 +174,49 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "VALE3"
 				&& i.VirtualOrder.OrderQtys.FirstOrDefault() == 2300)) != null), "row");
 			var menu = Field<ContextMenuStrip>(list, "ctxVoList");
-			// The right button pressed and released on the row's first shown cell, as the window system gives it to the grid.
+			TheProgram.OnUi(() => grid.FirstDisplayedScrollingRowIndex = row.Index);
+			RightClick(grid, TheProgram.OnUi(() => grid.FirstDisplayedScrollingColumnIndex), row.Index);
+			Assert.True(TheProgram.OnUi(() => menu.Visible && row.Selected), "menu");
+			TheProgram.OnUi(() => menu.Close());
+		}
+
+		/// <summary>The right button pressed and released on a grid's shown cell (row -1: its column header), as the window system gives it to the grid.</summary>
+		internal static void RightClick(DataGridView grid, int column, int row)
+		{
 			TheProgram.OnUi(() =>
 			{
-				grid.FirstDisplayedScrollingRowIndex = row.Index;
-				var cell = grid.GetCellDisplayRectangle(grid.FirstDisplayedScrollingColumnIndex, row.Index, false);
+				var cell = grid.GetCellDisplayRectangle(column, row, false);
 				var at = (System.IntPtr)((cell.Y + cell.Height / 2) << 16 | (cell.X + cell.Width / 2));
 				var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
 				wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x204, (System.IntPtr)2, at) });
 				wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x205, System.IntPtr.Zero, at) });
 			});
-			Assert.True(TheProgram.OnUi(() => menu.Visible && row.Selected), "menu");
-			TheProgram.OnUi(() => menu.Close());
+		}
+
+		/// <summary>
+		/// Relatório: a right click on a number cell gives the menu's decimal places item the cell's column (Mono's grid
+		/// never asks for the menu), and the places chosen there are the column's.
+		/// </summary>
+		[Fact]
+		public void Decimal_places_chosen_from_a_report_cells_menu_are_its_columns()
+		{
+			TheProgram.LogIn();
+			var report = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmReport(false));
+			var grid = Field<DataGridView>(report, "dtg");
+			Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => grid.Rows.Count > 0)), "total row");
+			var column = TheProgram.OnUi(() => grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible
+				&& Field<System.Data.DataTable>(report, "_dataTable").Columns[c.DataPropertyName]?.DataType == typeof(double)));
+			RightClick(grid, column.Index, 0);
+			var places = Field<ToolStripComboBox>(report, "tsiCmbMaxDecimalPlaces");
+			try
+			{
+				TheProgram.OnUi(() => places.Text = "2");
+				Assert.Equal(2, TheProgram.OnUi(() => Field<Dictionary<string, int>>(report, "_maxDecimalPlaces")[column.DataPropertyName]));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { places.Text = ""; Field<ContextMenuStrip>(report, "ctxReport").Close(); report.Close(); });
+			}
 		}
 	}
 }
