@@ -23,12 +23,16 @@ namespace LorraLin.Interface.Core
             _parentForm = parentForm;
             _dataGridView = dataGridView;
             _dataGridView.CellContextMenuStripNeeded += OnCellContextMenuStripNeeded;
+            _dataGridView.MouseDown += OnMouseDown;
+            _dataGridView.MouseUp += OnMouseUp;
         }
 
         public DtgColumnManager(DataGridView dataGridView)
         {
             _dataGridView = dataGridView;
             _dataGridView.CellContextMenuStripNeeded += OnCellContextMenuStripNeeded;
+            _dataGridView.MouseDown += OnMouseDown;
+            _dataGridView.MouseUp += OnMouseUp;
         }
 
         #endregion
@@ -173,9 +177,10 @@ namespace LorraLin.Interface.Core
                 contextMenu.Items.Add(new ToolStripSeparator());
                 foreach (ToolStripItem extraItem in _extraColumnsContextMenuItems)
                 {
-                    // The same item instances are added to every newly built menu. Adding an item
-                    // to a strip takes it out of the strip it was in before, so the items always
+                    // The same item instances are added to every newly built menu. Each is taken
+                    // out of the strip it was in before (Mono's Add does not), so the items always
                     // end up on the latest menu.
+                    extraItem.Owner?.Items.Remove(extraItem);
                     contextMenu.Items.Add(extraItem);
                 }
             }
@@ -430,6 +435,29 @@ namespace LorraLin.Interface.Core
             if (e.RowIndex == -1)
                 e.ContextMenuStrip = BuildContextMenuStrip(e.ColumnIndex);
         }
+
+        /// <summary>
+        /// Mono's grid never raises CellContextMenuStripNeeded: for a right click on a column header
+        /// the header menu is the grid's menu from the button's press to its release, so Mono shows
+        /// it in place of the grid's own menu (or its window's). With two managers of a grid the
+        /// last one's shows, as with the event.
+        /// </summary>
+        void OnMouseDown(object sender, MouseEventArgs e)
+        {
+            DataGridView.HitTestInfo hit = _dataGridView.HitTest(e.X, e.Y);
+            if (e.Button != MouseButtons.Right || hit.Type != DataGridViewHitTestType.ColumnHeader || Type.GetType("Mono.Runtime") == null)
+                return;
+            _gridMenu = _dataGridView.ContextMenuStrip;
+            _dataGridView.ContextMenuStrip = BuildContextMenuStrip(hit.ColumnIndex);
+            _dataGridView.ContextMenuStrip.Tag = this;
+        }
+
+        void OnMouseUp(object sender, MouseEventArgs e)
+        {
+            // Mono has shown the header menu: the grid's own menu is given back by the first manager.
+            if (_dataGridView.ContextMenuStrip?.Tag is DtgColumnManager && !(_gridMenu?.Tag is DtgColumnManager))
+                _dataGridView.ContextMenuStrip = _gridMenu;
+        }
         #endregion
 
         #region Internal data
@@ -447,6 +475,8 @@ namespace LorraLin.Interface.Core
         private DictionarySet<string> _supressedColumns = new DictionarySet<string>();
 
         private List<ToolStripItem> _extraColumnsContextMenuItems;
+
+        private ContextMenuStrip _gridMenu;
 
         #endregion
     }

@@ -152,5 +152,30 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => frm.Close());
 			}
 		}
+
+		/// <summary>
+		/// Negócios: a right click on a column header opens the column menu (Mono's grid never asks for it), the window's
+		/// own items at its end, and its first item hides the column.
+		/// </summary>
+		[Fact]
+		public void Right_click_on_a_trade_list_column_header_opens_the_column_menu_that_hides_it()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmTradeList>("tbtTradeList");
+			var grid = OrdersWindowsTests.Field<DataGridView>(frm, "dtg");
+			var column = TheProgram.OnUi(() => grid.Columns[grid.FirstDisplayedScrollingColumnIndex]);
+			try
+			{
+				OrdersWindowsTests.RightClick(grid, column.Index, -1);
+				var menu = TheProgram.OnUi(() => OrdersWindowsTests.Field<ToolStripItem>(frm, "tsiShowFilter").Owner);
+				Assert.True(TheProgram.OnUi(() => menu.Visible && menu.Items[0].Tag == column), "menu");
+				TheProgram.OnUi(() => { menu.Items[0].PerformClick(); menu.Hide(); });
+				Assert.False(TheProgram.OnUi(() => column.Visible));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
 	}
 }
