@@ -193,11 +193,14 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			TheProgram.OnUi(() =>
 			{
-				var cell = grid.GetCellDisplayRectangle(column, row, false);
-				var at = (System.IntPtr)((cell.Y + cell.Height / 2) << 16 | (cell.X + cell.Width / 2));
 				var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
-				wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x204, (System.IntPtr)2, at) });
-				wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x205, System.IntPtr.Zero, at) });
+				// The cell's place is read again for the release: an unpainted grid lays its rows out anew on the press.
+				foreach (var (msg, button) in new[] { (0x204, 2), (0x205, 0) })
+				{
+					var cell = grid.GetCellDisplayRectangle(column, row, false);
+					var at = (System.IntPtr)((cell.Y + cell.Height / 2) << 16 | (cell.X + cell.Width / 2));
+					wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, msg, (System.IntPtr)button, at) });
+				}
 			});
 		}
 
