@@ -1771,8 +1771,9 @@ namespace LorraLin.Interface.Core
 		}
 
 		/// <summary>
-		/// Must run before the control is used, since most handlers dereference _utils. Each call
-		/// attaches every handler again, so a second call makes each one run twice.
+		/// Must run before the control is used, since most handlers dereference _utils. It attaches
+		/// the first row's handlers (NumLegs attaches each row's it adds), so a second call makes
+		/// the first row's run twice.
 		/// </summary>
 		internal void Init(OrderFormUtils utils, UcOnlineHelp onlineHelp)
 		{
@@ -1784,12 +1785,12 @@ namespace LorraLin.Interface.Core
 			UpdateWorkDays2Appearance();
 			onlineHelp.SetRelatedControl(lblSymbol, cmbSymbol);
 			onlineHelp.SetRelatedControl(lblQty, nudQty);
+			AssignEvents(_legControls[0]);
 
 			for (int i = 0; i < _legControls.Count; ++i)
 			{
 				_legControls[i].InitLeg(i, utils, onlineHelp, this,
 					_fillSymbols, _hasBookDepth0, _maxBookDepth, _qtyValidationOptions);
-				AssignEvents(_legControls[i]);
 			}
 		}
 

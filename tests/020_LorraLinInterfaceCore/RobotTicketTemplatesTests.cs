@@ -124,7 +124,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// Exp DI1 Curve with DI1F27 and DI1F28 and the other legs empty: Executar refuses the empty leg #3; once
-		/// that leg is removed with its button, Executar sends the order.
+		/// the empty legs are removed with their button (#3 twice), Executar sends the order.
 		/// </summary>
 		[Fact]
 		public void Exp_di1_curve_is_sent_once_the_refused_empty_leg_is_removed()
@@ -144,10 +144,37 @@ namespace LorraLin.Tests.InterfaceCore
 				bool bypass = true;
 				refused = ((FrmOrder)LorraLin.Common.Utils.ControlUtils.GetTopLevelForm(form)).CanExecuteOrError(ref bypass);
 				((Button)Field(form, "btnRemoveLeg#3")).PerformClick();
+				((Button)Field(form, "btnRemoveLeg#3")).PerformClick();
 			}, 1);
 			Assert.Contains("Linha tabela #3", refused);
 			Assert.NotNull(vo);
 			Assert.Equal(new[] { "DI1F27", "DI1F28" }, vo.Symbols.ToArray());
+		}
+
+		/// <summary>
+		/// Exp DI1 Curve with four legs: one click on leg #3's remove button removes that leg alone, and the
+		/// order goes with the three left.
+		/// </summary>
+		[Fact]
+		public void Exp_di1_curve_remove_button_removes_its_leg_alone()
+		{
+			string[] left = null;
+			var vo = Send(UiStrategy.ExpDI1MultiLeg, form =>
+			{
+				var list = (UcSymbolList)Field(form, "ucSymbolList");
+				// Filling the last row adds an empty one below it.
+				var symbols = new[] { "DI1F27", "DI1F28", "DI1F29", "DI1F30" };
+				for (int i = 0; i < symbols.Length; i++)
+					list.Legs[i].cmbSymbol.Text = symbols[i];
+				Field(form, "txtCoef").Text = "12";
+				Field(form, "txtCoef2").Text = "2";
+				Field(form, "txtSpreadCloseInterval").Text = "3";
+				((Button)Field(form, "btnRemoveLeg#3")).PerformClick();
+				left = list.Legs.Select(l => l.cmbSymbol.Text).ToArray();
+			}, 1);
+			// The spare row below keeps the template's "DI1".
+			Assert.Equal(new[] { "DI1F27", "DI1F28", "DI1F30", "DI1" }, left);
+			Assert.Equal(new[] { "DI1F27", "DI1F28", "DI1F30" }, vo.Symbols.ToArray());
 		}
 
 		[Theory]
