@@ -2572,6 +2572,7 @@ namespace LorraLin.Interface.Core
 
         private void nudQty_TextChanged(object sender, EventArgs e)
         {
+            if (_selfUpdate.Locked) return;
             NumericUpDown nud = (NumericUpDown)sender;
             // Clearing the text leaves Value unchanged, so the change is reported here instead.
             if (nud.Text.Trim().Length == 0)

@@ -113,5 +113,39 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(new[] { "PETR4", "VALE3" }, vo.Symbols.ToArray());
 			Assert.Equal(new long[] { 900, 400 }, vo.OrderQtys.ToArray());
 		}
+			/// <summary>
+		/// The multileg ticket's rows filled one by one (each filled last row adds one below), then its leg menu's
+		/// Todas as pernas, Inverter compra/venda: every leg changes side.
+		/// </summary>
+		[Fact]
+		public void SpreadMultiLeg_filled_rows_are_all_inverted_by_the_leg_menu()
+		{
+			var sides = OnTicket(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, new string[0], frm =>
+			{
+				var o = (Control)frm.ActiveOrderForm;
+				var list = TheProgram.OnUi(() => (UcSymbolList)o.Controls.Find("ucSymbolList", true)[0]);
+				TheProgram.OnUi(() =>
+				{
+					var symbols = new[] { "PETR4", "VALE3", "ABEV3" };
+					for (int i = 0; i < symbols.Length; i++)
+					{
+						list.Legs[i].cmbSymbol.Text = symbols[i];
+						(i == 1 ? list.Legs[i].rbtSell : list.Legs[i].rbtBuy).Checked = true;
+						list.Legs[i].nudQty.Value = 100;
+					}
+				});
+				// The leg menu reads each leg's book depth, listed once its symbol is taken.
+				TheProgram.WaitFor(() => list.EffectiveLegs.All(l => l.cmbBookDepth.SelectedIndex != -1));
+				return TheProgram.OnUi(() =>
+				{
+					((Button)o.Controls.Find("btnEditLegs", true)[0]).PerformClick();
+					Func<string, ToolStripMenuItem> item = name => (ToolStripMenuItem)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+					item("tsiAllLegs").ShowDropDown();
+					item("inverterCompraVendaToolStripMenuItem").PerformClick();
+					return string.Join(",", list.EffectiveLegs.Select(l => l.rbtBuy.Checked ? "C" : l.rbtSell.Checked ? "V" : "-"));
+				});
+			});
+			Assert.Equal("V,C,V", sides);
+		}
 	}
 }
