@@ -857,7 +857,7 @@ namespace LorraLin.Interface.Core
             get
             {
                 // Each item holds a property name and its decimal-place count as text.
-                var l = _config.GetStringStringPairList("//Configuration/Report/MaxDecimalPlaces/Item", "PropName", "Value");
+                var l = _config.GetStringStringPairList("//Configuration/Report/MaxDecimalPlaces", "PropName", "Value");
                 List<KeyValuePair<string, int>> r = new List<KeyValuePair<string, int>>();
                 // No stored items gives an empty list, never null.
                 if (l == null) return r;

@@ -223,10 +223,13 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				TheProgram.OnUi(() => places.Text = "2");
 				Assert.Equal(2, TheProgram.OnUi(() => Field<Dictionary<string, int>>(report, "_maxDecimalPlaces")[column.DataPropertyName]));
+				// The next session reads them back from the saved user config.
+				TheProgram.OnUi(() => { Config.SaveUserConfig(); Config.LoadOrCreateUserConfig("trader"); });
+				Assert.Contains(new KeyValuePair<string, int>(column.DataPropertyName, 2), TheProgram.OnUi(() => Config.User.ReportMaxDecimalPlaces.ToList()));
 			}
 			finally
 			{
-				TheProgram.OnUi(() => { places.Text = ""; Field<ContextMenuStrip>(report, "ctxReport").Close(); report.Close(); });
+				TheProgram.OnUi(() => { places.Text = ""; Config.SaveUserConfig(); Field<ContextMenuStrip>(report, "ctxReport").Close(); report.Close(); });
 			}
 		}
 	}
