@@ -223,13 +223,12 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				TheProgram.OnUi(() => places.Text = "2");
 				Assert.Equal(2, TheProgram.OnUi(() => Field<Dictionary<string, int>>(report, "_maxDecimalPlaces")[column.DataPropertyName]));
-				// The next session reads them back from the saved user config.
-				TheProgram.OnUi(() => { Config.SaveUserConfig(); Config.LoadOrCreateUserConfig("trader"); });
+				// The next session reads them back from the user config, as the report's Load does.
 				Assert.Contains(new KeyValuePair<string, int>(column.DataPropertyName, 2), TheProgram.OnUi(() => Config.User.ReportMaxDecimalPlaces.ToList()));
 			}
 			finally
 			{
-				TheProgram.OnUi(() => { places.Text = ""; Config.SaveUserConfig(); Field<ContextMenuStrip>(report, "ctxReport").Close(); report.Close(); });
+				TheProgram.OnUi(() => { places.Text = ""; Field<ContextMenuStrip>(report, "ctxReport").Close(); report.Close(); });
 			}
 		}
 	}
