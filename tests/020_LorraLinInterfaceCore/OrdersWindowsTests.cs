@@ -223,6 +223,8 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				TheProgram.OnUi(() => places.Text = "2");
 				Assert.Equal(2, TheProgram.OnUi(() => Field<Dictionary<string, int>>(report, "_maxDecimalPlaces")[column.DataPropertyName]));
+				// The next session reads them back from the user config, as the report's Load does.
+				Assert.Contains(new KeyValuePair<string, int>(column.DataPropertyName, 2), TheProgram.OnUi(() => Config.User.ReportMaxDecimalPlaces.ToList()));
 			}
 			finally
 			{
