@@ -44,22 +44,33 @@ namespace LorraLin.Interface.Core
 			{
 				Log.Exception(Log.Level.Error, "TryCatchDataGridView.OnMouseDown", ex);
 			}
-		}
-
-		/// <summary>
-		/// Mono's grid never raises CellContextMenuStripNeeded (a right click shows only the grid's own
-		/// ContextMenuStrip): on a cell it is raised here and the menu its handlers give is shown.
-		/// </summary>
-		protected override void OnMouseUp(MouseEventArgs e)
-		{
-			base.OnMouseUp(e);
 			HitTestInfo hit = HitTest(e.X, e.Y);
 			if (e.Button != MouseButtons.Right || hit.Type != DataGridViewHitTestType.Cell || Type.GetType("Mono.Runtime") == null)
 				return;
 			var args = new DataGridViewCellContextMenuStripNeededEventArgs(hit.ColumnIndex, hit.RowIndex);
 			OnCellContextMenuStripNeeded(args);
-			if (args.ContextMenuStrip != null)
-				args.ContextMenuStrip.Show(this, e.Location);
+			if (args.ContextMenuStrip == null)
+				return;
+			_gridMenu = ContextMenuStrip;
+			ContextMenuStrip = args.ContextMenuStrip;
+			_cellMenuShown = true;
 		}
+
+		/// <summary>
+		/// Mono's grid never raises CellContextMenuStripNeeded (a right click shows only the grid's own
+		/// ContextMenuStrip, or its window's): on a cell it is raised on the press and the menu its
+		/// handlers give is the grid's menu until the release, so Mono shows it in place of the others.
+		/// </summary>
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			if (!_cellMenuShown)
+				return;
+			_cellMenuShown = false;
+			ContextMenuStrip = _gridMenu;
+		}
+
+		private ContextMenuStrip _gridMenu;
+		private bool _cellMenuShown;
 	}
 }

@@ -175,8 +175,8 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			var client = TheProgram.LogIn();
 			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(OrdersTests.NewRobotOrder("VALE3", 2300))));
-			var list = TheProgram.OnUi(() => Enumerable.Range(0, TheProgram.Main.TabContainer.NumTabs).Select(i => TheProgram.Main.TabContainer.GetControl(i))
-				.OfType<FrmVirtualOrderList>().FirstOrDefault(f => f.Visible && !f.IsHistoryTab) ?? TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			// A floating list has its window's menu too, which the click must not show along.
+			var list = TheProgram.OnUi(() => { var l = TheProgram.Main.CreateNewFrmVirtualOrderList(false); new FrmDetached().Detach(l); return l; });
 			var grid = Field<DataGridView>(list, "dtgVo");
 			DataGridViewRow row = null;
 			Assert.True(TheProgram.WaitFor(() => (row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "VALE3"
@@ -184,8 +184,8 @@ namespace LorraLin.Tests.InterfaceCore
 			var menu = Field<ContextMenuStrip>(list, "ctxVoList");
 			TheProgram.OnUi(() => grid.FirstDisplayedScrollingRowIndex = row.Index);
 			RightClick(grid, TheProgram.OnUi(() => grid.FirstDisplayedScrollingColumnIndex), row.Index);
-			Assert.True(TheProgram.OnUi(() => menu.Visible && row.Selected), "menu");
-			TheProgram.OnUi(() => menu.Close());
+			Assert.True(TheProgram.OnUi(() => menu.Visible && row.Selected && !list.TopLevelControl.ContextMenuStrip.Visible), "menu");
+			TheProgram.OnUi(() => { menu.Close(); ((Form)list.TopLevelControl).Close(); });
 		}
 
 		/// <summary>The right button pressed and released on a grid's shown cell (row -1: its column header), as the window system gives it to the grid.</summary>
