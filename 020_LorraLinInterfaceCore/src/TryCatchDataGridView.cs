@@ -36,6 +36,7 @@ namespace LorraLin.Interface.Core
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			HitTestInfo hit = HitTest(e.X, e.Y);
 			try
 			{
 				base.OnMouseDown(e);
@@ -44,7 +45,6 @@ namespace LorraLin.Interface.Core
 			{
 				Log.Exception(Log.Level.Error, "TryCatchDataGridView.OnMouseDown", ex);
 			}
-			HitTestInfo hit = HitTest(e.X, e.Y);
 			if (e.Button != MouseButtons.Right || hit.Type != DataGridViewHitTestType.Cell || Type.GetType("Mono.Runtime") == null)
 				return;
 			var args = new DataGridViewCellContextMenuStripNeededEventArgs(hit.ColumnIndex, hit.RowIndex);
