@@ -1773,7 +1773,8 @@ namespace LorraLin.Interface.Core
 		/// <summary>
 		/// Must run before the control is used, since most handlers dereference _utils. It attaches
 		/// the first row's handlers (NumLegs attaches each row's it adds), so a second call makes
-		/// the first row's run twice.
+		/// the first row's run twice. Like NumLegs, it sets the rows up under the self-update lock:
+		/// their handlers run before InitLeg gives the price box its SymbolData tag.
 		/// </summary>
 		internal void Init(OrderFormUtils utils, UcOnlineHelp onlineHelp)
 		{
@@ -1787,11 +1788,12 @@ namespace LorraLin.Interface.Core
 			onlineHelp.SetRelatedControl(lblQty, nudQty);
 			AssignEvents(_legControls[0]);
 
-			for (int i = 0; i < _legControls.Count; ++i)
-			{
-				_legControls[i].InitLeg(i, utils, onlineHelp, this,
-					_fillSymbols, _hasBookDepth0, _maxBookDepth, _qtyValidationOptions);
-			}
+			using (_selfUpdate.CreateLock())
+				for (int i = 0; i < _legControls.Count; ++i)
+				{
+					_legControls[i].InitLeg(i, utils, onlineHelp, this,
+						_fillSymbols, _hasBookDepth0, _maxBookDepth, _qtyValidationOptions);
+				}
 		}
 
 		public void UpdateSize()

@@ -177,6 +177,32 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(new[] { "DI1F27", "DI1F28", "DI1F30" }, vo.Symbols.ToArray());
 		}
 
+		/// <summary>
+		/// The Exp DI1 Curve and multileg tickets open from their menu template with no leg list error logged (an
+		/// error pops the log window up over the ticket).
+		/// </summary>
+		[Theory]
+		[InlineData(UiStrategy.ExpDI1MultiLeg)]
+		[InlineData(UiStrategy.SpreadMultiLeg)]
+		public void Leg_list_ticket_opens_with_no_error_logged(UiStrategy strategy)
+		{
+			TheProgram.LogIn();
+			var template = TheProgram.OnUi(() => MenuTemplate(strategy));
+			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
+			LorraLin.Logging.Log.AddListener(errors);
+			TheProgram.OnUi(() =>
+			{
+				FrmOrder f = OrderFormBuilder.BuildFrmOrder(template, OrderSide.Buy, TheProgram.Main.UserContext);
+				f.NewVirtualOrder();
+				OrderFormBuilder.Show(f, null);
+				f.Hide();
+			});
+			LorraLin.Logging.Log.Flush();
+			LorraLin.Logging.Log.RemoveListener(errors);
+			lock (errors.LogItems)
+				Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains("Can't extract SymbolData"));
+		}
+
 		[Theory]
 		[InlineData(UiStrategy.LinearGradient, typeof(FrmLinearGradient))]
 		[InlineData(UiStrategy.SymbolIndexer, typeof(FrmSymbolIndexer))]
