@@ -113,7 +113,8 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(new[] { "PETR4", "VALE3" }, vo.Symbols.ToArray());
 			Assert.Equal(new long[] { 900, 400 }, vo.OrderQtys.ToArray());
 		}
-			/// <summary>
+
+		/// <summary>
 		/// The multileg ticket's rows filled one by one (each filled last row adds one below), then its leg menu's
 		/// Todas as pernas, Inverter compra/venda: every leg changes side.
 		/// </summary>
