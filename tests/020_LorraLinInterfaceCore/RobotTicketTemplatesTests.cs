@@ -146,7 +146,7 @@ namespace LorraLin.Tests.InterfaceCore
 				((Button)Field(form, "btnRemoveLeg#3")).PerformClick();
 				((Button)Field(form, "btnRemoveLeg#3")).PerformClick();
 			}, 1);
-			Assert.Contains("Linha tabela #3", refused);
+			Assert.Contains("Linha #3", refused);
 			Assert.NotNull(vo);
 			Assert.Equal(new[] { "DI1F27", "DI1F28" }, vo.Symbols.ToArray());
 		}
