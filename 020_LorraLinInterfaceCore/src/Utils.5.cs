@@ -539,6 +539,8 @@ namespace LorraLin.Interface.Core
             FrmLogView.Instance.AddMessageFilter( _lorralinFixMessageFilter );
             FrmLogView.Instance.AddMessageFilter( _efFixMessageFilter );
             FrmLogView frmLog = FrmLogView.ShowInstance();
+            if( frmLog != _logViewWithActions )
+                new LogViewActionMenu( _logViewWithActions = frmLog );
             frmLog.Icon = FrmMain.Instance.Icon;
         }
 

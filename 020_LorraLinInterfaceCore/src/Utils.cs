@@ -97,6 +97,8 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private static LorraLin.Fix.Text.LogMessageFilter _lorralinFixMessageFilter = new LorraLin.Fix.Text.LogMessageFilter();
         private static LorraLin.ClientServer.EFFix.LogMessageFilter _efFixMessageFilter = new LorraLin.ClientServer.EFFix.LogMessageFilter();
+        // The log view that has the log entries' actions in its row menu (a closed view is built again).
+        private static FrmLogView _logViewWithActions;
 
         #region strategy groups
 

@@ -18,7 +18,7 @@ namespace LorraLin.Logging
         private ImageList imageList;
         private ComboBox cmbFileLogLevel;
         private Label label1;
-        private DataGridView dtg;
+        private LorraLin.Common.UI.LorraLinDataGridView dtg;
         private DataGridViewImageColumn dataGridViewImageColumn1;
         private Timer tmFullUpdate;
         private Timer tmUpdateUi;
@@ -69,7 +69,7 @@ namespace LorraLin.Logging
             this.chkTrace = new CheckBox();
             this.chkDebug = new CheckBox();
             this.btnDropDown = new Button();
-            this.dtg = new DataGridView();
+            this.dtg = new LorraLin.Common.UI.LorraLinDataGridView();
             this.colImage = new DataGridViewImageColumn();
             this.colDateTime = new DataGridViewTextBoxColumn();
             this.colDescription = new DataGridViewTextBoxColumn();

@@ -37,6 +37,44 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// The client logs on again with its sequence started over: the server rejects it ("MsgSeqNum too low"). A right
+		/// click on that warning in Ferramentas → Log → Mostrar log offers the reset on next logon, the view's own items
+		/// after a separator; chosen, the client logs on.
+		/// </summary>
+		[Fact]
+		public void Log_view_offers_the_sequence_reset_of_a_rejected_client()
+		{
+			FixClient first = StartAndLogOn(out FrmDdeServer form);
+			first.Stop();
+			var view = TheProgram.OnUi(() => { Utils.ShowLogView(); return LorraLin.Logging.FrmLogView.Instance; });
+			DataGridView grid = view.DataGridView;
+			ContextMenuStrip menu = null;
+			TheProgram.OnUi(() => grid.CellContextMenuStripNeeded += (s, e) => menu = e.ContextMenuStrip);
+			var factory = new ClientFactory();
+			_ = factory.TcpClient;
+			FixClient client = factory.Build();
+			client.Session = new FixSession { BeginString = "FIX.4.4", SenderCompId = "CLIENT", TargetCompId = "LORRALIN", Address = first.Session.Address, HeartbeatInterval = 30, ConnectionType = ConnectionType.Initiator, Active = true };
+			try
+			{
+				client.Start();
+				int row = -1;
+				Assert.True(TheProgram.WaitFor(() => (row = view.LogEntries.ToList().FindLastIndex(e => e.Message.StartsWith("FIX - Client rejected") && e.Message.Contains("MsgSeqNum too low"))) >= 0 && grid.RowCount > row), "warning");
+				TheProgram.OnUi(() => grid.FirstDisplayedScrollingRowIndex = row);
+				OrdersWindowsTests.RightClick(grid, 1, row);
+				Assert.True(TheProgram.OnUi(() => menu != null && menu.Visible && menu.Items[0].Text.EndsWith("LORRALIN->CLIENT") && menu.Items[1] is ToolStripSeparator
+					&& menu.Items.Cast<ToolStripItem>().Skip(2).Select(i => i.Text).SequenceEqual(grid.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Select(i => i.Text))), "menu");
+				TheProgram.OnUi(() => { menu.Items[0].PerformClick(); menu.Close(); });
+				client.Start();
+				Assert.True(SpinWait.SpinUntil(() => client.Status == ConnectionStatus.Connected, 10000), "logon: " + client.LastMessage);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => view.Close());
+				Stop(client, form);
+			}
+		}
+
 		/// <summary>The program logged in; the user starts the FIX order server; a FIX 4.4 client logs on to it.</summary>
 		internal static FixClient StartAndLogOn(out FrmDdeServer form)
 		{

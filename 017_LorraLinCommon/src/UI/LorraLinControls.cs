@@ -39,4 +39,39 @@ namespace LorraLin.Common.UI
             base.OnMouseMove(mea);
         }
     }
+
+    /// <summary>
+    /// Mono's grid never raises CellContextMenuStripNeeded (a right click shows only the grid's own
+    /// ContextMenuStrip, or its window's): on a cell it is raised on the press and the menu its
+    /// handlers give is the grid's menu until the release, so Mono shows it in place of the others.
+    /// </summary>
+    public class LorraLinDataGridView : DataGridView
+    {
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            HitTestInfo hit = HitTest(e.X, e.Y);
+            base.OnMouseDown(e);
+            if (e.Button != MouseButtons.Right || hit.Type != DataGridViewHitTestType.Cell || Type.GetType("Mono.Runtime") == null)
+                return;
+            var args = new DataGridViewCellContextMenuStripNeededEventArgs(hit.ColumnIndex, hit.RowIndex);
+            OnCellContextMenuStripNeeded(args);
+            if (args.ContextMenuStrip == null)
+                return;
+            _gridMenu = ContextMenuStrip;
+            ContextMenuStrip = args.ContextMenuStrip;
+            _cellMenuShown = true;
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (!_cellMenuShown)
+                return;
+            _cellMenuShown = false;
+            ContextMenuStrip = _gridMenu;
+        }
+
+        private ContextMenuStrip _gridMenu;
+        private bool _cellMenuShown;
+    }
 }
