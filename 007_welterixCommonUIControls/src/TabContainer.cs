@@ -883,6 +883,11 @@ namespace welterix.Common.UI.Controls
             {
                 return;
             }
+            // Under Mono, adding a control shown before gives it a new window, already mapped, so
+            // the Show after raises no VisibleChanged: such a control is shown before it is added
+            // (one never shown is added first: the order list shown with no parent recursed).
+            if (activeControl.IsHandleCreated)
+                activeControl.Show();
             Controls.Add(activeControl);
             ResizeControl();
             // Exceptions thrown by the content while it is shown are swallowed, so a failing

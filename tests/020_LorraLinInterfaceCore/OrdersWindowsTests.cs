@@ -104,6 +104,40 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Contains("Minha ordem", ticket.Text);
 		}
 
+		/// <summary>
+		/// Ordens in a tab of its own (as Posições iniciais lays it out), then another tab (Ordens robô), then a click on
+		/// the Ordens tab: its groups grid is bound again and shows its rows.
+		/// </summary>
+		[Fact]
+		public void Order_list_shown_again_in_its_tab_shows_its_rows()
+		{
+			TheProgram.LogIn();
+			var tabs = TheProgram.Main.TabContainer;
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+			var grid = list.ParentOrders.DataGrid;
+			Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "rows");
+			var other = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(true, false));
+			try
+			{
+				TheProgram.OnUi(() => tabs.ActiveTab = Enumerable.Range(0, tabs.NumTabs).First(i => tabs.GetControl(i) == list));
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "rows again");
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					foreach (Form f in new Form[] { list, other })
+					{
+						int i = Enumerable.Range(0, tabs.NumTabs).First(k => tabs.GetControl(k) == f);
+						tabs.ActiveTab = i;
+						f.Close();
+						if (i < tabs.NumTabs && tabs.GetControl(i) == f)
+							tabs.RemoveTab(i, false);
+					}
+				});
+			}
+		}
+
 		[Fact]
 		public void Bi_auto_exec_rule_with_a_robot_template_is_kept_in_the_user_config()
 		{
