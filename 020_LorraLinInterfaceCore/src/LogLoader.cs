@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using LorraLin.App;
 using LorraLin.ClientServer.EFFix;
 using LorraLin.Common.Utils;
+using LorraLin.Logging;
 
 namespace LorraLin.Interface.Core
 {
@@ -20,7 +21,18 @@ namespace LorraLin.Interface.Core
         public ILogLoader LoadLogFile(string filename, IWin32Window owner, IRegistry context, bool showProgress)
         {
             LorraLinLogLoader loader = Create(owner, showProgress);
-            ThreadPool.QueueUserWorkItem(state => loader.Load(filename));
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                // As the FIX log loader does, a file that can't be opened is logged, not thrown.
+                try
+                {
+                    loader.Load(filename);
+                }
+                catch (Exception e)
+                {
+                    Log.Exception("Could not open log file '{0}'.", e, filename);
+                }
+            });
             return loader;
         }
 

@@ -78,6 +78,31 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>-loadlog of a file that is not there: the program logs that it could not open it and goes on.</summary>
+		[Fact]
+		public void A_replayed_log_that_is_missing_is_logged_and_the_program_goes_on()
+		{
+			TheProgram.Main.ToString();
+			string file = Path.Combine(Path.GetTempPath(), "lorralin-missing-" + Guid.NewGuid() + ".log");
+			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
+			LorraLin.Logging.Log.AddListener(errors);
+			try
+			{
+				TheProgram.OnUi(() => new LogLoader().LoadLogFile(file, FrmMain.Instance, FrmMain.Instance.UserContext, false));
+				Assert.True(TheProgram.WaitFor(() =>
+				{
+					LorraLin.Logging.Log.Flush();
+					lock (errors.LogItems)
+						return errors.LogItems.Any(e => e.Message.Contains("Could not open") && e.Message.Contains(file));
+				}));
+				Assert.True(TheProgram.OnUi(() => TheProgram.Main.Visible));
+			}
+			finally
+			{
+				LorraLin.Logging.Log.RemoveListener(errors);
+			}
+		}
+
 		static IExecutionReport Report(IFixFactory factory, int seq, string execId, ExecType execType, OrdStatus status, double cumQty)
 		{
 			IExecutionReport r = factory.NewExecutionReport();
