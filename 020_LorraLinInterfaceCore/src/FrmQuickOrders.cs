@@ -527,6 +527,10 @@ namespace LorraLin.Interface.Core
                     col);
                 if (frm == null)
                 {
+                    // A node with no ticket (a group) leaves no preview behind to compare or save.
+                    this.spl.Panel2.Controls.Clear();
+                    _previewFrmOrder = null;
+                    _originalPreviewVirtualOrder = null;
                     return;
                 }
 

@@ -105,6 +105,38 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens rápidas: TWAP chosen, its quantity changed to 700 and the change not kept, then the root, a group with
+		/// no ticket: no preview is left that a next click would offer to save as the root.
+		/// </summary>
+		[Fact]
+		public void Quick_order_root_chosen_after_a_changed_template_leaves_no_preview()
+		{
+			var client = TheProgram.LogIn();
+			FrmQuickOrders frm = null;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
+			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var tree = Field<TreeView>(frm, "treeView");
+			var panel = Field<SplitContainer>(frm, "spl").Panel2;
+			TheProgram.OnUi(() =>
+			{
+				tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => ((VoQuickOrderNode)n.Tag).UiStrategy == UiStrategy.Twap);
+				panel.Controls.Find("txtOrderQty", true).First().Text = "700";
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => tree.SelectedNode = tree.Nodes[0]));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.No);
+			Assert.True(TheProgram.WaitFor(() => tree.SelectedNode == tree.Nodes[0] && !Application.OpenForms.Cast<Form>().Any(f => f.Modal && f != frm)), "root");
+			Assert.Equal(0, TheProgram.OnUi(() => panel.Controls.Count));
+			TheProgram.Main.BeginInvoke(new System.Action(() => frm.Close()));
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null)
+					box.DialogResult = DialogResult.No;
+				return !frm.Visible;
+			}), "closed");
+		}
+
+		/// <summary>
 		/// Ordens in a tab of its own (as Posições iniciais lays it out), then another tab (Ordens robô), then a click on
 		/// the Ordens tab: its groups grid is bound again and shows its rows.
 		/// </summary>
