@@ -104,6 +104,72 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Contains("Minha ordem", ticket.Text);
 		}
 
+		/// <summary>
+		/// Ordens rápidas: TWAP chosen, its quantity changed to 700 and the change not kept, then the root, a group with
+		/// no ticket: no preview is left that a next click would offer to save as the root.
+		/// </summary>
+		[Fact]
+		public void Quick_order_root_chosen_after_a_changed_template_leaves_no_preview()
+		{
+			var client = TheProgram.LogIn();
+			FrmQuickOrders frm = null;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
+			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var tree = Field<TreeView>(frm, "treeView");
+			var panel = Field<SplitContainer>(frm, "spl").Panel2;
+			TheProgram.OnUi(() =>
+			{
+				tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => ((VoQuickOrderNode)n.Tag).UiStrategy == UiStrategy.Twap);
+				panel.Controls.Find("txtOrderQty", true).First().Text = "700";
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => tree.SelectedNode = tree.Nodes[0]));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.No);
+			Assert.True(TheProgram.WaitFor(() => tree.SelectedNode == tree.Nodes[0] && !Application.OpenForms.Cast<Form>().Any(f => f.Modal && f != frm)), "root");
+			Assert.Equal(0, TheProgram.OnUi(() => panel.Controls.Count));
+			TheProgram.Main.BeginInvoke(new System.Action(() => frm.Close()));
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null)
+					box.DialogResult = DialogResult.No;
+				return !frm.Visible;
+			}), "closed");
+		}
+
+		/// <summary>
+		/// Ordens in a tab of its own (as Posições iniciais lays it out), then another tab (Ordens robô), then a click on
+		/// the Ordens tab: its groups grid is bound again and shows its rows.
+		/// </summary>
+		[Fact]
+		public void Order_list_shown_again_in_its_tab_shows_its_rows()
+		{
+			TheProgram.LogIn();
+			var tabs = TheProgram.Main.TabContainer;
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+			var grid = list.ParentOrders.DataGrid;
+			Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "rows");
+			var other = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(true, false));
+			try
+			{
+				TheProgram.OnUi(() => tabs.ActiveTab = Enumerable.Range(0, tabs.NumTabs).First(i => tabs.GetControl(i) == list));
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "rows again");
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					foreach (Form f in new Form[] { list, other })
+					{
+						int i = Enumerable.Range(0, tabs.NumTabs).First(k => tabs.GetControl(k) == f);
+						tabs.ActiveTab = i;
+						f.Close();
+						if (i < tabs.NumTabs && tabs.GetControl(i) == f)
+							tabs.RemoveTab(i, false);
+					}
+				});
+			}
+		}
+
 		[Fact]
 		public void Bi_auto_exec_rule_with_a_robot_template_is_kept_in_the_user_config()
 		{
