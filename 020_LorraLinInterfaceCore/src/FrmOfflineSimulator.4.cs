@@ -119,7 +119,8 @@ namespace LorraLin.Interface.Core
         }
 
         /// <summary>
-        /// Sends the symbol infos of the securities the simulated orders and prices use, once.
+        /// Sends the symbol infos of the securities the simulated orders and prices use, then the
+        /// notice that they are complete, once.
         /// </summary>
         private void InitSecurities()
         {
@@ -134,6 +135,7 @@ namespace LorraLin.Interface.Core
                 this.AddOption("BBDCD" + strike, Exchange.Bovespa, "BBDC4", maturity, strike);
             for (int year = 23; year <= 26; year++)
                 this.AddFuture("DI1F" + year, Exchange.BMF, "DI1", new DateTime(2000 + year, 1, 1));
+            this.Receive(new EFNotifyMsg(NotifyCodes.Symbols_UpToDate));
             this._securitiesInitialized = true;
         }
 

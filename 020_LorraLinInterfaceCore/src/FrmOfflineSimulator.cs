@@ -325,8 +325,9 @@ namespace LorraLin.Interface.Core
             resp.Permissions.Remove("Robot.Strategy.FractionaryArbitrage");
 
             // The logon reply is received before any licensing notice or module status message
-            // below.
-            Receive(resp);
+            // below, off this thread as a server's is: the connected handlers then post to the
+            // window and run after the reply's permissions are set.
+            System.Threading.Tasks.Task.Run(() => Receive(resp)).Wait();
 
             EFNotifyMsg notifyMsg;
             EFNotifyMsg notifyMsg2;

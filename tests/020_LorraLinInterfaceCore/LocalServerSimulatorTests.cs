@@ -85,6 +85,35 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// -simrobotecho -goto Ticket VWAP: the simulated logon reaches the after-login actions once its permissions
+		/// are set, as a server's does, so the quick order's ticket opens.
+		/// </summary>
+		[Fact]
+		public void Offline_simulator_logon_opens_the_goto_ticket()
+		{
+			IServer server = TheProgram.OnUi(() => TheProgram.Main.UserContext.Get<IServer>());
+			FrmOfflineSimulator sim = null;
+			FrmOrder ticket = null;
+			try
+			{
+				TheProgram.OnUi(() =>
+				{
+					// As at the program's first logon: no permissions yet.
+					ClientManager.RobotClient.Disconnect();
+					TheProgram.Main.UserContext.Set<PermissionSet>(null);
+					TheProgram.Main.ProcessCommandLine(new[] { "-goto", "Ticket", "VWAP" });
+				});
+				sim = StartSimulator(s => s.SimulateLogin(true, false, false, -1));
+				Assert.True(TheProgram.WaitFor(() => (ticket = Application.OpenForms.OfType<FrmOrder>().FirstOrDefault(t => t.Visible)) != null), "ticket");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => ticket?.Close());
+				StopSimulator(sim, server);
+			}
+		}
+
+		/// <summary>
 		/// Prices typed in the simulator's price grid are forced and saved; the next start loads them back
 		/// into the grid and forces them again, and a row then typed into its new row is taken too.
 		/// </summary>
