@@ -24,12 +24,18 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// Gravador de market data as a user fills it: the chosen symbol's market data goes to the file its path names
-		/// ({symbol} and {date:...} replaced), one robot line each after the symbol's info, as the .dat loader reads it.
+		/// ({symbol} and {date:...} replaced), one robot line each after the symbol's info, as the .dat loader reads it;
+		/// its book too, though another window shows it already (the writer's subscription then asks the server nothing).
 		/// </summary>
 		[Fact]
 		public void Md_writer_records_the_chosen_symbols_market_data_in_its_file()
 		{
 			TheProgram.LogIn();
+			// The manager holds requests back for 10 s after its last one until it has one accepted: that passes first.
+			var lastSent = typeof(SubscriptionManager).GetField("_lastSentRequestSw", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.True(TheProgram.WaitFor(() => !(lastSent.GetValue(FeedDataMngr.SubscriptionManager) is System.Diagnostics.Stopwatch sw) || sw.Elapsed.TotalSeconds > 10));
+			var book = TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Subscribe("VALE3", "test", SubscriptionSource.Unknown, MDEntryType.Bid, MDEntryType.Offer));
+			Assert.True(TheProgram.WaitFor(() => FeedDataMngr.SubscriptionManager.IsAccepted("VALE3", MDEntryType.Bid)), "book shown");
 			string dir = Path.Combine(TheProgram.Root, "md-writer");
 			Directory.CreateDirectory(dir);
 			string file = Path.Combine(dir, "VALE3_" + DateTime.Now.ToString("yyyyMMdd") + ".dat");
@@ -52,12 +58,13 @@ namespace LorraLin.Tests.InterfaceCore
 			try
 			{
 				apply(true);
-				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.Contains("\u000135=X\u0001"))), string.Join("\n", lines()));
+				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.Contains("\u000135=X\u0001"))
+					&& lines().Any(l => l.Contains("\u000135=W\u0001") && l.Contains("\u0001269=0\u0001"))), string.Join("\n", lines()));
 			}
 			finally
 			{
 				apply(false);
-				TheProgram.OnUi(() => frm.Close());
+				TheProgram.OnUi(() => { frm.Close(); FeedDataMngr.SubscriptionManager.Unsubscribe(book, "test"); });
 			}
 			Assert.StartsWith("8=FIX.EF1\u000135=EF14\u000155=VALE3\u0001", lines()[0]);
 			Assert.All(lines().Skip(1), l => Assert.Matches("^8=FIX\\.4\\.4\u0001.*\u000135=[WX]\u0001.*\u000155=VALE3\u0001", l));

@@ -568,7 +568,7 @@ namespace LorraLin.Interface.Core.Feeding
         {
             if (!SnapshotAlreadyRequested(sec, mdEntryType))
             {
-                RequestSnapshot(sec, MDEntryType.Trade, marketDepth, requestReason, source);
+                RequestSnapshot(sec, mdEntryType, marketDepth, requestReason, source);
                 Log.Trace("Requested snapshot of '{0}' for {1} with marketDepth {2}.", sec.ShortDesc, mdEntryType, marketDepth);
             }
             else

@@ -65,6 +65,13 @@ namespace LorraLin.Interface.Core.Feeding.MdWriter
             receiver.MarketDataIncrementalRefresh += OnMdIncRefresh;
             _subscriptions = FeedDataMngr.SubscriptionManager.Subscribe(config.Symbols, "Md writer", SubscriptionSource.Feed,
                 MDEntryType.Bid, MDEntryType.Offer, MDEntryType.Trade);
+            // A symbol another window already shows is subscribed with no request to the server: its book comes
+            // only with a snapshot asked for.
+            foreach (ISubscription sub in _subscriptions.Where(s => s != null))
+            {
+                FeedDataMngr.SubscriptionManager.CheckRequestSnapshot(sub.Security, MDEntryType.Bid, 0, "Md writer", SubscriptionSource.Feed);
+                FeedDataMngr.SubscriptionManager.CheckRequestSnapshot(sub.Security, MDEntryType.Offer, 0, "Md writer", SubscriptionSource.Feed);
+            }
         }
 
         /// <summary>Stops writing: the subscriptions end and the file is closed.</summary>
