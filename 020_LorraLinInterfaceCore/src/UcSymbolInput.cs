@@ -594,6 +594,11 @@ namespace LorraLin.Interface.Core
 			{
 				cmbSymbol.Focus();
 			}
+			else
+			{
+				// Mono leaves the box's drop-down open when the box hides with this control.
+				cmbSymbol.HideDropDown();
+			}
 		}
 
 		private void OnRefSecurityChanged(UiRefSecurity sender, IUiSecurity prevSec, IUiSecurity newSec)

@@ -181,6 +181,32 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// Ranking de corretoras: PETR4 chosen in its symbol box with the box's drop-down open; the drop-down goes with
+		/// the box, and the brokers come sorted by volume, largest first.
+		/// </summary>
+		[Fact]
+		public void Ranking_rows_come_sorted_by_volume_and_the_symbol_drop_down_goes_with_its_box()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+			var input = TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput"));
+			var box = TheProgram.OnUi(() => (CustomComboBox)input.Controls.Find("cmbSymbol", true)[0]);
+			try
+			{
+				TheProgram.OnUi(() => { input.ShowAndFocus(); box.ShowDropDown(); input.SetSecuriryOrCreateRef("PETR4"); });
+				Assert.False(TheProgram.OnUi(() => box.IsDroppedDown));
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 2), "rows");
+				var volumes = TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((UiBrokerStatisticsLine)r.DataBoundItem).CashQty).ToArray());
+				Assert.Equal(volumes.OrderByDescending(v => v), volumes);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
 		/// <summary>The stand-in's news of the day (robot-data.txt, EF23 after the logon) are rows of Notícias.</summary>
 		[Fact]
 		public void News_window_lists_the_stand_ins_news()

@@ -63,8 +63,9 @@ namespace LorraLin.Interface.Core.Feeding
 
 			_columnManager = new DtgColumnManager( this, dtg );
 
-			// The initial ranking is by cash value, largest first.
-			dtg.Sort( colCashQty, ListSortDirection.Descending );
+			// The initial ranking is by cash value, largest first: on the list itself (Mono's grid
+			// sorts nothing while it has no rows).
+			_list.ApplySortCore( colCashQty.DataPropertyName, ListSortDirection.Descending );
 		}
 
 		/// <summary>
@@ -745,7 +746,7 @@ namespace LorraLin.Interface.Core.Feeding
 			newStats.FullRefresh( _dataSync, true );
 			// The current sort column is reapplied in descending order after the full refresh has
 			// refilled the list.
-			dtg.Sort( dtg.SortedColumn, ListSortDirection.Descending );
+			_list.ApplySortCore( _list.SortProperty.Name, ListSortDirection.Descending );
 			UpdateFormTitle();
 
 			if ( byExchange )
