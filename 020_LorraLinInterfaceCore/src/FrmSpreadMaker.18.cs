@@ -53,6 +53,10 @@ namespace LorraLin.Interface.Core
 			this.btnFirstTradeAsLimPriceOptions.UseVisualStyleBackColor = true;
 			this.btnFirstTradeAsLimPriceOptions.Click += new System.EventHandler(this.btnFirstTradeAsLimPriceOptions_Click);
 			resources.ApplyResources(this.tlpBuyQty, "tlpBuyQty");
+			this.tlpBuyQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
+			this.tlpBuyQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 106F));
+			this.tlpBuyQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 41F));
+			this.tlpBuyQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 23F));
 			this.tlpBuyQty.Controls.Add(this.lblBuyEstimatedQty0, 1, 3);
 			this.tlpBuyQty.Controls.Add(this.txtBuyQty, 1, 1);
 			this.tlpBuyQty.Controls.Add(this.lblBuyQty, 1, 0);

@@ -204,6 +204,10 @@ namespace LorraLin.Interface.Core
             this.btnSellQtyOptions.Click += new System.EventHandler(this.btnSellQtyOptions_Click);
             // Configure sell quantity table layout panel
             resources.ApplyResources(this.tlpSellQty, "tlpSellQty");
+            this.tlpSellQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
+            this.tlpSellQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 106F));
+            this.tlpSellQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 41F));
+            this.tlpSellQty.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 23F));
             this.tlpSellQty.Controls.Add(this.txtSellQty, 1, 1);
             this.tlpSellQty.Controls.Add(this.lblSellQtyColor, 0, 1);
             this.tlpSellQty.Controls.Add(this.lblSellQty, 1, 0);

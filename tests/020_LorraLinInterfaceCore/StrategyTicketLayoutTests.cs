@@ -134,6 +134,29 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 		}
 
+		/// <summary>
+		/// Each quantity's options button lies inside its table, and so does the multiplier box its Definir qtd. por
+		/// mult. shows, wide enough to type in.
+		/// </summary>
+		[Fact]
+		public void SpreadMaker_quantity_options_buttons_and_multiplier_boxes_lie_inside_their_tables()
+		{
+			StrategyTicketTests.OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new string[0], (f, o) =>
+			{
+				var item = (ToolStripMenuItem)o.GetType().GetField("tsiSetQtyByMult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+				foreach (string side in new[] { "Buy", "Sell" })
+				{
+					Control table = Find(o, "tlp" + side + "Qty"), button = Find(o, "btn" + side + "QtyOptions"), mult = Find(o, "txt" + side + "QtyMult");
+					((Button)button).PerformClick();
+					item.PerformClick();
+					Assert.True(mult.Visible);
+					var inside = new System.Drawing.Rectangle(System.Drawing.Point.Empty, table.Size);
+					Assert.True(inside.Contains(button.Bounds) && inside.Contains(mult.Bounds) && mult.Width >= 50, table.Size + ": " + button.Bounds + ", " + mult.Bounds);
+				}
+				return 0;
+			});
+		}
+
 		[Fact]
 		public void SpreadHistory_window_opens_with_its_grid_below_the_filters()
 		{
