@@ -1028,7 +1028,7 @@ namespace LorraLin.Interface.Core
             // lblHighlightType
             // 
             this.lblHighlightType.AutoEllipsis = true;
-            this.tlp.SetColumnSpan(this.lblHighlightType, 3);
+            this.tlp.SetColumnSpan(this.lblHighlightType, 2);
             resources.ApplyResources(this.lblHighlightType, "lblHighlightType");
             this.lblHighlightType.Name = "lblHighlightType";
             // 
@@ -1379,7 +1379,7 @@ namespace LorraLin.Interface.Core
             this.tlp.Controls.Add(this.lblHighlightVirtualOrderSelCoefChangeTime, 1, 5);
             this.tlp.Controls.Add(this.nudHighlightVirtualOrderSelCoefChangeTime, 5, 5);
             this.tlp.Controls.Add(this.nudHighlightVirtualOrderMarketCoefChangeTime, 5, 7);
-            this.tlp.Controls.Add(this.lblVirtualOrderListFontSize, 6, 8);
+            this.tlp.Controls.Add(this.lblVirtualOrderListFontSize, 0, 9);
             this.tlp.Controls.Add(this.nudVirtualOrderListRowHeight, 5, 10);
             this.tlp.Controls.Add(this.label16, 0, 10);
             this.tlp.Controls.Add(this.nudVirtualOrderListFontSize, 5, 9);

@@ -185,6 +185,9 @@ namespace LorraLin.Interface.Core
             // Sized to the panel first; the anchors then keep it resizing with the panel.
             c.Size = splitContainer.Panel2.ClientSize;
             splitContainer.Panel2.Controls.Add(c);
+            // A page's single control (Ticket's panel) gets its handle only here, after its last
+            // layout, and Mono shows its AutoScroll bars only from a layout made with the handle.
+            c.PerformLayout();
             _currentFrm = frm;
         }
 

@@ -74,5 +74,47 @@ namespace LorraLin.Tests.InterfaceCore
 				Assert.Equal(!was, reloaded.ShowSymbolStatusChanges);
 			});
 		}
+
+		/// <summary>
+		/// Each page of the configuration dialog shows a text on its labels (the 1-pixel rules and
+		/// the colour boxes aside), and a page taller than the dialog's panel scrolls to the rest.
+		/// </summary>
+		[Fact]
+		public void Config_pages_show_their_captions_and_scroll_to_what_the_panel_hides()
+		{
+			TheProgram.LogIn();
+			TheProgram.OnUi(() =>
+			{
+				FrmConfigTree tree = FrmConfigTree.Instance;
+				tree.ShowAndActivate();
+				try
+				{
+					var panel = tree.Controls.Find("splitContainer", true).OfType<SplitContainer>().Single().Panel2;
+					// Message labels, which the pages fill only when there is something to report.
+					var messages = new[] { "lblPathMessage", "lblMakeCommoditiesLongMinusShort", "lblSymbolMsg", "lblRuleMessage" };
+					foreach (var item in new[] { FrmConfigTree.ConfigItems.General, FrmConfigTree.ConfigItems.Orders, FrmConfigTree.ConfigItems.Sound,
+						FrmConfigTree.ConfigItems.Update, FrmConfigTree.ConfigItems.MarketData, FrmConfigTree.ConfigItems.Ticket, FrmConfigTree.ConfigItems.Strategies,
+						FrmConfigTree.ConfigItems.RobotAlerts, FrmConfigTree.ConfigItems.Times, FrmConfigTree.ConfigItems.BiTicket })
+					{
+						tree.ConfigItem = item;
+						var page = (ScrollableControl)panel.Controls[0];
+						foreach (var label in Descendants(page).OfType<Label>())
+							if (label.Visible && label.Height > 1 && label.BorderStyle == BorderStyle.None && !messages.Contains(label.Name))
+								Assert.True(label.Text.Trim().Length > 0, item + ": " + label.Name + " has no text");
+						if (page.Controls.Cast<Control>().Max(c => c.Bottom) > panel.ClientSize.Height)
+							Assert.True(page.VerticalScroll.Visible, item + " does not scroll");
+					}
+				}
+				finally
+				{
+					tree.Close();
+				}
+			});
+		}
+
+		static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+		{
+			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+		}
 	}
 }
