@@ -476,6 +476,7 @@ namespace LorraLin.Interface.Core
 			// 
 			resources.ApplyResources(this.nudFeeFatFingerError, "nudFeeFatFingerError");
 			this.nudFeeFatFingerError.Name = "nudFeeFatFingerError";
+			this.nudFeeFatFingerError.ValueChanged += new System.EventHandler(this.nudFeeFatFingerError_ValueChanged);
 			// 
 			// indexQty
 			// 
