@@ -48,6 +48,10 @@ namespace LorraLin.Tests.InterfaceCore
 			FixClient first = StartAndLogOn(out FrmDdeServer form);
 			first.Stop();
 			var view = TheProgram.OnUi(() => { Utils.ShowLogView(); return LorraLin.Logging.FrmLogView.Instance; });
+			// The view replays the memory log on its timer's first tick; emptied after that, as the rows of earlier tests would
+			// put the warning's row past the 16 bits a click's place is sent in.
+			Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => !OrdersWindowsTests.Field<System.Windows.Forms.Timer>(view, "tmFullUpdate").Enabled)), "log");
+			TheProgram.OnUi(() => view.Clear());
 			DataGridView grid = view.DataGridView;
 			ContextMenuStrip menu = null;
 			TheProgram.OnUi(() => grid.CellContextMenuStripNeeded += (s, e) => menu = e.ContextMenuStrip);
