@@ -668,9 +668,9 @@ namespace LorraLin.Interface.Core
 
         private void ShowTabbed(Form frm, bool createNewWindow)
         {
-            RemoveBlankForm();
             if (createNewWindow)
             {
+                RemoveBlankForm();
                 WindowManager.AddNewTabbedWindow(frm);
             }
             else

@@ -170,6 +170,62 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// New tab (the tab strip's shortcut), Relatório on the toolbar, new tab again, Ordens on the toolbar: Ordens goes in
+		/// the new tab and Relatório keeps its tab before it.
+		/// </summary>
+		[Fact]
+		public void Orders_opened_in_a_new_tab_keep_the_tab_before_it()
+		{
+			TheProgram.LogIn();
+			var tabs = TheProgram.Main.TabContainer;
+			var before = TheProgram.OnUi(() => Enumerable.Range(0, tabs.NumTabs).Select(tabs.GetControl).ToList());
+			System.Action<string> click = item => TheProgram.OnUi(() => Field<ToolStripItem>(TheProgram.Main, item).PerformClick());
+			try
+			{
+				ClickNewTab(tabs);
+				click("tbtReport");
+				var report = TheProgram.OnUi(() => tabs.GetControl(tabs.ActiveTab));
+				ClickNewTab(tabs);
+				click("tbtOrders");
+				var shown = TheProgram.OnUi(() => Enumerable.Range(0, tabs.NumTabs).Select(tabs.GetControl).ToList());
+				int at = shown.IndexOf(report);
+				Assert.True(report is FrmReport && at >= 0, "Relatório's tab");
+				Assert.IsType<LorraLin.Interface.Core.Orders.FrmOrderList>(shown[at + 1]);
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					for (int i = tabs.NumTabs - 1; i >= 0; i--)
+					{
+						if (tabs.GetControl(i) is Form f && !before.Contains(f))
+						{
+							tabs.ActiveTab = i;
+							f.Close();
+							if (i < tabs.NumTabs && tabs.GetControl(i) == f)
+								tabs.RemoveTab(i, false);
+						}
+					}
+				});
+			}
+		}
+
+		/// <summary>A left click on the tab strip's last tab (the new-tab shortcut), as the window system gives it to the strip.</summary>
+		static void ClickNewTab(welterix.Common.UI.Controls.TabContainer tabs)
+		{
+			TheProgram.OnUi(() =>
+			{
+				// Painted first: the paint measures the tabs.
+				tabs.Refresh();
+				var last = ((System.Collections.IList)Field<object>(tabs, "_tabs"))[tabs.NumTabs - 1];
+				var at = (System.IntPtr)(10 << 16 | ((int)last.GetType().GetProperty("Left").GetValue(last) + 10));
+				var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+				foreach (var (msg, button) in new[] { (0x201, 1), (0x202, 0) })
+					wndProc.Invoke(tabs, new object[] { Message.Create(tabs.Handle, msg, (System.IntPtr)button, at) });
+			});
+		}
+
 		[Fact]
 		public void Bi_auto_exec_rule_with_a_robot_template_is_kept_in_the_user_config()
 		{
