@@ -497,9 +497,9 @@ namespace LorraLin.Interface.Core
 
             if (filteredList.Count != 0)
             {
-                // The list opens only when it has rows. Focus moves into the grid, and the caret
-                // position is handed to the filler so typing continues there.
-                if (dropdown && !IsDroppedDown)
+                // The list opens only when it has rows and the box is shown. Focus moves into the grid,
+                // and the caret position is handed to the filler so typing continues there.
+                if (dropdown && !IsDroppedDown && Visible)
                 {
                     _cmbSymbolDropdown.Filler.TextInsertPos = SelectionStart;
                     _cmbSymbolDropdown.UpdateFocus();

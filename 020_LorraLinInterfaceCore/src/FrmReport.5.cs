@@ -234,7 +234,7 @@ namespace LorraLin.Interface.Core
 			}
 			catch (Exception ex)
 			{
-				LorraLin.Logging.Log.Exception("Could not assign value '{0}' to column '{1}'", ex, _totalColumnPropName);
+				LorraLin.Logging.Log.Exception("Could not assign value '{0}' to column '{1}'", ex, Resources.Total, _totalColumnPropName);
 			}
 
 			rowTotal["IsTotal"] = "1";

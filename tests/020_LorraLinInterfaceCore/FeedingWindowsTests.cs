@@ -197,6 +197,8 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				TheProgram.OnUi(() => { input.ShowAndFocus(); box.ShowDropDown(); input.SetSecuriryOrCreateRef("PETR4"); });
 				Assert.False(TheProgram.OnUi(() => box.IsDroppedDown));
+				TheProgram.OnUi(() => ((CmbSymbol2)box).CustomFilterText = "PETR"); // as the text timer does after the box hid
+				Assert.False(TheProgram.OnUi(() => box.IsDroppedDown));
 				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 2), "rows");
 				var volumes = TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((UiBrokerStatisticsLine)r.DataBoundItem).CashQty).ToArray());
 				Assert.Equal(volumes.OrderByDescending(v => v), volumes);
