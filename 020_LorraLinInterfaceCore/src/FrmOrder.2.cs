@@ -128,7 +128,8 @@ namespace LorraLin.Interface.Core
 		public FrmMultiPanel FrmMultiPanel
 		{
 			get { return _frmMultiPanel; }
-			set { _frmMultiPanel = value; }
+			// The host window closes in the ticket's place: the ticket's checks may cancel it, else the ticket closes.
+			set { _frmMultiPanel = value; value.FormClosing += FrmOrder_FormClosing; value.FormClosed += FrmOrder_FormClosed; }
 		}
 
 		/// <summary>

@@ -45,21 +45,27 @@ namespace LorraLin.Tests.InterfaceCore
 			return texts;
 		}
 
+		/// <summary>Sends a VWAP order on PETR4 (quantity 100) and one on VALE3 (the quantity given) at the price; their ids.</summary>
+		static List<long> SendOrders(double price, int vale3Qty)
+		{
+			IServer server = TheProgram.LogIn().Context.Get<IServer>();
+			foreach (string symbol in new[] { "PETR4", "VALE3" })
+			{
+				var vo = new VirtualOrder { TraderID = "trader", TargetStrategy = StrategyAlgorithm.VWAP, PriceLimit = price, OrderSide = OrderSide.Buy, Status = VirtualOrderStatus.OnHold };
+				vo.Symbols.Add(symbol);
+				vo.OrderQtys.Add(symbol == "PETR4" ? 100 : vale3Qty);
+				vo.OrderSides.Add(OrderSide.Buy);
+				TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(vo)));
+			}
+			Assert.True(TheProgram.WaitFor(() => Orders(price).Count == 2), "both orders listed");
+			return Orders(price).Select(v => v.VirtualOrderID).ToList();
+		}
+
 		[Fact]
 		public void Quantity_typed_in_the_multi_edit_goes_to_every_selected_order_and_an_invalid_one_is_refused()
 		{
 			var client = TheProgram.LogIn();
-			IServer server = client.Context.Get<IServer>();
-			foreach (string symbol in new[] { "PETR4", "VALE3" })
-			{
-				var vo = new VirtualOrder { TraderID = "trader", TargetStrategy = StrategyAlgorithm.VWAP, PriceLimit = 3.21, OrderSide = OrderSide.Buy, Status = VirtualOrderStatus.OnHold };
-				vo.Symbols.Add(symbol);
-				vo.OrderQtys.Add(100);
-				vo.OrderSides.Add(OrderSide.Buy);
-				TheProgram.OnUi(() => server.Send(new EFVirtualOrderMsg(vo)));
-			}
-			Assert.True(TheProgram.WaitFor(() => Orders(3.21).Count == 2), "both orders listed");
-			var ids = Orders(3.21).Select(v => v.VirtualOrderID).ToList();
+			var ids = SendOrders(3.21, 100);
 
 			// As the robot order list's edit button with both orders selected.
 			FrmMultiEdit multiEdit = TheProgram.OnUi(() =>
@@ -88,6 +94,35 @@ namespace LorraLin.Tests.InterfaceCore
 			Execute(multiEdit, DialogResult.Yes);
 			Assert.True(TheProgram.WaitFor(() => Orders(3.21).Count(v => ids.Contains(v.VirtualOrderID) && v.OrderQty == 700) == 2), "both orders replaced with 700");
 			Assert.True(TheProgram.OnUi(() => TheProgram.Main.Visible), "the main window stays");
+		}
+
+		[Fact]
+		public void Multi_edit_window_opened_from_the_robot_order_list_closes_with_Fechar_after_the_change()
+		{
+			var ids = SendOrders(3.31, 200);
+			// Ordens robô: both rows selected, then Alterar (2). The quantities differ: the ticket shows <Múltiplos>.
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
+			bool Mine(DataGridViewRow r) => r.DataBoundItem is IVirtualOrderItem i && ids.Contains(i.VirtualOrderIdValue ?? -1);
+			Assert.True(TheProgram.WaitFor(() => rows.Rows.Cast<DataGridViewRow>().Count(Mine) == 2), "both rows listed");
+			FrmMultiEdit multiEdit = TheProgram.OnUi(() =>
+			{
+				rows.ClearSelection();
+				foreach (var r in rows.Rows.Cast<DataGridViewRow>().Where(Mine))
+					r.Selected = true;
+				OrdersWindowsTests.Field<Button>(list, "btnReplaceVo").PerformClick();
+				return Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("dtg", true)).Select(c => c.FindForm()).OfType<FrmMultiEdit>().Last();
+			});
+			var ticket = (Control)((VoMultiEdit)multiEdit.MultiEditGroup).FrmOrder;
+			Assert.True(TheProgram.WaitFor(() => multiEdit.SelectedRows.Count == 2), "both rows selected");
+			// Partic. máx. changed (the orders were sent without it) and sent.
+			TheProgram.OnUi(() => ticket.Controls.Find("txtMaxVolumePartic", true)[0].Text = "15");
+			Execute(multiEdit, DialogResult.Yes);
+			Assert.True(TheProgram.WaitFor(() => Orders(3.31).Count(v => v.GetParameter(StrategyParameterType.MaxVolumeParticipation) == "15") == 2), "both orders changed");
+
+			Form window = TheProgram.OnUi(() => multiEdit.TopLevelControl as Form);
+			TheProgram.OnUi(() => ticket.Controls.Find("btnClose", true).OfType<Button>().First().PerformClick());
+			Assert.True(TheProgram.WaitFor(() => window.IsDisposed), "the multi edit window is closed");
 		}
 	}
 }
