@@ -61,6 +61,26 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>Posição intradiária open, a fill of a symbol it has no row of yet (PETR4's call PETRA265, sold at its bid): the new row goes above the Total, which stays last.</summary>
+		[Fact]
+		public void Intraday_position_puts_a_new_symbols_row_above_the_total()
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tsiPosition").PerformClick());
+			FrmPosition window = TheProgram.OnUi(() => Application.OpenForms.OfType<FrmPosition>().Single());
+			var grid = OrdersWindowsTests.Field<DataGridView>(window, "dtg");
+			try
+			{
+				OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "PETRA265", 100, 1.28);
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Cast<DataGridViewRow>().Any(r => ((InstrumentPosition)r.DataBoundItem).Symbol == "PETRA265")), "PETRA265 row");
+				Assert.Equal("__Total", TheProgram.OnUi(() => ((InstrumentPosition)grid.Rows[grid.Rows.Count - 1].DataBoundItem).UniqueName));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => window.Close());
+			}
+		}
+
 		/// <summary>
 		/// The robot order list's Suspender pauses the selected robot order and the button becomes Retomar,
 		/// which resumes it and turns back to Suspender.

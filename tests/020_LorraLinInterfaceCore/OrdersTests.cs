@@ -147,29 +147,30 @@ namespace LorraLin.Tests.InterfaceCore
 			return DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.Symbol == symbol && o.OrderQty == qty);
 		}
 
+		/// <summary>A direct ticket opened as the order list's Compra/Venda does, filled in as the user does (account 12345) and sent.</summary>
+		internal static void Ticket(RobotClient client, LorraLin.Fix.Side side, string symbol, double qty, double price) => TheProgram.OnUi(() =>
+		{
+			var ticket = new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null);
+			ticket.Side = side;
+			ticket.Symbol = symbol;
+			ticket.NewOrder();
+			ticket.Show();
+			((System.Windows.Forms.Control)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("cmbClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ticket)).Text = "12345";
+			ticket.OrderQty = qty;
+			ticket.Price = price;
+			typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
+		});
+
 		[Fact]
 		public void Direct_ticket_order_fills_against_the_stand_in_book_and_a_resting_one_refused_a_replace_stays_new_and_is_cancelled()
 		{
 			var client = TheProgram.LogIn();
-			// Opened as the order list's new-order button does, then filled in as the user does and sent.
-			void Ticket(string symbol, double qty, double price) => TheProgram.OnUi(() =>
-			{
-				var ticket = new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null);
-				ticket.Side = LorraLin.Fix.Side.BUY;
-				ticket.Symbol = symbol;
-				ticket.NewOrder();
-				ticket.Show();
-				((System.Windows.Forms.Control)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("cmbClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ticket)).Text = "12345";
-				ticket.OrderQty = qty;
-				ticket.Price = price;
-				typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
-			});
-			Ticket("VALE3", 200, 61.48);
+			Ticket(client, LorraLin.Fix.Side.BUY, "VALE3", 200, 61.48);
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 200)?.CumQty == 200));
 			// A ticket opened on its group (the order list's Compra on the group row) asks the group its quantities.
 			Assert.NotNull(TheProgram.OnUi(() => DirOrdDataManager.GetParentOrder(Exchange("VALE3", 200).ParentOrderID).GetOrderQtys()));
 
-			Ticket("VALE3", 300, 61.00);
+			Ticket(client, LorraLin.Fix.Side.BUY, "VALE3", 300, 61.00);
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300)?.OrdStatusValue == ExtendedOrdStatus.New));
 			// Opened as the order list's Alterar does, then changed to 150 (off VALE3's lot of 100) and sent: the stand-in
 			// refuses the replace (35=9); the order is new again and the connection reads on (the cancel below is answered).

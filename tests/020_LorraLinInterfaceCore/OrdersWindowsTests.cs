@@ -170,6 +170,57 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// A PETR4 buy and a VALE3 sell, each in a group of its own (G n), then Ordens opened from the toolbar, and again
+		/// in its place: VALE3's group chosen in the groups grid (a click clears the selection and selects its row) leaves
+		/// only that group's orders in the orders grid.
+		/// </summary>
+		[Fact]
+		public void Group_chosen_in_an_order_list_opened_after_the_orders_leaves_only_its_orders()
+		{
+			var client = TheProgram.LogIn();
+			OrdersTests.Ticket(client, LorraLin.Fix.Side.BUY, "PETR4", 100, 27.25);
+			OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "VALE3", 200, 61.40);
+			var sent = LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync;
+			string group = null;
+			Assert.True(TheProgram.WaitFor(() => sent.Data.Any(o => o.Symbol == "PETR4" && o.Price == 27.25)
+				&& (group = sent.Data.FirstOrDefault(o => o.Symbol == "VALE3" && o.Price == 61.40 && o.CumQty == 200)?.ParentOrderID) != null), "sent");
+			IEnumerable<LorraLin.Interface.Core.Orders.IUiOrder> Rows(DataGridView grid) => grid.Rows.Cast<DataGridViewRow>().Select(r => (LorraLin.Interface.Core.Orders.IUiOrder)r.DataBoundItem);
+			LorraLin.Interface.Core.Orders.FrmOrderList list = null;
+			for (int n = 0; n < 2; n++)
+			{
+				list = TheProgram.OnUi(() =>
+				{
+					Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
+					return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
+				});
+				Assert.True(TheProgram.WaitFor(() => Rows(list.ParentOrders.DataGrid).Any(o => o.OrderID == group)), "group row");
+			}
+			var groups = list.ParentOrders.DataGrid;
+			var orders = Field<LorraLin.Interface.Core.Orders.FrmOrderTypeList>(list, "_childOrders").DataGrid;
+			try
+			{
+				TheProgram.OnUi(() =>
+				{
+					groups.ClearSelection();
+					groups.Rows.Cast<DataGridViewRow>().First(r => ((LorraLin.Interface.Core.Orders.IUiOrder)r.DataBoundItem).OrderID == group).Selected = true;
+				});
+				Assert.True(TheProgram.WaitFor(() => Rows(orders).Any() && Rows(orders).All(o => o.ParentOrderID == group)), "only the group's orders");
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					var tabs = TheProgram.Main.TabContainer;
+					int i = Enumerable.Range(0, tabs.NumTabs).First(k => tabs.GetControl(k) == list);
+					tabs.ActiveTab = i;
+					list.Close();
+					if (i < tabs.NumTabs && tabs.GetControl(i) == list)
+						tabs.RemoveTab(i, false);
+				});
+			}
+		}
+
 		[Fact]
 		public void Bi_auto_exec_rule_with_a_robot_template_is_kept_in_the_user_config()
 		{

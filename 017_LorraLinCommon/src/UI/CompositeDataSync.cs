@@ -155,13 +155,13 @@ namespace LorraLin.Common.UI
 
         /// <summary>
         /// Passes every item to sync again; with onlyIfCacheOutdated, only when sync's count
-        /// differs from the number of items here.
+        /// differs from the number of items here or sync filters (its filter may have changed).
         /// </summary>
         public void FullRefresh(IDataSync<DataType> sync, bool onlyIfCacheOutdated = false)
         {
             using (Safe.LockInternal(SyncRoot))
             {
-                if (onlyIfCacheOutdated && sync.Count == _items.Count)
+                if (onlyIfCacheOutdated && sync.Count == _items.Count && (sync as IChildDataSync<DataType>)?.Filter == null)
                     return;
                 foreach (var data in _items.Values)
                     sync.AddOrUpdate(data);

@@ -154,13 +154,13 @@ namespace LorraLin.Common.UI
         }
 
         /// <summary>
-        /// Index at which item belongs in list under the current sort (list.Count when unsorted),
-        /// so rows can be inserted in order.
+        /// Index at which item belongs in list under the current sort (when unsorted, the end, above
+        /// LastItem), so rows can be inserted in order.
         /// </summary>
         public int FindPosition(object sender, IList<T> list, T item)
         {
             if (_sortProperty == null)
-                return list.Count;
+                return list.Count > 0 && LastItem != null && ReferenceEquals(list[list.Count - 1], LastItem) ? list.Count - 1 : list.Count;
             int low = 0, high = list.Count;
             while (low < high)
             {
