@@ -58,7 +58,6 @@ namespace LorraLin.Interface.Core
 						return new FinancialSpread(vo);
 					case SpreadMethod.RateDifference:
 						return new FraRateSpread(vo, context);
-					case SpreadMethod.Vol:
 					case SpreadMethod.StiffVol:
 						return new VolSpread(vo, context);
 					case SpreadMethod.AliqSkew:

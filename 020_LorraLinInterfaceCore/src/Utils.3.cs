@@ -768,7 +768,7 @@ namespace LorraLin.Interface.Core {
 				// DiffPL shares the editor of WeightedDifference.
 				case SpreadMethod.DiffPL:
 				return UiStrategy.SpreadMultiLegDif;
-				case SpreadMethod.RateDifference:
+				case SpreadMethod.SpreadRate:
 				return UiStrategy.SpreadMultilegRatePriceDif;
 				default:
 				return UiStrategy.SpreadMultiLeg;

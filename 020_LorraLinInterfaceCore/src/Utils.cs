@@ -849,9 +849,9 @@ namespace LorraLin.Interface.Core
             switch (method)
             {
                 case (SpreadMethod.Difference):
-                case (SpreadMethod.ManualDifference):
+                case (SpreadMethod.FinancialDifference):
                     return Resources.SpreadDifferenceStrategy;
-                case (SpreadMethod.FinancialRatio):
+                case (SpreadMethod.WeightedDiff):
                     return Resources.WeightedDifference;
                 case (SpreadMethod.CashDifference):
                     return Resources.CashDifferenceTitle;
@@ -877,7 +877,7 @@ namespace LorraLin.Interface.Core
                     return Resources.TaxDifference;
                 case (SpreadMethod.Rollover):
                     return Resources.Rollover;
-                case (SpreadMethod.AC):
+                case (SpreadMethod.FinancialRatio):
                     return Resources.FinancialRatio;
                 case (SpreadMethod.StiffVol):
                     return Resources.StiffVOL;
@@ -894,9 +894,9 @@ namespace LorraLin.Interface.Core
             switch (method)
             {
                 case (SpreadMethod.Difference):
-                case (SpreadMethod.ManualDifference):    
+                case (SpreadMethod.FinancialDifference):    
                     return Resources.DiffAbrev;
-                case (SpreadMethod.FinancialRatio):
+                case (SpreadMethod.WeightedDiff):
                     return Resources.WeightedDiffAbrev;
                 case (SpreadMethod.CashDifference):
                     return Resources.CashDiffAbrev;
@@ -922,7 +922,7 @@ namespace LorraLin.Interface.Core
                     return Resources.TaxDifference;
                 case (SpreadMethod.Rollover):
                     return Resources.Rollover;
-                case (SpreadMethod.AC):
+                case (SpreadMethod.FinancialRatio):
                     return Resources.FinancialRatio;
                 case (SpreadMethod.StiffVol):
                     return Resources.StiffVOL;

@@ -115,6 +115,42 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// The spread ticket's methods read under their other names: Diferença ponderada weighs the legs in the
+		/// formula (buy 1000 against sell 500: 2 x PETR4 - 1 x VALE3), and Rolagem, with two futures typed, looks
+		/// up their rollover (the stand-in has none: the message on the buy underlying).
+		/// </summary>
+		[Fact]
+		public void SpreadMaker_weighted_difference_weighs_the_legs_and_rollover_looks_up_the_futures()
+		{
+			var seen = OnTicket(UiStrategy.SpreadLongshort, OrderSide.Undefined, new[] { "cmbBuySymbol", "PETR4", "txtBuyQty", "1000", "cmbSellSymbol", "VALE3", "txtSellQty", "500" }, frm =>
+			{
+				var o = frm.ActiveOrderForm;
+				Func<string, object> field = name => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+				var method = (ComboBox)field("cmbMethod");
+				TheProgram.OnUi(() => LorraLin.Common.Utils.DataItem<SpreadMethod>.SetSelectedItem(method, SpreadMethod.WeightedDiff));
+				// The formula's leg multipliers, shown only for a weighted difference.
+				Func<Control, string> shown = null;
+				shown = c => string.Concat(c.Controls.Cast<Control>().Select(k => k is ComboBox && k.Visible ? k.Text + " " : shown(k)));
+				string weights = null;
+				TheProgram.WaitFor(() => (weights = shown((Control)field("ucFormula"))) != "");
+				// Two futures typed leg by leg, as a user tabs through them; the list then offers Rolagem.
+				TheProgram.OnUi(() =>
+				{
+					foreach (var leg in new[] { "cmbBuySymbol DI1F27", "cmbSellSymbol DI1F28" })
+					{
+						var box = (Control)field(leg.Split(' ')[0]);
+						box.Focus();
+						box.Text = leg.Split(' ')[1];
+					}
+					((Control)field("txtSellQty")).Focus();
+					LorraLin.Common.Utils.DataItem<SpreadMethod>.SetSelectedItem(method, SpreadMethod.Rollover);
+				});
+				return weights + "| " + TheProgram.OnUi(() => ((ErrorProvider)field("errorProvider")).GetError((Control)field("cmbBuyUndSymbol")));
+			});
+			Assert.Equal("2 1 | Nenhum ativo de rolagem para DI1F27 e DI1F28.", seen);
+		}
+
+		/// <summary>
 		/// The multileg ticket's rows filled one by one (each filled last row adds one below), then its leg menu's
 		/// Todas as pernas, Inverter compra/venda: every leg changes side.
 		/// </summary>
