@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using LorraLin.Interface.Core;
 using Xunit;
 
@@ -37,6 +38,29 @@ namespace LorraLin.Tests.InterfaceCore
 					Assert.False(frm.ProcessCommandLine(new[] { "-nosuchswitch" }));
 					Assert.False(frm.ProcessCommandLine(new[] { "-logdate", "02/05/2024" }));
 					Assert.False(frm.ProcessCommandLine(new[] { "-login" }));
+				}
+			});
+		}
+
+		/// <summary>
+		/// The main window's tool strip as it starts: Negócios and Ranking (the buttons that leave the overflow
+		/// drop-down for the strip) are in the drop-down or on the strip in a place of their own, not drawn over Ordens Robô.
+		/// </summary>
+		[Fact]
+		public void Trade_list_and_ranking_buttons_are_reachable_on_the_started_tool_strip()
+		{
+			TheProgram.OnUi(() =>
+			{
+				var strip = Field<ToolStrip>(TheProgram.Main, "toolStrip");
+				foreach (string name in new[] { "tbtTradeList", "tbtBrokerRanking" })
+				{
+					ToolStripItem button = strip.Items[name];
+					if (button.Placement == ToolStripItemPlacement.Overflow)
+						continue;
+					Assert.Equal(ToolStripItemPlacement.Main, button.Placement);
+					Assert.True(strip.DisplayRectangle.Contains(button.Bounds), name + " " + button.Bounds);
+					foreach (ToolStripItem other in strip.Items)
+						Assert.False(other != button && other.Placement == ToolStripItemPlacement.Main && other.Bounds.IntersectsWith(button.Bounds), name + " over " + other.Name);
 				}
 			});
 		}

@@ -38,6 +38,14 @@ namespace LorraLin.Common.UI
                 return;
             base.OnMouseMove(mea);
         }
+
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            // Mono lays out the overflow drop-down when an item leaves it for the strip, with the item still in the drop-down's
+            // list: the item keeps the drop-down's place and is drawn there on the strip. A second pass places it on the strip.
+            base.OnLayout(e);
+        }
     }
 
     /// <summary>
