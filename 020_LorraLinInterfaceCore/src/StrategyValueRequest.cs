@@ -1251,7 +1251,11 @@ namespace LorraLin.Interface.Core
 					sb.Append(Print.PrintEnumerable(_notFoundSymbols, ", "));
 				}
 
-				sb.Append(". ");
+				// A text that ends its sentence (market data obtained, not active, none monitored) takes no second ". ".
+				if (!sb.ToString().EndsWith(". "))
+				{
+					sb.Append(". ");
+				}
 				SetLabelText(sb.ToString(), showUpdateLink);
 			}
 			catch (Exception ex)

@@ -1,5 +1,8 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using LorraLin.Common.Config;
 using LorraLin.Interface.Core;
@@ -55,6 +58,36 @@ namespace LorraLin.Tests.InterfaceCore
 				Config.SaveUserConfig();
 				Assert.Equal(Color.Red.ToArgb(), reloaded.ToArgb());
 			});
+		}
+
+		/// <summary>Lista de ordens BI opened and left with nothing changed (another page, then Fechar): no save is asked.</summary>
+		[Fact]
+		public void Bi_orders_list_page_left_unchanged_asks_nothing()
+		{
+			TheProgram.LogIn();
+			IAsyncResult run = TheProgram.Main.BeginInvoke(new Action(() =>
+			{
+				FrmConfigTree tree = FrmConfigTree.Instance;
+				tree.Context = TheProgram.Main.UserContext;
+				tree.ShowAndActivate();
+				tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
+				tree.ConfigItem = FrmConfigTree.ConfigItems.General;
+				tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
+				tree.Close();
+			}));
+			int asked = 0;
+			while (!run.IsCompleted)
+			{
+				System.Threading.Thread.Sleep(100);
+				asked += TheProgram.OnUi(() =>
+				{
+					var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (box != null)
+						box.DialogResult = DialogResult.No;
+					return box != null ? 1 : 0;
+				});
+			}
+			Assert.Equal(0, asked);
 		}
 	}
 }
