@@ -191,7 +191,7 @@ namespace LorraLin.Interface.Core
 				Config.User.EffectiveEndOfTradingDayBmf = TimeSpan.MinValue;
 			}
 		}
-		private void dtgTimes_CellValidated(object sender, DataGridViewCellEventArgs e)
+		private void dtgTimes_CellEndEdit(object sender, DataGridViewCellEventArgs e)
 		{
 			// When the placeholder is the last grid row and the list holds as many items as the
 			// grid has rows, a blank item is removed before the list is saved back to the user's
@@ -283,7 +283,8 @@ namespace LorraLin.Interface.Core
 			
 			if (dtgTimes.Columns[e.ColumnIndex].HeaderText == Resources.StartTimeTitle ||
 				dtgTimes.Columns[e.ColumnIndex].HeaderText == Resources.EndTimeTitle) {
-				var text = (string)e.FormattedValue;
+				// Mono passes the value its type converter parsed (a TimeSpan), not the typed text.
+				var text = Convert.ToString(e.FormattedValue);
 				DateTime time;
 				// Only "HH:mm:ss" passes here, so "09:30" and "24:00:00" are rejected even though
 				// TimeSpan.TryParse in CellParsing would accept them; cancelling keeps the edit in
@@ -296,11 +297,21 @@ namespace LorraLin.Interface.Core
 		}
 		/// <summary>
 		/// With a handler attached the grid shows no default error dialog; the error is only
-		/// logged.
+		/// logged, but for a typed text that is not a time, which Mono's grid parses before
+		/// CellValidating sees it: that is refused with the page's message.
 		/// </summary>
 		private void dtgTimes_DataError(object sender, DataGridViewDataErrorEventArgs e)
 		{
-			Log.CriticalError("Error: {0}", e.Exception.Message);
+			if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0 && e.ColumnIndex != colCommodity.Index)
+				MessageBox.Show(this, string.Format(Resources.ValueCantBeConvertedToTime, dtgTimes.CurrentCell.EditedFormattedValue), FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			else
+				Log.CriticalError("Error: {0}", e.Exception.Message);
+		}
+		private void dtgTimes_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			// TimeSpan.MinValue is a time not set, shown blank.
+			if (e.Value is TimeSpan && (TimeSpan)e.Value == TimeSpan.MinValue)
+				e.Value = "";
 		}
 		private void chkCurrentToStartTime_CheckedChanged(object sender, EventArgs e)
 		{
@@ -401,6 +412,7 @@ namespace LorraLin.Interface.Core
 			dataGridViewCellStyle1.ForeColor = System.Drawing.SystemColors.WindowText;
 			dataGridViewCellStyle1.SelectionBackColor = System.Drawing.SystemColors.Highlight;
 			dataGridViewCellStyle1.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
+			this.dtgTimes.AllowUserToAddRows = false;
 			this.dtgTimes.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
 			this.dtgTimes.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.colCommodity,
@@ -410,7 +422,8 @@ namespace LorraLin.Interface.Core
 			this.dtgTimes.Name = "dtgTimes";
 			this.dtgTimes.RowHeadersVisible = false;
 			this.dtgTimes.CellParsing += new System.Windows.Forms.DataGridViewCellParsingEventHandler(this.dtgTimes_CellParsing);
-			this.dtgTimes.CellValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.dtgTimes_CellValidated);
+			this.dtgTimes.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dtgTimes_CellEndEdit);
+			this.dtgTimes.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dtgTimes_CellFormatting);
 			this.dtgTimes.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.dtgTimes_CellValidating);
 			this.dtgTimes.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.dtgTimes_DataError);
 			// 

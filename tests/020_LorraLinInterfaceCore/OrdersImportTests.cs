@@ -12,7 +12,7 @@ namespace LorraLin.Tests.InterfaceCore
 	public class OrdersImportTests
 	{
 		/// <summary>Runs the action on the window thread and answers the message boxes it shows meanwhile; their texts.</summary>
-		static string WithBoxes(Action action, DialogResult answer)
+		internal static string WithBoxes(Action action, DialogResult answer)
 		{
 			IAsyncResult run = TheProgram.Main.BeginInvoke(action);
 			string texts = "";

@@ -112,6 +112,44 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 		}
 
+		/// <summary>
+		/// Horários de início e fim: a row added with Adicionar linha and its commodity and two times
+		/// typed in its cells, each left with Enter, is in the user config; a time not yet typed shows
+		/// blank, and a time that is not one is refused with the page's message.
+		/// </summary>
+		[Fact]
+		public void Config_times_row_added_and_typed_is_saved_and_a_wrong_time_is_refused()
+		{
+			TheProgram.LogIn();
+			FrmConfigTree tree = TheProgram.OnUi(() => { FrmConfigTree.Instance.ShowAndActivate(); FrmConfigTree.Instance.ConfigItem = FrmConfigTree.ConfigItems.Times; return FrmConfigTree.Instance; });
+			var grid = TheProgram.OnUi(() => (DataGridView)tree.Controls.Find("dtgTimes", true).Single());
+			object unset = null;
+			try
+			{
+				string boxes = OrdersImportTests.WithBoxes(() =>
+				{
+					((Button)tree.Controls.Find("btnAddRow", true).Single()).PerformClick();
+					int row = grid.Rows.Count - 1;
+					unset = grid.Rows[row].Cells[2].FormattedValue;
+					foreach (var typed in new[] { (0, "DI1"), (1, "25:99"), (1, "09:30:00"), (2, "16:00:00") })
+					{
+						grid.CurrentCell = grid.Rows[row].Cells[typed.Item1];
+						grid.BeginEdit(true);
+						grid.EditingControl.Text = typed.Item2;
+						typeof(DataGridView).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { Keys.Enter });
+					}
+				}, DialogResult.OK);
+				Assert.Equal("", unset);
+				Assert.Equal(string.Format(LorraLin.Interface.Core.Properties.Resources.ValueCantBeConvertedToTime, "25:99") + "\n", boxes);
+				var saved = TheProgram.OnUi(() => Config.User.TimeConfigs.Single());
+				Assert.Equal((global::IxnoZa.Structures.Commodity.DI1, "09:30:00", "16:00:00"), (saved.Commodity, saved.SafeStartTime.ToString(), saved.SafeEndTime.ToString()));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { Config.User.TimeConfigs = new System.Collections.Generic.List<SecurityInfoTimeConfig>(); tree.Close(); });
+			}
+		}
+
 		static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
 		{
 			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
