@@ -283,7 +283,8 @@ namespace LorraLin.Interface.Core
 			
 			if (dtgTimes.Columns[e.ColumnIndex].HeaderText == Resources.StartTimeTitle ||
 				dtgTimes.Columns[e.ColumnIndex].HeaderText == Resources.EndTimeTitle) {
-				// Mono passes the value its type converter parsed (a TimeSpan), not the typed text.
+				// Mono passes the value its type converter parsed (a TimeSpan), not the typed text: there a
+				// time it parses, such as "09:30", arrives as "09:30:00" and passes.
 				var text = Convert.ToString(e.FormattedValue);
 				DateTime time;
 				// Only "HH:mm:ss" passes here, so "09:30" and "24:00:00" are rejected even though

@@ -1,7 +1,5 @@
-using System;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using LorraLin.Common.Config;
@@ -65,7 +63,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Bi_orders_list_page_left_unchanged_asks_nothing()
 		{
 			TheProgram.LogIn();
-			IAsyncResult run = TheProgram.Main.BeginInvoke(new Action(() =>
+			string asked = OrdersImportTests.WithBoxes(() =>
 			{
 				FrmConfigTree tree = FrmConfigTree.Instance;
 				tree.Context = TheProgram.Main.UserContext;
@@ -74,20 +72,8 @@ namespace LorraLin.Tests.InterfaceCore
 				tree.ConfigItem = FrmConfigTree.ConfigItems.General;
 				tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
 				tree.Close();
-			}));
-			int asked = 0;
-			while (!run.IsCompleted)
-			{
-				System.Threading.Thread.Sleep(100);
-				asked += TheProgram.OnUi(() =>
-				{
-					var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-					if (box != null)
-						box.DialogResult = DialogResult.No;
-					return box != null ? 1 : 0;
-				});
-			}
-			Assert.Equal(0, asked);
+			}, DialogResult.No);
+			Assert.Equal("", asked);
 		}
 	}
 }
