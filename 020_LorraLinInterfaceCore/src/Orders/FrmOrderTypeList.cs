@@ -2288,6 +2288,11 @@ namespace LorraLin.Interface.Core.Orders {
 			base.OnClosing(e);
 		}
 
+		// Under Mono a hosted form sized 0 loops on being shown again (stack overflow): keep it at least 1x1.
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified) {
+			base.SetBoundsCore(x, y, Math.Max(width, 1), Math.Max(height, 1), specified);
+		}
+
 		private void tsiDetails_Click(object sender, EventArgs e) {
 			_frmParent.ShowSelectedOrderDetails();
 		}
