@@ -404,5 +404,58 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => { places.Text = ""; Field<ContextMenuStrip>(report, "ctxReport").Close(); report.Close(); });
 			}
 		}
+
+		/// <summary>
+		/// Ordens in its tab, then the main window made 300 px tall, shorter than its groups list: its two lists keep a size
+		/// (a list sized 0 is shown again and again under Mono until the stack runs out).
+		/// </summary>
+		[Fact]
+		public void Order_list_in_a_short_main_window_keeps_its_lists_sized()
+		{
+			TheProgram.LogIn();
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+			var bounds = TheProgram.OnUi(() => TheProgram.Main.Bounds);
+			try
+			{
+				// Hidden while short, so that a list sized 0 fails here rather than ending the test run.
+				TheProgram.OnUi(() => { list.Hide(); TheProgram.Main.Height = 300; });
+				Assert.True(TheProgram.OnUi(() => new[] { list.ParentOrders, Field<LorraLin.Interface.Core.Orders.FrmOrderTypeList>(list, "_childOrders") }
+					.All(f => f.Width > 0 && f.Height > 0)));
+				TheProgram.OnUi(() => list.Show());
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { TheProgram.Main.Bounds = bounds; list.Close(); });
+			}
+		}
+
+		/// <summary>
+		/// A PETR4 buy, then Ordens opened from the toolbar: its groups grid has the Total row selected (no group chosen)
+		/// and its orders grid lists every order, the buy among them.
+		/// </summary>
+		[Fact]
+		public void Order_list_opened_with_the_total_row_selected_lists_the_orders()
+		{
+			var client = TheProgram.LogIn();
+			OrdersTests.Ticket(client, LorraLin.Fix.Side.BUY, "PETR4", 100, 27.25);
+			var sent = LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync;
+			string group = null;
+			Assert.True(TheProgram.WaitFor(() => (group = sent.Data.LastOrDefault(o => o.Symbol == "PETR4" && o.Price == 27.25)?.ParentOrderID) != null), "sent");
+			var list = TheProgram.OnUi(() =>
+			{
+				Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
+				return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
+			});
+			var orders = Field<LorraLin.Interface.Core.Orders.FrmOrderTypeList>(list, "_childOrders").DataGrid;
+			try
+			{
+				Assert.True(TheProgram.WaitFor(() => list.ParentOrders.DataGrid.SelectedRows.Count > 0 && !list.ParentOrders.SelectedOrders.Any()), "Total");
+				Assert.True(TheProgram.WaitFor(() => orders.Rows.Cast<DataGridViewRow>().Any(r => ((LorraLin.Interface.Core.Orders.IUiOrder)r.DataBoundItem).ParentOrderID == group)), "the buy");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
 	}
 }

@@ -1345,15 +1345,15 @@ namespace LorraLin.Interface.Core.Orders
 
         /// <summary>
         /// With the checkbox checked, the child grid shows only children of the selected parents
-        /// and its selection is cleared. Unchecked, it shows all children. Grid updates are paused
+        /// and its selection is cleared. Unchecked, or with only the Total row (or nothing)
+        /// selected, it shows all children. Grid updates are paused
         /// meanwhile and resumed after the try block, even when it throws.
         /// </summary>
         void UpdateChildVisibleIds()
         {
             List<string> selectedOrderIDs = new List<string>();
-            foreach (DataGridViewRow row in _parentOrders.DataGrid.SelectedRows)
+            foreach (IUiOrder order in _parentOrders.SelectedOrders)
             {
-                IUiOrder order = (IUiOrder)row.DataBoundItem;
                 if (order.OrderID != null)
                     selectedOrderIDs.Add(order.OrderID);
             }
@@ -1367,7 +1367,7 @@ namespace LorraLin.Interface.Core.Orders
                 _childOrders.DisableDtgUpdate();
                 OrderFilter filter = _childOrders.Filter;
 
-                if (chkShowOnlyChild.Checked)
+                if (chkShowOnlyChild.Checked && selectedOrderIDs.Count > 0)
                 {
                     filter.VisibleParentOrderIds.Clear();
                     filter.VisibleParentOrderIds.Values = selectedOrderIDs;
