@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace LorraLin.Interface.Core
 {
 	/// <summary>
-	/// Progress box of a long task run on the UI thread: a title, a bar and a "{0} of {1}" line
-	/// (ItemName is its format). The task stops when Canceled is set.
+	/// Progress box of a long task: a title, a bar and a "{0} of {1}" line (ItemName is its format).
+	/// The task may run on another thread: Title and SetProgress update the controls on the UI thread.
+	/// The task stops when Canceled is set.
 	/// </summary>
 	public class UcProgress : UserControl
 	{
@@ -33,7 +34,13 @@ namespace LorraLin.Interface.Core
 		public string Title
 		{
 			get { return _lblTitle.Text; }
-			set { _lblTitle.Text = value; }
+			set
+			{
+				if (InvokeRequired)
+					BeginInvoke(new MethodInvoker(() => Title = value));
+				else
+					_lblTitle.Text = value;
+			}
 		}
 
 		/// <summary>
@@ -49,6 +56,11 @@ namespace LorraLin.Interface.Core
 
 		public void SetProgress(int done, int total)
 		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new MethodInvoker(() => SetProgress(done, total)));
+				return;
+			}
 			_progressBar.Maximum = total < 1 ? 1 : total;
 			_progressBar.Value = done < 0 ? 0 : done > _progressBar.Maximum ? _progressBar.Maximum : done;
 			_lblItems.Text = string.IsNullOrEmpty(ItemName) ? string.Empty : string.Format(ItemName, done, total);

@@ -404,5 +404,40 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => { places.Text = ""; Field<ContextMenuStrip>(report, "ctxReport").Close(); report.Close(); });
 			}
 		}
+
+		/// <summary>
+		/// Relatório with a filled order, "Agrupar por" Ativo, then Atualizar: the report is built on a worker thread,
+		/// which sets the progress box's title and count; the box changes its controls on the window thread (there the
+		/// paint is), and the report completes with the order's symbol.
+		/// </summary>
+		[Fact]
+		public void Report_regrouped_by_symbol_with_a_filled_order_updates_its_progress_on_the_window_thread()
+		{
+			var client = TheProgram.LogIn();
+			OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "VALE3", 200, 61.40);
+			Assert.True(TheProgram.WaitFor(() => LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.Symbol == "VALE3" && o.CumQty == 200)), "filled");
+			var report = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmReport(false));
+			var progress = Field<UcProgress>(report, "ucProgress");
+			var changes = new List<bool>();
+			try
+			{
+				Assert.True(TheProgram.WaitFor(() => !progress.Visible && Field<System.Data.DataTable>(report, "_dataTable") != null), "first report");
+				TheProgram.OnUi(() =>
+				{
+					foreach (Control c in progress.Controls)
+						c.TextChanged += (s, e) => { lock (changes) changes.Add(c.InvokeRequired); };
+					Field<ComboBox>(report, "cmbGroupBy").SelectedItem = FrmReport.GROUPBY_SYMBOL;
+					Field<Button>(report, "btnRefresh").PerformClick();
+				});
+				Assert.True(TheProgram.WaitFor(() => changes.Count > 0 && !progress.Visible && Field<System.Data.DataTable>(report, "_dataTable").Rows
+					.Cast<System.Data.DataRow>().Any(r => r["Symbol"] as string == "VALE3")), "regrouped report");
+				lock (changes)
+					Assert.DoesNotContain(true, changes);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => report.Close());
+			}
+		}
 	}
 }
