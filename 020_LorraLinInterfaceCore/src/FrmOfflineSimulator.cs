@@ -398,9 +398,12 @@ namespace LorraLin.Interface.Core
             // The client-connected notice is the last message of the simulated login.
             Receive(new EFNotifyMsg(NotifyCodes.Trading_ClientConnected, "0907"));
 
-            // Then, as a server's data follows its logon, the simulator's securities and its timer
-            // (module statuses, strategy values and quotes).
+            // Then, as a server's data follows its logon, the simulator's securities, the notices that
+            // the robot orders and their sent orders are up to date (it holds none at the logon) and
+            // its timer (module statuses, strategy values and quotes).
             if (!_securitiesInitialized) InitSecurities();
+            Receive(new EFNotifyMsg(NotifyCodes.VirtualOrders_UpToDate));
+            Receive(new EFNotifyMsg(NotifyCodes.RobotSentOrders_UpToDate));
             UpdateTimerInterval();
         }
 

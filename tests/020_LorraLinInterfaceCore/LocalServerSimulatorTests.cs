@@ -114,6 +114,33 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// -simrobotecho: the simulated logon is followed, as a server's, by the notices that the robot orders are up to
+		/// date, so Ordens robô opened from the toolbar hides its "Atualizando as ordens..." panel.
+		/// </summary>
+		[Fact]
+		public void Offline_simulator_logon_leaves_the_robot_order_list_up_to_date()
+		{
+			IServer server = TheProgram.OnUi(() => TheProgram.Main.UserContext.Get<IServer>());
+			FrmOfflineSimulator sim = null;
+			FrmVirtualOrderList list = null;
+			try
+			{
+				sim = StartSimulator(s => s.SimulateLogin(true, false, false, -1));
+				list = TheProgram.OnUi(() =>
+				{
+					OrdersWindowsTests.Field<ToolStripButton>(TheProgram.Main, "tbtRobotOrder").PerformClick();
+					return (FrmVirtualOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
+				});
+				Assert.True(TheProgram.WaitFor(() => !OrdersWindowsTests.Field<Panel>(list, "pnlUpdating").Visible), "panel hidden");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list?.Close());
+				StopSimulator(sim, server);
+			}
+		}
+
+		/// <summary>
 		/// Prices typed in the simulator's price grid are forced and saved; the next start loads them back
 		/// into the grid and forces them again, and a row then typed into its new row is taken too.
 		/// </summary>
