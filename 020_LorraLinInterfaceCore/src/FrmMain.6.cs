@@ -403,6 +403,9 @@ namespace LorraLin.Interface.Core
             {
                 return;
             }
+            // A new session (after a logoff or a dropped connection) has none of the old one's market data: the subscriptions
+            // kept across it are asked for again.
+            FeedDataMngr.SubscriptionManager.FlagActieSubscriptionsAsPendingRefresh();
             PermissionSet permissions = new PermissionSet(msg.Permissions);
             _userContext.Set(permissions);
             EnabledStrategies.PermissionSet = permissions;

@@ -4,7 +4,10 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using LorraLin.ClientServer;
+using LorraLin.Fix;
 using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Feeding;
+using LorraLin.InterfaceServer.Core;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -113,6 +116,29 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => OrdersWindowsTests.Field<TableLayoutPanel>(Application.OpenForms.OfType<FrmDetached>().Last(), "tlpInfo")
 				.Controls.OfType<CloseButton>().Single().PerformClick());
 			LogOffAndOn();
+		}
+
+		/// <summary>
+		/// PETR4's trades held across a logoff (as a condition on its price holds them): the new session asks for them again,
+		/// its trades arrive.
+		/// </summary>
+		[Fact]
+		public void Trades_held_across_a_logoff_come_again_after_the_login()
+		{
+			TheProgram.LogIn();
+			var sec = TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETR4"));
+			var sub = TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Subscribe("PETR4", "test", SubscriptionSource.Unknown, MDEntryType.Trade));
+			try
+			{
+				Assert.True(TheProgram.WaitFor(() => sec.LastTrade != null));
+				LogOffAndOn();
+				var before = sec.LastTrade;
+				Assert.True(TheProgram.WaitFor(() => sec.LastTrade != before), "no trade after the login");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "test"));
+			}
 		}
 
 		/// <summary>
