@@ -121,6 +121,43 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Condições e alertas with two conditions (as the user config loads them): the first selected and removed (Remover,
+		/// Yes) leaves the list and stops: no trigger of it is left running.
+		/// </summary>
+		[Fact]
+		public void Condition_removed_from_two_leaves_no_trigger_running()
+		{
+			TheProgram.LogIn();
+			// The price a condition watches is subscribed to the feed (its trades run the trigger) only while it is active.
+			var prices = new[] { "PETR4", "VALE3" }.Select(symbol => new SymbolProperty { Property = SymbolProperty.Properties.LastTrade, Symbol = symbol }).ToList();
+			var conditions = prices.Select(price => new IfThen
+			{
+				IfClause = new Comparer { ClauseA = price, ClauseB = new DoubleValue { Value = 1 }, Type = Comparer.Types.LessOrEqual },
+				ThenStatement = new Alert { Message = price.Symbol },
+			}).ToList();
+			TheProgram.OnUi(() => conditions.ForEach(c => { FeedDataMngr.IfThenTriggers.Add(c); c.Active = true; }));
+			var frm = Open<FrmConditionList>("tsiConditions");
+			try
+			{
+				var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+				TheProgram.OnUi(() => grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.DataBoundItem == conditions[0]).Cells[0]);
+				TheProgram.Main.BeginInvoke(new Action(() => OrdersWindowsTests.Field<Button>(frm, "btnRemove").PerformClick()));
+				OrdersWindowsTests.Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+				Assert.True(TheProgram.WaitFor(() => !FeedDataMngr.IfThenTriggers.Contains(conditions[0])), "still a trigger");
+				Assert.False(TheProgram.OnUi(() => prices[0].Active));
+				Assert.True(TheProgram.OnUi(() => prices[1].Active && grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem == conditions[1])));
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					conditions.ForEach(c => { FeedDataMngr.IfThenTriggers.Remove(c); c.Active = false; });
+					frm.Close();
+				});
+			}
+		}
+
+		/// <summary>
 		/// Monitor de preço de leilão on the stand-in's auction (ABEV3, its book crossed), no book window open: the levels
 		/// come from the monitor's own subscription (-1 = 1.800 @ 12,44; with no book each is one lot, 100).
 		/// </summary>

@@ -186,7 +186,9 @@ using LorraLin.Logging;
             if(rowSet.Count == 0) {
                 return null;
             }
-            if(rowSet.Count > 1) {
+            // While Remover takes a row out, the grid selects the next row by its index before the removal, which the
+            // list no longer has.
+            if(rowSet.Count > 1 || rowSet.Single() >= _statements.Count) {
                 return null;
             }
             IfThen ifThen = _statements[rowSet.Single()];
@@ -393,6 +395,7 @@ using LorraLin.Logging;
             _editIndex = -1;
             _statements.Remove(ifThen);
             Boolean removed = FeedDataMngr.IfThenTriggers.Remove(ifThen);
+            ifThen.Active = false;
         }
 
 
