@@ -109,7 +109,7 @@ namespace LorraLin.Interface.Core
             this.dtg.DataSource = this._dt;
             // Time holds "HH:mm:ss.fff" text, so the sort is textual and ignores the date. Rows
             // from different days interleave by time of day.
-            this.dtg.Sort(this.dtg.Columns["colTime"], ListSortDirection.Ascending);
+            this.dtg.Sort(this.dtg.Columns["ColTime"], ListSortDirection.Ascending);
         }
 
         #endregion

@@ -185,6 +185,56 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.Canceled));
 		}
 
+		/// <summary>Ordens robô: the order's row selected, then its menu's "Histórico de situações..." opens the window with its statuses.</summary>
+		[Fact]
+		public void Status_history_opened_from_the_robot_order_list_shows_the_order()
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(NewRobotOrder("PETR4", 1357))));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1357).Any()), "acknowledged");
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
+			bool Mine(DataGridViewRow r) => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "PETR4" && i.VirtualOrder.OrderQtys.FirstOrDefault() == 1357;
+			Assert.True(TheProgram.WaitFor(() => rows.Rows.Cast<DataGridViewRow>().Any(Mine)), "row");
+			FrmStatusHistory history = TheProgram.OnUi(() =>
+			{
+				rows.ClearSelection();
+				rows.Rows.Cast<DataGridViewRow>().First(Mine).Selected = true;
+				OrdersWindowsTests.Field<ToolStripMenuItem>(list, "tsiViewStatusHistory").PerformClick();
+				return Application.OpenForms.OfType<FrmStatusHistory>().LastOrDefault();
+			});
+			Assert.NotNull(history);
+			Assert.True(TheProgram.WaitFor(() => history.Visible && OrdersWindowsTests.Field<DataGridView>(history, "dtg").Rows.Count > 0), "statuses");
+			TheProgram.OnUi(() => history.Close());
+		}
+
+		/// <summary>Alterar on an "Ordem Simples" robot order's row in Ordens robô asks, with its two options, how to change it.</summary>
+		[Fact]
+		public void Replace_of_a_simple_order_from_the_robot_order_list_asks_with_its_options()
+		{
+			var client = TheProgram.LogIn();
+			// As the robot ticket sends an "Ordem Simples".
+			var vo = NewRobotOrder("PETR4", 700);
+			vo.TargetStrategy = StrategyAlgorithm.DirectOrder;
+			vo.PriceLimit = 20.01;
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(vo)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 700).Any()), "acknowledged");
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
+			bool Mine(DataGridViewRow r) => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "PETR4" && i.VirtualOrder.OrderQtys.FirstOrDefault() == 700;
+			Assert.True(TheProgram.WaitFor(() => rows.Rows.Cast<DataGridViewRow>().Any(Mine)), "row");
+			TheProgram.Main.BeginInvoke(new Action(() =>
+			{
+				rows.ClearSelection();
+				rows.Rows.Cast<DataGridViewRow>().First(Mine).Selected = true;
+				OrdersWindowsTests.Field<Button>(list, "btnReplaceVo").PerformClick();
+			}));
+			FrmMultiOptionMessageBox question = null;
+			Assert.True(TheProgram.WaitFor(() => (question = Application.OpenForms.OfType<FrmMultiOptionMessageBox>().FirstOrDefault(f => f.Visible)) != null), "question");
+			Assert.Equal(2, TheProgram.OnUi(() => OrdersWindowsTests.Field<FlowLayoutPanel>(question, "flp").Controls.OfType<UcMultiOptionMessageBoxItem>().Count()));
+			TheProgram.OnUi(() => question.Close());
+		}
+
 		/// <summary>Closes the program's message boxes (up to 2 s apart, after a first one) and returns their texts.</summary>
 		static string CloseMessageBoxes()
 		{
