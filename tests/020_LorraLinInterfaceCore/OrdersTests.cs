@@ -58,6 +58,19 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
+		public void Cancelled_direct_robot_order_shows_Cancelled()
+		{
+			var client = TheProgram.LogIn();
+			// As the robot order list's Compra → Ordem Simples sends it: its shown status comes from its quantities until it is over.
+			var vo = NewRobotOrder("PETR4", 4300);
+			vo.TargetStrategy = StrategyAlgorithm.DirectOrder;
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(vo)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 4300).Any(i => i.StatusValue == VirtualOrderStatus.Inactive)), "Inactive");
+			TheProgram.OnUi(() => client.Context.Get<RobotAlgoControl>().Cancel(ItemsOf("PETR4", 4300)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 4300).All(i => i.StatusValue == VirtualOrderStatus.Cancelled)), "Cancelled");
+		}
+
+		[Fact]
 		public void Robot_order_list_opened_from_the_menu_shows_the_robot_order_as_a_row()
 		{
 			var client = TheProgram.LogIn();
