@@ -314,8 +314,9 @@ namespace LorraLin.Interface.Core
 				}
 				else
 				{
-					// A multi-edit row's ticket is never shown (its controls never Visible): its errors count.
-					if ((!current4.Visible && this.ParentFrmOrder.Visible) || string.IsNullOrEmpty(error))
+					// A multi-edit row's ticket is never shown (its controls never Visible): its errors count. The multi
+					// edit's own ticket, loaded before it is shown, counts only the controls it shows.
+					if ((!current4.Visible && (this.ParentFrmOrder.Visible || this.ParentFrmOrder.IsMultiEditMaster)) || string.IsNullOrEmpty(error))
 					{
 						continue;
 					}

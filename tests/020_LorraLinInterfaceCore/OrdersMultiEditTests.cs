@@ -105,6 +105,8 @@ namespace LorraLin.Tests.InterfaceCore
 			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
 			bool Mine(DataGridViewRow r) => r.DataBoundItem is IVirtualOrderItem i && ids.Contains(i.VirtualOrderIdValue ?? -1);
 			Assert.True(TheProgram.WaitFor(() => rows.Rows.Cast<DataGridViewRow>().Count(Mine) == 2), "both rows listed");
+			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
+			LorraLin.Logging.Log.AddListener(errors);
 			FrmMultiEdit multiEdit = TheProgram.OnUi(() =>
 			{
 				rows.ClearSelection();
@@ -115,6 +117,11 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			var ticket = (Control)((VoMultiEdit)multiEdit.MultiEditGroup).FrmOrder;
 			Assert.True(TheProgram.WaitFor(() => multiEdit.SelectedRows.Count == 2), "both rows selected");
+			LorraLin.Logging.Log.Flush();
+			LorraLin.Logging.Log.RemoveListener(errors);
+			// Opening reports no error: the ticket's <Múltiplos> quantity is no error.
+			lock (errors.LogItems)
+				Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains(LorraLin.Interface.Core.Properties.Resources.TicketHasErrorsOrWarningsOnControls));
 			// Partic. máx. changed (the orders were sent without it) and sent.
 			TheProgram.OnUi(() => ticket.Controls.Find("txtMaxVolumePartic", true)[0].Text = "15");
 			Execute(multiEdit, DialogResult.Yes);
