@@ -260,6 +260,7 @@ namespace RobotServer
 					info.MinPriceIncrement = (float)D(f[3]);
 					info.RoundLot = int.Parse(f[4], CultureInfo.InvariantCulture);
 					info.MinQuantity = info.RoundLot;
+					if (f.Length > 6) info.TickSizeDenominator = int.Parse(f[6], CultureInfo.InvariantCulture);
 					var sym = new Symbol { Info = info, Close = D(f[5]) };
 					Symbols[sym.Name] = sym;
 					break;
