@@ -98,14 +98,17 @@ namespace LorraLin.Interface.Core
         {
             get
             {
-                // An empty grid has no selection to read, so the typed text is resolved through
-                // the feed instead.
-                if (_cmbSymbolDropdown.Filler.Dtg.RowCount == 0)
+                // An empty grid has no selection to read, and a selection the typed text does not
+                // lead to is the previous text's (the list is filtered again only when the text
+                // timer fires), so the typed text is resolved through the feed instead.
+                var selected = _cmbSymbolDropdown.Filler.SelectedSecurity;
+                if (_cmbSymbolDropdown.Filler.Dtg.RowCount == 0 ||
+                    (selected != null && !selected.Symbol.StartsWith(Text.Trim(), StringComparison.InvariantCultureIgnoreCase)))
                 {
                     return FeedDataMngr.GetUiSecurity(Text);
                 }
                 else
-                    return _cmbSymbolDropdown.Filler.SelectedSecurity;
+                    return selected;
             }
 
             set

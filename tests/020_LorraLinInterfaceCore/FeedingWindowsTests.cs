@@ -209,6 +209,30 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// Ranking de corretoras: VALE3 typed in the symbol box over PETR4 and taken (Return, the box's OK button) before
+		/// the text timer filters its list again: the ranking is VALE3's, not the list's PETR4 row.
+		/// </summary>
+		[Fact]
+		public void Ranking_takes_a_symbol_typed_and_accepted_before_the_text_timer_fires()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var input = TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput"));
+			var box = TheProgram.OnUi(() => OrdersWindowsTests.Field<CmbSymbol2>(input, "cmbSymbol"));
+			try
+			{
+				TheProgram.OnUi(() => { input.ShowAndFocus(); box.Text = "PETR4"; });
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => box.Dropdown.Filler.SelectedSecurity?.Symbol == "PETR4")), "PETR4 listed");
+				TheProgram.OnUi(() => { box.Text = "VALE3"; OrdersWindowsTests.Field<Button>(input, "btnOk").PerformClick(); });
+				Assert.EndsWith("VALE3", TheProgram.OnUi(() => frm.Text));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
 		/// <summary>The stand-in's news of the day (robot-data.txt, EF23 after the logon) are rows of Notícias.</summary>
 		[Fact]
 		public void News_window_lists_the_stand_ins_news()
