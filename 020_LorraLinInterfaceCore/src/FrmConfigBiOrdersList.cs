@@ -1051,7 +1051,13 @@ String.Format(Resources.NoSymbolEntered);
                 return false;
 
             if (updater.Symbols.Count != 0)
+            {
+                // A default rule's updater (or one emptied before) is registered here, once.
+                var composite = DirOrdDataManager.GetOrCreateCompositeSymbolSideColorUpdater();
+                if (!composite.Updaters.Contains(updater))
+                    composite.Updaters.Add(updater);
                 return true;
+            }
 
             // An emptied updater leaves the composite root but stays in data.Updaters, so a later
             // apply can reuse it.

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using LorraLin.Common.Config;
 using LorraLin.Interface.Core;
+using LorraLin.Interface.Core.Orders;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -74,6 +77,39 @@ namespace LorraLin.Tests.InterfaceCore
 				tree.Close();
 			}, DialogResult.No);
 			Assert.Equal("", asked);
+		}
+
+		/// <summary>Lista de ordens BI with no rule set saved: symbols added to a default rule and applied (twice) are kept in it, once.</summary>
+		[Fact]
+		public void Bi_orders_list_default_rule_keeps_the_symbols_applied()
+		{
+			TheProgram.LogIn();
+			var symbols = new List<string>();
+			OrdersImportTests.WithBoxes(() =>
+			{
+				DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters.Clear();
+				DirOrdDataManager.CheckRemoveCompositeSymbolSideColorUpdater();
+				FrmConfigTree tree = FrmConfigTree.Instance;
+				tree.Context = TheProgram.Main.UserContext;
+				tree.ShowAndActivate();
+				tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
+				var page = (FrmConfigBiOrdersList)tree.Controls.Find("lstRules", true).Single().FindForm();
+				ListViewItem rule = OrdersWindowsTests.Field<ListView>(page, "lstRules").Items[0];
+				rule.Selected = true;
+				foreach (string symbol in new[] { "PETR4", "VALE3" })
+				{
+					OrdersWindowsTests.Field<Control>(page, "cmbSymbol").Text = symbol;
+					OrdersWindowsTests.Field<Button>(page, "btnAddSymbols").PerformClick();
+				}
+				OrdersWindowsTests.Field<Button>(page, "btnApplyChanges").PerformClick();
+				page.ApplyChanges(rule);
+				tree.Close();
+				foreach (UiOrderColorUpdater u in DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters ?? new IUiOrderUpdater[0])
+					symbols.AddRange(u.Symbols);
+				DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters.Clear();
+				DirOrdDataManager.CheckRemoveCompositeSymbolSideColorUpdater();
+			}, DialogResult.No);
+			Assert.Equal(new[] { "PETR4", "VALE3" }, symbols.OrderBy(s => s));
 		}
 	}
 }
