@@ -105,7 +105,7 @@ namespace LorraLin.Interface.Core {
         /// For direct orders the shown status comes from quantities rather than the reported value.
         /// Open orders give Active, any confirmed quantity gives SentAndExecuted, any sent quantity
         /// gives Active, and otherwise the status is Inactive. Unknown is first replaced by
-        /// StatusValue, and statuses outside the Unknown..OK range (final ones included) pass through unchanged.
+        /// StatusValue, and statuses other than Unknown..OK and Active (final ones included) pass through unchanged.
         /// </summary>
         public VirtualOrderStatus CorrectStatus(VirtualOrderStatus status) {
             UiStrategy ust = UiStrategy;
@@ -114,7 +114,7 @@ namespace LorraLin.Interface.Core {
                     status = StatusValue;
                 }
                 // This range test relies on the numeric order of VirtualOrderStatus.
-                if(status >= VirtualOrderStatus.Unknown  &&  status <= VirtualOrderStatus.OK) {
+                if(status >= VirtualOrderStatus.Unknown  &&  status <= VirtualOrderStatus.OK  ||  status == VirtualOrderStatus.Active) {
                     if(HasOpenOrders) { 
                         return VirtualOrderStatus.Active;
                     }
