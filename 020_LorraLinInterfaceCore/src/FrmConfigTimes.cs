@@ -232,7 +232,7 @@ namespace LorraLin.Interface.Core
 			// skipped.
 			foreach (int row in sortedRows)
 				if (!this.dtgTimes.Rows[row].IsNewRow)
-					this.dtgTimes.Rows.RemoveAt(row);
+					DataSource.RemoveAt(row);
 
 			Config.User.TimeConfigs = DataSource;
 		}
@@ -299,11 +299,14 @@ namespace LorraLin.Interface.Core
 		/// <summary>
 		/// With a handler attached the grid shows no default error dialog; the error is only
 		/// logged, but for a typed text that is not a time, which Mono's grid parses before
-		/// CellValidating sees it: that is refused with the page's message.
+		/// CellValidating sees it, or not a commodity, for which Mono raises no CellParsing: each
+		/// is refused with the page's message.
 		/// </summary>
 		private void dtgTimes_DataError(object sender, DataGridViewDataErrorEventArgs e)
 		{
-			if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0 && e.ColumnIndex != colCommodity.Index)
+			if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0 && e.ColumnIndex == colCommodity.Index)
+				dtgTimes_CellParsing(sender, new DataGridViewCellParsingEventArgs(e.RowIndex, e.ColumnIndex, dtgTimes.CurrentCell.EditedFormattedValue, typeof(Commodity), null));
+			else if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0)
 				MessageBox.Show(this, string.Format(Resources.ValueCantBeConvertedToTime, dtgTimes.CurrentCell.EditedFormattedValue), FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			else
 				Log.CriticalError("Error: {0}", e.Exception.Message);

@@ -150,6 +150,59 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// Horários: Apagar linha answered Sim on the FRC row takes it out of the user config.
+		/// </summary>
+		[Fact]
+		public void Config_times_row_erased_leaves_the_user_config()
+		{
+			TheProgram.LogIn();
+			FrmConfigTree tree = TheProgram.OnUi(() =>
+			{
+				Config.User.TimeConfigs = new[] { new SecurityInfoTimeConfig(global::IxnoZa.Structures.Commodity.FRC, System.TimeSpan.FromHours(16)), new SecurityInfoTimeConfig(global::IxnoZa.Structures.Commodity.DI1, System.TimeSpan.FromHours(16)) };
+				FrmConfigTree.Instance.ShowAndActivate(); FrmConfigTree.Instance.ConfigItem = FrmConfigTree.ConfigItems.Times; return FrmConfigTree.Instance;
+			});
+			var grid = TheProgram.OnUi(() => (DataGridView)tree.Controls.Find("dtgTimes", true).Single());
+			try
+			{
+				OrdersImportTests.WithBoxes(() => { grid.CurrentCell = grid.Rows[0].Cells[0]; ((Button)tree.Controls.Find("btnEraseRow", true).Single()).PerformClick(); }, DialogResult.Yes);
+				Assert.Equal(new[] { global::IxnoZa.Structures.Commodity.DI1 }, TheProgram.OnUi(() => Config.User.TimeConfigs.Select(c => c.Commodity).ToArray()));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { Config.User.TimeConfigs = new System.Collections.Generic.List<SecurityInfoTimeConfig>(); tree.Close(); });
+			}
+		}
+
+		/// <summary>
+		/// Horários: a commodity not in the list typed in Mercadoria is refused with the page's
+		/// message, which lists the valid values.
+		/// </summary>
+		[Fact]
+		public void Config_times_wrong_commodity_is_refused_with_the_valid_values()
+		{
+			TheProgram.LogIn();
+			FrmConfigTree tree = TheProgram.OnUi(() => { FrmConfigTree.Instance.ShowAndActivate(); FrmConfigTree.Instance.ConfigItem = FrmConfigTree.ConfigItems.Times; return FrmConfigTree.Instance; });
+			var grid = TheProgram.OnUi(() => (DataGridView)tree.Controls.Find("dtgTimes", true).Single());
+			try
+			{
+				string boxes = OrdersImportTests.WithBoxes(() =>
+				{
+					((Button)tree.Controls.Find("btnAddRow", true).Single()).PerformClick();
+					grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells[0];
+					grid.BeginEdit(true);
+					grid.EditingControl.Text = "WIN";
+					typeof(DataGridView).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { Keys.Enter });
+					grid.CancelEdit();
+				}, DialogResult.OK);
+				Assert.StartsWith(string.Format(LorraLin.Interface.Core.Properties.Resources.ValueCantBeConverted, "WIN") + ". " + LorraLin.Interface.Core.Properties.Resources.ValidValues + ": ", boxes);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { Config.User.TimeConfigs = new System.Collections.Generic.List<SecurityInfoTimeConfig>(); tree.Close(); });
+			}
+		}
+
 		static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
 		{
 			return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
