@@ -103,11 +103,13 @@ public partial class FrmDetached : FrmBase
         this.TopLevel = true;
         this.FormBorderStyle = FormBorderStyle.None;
         this.Show();
+        // Shown before the Add: under Mono the Add recreates the hidden form's window already mapped, and a later Show
+        // then raises no VisibleChanged (a list's grid unbound on the tab's hide would stay empty).
+        frm.Show();
         pnlContainer.Controls.Add(frm);
         ResizeControl(pnlContainer);
         ResizeControl(frm);
         frm.Dock = DockStyle.Fill;
-        frm.Show();
 		WindowManager.AddNewFloattingWindow(this);
 		OnAttachmentUpdated();
     }

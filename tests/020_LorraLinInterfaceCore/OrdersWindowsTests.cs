@@ -492,5 +492,26 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => report.Close());
 			}
 		}
+
+		/// <summary>
+		/// Ordens opened from the toolbar, then "Destacar aba": the window it is moved to shows its groups grid's rows.
+		/// </summary>
+		[Fact]
+		public void Order_list_detached_from_its_tab_shows_its_rows()
+		{
+			TheProgram.LogIn();
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+			var grid = list.ParentOrders.DataGrid;
+			Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "rows");
+			TheProgram.OnUi(() => Field<ToolStripItem>(TheProgram.Main, "tsiDetachWindow").PerformClick());
+			try
+			{
+				Assert.True(TheProgram.WaitFor(() => list.TopLevelControl is FrmDetached && grid.Rows.Count > 0), "rows detached");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => ((Form)list.TopLevelControl).Close());
+			}
+		}
 	}
 }
