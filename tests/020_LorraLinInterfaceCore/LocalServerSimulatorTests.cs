@@ -94,6 +94,7 @@ namespace LorraLin.Tests.InterfaceCore
 			IServer server = TheProgram.OnUi(() => TheProgram.Main.UserContext.Get<IServer>());
 			FrmOfflineSimulator sim = null;
 			FrmOrder ticket = null;
+			var before = TheProgram.OnUi(() => Application.OpenForms.OfType<FrmOrder>().ToList());
 			try
 			{
 				TheProgram.OnUi(() =>
@@ -104,7 +105,7 @@ namespace LorraLin.Tests.InterfaceCore
 					TheProgram.Main.ProcessCommandLine(new[] { "-goto", "Ticket", "VWAP" });
 				});
 				sim = StartSimulator(s => s.SimulateLogin(true, false, false, -1));
-				Assert.True(TheProgram.WaitFor(() => (ticket = Application.OpenForms.OfType<FrmOrder>().FirstOrDefault(t => t.Visible)) != null), "ticket");
+				Assert.True(TheProgram.WaitFor(() => (ticket = Application.OpenForms.OfType<FrmOrder>().FirstOrDefault(t => t.Visible && !before.Contains(t))) != null), "ticket");
 			}
 			finally
 			{
