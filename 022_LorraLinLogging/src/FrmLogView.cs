@@ -431,9 +431,10 @@ namespace LorraLin.Logging
 
         private void FrmLogList_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // Stops log entries from reaching a closed form. Clearing s_instance makes Instance
-            // build a new form next time.
+            // Stops log entries from reaching a closed form, nor those already handed to its thread
+            // from starting its update timer. Clearing s_instance makes Instance build a new form next time.
             Log.RemoveListener(this);
+            _logEntries.ListChanged -= OnListChanged;
             s_instance = null;
         }
 

@@ -52,5 +52,34 @@ namespace LorraLin.Tests.LorraLinLogging
 				Log.MemoryLog.LogLevel = Log.Level.HighestPriority;
 			}
 		}
+
+		/// <summary>
+		/// An entry logged on another thread is handed to the viewer's thread, and the viewer is closed before it gets
+		/// there: the entry starts no grid update on the closed viewer (its grid, disposed, has no columns: under Mono
+		/// setting its row count then ends the program).
+		/// </summary>
+		[Fact]
+		public void Viewer_closed_with_an_entry_on_its_way_starts_no_update()
+		{
+			Log.QueueBypass = true;
+			Log.MemoryLog.LogLevel = Log.Level.Debug;
+			FrmLogView view = FrmLogView.ShowInstance();
+			try
+			{
+				Pump(500);
+				System.Threading.Tasks.Task.Run(() => Log.Error("a caminho")).Wait();
+				view.Close();
+				Pump(100);
+				var timer = (Timer)typeof(FrmLogView).GetField("tmUpdateUi", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+				bool started = timer.Enabled;
+				timer.Stop();
+				Assert.Contains("a caminho", view.LogEntries.Select(e => e.Message));
+				Assert.False(started);
+			}
+			finally
+			{
+				Log.MemoryLog.LogLevel = Log.Level.HighestPriority;
+			}
+		}
 	}
 }
