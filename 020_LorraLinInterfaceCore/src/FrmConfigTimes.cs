@@ -304,12 +304,12 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		private void dtgTimes_DataError(object sender, DataGridViewDataErrorEventArgs e)
 		{
-			if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0 && e.ColumnIndex == colCommodity.Index)
-				dtgTimes_CellParsing(sender, new DataGridViewCellParsingEventArgs(e.RowIndex, e.ColumnIndex, dtgTimes.CurrentCell.EditedFormattedValue, typeof(Commodity), null));
-			else if ((e.Context & DataGridViewDataErrorContexts.Commit) != 0)
-				MessageBox.Show(this, string.Format(Resources.ValueCantBeConvertedToTime, dtgTimes.CurrentCell.EditedFormattedValue), FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
-			else
+			if ((e.Context & DataGridViewDataErrorContexts.Commit) == 0)
 				Log.CriticalError("Error: {0}", e.Exception.Message);
+			else if (e.ColumnIndex == colCommodity.Index)
+				dtgTimes_CellParsing(sender, new DataGridViewCellParsingEventArgs(e.RowIndex, e.ColumnIndex, dtgTimes.CurrentCell.EditedFormattedValue, typeof(Commodity), null));
+			else
+				MessageBox.Show(this, string.Format(Resources.ValueCantBeConvertedToTime, dtgTimes.CurrentCell.EditedFormattedValue), FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 		private void dtgTimes_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{

@@ -205,14 +205,10 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(NewRobotOrder("PETR4", 1357))));
 			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1357).Any()), "acknowledged");
-			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
-			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
-			bool Mine(DataGridViewRow r) => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "PETR4" && i.VirtualOrder.OrderQtys.FirstOrDefault() == 1357;
-			Assert.True(TheProgram.WaitFor(() => rows.Rows.Cast<DataGridViewRow>().Any(Mine)), "row");
+			var list = ListWithRow("PETR4", 1357, out Action select);
 			FrmStatusHistory history = TheProgram.OnUi(() =>
 			{
-				rows.ClearSelection();
-				rows.Rows.Cast<DataGridViewRow>().First(Mine).Selected = true;
+				select();
 				OrdersWindowsTests.Field<ToolStripMenuItem>(list, "tsiViewStatusHistory").PerformClick();
 				return Application.OpenForms.OfType<FrmStatusHistory>().LastOrDefault();
 			});
@@ -232,20 +228,27 @@ namespace LorraLin.Tests.InterfaceCore
 			vo.PriceLimit = 20.01;
 			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(vo)));
 			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 700).Any()), "acknowledged");
-			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
-			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
-			bool Mine(DataGridViewRow r) => r.DataBoundItem is VirtualOrderItem i && i.Symbol == "PETR4" && i.VirtualOrder.OrderQtys.FirstOrDefault() == 700;
-			Assert.True(TheProgram.WaitFor(() => rows.Rows.Cast<DataGridViewRow>().Any(Mine)), "row");
+			var list = ListWithRow("PETR4", 700, out Action select);
 			TheProgram.Main.BeginInvoke(new Action(() =>
 			{
-				rows.ClearSelection();
-				rows.Rows.Cast<DataGridViewRow>().First(Mine).Selected = true;
+				select();
 				OrdersWindowsTests.Field<Button>(list, "btnReplaceVo").PerformClick();
 			}));
 			FrmMultiOptionMessageBox question = null;
 			Assert.True(TheProgram.WaitFor(() => (question = Application.OpenForms.OfType<FrmMultiOptionMessageBox>().FirstOrDefault(f => f.Visible)) != null), "question");
 			Assert.Equal(2, TheProgram.OnUi(() => OrdersWindowsTests.Field<FlowLayoutPanel>(question, "flp").Controls.OfType<UcMultiOptionMessageBoxItem>().Count()));
 			TheProgram.OnUi(() => question.Close());
+		}
+
+		/// <summary>Ordens robô opened once the robot order of the symbol and quantity is its row; select makes that row the selection.</summary>
+		static FrmVirtualOrderList ListWithRow(string symbol, long qty, out Action select)
+		{
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmVirtualOrderList(false, false));
+			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
+			bool Mine(DataGridViewRow r) => r.DataBoundItem is VirtualOrderItem i && i.Symbol == symbol && i.VirtualOrder.OrderQtys.FirstOrDefault() == qty;
+			Assert.True(TheProgram.WaitFor(() => rows.Rows.Cast<DataGridViewRow>().Any(Mine)), "row");
+			select = () => { rows.ClearSelection(); rows.Rows.Cast<DataGridViewRow>().First(Mine).Selected = true; };
+			return list;
 		}
 
 		/// <summary>Closes the program's message boxes (up to 2 s apart, after a first one) and returns their texts.</summary>
