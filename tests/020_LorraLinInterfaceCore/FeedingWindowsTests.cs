@@ -122,7 +122,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// Condições e alertas with two conditions (as the user config loads them): the first selected and removed (Remover,
-		/// Yes) leaves the list and stops: no trigger of it is left running.
+		/// Yes) leaves the list and stops: no trigger of it is left running. Remover with no row selected removes nothing.
 		/// </summary>
 		[Fact]
 		public void Condition_removed_from_two_leaves_no_trigger_running()
@@ -146,6 +146,20 @@ namespace LorraLin.Tests.InterfaceCore
 				Assert.True(TheProgram.WaitFor(() => !FeedDataMngr.IfThenTriggers.Contains(conditions[0])), "still a trigger");
 				Assert.False(TheProgram.OnUi(() => prices[0].Active));
 				Assert.True(TheProgram.OnUi(() => prices[1].Active && grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem == conditions[1])));
+				// With no row selected, as the window is after it loads, Remover (Yes) removes nothing and raises no error.
+				Exception error = null;
+				bool done = false;
+				TheProgram.OnUi(() => grid.ClearSelection());
+				TheProgram.Main.BeginInvoke(new Action(() =>
+				{
+					try { OrdersWindowsTests.Field<Button>(frm, "btnRemove").PerformClick(); }
+					catch (Exception ex) { error = ex; }
+					finally { done = true; }
+				}));
+				OrdersWindowsTests.Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+				Assert.True(TheProgram.WaitFor(() => done));
+				Assert.Null(error);
+				Assert.True(TheProgram.OnUi(() => prices[1].Active && FeedDataMngr.IfThenTriggers.Contains(conditions[1])));
 			}
 			finally
 			{

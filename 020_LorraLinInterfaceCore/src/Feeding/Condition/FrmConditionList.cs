@@ -395,7 +395,9 @@ using LorraLin.Logging;
             _editIndex = -1;
             _statements.Remove(ifThen);
             Boolean removed = FeedDataMngr.IfThenTriggers.Remove(ifThen);
-            ifThen.Active = false;
+            if(ifThen != null) {
+                ifThen.Active = false;
+            }
         }
 
 
