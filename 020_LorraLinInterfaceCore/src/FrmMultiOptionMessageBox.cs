@@ -309,6 +309,15 @@ namespace LorraLin.Interface.Core
 		}
 
 		/// <summary>
+		/// The highlight lies over the row under the pointer and takes its click, so it hands the
+		/// click to that row.
+		/// </summary>
+		private void pnlHighlight_Click(object sender, EventArgs e)
+		{
+			SetItemClicked(flp.GetChildAtPoint(pnlHighlight.Location) as UcMultiOptionMessageBoxItem);
+		}
+
+		/// <summary>
 		/// Only the bottom quarter gets a gradient. For a height of 24, the fill runs from 18 down
 		/// to 24, under a one-pixel border.
 		/// </summary>
@@ -442,13 +451,13 @@ namespace LorraLin.Interface.Core
 			// pnlHighlight
 			//
 			this.pnlHighlight.BackColor = System.Drawing.Color.White;
-			this.pnlHighlight.Enabled = false;
 			this.pnlHighlight.Location = new System.Drawing.Point(24, 292);
 			this.pnlHighlight.Name = "pnlHighlight";
 			this.pnlHighlight.Size = new System.Drawing.Size(251, 24);
 			this.pnlHighlight.TabIndex = 1;
 			this.pnlHighlight.Visible = false;
 			this.pnlHighlight.Paint += new System.Windows.Forms.PaintEventHandler(this.pnlHighlight_Paint);
+			this.pnlHighlight.Click += new System.EventHandler(this.pnlHighlight_Click);
 			//
 			// FrmMultiOptionMessageBox
 			//

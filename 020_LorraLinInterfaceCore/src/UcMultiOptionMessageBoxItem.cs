@@ -261,7 +261,7 @@ namespace LorraLin.Interface.Core
 			this.lblTitle.BackColor = System.Drawing.Color.Transparent;
 			this.flp.SetFlowBreak(this.lblTitle, true);
 			this.lblTitle.Font = new System.Drawing.Font("Segoe UI", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			this.lblTitle.ForeColor = System.Drawing.SystemColors.ActiveCaptionText;
+			this.lblTitle.ForeColor = System.Drawing.SystemColors.ControlText;
 			this.lblTitle.Location = new System.Drawing.Point(33, 16);
 			this.lblTitle.Margin = new System.Windows.Forms.Padding(3, 16, 12, 4);
 			this.lblTitle.MaximumSize = new System.Drawing.Size(440, 1000000000);

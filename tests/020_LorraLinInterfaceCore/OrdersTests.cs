@@ -221,14 +221,37 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void Replace_of_a_simple_order_from_the_robot_order_list_asks_with_its_options()
 		{
+			var question = ReplaceQuestion(700);
+			Assert.Equal(2, TheProgram.OnUi(() => OrdersWindowsTests.Field<FlowLayoutPanel>(question, "flp").Controls.OfType<UcMultiOptionMessageBoxItem>().Count()));
+			TheProgram.OnUi(() => question.Close());
+		}
+
+		/// <summary>The pointer rests on the second option, so the highlight lies over it; a click there takes that option.</summary>
+		[Fact]
+		public void Replace_question_takes_the_option_clicked_where_the_highlight_lies()
+		{
+			var question = ReplaceQuestion(710);
+			var option = TheProgram.OnUi(() => OrdersWindowsTests.Field<FlowLayoutPanel>(question, "flp").Controls.OfType<UcMultiOptionMessageBoxItem>().ElementAt(1));
+			var highlight = OrdersWindowsTests.Field<Panel>(question, "pnlHighlight");
+			TheProgram.OnUi(() => Cursor.Position = option.PointToScreen(new System.Drawing.Point(option.Width / 2, option.Height / 2)));
+			Assert.True(TheProgram.WaitFor(() => highlight.Visible && highlight.Location == option.Location), "highlight");
+			TheProgram.OnUi(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(highlight, new object[] { EventArgs.Empty }));
+			Assert.True(TheProgram.WaitFor(() => !question.Visible), "answered");
+			Assert.Equal(1, question.SelectedItemIndex);
+			TheProgram.OnUi(() => Application.OpenForms.OfType<LorraLin.Interface.Core.FrmOrder>().ToList().ForEach(f => f.Close()));
+		}
+
+		/// <summary>Alterar on an "Ordem Simples" robot order's row in Ordens robô: the question it asks, shown.</summary>
+		static FrmMultiOptionMessageBox ReplaceQuestion(long qty)
+		{
 			var client = TheProgram.LogIn();
 			// As the robot ticket sends an "Ordem Simples".
-			var vo = NewRobotOrder("PETR4", 700);
+			var vo = NewRobotOrder("PETR4", qty);
 			vo.TargetStrategy = StrategyAlgorithm.DirectOrder;
 			vo.PriceLimit = 20.01;
 			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(vo)));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 700).Any()), "acknowledged");
-			var list = ListWithRow("PETR4", 700, out Action select);
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", qty).Any()), "acknowledged");
+			var list = ListWithRow("PETR4", qty, out Action select);
 			TheProgram.Main.BeginInvoke(new Action(() =>
 			{
 				select();
@@ -236,8 +259,7 @@ namespace LorraLin.Tests.InterfaceCore
 			}));
 			FrmMultiOptionMessageBox question = null;
 			Assert.True(TheProgram.WaitFor(() => (question = Application.OpenForms.OfType<FrmMultiOptionMessageBox>().FirstOrDefault(f => f.Visible)) != null), "question");
-			Assert.Equal(2, TheProgram.OnUi(() => OrdersWindowsTests.Field<FlowLayoutPanel>(question, "flp").Controls.OfType<UcMultiOptionMessageBoxItem>().Count()));
-			TheProgram.OnUi(() => question.Close());
+			return question;
 		}
 
 		/// <summary>Ordens robô opened once the robot order of the symbol and quantity is its row; select makes that row the selection.</summary>
