@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
+using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
@@ -267,6 +269,35 @@ namespace LorraLin.Tests.InterfaceCore
 			finally
 			{
 				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
+		/// <summary>
+		/// Ranking de corretoras: PET typed and taken shows PETR4; its saved state restores a Ranking (as the login does,
+		/// before it is shown) on PETR4, which saves PETR4 again.
+		/// </summary>
+		[Fact]
+		public void Ranking_with_a_prefix_taken_saves_and_restores_the_symbol_it_shows()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var input = TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput"));
+			var box = TheProgram.OnUi(() => OrdersWindowsTests.Field<CmbSymbol2>(input, "cmbSymbol"));
+			FrmBrokerRanking restored = null;
+			Func<Form, XmlElement> save = f => { var doc = new XmlDocument(); var e = doc.CreateElement("W"); ((FrmBase)f).SaveState(doc, e); return e; };
+			try
+			{
+				TheProgram.OnUi(() => { input.ShowAndFocus(); box.Text = "PET"; });
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => box.Dropdown.Filler.SelectedSecurity?.Symbol == "PETR4")), "PETR4 listed");
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<Button>(input, "btnOk").PerformClick());
+				var state = TheProgram.OnUi(() => save(frm));
+				TheProgram.OnUi(() => { restored = new FrmBrokerRanking(TheProgram.Main.UserContext); restored.LoadState(state.OwnerDocument, state); restored.Show(); });
+				Assert.Equal("Ranking de corretoras - PETR4", TheProgram.OnUi(() => restored.Text));
+				Assert.Equal("PETR4", TheProgram.OnUi(() => Xml.GetElementText(save(restored), "Security")));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { frm.Close(); restored?.Close(); });
 			}
 		}
 

@@ -443,7 +443,7 @@ namespace LorraLin.Interface.Core.Feeding
 		protected override void OnLoad( EventArgs e )
 		{
 			base.OnLoad( e );
-			_security = DataManager.DefaultSecurity;
+			_security = _security ?? DataManager.DefaultSecurity;
 
 			// Only the columns visible at load are registered for the min/max bar range.
 			// OnDtgColumnStateChanged keeps these registrations in step afterwards. Cash and
@@ -631,8 +631,8 @@ namespace LorraLin.Interface.Core.Feeding
 		public override void SaveState( XmlDocument doc, XmlElement elem )
 		{
 			base.SaveState( doc, elem );
-			// The text in the symbol input is what LoadState passes back as the security.
-			Xml.SetElementText( elem, "Security", ucSymbolInput.Text );
+			// The symbol the window shows, not the box's text, is what LoadState passes back.
+			Xml.SetElementText( elem, "Security", _security.Symbol );
 		}
 
 		private void OnIntervalEditKeyDown( object sender, KeyEventArgs e )
