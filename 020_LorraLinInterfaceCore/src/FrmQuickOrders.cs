@@ -55,9 +55,9 @@ namespace LorraLin.Interface.Core
             }
             set
             {
-                // Read before collapsing. Once Panel2 collapses, Panel1 fills the container and no
-                // longer shows the tree panel's width.
-                int w = spl.Panel1.Width;
+                // The tree panel's width is the splitter's distance: Panel1 fills the container once
+                // Panel2 collapses, and under Mono reads 0 until the window is shown.
+                int w = spl.SplitterDistance;
                 spl.Panel2Collapsed = !value;
                 // When hiding, this returns early but still clears _newQuickOrder.
                 UpdatePreview();

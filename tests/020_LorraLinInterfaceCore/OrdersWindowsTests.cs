@@ -117,6 +117,7 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
 			var tree = Field<TreeView>(frm, "treeView");
 			var panel = Field<SplitContainer>(frm, "spl").Panel2;
+			Assert.Equal(262, TheProgram.OnUi(() => Field<SplitContainer>(frm, "spl").Panel1.Width));
 			TheProgram.OnUi(() =>
 			{
 				tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => ((VoQuickOrderNode)n.Tag).UiStrategy == UiStrategy.Twap);
