@@ -335,7 +335,7 @@ namespace RobotServer
 				var fo = new FixOrder
 				{
 					ClOrdID = m.Get(11), OrderID = _server.NewExchangeOrderId(), Symbol = (m.Get(55) ?? "").Trim(), Side = m.Get(54),
-					OrdType = m.Get(40) ?? "2", Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44)),
+					OrdType = m.Get(40) ?? (m.Get(44) == null ? "1" : "2"), Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44)),
 					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432)
 				};
 				Symbol sym = _server.Find(fo.Symbol);

@@ -170,6 +170,7 @@ namespace LorraLin.Tests.InterfaceCore
 			ticket.Show();
 			((System.Windows.Forms.Control)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("cmbClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ticket)).Text = "12345";
 			ticket.OrderQty = qty;
+			((CheckBox)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("chkPrice", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ticket)).Checked = !double.IsNaN(price); // NaN: at market
 			ticket.Price = price;
 			typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
 		});
@@ -196,6 +197,15 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.New), "refused replace");
 			TheProgram.OnUi(() => client.Context.Get<ChildOrderControl>().Cancel(new[] { Exchange("VALE3", 300) }));
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.Canceled));
+		}
+
+		/// <summary>A ticket with its price box unticked ("Preço (A mercado)") sends no price and no order type: filled at the book.</summary>
+		[Fact]
+		public void Direct_ticket_order_at_market_fills_against_the_stand_in_book()
+		{
+			var client = TheProgram.LogIn();
+			Ticket(client, LorraLin.Fix.Side.BUY, "PETR4", 300, double.NaN);
+			Assert.True(TheProgram.WaitFor(() => Exchange("PETR4", 300)?.CumQty == 300), Exchange("PETR4", 300)?.OrdStatusValue + " " + Exchange("PETR4", 300)?.BrokerOrder.Text);
 		}
 
 		/// <summary>Ordens robô: the order's row selected, then its menu's "Histórico de situações..." opens the window with its statuses.</summary>
