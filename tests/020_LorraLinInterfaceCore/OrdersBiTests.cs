@@ -53,7 +53,14 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Bi_order_rejected_with_a_reason_is_refused()
 		{
 			UiBiOrder order = SendBi(1200);
-			// The reject asks the reason in a dialog: typed and confirmed as the user does.
+			Reject(order);
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.Rejected), order.BrokerOrder.OrdStatus.ToString());
+			Assert.Equal("Sem limite", order.BrokerOrder.Text);
+		}
+
+		/// <summary>The reject asks the reason in a dialog: typed and confirmed as the user does.</summary>
+		static void Reject(UiBiOrder order)
+		{
 			TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<BiOrderControl>().RejectNew(order))));
 			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.OfType<FrmSingleLineEdit>().Any(f => f.Visible)), "reason dialog");
 			TheProgram.OnUi(() =>
@@ -62,8 +69,19 @@ namespace LorraLin.Tests.InterfaceCore
 				dialog.Controls.OfType<ComboBox>().Single().Text = "Sem limite";
 				dialog.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
 			});
-			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.Rejected), order.BrokerOrder.OrdStatus.ToString());
-			Assert.Equal("Sem limite", order.BrokerOrder.Text);
+		}
+
+		/// <summary>The order's rows in Ordens: the pending "Int n" row it showed as sent, until its own report replaces it.</summary>
+		static IUiOrder[] Rows(UiBiOrder order) => DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.BrokerOrder.ClOrdID == order.BrokerOrder.ClOrdID).ToArray();
+		static string States(UiBiOrder order) => string.Join(" ", Rows(order).Select(o => o.OrderID + ":" + o.OrdStatusValue));
+
+		[Fact]
+		public void Bi_orders_answered_by_the_desk_leave_no_pending_row()
+		{
+			UiBiOrder accepted = SendBi(1400), rejected = SendBi(1500);
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(accepted));
+			Reject(rejected);
+			Assert.True(TheProgram.WaitFor(() => States(accepted) == accepted.OrderID + ":New" && States(rejected) == rejected.OrderID + ":Rejected"), States(accepted) + " / " + States(rejected));
 		}
 
 		[Fact]
