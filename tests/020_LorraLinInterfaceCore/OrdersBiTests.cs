@@ -82,6 +82,10 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(accepted));
 			Reject(rejected);
 			Assert.True(TheProgram.WaitFor(() => States(accepted) == accepted.OrderID + ":New" && States(rejected) == rejected.OrderID + ":Rejected"), States(accepted) + " / " + States(rejected));
+			// Their group (PETR4, 12345) counts open only what its orders have open.
+			IUiOrder group = DirOrdDataManager.GetParentOrder(Rows(rejected)[0].ParentOrderID);
+			double Open() => DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
+			Assert.True(TheProgram.WaitFor(() => group.OpenQty == Open()), group.OpenQty + " != " + Open());
 		}
 
 		[Fact]

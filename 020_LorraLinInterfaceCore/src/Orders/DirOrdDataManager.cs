@@ -622,7 +622,9 @@ namespace LorraLin.Interface.Core.Orders
             {
                 // The first confirmed report for a ClOrdID that was shown locally as pending
                 // replaces the placeholder. The placeholder, keyed by its locally generated ID, is
-                // removed from the list and from its group.
+                // removed from the list and from its group; its open quantity is the one the
+                // order's is compared with below, so the group drops what it no longer has open.
+                double prevOpenQty = 0;
                 if (brkOrder.OrdStatus != OrdStatus.PendingNew && brkOrder.OrdStatus != OrdStatus.PendingReplace && brkOrder.ClOrdID != null)
                 {
                     Broker.IOrder pendingOrder;
@@ -633,12 +635,12 @@ namespace LorraLin.Interface.Core.Orders
                         IUiOrder pendingUiOrder = _childValroVanSync.Get(id);
                         _childValroVanSync.Remove(id);
                         RemoveFromGroup(pendingUiOrder);
+                        prevOpenQty = pendingUiOrder.OpenQty;
                     }
                 }
                 double prevCumQty = 0;
                 double prevAvgPx = 0;
                 IUiOrder prevOrder = uiOrder;
-                double prevOpenQty = 0;
                 if (brkOrder.OrderID == null || !_childValroVanSync.Dictionary.TryGetValue(GetLongOrderId(brkOrder.OrderID), out uiOrder))
                 {
                     // In log analysis mode a report without OrderID still gets a stable ID derived
