@@ -17,7 +17,6 @@ namespace RobotServer
 		{
 			fo.Bi = true;
 			fo.Begin = begin;
-			fo.Sender = this;
 			fo.Status = "A";
 			Console.WriteLine("{0} BI order {1} {2} {3} {4}@{5}: pending new", _peer, fo.OrderID, fo.Side == "1" ? "Buy" : "Sell", fo.Symbol, fo.Qty, fo.Price);
 			_server.ToUser(BiReport(fo, "A"), begin);
@@ -33,8 +32,8 @@ namespace RobotServer
 		/// <summary>
 		/// The desk's 35=8 on a BI order (found by OrderID 37 after its "BI_", or by ClOrdID 11): accept
 		/// makes a pending order working (New), reject refuses it (Rejected, with the desk's reason 58),
-		/// an unsolicited cancel ends a working one (Canceled). Every connection sees the new state; the
-		/// sender also gets it as its order's report (6001=1), as for its other orders.
+		/// an unsolicited cancel ends a working one (Canceled). Every connection sees the new state, also as
+		/// the order's report (6001=1), as for its other orders: the connection it came in on may be gone.
 		/// </summary>
 		private void OnBiAnswer(FixLine m, string begin)
 		{
@@ -70,7 +69,7 @@ namespace RobotServer
 			fo.Status = status;
 			Console.WriteLine("{0} BI order {1}: {2}", _peer, fo.OrderID, status == "0" ? "accepted" : status == "8" ? "rejected" : "canceled");
 			_server.ToUser(BiReport(fo, status, m.Get(58)), fo.Begin);
-			fo.Sender.SendFix(FixReport(fo, status, m.Get(58)), fo.Begin);
+			_server.ToUser(FixReport(fo, status, m.Get(58)), fo.Begin);
 		}
 
 		/// <summary>35=8 on a BI order (6001=2, ReportType.BiOrder), with the trader it is assigned to.</summary>
