@@ -314,7 +314,6 @@ namespace RobotServer
 			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
 			public string Begin; // the FIX version the BI order came in (null: wrapped in EF)
 			public string ExecTrader; // the desk trader a BI order is assigned to
-			public Session Sender; // the connection a BI order came from: the desk's answer reaches it as the order's own report
 			public readonly List<FixLine> Executions = new List<FixLine>(); // its fills as reported (6001=3), for the report's request
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
@@ -369,6 +368,7 @@ namespace RobotServer
 				stored.Status = "4";
 				Console.WriteLine("{0} FIX order {1} canceled", _peer, stored.OrderID);
 				SendFix(FixReport(stored, "4").Add(41, orig), begin);
+				if (stored.Bi) _server.ToUser(BiReport(stored, "4"), stored.Begin);
 				return;
 			}
 			long qty = (long)FixNumber(m.Get(38));
