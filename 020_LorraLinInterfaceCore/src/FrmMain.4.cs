@@ -222,7 +222,9 @@ namespace LorraLin.Interface.Core
                   XmlConfig userConfig = Config.User.ConfigSource as XmlConfig;
                   XmlElement elementForm = userConfig.GetXmlElement("//Configuration/Windows", true);
 
-                  // Reset to false by Disconnect.
+                  // Reset to false by Disconnect, which also empties the conditions: they are loaded once a logon.
+                  if (!_stateWasLoaded)
+                     FeedDataMngr.LoadState(userConfig);
                   _stateWasLoaded = true;
                   EFSystemLogonResponseMsg loginMsg = ClientManager.RobotClient.LogonResp;
 
@@ -413,6 +415,8 @@ namespace LorraLin.Interface.Core
          }
 
          _stateWasLoaded = false;
+         FeedDataMngr.IfThenTriggers.ForEach(ifThen => ifThen.Active = false);
+         FeedDataMngr.IfThenTriggers.Clear();
 
          EnabledStrategies.PermissionSet = null;
 
@@ -434,10 +438,11 @@ namespace LorraLin.Interface.Core
 
       private void SaveUserConfig_UI()
       {
-         // The windows' layout goes into the user config first, where OnAllClientsConnected reads
-         // it back at the next logon.
+         // The windows' layout and the conditions go into the user config first, where OnAllClientsConnected reads
+         // them back at the next logon.
          XmlConfig userConfig = Config.User.ConfigSource as XmlConfig;
          WindowManager.SaveState(userConfig.XmlDocument, userConfig.GetOrCreateXmlElement("//Configuration/Windows"));
+         FeedDataMngr.SaveState(userConfig);
          Config.SaveUserConfig();
       }
 

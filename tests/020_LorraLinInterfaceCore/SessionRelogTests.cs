@@ -7,6 +7,7 @@ using LorraLin.ClientServer;
 using LorraLin.Fix;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
+using LorraLin.Interface.Core.Feeding.Condition;
 using LorraLin.InterfaceServer.Core;
 using Xunit;
 
@@ -138,6 +139,45 @@ namespace LorraLin.Tests.InterfaceCore
 			finally
 			{
 				TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "test"));
+			}
+		}
+
+		/// <summary>
+		/// A condition (Condições e alertas) leaves with the logoff, which writes it to the user's file, and comes back from
+		/// the file, once and running, at the login after the program starts again (its user config read anew).
+		/// </summary>
+		[Fact]
+		public void Conditions_come_back_once_from_the_users_file_after_a_restart()
+		{
+			TheProgram.LogIn();
+			// The price a condition watches is subscribed to the feed only while the condition runs.
+			var price = new SymbolProperty { Property = SymbolProperty.Properties.LastTrade, Symbol = "PETR4" };
+			var condition = new IfThen
+			{
+				IfClause = new Comparer { ClauseA = price, ClauseB = new DoubleValue { Value = 27.21 }, Type = Comparer.Types.LessOrEqual },
+				ThenStatement = new Alert { Message = "PETR4" },
+			};
+			TheProgram.OnUi(() => { FeedDataMngr.IfThenTriggers.Add(condition); condition.Active = true; });
+			try
+			{
+				FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
+				Assert.False(TheProgram.OnUi(() => price.Active || FeedDataMngr.IfThenTriggers.Any()), "kept after the logoff");
+				// As the program started again: the user config read from its file.
+				TheProgram.OnUi(() => Config.LoadOrCreateUserConfig("trader"));
+				Connect(login);
+				Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible), "login dialog still up");
+				IfThen loaded = TheProgram.OnUi(() => Assert.Single(FeedDataMngr.IfThenTriggers));
+				Assert.Equal(condition.ToString(), loaded.ToString());
+				Assert.True(TheProgram.OnUi(() => ((Comparer)loaded.IfClause).ClauseA.Active));
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					FeedDataMngr.IfThenTriggers.ForEach(c => c.Active = false);
+					FeedDataMngr.IfThenTriggers.Clear();
+					FeedDataMngr.SaveState((LorraLin.Common.Config.XmlConfig)Config.User.ConfigSource);
+				});
 			}
 		}
 
