@@ -123,8 +123,9 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Condições e alertas with two conditions (as the user config loads them): the first selected and removed (Remover,
-		/// Yes) leaves the list and stops: no trigger of it is left running. Remover with no row selected removes nothing.
+		/// Condições e alertas with two conditions (as the user config loads them): it opens with no row selected, Aplicar and
+		/// Reverter off; the first selected and removed (Remover, Yes) leaves the list and stops: no trigger of it is left
+		/// running. Remover with no row selected removes nothing.
 		/// </summary>
 		[Fact]
 		public void Condition_removed_from_two_leaves_no_trigger_running()
@@ -142,6 +143,7 @@ namespace LorraLin.Tests.InterfaceCore
 			try
 			{
 				var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+				Assert.False(TheProgram.OnUi(() => OrdersWindowsTests.Field<Button>(frm, "btnApply").Enabled || OrdersWindowsTests.Field<Button>(frm, "btnRevert").Enabled));
 				TheProgram.OnUi(() => grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => r.DataBoundItem == conditions[0]).Cells[0]);
 				TheProgram.Main.BeginInvoke(new Action(() => OrdersWindowsTests.Field<Button>(frm, "btnRemove").PerformClick()));
 				OrdersWindowsTests.Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);

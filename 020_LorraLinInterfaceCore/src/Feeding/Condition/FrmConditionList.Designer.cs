@@ -91,6 +91,7 @@ namespace LorraLin.Interface.Core.Feeding.Condition {
             // 
             this.btnRevert.Image = global::LorraLin.Interface.Core.Properties.Resources.undo;
             resources.ApplyResources(this.btnRevert, "btnRevert");
+            this.btnRevert.Enabled = false;
             this.btnRevert.Name = "btnRevert";
             this.btnRevert.UseVisualStyleBackColor = true;
             this.btnRevert.Click += new System.EventHandler(this.btnRevert_Click);
@@ -99,6 +100,7 @@ namespace LorraLin.Interface.Core.Feeding.Condition {
             // 
             this.btnApply.Image = global::LorraLin.Interface.Core.Properties.Resources.button_ok;
             resources.ApplyResources(this.btnApply, "btnApply");
+            this.btnApply.Enabled = false;
             this.btnApply.Name = "btnApply";
             this.btnApply.UseVisualStyleBackColor = true;
             this.btnApply.Click += new System.EventHandler(this.btnApply_Click);
