@@ -213,6 +213,7 @@ namespace LorraLin.Interface.Core
 				// Methods not listed here leave _equal0Formula and lblExecCondition as they were.
 				switch(method)
 				{
+					case SpreadMethod.Diff:
 					case SpreadMethod.ExpressionDiff:
 					case SpreadMethod.DiffMinDupL:
 					case SpreadMethod.DiffMaxDupL:
@@ -294,6 +295,7 @@ namespace LorraLin.Interface.Core
 
 				switch(method)
 				{
+					case SpreadMethod.Diff:
 					case SpreadMethod.ExpressionDiff:
 					case SpreadMethod.DiffMinDupL:
 					case SpreadMethod.WeightedDiff:
@@ -811,6 +813,7 @@ namespace LorraLin.Interface.Core
 
 						switch(method)
 						{
+						case SpreadMethod.Diff:
 						case SpreadMethod.ExpressionDiff:
 						case SpreadMethod.DiffMinDupL:
 						case SpreadMethod.DiffGetNoCost:
