@@ -515,8 +515,8 @@ namespace LorraLin.Interface.Core
 		}
 
 		/// <summary>
-		/// Each check adds its own errors. Success is marked only when exchange and block
-		/// permissions pass.
+		/// Each check adds its own errors. Success is marked only when both legs are filled and
+		/// exchange and block permissions pass.
 		/// </summary>
 		private void ValidateSymbols( CancelEventArgs e )
 		{
@@ -542,9 +542,9 @@ namespace LorraLin.Interface.Core
 					return;
 				}
 
-				this._errorValidator.ValidateNotEmptyWithName( this.cmbBuySymbol, Resources.BuySecurity,
+				bool ret = this._errorValidator.ValidateNotEmptyWithName( this.cmbBuySymbol, this.cmbBuySymbol.Text,
 															   this.lblBuySymbol.Text );
-				this._errorValidator.ValidateNotEmptyWithName( this.cmbSellSymbol, Resources.SellSecurity,
+				ret &= this._errorValidator.ValidateNotEmptyWithName( this.cmbSellSymbol, this.cmbSellSymbol.Text,
 															   this.lblSellSymbol.Text );
 
 				if ( buySymbolType == SymbolType.BmfFOption && sellSymbolType == SymbolType.BmfFOption )
@@ -602,7 +602,7 @@ namespace LorraLin.Interface.Core
 					}
 				}
 
-				bool ret = this._utils.ValidateSymbolExchangePermissions( this.cmbBuySymbol );
+				ret &= this._utils.ValidateSymbolExchangePermissions( this.cmbBuySymbol );
 				ret &= this._utils.ValidateSymbolExchangePermissions( this.cmbSellSymbol );
 				// The block-asset permission is checked only after both exchange checks pass.
 				if ( ret )

@@ -151,6 +151,30 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// The spread ticket's Diferença ($) (issue 60, items 3 and 4): the formula area shows the market's
+		/// difference of DI1F27 and DI1F28, and with the sell leg emptied the ticket refuses to send, naming the field.
+		/// </summary>
+		[Fact]
+		public void SpreadMaker_difference_shows_the_market_difference_and_refuses_an_empty_leg()
+		{
+			var seen = OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new[] { "cmbBuySymbol", "DI1F27", "cmbSellSymbol", "DI1F28", "txtBuyQty", "10", "txtSellQty", "10", "txtCoef", "0,45" }, frm =>
+			{
+				var o = frm.ActiveOrderForm;
+				Func<string, Control> field = name => (Control)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+				TheProgram.OnUi(() => LorraLin.Common.Utils.DataItem<SpreadMethod>.SetSelectedItem((ComboBox)field("cmbMethod"), SpreadMethod.Diff));
+				TheProgram.WaitFor(() => field("lblCoef").Text.StartsWith("Dif.: 0,"));
+				return TheProgram.OnUi(() =>
+				{
+					string coef = field("lblCoef").Text;
+					field("cmbSellSymbol").Text = "";
+					bool bypass = true;
+					return coef + " | " + frm.CanExecuteOrError(ref bypass);
+				});
+			});
+			Assert.Matches(@"(?s)^Dif\.: 0,\d{3} .*\| .*O campo Ativo de venda deve ser preenchido\.", seen);
+		}
+
+		/// <summary>
 		/// The multileg ticket's rows filled one by one (each filled last row adds one below), then its leg menu's
 		/// Todas as pernas, Inverter compra/venda: every leg changes side.
 		/// </summary>
