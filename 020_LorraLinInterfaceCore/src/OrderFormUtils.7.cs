@@ -747,7 +747,7 @@ namespace LorraLin.Interface.Core
 					frmMultiOptionMessageBox.AddOption(current, null, current);
 				}
 			}
-			frmMultiOptionMessageBox.Show(this._parentFrm);
+			frmMultiOptionMessageBox.ShowDialog(this._parentFrm);
 			object selectedItemUserData = frmMultiOptionMessageBox.SelectedItemUserData;
 			if (selectedItemUserData == null)
 			{
