@@ -293,7 +293,7 @@ namespace LorraLin.Interface.Core
                     selectedNode.Parent.Nodes.Insert(selectedNodeIndex, nodeAux);
                 else
                     selectedNode.Parent.Nodes.Add(nodeAux);
-                parent.AddChild(qOrder);
+                parent.InsertChild(parent.Children.IndexOf(qon) + 1, qOrder);
             }
             else
             {

@@ -91,6 +91,9 @@ namespace LorraLin.Tests.InterfaceCore
 			var saved = TheProgram.OnUi(() => Config.User.QuickOrderPrefs.ChildrenRecursive.FirstOrDefault(n => n.Name == "Minha ordem"));
 			Assert.NotNull(saved);
 			Assert.Equal(template.UiStrategy, saved.UiStrategy);
+			// Stored where the tree showed it: right after the template it was made on.
+			var names = TheProgram.OnUi(() => saved.Parent.Children.Select(n => n.Name).ToList());
+			Assert.Equal(names.IndexOf(template.Name) + 1, names.IndexOf("Minha ordem"));
 			// As the robot order list's buy menu opens it (a dialog of the list's window).
 			TheProgram.Main.BeginInvoke(new System.Action(() => OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(saved, global::IxnoZa.Structures.OrderSide.Buy, client.Context, TheProgram.Main)));
 			Answer("FrmOrder", f =>
