@@ -229,6 +229,7 @@ namespace LorraLin.Interface.Core
             }
 
             Config.User.QuickOrderPrefs = _quickOrdersTree;
+            _saved = true;
             return true;
         }
 
@@ -1033,6 +1034,8 @@ namespace LorraLin.Interface.Core
             // Mono validates every child before closing and cancels on the preview ticket's empty
             // fields; Windows validates the focused control only. The prompts below decide.
             e.Cancel = false;
+            if (_saved)
+                return;
             CheckSaveCurrentPreview();
             
             if (!_anyModified)
@@ -1353,6 +1356,7 @@ namespace LorraLin.Interface.Core
 
         private FrmOrder _previewFrmOrder = null;
         private bool _anyModified = false;
+        private bool _saved = false;
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Panel panel1;

@@ -75,14 +75,19 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => Field<TreeView>(frm, "treeView").SelectedNode?.Text == "Minha ordem"), "new node");
 			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnSave").PerformClick()));
 			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
-			// Closing asks again whether to save what was saved: the user says no.
+			// Salvar closes the window, and closing asks nothing more about what was saved.
+			bool askedAgain = false;
 			Assert.True(TheProgram.WaitFor(() =>
 			{
 				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
 				if (box != null)
+				{
+					askedAgain = true;
 					box.DialogResult = DialogResult.No;
+				}
 				return !frm.Visible;
 			}), "saved");
+			Assert.False(askedAgain, "asked again on close");
 			LorraLin.Logging.Log.Flush();
 			LorraLin.Logging.Log.RemoveListener(errors);
 			lock (errors.LogItems)
