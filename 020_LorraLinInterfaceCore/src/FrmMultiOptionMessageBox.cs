@@ -298,8 +298,8 @@ namespace LorraLin.Interface.Core
 				pnlHighlight.Size = item.Size;
 				if (item.Location != pnlHighlight.Location)
 				{
-					pnlHighlight.Location = item.Location;
 					pnlHighlight.Visible = false;
+					pnlHighlight.Location = item.Location;
 				}
 			}
 
