@@ -75,14 +75,19 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => Field<TreeView>(frm, "treeView").SelectedNode?.Text == "Minha ordem"), "new node");
 			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnSave").PerformClick()));
 			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
-			// Closing asks again whether to save what was saved: the user says no.
+			// Salvar closes the window, and closing asks nothing more about what was saved.
+			bool askedAgain = false;
 			Assert.True(TheProgram.WaitFor(() =>
 			{
 				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
 				if (box != null)
+				{
+					askedAgain = true;
 					box.DialogResult = DialogResult.No;
+				}
 				return !frm.Visible;
 			}), "saved");
+			Assert.False(askedAgain, "asked again on close");
 			LorraLin.Logging.Log.Flush();
 			LorraLin.Logging.Log.RemoveListener(errors);
 			lock (errors.LogItems)
@@ -91,6 +96,9 @@ namespace LorraLin.Tests.InterfaceCore
 			var saved = TheProgram.OnUi(() => Config.User.QuickOrderPrefs.ChildrenRecursive.FirstOrDefault(n => n.Name == "Minha ordem"));
 			Assert.NotNull(saved);
 			Assert.Equal(template.UiStrategy, saved.UiStrategy);
+			// Stored where the tree showed it: right after the template it was made on.
+			var names = TheProgram.OnUi(() => saved.Parent.Children.Select(n => n.Name).ToList());
+			Assert.Equal(names.IndexOf(template.Name) + 1, names.IndexOf("Minha ordem"));
 			// As the robot order list's buy menu opens it (a dialog of the list's window).
 			TheProgram.Main.BeginInvoke(new System.Action(() => OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(saved, global::IxnoZa.Structures.OrderSide.Buy, client.Context, TheProgram.Main)));
 			Answer("FrmOrder", f =>
