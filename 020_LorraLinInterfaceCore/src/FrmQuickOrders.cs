@@ -957,7 +957,7 @@ namespace LorraLin.Interface.Core
                     var parentOrder = qon.Parent;
                     var gparentOrder = parentOrder.Parent;
                     parentOrder.RemoveChild(qon);
-                    gparentOrder.AddChild(qon);
+                    gparentOrder.InsertChild(selectedNodeIndex + 1, qon);
                 }
                 treeView.SelectedNode = aux;
                 treeView.Invalidate();
