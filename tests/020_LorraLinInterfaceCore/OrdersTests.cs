@@ -197,6 +197,10 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.New), "refused replace");
 			TheProgram.OnUi(() => client.Context.Get<ChildOrderControl>().Cancel(new[] { Exchange("VALE3", 300) }));
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.Canceled));
+			// Its group (VALE3, 12345) no longer counts the cancelled order's 300 open.
+			IUiOrder group = DirOrdDataManager.GetParentOrder(Exchange("VALE3", 300).ParentOrderID);
+			double Open() => DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
+			Assert.True(TheProgram.WaitFor(() => group.OpenQty == Open()), group.OpenQty + " != " + Open());
 		}
 
 		/// <summary>A ticket with its price box unticked ("Preço (A mercado)") sends no price and no order type: filled at the book.</summary>

@@ -654,8 +654,10 @@ namespace LorraLin.Interface.Core.Orders
                 {
                     // The previous open, cumulative and average values are captured before
                     // CopyFrom so the position and parent updates below can compare old against
-                    // new. New orders compare against 0.
-                    prevOpenQty = uiOrder.OpenQty;
+                    // new. New orders compare against 0. The pending paths and a cancel reject pass
+                    // the order's own BrokerOrder, its status already changed: its previous open
+                    // quantity is not known (NaN), so its group's is recalculated.
+                    prevOpenQty = uiOrder.BrokerOrder != brkOrder ? uiOrder.OpenQty : double.NaN;
                     var prevParentOrderId = uiOrder.ParentOrderID;
                     prevCumQty = uiOrder.CumQty ?? 0;
                     prevAvgPx = uiOrder.AvgPx ?? 0;
