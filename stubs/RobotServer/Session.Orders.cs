@@ -312,7 +312,7 @@ namespace RobotServer
 			public double Price, Notional;
 			public string Status = "0";
 			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
-			public string Begin; // the FIX version the BI order came in (null: wrapped in EF)
+			public string Begin; // the FIX version the order came in (null: wrapped in EF)
 			public string ExecTrader; // the desk trader a BI order is assigned to
 			public Session Sender; // the connection a BI order came from: the desk's answer reaches it as the order's own report
 			public readonly List<FixLine> Executions = new List<FixLine>(); // its fills as reported (6001=3), for the report's request
@@ -337,7 +337,7 @@ namespace RobotServer
 				{
 					ClOrdID = m.Get(11), OrderID = _server.NewExchangeOrderId(), Symbol = (m.Get(55) ?? "").Trim(), Side = m.Get(54),
 					OrdType = m.Get(40) ?? (m.Get(44) == null ? "1" : "2"), Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44)),
-					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432)
+					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432), Begin = begin
 				};
 				Symbol sym = _server.Find(fo.Symbol);
 				string error = sym == null ? "Ativo desconhecido: " + fo.Symbol

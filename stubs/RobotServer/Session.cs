@@ -405,6 +405,7 @@ namespace RobotServer
 				Send(new EFRealOrderMsg(eo.Order));
 				Send(new EFRealExecReportMsg(_server.Report(eo)));
 			}
+			foreach (FixOrder fo in s_fixOrders.Values.Distinct()) SendFix(FixReport(fo, "I"), fo.Begin); // the direct orders (6001=1) as they stand
 			SendBiOrders();
 			Send(new EFNotifyMsg(NotifyCodes.Orders_UpToDate));
 			SendUserLicense();

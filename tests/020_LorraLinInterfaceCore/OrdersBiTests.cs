@@ -19,7 +19,7 @@ namespace LorraLin.Tests.InterfaceCore
 	public class OrdersBiTests
 	{
 		/// <summary>A client's BI order as the program's FIX order server passes it on: through the session's broker.</summary>
-		static UiBiOrder SendBi(double qty)
+		internal static UiBiOrder SendBi(double qty)
 		{
 			var client = TheProgram.LogIn();
 			TheProgram.OnUi(() =>

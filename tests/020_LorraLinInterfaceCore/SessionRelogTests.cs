@@ -7,6 +7,7 @@ using LorraLin.ClientServer;
 using LorraLin.Fix;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
+using LorraLin.Interface.Core.Orders;
 using LorraLin.InterfaceServer.Core;
 using Xunit;
 
@@ -116,6 +117,24 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => OrdersWindowsTests.Field<TableLayoutPanel>(Application.OpenForms.OfType<FrmDetached>().Last(), "tlpInfo")
 				.Controls.OfType<CloseButton>().Single().PerformClick());
 			LogOffAndOn();
+		}
+
+		/// <summary>
+		/// A client's order, pending for the desk, across a logoff: after the login Ordens lists it again, once, and its
+		/// group counts open what its listed orders have open.
+		/// </summary>
+		[Fact]
+		public void Orders_of_the_day_are_listed_again_after_a_logoff_and_login()
+		{
+			string clOrdId = OrdersBiTests.SendBi(1600).BrokerOrder.ClOrdID;
+			LogOffAndOn();
+			IUiOrder[] Listed() => DirOrdDataManager.ChildOrderOrVoDataSync.Data.Where(o => o.BrokerOrder?.ClOrdID == clOrdId).ToArray();
+			Assert.True(TheProgram.WaitFor(() => Listed().Length == 1), "listed " + Listed().Length + " times");
+			IUiOrder group = DirOrdDataManager.GetParentOrder(Listed()[0].ParentOrderID);
+			double Open() => DirOrdDataManager.ChildOrderOrVoDataSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
+			Assert.True(TheProgram.WaitFor(() => group.OpenQty == Open()), group.OpenQty + " != " + Open());
+			// The desk accepts it: no order is left waiting for the desk.
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Single(o => o.BrokerOrder.ClOrdID == clOrdId)));
 		}
 
 		/// <summary>

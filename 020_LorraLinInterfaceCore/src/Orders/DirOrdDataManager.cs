@@ -620,15 +620,16 @@ namespace LorraLin.Interface.Core.Orders
             bool notifyPositionChanged = false;
             using (Safe.LockMulti(DataManager.RealOrderMapper.Data.SyncRoot, _childValroVanSync.SyncRoot, _childOrderOrVoDataSync.SyncRoot, _parentValroVanSync.SyncRoot, _pendingChildOrders))
             {
-                // The first confirmed report for a ClOrdID that was shown locally as pending
-                // replaces the placeholder. The placeholder, keyed by its locally generated ID, is
+                // The first report for a ClOrdID that was shown locally as pending (also a pending
+                // new one, as the server restates it after a login) replaces the placeholder, which
+                // itself comes here first. The placeholder, keyed by its locally generated ID, is
                 // removed from the list and from its group; its open quantity is the one the
                 // order's is compared with below, so the group drops what it no longer has open.
                 double prevOpenQty = 0;
-                if (brkOrder.OrdStatus != OrdStatus.PendingNew && brkOrder.OrdStatus != OrdStatus.PendingReplace && brkOrder.ClOrdID != null)
+                if (brkOrder.OrdStatus != OrdStatus.PendingReplace && brkOrder.ClOrdID != null)
                 {
                     Broker.IOrder pendingOrder;
-                    if (_pendingChildOrders.TryGetValue(brkOrder.ClOrdID, out pendingOrder))
+                    if (_pendingChildOrders.TryGetValue(brkOrder.ClOrdID, out pendingOrder) && pendingOrder != brkOrder)
                     {
                         _pendingChildOrders.Remove(brkOrder.ClOrdID);
                         long id = GetLongOrderId(pendingOrder.OrderID);
