@@ -620,15 +620,16 @@ namespace LorraLin.Interface.Core.Orders
             bool notifyPositionChanged = false;
             using (Safe.LockMulti(DataManager.RealOrderMapper.Data.SyncRoot, _childValroVanSync.SyncRoot, _childOrderOrVoDataSync.SyncRoot, _parentValroVanSync.SyncRoot, _pendingChildOrders))
             {
-                // The first confirmed report for a ClOrdID that was shown locally as pending
-                // replaces the placeholder. The placeholder, keyed by its locally generated ID, is
+                // The first report for a ClOrdID that was shown locally as pending (also a pending
+                // new one, as the server restates it after a login) replaces the placeholder, which
+                // itself comes here first. The placeholder, keyed by its locally generated ID, is
                 // removed from the list and from its group; its open quantity is the one the
                 // order's is compared with below, so the group drops what it no longer has open.
                 double prevOpenQty = 0;
-                if (brkOrder.OrdStatus != OrdStatus.PendingNew && brkOrder.OrdStatus != OrdStatus.PendingReplace && brkOrder.ClOrdID != null)
+                if (brkOrder.OrdStatus != OrdStatus.PendingReplace && brkOrder.ClOrdID != null)
                 {
                     Broker.IOrder pendingOrder;
-                    if (_pendingChildOrders.TryGetValue(brkOrder.ClOrdID, out pendingOrder))
+                    if (_pendingChildOrders.TryGetValue(brkOrder.ClOrdID, out pendingOrder) && pendingOrder != brkOrder)
                     {
                         _pendingChildOrders.Remove(brkOrder.ClOrdID);
                         long id = GetLongOrderId(pendingOrder.OrderID);
@@ -654,8 +655,10 @@ namespace LorraLin.Interface.Core.Orders
                 {
                     // The previous open, cumulative and average values are captured before
                     // CopyFrom so the position and parent updates below can compare old against
-                    // new. New orders compare against 0.
-                    prevOpenQty = uiOrder.OpenQty;
+                    // new. New orders compare against 0. The pending paths and a cancel reject pass
+                    // the order's own BrokerOrder, its status already changed: its previous open
+                    // quantity is not known (NaN), so its group's is recalculated.
+                    prevOpenQty = uiOrder.BrokerOrder != brkOrder ? uiOrder.OpenQty : double.NaN;
                     var prevParentOrderId = uiOrder.ParentOrderID;
                     prevCumQty = uiOrder.CumQty ?? 0;
                     prevAvgPx = uiOrder.AvgPx ?? 0;
