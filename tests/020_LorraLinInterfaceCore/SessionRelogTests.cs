@@ -146,6 +146,9 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Trades_held_across_a_logoff_come_again_after_the_login()
 		{
 			TheProgram.LogIn();
+			// After a login, new requests wait for a first accepted one (a window's quotes bring it) when another went out in
+			// the last 10 s, as an earlier test's may have: as that acceptance does.
+			TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.EnableSendRequests());
 			var sec = TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("PETR4"));
 			var sub = TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Subscribe("PETR4", "test", SubscriptionSource.Unknown, MDEntryType.Trade));
 			try
