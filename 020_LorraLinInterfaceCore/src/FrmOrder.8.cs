@@ -245,7 +245,8 @@ namespace LorraLin.Interface.Core{
                 {
                     foreach (string o in initialSymbols)
                     {
-                        coll.Add(o);
+                        if (!string.IsNullOrEmpty(o) && !o.Equals(UcSymbolList.SYMBOL_NULL, StringComparison.InvariantCultureIgnoreCase))
+                            coll.Add(o);
                     }
                 }
 

@@ -86,13 +86,26 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(OrderSide.Buy, vo.OrderSide);
 		}
 
+		/// <summary>
+		/// The spread market ticket's legs map to the order; with the future emptied (which empties the stock
+		/// leg too) the ticket refuses to send, naming the field (issue 60, item 4, on the MarketMaker - Futuro ticket).
+		/// </summary>
 		[Fact]
-		public void SpreadMarket_legs_and_quantities_map_to_the_order_the_stand_in_lists()
+		public void SpreadMarket_legs_and_quantities_map_to_the_order_and_an_empty_leg_is_refused()
 		{
-			var vo = OnTicket(UiStrategy.MarketMakerFuture, OrderSide.Undefined, "cmbSellSymbol", "WINZ26", "cmbBuySymbol", "VALE3", "txtSellQty", "5", "txtBuyQty", "600");
+			string refused = null;
+			var vo = OnTicket(UiStrategy.MarketMakerFuture, OrderSide.Undefined, new[] { "cmbSellSymbol", "WINZ26", "cmbBuySymbol", "VALE3", "txtSellQty", "5", "txtBuyQty", "600" }, frm => TheProgram.OnUi(() =>
+			{
+				var built = frm.ActiveOrderForm.BuildVirtualOrder(ExportOptions.None);
+				frm.Controls.Find("cmbSellSymbol", true)[0].Text = "";
+				bool bypass = true;
+				refused = frm.CanExecuteOrError(ref bypass);
+				return built;
+			}));
 			Assert.Equal(StrategyAlgorithm.MarketMakerFutures, vo.TargetStrategy);
 			Assert.Equal(new[] { "WINZ26", "VALE3" }, vo.Symbols.ToArray());
 			Assert.Equal(new long[] { 5, 600 }, vo.OrderQtys.ToArray());
+			Assert.Contains("O campo Futuro deve ser preenchido.", refused);
 		}
 
 		[Fact]
@@ -172,6 +185,8 @@ namespace LorraLin.Tests.InterfaceCore
 				});
 			});
 			Assert.Matches(@"(?s)^Dif\.: 0,\d{3} .*\| .*O campo Ativo de venda deve ser preenchido\.", seen);
+			// The empty leg is not listed as an unknown symbol with a blank name (issue 60, item 4).
+			Assert.DoesNotContain("Ativo não encontrado", seen);
 		}
 
 		/// <summary>

@@ -169,8 +169,8 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
         }
         else
         {
-          this._errorValidator.ValidateNotEmptyWithName((Control) this.cmbBuySymbol, Resources.BuySecurity, this.lblBuySymbol.Text);
-          this._errorValidator.ValidateNotEmptyWithName((Control) this.cmbSellSymbol, Resources.SellSecurity, this.lblSellSymbol.Text);
+          bool isValid = this._errorValidator.ValidateNotEmptyWithName((Control) this.cmbBuySymbol, this.cmbBuySymbol.Text, this.lblBuySymbol.Text);
+          isValid &= this._errorValidator.ValidateNotEmptyWithName((Control) this.cmbSellSymbol, this.cmbSellSymbol.Text, this.lblSellSymbol.Text);
           // Two futures options together are rejected, and both combos are flagged.
           if (symbolType1 == SymbolType.BmfFOption && symbolType2 == SymbolType.BmfFOption)
           {
@@ -226,13 +226,13 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
             }
             // The single & makes both exchange checks run, so each combo gets its own result. The
             // block-asset check runs only when both pass.
-            bool isValid = this._utils.ValidateSymbolExchangePermissions(this.cmbBuySymbol);
+            isValid &= this._utils.ValidateSymbolExchangePermissions(this.cmbBuySymbol);
             isValid &= this._utils.ValidateSymbolExchangePermissions(this.cmbSellSymbol);
             if (isValid)
               isValid &= this._utils.CheckBlockAssetPermission("Robot.Strategy.Spread");
             if (!isValid)
               return;
-            // Both combos are marked valid only when every permission check passed.
+            // Both combos are marked valid only when both are filled and every permission check passed.
             this._errorValidator.ValidateSuccess(this.cmbBuySymbol);
             this._errorValidator.ValidateSuccess(this.cmbSellSymbol);
           }
