@@ -173,7 +173,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var seen = OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new[] { "cmbBuySymbol", "DI1F27", "cmbSellSymbol", "DI1F28", "txtBuyQty", "10", "txtSellQty", "10", "txtCoef", "0,45" }, frm =>
 			{
 				var o = frm.ActiveOrderForm;
-				Func<string, Control> field = name => (Control)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+				Func<string, Control> field = name => OrdersWindowsTests.Field<Control>(o, name);
 				TheProgram.OnUi(() => LorraLin.Common.Utils.DataItem<SpreadMethod>.SetSelectedItem((ComboBox)field("cmbMethod"), SpreadMethod.Diff));
 				TheProgram.WaitFor(() => field("lblCoef").Text.StartsWith("Dif.: 0,"));
 				return TheProgram.OnUi(() =>
