@@ -99,7 +99,7 @@ namespace LorraLin.Interface.Core
       private void DailyResetData()
       {
          Log.Trace("Executing daily data reset");
-         DataManager.Reset(true);
+         DataManager.Reset(false);
          HistoryManager.Reset();
       }
 

@@ -155,7 +155,7 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => frm.Dispose());
 		}
 
-		static IUiOrder Exchange(string symbol, double qty)
+		internal static IUiOrder Exchange(string symbol, double qty)
 		{
 			return DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.Symbol == symbol && o.OrderQty == qty);
 		}

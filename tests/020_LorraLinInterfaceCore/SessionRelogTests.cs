@@ -165,6 +165,27 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// The daily reset at local midnight while logged in (the scheduler's call): an Ordens ticket sent after it still finds
+		/// its symbol, so it goes out with the account of the symbol's exchange (12345, Bovespa). Logged in again after, as
+		/// the next day's login does.
+		/// </summary>
+		[Fact]
+		public void Ticket_after_the_daily_reset_goes_out_with_its_account()
+		{
+			var client = TheProgram.LogIn();
+			try
+			{
+				TheProgram.OnUi(() => typeof(FrmMain).GetMethod("DailyResetData", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(TheProgram.Main, null));
+				OrdersTests.Ticket(client, Side.BUY, "PETR4", 2300, 20.00);
+				Assert.True(TheProgram.WaitFor(() => OrdersTests.Exchange("PETR4", 2300) != null), "not sent");
+				Assert.Equal("12345", OrdersTests.Exchange("PETR4", 2300).ClientAccount);
+			}
+			finally
+			{
+				LogOffAndOn();
+			}
+		}
+		/// <summary>
 		/// A condition (Condições e alertas) leaves with the logoff, which writes it to the user's file, and comes back from
 		/// the file, once and running, at the login after the program starts again (its user config read anew).
 		/// </summary>
