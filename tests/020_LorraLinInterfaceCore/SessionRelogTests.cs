@@ -185,6 +185,7 @@ namespace LorraLin.Tests.InterfaceCore
 				LogOffAndOn();
 			}
 		}
+
 		/// <summary>
 		/// A condition (Condições e alertas) leaves with the logoff, which writes it to the user's file, and comes back from
 		/// the file, once and running, at the login after the program starts again (its user config read anew).
