@@ -224,7 +224,10 @@ namespace LorraLin.Interface.Core
 
                   // Reset to false by Disconnect, which also empties the conditions: they are loaded once a logon.
                   if (!_stateWasLoaded)
+                  {
                      FeedDataMngr.LoadState(userConfig);
+                     Feeding.Condition.FrmConditionList.ReloadOpenInstance();
+                  }
                   _stateWasLoaded = true;
                   EFSystemLogonResponseMsg loginMsg = ClientManager.RobotClient.LogonResp;
 
@@ -417,6 +420,7 @@ namespace LorraLin.Interface.Core
          _stateWasLoaded = false;
          FeedDataMngr.IfThenTriggers.ForEach(ifThen => ifThen.Active = false);
          FeedDataMngr.IfThenTriggers.Clear();
+         Feeding.Condition.FrmConditionList.ReloadOpenInstance();
 
          EnabledStrategies.PermissionSet = null;
 

@@ -17,7 +17,7 @@ namespace LorraLin.Tests.InterfaceCore
 	/// <summary>Market data windows opened from the main window's toolbar and menus, used as a user does.</summary>
 	public class FeedingWindowsTests
 	{
-		static T Open<T>(string item) where T : Form
+		internal static T Open<T>(string item) where T : Form
 		{
 			TheProgram.OnUi(() => OrdersWindowsTests.Field<ToolStripItem>(TheProgram.Main, item).PerformClick());
 			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.OfType<T>().Any()), typeof(T).Name);

@@ -166,7 +166,8 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// A condition (Condições e alertas) leaves with the logoff, which writes it to the user's file, and comes back from
-		/// the file, once and running, at the login after the program starts again (its user config read anew).
+		/// the file, once and running, its sound ticked, at the login after the program starts again (its user config read
+		/// anew). The conditions window left open over the logoff lists none meanwhile, then the one loaded.
 		/// </summary>
 		[Fact]
 		public void Conditions_come_back_once_from_the_users_file_after_a_restart()
@@ -177,13 +178,16 @@ namespace LorraLin.Tests.InterfaceCore
 			var condition = new IfThen
 			{
 				IfClause = new Comparer { ClauseA = price, ClauseB = new DoubleValue { Value = 27.21 }, Type = Comparer.Types.LessOrEqual },
-				ThenStatement = new Alert { Message = "PETR4" },
+				ThenStatement = new Alert { Message = "PETR4", PlaySound = true, SoundName = "timer_alarm.wav" },
 			};
 			TheProgram.OnUi(() => { FeedDataMngr.IfThenTriggers.Add(condition); condition.Active = true; });
+			var frm = FeedingWindowsTests.Open<FrmConditionList>("tsiConditions");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
 			try
 			{
 				FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
 				Assert.False(TheProgram.OnUi(() => price.Active || FeedDataMngr.IfThenTriggers.Any()), "kept after the logoff");
+				Assert.Equal(0, TheProgram.OnUi(() => grid.Rows.Count));
 				// As the program started again: the user config read from its file.
 				TheProgram.OnUi(() => Config.LoadOrCreateUserConfig("trader"));
 				Connect(login);
@@ -191,11 +195,13 @@ namespace LorraLin.Tests.InterfaceCore
 				IfThen loaded = TheProgram.OnUi(() => Assert.Single(FeedDataMngr.IfThenTriggers));
 				Assert.Equal(condition.ToString(), loaded.ToString());
 				Assert.True(TheProgram.OnUi(() => ((Comparer)loaded.IfClause).ClauseA.Active));
+				Assert.Same(loaded, TheProgram.OnUi(() => Assert.Single(grid.Rows.Cast<DataGridViewRow>()).DataBoundItem));
 			}
 			finally
 			{
 				TheProgram.OnUi(() =>
 				{
+					frm.Close();
 					FeedDataMngr.IfThenTriggers.ForEach(c => c.Active = false);
 					FeedDataMngr.IfThenTriggers.Clear();
 					FeedDataMngr.SaveState((LorraLin.Common.Config.XmlConfig)Config.User.ConfigSource);

@@ -151,6 +151,8 @@ namespace LorraLin.Interface.Core.Feeding.Condition {
 			// The attribute is named "ShowMessage" while the property is ShowMessageBox. SaveAlert
 			// must use the same attribute name.
 			alert.ShowMessageBox = bool.Parse(Xml.GetAttributeText(node, "ShowMessage"));
+			// Files written before PlaySound was saved have none: the sound is off.
+			alert.PlaySound = Xml.GetAttributeBool(node, "PlaySound", false);
 			alert.SoundName = Xml.GetAttributeText(node, "SoundName");
 			alert.Message = Xml.GetAttributeText(node, "Message");
 		}
@@ -159,6 +161,7 @@ namespace LorraLin.Interface.Core.Feeding.Condition {
 			var subNode = node.OwnerDocument.CreateElement("Alert");
 			Xml.SetAttributeText(subNode, "ShowMiniLog", alert.ShowMiniLog.ToString(CultureInfo.InvariantCulture));
 			Xml.SetAttributeText(subNode, "ShowMessage", alert.ShowMessageBox.ToString(CultureInfo.InvariantCulture));
+			Xml.SetAttributeText(subNode, "PlaySound", alert.PlaySound.ToString(CultureInfo.InvariantCulture));
 			Xml.SetAttributeText(subNode, "SoundName", alert.SoundName);
 			Xml.SetAttributeText(subNode, "Message", alert.Message);
 			node.AppendChild(subNode);

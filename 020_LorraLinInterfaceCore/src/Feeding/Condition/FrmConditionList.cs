@@ -49,6 +49,23 @@ using LorraLin.Logging;
             return cl;
         }
 
+        /// <summary>
+        /// An open window lists the shared trigger list anew (a logoff empties it, a login loads the user's), its
+        /// unapplied edits dropped.
+        /// </summary>
+        internal static void ReloadOpenInstance()
+        {
+            FrmConditionList cl = s_instance;
+            if(cl == null || !cl.Created) {
+                return;
+            }
+            cl._editIndex = -1;
+            cl._pendingChanges = false;
+            cl._statements.Clear();
+            FeedDataMngr.IfThenTriggers.ForEach(cl._statements.Add);
+            cl.dtg.ClearSelection();
+        }
+
 
         /// <summary>
         /// Adds an Alert rule for the given condition and selects it. If a rule with an equal
