@@ -187,7 +187,14 @@ using LorraLin.Logging;
             SymbolProperty price = new SymbolProperty();
             price.Property = SymbolProperty.Properties.LastTrade;
             price.Symbol = frmInput.TextValue.Trim().ToUpperInvariant();
+            // A symbol no window shows has no price yet: its trades are asked for, as a window showing it does, and the
+            // condition starts from the first that comes within 3 s.
+            price.Active = true;
+            for(Int32 i = 0; i < 30 && price.EvalDouble() == double.MinValue; i++) {
+                System.Threading.Thread.Sleep(100);
+            }
             CheckAddTrigger(price);
+            price.Active = false;
         }
 
         /// <summary>
@@ -246,11 +253,16 @@ using LorraLin.Logging;
         /// </summary>
         private void SaveItem(IfThen ifThen) {
             Alert alert = ifThen.ThenStatement as Alert;
+            List<IfThen> statements = FeedDataMngr.IfThenTriggers;
             if(alert != null) {
+                String message = alert.Message;
                 SaveAlert(alert);
+                // A new row's text kept as CheckAddTrigger wrote it names the condition with the value set now.
+                if(!statements.Contains(ifThen) && alert.Message == message) {
+                    alert.Message = Resources.TriggerReached + ": " + ifThen.IfClause;
+                }
             }
 
-            List<IfThen> statements = FeedDataMngr.IfThenTriggers;
             if(!statements.Contains(ifThen)) {
                 // newly added; save a reference
                 statements.Add(ifThen);
