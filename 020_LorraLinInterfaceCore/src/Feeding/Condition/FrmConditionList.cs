@@ -49,6 +49,23 @@ using LorraLin.Logging;
             return cl;
         }
 
+        /// <summary>
+        /// An open window lists the shared trigger list anew (a logoff empties it, a login loads the user's), its
+        /// unapplied edits dropped.
+        /// </summary>
+        internal static void ReloadOpenInstance()
+        {
+            FrmConditionList cl = s_instance;
+            if(cl == null || !cl.Created) {
+                return;
+            }
+            cl._editIndex = -1;
+            cl._pendingChanges = false;
+            cl._statements.Clear();
+            FeedDataMngr.IfThenTriggers.ForEach(cl._statements.Add);
+            cl.dtg.ClearSelection();
+        }
+
 
         /// <summary>
         /// Adds an Alert rule for the given condition and selects it. If a rule with an equal
@@ -170,7 +187,14 @@ using LorraLin.Logging;
             SymbolProperty price = new SymbolProperty();
             price.Property = SymbolProperty.Properties.LastTrade;
             price.Symbol = frmInput.TextValue.Trim().ToUpperInvariant();
+            // A symbol no window shows has no price yet: its trades are asked for, as a window showing it does, and the
+            // condition starts from the first that comes within 3 s.
+            price.Active = true;
+            for(Int32 i = 0; i < 30 && price.EvalDouble() == double.MinValue; i++) {
+                System.Threading.Thread.Sleep(100);
+            }
             CheckAddTrigger(price);
+            price.Active = false;
         }
 
         /// <summary>
@@ -229,11 +253,16 @@ using LorraLin.Logging;
         /// </summary>
         private void SaveItem(IfThen ifThen) {
             Alert alert = ifThen.ThenStatement as Alert;
+            List<IfThen> statements = FeedDataMngr.IfThenTriggers;
             if(alert != null) {
+                String message = alert.Message;
                 SaveAlert(alert);
+                // A new row's text kept as CheckAddTrigger wrote it names the condition with the value set now.
+                if(!statements.Contains(ifThen) && alert.Message == message) {
+                    alert.Message = Resources.TriggerReached + ": " + ifThen.IfClause;
+                }
             }
 
-            List<IfThen> statements = FeedDataMngr.IfThenTriggers;
             if(!statements.Contains(ifThen)) {
                 // newly added; save a reference
                 statements.Add(ifThen);
