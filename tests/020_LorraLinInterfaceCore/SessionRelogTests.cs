@@ -8,6 +8,7 @@ using LorraLin.Fix;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Feeding.Condition;
+using LorraLin.Interface.Core.LocalServer;
 using LorraLin.Interface.Core.Orders;
 using LorraLin.InterfaceServer.Core;
 using Xunit;
@@ -136,6 +137,47 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => group.OpenQty == Open()), group.OpenQty + " != " + Open());
 			// The desk accepts it: no order is left waiting for the desk.
 			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Single(o => o.BrokerOrder.ClOrdID == clOrdId)));
+		}
+
+		/// <summary>
+		/// A FIX client's BI orders to the program's FIX order server, four refused by the stand-in (quantity 0) before a
+		/// logoff: after the login, with those listed again in Ordens, the order the desk accepts and the one the stand-in
+		/// refuses are one row each there, their pending rows taken out (a short list hid it: its update found the pending row
+		/// by the real order's key and wrote the order over it).
+		/// </summary>
+		[Fact]
+		public void Fix_client_orders_after_a_logoff_and_login_are_one_row_each_in_Ordens()
+		{
+			FixClient client = LocalServerFixOrdersTests.StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentBag<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Add(e.Message);
+			void Send(string clOrdId, double qty, ExecType answer)
+			{
+				INewOrderSingle order = LocalServerFixOrdersTests.NewOrder(client, clOrdId, Side.Sell, qty, 27.50);
+				order.HandlInst = HandlInst.Manual;
+				client.Sender.Send(order);
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ClOrdID == clOrdId && r.ExecType == answer)), clOrdId + " " + answer);
+			}
+			try
+			{
+				string run = DateTime.Now.Ticks.ToString();
+				for (int i = 0; i < 4; i++)
+					Send(run + "-R" + i, 0, ExecType.Rejected);
+				LogOffAndOn();
+				Click("tbtOrders");
+				Send(run + "-R", 0, ExecType.Rejected);
+				Send(run + "-A", 1700, ExecType.PendingNew);
+				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Single(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)));
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ClOrdID == run + "-A" && r.ExecType == ExecType.New)), "accepted");
+				DataGridView grid = OrdersWindowsTests.Field<FrmOrderTypeList>(Application.OpenForms.OfType<FrmOrderList>().Last(), "_childOrders").DataGrid;
+				string Rows() => string.Join(" ", grid.Rows.Cast<DataGridViewRow>().Select(r => (IUiOrder)r.DataBoundItem)
+					.Where(o => o.BrokerOrder?.ClOrdID?.StartsWith("fs.") == true).GroupBy(o => o.BrokerOrder.ClOrdID).Where(g => g.Count() > 1).Select(g => g.Key + ":" + string.Join("/", g.Select(o => o.OrdStatusValue))));
+				Assert.True(TheProgram.WaitFor(() => Rows() == ""), Rows());
+			}
+			finally
+			{
+				LocalServerFixOrdersTests.Stop(client, form);
+			}
 		}
 
 		/// <summary>

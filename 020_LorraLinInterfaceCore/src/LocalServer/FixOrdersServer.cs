@@ -281,7 +281,9 @@ namespace LorraLin.Interface.Core.LocalServer {
 					return;
 				}
 				ValroVan data = new ValroVan();
-				data.BrkOrder = brkOrder;
+				// A copy: the order returned is the pending row Ordens shows until the first report
+				// replaces it, and OnChildOrderUpdated writes the real OrderID (the row's key) here.
+				data.BrkOrder = (IOrder)brkOrder.Clone();
 				data.FixClient = client;
 				// Two maps by ClOrdID: the OMS one uses the "fs." ClOrdID from broker updates, the
 				// client one uses the id from the FIX message.
