@@ -1088,7 +1088,7 @@ namespace LorraLin.Interface.Core
                 e.Cancel = !_errorValidator.ValidateInt(txtOrderQty, Validator.Compare.IsGreater, 0);
 
                 if (!e.Cancel)
-                    e.Cancel |= _utils.ValidateQtyFatFinger(txtOrderQty, e);
+                    e.Cancel |= !_utils.ValidateQtyFatFinger(txtOrderQty, e);
             }
         }
 

@@ -60,6 +60,38 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(OrderSide.Buy, vo.OrderSide);
 		}
 
+		/// <summary>
+		/// The VWAP, Iceberg and indexer tickets (issue 64, item 1): Tab out of Quantidade leaves the box with a
+		/// good quantity, and keeps it with a zero one, naming the fault; a Tab after a click on Executar goes on.
+		/// </summary>
+		[Theory]
+		[InlineData(UiStrategy.Vwap, "txtPriceLimit")]
+		[InlineData(UiStrategy.Iceberg, "txtPriceLimit")]
+		[InlineData(UiStrategy.SymbolIndexer, "nudPriceLimit")]
+		public void Quantity_box_is_left_with_a_good_quantity_and_kept_with_zero(UiStrategy strategy, string price)
+		{
+			var seen = OnTicket(strategy, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", price, "27,5" }, (f, o) =>
+			{
+				var form = (ContainerControl)o;
+				var qty = form.Controls.Find("txtOrderQty", true)[0];
+				Func<string, string> tab = text =>
+				{
+					qty.Focus();
+					qty.Text = text;
+					form.SelectNextControl(qty, true, true, true, true);
+					return form.ActiveControl == qty ? "kept" : "left";
+				};
+				string shown = tab("100") + " " + tab("0") + " " + OrdersWindowsTests.Field<ErrorProvider>(o, "errorProvider").GetError(qty);
+				// A click on Executar with the zero still there, then Tab as the key goes from the box: under Mono the
+				// form is left with no active control, and the Tab must not throw.
+				f.Controls.Find("btnExecute", true)[0].Focus();
+				typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(qty, new object[] { Keys.Tab });
+				return shown;
+			});
+			// The indexer's message names no field.
+			Assert.Matches("^left kept O valor (de Quantidade )?deve ser maior que 0$", seen);
+		}
+
 		[Fact]
 		public void StopLossStartGain_fields_map_to_the_order()
 		{
