@@ -87,5 +87,48 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => import.Close());
 			}
 		}
+
+		/// <summary>
+		/// Ordem, with a row whose quantity was refused ("abc"): sent with no account, refused for the account; sent with
+		/// the account at Melhor contra oferta, no unexpected error. A later order's execution reports log no error of the
+		/// refused import.
+		/// </summary>
+		[Fact]
+		public void Orders_refused_for_no_account_leave_no_error_on_later_execution_reports()
+		{
+			var client = TheProgram.LogIn();
+			FrmImport import = TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
+				var frm = Application.OpenForms.OfType<FrmImport>().Last();
+				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
+				return frm;
+			});
+			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
+			try
+			{
+				Assert.Contains("abc", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t100\nVALE3\tV\t200\nPETR4\tC\tabc\n"), DialogResult.OK));
+				Button send = OrdersWindowsTests.Field<Button>(import, "btnExecute");
+				Assert.Contains("Ordem de 'PETR4' não tem conta de cliente atribuída.", WithBoxes(() => send.PerformClick(), DialogResult.OK));
+				TheProgram.OnUi(() =>
+				{
+					import.CmbClientAccount.Text = "12345";
+					import.CurrentPriceType = LorraLin.Interface.Core.Orders.PriceType.BestCounterOffer;
+				});
+				Assert.DoesNotContain("Erro inesperado", WithBoxes(() => send.PerformClick(), DialogResult.OK));
+
+				LorraLin.Logging.Log.AddListener(errors);
+				OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "PETR4", 400, 27.18);
+				Assert.True(TheProgram.WaitFor(() => LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.Symbol == "PETR4" && o.OrderQty == 400 && o.CumQty == 400)), "filled");
+				LorraLin.Logging.Log.Flush();
+				lock (errors.LogItems)
+					Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains("OrderImporter.OnExecutionReport"));
+			}
+			finally
+			{
+				LorraLin.Logging.Log.RemoveListener(errors);
+				TheProgram.OnUi(() => import.Close());
+			}
+		}
 	}
 }

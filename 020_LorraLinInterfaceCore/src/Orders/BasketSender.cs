@@ -237,7 +237,7 @@ namespace LorraLin.Interface.Core.Orders
 
                     // Se for a melhor contraparte sem rounding, ou seja, a busca do MDIncGrp,
                     // também precisa recuperar o papel fracionário associado nas mesmas condições
-                    if (_priceType == PriceType.BestCounterOffer && _roundingOptions == RoundingOptions.NoRounding)
+                    if (_priceType == PriceType.BestCounterOffer && _roundingOptions == RoundingOptions.NoRounding && row["OrderQty0"] != DBNull.Value)
                     {
                         double qty = (double)row["OrderQty0"];
                         // A default of 100 is used here only to decide whether the fractional

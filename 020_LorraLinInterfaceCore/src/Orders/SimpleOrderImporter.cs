@@ -120,6 +120,8 @@ namespace LorraLin.Interface.Core.Orders
 
             bool imported = _basketSender.SendLastSimulationOrBuildAndSend(frm.ImportedValues);
             if (!imported) {
+                // Nothing was sent, so no report will come for this importer.
+                rec.ExecutionReport -= OnExecutionReport;
                 MessageBox.Show(FrmMain.Instance, "Não foi possível importar basket." + Environment.NewLine + Environment.NewLine + _basketSender.ErrorMessages, "Erro importando basket", MessageBoxButtons.OK, MessageBoxIcon.Error); 
             }
 
