@@ -116,6 +116,8 @@ namespace LorraLin.Interface.Core.Orders {
 
 			_dateFilter = new DateFilterClass("Date", Resources.Date, _filter.Dates.SetValues);
 			_dateFilter.RemoveEnabled = false;
+			// A saved date no longer among the items (yesterday's "Hoje") is read back from its text.
+			_dateFilter.StringParseCallback = TimeParse;
 
 			var painter = new BorderPainter(lblInfo) { Color = Color.LightGray };
 
