@@ -204,6 +204,45 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// A condition on a symbol the program knows only from the login's list (as PETR4 after a start), loaded at that
+		/// login: its symbol's first trade under its value raises its alert.
+		/// </summary>
+		[Fact]
+		public void A_condition_loaded_before_its_symbol_is_known_fires_on_its_trade()
+		{
+			TheProgram.LogIn();
+			string data = System.IO.Path.Combine(TheProgram.Root, "robot-data-itub4.txt");
+			System.IO.File.WriteAllText(data, System.IO.File.ReadAllText(System.IO.Path.Combine(TheProgram.RepoRoot, "stubs/RobotServer/robot-data.txt"))
+				+ "\nsymbol ITUB4 Cash 0.01 100 33.00\ntrade  ITUB4 32.90 100 3 27\n");
+			using (var server = new RobotServer("trader", "secret1", "--data", data))
+			{
+				TheProgram.OnUi(() => FeedDataMngr.IfThenTriggers.Add(new IfThen
+				{
+					IfClause = new Comparer { ClauseA = new SymbolProperty { Property = SymbolProperty.Properties.LastTrade, Symbol = "ITUB4" }, ClauseB = new DoubleValue { Value = 33 }, Type = Comparer.Types.LessOrEqual },
+					ThenStatement = new Alert { Message = "ITUB4 chegou a 33,00", ShowMessageBox = true },
+				}));
+				try
+				{
+					// The logoff writes it to the user's file, the login to the server that lists ITUB4 loads it.
+					Connect(LogOff(server.Address, "secret1"));
+					Assert.True(WaitAnsweringBoxes(() => FrmAlertBox.Instance.Visible
+						&& OrdersWindowsTests.Field<Label>(FrmAlertBox.Instance, "lblMessage").Text == "ITUB4 chegou a 33,00"), "no alert");
+				}
+				finally
+				{
+					TheProgram.OnUi(() =>
+					{
+						FrmAlertBox.Instance.Hide();
+						FeedDataMngr.IfThenTriggers.ForEach(c => c.Active = false);
+						FeedDataMngr.IfThenTriggers.Clear();
+						FeedDataMngr.SaveState((LorraLin.Common.Config.XmlConfig)Config.User.ConfigSource);
+					});
+					TheProgram.LogIn();
+				}
+			}
+		}
+
+		/// <summary>
 		/// A wrong password on the login dialog offers the reset link; its form's request reaches the server, which
 		/// gives the account a new password (the old one is then refused).
 		/// </summary>

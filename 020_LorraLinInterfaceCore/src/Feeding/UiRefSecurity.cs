@@ -119,6 +119,11 @@ namespace LorraLin.Interface.Core.Feeding
 				_refSecurity = value;
 				if (value != null)
 				{
+					value.Trade += OnTrade;
+					value.YesterdayClosePriceUpdated += OnYesterdayClosePriceUpdated;
+					value.BidsUpdated += OnBidsUpdated;
+					value.AsksUpdated += OnAsksUpdated;
+					value.BidsOrAsksUpdated += OnBidsOrAsksUpdated;
 					lock (_subscriptions)
 					{
 						foreach (var subscription in _subscriptions)
