@@ -91,7 +91,7 @@ namespace LorraLin.Tests.InterfaceCore
 		/// <summary>
 		/// Ordem, with a row whose quantity was refused ("abc"): sent with no account, refused for the account; sent with
 		/// the account at Melhor contra oferta, no unexpected error. A later order's execution reports log no error of the
-		/// refused import.
+		/// refused import. PETR4 alone: an importer keeps its symbols' market data, and a later test asks for VALE3's anew.
 		/// </summary>
 		[Fact]
 		public void Orders_refused_for_no_account_leave_no_error_on_later_execution_reports()
@@ -107,7 +107,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
 			try
 			{
-				Assert.Contains("abc", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t100\nVALE3\tV\t200\nPETR4\tC\tabc\n"), DialogResult.OK));
+				Assert.Contains("abc", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t100\nPETR4\tC\tabc\n"), DialogResult.OK));
 				Button send = OrdersWindowsTests.Field<Button>(import, "btnExecute");
 				Assert.Contains("Ordem de 'PETR4' não tem conta de cliente atribuída.", WithBoxes(() => send.PerformClick(), DialogResult.OK));
 				TheProgram.OnUi(() =>

@@ -193,7 +193,8 @@ namespace LorraLin.Tests.InterfaceCore
 			try
 			{
 				ClickNewTab(tabs);
-				click("tbtReport");
+				// Relatório asks the server for the executions of orders an earlier test left, and says so in a box.
+				OrdersImportTests.WithBoxes(() => Field<ToolStripItem>(TheProgram.Main, "tbtReport").PerformClick(), DialogResult.OK);
 				var report = TheProgram.OnUi(() => tabs.GetControl(tabs.ActiveTab));
 				ClickNewTab(tabs);
 				click("tbtOrders");

@@ -167,6 +167,7 @@ namespace LorraLin.Tests.InterfaceCore
 				Click("tbtOrders");
 				Send(run + "-R", 0, ExecType.Rejected);
 				Send(run + "-A", 1700, ExecType.PendingNew);
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Any(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)), "BI order listed");
 				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Single(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)));
 				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ClOrdID == run + "-A" && r.ExecType == ExecType.New)), "accepted");
 				DataGridView grid = OrdersWindowsTests.Field<FrmOrderTypeList>(Application.OpenForms.OfType<FrmOrderList>().Last(), "_childOrders").DataGrid;
