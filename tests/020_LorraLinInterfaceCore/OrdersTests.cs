@@ -212,6 +212,27 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => Exchange("PETR4", 300)?.CumQty == 300), Exchange("PETR4", 300)?.OrdStatusValue + " " + Exchange("PETR4", 300)?.BrokerOrder.Text);
 		}
 
+		/// <summary>Quantidade typed key by key while the symbol just picked is taken in (that reads the quantity typed so far, 70),
+		/// then Preço typed key by key and Comprar: the order goes out with the 700 shown.</summary>
+		[Fact]
+		public void Direct_ticket_sends_the_quantity_shown_when_the_symbol_is_taken_in_while_it_is_typed()
+		{
+			var client = TheProgram.LogIn();
+			var ticket = TheProgram.OnUi(() => new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null));
+			var qty = TheProgram.OnUi(() => LorraLin.Interface.Core.Utils.GetNumericUpDownTextBox(OrdersWindowsTests.Field<NumericUpDown>(ticket, "nudOrderQty")));
+			TheProgram.OnUi(() => { ticket.Side = LorraLin.Fix.Side.BUY; ticket.Symbol = "PETR4"; ticket.NewOrder(); ticket.Show(); OrdersWindowsTests.Field<Control>(ticket, "cmbClient").Text = "12345"; qty.Text += "7"; qty.Text += "0"; });
+			Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => ticket.Text).Contains(" de 70")), "symbol not taken in");
+			TheProgram.OnUi(() =>
+			{
+				qty.Text += "0";
+				foreach (char c in "20,00")
+					OrdersWindowsTests.Field<TextBox>(ticket, "txtPrice").Text += c;
+				typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
+			});
+			Assert.True(TheProgram.WaitFor(() => Exchange("PETR4", 700) != null), "sent " + Exchange("PETR4", 70)?.OrderQty);
+			TheProgram.OnUi(() => client.Context.Get<ChildOrderControl>().Cancel(new[] { Exchange("PETR4", 700) }));
+		}
+
 		/// <summary>Ordens robô: the order's row selected, then its menu's "Histórico de situações..." opens the window with its statuses.</summary>
 		[Fact]
 		public void Status_history_opened_from_the_robot_order_list_shows_the_order()

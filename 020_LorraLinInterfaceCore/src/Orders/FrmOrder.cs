@@ -760,6 +760,11 @@ namespace LorraLin.Interface.Core.Orders {
 		}
 
 		private void nudOrderQty_Validating(object sender, CancelEventArgs e) {
+			// Under Mono, a key typed just after the box's text was read as its value is not taken as
+			// an edit, so the value can lag behind the quantity shown. The shown quantity wins here.
+			decimal shownQty;
+			if (decimal.TryParse(OrderQtyText, NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out shownQty) && shownQty != nudOrderQty.Value)
+				nudOrderQty.Value = shownQty;
 			e.Cancel = !ValidateQty();
 		}
 
