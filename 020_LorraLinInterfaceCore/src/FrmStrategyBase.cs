@@ -711,7 +711,9 @@ namespace LorraLin.Interface.Core {
 			Control redirectedTarget = null;
 			Control prevControl = ActiveControl;
 			// Under Mono a refused field can leave no active control: the standard behaviour applies.
-			if (prevControl == null) { return base.ProcessTabKey(forward); }
+			if (prevControl == null) {
+				return base.ProcessTabKey(forward);
+			}
 			// Caps a chain of redirect targets that cannot take focus, so a cycle that never
 			// returns to the starting control still ends.
 			const int MaxIter = 100;

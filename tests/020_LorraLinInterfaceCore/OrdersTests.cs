@@ -161,7 +161,8 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>A direct ticket opened as the order list's Compra/Venda does, filled in as the user does (account 12345) and sent.</summary>
-		internal static void Ticket(RobotClient client, LorraLin.Fix.Side side, string symbol, double qty, double price) => TheProgram.OnUi(() =>
+		/// <summary>The Ordens ticket shown for a new order of the symbol, with account 12345 chosen; on the window thread.</summary>
+		static LorraLin.Interface.Core.Orders.FrmOrder OpenTicket(RobotClient client, LorraLin.Fix.Side side, string symbol)
 		{
 			var ticket = new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null);
 			ticket.Side = side;
@@ -169,6 +170,12 @@ namespace LorraLin.Tests.InterfaceCore
 			ticket.NewOrder();
 			ticket.Show();
 			((System.Windows.Forms.Control)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("cmbClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ticket)).Text = "12345";
+			return ticket;
+		}
+
+		internal static void Ticket(RobotClient client, LorraLin.Fix.Side side, string symbol, double qty, double price) => TheProgram.OnUi(() =>
+		{
+			var ticket = OpenTicket(client, side, symbol);
 			ticket.OrderQty = qty;
 			((CheckBox)typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetField("chkPrice", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ticket)).Checked = !double.IsNaN(price); // NaN: at market
 			ticket.Price = price;
@@ -218,9 +225,9 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Direct_ticket_sends_the_quantity_shown_when_the_symbol_is_taken_in_while_it_is_typed()
 		{
 			var client = TheProgram.LogIn();
-			var ticket = TheProgram.OnUi(() => new LorraLin.Interface.Core.Orders.FrmOrder(client.Context, null));
+			var ticket = TheProgram.OnUi(() => OpenTicket(client, LorraLin.Fix.Side.BUY, "PETR4"));
 			var qty = TheProgram.OnUi(() => LorraLin.Interface.Core.Utils.GetNumericUpDownTextBox(OrdersWindowsTests.Field<NumericUpDown>(ticket, "nudOrderQty")));
-			TheProgram.OnUi(() => { ticket.Side = LorraLin.Fix.Side.BUY; ticket.Symbol = "PETR4"; ticket.NewOrder(); ticket.Show(); OrdersWindowsTests.Field<Control>(ticket, "cmbClient").Text = "12345"; qty.Text += "7"; qty.Text += "0"; });
+			TheProgram.OnUi(() => { qty.Text += "7"; qty.Text += "0"; });
 			Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => ticket.Text).Contains(" de 70")), "symbol not taken in");
 			TheProgram.OnUi(() =>
 			{

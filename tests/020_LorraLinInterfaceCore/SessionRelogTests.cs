@@ -167,8 +167,9 @@ namespace LorraLin.Tests.InterfaceCore
 				Click("tbtOrders");
 				Send(run + "-R", 0, ExecType.Rejected);
 				Send(run + "-A", 1700, ExecType.PendingNew);
-				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Any(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)), "BI order listed");
-				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Single(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)));
+				UiBiOrder bi = null;
+				Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().SingleOrDefault(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)) != null), "BI order listed");
+				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(bi));
 				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ClOrdID == run + "-A" && r.ExecType == ExecType.New)), "accepted");
 				DataGridView grid = OrdersWindowsTests.Field<FrmOrderTypeList>(Application.OpenForms.OfType<FrmOrderList>().Last(), "_childOrders").DataGrid;
 				string Rows() => string.Join(" ", grid.Rows.Cast<DataGridViewRow>().Select(r => (IUiOrder)r.DataBoundItem)
@@ -229,6 +230,14 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>No condition left running nor in the user's file; on the window thread.</summary>
+		static void ClearConditions()
+		{
+			FeedDataMngr.IfThenTriggers.ForEach(c => c.Active = false);
+			FeedDataMngr.IfThenTriggers.Clear();
+			FeedDataMngr.SaveState((LorraLin.Common.Config.XmlConfig)Config.User.ConfigSource);
+		}
+
 		/// <summary>
 		/// A condition (Condições e alertas) leaves with the logoff, which writes it to the user's file, and comes back from
 		/// the file, once and running, its sound ticked, at the login after the program starts again (its user config read
@@ -267,9 +276,7 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() =>
 				{
 					frm.Close();
-					FeedDataMngr.IfThenTriggers.ForEach(c => c.Active = false);
-					FeedDataMngr.IfThenTriggers.Clear();
-					FeedDataMngr.SaveState((LorraLin.Common.Config.XmlConfig)Config.User.ConfigSource);
+					ClearConditions();
 				});
 			}
 		}
@@ -304,9 +311,7 @@ namespace LorraLin.Tests.InterfaceCore
 					TheProgram.OnUi(() =>
 					{
 						FrmAlertBox.Instance.Hide();
-						FeedDataMngr.IfThenTriggers.ForEach(c => c.Active = false);
-						FeedDataMngr.IfThenTriggers.Clear();
-						FeedDataMngr.SaveState((LorraLin.Common.Config.XmlConfig)Config.User.ConfigSource);
+						ClearConditions();
 					});
 					TheProgram.LogIn();
 				}
