@@ -418,11 +418,11 @@ namespace LorraLin.Interface.Core
                 && !string.Equals(symData.CmbSymbol.Text, UcSymbolList.SYMBOL_NULL, StringComparison.InvariantCultureIgnoreCase)
                 && _strategyValueRequest != null )
             {
-                // A symbol not yet subscribed fails validation when subscribing cannot be
-                // confirmed.
+                // A symbol not held after subscribing (none yet, or an unknown one) cannot be
+                // cross-checked: the quantity passes, as no message refuses it.
                 if (!_strategyValueRequest.HasSymbol(symData.CmbSymbol.Text) && !CheckSubscribeSymbols())
                 {
-                    return false;
+                    return true;
                 }
 
                 IxnoZa.Structures.StrategyValue sv = _strategyValueRequest.GetStrategyValue(symData.CmbSymbol.Text);

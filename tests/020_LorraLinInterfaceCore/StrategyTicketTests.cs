@@ -62,7 +62,8 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// The VWAP, Iceberg and indexer tickets (issue 64, item 1): Tab out of Quantidade leaves the box with a
-		/// good quantity, and keeps it with a zero one, naming the fault; a Tab after a click on Executar goes on.
+		/// good quantity, typed before the symbol too (issue 67, item 5), and keeps it with a zero one, naming the
+		/// fault; a Tab after a click on Executar goes on.
 		/// </summary>
 		[Theory]
 		[InlineData(UiStrategy.Vwap, "txtPriceLimit")]
@@ -70,7 +71,7 @@ namespace LorraLin.Tests.InterfaceCore
 		[InlineData(UiStrategy.SymbolIndexer, "nudPriceLimit")]
 		public void Quantity_box_is_left_with_a_good_quantity_and_kept_with_zero(UiStrategy strategy, string price)
 		{
-			var seen = OnTicket(strategy, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", price, "27,5" }, (f, o) =>
+			var seen = OnTicket(strategy, OrderSide.Buy, new[] { price, "27,5" }, (f, o) =>
 			{
 				var form = (ContainerControl)o;
 				var qty = form.Controls.Find("txtOrderQty", true)[0];
@@ -81,7 +82,9 @@ namespace LorraLin.Tests.InterfaceCore
 					form.SelectNextControl(qty, true, true, true, true);
 					return form.ActiveControl == qty ? "kept" : "left";
 				};
-				string shown = tab("100") + " " + tab("0") + " " + OrdersWindowsTests.Field<ErrorProvider>(o, "errorProvider").GetError(qty);
+				string shown = tab("100");
+				form.Controls.Find("cmbSymbol", true)[0].Text = "PETR4";
+				shown += " " + tab("100") + " " + tab("0") + " " + OrdersWindowsTests.Field<ErrorProvider>(o, "errorProvider").GetError(qty);
 				// A click on Executar with the zero still there, then Tab as the key goes from the box: under Mono the
 				// form is left with no active control, and the Tab must not throw.
 				f.Controls.Find("btnExecute", true)[0].Focus();
@@ -89,7 +92,7 @@ namespace LorraLin.Tests.InterfaceCore
 				return shown;
 			});
 			// The indexer's message names no field.
-			Assert.Matches("^left kept O valor (de Quantidade )?deve ser maior que 0$", seen);
+			Assert.Matches("^left left kept O valor (de Quantidade )?deve ser maior que 0$", seen);
 		}
 
 		[Fact]
