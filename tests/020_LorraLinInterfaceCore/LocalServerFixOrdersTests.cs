@@ -7,6 +7,7 @@ using LorraLin.Fix;
 using LorraLin.Fix.Text;
 using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.LocalServer;
+using LorraLin.Interface.Core.Orders;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -30,6 +31,35 @@ namespace LorraLin.Tests.InterfaceCore
 				Assert.True(SpinWait.SpinUntil(() => report != null, 10000), "no execution report");
 				Assert.Equal("C-1", report.ClOrdID);
 				Assert.Equal(OrdStatus.PendingNew, report.OrdStatus);
+			}
+			finally
+			{
+				Stop(client, form);
+			}
+		}
+
+		/// <summary>The client cancels its BI order (21=3) before the desk answers: it gets 150=4, and Ordens lists the order once.</summary>
+		[Fact]
+		public void Clients_cancel_of_a_BI_order_pending_at_the_desk_is_confirmed()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentBag<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Add(e.Message);
+			try
+			{
+				INewOrderSingle order = NewOrder(client, "C-BI", Side.Buy, 1900, 27.20);
+				order.HandlInst = HandlInst.Manual;
+				client.Sender.Send(order);
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Any(o => o.BrokerOrder.OrderQty == 1900)), "BI order");
+				IOrderCancelRequest cancel = client.Factory.NewOrderCancelRequest();
+				cancel.ClOrdID = "C-BI-X";
+				cancel.OrigClOrdID = "C-BI";
+				cancel.Symbol = "PETR4";
+				cancel.Side = Side.Buy;
+				cancel.TransactTime = DateTime.UtcNow;
+				client.Sender.Send(cancel);
+				string Rows() => string.Join(" ", DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.OrderQty == 1900).Select(o => o.OrdStatusValue));
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Canceled && r.ClOrdID == "C-BI-X") && Rows() == "Cancelled"), Rows() + " / " + string.Join(" ", reports.Select(r => r.ExecType + ":" + r.ClOrdID)));
 			}
 			finally
 			{

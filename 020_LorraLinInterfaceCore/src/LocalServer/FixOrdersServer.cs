@@ -408,9 +408,12 @@ namespace LorraLin.Interface.Core.LocalServer {
 		private void OnChildOrderUpdated(IUiOrder order) {
 			ValroVan odata;
 			// Orders are registered under OrderID only once it is real, so temporary "Int " ids
-			// never become lookup keys.
+			// never become lookup keys. A cancel of an order still under its "Int " id comes with
+			// its own ClOrdID and the order's in OrigClOrdID.
+			IFixOrder fixOrder = order.BrokerOrder as IFixOrder;
+			string origClOrdId = fixOrder != null ? fixOrder.OrigClOrdID : null;
 			lock (SyncRoot) {
-				odata = GetDataFromOms(order.OrderID, order.ClOrdID);
+				odata = GetDataFromOms(order.OrderID, order.ClOrdID) ?? GetDataFromOms(null, origClOrdId);
 				if (odata != null) {
 					odata.UiOrder = order;
 					if (odata.BrkOrder != null) {
@@ -439,9 +442,10 @@ namespace LorraLin.Interface.Core.LocalServer {
 			IUiOrder uiOrder = odata.UiOrder;
 			IFixClient client = odata.FixClient;
 			IExecutionReport lastReport = odata.ExecReport;
-			// Requests are keyed by the OMS-side ClOrdID; when one is found the client's own
-			// ClOrdID is echoed back, otherwise the OMS ClOrdID is sent.
-			LorraLin.Fix.IOrder request = odata.OpenRequests.Get(order.ClOrdID);
+			// Requests are keyed by the OMS-side ClOrdID (a cancel's or replace's report has it in
+			// OrigClOrdID); when one is found the client's own ClOrdID is echoed back, otherwise the
+			// OMS ClOrdID is sent.
+			LorraLin.Fix.IOrder request = odata.OpenRequests.Get(order.ClOrdID) ?? (origClOrdId != null ? odata.OpenRequests.Get(origClOrdId) : null);
 			string clOrdId = order.ClOrdID;
 			if (request != null && request.ClOrdID != null) {
 				clOrdId = request.ClOrdID;

@@ -625,13 +625,16 @@ namespace LorraLin.Interface.Core.Orders
                 // itself comes here first. The placeholder, keyed by its locally generated ID, is
                 // removed from the list and from its group; its open quantity is the one the
                 // order's is compared with below, so the group drops what it no longer has open.
+                // A cancel's report carries its own ClOrdID, the placeholder's in OrigClOrdID.
                 double prevOpenQty = 0;
                 if (brkOrder.OrdStatus != OrdStatus.PendingReplace && brkOrder.ClOrdID != null)
                 {
                     Broker.IOrder pendingOrder;
-                    if (_pendingChildOrders.TryGetValue(brkOrder.ClOrdID, out pendingOrder) && pendingOrder != brkOrder)
+                    var fixReport = brkOrder as IFixOrder;
+                    string clOrdId = _pendingChildOrders.ContainsKey(brkOrder.ClOrdID) || fixReport == null || fixReport.OrigClOrdID == null ? brkOrder.ClOrdID : fixReport.OrigClOrdID;
+                    if (_pendingChildOrders.TryGetValue(clOrdId, out pendingOrder) && pendingOrder != brkOrder)
                     {
-                        _pendingChildOrders.Remove(brkOrder.ClOrdID);
+                        _pendingChildOrders.Remove(clOrdId);
                         long id = GetLongOrderId(pendingOrder.OrderID);
                         IUiOrder pendingUiOrder = _childValroVanSync.Get(id);
                         _childValroVanSync.Remove(id);
