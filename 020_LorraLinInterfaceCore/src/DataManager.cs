@@ -113,14 +113,17 @@ namespace LorraLin.Interface.Core
 			receiver.SystemLogonResponse += OnSystemLogonResponse;
 		}
 
-		/// <summary>Empties the data of the previous session (a new logon).</summary>
+		/// <summary>Empties the data of the previous session (a new logon); the logon's notices mark the orders up to date again.</summary>
 		public static void Reset()
 		{
 			Reset(false);
+			s_upToDateWithSentOrders = false;
+			SetUpToDate(false);
 		}
 
 		/// <summary>
-		/// Empties the robot orders; with clearSecurities also the symbol info.
+		/// Empties the robot orders; with clearSecurities also the symbol info. They stay marked up to date (the daily reset,
+		/// while logged in, gets no logon notices); Reset() marks them not up to date.
 		/// </summary>
 		public static void Reset(bool clearSecurities)
 		{
@@ -148,8 +151,6 @@ namespace LorraLin.Interface.Core
 			ClearRealOrders();
 			lock (s_robots)
 				s_robots.Clear();
-			s_upToDateWithSentOrders = false;
-			SetUpToDate(false);
 			if (clearSecurities)
 				ClearSecurities(true);
 		}

@@ -100,6 +100,7 @@ namespace LorraLin.Interface.Core
       {
          Log.Trace("Executing daily data reset");
          DataManager.Reset(false);
+         Orders.DirOrdDataManager.Reset();
          HistoryManager.Reset();
       }
 

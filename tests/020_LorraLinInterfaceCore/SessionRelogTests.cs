@@ -211,7 +211,8 @@ namespace LorraLin.Tests.InterfaceCore
 		/// <summary>
 		/// The daily reset at local midnight while logged in (the scheduler's call): an Ordens ticket sent after it still finds
 		/// its symbol, so it goes out with the account of the symbol's exchange (12345, Bovespa). Logged in again after, as
-		/// the next day's login does.
+		/// the next day's login does. Ordens Robô is left up to date (no "Atualizando as ordens..."), and the ticket's group
+		/// counts only the orders Ordens lists, not one sent before the reset.
 		/// </summary>
 		[Fact]
 		public void Ticket_after_the_daily_reset_goes_out_with_its_account()
@@ -219,10 +220,14 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			try
 			{
+				OrdersTests.Ticket(client, Side.BUY, "PETR4", 2200, 20.00);
+				Assert.True(TheProgram.WaitFor(() => OrdersTests.Exchange("PETR4", 2200)?.OrdStatusValue == ExtendedOrdStatus.New), "not sent");
 				TheProgram.OnUi(() => typeof(FrmMain).GetMethod("DailyResetData", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(TheProgram.Main, null));
+				Assert.True(DataManager.UpToDate, "Ordens Robô left updating");
 				OrdersTests.Ticket(client, Side.BUY, "PETR4", 2300, 20.00);
 				Assert.True(TheProgram.WaitFor(() => OrdersTests.Exchange("PETR4", 2300) != null), "not sent");
 				Assert.Equal("12345", OrdersTests.Exchange("PETR4", 2300).ClientAccount);
+				Assert.Equal(2300, TheProgram.OnUi(() => DirOrdDataManager.GetParentOrder(OrdersTests.Exchange("PETR4", 2300).ParentOrderID).OrderQty));
 			}
 			finally
 			{
