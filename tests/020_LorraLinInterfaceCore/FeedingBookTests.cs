@@ -1,6 +1,9 @@
 using System.Linq;
+using System.Windows.Forms;
 using LorraLin.Fix;
+using LorraLin.Interface.Core;
 using LorraLin.Interface.Core.Feeding;
+using LorraLin.Interface.Core.Feeding.Condition;
 using LorraLin.InterfaceServer.Core;
 using Xunit;
 
@@ -42,6 +45,32 @@ namespace LorraLin.Tests.InterfaceCore
 					BookState.ReleaseBookCombiner(sec, config, this);
 					FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "test");
 				});
+			}
+		}
+
+		/// <summary>
+		/// Book on a symbol the stand-in does not know but a condition names (the condition's placeholder, with no offer
+		/// lists): refused as an unknown one, as without the condition, and the program goes on.
+		/// </summary>
+		[Fact]
+		public void Book_on_a_symbol_only_a_condition_names_is_refused_as_unknown()
+		{
+			TheProgram.LogIn();
+			TheProgram.OnUi(() => FeedDataMngr.IfThenTriggers.Add(new IfThen { IfClause = new SymbolProperty { Symbol = "ZZZZ9" } }));
+			var frm = FeedingWindowsTests.Open<FrmBook>("tbtBook");
+			try
+			{
+				TheProgram.OnUi(() =>
+				{
+					var input = OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput");
+					OrdersWindowsTests.Field<ComboBox>(input, "cmbSymbol").Text = "ZZZZ9";
+					OrdersWindowsTests.Field<Button>(input, "btnOk").PerformClick();
+				});
+				Assert.Equal("<desconhecido> - Book", TheProgram.OnUi(() => frm.Text));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { frm.Close(); SessionRelogTests.ClearConditions(); });
 			}
 		}
 	}

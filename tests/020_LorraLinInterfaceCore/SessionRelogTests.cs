@@ -231,7 +231,7 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>No condition left running nor in the user's file; on the window thread.</summary>
-		static void ClearConditions()
+		internal static void ClearConditions()
 		{
 			FeedDataMngr.IfThenTriggers.ForEach(c => c.Active = false);
 			FeedDataMngr.IfThenTriggers.Clear();

@@ -186,7 +186,9 @@ namespace LorraLin.Interface.Core.Feeding
         public void SetSecurity(string symbol, bool onlyIfSymbolExists)
         {
             IUiSecurity sec = onlyIfSymbolExists ? FeedDataMngr.GetUiSecurity(symbol) : FeedDataMngr.GetUiSecurityOrCreateRef(symbol);
-            if (sec == null)
+            // A placeholder (UiRefSecurity) of a symbol with no market data, e.g. one a condition names, has no
+            // offer lists to show: unknown as well.
+            if (sec == null || sec.BuyOffers == null)
             {
                 Log.Warning("Symbol info not found: '{0}'", symbol);
                 _curSymbol = symbol;

@@ -475,7 +475,8 @@ namespace LorraLin.Interface.Core.Feeding
             else
             {
                 sec = FeedDataMngr.GetUiSecurity(symbol);
-                if (sec == null)
+                // A placeholder with no target (a symbol only a condition names) is unknown too.
+                if (sec == null || sec.Security == null)
                 {
                     MessageBox.Show(this, Resources.SecurityNotFound + " (" + symbol + ")", Resources.SecurityNotFound, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
