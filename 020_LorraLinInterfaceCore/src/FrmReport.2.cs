@@ -88,6 +88,7 @@ namespace LorraLin.Interface.Core
 
         private void UpdateReport_UI()
         {
+            int update = ++_updateCount;
             try
             {
                 //We need to set the dtg.DataSource previous nulling to avoid dataError on mouse clicking in CellClick handler 
@@ -156,6 +157,11 @@ namespace LorraLin.Interface.Core
                         AddReportData_BiExecutions(dataTable);
                     }
                 }
+
+                // The executions requested there may arrive while its box is shown and update the
+                // report from within it; this older table would then replace that update.
+                if (update != _updateCount)
+                    return;
 
                 // The worker thread reads this array by position, so the order here must match the
                 // casts at indices 0 to 8 in UpdateReport. These values are taken on the UI thread

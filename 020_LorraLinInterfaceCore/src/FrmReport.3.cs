@@ -284,7 +284,7 @@ namespace LorraLin.Interface.Core
       {
         foreach (IUiOrder order in LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync.Data)
         {
-          if (IsFilteredOrder(order))
+          if (!IsFilteredOrder(order))
             continue;
           // Orders already requested are left out, so rerunning the report does not ask for them
           // again.

@@ -361,6 +361,7 @@ namespace LorraLin.Interface.Core
         int _numTotalRows;
 
         UiSignal _updateReportSignal;
+        int _updateCount; // UpdateReport_UI runs; one run within another's message box is the newer
 
         StringCallbackFilterClass _symbolFilter;
         CallbackFilterClass<Exchange> _exchangeFilter;

@@ -30,7 +30,8 @@ namespace LorraLin.Tests.InterfaceCore
 			var frm = TheProgram.OnUi(() => { var f = new FrmInitialPositions(TheProgram.Main.UserContext); f.Show(); return f; });
 			var before = TheProgram.OnUi(() => TheProgram.Main.Bounds);
 			bool hadRobotOrders = TheProgram.OnUi(() => HasTab<FrmVirtualOrderList>());
-			TheProgram.OnUi(() => Field<RadioButton>(frm, "rbtMainLeft").Checked = true);
+			// Its Relatório tab asks the server for the executions of earlier tests' fills, and says so in a box.
+			OrdersImportTests.WithBoxes(() => Field<RadioButton>(frm, "rbtMainLeft").Checked = true, DialogResult.OK);
 			Assert.True(TheProgram.OnUi(() => HasTab<FrmVirtualOrderList>() && frm.FrmQuotes.Visible
 				&& TheProgram.Main.Location == Screen.FromControl(frm).WorkingArea.Location));
 
@@ -47,6 +48,14 @@ namespace LorraLin.Tests.InterfaceCore
 			System.Func<Form, bool> dialog = f => f.GetType().Name == type && f.Modal;
 			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.Cast<Form>().Any(dialog)), type);
 			TheProgram.Main.BeginInvoke(new System.Action(() => answer(Application.OpenForms.Cast<Form>().Last(dialog))));
+		}
+
+		/// <summary>Relatório, its box about the executions it asks the server for (earlier tests' fills) answered.</summary>
+		internal static FrmReport OpenReport()
+		{
+			FrmReport report = null;
+			OrdersImportTests.WithBoxes(() => report = TheProgram.Main.CreateAndShowNewFrmReport(false), DialogResult.OK);
+			return report;
 		}
 
 		[Fact]
@@ -395,7 +404,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Decimal_places_chosen_from_a_report_cells_menu_are_its_columns()
 		{
 			TheProgram.LogIn();
-			var report = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmReport(false));
+			var report = OpenReport();
 			var grid = Field<DataGridView>(report, "dtg");
 			Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => grid.Rows.Count > 0)), "total row");
 			var column = TheProgram.OnUi(() => grid.Columns.Cast<DataGridViewColumn>().First(c => c.Visible
@@ -479,7 +488,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "VALE3", 200, 61.40);
 			Assert.True(TheProgram.WaitFor(() => LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.Symbol == "VALE3" && o.CumQty == 200)), "filled");
-			var report = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmReport(false));
+			var report = OpenReport();
 			var progress = Field<UcProgress>(report, "ucProgress");
 			var changes = new List<bool>();
 			try

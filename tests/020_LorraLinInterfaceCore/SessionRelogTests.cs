@@ -122,6 +122,36 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// A PETR4 buy filled over another connection of the user (as by the program before a restart), then Logoff and
+		/// login: the login lists it filled, without its fills; Relatório asks the server for them and lists it.
+		/// </summary>
+		[Fact]
+		public void Report_after_a_login_lists_the_days_filled_order_with_its_fills()
+		{
+			TheProgram.LogIn();
+			using (var other = new System.Net.Sockets.TcpClient("127.0.0.1", TheProgram.Server.Port))
+			{
+				byte[] lines = System.Text.Encoding.UTF8.GetBytes(new global::EFMsgs.EFSystemLogonRequestMsg { TraderLogin = "trader", TraderPasswordSha1 = "secret1" }
+					+ "\n8=FIX.4.4\u00019=0\u000135=D\u000111=r.67\u000155=PETR4\u000154=1\u000138=100\u000140=1\u00011=12345\u0001207=XBSP\u000110=000\u0001");
+				other.GetStream().Write(lines, 0, lines.Length);
+				Thread.Sleep(1000);
+			}
+			LogOffAndOn();
+			IUiOrder order = null;
+			Assert.True(TheProgram.WaitFor(() => (order = DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.BrokerOrder.ClOrdID == "r.67" && o.CumQty == 100)) != null), "filled");
+			var report = OrdersWindowsTests.OpenReport();
+			try
+			{
+				Assert.True(TheProgram.WaitFor(() => OrdersWindowsTests.Field<System.Data.DataTable>(report, "_dataTable")?.Rows.Cast<System.Data.DataRow>()
+					.Any(r => r["OrderId"] as string == order.OrderID && (long)r["ConfAccumQty"] == 100) == true), "listed");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => report.Close());
+			}
+		}
+
+		/// <summary>
 		/// A client's order, pending for the desk, across a logoff: after the login Ordens lists it again, once, and its
 		/// group counts open what its listed orders have open.
 		/// </summary>
