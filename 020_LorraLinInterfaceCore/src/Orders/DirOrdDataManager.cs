@@ -630,8 +630,10 @@ namespace LorraLin.Interface.Core.Orders
                 if (brkOrder.OrdStatus != OrdStatus.PendingReplace && brkOrder.ClOrdID != null)
                 {
                     Broker.IOrder pendingOrder;
+                    string clOrdId = brkOrder.ClOrdID;
                     var fixReport = brkOrder as IFixOrder;
-                    string clOrdId = _pendingChildOrders.ContainsKey(brkOrder.ClOrdID) || fixReport == null || fixReport.OrigClOrdID == null ? brkOrder.ClOrdID : fixReport.OrigClOrdID;
+                    if (!_pendingChildOrders.ContainsKey(clOrdId) && fixReport != null && fixReport.OrigClOrdID != null)
+                        clOrdId = fixReport.OrigClOrdID;
                     if (_pendingChildOrders.TryGetValue(clOrdId, out pendingOrder) && pendingOrder != brkOrder)
                     {
                         _pendingChildOrders.Remove(clOrdId);
