@@ -478,6 +478,38 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens → Compra: the new ticket keeps its book, empty, while Ativo is empty and while PETR4 is typed (PET, a pause:
+		/// the symbol box then reports its text), and the book shows PETR4's offers once it is typed in full.
+		/// </summary>
+		[Fact]
+		public void Ticket_from_the_order_list_keeps_its_book_while_its_symbol_is_typed()
+		{
+			TheProgram.LogIn();
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+			var ticket = TheProgram.OnUi(() =>
+			{
+				Field<Button>(list, "btBuy").PerformClick();
+				return Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrder>().Last();
+			});
+			LorraLin.Interface.Core.Feeding.FrmBook Book() => TheProgram.OnUi(() => Field<LorraLin.Interface.Core.Feeding.FrmBook>(ticket, "_frmBook"));
+			try
+			{
+				foreach (string typed in new[] { "", "PET" })
+				{
+					TheProgram.OnUi(() => Field<ComboBox>(ticket, "cmbSymbol").Text = typed);
+					System.Threading.Thread.Sleep(1500);
+					Assert.True(Book() != null && Book().BuyOffers == null, "book at '" + typed + "'");
+				}
+				TheProgram.OnUi(() => Field<ComboBox>(ticket, "cmbSymbol").Text = "PETR4");
+				Assert.True(TheProgram.WaitFor(() => Book()?.BuyOffers?.Count > 0 && Book().Security.Symbol == "PETR4"), "PETR4's offers");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { ticket.Close(); list.Close(); });
+			}
+		}
+
+		/// <summary>
 		/// Relatório with a filled order, "Agrupar por" Ativo, then Atualizar: the report is built on a worker thread,
 		/// which sets the progress box's title and count; the box changes its controls on the window thread (there the
 		/// paint is), and the report completes with the order's symbol.

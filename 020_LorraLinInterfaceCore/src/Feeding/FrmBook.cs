@@ -89,7 +89,7 @@ namespace LorraLin.Interface.Core.Feeding
 
         public event Deleg<object, BookEntryArgs> PriceClicked = delegate { };
         public event Deleg<object, BookEntryArgs> QtyClicked = delegate { };
-        /// <summary>Raised when the chosen symbol has no book.</summary>
+        /// <summary>Not raised on an unknown symbol: the book empties and stays (the ticket's, while Ativo is typed).</summary>
         public event Deleg<object, IUiSecurity> SecurityRejected = delegate { };
 
         public DataGridView Dtg { get { return dtg; } }
@@ -193,7 +193,6 @@ namespace LorraLin.Interface.Core.Feeding
                 Log.Warning("Symbol info not found: '{0}'", symbol);
                 _curSymbol = symbol;
                 SetSecurity((IUiSecurity)null);
-                SecurityRejected(this, null);
                 return;
             }
             SetSecurity(sec);
