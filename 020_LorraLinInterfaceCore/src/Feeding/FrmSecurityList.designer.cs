@@ -199,6 +199,7 @@ namespace LorraLin.Interface.Core.Feeding
             this.dtg.Name = "dtg";
             this.dtg.RowHeadersVisible = false;
             this.dtg.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dtg.MouseMove += new System.Windows.Forms.MouseEventHandler(this.dtg_MouseMove);
             // 
             // colSymbol
             // 
