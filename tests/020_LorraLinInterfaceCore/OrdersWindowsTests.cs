@@ -488,8 +488,9 @@ namespace LorraLin.Tests.InterfaceCore
 			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
 			var ticket = TheProgram.OnUi(() =>
 			{
+				var before = Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrder>().ToList();
 				Field<Button>(list, "btBuy").PerformClick();
-				return Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrder>().Last();
+				return Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrder>().Except(before).Single();
 			});
 			LorraLin.Interface.Core.Feeding.FrmBook Book() => TheProgram.OnUi(() => Field<LorraLin.Interface.Core.Feeding.FrmBook>(ticket, "_frmBook"));
 			try
