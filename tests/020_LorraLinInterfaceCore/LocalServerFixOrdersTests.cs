@@ -68,6 +68,61 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// The client replaces, then cancels, its order while Ordens handles a report (as DirOrdDataManager.OnChildOrder: the
+		/// order lists' lock held, the FIX order server's lock taken next): the report goes on, and both are confirmed.
+		/// </summary>
+		[Fact]
+		public void Clients_replace_and_cancel_while_a_report_is_handled_hang_nothing()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentBag<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Add(e.Message);
+			object serverLock = OrdersWindowsTests.Field<object>(TheProgram.Main.UserContext.Get<FixServerManager>().FixOrdersServer, "_ordersByOrderId");
+			bool ReportHandledWhile(LorraLin.Fix.IMessage request)
+			{
+				using (LorraLin.Common.Utils.Safe.LockMulti(DataManager.RealOrderMapper.Data.SyncRoot, DirOrdDataManager.OrderSyncRoot))
+				{
+					client.Sender.Send(request);
+					Thread.Sleep(500);
+					if (!Monitor.TryEnter(serverLock, 3000))
+						return false;
+					Monitor.Exit(serverLock);
+					return true;
+				}
+			}
+			try
+			{
+				client.Sender.Send(NewOrder(client, "C-R", Side.Buy, 2400, 26.00));
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ClOrdID == "C-R" && r.ExecType == ExecType.New)), "new");
+				IOrderCancelReplaceRequest replace = client.Factory.NewOrderCancelReplaceRequest();
+				replace.ClOrdID = "C-R2";
+				replace.OrigClOrdID = "C-R";
+				replace.Account = "12345";
+				replace.Symbol = "PETR4";
+				replace.Side = Side.Buy;
+				replace.OrderQty = 3100;
+				replace.OrdType = OrdType.Limit;
+				replace.Price = 26.00;
+				replace.TransactTime = DateTime.UtcNow;
+				Assert.True(ReportHandledWhile(replace), "replace: the report waits on the FIX order server");
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Replaced)), "replaced");
+				IOrderCancelRequest cancel = client.Factory.NewOrderCancelRequest();
+				cancel.ClOrdID = "C-R3";
+				cancel.OrigClOrdID = "C-R2";
+				cancel.OrderID = reports.First(r => r.ClOrdID == "C-R" && r.ExecType == ExecType.New).OrderID;
+				cancel.Symbol = "PETR4";
+				cancel.Side = Side.Buy;
+				cancel.TransactTime = DateTime.UtcNow;
+				Assert.True(ReportHandledWhile(cancel), "cancel: the report waits on the FIX order server");
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Canceled)), string.Join(" ", reports.Select(r => r.ExecType + ":" + r.ClOrdID)));
+			}
+			finally
+			{
+				Stop(client, form);
+			}
+		}
+
+		/// <summary>
 		/// The client logs on again with its sequence started over: the server rejects it ("MsgSeqNum too low"). A right
 		/// click on that warning in Ferramentas → Log → Mostrar log offers the reset on next logon, the view's own items
 		/// after a separator; chosen, the client logs on.

@@ -323,7 +323,8 @@ namespace LorraLin.Interface.Core.LocalServer {
 		}
 
 		private void OnOrderCancelReplaceRequest(object sender, MessageEventArgs<IOrderCancelReplaceRequest> e) {
-			using (Safe.Lock(SyncRoot)) {
+			// The new-order handler's lock order: a report handled meanwhile holds the order lists' lock and takes SyncRoot.
+			using (Safe.LockMulti(new object[] { DataManager.RealOrderMapper.Data.SyncRoot, DirOrdDataManager.OrderSyncRoot, SyncRoot })) {
 				FixClient client = (FixClient)sender;
 				IOrderCancelReplaceRequest msg = e.Message;
 				ValroVan data = GetDataFromClient(msg.OrderID, msg.OrigClOrdID);
@@ -369,7 +370,8 @@ namespace LorraLin.Interface.Core.LocalServer {
 		}
 
 		private void OnOrderCancelRequest(object sender, MessageEventArgs<IOrderCancelRequest> e) {
-			using (Safe.Lock(SyncRoot)) {
+			// The same locks in the same order as the new-order and replace handlers.
+			using (Safe.LockMulti(new object[] { DataManager.RealOrderMapper.Data.SyncRoot, DirOrdDataManager.OrderSyncRoot, SyncRoot })) {
 				IOrderCancelRequest msg = e.Message;
 				ValroVan data = GetDataFromClient(msg.OrderID, msg.OrigClOrdID);
 				FixClient client = (FixClient)sender;
