@@ -107,6 +107,41 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => DataManager.VirtualOrderMapper.BaseData.Data.Any(i => i.VirtualOrder?.OrderID == order.OrderID && i.Symbol == "PETR4")), "robot order");
 		}
 
+		/// <summary>
+		/// The desk accepts the first of two BI orders in the window, its report back before the click's handler goes on to
+		/// the next order (a quick server): the window shows the second, still to be answered.
+		/// </summary>
+		[Fact]
+		public void Bi_window_goes_on_to_the_next_order_after_an_accept()
+		{
+			UiBiOrder first = SendBi(2600), second = SendBi(2700);
+			bool reported = false;
+			LorraLin.Common.Utils.Deleg<UiBiOrder> onReport = o => reported |= o == first && o.BrokerOrder.OrdStatus == OrdStatus.New;
+			FrmBiOrder form = TheProgram.OnUi(() =>
+			{
+				TheProgram.LogIn().Context.Get<BiOrderControl>().ShowBiOrderDetails(first, false);
+				FrmBiOrder shown = Application.OpenForms.OfType<FrmBiOrder>().Last();
+				shown.AddNextBiOrder(second);
+				DirOrdDataManager.BiOrderUpdated += onReport; // after the window's own handler
+				shown.AcceptNew += o => System.Threading.SpinWait.SpinUntil(() => reported, 5000);
+				return shown;
+			});
+			try
+			{
+				Button accept = OrdersWindowsTests.Field<Button>(form, "btnAccept");
+				Assert.True(TheProgram.WaitFor(() => accept.Enabled), "Aceitar");
+				TheProgram.OnUi(() => accept.PerformClick());
+				Assert.True(reported, "report");
+				TheProgram.OnUi(() => { }); // the calls queued meanwhile have run
+				Assert.True(TheProgram.OnUi(() => !form.IsDisposed && form.BiOrder == second), form.IsDisposed ? "closed" : form.BiOrder.OrderID);
+			}
+			finally
+			{
+				DirOrdDataManager.BiOrderUpdated -= onReport;
+				TheProgram.OnUi(() => form.Close());
+			}
+		}
+
 		[Fact]
 		public void Manual_order_of_a_robot_order_shows_as_its_pending_leg()
 		{

@@ -810,8 +810,9 @@ namespace LorraLin.Interface.Core.Orders
             if(_biOrder == order)
             {
               // The current order is removed and the next one loaded together on the UI thread,
-              // the same path used after accept or reject.
-              BeginInvoke(new DelegVoid(RemoveCurOrderAndCloseOrGotoNextOrder));
+              // the same path used after accept or reject. Checked again there: an accept or
+              // reject run before it has already removed this order and loaded the next.
+              BeginInvoke(new DelegVoid(() => { if(_biOrders.Contains(order) && _biOrder == order) RemoveCurOrderAndCloseOrGotoNextOrder(); }));
             }
             else
             {
