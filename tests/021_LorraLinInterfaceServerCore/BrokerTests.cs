@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using LorraLin.ClientServer;
 using LorraLin.Fix;
@@ -85,6 +86,34 @@ namespace LorraLin.Tests.InterfaceServerCore
 				client.Stop();
 				server.Stop();
 			}
+		}
+
+		/// <summary>The program started again the same day (a new application domain: its counter starts over) gives none of the first run's ClOrdIDs.</summary>
+		[Fact]
+		public void ClOrdIDs_are_not_repeated_after_a_restart_the_same_day()
+		{
+			string[] first = IdsOfARun(), second = IdsOfARun();
+			Assert.Empty(first.Intersect(second));
+		}
+
+		static string[] IdsOfARun()
+		{
+			AppDomain run = AppDomain.CreateDomain("run", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				run.DoCallBack(GiveIds);
+				return (string[])run.GetData("ids");
+			}
+			finally
+			{
+				AppDomain.Unload(run);
+			}
+		}
+
+		static void GiveIds()
+		{
+			var broker = new LorraLin.Broker.Broker();
+			AppDomain.CurrentDomain.SetData("ids", new[] { broker.GenerateClOrdId(null), broker.GenerateClOrdId(null), broker.GenerateClOrdId(null) });
 		}
 	}
 }

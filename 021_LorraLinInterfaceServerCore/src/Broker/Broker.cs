@@ -29,7 +29,7 @@ namespace LorraLin.Broker
 		protected IFixFactory _factory;
 		protected IFieldIndexMapper _indexMapper = new FieldIndexMapper(true);
 
-		private static int _lastClOrdId;
+		private static int _lastClOrdId = (int)System.DateTime.Now.TimeOfDay.TotalMilliseconds;
 		private readonly Dictionary<string, IOrder> _confirmedOrders = new Dictionary<string, IOrder>();
 
 		public Broker()
@@ -115,7 +115,8 @@ namespace LorraLin.Broker
 		}
 
 		/// <summary>
-		/// A new ClOrdID: "i." and a number counted per process.
+		/// A new ClOrdID: "i." and a number counted on from the millisecond of the day the program
+		/// started, so a restart the same day repeats none given before (fewer than 1000 a second).
 		/// </summary>
 		public virtual string GenerateClOrdId(IOrder order)
 		{
