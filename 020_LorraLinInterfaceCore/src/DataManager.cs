@@ -113,17 +113,19 @@ namespace LorraLin.Interface.Core
 			receiver.SystemLogonResponse += OnSystemLogonResponse;
 		}
 
-		/// <summary>Empties the data of the previous session (a new logon); the logon's notices mark the orders up to date again.</summary>
+		/// <summary>Empties the data of the previous session (a new logon); the logon's notices mark the orders up to date again and announce the robots.</summary>
 		public static void Reset()
 		{
 			Reset(false);
 			s_upToDateWithSentOrders = false;
 			SetUpToDate(false);
+			lock (s_robots)
+				s_robots.Clear();
 		}
 
 		/// <summary>
-		/// Empties the robot orders; with clearSecurities also the symbol info. They stay marked up to date (the daily reset,
-		/// while logged in, gets no logon notices); Reset() marks them not up to date.
+		/// Empties the robot orders; with clearSecurities also the symbol info. They stay marked up to date and the robots
+		/// stay (the daily reset, while logged in, gets no logon notices); Reset() marks them not up to date and empties the robots.
 		/// </summary>
 		public static void Reset(bool clearSecurities)
 		{
@@ -149,8 +151,6 @@ namespace LorraLin.Interface.Core
 			lock (s_requestedSymbols)
 				s_requestedSymbols.Clear();
 			ClearRealOrders();
-			lock (s_robots)
-				s_robots.Clear();
 			if (clearSecurities)
 				ClearSecurities(true);
 		}

@@ -187,6 +187,8 @@ namespace RobotServer
 		public readonly List<int> BmfAccountIds = new List<int>();
 		/// <summary>The BI desk's users, "LOGIN;ID" (the logon's BiUsersAndGroups).</summary>
 		public readonly List<string> DeskUsers = new List<string>();
+		/// <summary>The robots the user's orders may go to, announced at the logon (RobotIdAvailable notices).</summary>
+		public readonly List<EFMsgs.EFNotifyMsg> Robots = new List<EFMsgs.EFNotifyMsg>();
 		public TimeSpan Start = new TimeSpan(10, 0, 0);
 		public TimeSpan End = new TimeSpan(18, 0, 0);
 		public TimeSpan EffectiveEnd = new TimeSpan(17, 55, 0);
@@ -252,6 +254,10 @@ namespace RobotServer
 					(bmf ? BmfAccountIds : BvspAccountIds).Add(int.Parse(f[3], CultureInfo.InvariantCulture));
 					break;
 				case "desk-user": DeskUsers.Add(f[1] + ";" + int.Parse(f[2], CultureInfo.InvariantCulture)); break;
+				case "robot":
+					Robots.Add(new EFMsgs.EFNotifyMsg(NotifyCodes.RobotIdAvailable, f[1])
+						{ RobotEnteringFirm = f[2], RobotCustomName = Rest(f, 3), RobotName = Rest(f, 3) + " (" + f[1] + ")", RobotAllowNewOrders = true });
+					break;
 				case "symbol":
 					var info = new StockInfo();
 					info.Symbol = f[1];

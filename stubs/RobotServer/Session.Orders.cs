@@ -117,7 +117,7 @@ namespace RobotServer
 				if (vo.Status == VirtualOrderStatus.Unknown) vo.Status = VirtualOrderStatus.OnHold;
 				if (error != null) vo.Status = VirtualOrderStatus.Rejected;
 				_server.RobotOrders[vo.VirtualOrderID] = new RobotOrder { Order = vo };
-				Console.WriteLine("{0} robot order #{1} {2}{3}", _peer, vo.VirtualOrderID, vo.Status, error == null ? "" : ": " + error);
+				Console.WriteLine("{0} robot order #{1} {2} robot '{3}'{4}", _peer, vo.VirtualOrderID, vo.Status, vo.RobotID, error == null ? "" : ": " + error);
 				_server.ToUser(new EFVirtualOrderMsg(vo));
 				ReportLegs(vo, vo.Status, error == null ? ErrorCodes.NoError : ErrorCodes.InvalidOrderRequest, error);
 				return;

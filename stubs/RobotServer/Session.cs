@@ -379,12 +379,13 @@ namespace RobotServer
 		}
 
 		/// <summary>
-		/// After the logon: symbol info (when the client takes EF14), index compositions and close prices, rate curves and news, then the user's orders, each
+		/// After the logon: the robots, symbol info (when the client takes EF14), index compositions and close prices, rate curves and news, then the user's orders, each
 		/// group closed by its up-to-date notice.
 		/// </summary>
 		private void StartSession()
 		{
 			LoggedOn = true;
+			foreach (EFNotifyMsg robot in _server.Data.Robots) Send(robot);
 			if (_subscribedMsgs.Count == 0 || _subscribedMsgs.Contains(EFSymbolInfoMsg.msgTypeCode))
 				foreach (Symbol s in _server.Data.Symbols.Values) Send(new EFSymbolInfoMsg(s.Info));
 			foreach (IndexComposition c in _server.Data.Indexes.Values) { c.UpdateDate = DateTime.Today; Send(new EFIndexCompositionMsg(c)); }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using IxnoZa.Structures;
 using LorraLin.Interface.Core;
@@ -14,6 +15,52 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void New_ticket_shows_its_strategy_form_and_sends_an_order_the_stand_in_acknowledges()
 		{
+			var created = Send(f =>
+			{
+				var form = (Control)f.ActiveOrderForm;
+				Assert.True(form.Visible && form.Width > 0, "strategy form on screen");
+			});
+			Assert.NotEqual(VirtualOrderStatus.Rejected, created.Status);
+			Assert.Equal(500, created.OrderQty);
+		}
+
+		/// <summary>
+		/// The stand-in announces two robots at the logon: a new ticket shows the robot label, its menu lists both, and the
+		/// order sent on the second carries its id to the stand-in, as it acknowledges it; also after the daily reset, which
+		/// keeps the robots the logon announced.
+		/// </summary>
+		[Fact]
+		public void Robot_ticket_lists_both_robots_and_sends_the_chosen_ones_id_also_after_the_daily_reset()
+		{
+			// Sends a ticket on the second robot of its menu: the robot label shown, the menu's robots, the id the order carries.
+			Func<string> sendOnSecond = () =>
+			{
+				string seen = null;
+				var created = Send(f =>
+				{
+					var robots = OrdersWindowsTests.Field<ContextMenuStrip>(f, "ctxRobotId").Items.Cast<ToolStripItem>()
+						.TakeWhile(i => !(i is ToolStripSeparator) && i.Name != "tsiAutoAssignRobot").ToList();
+					seen = OrdersWindowsTests.Field<Label>(f, "lblRobotId").Visible + " " + string.Join(", ", robots.Select(i => i.Text));
+					robots.LastOrDefault()?.PerformClick();
+				});
+				return seen + ": " + TheProgram.OnUi(() => DataManager.GetVirtualOrder(created.VirtualOrderId).RobotID);
+			};
+			try
+			{
+				Assert.Equal("True Robo Principal (R1), Robo Reserva (R2): R2", sendOnSecond());
+				TheProgram.OnUi(() => typeof(FrmMain).GetMethod("DailyResetData", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(TheProgram.Main, null));
+				Assert.Equal("True Robo Principal (R1), Robo Reserva (R2): R2", sendOnSecond());
+			}
+			finally
+			{
+				// The robot chosen is remembered for the next tickets.
+				TheProgram.OnUi(() => Config.User.RememberLastRobotId = "");
+			}
+		}
+
+		/// <summary>Opens a VWAP ticket as the robot order list does, fills it, runs onTicket, sends it; returns the order the stand-in acknowledged.</summary>
+		static IRobotOrder Send(Action<FrmOrder> onTicket)
+		{
 			TheProgram.LogIn();
 			IRobotOrder created = null;
 			var frm = TheProgram.OnUi(() =>
@@ -24,7 +71,7 @@ namespace LorraLin.Tests.InterfaceCore
 				f.NewVirtualOrder();
 				OrderFormBuilder.Show(f, null);
 				var form = (Control)f.ActiveOrderForm;
-				Assert.True(form.Visible && form.Width > 0, "strategy form on screen");
+				onTicket(f);
 				form.Controls.Find("cmbSymbol", true)[0].Text = "PETR4";
 				form.Controls.Find("txtOrderQty", true)[0].Text = "500";
 				form.Controls.Find("txtPriceLimit", true)[0].Text = "27,5";
@@ -44,8 +91,7 @@ namespace LorraLin.Tests.InterfaceCore
 						box.DialogResult = DialogResult.Yes;
 					return created != null;
 				}), "order acknowledged");
-				Assert.NotEqual(VirtualOrderStatus.Rejected, created.Status);
-				Assert.Equal(500, created.OrderQty);
+				return created;
 			}
 			finally
 			{
