@@ -112,6 +112,8 @@ namespace RobotServer
 			if (vo.VirtualOrderID == 0)
 			{
 				if (error == null) error = CheckLicense(vo);
+				// One with no robot (auto-assign) goes to the first robot the logon announced.
+				if (string.IsNullOrEmpty(vo.RobotID) && _server.Data.Robots.Count > 0) vo.RobotID = _server.Data.Robots[0].Text;
 				vo.VirtualOrderID = _server.NewVirtualOrderId();
 				vo.CreateDateTime = DateTime.UtcNow;
 				if (vo.Status == VirtualOrderStatus.Unknown) vo.Status = VirtualOrderStatus.OnHold;
@@ -201,10 +203,14 @@ namespace RobotServer
 				ro.RealOrderID = _server.NewRealOrderId();
 				ro.OrderID = _server.NewExchangeOrderId();
 				ro.TransactionTime = DateTime.UtcNow;
-				// A manual order on a robot order (its ticket sends no leg index) works the leg of its symbol: a pending leg.
+				// A manual order on a robot order (its ticket sends no leg index) works the leg of its symbol: a pending leg;
+				// it goes to the robot of its robot order.
 				RobotOrder parent;
-				if (ro.SymbolIndex < 0 && ro.VirtualOrderID != 0 && _server.RobotOrders.TryGetValue(ro.VirtualOrderID, out parent))
-					ro.SymbolIndex = parent.Order.Symbols.IndexOf(symbolName);
+				if (ro.VirtualOrderID != 0 && _server.RobotOrders.TryGetValue(ro.VirtualOrderID, out parent))
+				{
+					if (ro.SymbolIndex < 0) ro.SymbolIndex = parent.Order.Symbols.IndexOf(symbolName);
+					if (string.IsNullOrEmpty(ro.RobotID)) ro.RobotID = parent.Order.RobotID;
+				}
 				var eo = new ExchangeOrder { Order = ro };
 				string error = sym == null ? "Ativo desconhecido: " + symbolName
 					: CheckQty(sym, ro.OrderQty) ?? (ro.OrdType != OrderType.MARKET && ro.PriceLimit <= 0 ? "Preco invalido: " + ro.PriceLimit : null);
