@@ -91,9 +91,29 @@ namespace LorraLin.Interface.Core
          Environment.Exit(0);
       }
 
+      /// <summary>
+      /// The scheduler's call at local midnight, on its timer thread: re-posted to the UI thread,
+      /// where the reset runs and the next midnight's is scheduled.
+      /// </summary>
       private void DailyResetData(object a, object b)
       {
+         if (InvokeRequired)
+         {
+            BeginInvoke(new Deleg<object, object>(DailyResetData), a, b);
+            return;
+         }
+
+         ScheduleDailyReset();
          DailyResetData();
+      }
+
+      private Scheduler.IEvent _dailyReset;
+
+      /// <summary>Schedules the daily reset of the day's data at the next midnight (local).</summary>
+      private void ScheduleDailyReset()
+      {
+         Utils.Scheduler.Remove(_dailyReset);
+         _dailyReset = Utils.Scheduler.AtUtcTimeTodayOrTomorrow(DateTime.Today.AddDays(1).ToUniversalTime().TimeOfDay, DailyResetData, null);
       }
 
       private void DailyResetData()
@@ -102,6 +122,12 @@ namespace LorraLin.Interface.Core
          DataManager.Reset(false);
          Orders.DirOrdDataManager.Reset();
          HistoryManager.Reset();
+         // The robot order lists' titles follow the emptied lists (those in tabs and detached).
+         foreach (FrmVirtualOrderList list in Application.OpenForms.OfType<FrmVirtualOrderList>().ToList())
+         {
+            list.UpdateRobotOrdersTitle();
+            list.UpdateSentOrdersCollapsePanelTitle();
+         }
       }
 
 

@@ -263,8 +263,8 @@ namespace LorraLin.Interface.Core
             togSound.Value = !Config.Application.MuteAllSounds;
             EventManager.Active = !Config.Application.MuteAllSounds;
 
-            // Daily reset of the day's data at midnight (local).
-            Utils.Scheduler.AtUtcTimeTodayOrTomorrow(DateTime.Today.AddDays(1).ToUniversalTime().TimeOfDay, DailyResetData, null);
+            // Daily reset of the day's data at each midnight (local).
+            ScheduleDailyReset();
 
             UpdateFormTitle();
             UpdateToolButtons();

@@ -255,6 +255,12 @@ namespace LorraLin.Interface.Core
                 PackVoOrdering();
             }
 
+            UpdateRobotOrdersTitle();
+        }
+
+        /// <summary>The Ordens Robô title counts the day's robot orders (after adds and the daily reset).</summary>
+        internal void UpdateRobotOrdersTitle()
+        {
             String strTodayQty = null;
             if (!IsHistoryTab)
             {

@@ -239,28 +239,50 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// The daily reset at local midnight while logged in (the scheduler's call): an Ordens ticket sent after it still finds
-		/// its symbol, so it goes out with the account of the symbol's exchange (12345, Bovespa). Logged in again after, as
-		/// the next day's login does. Ordens Robô is left up to date (no "Atualizando as ordens..."), and the ticket's group
-		/// counts only the orders Ordens lists, not one sent before the reset.
+		/// The daily reset at local midnight while logged in, run as the scheduler runs it (on its timer thread), with the
+		/// Ordens tab and Ordens Robô on screen: both lists and the groups are emptied, Ordens Robô's title counts none, and
+		/// the next midnight's reset is scheduled. An Ordens ticket sent after it still finds its symbol, so it goes out with
+		/// the account of the symbol's exchange (12345, Bovespa); Ordens lists it, and its group, listed under the totals row,
+		/// counts only it. Logged in again after, as the next day's login does. Ordens Robô is left up to date (no
+		/// "Atualizando as ordens...").
 		/// </summary>
 		[Fact]
 		public void Ticket_after_the_daily_reset_goes_out_with_its_account()
 		{
 			var client = TheProgram.LogIn();
+			var robotOrders = TheProgram.OnUi(() => { var l = TheProgram.Main.CreateNewFrmVirtualOrderList(false); new FrmDetached().Detach(l); return l; });
+			Click("tbtOrders");
+			var orders = TheProgram.OnUi(() => Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrderList>().Last());
+			DataGridView Grid(string list) => OrdersWindowsTests.Field<FrmOrderTypeList>(orders, list).DataGrid;
+			string Rows(DataGridView grid) => TheProgram.OnUi(() => string.Join(" | ", grid.Rows.Cast<DataGridViewRow>().Select(r => (IUiOrder)r.DataBoundItem).Select(o => o.OrderID + " " + o.OrderQty)));
+			string Title() => TheProgram.OnUi(() => OrdersWindowsTests.Field<welterix.Common.UI.Controls.CollapsePanel>(robotOrders, "collapsePanel").GetItem(1).Title);
+			var voRows = OrdersWindowsTests.Field<DataGridView>(robotOrders, "dtgVo");
+			FieldInfo scheduled = typeof(FrmMain).GetField("_dailyReset", BindingFlags.NonPublic | BindingFlags.Instance);
 			try
 			{
+				TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new global::EFMsgs.EFVirtualOrderMsg(OrdersTests.NewRobotOrder("VALE3", 2400))));
 				OrdersTests.Ticket(client, Side.BUY, "PETR4", 2200, 20.00);
 				Assert.True(TheProgram.WaitFor(() => OrdersTests.Exchange("PETR4", 2200)?.OrdStatusValue == ExtendedOrdStatus.New), "not sent");
-				TheProgram.OnUi(() => typeof(FrmMain).GetMethod("DailyResetData", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(TheProgram.Main, null));
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => voRows.Rows.Count) != 0 && Rows(Grid("_parentOrders")) != ""), "not listed");
+				var before = scheduled.GetValue(TheProgram.Main);
+				var reset = (LorraLin.Common.Utils.Deleg<object, object>)Delegate.CreateDelegate(typeof(LorraLin.Common.Utils.Deleg<object, object>), TheProgram.Main,
+					typeof(FrmMain).GetMethod("DailyResetData", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(object) }, null));
+				LorraLin.Interface.Core.Utils.Scheduler.AddSeconds(0, reset, null);
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => voRows.Rows.Count) == 0 && Rows(Grid("_childOrders")) == "" && Rows(Grid("_parentOrders")) == ""
+					&& Title() == "Ordens Robô (0)"), "not emptied: " + Title() + "; " + Rows(Grid("_childOrders")) + "; " + Rows(Grid("_parentOrders")));
+				var next = (LorraLin.Common.Utils.Scheduler.IEvent)scheduled.GetValue(TheProgram.Main);
+				Assert.True(next != before && LorraLin.Interface.Core.Utils.Scheduler.IsScheduled(next) && next.DateTime == DateTime.Today.AddDays(1).ToUniversalTime(), "next reset");
 				Assert.True(DataManager.UpToDate, "Ordens Robô left updating");
 				OrdersTests.Ticket(client, Side.BUY, "PETR4", 2300, 20.00);
 				Assert.True(TheProgram.WaitFor(() => OrdersTests.Exchange("PETR4", 2300) != null), "not sent");
 				Assert.Equal("12345", OrdersTests.Exchange("PETR4", 2300).ClientAccount);
 				Assert.Equal(2300, TheProgram.OnUi(() => DirOrdDataManager.GetParentOrder(OrdersTests.Exchange("PETR4", 2300).ParentOrderID).OrderQty));
+				Assert.True(TheProgram.WaitFor(() => System.Text.RegularExpressions.Regex.IsMatch(Rows(Grid("_parentOrders")), @"^1 Ordem 2300 \| [^|]+ 2300$")
+					&& Rows(Grid("_childOrders")).EndsWith(" 2300") && !Rows(Grid("_childOrders")).Contains("|")), Rows(Grid("_childOrders")) + "; " + Rows(Grid("_parentOrders")));
 			}
 			finally
 			{
+				TheProgram.OnUi(() => ((Form)robotOrders.TopLevelControl).Close());
 				LogOffAndOn();
 			}
 		}

@@ -736,8 +736,11 @@ namespace LorraLin.Interface.Core.Orders {
 
 			int pos = _bindingList.FindPosition(sender, list, item);
 
-			// the totals row must always be the first
-			if (_totalRow != null && pos == 0)
+			// the totals row must always be the first; a clear (the daily reset) takes it out with
+			// the rest, so the first row after it brings it back
+			if (_totalRow != null && list.Count == 0)
+				_dataSync.AddOrUpdate(_totalRow);
+			else if (_totalRow != null && pos == 0)
 				pos = 1;
 
 			return pos;
