@@ -30,6 +30,14 @@ namespace RobotServer
 		public int Id;
 	}
 
+	/// <summary>A trade of the drop copy (the broker's trades as the exchange reports them), and the BI order it was assigned to.</summary>
+	public class DropCopyTrade
+	{
+		public string Symbol, Side, ExecID, OrderID;
+		public long Qty;
+		public double Price;
+	}
+
 	/// <summary>A book change sent as one incremental entry: 0 new, 1 change, 2 delete.</summary>
 	public class BookChange
 	{
@@ -187,6 +195,8 @@ namespace RobotServer
 		public readonly List<int> BmfAccountIds = new List<int>();
 		/// <summary>The BI desk's users, "LOGIN;ID" (the logon's BiUsersAndGroups).</summary>
 		public readonly List<string> DeskUsers = new List<string>();
+		/// <summary>The day's trades of the exchange's drop copy (records dropcopy); with any, drop copy is on.</summary>
+		public readonly List<DropCopyTrade> DropCopy = new List<DropCopyTrade>();
 		public TimeSpan Start = new TimeSpan(10, 0, 0);
 		public TimeSpan End = new TimeSpan(18, 0, 0);
 		public TimeSpan EffectiveEnd = new TimeSpan(17, 55, 0);
@@ -252,6 +262,10 @@ namespace RobotServer
 					(bmf ? BmfAccountIds : BvspAccountIds).Add(int.Parse(f[3], CultureInfo.InvariantCulture));
 					break;
 				case "desk-user": DeskUsers.Add(f[1] + ";" + int.Parse(f[2], CultureInfo.InvariantCulture)); break;
+				case "dropcopy":
+					if (f[2] != "Buy" && f[2] != "Sell") throw new InvalidDataException("drop copy side must be Buy or Sell");
+					DropCopy.Add(new DropCopyTrade { Symbol = Sym(f[1]).Name, Side = f[2] == "Buy" ? "1" : "2", Qty = long.Parse(f[3], CultureInfo.InvariantCulture), Price = D(f[4]), ExecID = "DC" + (DropCopy.Count + 1) });
+					break;
 				case "symbol":
 					var info = new StockInfo();
 					info.Symbol = f[1];

@@ -2,7 +2,9 @@
 // (FIX 35=D with HandlInst 21=3, IxnoZa HandlInst.BI). Each is held pending new and reported to every
 // logged-on connection as a BI report (35=8, tag 6001 ReportType 2); the desk's answer comes as a 35=8
 // whose ExecType (150, coded) is ExtendedExecType AcceptNew, RejectNew, UnsolicitedlyCancel or
-// AssignExecutingTrader.
+// AssignExecutingTrader. A client's cancel (35=F) of a BI order the desk took, and its replace (35=G), wait for
+// the desk: the order is pending cancel (39=6) or replace (39=E) until the desk accepts (AcceptCancel,
+// AcceptReplace) or rejects (RejectCancel, RejectReplace, a 35=9 to the client) it.
 using System;
 using System.Linq;
 
@@ -45,6 +47,7 @@ namespace RobotServer
 				return;
 			}
 			int execType = Coded(m.Get(150));
+			if (OnHeldAnswer(fo, execType, m) || OnDropCopyAnswer(fo, execType, m, begin)) return;
 			if (execType == AssignExecutingTrader)
 			{
 				// The executing trader party (452=12) of the answer; reported back in the server's own form (447=D).
@@ -70,6 +73,81 @@ namespace RobotServer
 			Console.WriteLine("{0} BI order {1}: {2}", _peer, fo.OrderID, status == "0" ? "accepted" : status == "8" ? "rejected" : "canceled");
 			_server.ToUser(BiReport(fo, status, m.Get(58)), fo.Begin);
 			_server.ToUser(FixReport(fo, status, m.Get(58)), fo.Begin);
+		}
+
+		private const int AcceptCancel = 101, AcceptReplace = 102, RejectCancel = 104, RejectReplace = 105; // ExtendedExecType
+
+		/// <summary>
+		/// A client's cancel or replace of a BI order, held for the desk: under the request's ClOrdID (the order's
+		/// in 41) the order is pending cancel (6) or replace (E) for the client (6001=1) and the desk (6001=2), a
+		/// replace's quantity and price also sent as the replace request (6001=4, ReportType.ReplaceRequest) the
+		/// desk's window shows. One request at a time: another is refused (35=9).
+		/// </summary>
+		private void HoldForDesk(FixOrder fo, FixLine m, string begin)
+		{
+			if (fo.Held != null)
+			{
+				SendFix(FixCancelReject(m, fo, "Ordem " + fo.OrderID + " ja tem um pedido esperando a mesa"), begin);
+				return;
+			}
+			fo.Held = m;
+			fo.HeldStatus = fo.Status;
+			fo.HeldClOrdID = fo.ClOrdID;
+			fo.ClOrdID = m.Get(11);
+			s_fixOrders[fo.ClOrdID] = fo;
+			fo.Status = m.Get(35) == "F" ? "6" : "E";
+			Console.WriteLine("{0} BI order {1}: client's {2} waits for the desk", _peer, fo.OrderID, fo.Status == "6" ? "cancel" : "replace");
+			_server.ToUser(FixReport(fo, fo.Status).Add(41, fo.HeldClOrdID), fo.Begin);
+			_server.ToUser(BiReport(fo, fo.Status).Add(41, fo.HeldClOrdID), fo.Begin);
+			if (fo.Status == "E") _server.ToUser(FixReport(Asked(fo), "E", null, "4").Add(41, fo.HeldClOrdID), fo.Begin);
+		}
+
+		/// <summary>The order as the held replace asks it: its quantity, price and validity.</summary>
+		private static FixOrder Asked(FixOrder fo)
+		{
+			FixOrder asked = fo.Copy();
+			asked.Qty = (long)FixNumber(fo.Held.Get(38));
+			asked.Price = fo.Held.Get(44) != null ? FixNumber(fo.Held.Get(44)) : fo.Price;
+			asked.TimeInForce = fo.Held.Get(59) ?? fo.TimeInForce;
+			asked.ExpireDate = fo.Held.Get(432) ?? fo.ExpireDate;
+			return asked;
+		}
+
+		/// <summary>
+		/// The desk's answer to a held cancel or replace (false for other answers, or with none held of that kind).
+		/// Accepted, the order is canceled (4) or takes the replace's quantity and price (5; one pending new stays so);
+		/// rejected, it is as it was, and the client gets 35=9 with the desk's reason or the stand-in's.
+		/// </summary>
+		private bool OnHeldAnswer(FixOrder fo, int execType, FixLine m)
+		{
+			bool cancel = execType == AcceptCancel || execType == RejectCancel;
+			if (!(cancel || execType == AcceptReplace || execType == RejectReplace) || fo.Held == null || fo.Status != (cancel ? "6" : "E"))
+				return false;
+			FixLine held = fo.Held;
+			FixOrder asked = Asked(fo);
+			fo.Held = null;
+			if (execType == RejectCancel || execType == RejectReplace)
+			{
+				fo.ClOrdID = fo.HeldClOrdID;
+				fo.Status = fo.HeldStatus;
+				Console.WriteLine("{0} BI order {1}: desk rejected the client's {2}", _peer, fo.OrderID, cancel ? "cancel" : "replace");
+				_server.ToUser(FixCancelReject(held, fo, m.Get(58) ?? (cancel ? "Cancelamento recusado pela mesa" : "Alteracao recusada pela mesa")), fo.Begin);
+				_server.ToUser(BiReport(fo, "I"), fo.Begin);
+				return true;
+			}
+			if (cancel) fo.Status = "4";
+			else
+			{
+				fo.Qty = asked.Qty;
+				fo.Price = asked.Price;
+				fo.TimeInForce = asked.TimeInForce;
+				fo.ExpireDate = asked.ExpireDate;
+				fo.Status = fo.HeldStatus == "A" ? "A" : fo.Leaves <= 0 ? "2" : fo.CumQty > 0 ? "1" : "0";
+			}
+			Console.WriteLine("{0} BI order {1}: desk accepted the client's {2}", _peer, fo.OrderID, cancel ? "cancel" : "replace " + fo.Qty + "@" + fo.Price);
+			_server.ToUser(FixReport(fo, cancel ? "4" : "5").Add(41, fo.HeldClOrdID), fo.Begin);
+			_server.ToUser(BiReport(fo, cancel ? "4" : "5").Add(41, fo.HeldClOrdID), fo.Begin);
+			return true;
 		}
 
 		/// <summary>35=8 on a BI order (6001=2, ReportType.BiOrder), with the trader it is assigned to.</summary>

@@ -314,9 +314,11 @@ namespace RobotServer
 			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
 			public string Begin; // the FIX version the order came in (null: wrapped in EF)
 			public string ExecTrader; // the desk trader a BI order is assigned to
+			public FixLine Held; public string HeldStatus, HeldClOrdID; // a client's cancel or replace of a BI order waiting for the desk, and the order's state before it (Session.Bi.cs)
 			public readonly List<FixLine> Executions = new List<FixLine>(); // its fills as reported (6001=3), for the report's request
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
+			public FixOrder Copy() { return (FixOrder)MemberwiseClone(); }
 		}
 
 		/// <summary>The FIX orders of the account, by OrderID and by each ClOrdID they had.</summary>
@@ -325,7 +327,8 @@ namespace RobotServer
 		/// <summary>
 		/// 35=D new order (acknowledged, then executed against the book; what a market order can't
 		/// fill is canceled; a limit order's rest stays open), 35=F cancel, 35=G replace of quantity
-		/// and price. Bad symbols, quantities off the lot and missing prices are rejected.
+		/// and price (of a BI order the desk took, and a replace of one pending new, held for the desk:
+		/// Session.Bi.cs). Bad symbols, quantities off the lot and missing prices are rejected.
 		/// </summary>
 		private void OnFixOrder(FixLine m, string begin)
 		{
@@ -363,6 +366,11 @@ namespace RobotServer
 			}
 			if (type == "F")
 			{
+				if (stored.Bi && stored.Status != "A")
+				{
+					HoldForDesk(stored, m, begin);
+					return;
+				}
 				stored.ClOrdID = m.Get(11);
 				s_fixOrders[stored.ClOrdID] = stored;
 				stored.Status = "4";
@@ -379,6 +387,11 @@ namespace RobotServer
 			if (editError != null)
 			{
 				SendFix(FixCancelReject(m, stored, editError), begin);
+				return;
+			}
+			if (stored.Bi)
+			{
+				HoldForDesk(stored, m, begin);
 				return;
 			}
 			stored.ClOrdID = m.Get(11);

@@ -407,6 +407,7 @@ namespace RobotServer
 			}
 			foreach (FixOrder fo in s_fixOrders.Values.Distinct()) SendFix(FixReport(fo, "I"), fo.Begin); // the direct orders (6001=1) as they stand
 			SendBiOrders();
+			SendDropCopyState();
 			Send(new EFNotifyMsg(NotifyCodes.Orders_UpToDate));
 			SendUserLicense();
 			SendHeartbeat(false);

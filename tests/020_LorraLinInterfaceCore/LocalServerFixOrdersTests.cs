@@ -68,6 +68,130 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// The client replaces, then cancels, its BI order the desk took: each waits for the desk (150=E, 150=6), and the
+		/// desk's BI window (opened from the order's row) accepts the replace (150=5 with 2400 @ 27.30, the row following)
+		/// and rejects the cancel (35=9, the order as it was).
+		/// </summary>
+		[Fact]
+		public void Clients_replace_and_cancel_of_an_accepted_BI_order_wait_for_the_desk()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentQueue<IExecutionReport>();
+			var rejects = new System.Collections.Concurrent.ConcurrentQueue<IOrderCancelReject>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Enqueue(e.Message);
+			client.Receiver.OrderCancelReject += (s, e) => rejects.Enqueue(e.Message);
+			try
+			{
+				UiBiOrder bi = AcceptedBi(client, "C-BR", 2100);
+				IOrderCancelReplaceRequest replace = client.Factory.NewOrderCancelReplaceRequest();
+				replace.ClOrdID = "C-BR-2";
+				replace.OrigClOrdID = "C-BR";
+				replace.Account = "12345";
+				replace.Symbol = "PETR4";
+				replace.Side = Side.Buy;
+				replace.OrderQty = 2400;
+				replace.OrdType = OrdType.Limit;
+				replace.Price = 27.30;
+				replace.TransactTime = DateTime.UtcNow;
+				client.Sender.Send(replace);
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.PendingReplace) && bi.BrokerOrder.OrdStatus == OrdStatus.PendingReplace && bi.PendingOrder?.OrderQty == 2400), "pending replace");
+				Desk(bi, OrdStatus.PendingReplace, "btnAccept");
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Replaced && r.ClOrdID == "C-BR-2" && r.OrderQty == 2400 && r.Price == 27.30)
+					&& bi.BrokerOrder.OrderQty == 2400 && bi.BrokerOrder.OrdStatus == OrdStatus.New), "replaced: " + bi.BrokerOrder.OrderQty);
+
+				IOrderCancelRequest cancel = client.Factory.NewOrderCancelRequest();
+				cancel.ClOrdID = "C-BR-3";
+				cancel.OrigClOrdID = "C-BR-2";
+				cancel.OrderID = bi.OrderID; // the server finds a replaced order by its OrderID (README: known open items)
+				cancel.Symbol = "PETR4";
+				cancel.Side = Side.Buy;
+				cancel.TransactTime = DateTime.UtcNow;
+				client.Sender.Send(cancel);
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.PendingCancel) && bi.BrokerOrder.OrdStatus == OrdStatus.PendingCancel), "pending cancel");
+				Desk(bi, OrdStatus.PendingCancel, "btnReject");
+				Assert.True(TheProgram.WaitFor(() => rejects.Any(r => r.ClOrdID == "C-BR-3" && r.OrdStatus == OrdStatus.New) && bi.BrokerOrder.OrdStatus == OrdStatus.New), "cancel rejected");
+				Assert.DoesNotContain(reports, r => r.ExecType == ExecType.Canceled);
+			}
+			finally
+			{
+				Stop(client, form);
+			}
+		}
+
+		/// <summary>The client's BI order (21=3), accepted by the desk.</summary>
+		static UiBiOrder AcceptedBi(FixClient client, string clOrdId, double qty)
+		{
+			INewOrderSingle order = NewOrder(client, clOrdId, Side.Buy, qty, 27.20);
+			order.HandlInst = HandlInst.Manual;
+			client.Sender.Send(order);
+			UiBiOrder bi = null;
+			Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().FirstOrDefault(o => o.BrokerOrder.OrderQty == qty)) != null), "BI order");
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(bi));
+			Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
+			return bi;
+		}
+
+		/// <summary>The desk opens the BI order's window from its row, as a double click does, and answers with the button once it is live.</summary>
+		static void Desk(UiBiOrder bi, OrdStatus status, string button)
+		{
+			FrmBiOrder window = null;
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().ShowBiOrderDetails(bi, false));
+			Assert.True(TheProgram.WaitFor(() => (window = Application.OpenForms.OfType<FrmBiOrder>().LastOrDefault(f => f.BiOrder == bi)) != null
+				&& window.OrdStatus == status && OrdersWindowsTests.Field<Button>(window, button).Enabled), "the desk's window: " + window?.OrdStatus);
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<Button>(window, button).PerformClick());
+		}
+
+		/// <summary>
+		/// Drop copy is on (the stand-in's data): Verificar DC on the client's BI order, in Ordens, lists its drop-copy trade
+		/// in Execuções não associadas, naming the order; assigned to it there, the trade is the order's fill (Executado 300,
+		/// the client's 150=F).
+		/// </summary>
+		[Fact]
+		public void Drop_copy_trade_checked_and_assigned_to_a_BI_order_is_its_fill()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentQueue<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Enqueue(e.Message);
+			FrmOrderList list = null;
+			try
+			{
+				UiBiOrder bi = AcceptedBi(client, "C-DC", 2300);
+				list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+				DataGridView grid = list.ParentOrders.DataGrid;
+				Button check = OrdersWindowsTests.Field<Button>(list, "btnCheckPastDcTrade");
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem == bi)), "BI row");
+				TheProgram.OnUi(() =>
+				{
+					grid.Focus();
+					grid.ClearSelection();
+					grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == bi).Selected = true;
+				});
+				Assert.True(TheProgram.WaitFor(() => check.Enabled), "Verificar DC");
+				TheProgram.OnUi(() => check.PerformClick());
+
+				FrmUnmatchedExecutions unmatched = null;
+				DataGridView rows = null;
+				int row = -1;
+				Assert.True(TheProgram.WaitFor(() => (unmatched = Application.OpenForms.OfType<FrmUnmatchedExecutions>().FirstOrDefault(f => f.Visible)) != null
+					&& (row = (rows = OrdersWindowsTests.Field<DataGridView>(unmatched, "dtg")).Rows.Cast<DataGridViewRow>()
+						.FirstOrDefault(r => ((IUiOrder)r.DataBoundItem).PossibleOrderIds?.Split(';').Contains(bi.OrderID) == true)?.Index ?? -1) >= 0), "unmatched execution");
+				TheProgram.OnUi(() => { rows.ClearSelection(); rows.Rows[row].Selected = true; });
+				// The row's menu, as a right click on it asks for it.
+				TheProgram.OnUi(() => typeof(DataGridView).GetMethod("OnCellContextMenuStripNeeded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(rows, new object[] { new DataGridViewCellContextMenuStripNeededEventArgs(0, row) }));
+				TheProgram.OnUi(() => rows.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Tag == bi).PerformClick());
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 300 && reports.Any(r => r.ExecType == ExecType.Trade && r.CumQty == 300)), "fill: " + bi.BrokerOrder.CumQty);
+				TheProgram.OnUi(() => unmatched.Close());
+			}
+			finally
+			{
+				if (list != null)
+					TheProgram.OnUi(() => list.Close());
+				Stop(client, form);
+			}
+		}
+
+		/// <summary>
 		/// The client logs on again with its sequence started over: the server rejects it ("MsgSeqNum too low"). A right
 		/// click on that warning in Ferramentas → Log → Mostrar log offers the reset on next logon, the view's own items
 		/// after a separator; chosen, the client logs on.

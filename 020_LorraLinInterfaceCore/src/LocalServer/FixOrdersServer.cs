@@ -127,6 +127,8 @@ namespace LorraLin.Interface.Core.LocalServer {
 				using (Safe.Lock(SyncRoot)) {
 					DirOrdDataManager.ChildOrderUpdated -= OnChildOrderUpdated;
 					DirOrdDataManager.ChildOrderUpdated += OnChildOrderUpdated;
+					DirOrdDataManager.ChildOrderCancelRejected -= OnChildOrderCancelRejected;
+					DirOrdDataManager.ChildOrderCancelRejected += OnChildOrderCancelRejected;
 				}
 			} catch (Exception ex) {
 				Log.Exception("Unexpected error initializing FIX Order Server", ex);
@@ -487,6 +489,31 @@ namespace LorraLin.Interface.Core.LocalServer {
 			odata.ExecReport = report;
 		}
 
+		/// <summary>
+		/// The server refused a client's cancel or replace (a BI order's, by the desk): the client gets the refusal
+		/// (35=9) with its request's ClOrdIDs and the order's status.
+		/// </summary>
+		private void OnChildOrderCancelRejected(IUiOrder order, IOrderCancelReject reject) {
+			IOrderCancelOrReplaceRequest request;
+			ValroVan odata;
+			lock (SyncRoot) {
+				// The client's requests are kept under the ClOrdID of the order as this server sent it.
+				odata = GetDataFromOms(order.OrderID, reject.OrigClOrdID);
+				request = odata != null && odata.BrkOrder != null ? odata.OpenRequests.Get(odata.BrkOrder.ClOrdID) as IOrderCancelOrReplaceRequest : null;
+			}
+			if (request == null || odata.FixClient == null) {
+				return;
+			}
+			IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
+			rejection.OrderID = order.OrderID;
+			rejection.ClOrdID = request.ClOrdID;
+			rejection.OrigClOrdID = request.OrigClOrdID;
+			rejection.OrdStatus = reject.OrdStatus;
+			rejection.CxlRejResponseTo = reject.CxlRejResponseTo;
+			rejection.Text = reject.Text;
+			odata.FixClient.Sender.Send(rejection);
+		}
+
 		private void RejectOrderWithExecReport(FixClient client, IOrder2 msg, IUiOrder order, string reason) {
 			IExecutionReport report = CreateExecReport(msg, order);
 			report.ExecType = ExecType.Rejected;
@@ -536,6 +563,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			double orderQty = order.OrderQty ?? 0;
 			report.CumQty = cumQty;
 			report.OrderQty = orderQty;
+			report.Price = order.Price;
 			report.ExecType = order.ExecTypeValue;
 			// Only cancel, replace and pending-replace pass through; every other status is derived
 			// from quantities, e.g. CumQty 0 gives New, 40 of 100 gives PartiallyFilled, 100 of

@@ -34,6 +34,9 @@ namespace LorraLin.Interface.Core.Orders
 
         public static event Deleg<IUiOrder> ChildOrderUpdated;
 
+        /// <summary>A replace or cancel of the order the server refused (35=9), after the order took the reject's status.</summary>
+        public static event Deleg<IUiOrder, IOrderCancelReject> ChildOrderCancelRejected;
+
         private static CompositeDataSync<long, IUiOrder> _parentValroVanSync;
         private static CompositeDataSync<long, IUiOrder> _childValroVanSync;
         private static CompositeDataSync<long, IUiOrder> _childOrderOrVoDataSync;
@@ -406,6 +409,9 @@ namespace LorraLin.Interface.Core.Orders
                 return;
             uiOrder.BrokerOrder.OrdStatus = reject.OrdStatus;
             OnChildOrder(uiOrder.BrokerOrder);
+            var t = ChildOrderCancelRejected;
+            if (t != null)
+                t(uiOrder, reject);
         }
 
         public static void RegisterMassStatusReqUpdateCallback(string reqId, Deleg<int, int> callback)
