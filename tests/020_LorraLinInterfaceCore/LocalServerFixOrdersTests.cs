@@ -95,6 +95,9 @@ namespace LorraLin.Tests.InterfaceCore
 				replace.TransactTime = DateTime.UtcNow;
 				client.Sender.Send(replace);
 				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.PendingReplace) && bi.BrokerOrder.OrdStatus == OrdStatus.PendingReplace && bi.PendingOrder?.OrderQty == 2400), "pending replace");
+				// The window that pops up for it (the order's report and its request each show it) has it once.
+				Thread.Sleep(500);
+				Assert.True(TheProgram.OnUi(() => Application.OpenForms.OfType<FrmBiOrder>().All(f => OrdersWindowsTests.Field<System.Collections.Generic.List<UiBiOrder>>(f, "_biOrders").Count(o => o == bi) <= 1)), "queued twice");
 				Desk(bi, OrdStatus.PendingReplace, "btnAccept");
 				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Replaced && r.ClOrdID == "C-BR-2" && r.OrderQty == 2400 && r.Price == 27.30)
 					&& bi.BrokerOrder.OrderQty == 2400 && bi.BrokerOrder.OrdStatus == OrdStatus.New), "replaced: " + bi.BrokerOrder.OrderQty);

@@ -138,7 +138,10 @@ namespace LorraLin.Interface.Core.Orders
       // On the first call the current order is placed in the queue first, so it keeps index 0
       // ahead of the arrivals.
       if(_biOrders.Count == 0) _biOrders.Add(_biOrder);
-      _biOrders.Add(order);
+      // A client's replace comes as the order's report and its request, each showing the window: an order
+      // queued already is not queued again, and the current one is shown as it is now.
+      if(!_biOrders.Contains(order)) _biOrders.Add(order);
+      else if(order == _biOrder) Import(order);
       UpdateBiSelectionControls();
     }
 
