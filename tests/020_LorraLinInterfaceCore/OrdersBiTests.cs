@@ -107,6 +107,69 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => DataManager.VirtualOrderMapper.BaseData.Data.Any(i => i.VirtualOrder?.OrderID == order.OrderID && i.Symbol == "PETR4")), "robot order");
 		}
 
+		/// <summary>A BI order accepted by the desk, and Ordens with its row chosen in the groups grid, as the user clicks it.</summary>
+		static FrmOrderList OrdersWithBiRow(UiBiOrder order)
+		{
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(order));
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+			DataGridView grid = list.ParentOrders.DataGrid;
+			Assert.True(TheProgram.WaitFor(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem == order)), "BI row");
+			TheProgram.OnUi(() =>
+			{
+				grid.Focus();
+				grid.ClearSelection();
+				grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Selected = true;
+			});
+			return list;
+		}
+
+		/// <summary>
+		/// Ordem de Robô → VWAP on the BI row: the ticket opens bound to the BI order with its one leg, is sent (Executar,
+		/// each box answered as the user does), and its robot order is listed as the BI order's child.
+		/// </summary>
+		[Fact]
+		public void Robot_order_from_a_BI_row_is_sent_with_its_one_leg_as_the_BI_orders_child()
+		{
+			UiBiOrder order = SendBi(1700);
+			FrmOrderList list = OrdersWithBiRow(order);
+			FrmBiLegAssignment legs = null;
+			try
+			{
+				TheProgram.OnUi(() =>
+				{
+					var items = AlgorithmOrderMenu.BuildAlgorithmMenu(list.OnRobotOrderItemClicked).Items.OfType<ToolStripMenuItem>().ToList();
+					for (int i = 0; i < items.Count; i++)
+						items.AddRange(items[i].DropDownItems.OfType<ToolStripMenuItem>());
+					items.First(i => i.Text == "VWAP" && i.Tag != null).PerformClick();
+				});
+				legs = TheProgram.OnUi(() => Application.OpenForms.OfType<FrmBiLegAssignment>().Last());
+				var ticket = OrdersWindowsTests.Field<LorraLin.Interface.Core.FrmOrder>(legs, "_orderForm");
+				string asked = "";
+				TheProgram.OnUi(() => ticket.BeginInvoke(new Action(((Button)ticket.Controls.Find("btnExecute", true)[0]).PerformClick)));
+				Assert.True(TheProgram.WaitFor(() =>
+				{
+					// Each box answered as the user does: Sim where it asks, OK where it only tells.
+					foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None).ToList())
+					{
+						asked += OrdersWindowsTests.Field<string>(box, "msgbox_text") + "\n";
+						box.DialogResult = OrdersWindowsTests.Field<MessageBoxButtons>(box, "msgbox_buttons") == MessageBoxButtons.YesNo ? DialogResult.Yes : DialogResult.OK;
+					}
+					return DataManager.VirtualOrderMapper.BaseData.Data.Any(i => i.VirtualOrder?.OrderID == order.OrderID);
+				}), "robot order: " + asked);
+				// Its only question is the VWAP's own warning; no leg left over.
+				Assert.DoesNotContain("pernas", asked);
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					if (legs != null && !legs.IsDisposed) LorraLin.Common.Utils.ControlUtils.GetTopLevelForm(OrdersWindowsTests.Field<LorraLin.Interface.Core.FrmOrder>(legs, "_orderForm")).Hide();
+					list.Close();
+				});
+			}
+		}
+
 		[Fact]
 		public void Manual_order_of_a_robot_order_shows_as_its_pending_leg()
 		{

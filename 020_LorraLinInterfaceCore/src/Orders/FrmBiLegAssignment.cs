@@ -684,6 +684,8 @@ namespace LorraLin.Interface.Core.Orders
 			((ISupportInitialize)dtg).BeginInit();
 			SuspendLayout();
 			resources.ApplyResources(dtg, "dtg");
+			// The legs are the ticket's: the grid has no new-row line, which Mono fills with an empty leg.
+			dtg.AllowUserToAddRows = false;
 			dtg.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
 			dtg.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			dtg.Columns.AddRange(new DataGridViewColumn[] { colIndex, colName, colOrderId, colBiOrderDesc });
