@@ -314,6 +314,7 @@ namespace RobotServer
 			public bool Bi; // HandlInst 3: waits for the desk (Session.Bi.cs)
 			public string Begin; // the FIX version the order came in (null: wrapped in EF)
 			public string ExecTrader; // the desk trader a BI order is assigned to
+			public string ParentOrderID; // 6002: the program's parent order (a BI order its desk works), told again on each report
 			public readonly List<FixLine> Executions = new List<FixLine>(); // its fills as reported (6001=3), for the report's request
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
@@ -325,7 +326,8 @@ namespace RobotServer
 		/// <summary>
 		/// 35=D new order (acknowledged, then executed against the book; what a market order can't
 		/// fill is canceled; a limit order's rest stays open), 35=F cancel, 35=G replace of quantity
-		/// and price. Bad symbols, quantities off the lot and missing prices are rejected.
+		/// and price. Bad symbols, quantities off the lot and missing prices are rejected. A parent order (6002) is
+		/// told again on the order's reports.
 		/// </summary>
 		private void OnFixOrder(FixLine m, string begin)
 		{
@@ -336,7 +338,7 @@ namespace RobotServer
 				{
 					ClOrdID = m.Get(11), OrderID = _server.NewExchangeOrderId(), Symbol = (m.Get(55) ?? "").Trim(), Side = m.Get(54),
 					OrdType = m.Get(40) ?? (m.Get(44) == null ? "1" : "2"), Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44)),
-					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432), Begin = begin
+					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432), Begin = begin, ParentOrderID = m.Get(6002)
 				};
 				Symbol sym = _server.Find(fo.Symbol);
 				string error = sym == null ? "Ativo desconhecido: " + fo.Symbol
@@ -413,6 +415,7 @@ namespace RobotServer
 			if (fo.ExpireDate != null) r.Add(432, fo.ExpireDate);
 			if (fo.Account != null) r.Add(1, fo.Account);
 			if (fo.Exchange != null) r.Add(207, fo.Exchange);
+			if (fo.ParentOrderID != null) r.Add(6002, fo.ParentOrderID);
 			if (text != null) r.Add(58, text);
 			return r;
 		}

@@ -124,6 +124,38 @@ namespace LorraLin.Tests.InterfaceCore
 			return list;
 		}
 
+		/// <summary>Compra on the BI row: the ticket opens with the BI order as its parent and sends its order.</summary>
+		[Fact]
+		public void Buy_on_a_BI_row_opens_a_ticket_with_the_BI_order_as_parent()
+		{
+			UiBiOrder order = SendBi(1600);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				var ticket = TheProgram.OnUi(() =>
+				{
+					OrdersWindowsTests.Field<Button>(list, "btBuy").PerformClick();
+					return Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrder>().Last(f => f.Visible);
+				});
+				Assert.Same(order, ticket.ParentOrder);
+				// Its client box takes the parent's account once the symbol's info says its exchange (Bovespa only).
+				Assert.True(TheProgram.WaitFor(() => !OrdersWindowsTests.Field<CmbClientAccount>(ticket, "cmbClient").HasBmf), "exchange");
+				TheProgram.OnUi(() =>
+				{
+					ticket.OrderQty = 100;
+					OrdersWindowsTests.Field<CheckBox>(ticket, "chkPrice").Checked = true;
+					ticket.Price = 27.00;
+					typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
+				});
+				// Sent, it is confirmed; it is listed under the BI order once its parent (6002) leaves with it (issue 71 item 2).
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 100 && o.Price == 27.00 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New)), "sent");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
 		/// <summary>
 		/// Ordem de Robô → VWAP on the BI row: the ticket opens bound to the BI order with its one leg, is sent (Executar,
 		/// each box answered as the user does), and its robot order is listed as the BI order's child.

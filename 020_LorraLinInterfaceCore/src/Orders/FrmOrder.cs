@@ -1289,6 +1289,10 @@ namespace LorraLin.Interface.Core.Orders {
 		}
 
 		private void cmbParentOrder_SelectedIndexChanged(object sender, EventArgs e) {
+			// Nothing is selected while UpdateParentOrderDropDown removes the selected item; it
+			// reselects it after the rebuild.
+			if (cmbParentOrder.SelectedItem == null)
+				return;
 			IUiOrder newSelectedParentOrder = ((DataItem<IUiOrder>)cmbParentOrder.SelectedItem).Value;
 			// Without this guard, the setter's own reselection would re-enter it.
 			if (this.ParentOrder != newSelectedParentOrder) {
