@@ -128,7 +128,7 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void Buy_on_a_BI_row_opens_a_ticket_with_the_BI_order_as_parent()
 		{
-			UiBiOrder order = SendBi(1600);
+			UiBiOrder order = SendBi(3300);
 			FrmOrderList list = OrdersWithBiRow(order);
 			try
 			{
@@ -142,13 +142,13 @@ namespace LorraLin.Tests.InterfaceCore
 				Assert.True(TheProgram.WaitFor(() => !OrdersWindowsTests.Field<CmbClientAccount>(ticket, "cmbClient").HasBmf), "exchange");
 				TheProgram.OnUi(() =>
 				{
-					ticket.OrderQty = 100;
+					ticket.OrderQty = 300;
 					OrdersWindowsTests.Field<CheckBox>(ticket, "chkPrice").Checked = true;
-					ticket.Price = 27.00;
+					ticket.Price = 26.95;
 					typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
 				});
 				// Sent, it is confirmed; it is listed under the BI order once its parent (6002) leaves with it (issue 71 item 2).
-				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 100 && o.Price == 27.00 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New)), "sent");
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.Price == 26.95 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New)), "sent");
 			}
 			finally
 			{
@@ -163,7 +163,7 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void Robot_order_from_a_BI_row_is_sent_with_its_one_leg_as_the_BI_orders_child()
 		{
-			UiBiOrder order = SendBi(1700);
+			UiBiOrder order = SendBi(3400);
 			FrmOrderList list = OrdersWithBiRow(order);
 			FrmBiLegAssignment legs = null;
 			try
