@@ -317,6 +317,34 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// A condition added on a symbol with no trade (ZZZZ9) starts with no value (Adicionar leaves double.MinValue): the
+		/// logoff writes it to the user's file, and the login after the program starts again loads it, with no value still.
+		/// </summary>
+		[Fact]
+		public void A_condition_with_no_price_comes_back_after_a_restart()
+		{
+			TheProgram.LogIn();
+			TheProgram.OnUi(() => FeedDataMngr.IfThenTriggers.Add(new IfThen
+			{
+				IfClause = new Comparer { ClauseA = new SymbolProperty { Property = SymbolProperty.Properties.LastTrade, Symbol = "ZZZZ9" }, ClauseB = new DoubleValue(), Type = Comparer.Types.LessOrEqual },
+				ThenStatement = new Alert { Message = "ZZZZ9" },
+			}));
+			try
+			{
+				FrmLogin login = LogOff(TheProgram.Server.Address, "secret1");
+				TheProgram.OnUi(() => Config.LoadOrCreateUserConfig("trader"));
+				Connect(login);
+				Assert.True(WaitAnsweringBoxes(() => login.IsDisposed || !login.Visible), "login dialog still up");
+				IfThen loaded = TheProgram.OnUi(() => Assert.Single(FeedDataMngr.IfThenTriggers));
+				Assert.Equal(double.MinValue, ((DoubleValue)((Comparer)loaded.IfClause).ClauseB).Value);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => ClearConditions());
+			}
+		}
+
+		/// <summary>
 		/// A condition on a symbol the program knows only from the login's list (as PETR4 after a start), loaded at that
 		/// login: its symbol's first trade under its value raises its alert.
 		/// </summary>

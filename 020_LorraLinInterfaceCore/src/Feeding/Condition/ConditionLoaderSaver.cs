@@ -192,13 +192,15 @@ namespace LorraLin.Interface.Core.Feeding.Condition {
 
 		protected void LoadDoubleValue(XmlNode node, DoubleValue doubleValue) {
 			// Uses the invariant culture on both load and save, so "1.5" round-trips under any
-			// user locale.
-			doubleValue.Value = double.Parse(Xml.GetAttributeText(node, "Value"), CultureInfo.InvariantCulture);
+			// user locale. Files written before the "R" format hold double.MinValue (no value)
+			// rounded out of range.
+			var text = Xml.GetAttributeText(node, "Value");
+			doubleValue.Value = text == "-1.79769313486232E+308" ? double.MinValue : double.Parse(text, CultureInfo.InvariantCulture);
 		}
 
 		protected void SaveDoubleValue(XmlNode node, DoubleValue doubleValue) {
 			var subNode = Xml.CreateElement(node, "DoubleValue");
-			Xml.SetAttributeText(subNode, "Value", doubleValue.Value.ToString(CultureInfo.InvariantCulture));
+			Xml.SetAttributeText(subNode, "Value", doubleValue.Value.ToString("R", CultureInfo.InvariantCulture));
 		}
 
 		protected Operator LoadOperator(XmlNode node) {
