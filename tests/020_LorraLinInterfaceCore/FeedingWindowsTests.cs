@@ -317,6 +317,104 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// Ranking de corretoras on PETR4 (broker 72 only buys there, 15 only sells): Compra shows the buy columns and only
+		/// buyers, Venda the sell columns and only sellers, Líquido the net columns and both again.
+		/// </summary>
+		[Fact]
+		public void Ranking_buy_sell_and_net_show_their_columns_and_brokers()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+			Func<UiBrokerStatisticsLine[]> lines = () => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (UiBrokerStatisticsLine)r.DataBoundItem).ToArray());
+			Func<string, string> click = button => TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<RadioButton>(frm, button).PerformClick();
+				return string.Join(" ", grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.DataPropertyName));
+			});
+			try
+			{
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
+				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.BuyCashQty == 0) && lines().Any(l => l.SellCashQty == 0)), "PETR4's buyer and seller");
+				Assert.Equal("Broker BuyQty BuyCashQty BuyAvgPx SellAvgPx", click("rbtBuy"));
+				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.BuyCashQty > 0)), "sellers under Compra");
+				Assert.Equal("Broker BuyAvgPx SellQty SellCashQty SellAvgPx", click("rbtSell"));
+				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.SellCashQty > 0)), "buyers under Venda");
+				Assert.Equal("Broker Qty CashQty BuyAvgPx SellAvgPx", click("rbtNet"));
+				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.BuyCashQty == 0) && lines().Any(l => l.SellCashQty == 0)), "Líquido");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
+		/// <summary>
+		/// Ranking de corretoras on PETR4, an interval of its period menu chosen: a click on its text opens the interval's
+		/// fields; a bad hour is refused with its message, Cancelar leaves the interval as it was; OK with a typed interval
+		/// ranks the trades in it: none from 00:00 to 00:00, PETR4's brokers over the ten minutes around now.
+		/// </summary>
+		[Fact]
+		public void Ranking_typed_interval_is_checked_and_ranks_its_trades()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+			var label = TheProgram.OnUi(() => OrdersWindowsTests.Field<Label>(frm, "lblFilter"));
+			var edit = TheProgram.OnUi(() => OrdersWindowsTests.Field<Panel>(frm, "pnlIntervalEdit"));
+			var fields = new[] { "txtIntervalStartHour", "txtIntervalStartMin", "txtIntervalEndHour", "txtIntervalEndMin" }
+				.Select(name => TheProgram.OnUi(() => OrdersWindowsTests.Field<TextBox>(frm, name))).ToArray();
+			Action clickText = () => TheProgram.OnUi(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(label, new object[] { EventArgs.Empty }));
+			Action<TimeSpan, TimeSpan> type = (start, end) => TheProgram.OnUi(() =>
+			{
+				fields[0].Text = start.Hours.ToString("D2"); fields[1].Text = start.Minutes.ToString("D2");
+				fields[2].Text = end.Hours.ToString("D2"); fields[3].Text = end.Minutes.ToString("D2");
+			});
+			Func<string, Button> button = name => OrdersWindowsTests.Field<Button>(frm, name);
+			try
+			{
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "PETR4 rows");
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<ContextMenuStrip>(frm, "ctxPeriod").Items.OfType<ToolStripMenuItem>().Last().PerformClick());
+				string interval = TheProgram.OnUi(() => label.Text);
+				clickText();
+				Assert.True(TheProgram.OnUi(() => edit.Visible));
+				Assert.StartsWith(TheProgram.OnUi(() => fields[0].Text + ":" + fields[1].Text), interval);
+
+				string message = null;
+				TheProgram.OnUi(() => fields[0].Text = "x9");
+				TheProgram.Main.BeginInvoke(new Action(() => button("btnAcceptInterval").PerformClick()));
+				OrdersWindowsTests.Answer("MessageBoxForm", f =>
+				{
+					message = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+					f.DialogResult = DialogResult.OK;
+				});
+				Assert.True(TheProgram.WaitFor(() => message != null));
+				Assert.Equal("Número inválido no campo 'Hora de início'", message);
+				Assert.True(TheProgram.OnUi(() => edit.Visible));
+				TheProgram.OnUi(() => button("btnRejectInterval").PerformClick());
+				Assert.False(TheProgram.OnUi(() => edit.Visible));
+				Assert.Equal(interval, TheProgram.OnUi(() => label.Text));
+
+				clickText();
+				type(TimeSpan.Zero, TimeSpan.Zero);
+				TheProgram.OnUi(() => button("btnAcceptInterval").PerformClick());
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count == 0), "trades outside 00:00 to 00:00");
+				// The interval is typed in the exchange's display time.
+				var now = TimeSpan.FromTicks(((DateTime.UtcNow.TimeOfDay + Config.User.DisplayTimeIncrementBvsp).Ticks + TimeSpan.TicksPerDay) % TimeSpan.TicksPerDay);
+				clickText();
+				type(now < TimeSpan.FromMinutes(5) ? TimeSpan.Zero : now - TimeSpan.FromMinutes(5), now > new TimeSpan(23, 54, 0) ? new TimeSpan(23, 59, 0) : now + TimeSpan.FromMinutes(5));
+				TheProgram.OnUi(() => button("btnAcceptInterval").PerformClick());
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "no trade from " + now);
+				Assert.False(TheProgram.OnUi(() => edit.Visible));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
 		/// <summary>The stand-in's news of the day (robot-data.txt, EF23 after the logon) are rows of Notícias.</summary>
 		[Fact]
 		public void News_window_lists_the_stand_ins_news()

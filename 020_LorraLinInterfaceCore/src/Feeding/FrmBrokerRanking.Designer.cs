@@ -154,6 +154,7 @@ namespace LorraLin.Interface.Core.Feeding
 			resources.ApplyResources(this.btnRejectInterval, "btnRejectInterval");
 			this.btnRejectInterval.Name = "btnRejectInterval";
 			this.btnRejectInterval.UseVisualStyleBackColor = true;
+			this.btnRejectInterval.Click += new System.EventHandler(this.btnRejectInterval_Click);
 			// 
 			// btnAcceptInterval
 			// 
@@ -161,6 +162,7 @@ namespace LorraLin.Interface.Core.Feeding
 			resources.ApplyResources(this.btnAcceptInterval, "btnAcceptInterval");
 			this.btnAcceptInterval.Name = "btnAcceptInterval";
 			this.btnAcceptInterval.UseVisualStyleBackColor = true;
+			this.btnAcceptInterval.Click += new System.EventHandler(this.btnAcceptInterval_Click);
 			// 
 			// txtIntervalEndHour
 			// 
@@ -208,12 +210,14 @@ namespace LorraLin.Interface.Core.Feeding
 			this.rbtNet.Name = "rbtNet";
 			this.rbtNet.TabStop = true;
 			this.rbtNet.UseVisualStyleBackColor = true;
+			this.rbtNet.Click += new System.EventHandler(this.rbtNet_Click);
 			// 
 			// rbtBuy
 			// 
 			resources.ApplyResources(this.rbtBuy, "rbtBuy");
 			this.rbtBuy.Name = "rbtBuy";
 			this.rbtBuy.UseVisualStyleBackColor = true;
+			this.rbtBuy.Click += new System.EventHandler(this.rbtBuy_Click);
 			// 
 			// pnlFilter
 			// 
@@ -228,6 +232,9 @@ namespace LorraLin.Interface.Core.Feeding
 			resources.ApplyResources(this.lblFilter, "lblFilter");
 			this.lblFilter.BackColor = System.Drawing.Color.PowderBlue;
 			this.lblFilter.Name = "lblFilter";
+			this.lblFilter.Click += new System.EventHandler(this.lblFilter_Click);
+			this.lblFilter.MouseEnter += new System.EventHandler(this.lblFilter_MouseEnter);
+			this.lblFilter.MouseLeave += new System.EventHandler(this.lblFilter_MouseLeave);
 			// 
 			// btnPeriod
 			// 
@@ -244,6 +251,7 @@ namespace LorraLin.Interface.Core.Feeding
 			resources.ApplyResources(this.rbtSell, "rbtSell");
 			this.rbtSell.Name = "rbtSell";
 			this.rbtSell.UseVisualStyleBackColor = true;
+			this.rbtSell.Click += new System.EventHandler(this.rbtSell_Click);
 			// 
 			// dtg
 			// 
