@@ -25,6 +25,17 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Until the market data manager sends a new request at once: with none accepted yet (the run's first closed before
+		/// its answer) it holds them back for 10 s after its last one.
+		/// </summary>
+		static void WaitForMdRequests()
+		{
+			var manager = FeedDataMngr.SubscriptionManager;
+			Assert.True(TheProgram.WaitFor(() => OrdersWindowsTests.Field<bool>(manager, "_sendRequests")
+				|| !(OrdersWindowsTests.Field<System.Diagnostics.Stopwatch>(manager, "_lastSentRequestSw") is System.Diagnostics.Stopwatch sw) || sw.Elapsed.TotalSeconds > 10));
+		}
+
+		/// <summary>
 		/// Gravador de market data as a user fills it: the chosen symbol's market data goes to the file its path names
 		/// ({symbol} and {date:...} replaced), one robot line each after the symbol's info, as the .dat loader reads it;
 		/// its book too, though another window shows it already (the writer's subscription then asks the server nothing).
@@ -318,13 +329,15 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Ranking de corretoras on PETR4 (broker 72 only buys there, 15 only sells): Compra shows the buy columns and only
-		/// buyers, Venda the sell columns and only sellers, Líquido the net columns and both again.
+		/// Ranking de corretoras on PETR4 (its five brokers; 72 only buys there, 15 only sells): Compra shows the buy columns
+		/// and only buyers, Venda the sell columns and only sellers, Líquido the net columns and both again; each ranked by its
+		/// volume.
 		/// </summary>
 		[Fact]
 		public void Ranking_buy_sell_and_net_show_their_columns_and_brokers()
 		{
 			TheProgram.LogIn();
+			WaitForMdRequests();
 			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
 			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
 			Func<UiBrokerStatisticsLine[]> lines = () => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (UiBrokerStatisticsLine)r.DataBoundItem).ToArray());
@@ -336,11 +349,13 @@ namespace LorraLin.Tests.InterfaceCore
 			try
 			{
 				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
-				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.BuyCashQty == 0) && lines().Any(l => l.SellCashQty == 0)), "PETR4's buyer and seller");
+				Assert.True(TheProgram.WaitFor(() => lines().Length >= 5), "PETR4's five brokers");
 				Assert.Equal("Broker BuyQty BuyCashQty BuyAvgPx SellAvgPx", click("rbtBuy"));
-				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.BuyCashQty > 0)), "sellers under Compra");
+				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.BuyCashQty > 0)
+					&& lines().Select(l => l.BuyCashQty).SequenceEqual(lines().Select(l => l.BuyCashQty).OrderByDescending(v => v))), "Compra");
 				Assert.Equal("Broker BuyAvgPx SellQty SellCashQty SellAvgPx", click("rbtSell"));
-				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.SellCashQty > 0)), "buyers under Venda");
+				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.SellCashQty > 0)
+					&& lines().Select(l => l.SellCashQty).SequenceEqual(lines().Select(l => l.SellCashQty).OrderByDescending(v => v))), "Venda");
 				Assert.Equal("Broker Qty CashQty BuyAvgPx SellAvgPx", click("rbtNet"));
 				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.BuyCashQty == 0) && lines().Any(l => l.SellCashQty == 0)), "Líquido");
 			}
@@ -359,6 +374,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Ranking_typed_interval_is_checked_and_ranks_its_trades()
 		{
 			TheProgram.LogIn();
+			WaitForMdRequests();
 			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
 			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
 			var label = TheProgram.OnUi(() => OrdersWindowsTests.Field<Label>(frm, "lblFilter"));

@@ -181,6 +181,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 			_filter.FilterBuyQty = false;
 			_filter.FilterSellQty = false;
+			_list.ApplySortCore( colCashQty.DataPropertyName, ListSortDirection.Descending );
 			RefreshData();
 		}
 
@@ -195,6 +196,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 			_filter.FilterBuyQty = true;
 			_filter.FilterSellQty = false;
+			_list.ApplySortCore( colBuyCashQty.DataPropertyName, ListSortDirection.Descending );
 			RefreshData();
 		}
 
@@ -209,6 +211,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 			_filter.FilterBuyQty = false;
 			_filter.FilterSellQty = true;
+			_list.ApplySortCore( colSellCashQty.DataPropertyName, ListSortDirection.Descending );
 			RefreshData();
 		}
 
