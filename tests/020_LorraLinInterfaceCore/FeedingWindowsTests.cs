@@ -329,9 +329,9 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Ranking de corretoras on PETR4 (its five brokers; 72 only buys there, 15 only sells): Compra shows the buy columns
-		/// and only buyers, Venda the sell columns and only sellers, Líquido the net columns and both again; each ranked by its
-		/// volume.
+		/// Ranking de corretoras, Compra clicked before PETR4 is chosen (72 only buys there, 15 only sells): Compra shows the buy
+		/// columns and only buyers, Venda the sell columns and only sellers, Líquido the net columns and both again; each ranked
+		/// by its volume.
 		/// </summary>
 		[Fact]
 		public void Ranking_buy_sell_and_net_show_their_columns_and_brokers()
@@ -348,10 +348,10 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			try
 			{
-				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
-				Assert.True(TheProgram.WaitFor(() => lines().Length >= 5), "PETR4's five brokers");
+				// Compra before a symbol is chosen: the buyers come with PETR4 (all four after a whole round of its trades).
 				Assert.Equal("Broker BuyQty BuyCashQty BuyAvgPx SellAvgPx", click("rbtBuy"));
-				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.BuyCashQty > 0)
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
+				Assert.True(TheProgram.WaitFor(() => lines().Length >= 4 && lines().All(l => l.BuyCashQty > 0)
 					&& lines().Select(l => l.BuyCashQty).SequenceEqual(lines().Select(l => l.BuyCashQty).OrderByDescending(v => v))), "Compra");
 				Assert.Equal("Broker BuyAvgPx SellQty SellCashQty SellAvgPx", click("rbtSell"));
 				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.SellCashQty > 0)

@@ -812,9 +812,14 @@ namespace LorraLin.Interface.Core.Feeding
 			dtg.DataSource = _list;
 		}
 
+		/// <summary>
+		/// With no security yet (Compra, Venda or Líquido clicked first) only the columns switch;
+		/// SetSecurity's full refresh then applies the line filter.
+		/// </summary>
 		private void RefreshData()
 		{
-			RefreshData( _statsGroup.Filter );
+			if ( _statsGroup != null )
+				RefreshData( _statsGroup.Filter );
 		}
 
 		private void ShowSecurityNotSetMsgBox()
