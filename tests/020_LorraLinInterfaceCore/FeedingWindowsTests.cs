@@ -329,9 +329,8 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Ranking de corretoras, Compra clicked before PETR4 is chosen (72 only buys there, 15 only sells): Compra shows the buy
-		/// columns and only buyers, Venda the sell columns and only sellers, Líquido the net columns and both again; each ranked
-		/// by its volume.
+		/// Ranking de corretoras, Compra clicked before PETR4 is chosen: Compra shows the buy columns and only buyers, Venda the
+		/// sell columns and only sellers, Líquido the net columns and both again; each ranked by its volume.
 		/// </summary>
 		[Fact]
 		public void Ranking_buy_sell_and_net_show_their_columns_and_brokers()
@@ -341,6 +340,8 @@ namespace LorraLin.Tests.InterfaceCore
 			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
 			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
 			Func<UiBrokerStatisticsLine[]> lines = () => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (UiBrokerStatisticsLine)r.DataBoundItem).ToArray());
+			Func<string> rows = () => string.Join("; ", lines().Select(l => l.ToString()));
+			Func<Func<UiBrokerStatisticsLine, double>, bool> ranked = volume => lines().Select(volume).SequenceEqual(lines().Select(volume).OrderByDescending(v => v));
 			Func<string, string> click = button => TheProgram.OnUi(() =>
 			{
 				OrdersWindowsTests.Field<RadioButton>(frm, button).PerformClick();
@@ -351,13 +352,13 @@ namespace LorraLin.Tests.InterfaceCore
 				// Compra before a symbol is chosen: the buyers come with PETR4 (all four after a whole round of its trades).
 				Assert.Equal("Broker BuyQty BuyCashQty BuyAvgPx SellAvgPx", click("rbtBuy"));
 				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
-				Assert.True(TheProgram.WaitFor(() => lines().Length >= 4 && lines().All(l => l.BuyCashQty > 0)
-					&& lines().Select(l => l.BuyCashQty).SequenceEqual(lines().Select(l => l.BuyCashQty).OrderByDescending(v => v))), "Compra");
+				Assert.True(TheProgram.WaitFor(() => lines().Length >= 4 && lines().All(l => l.BuyCashQty > 0) && ranked(l => l.BuyCashQty)), "Compra: " + rows());
+				var buyers = lines().Select(l => l.Broker).ToList();
 				Assert.Equal("Broker BuyAvgPx SellQty SellCashQty SellAvgPx", click("rbtSell"));
-				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.SellCashQty > 0)
-					&& lines().Select(l => l.SellCashQty).SequenceEqual(lines().Select(l => l.SellCashQty).OrderByDescending(v => v))), "Venda");
+				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.SellCashQty > 0) && ranked(l => l.SellCashQty)), "Venda: " + rows());
+				var sellers = lines().Select(l => l.Broker).ToList();
 				Assert.Equal("Broker Qty CashQty BuyAvgPx SellAvgPx", click("rbtNet"));
-				Assert.True(TheProgram.WaitFor(() => lines().Any(l => l.BuyCashQty == 0) && lines().Any(l => l.SellCashQty == 0)), "Líquido");
+				Assert.True(TheProgram.WaitFor(() => buyers.Union(sellers).All(b => lines().Any(l => l.Broker == b)) && ranked(l => l.CashQty)), "Líquido: " + rows());
 			}
 			finally
 			{
@@ -368,7 +369,8 @@ namespace LorraLin.Tests.InterfaceCore
 		/// <summary>
 		/// Ranking de corretoras on PETR4, an interval of its period menu chosen: a click on its text opens the interval's
 		/// fields; a bad hour is refused with its message, Cancelar leaves the interval as it was; OK with a typed interval
-		/// ranks the trades in it: none from 00:00 to 00:00, PETR4's brokers over the ten minutes around now.
+		/// ranks the trades in it: none from 00:00 to 00:00, PETR4's brokers over the ten minutes around now; the menu's
+		/// interval is still its own.
 		/// </summary>
 		[Fact]
 		public void Ranking_typed_interval_is_checked_and_ranks_its_trades()
@@ -392,7 +394,9 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
 				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "PETR4 rows");
-				TheProgram.OnUi(() => OrdersWindowsTests.Field<ContextMenuStrip>(frm, "ctxPeriod").Items.OfType<ToolStripMenuItem>().Last().PerformClick());
+				var item = TheProgram.OnUi(() => OrdersWindowsTests.Field<ContextMenuStrip>(frm, "ctxPeriod").Items.OfType<ToolStripMenuItem>()
+					.First(i => i.Tag is UiBrokerStatisticsTradeFilter f && f.StartTime != TimeSpan.MinValue));
+				TheProgram.OnUi(() => item.PerformClick());
 				string interval = TheProgram.OnUi(() => label.Text);
 				clickText();
 				Assert.True(TheProgram.OnUi(() => edit.Visible));
@@ -424,6 +428,9 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => button("btnAcceptInterval").PerformClick());
 				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "no trade from " + now);
 				Assert.False(TheProgram.OnUi(() => edit.Visible));
+				// The menu's interval is still its own.
+				TheProgram.OnUi(() => item.PerformClick());
+				Assert.Equal(interval, TheProgram.OnUi(() => label.Text));
 			}
 			finally
 			{

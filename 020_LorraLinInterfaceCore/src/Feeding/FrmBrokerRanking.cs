@@ -419,7 +419,6 @@ namespace LorraLin.Interface.Core.Feeding
 			}
 
 			SetPeriodType( _periodType, false );
-			UiBrokerStatisticsTradeFilter filter = _statsGroup.Filter;
 			// TimeSpan carries values over, so 10:75 becomes 11:15. The typed display time is then
 			// converted to GMT, which is the time the filter holds.
 			TimeSpan start = new TimeSpan( startHour, startMin, 0 );
@@ -430,10 +429,8 @@ namespace LorraLin.Interface.Core.Feeding
 			start = etc.DisplayTimeToGmt( _security.Exchange, start );
 			end = etc.DisplayTimeToGmt( _security.Exchange, end );
 
-			// The group's current filter object is changed in place and then passed back in
-			// through RefreshData.
-			filter.StartTime = start;
-			filter.EndTime = end;
+			// A new filter: the group's may be a period menu entry's, which keeps its own interval.
+			UiBrokerStatisticsTradeFilter filter = UiBrokerStatisticsTradeFilter.FromInterval( start, end );
 			UpdateFilterText( filter );
 			RefreshData( filter );
 		}
