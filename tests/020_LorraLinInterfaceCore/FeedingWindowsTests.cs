@@ -25,6 +25,17 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Until the market data manager sends a new request at once: with none accepted yet (the run's first closed before
+		/// its answer) it holds them back for 10 s after its last one.
+		/// </summary>
+		static void WaitForMdRequests()
+		{
+			var manager = FeedDataMngr.SubscriptionManager;
+			Assert.True(TheProgram.WaitFor(() => OrdersWindowsTests.Field<bool>(manager, "_sendRequests")
+				|| !(OrdersWindowsTests.Field<System.Diagnostics.Stopwatch>(manager, "_lastSentRequestSw") is System.Diagnostics.Stopwatch sw) || sw.Elapsed.TotalSeconds > 10));
+		}
+
+		/// <summary>
 		/// Gravador de market data as a user fills it: the chosen symbol's market data goes to the file its path names
 		/// ({symbol} and {date:...} replaced), one robot line each after the symbol's info, as the .dat loader reads it;
 		/// its book too, though another window shows it already (the writer's subscription then asks the server nothing).
@@ -314,6 +325,116 @@ namespace LorraLin.Tests.InterfaceCore
 			finally
 			{
 				TheProgram.OnUi(() => { frm.Close(); restored?.Close(); });
+			}
+		}
+
+		/// <summary>
+		/// Ranking de corretoras, Compra clicked before PETR4 is chosen: Compra shows the buy columns and only buyers, Venda the
+		/// sell columns and only sellers, Líquido the net columns and both again; each ranked by its volume.
+		/// </summary>
+		[Fact]
+		public void Ranking_buy_sell_and_net_show_their_columns_and_brokers()
+		{
+			TheProgram.LogIn();
+			WaitForMdRequests();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+			Func<UiBrokerStatisticsLine[]> lines = () => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (UiBrokerStatisticsLine)r.DataBoundItem).ToArray());
+			Func<string> rows = () => string.Join("; ", lines().Select(l => l.ToString()));
+			Func<Func<UiBrokerStatisticsLine, double>, bool> ranked = volume => lines().Select(volume).SequenceEqual(lines().Select(volume).OrderByDescending(v => v));
+			Func<string, string> click = button => TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<RadioButton>(frm, button).PerformClick();
+				return string.Join(" ", grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.DataPropertyName));
+			});
+			try
+			{
+				// Compra before a symbol is chosen: the buyers come with PETR4 (all four after a whole round of its trades).
+				Assert.Equal("Broker BuyQty BuyCashQty BuyAvgPx SellAvgPx", click("rbtBuy"));
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
+				Assert.True(TheProgram.WaitFor(() => lines().Length >= 4 && lines().All(l => l.BuyCashQty > 0) && ranked(l => l.BuyCashQty)), "Compra: " + rows());
+				var buyers = lines().Select(l => l.Broker).ToList();
+				Assert.Equal("Broker BuyAvgPx SellQty SellCashQty SellAvgPx", click("rbtSell"));
+				Assert.True(TheProgram.WaitFor(() => lines().Any() && lines().All(l => l.SellCashQty > 0) && ranked(l => l.SellCashQty)), "Venda: " + rows());
+				var sellers = lines().Select(l => l.Broker).ToList();
+				Assert.Equal("Broker Qty CashQty BuyAvgPx SellAvgPx", click("rbtNet"));
+				Assert.True(TheProgram.WaitFor(() => buyers.Union(sellers).All(b => lines().Any(l => l.Broker == b)) && ranked(l => l.CashQty)), "Líquido: " + rows());
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
+		/// <summary>
+		/// Ranking de corretoras on PETR4, an interval of its period menu chosen: a click on its text opens the interval's
+		/// fields; a bad hour is refused with its message, Cancelar leaves the interval as it was; OK with a typed interval
+		/// ranks the trades in it: none from 00:00 to 00:00, PETR4's brokers over the ten minutes around now; the menu's
+		/// interval is still its own.
+		/// </summary>
+		[Fact]
+		public void Ranking_typed_interval_is_checked_and_ranks_its_trades()
+		{
+			TheProgram.LogIn();
+			WaitForMdRequests();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+			var label = TheProgram.OnUi(() => OrdersWindowsTests.Field<Label>(frm, "lblFilter"));
+			var edit = TheProgram.OnUi(() => OrdersWindowsTests.Field<Panel>(frm, "pnlIntervalEdit"));
+			var fields = new[] { "txtIntervalStartHour", "txtIntervalStartMin", "txtIntervalEndHour", "txtIntervalEndMin" }
+				.Select(name => TheProgram.OnUi(() => OrdersWindowsTests.Field<TextBox>(frm, name))).ToArray();
+			Action clickText = () => TheProgram.OnUi(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(label, new object[] { EventArgs.Empty }));
+			Action<TimeSpan, TimeSpan> type = (start, end) => TheProgram.OnUi(() =>
+			{
+				fields[0].Text = start.Hours.ToString("D2"); fields[1].Text = start.Minutes.ToString("D2");
+				fields[2].Text = end.Hours.ToString("D2"); fields[3].Text = end.Minutes.ToString("D2");
+			});
+			Func<string, Button> button = name => OrdersWindowsTests.Field<Button>(frm, name);
+			try
+			{
+				TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "PETR4 rows");
+				var item = TheProgram.OnUi(() => OrdersWindowsTests.Field<ContextMenuStrip>(frm, "ctxPeriod").Items.OfType<ToolStripMenuItem>()
+					.First(i => i.Tag is UiBrokerStatisticsTradeFilter f && f.StartTime != TimeSpan.MinValue));
+				TheProgram.OnUi(() => item.PerformClick());
+				string interval = TheProgram.OnUi(() => label.Text);
+				clickText();
+				Assert.True(TheProgram.OnUi(() => edit.Visible));
+				Assert.StartsWith(TheProgram.OnUi(() => fields[0].Text + ":" + fields[1].Text), interval);
+
+				string message = null;
+				TheProgram.OnUi(() => fields[0].Text = "x9");
+				TheProgram.Main.BeginInvoke(new Action(() => button("btnAcceptInterval").PerformClick()));
+				OrdersWindowsTests.Answer("MessageBoxForm", f =>
+				{
+					message = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+					f.DialogResult = DialogResult.OK;
+				});
+				Assert.True(TheProgram.WaitFor(() => message != null));
+				Assert.Equal("Número inválido no campo 'Hora de início'", message);
+				Assert.True(TheProgram.OnUi(() => edit.Visible));
+				TheProgram.OnUi(() => button("btnRejectInterval").PerformClick());
+				Assert.False(TheProgram.OnUi(() => edit.Visible));
+				Assert.Equal(interval, TheProgram.OnUi(() => label.Text));
+
+				clickText();
+				type(TimeSpan.Zero, TimeSpan.Zero);
+				TheProgram.OnUi(() => button("btnAcceptInterval").PerformClick());
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count == 0), "trades outside 00:00 to 00:00");
+				// The interval is typed in the exchange's display time.
+				var now = TimeSpan.FromTicks(((DateTime.UtcNow.TimeOfDay + Config.User.DisplayTimeIncrementBvsp).Ticks + TimeSpan.TicksPerDay) % TimeSpan.TicksPerDay);
+				clickText();
+				type(now < TimeSpan.FromMinutes(5) ? TimeSpan.Zero : now - TimeSpan.FromMinutes(5), now > new TimeSpan(23, 54, 0) ? new TimeSpan(23, 59, 0) : now + TimeSpan.FromMinutes(5));
+				TheProgram.OnUi(() => button("btnAcceptInterval").PerformClick());
+				Assert.True(TheProgram.WaitFor(() => grid.Rows.Count > 0), "no trade from " + now);
+				Assert.False(TheProgram.OnUi(() => edit.Visible));
+				// The menu's interval is still its own.
+				TheProgram.OnUi(() => item.PerformClick());
+				Assert.Equal(interval, TheProgram.OnUi(() => label.Text));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
 			}
 		}
 

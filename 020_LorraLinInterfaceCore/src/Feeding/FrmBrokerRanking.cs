@@ -181,6 +181,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 			_filter.FilterBuyQty = false;
 			_filter.FilterSellQty = false;
+			_list.ApplySortCore( colCashQty.DataPropertyName, ListSortDirection.Descending );
 			RefreshData();
 		}
 
@@ -195,6 +196,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 			_filter.FilterBuyQty = true;
 			_filter.FilterSellQty = false;
+			_list.ApplySortCore( colBuyCashQty.DataPropertyName, ListSortDirection.Descending );
 			RefreshData();
 		}
 
@@ -209,6 +211,7 @@ namespace LorraLin.Interface.Core.Feeding
 
 			_filter.FilterBuyQty = false;
 			_filter.FilterSellQty = true;
+			_list.ApplySortCore( colSellCashQty.DataPropertyName, ListSortDirection.Descending );
 			RefreshData();
 		}
 
@@ -416,7 +419,6 @@ namespace LorraLin.Interface.Core.Feeding
 			}
 
 			SetPeriodType( _periodType, false );
-			UiBrokerStatisticsTradeFilter filter = _statsGroup.Filter;
 			// TimeSpan carries values over, so 10:75 becomes 11:15. The typed display time is then
 			// converted to GMT, which is the time the filter holds.
 			TimeSpan start = new TimeSpan( startHour, startMin, 0 );
@@ -427,10 +429,8 @@ namespace LorraLin.Interface.Core.Feeding
 			start = etc.DisplayTimeToGmt( _security.Exchange, start );
 			end = etc.DisplayTimeToGmt( _security.Exchange, end );
 
-			// The group's current filter object is changed in place and then passed back in
-			// through RefreshData.
-			filter.StartTime = start;
-			filter.EndTime = end;
+			// A new filter: the group's may be a period menu entry's, which keeps its own interval.
+			UiBrokerStatisticsTradeFilter filter = UiBrokerStatisticsTradeFilter.FromInterval( start, end );
 			UpdateFilterText( filter );
 			RefreshData( filter );
 		}
@@ -809,9 +809,14 @@ namespace LorraLin.Interface.Core.Feeding
 			dtg.DataSource = _list;
 		}
 
+		/// <summary>
+		/// With no security yet (Compra, Venda or Líquido clicked first) only the columns switch;
+		/// SetSecurity's full refresh then applies the line filter.
+		/// </summary>
 		private void RefreshData()
 		{
-			RefreshData( _statsGroup.Filter );
+			if ( _statsGroup != null )
+				RefreshData( _statsGroup.Filter );
 		}
 
 		private void ShowSecurityNotSetMsgBox()
