@@ -192,10 +192,8 @@ namespace LorraLin.Interface.Core.Feeding.Condition {
 
 		protected void LoadDoubleValue(XmlNode node, DoubleValue doubleValue) {
 			// Uses the invariant culture on both load and save, so "1.5" round-trips under any
-			// user locale. Files written before the "R" format hold double.MinValue (no value)
-			// rounded out of range.
-			var text = Xml.GetAttributeText(node, "Value");
-			doubleValue.Value = text == "-1.79769313486232E+308" ? double.MinValue : double.Parse(text, CultureInfo.InvariantCulture);
+			// user locale; saved with "R", so double.MinValue (no value) comes back in range.
+			doubleValue.Value = double.Parse(Xml.GetAttributeText(node, "Value"), CultureInfo.InvariantCulture);
 		}
 
 		protected void SaveDoubleValue(XmlNode node, DoubleValue doubleValue) {
