@@ -4,6 +4,7 @@
 // whose ExecType (150, coded) is ExtendedExecType AcceptNew, RejectNew, UnsolicitedlyCancel or
 // AssignExecutingTrader.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace RobotServer
@@ -45,6 +46,8 @@ namespace RobotServer
 				return;
 			}
 			int execType = Coded(m.Get(150));
+			if (execType == DoneForDay) { DoneForTheDay(fo, m, begin); return; }
+			if (execType == UnsolicitedlyCancel && m.Get(6001) == ReportExecution) { BustExecution(fo, m, begin); return; }
 			if (execType == AssignExecutingTrader)
 			{
 				// The executing trader party (452=12) of the answer; reported back in the server's own form (447=D).
@@ -70,6 +73,98 @@ namespace RobotServer
 			Console.WriteLine("{0} BI order {1}: {2}", _peer, fo.OrderID, status == "0" ? "accepted" : status == "8" ? "rejected" : "canceled");
 			_server.ToUser(BiReport(fo, status, m.Get(58)), fo.Begin);
 			_server.ToUser(FixReport(fo, status, m.Get(58)), fo.Begin);
+		}
+
+		private const int DoneForDay = 3; // ExecType
+		private const string ReportExecution = "3"; // 6001 ReportType.Execution
+
+		/// <summary>
+		/// The desk's "Finalizar por hoje" (150=3, its reason in 58): a working BI order is done for the day (39=3), for
+		/// the desk (6001=2) and for its client (6001=1), with the reason; pending, over or already done it is refused.
+		/// </summary>
+		private void DoneForTheDay(FixOrder fo, FixLine m, string begin)
+		{
+			if (fo.IsOver || fo.Status == "A" || fo.Status == "3")
+			{
+				RefuseBiAnswer(fo, DoneForDay, begin);
+				return;
+			}
+			fo.Status = "3";
+			Console.WriteLine("{0} BI order {1}: done for the day ({2})", _peer, fo.OrderID, m.Get(58));
+			_server.ToUser(BiReport(fo, "3", m.Get(58)), fo.Begin);
+			_server.ToUser(FixReport(fo, "3", m.Get(58)), fo.Begin);
+		}
+
+		/// <summary>
+		/// The desk's manual fill (35=D with 6005=Y, IsBiManualFill; "Ordem BI manual" and "Colar execucoes manuais BI"):
+		/// an execution of the working BI order named in 6002 (its OrderID) of 38 at 44, booked, not sent to the book. Its
+		/// ExecID starts "man ", as the program reads a manual trade. The desk gets the execution (6001=3, 150=F) and the
+		/// BI order's new state (6001=2), the client the fill (6001=1). A fill past what the order has left (unless 6008=Y,
+		/// the desk's override), of no quantity or price, or of an order not working is refused (150=8, 58).
+		/// </summary>
+		private void BookManualFill(FixLine m, string begin)
+		{
+			FixOrder fo = null;
+			string parent = m.Get(6002);
+			long qty = (long)FixNumber(m.Get(38));
+			double price = FixNumber(m.Get(44));
+			string error = parent == null || !s_fixOrders.TryGetValue(parent, out fo) || !fo.Bi ? "Ordem BI " + parent + " nao encontrada"
+				: fo.IsOver || fo.Status == "A" || fo.Status == "3" ? "Ordem BI " + parent + " nao esta em execucao (estado " + fo.Status + ")"
+				: qty <= 0 || price <= 0 ? "Quantidade ou preco invalido: " + m.Get(38) + " @ " + m.Get(44)
+				: qty > fo.Leaves && m.Get(6008) != "Y" ? "Quantidade " + qty + " maior que o restante da ordem BI " + parent + " (" + fo.Leaves + ")" : null;
+			if (error != null)
+			{
+				Console.WriteLine("{0} BI manual fill {1} refused: {2}", _peer, m.Get(11), error);
+				SendFix(Fix("8").Add(6001, "1").Add(37, "NONE").Add(11, m.Get(11)).Add(17, _server.NewExecId()).Add(150, "8").Add(39, "8")
+					.Add(55, m.Get(55)).Add(54, m.Get(54)).Add(38, m.Get(38)).Add(14, 0).Add(151, 0).Add(6, 0).Add(58, error), begin);
+				return;
+			}
+			fo.CumQty += qty;
+			fo.Notional += price * qty;
+			fo.Status = fo.Leaves <= 0 ? "2" : "1";
+			Console.WriteLine("{0} BI order {1}: manual fill {2}@{3}", _peer, fo.OrderID, qty, price);
+			FixLine execution = FixReport(fo, "F", null, ReportExecution).Add(31, price).Add(32, qty);
+			execution.Fields[execution.Fields.FindIndex(f => f.Key == 17)] = new KeyValuePair<int, string>(17, "man " + _server.NewExecId());
+			fo.Executions.Add(execution);
+			_server.ToUser(execution, fo.Begin);
+			_server.ToUser(BiReport(fo, "F").Add(31, price).Add(32, qty), fo.Begin);
+			_server.ToUser(FixReport(fo, "F").Add(31, price).Add(32, qty), fo.Begin);
+		}
+
+		/// <summary>
+		/// The desk's trade bust ("Desfazer execucao": 150=106 with 6001=3, the execution's ExecID in 17 and the reason in
+		/// 58): that execution of the BI order is taken back, its quantity and value off the order's, which goes back to
+		/// working. The desk gets the bust (6001=3, 150=H, the busted ExecID in 527, as the program reads it) and the BI
+		/// order's new state (6001=2), the client the bust (6001=1, 150=H). An execution not of the order, or busted
+		/// already, is refused.
+		/// </summary>
+		private void BustExecution(FixOrder fo, FixLine m, string begin)
+		{
+			string execId = m.Get(17);
+			FixLine busted = fo.Executions.FirstOrDefault(e => e.Get(17) == execId && e.Get(150) == "F");
+			if (execId == null || busted == null || fo.Executions.Any(e => e.Get(527) == execId))
+			{
+				RefuseBiAnswer(fo, UnsolicitedlyCancel, begin, "Execucao " + execId + " nao encontrada na ordem BI " + fo.OrderID);
+				return;
+			}
+			long qty = (long)FixNumber(busted.Get(32));
+			double price = FixNumber(busted.Get(31));
+			fo.CumQty -= qty;
+			fo.Notional -= price * qty;
+			if (fo.Status == "1" || fo.Status == "2") fo.Status = fo.CumQty > 0 ? "1" : "0";
+			Console.WriteLine("{0} BI order {1}: execution {2} busted ({3})", _peer, fo.OrderID, execId, m.Get(58));
+			FixLine bust = FixReport(fo, "H", m.Get(58), ReportExecution).Add(31, price).Add(32, qty).Add(527, execId);
+			fo.Executions.Add(bust);
+			_server.ToUser(bust, fo.Begin);
+			_server.ToUser(BiReport(fo, "H", m.Get(58)), fo.Begin);
+			_server.ToUser(FixReport(fo, "H", m.Get(58)).Add(31, price).Add(32, qty), fo.Begin);
+		}
+
+		/// <summary>A desk answer the BI order's state doesn't allow: the order's state back, with why, to that connection.</summary>
+		private void RefuseBiAnswer(FixOrder fo, int execType, string begin, string why = null)
+		{
+			Console.WriteLine("{0} BI order {1}: answer {2} refused in status {3}", _peer, fo.OrderID, execType, fo.Status);
+			SendFix(BiReport(fo, "I", why ?? "Resposta " + execType + " invalida para a ordem BI " + fo.OrderID + " no estado " + fo.Status), begin);
 		}
 
 		/// <summary>35=8 on a BI order (6001=2, ReportType.BiOrder), with the trader it is assigned to.</summary>

@@ -330,6 +330,11 @@ namespace RobotServer
 		private void OnFixOrder(FixLine m, string begin)
 		{
 			string type = m.Get(35);
+			if (type == "D" && m.Get(6005) == "Y")
+			{
+				BookManualFill(m, begin); // the desk's manual fill of a BI order: Session.Bi.cs
+				return;
+			}
 			if (type == "D")
 			{
 				var fo = new FixOrder

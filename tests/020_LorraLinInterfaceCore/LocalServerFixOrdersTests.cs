@@ -67,6 +67,122 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>The client's BI order (21=3) of PETR4 at 27.20, accepted at the desk.</summary>
+		static UiBiOrder AcceptedBi(FixClient client, string clOrdId, double qty)
+		{
+			INewOrderSingle order = NewOrder(client, clOrdId, Side.Buy, qty, 27.20);
+			order.HandlInst = HandlInst.Manual;
+			client.Sender.Send(order);
+			UiBiOrder bi = null;
+			Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().FirstOrDefault(o => o.BrokerOrder.OrderQty == qty)) != null), "BI order");
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(bi));
+			Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
+			return bi;
+		}
+
+		/// <summary>Ordens, its Execuções opened, the BI order's row selected.</summary>
+		static FrmOrderList Ordens(UiBiOrder bi)
+		{
+			FrmOrderList list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(false));
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel").GetItem(2).Collapsed = false);
+			DataGridView parents = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_parentOrders").DataGrid;
+			Assert.True(TheProgram.WaitFor(() => parents.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem == bi)), "BI row");
+			TheProgram.OnUi(() => { parents.ClearSelection(); parents.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == bi).Selected = true; });
+			return list;
+		}
+
+		/// <summary>Finalizar por hoje on the accepted BI order, with a reason: done for the day at the desk and for its client.</summary>
+		[Fact]
+		public void Done_for_the_day_reaches_the_desk_and_the_BI_orders_client_with_its_reason()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentBag<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Add(e.Message);
+			try
+			{
+				UiBiOrder bi = AcceptedBi(client, "C-DFD", 2100);
+				TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<BiOrderControl>().MakeDoneForTheDay(new IUiOrder[] { bi }))));
+				OrdersBiTests.Reason("Fim do dia");
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.OrdStatus == OrdStatus.DoneForDay
+					&& reports.Any(r => r.ClOrdID == "C-DFD" && r.ExecType == ExecType.DoneForDay && r.OrdStatus == OrdStatus.DoneForDay && r.Text == "Fim do dia")),
+					bi.BrokerOrder.OrdStatus + " / " + string.Join(" ", reports.Select(r => r.ExecType + ":" + r.OrdStatus + ":" + r.Text)));
+			}
+			finally
+			{
+				Stop(client, form);
+			}
+		}
+
+		/// <summary>
+		/// Two manual fills of the accepted BI order ("Colar execuções manuais BI", two lines): the BI order's fills, its
+		/// Executado and Preço médio following, Execuções listing them, its client getting each (150=F).
+		/// </summary>
+		[Fact]
+		public void Manual_fills_are_the_BI_orders_fills_for_the_desk_and_its_client()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentBag<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Add(e.Message);
+			FrmOrderList list = null;
+			try
+			{
+				UiBiOrder bi = AcceptedBi(client, "C-PASTE", 2200);
+				list = Ordens(bi);
+				OrdersBiTests.ManualFill(bi, 100, 27.10);
+				OrdersBiTests.ManualFill(bi, 100, 27.20);
+				DataGridView executions = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_executions").DataGrid;
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 200 && Math.Abs(bi.BrokerOrder.AvgPx.Value - 27.15) < 1e-9
+					&& executions.Rows.Cast<DataGridViewRow>().Count(r => ((IUiOrder)r.DataBoundItem).OrderID == bi.OrderID) == 2
+					&& reports.Count(r => r.ClOrdID == "C-PASTE" && r.ExecType == ExecType.Trade) == 2),
+					bi.BrokerOrder.CumQty + " @ " + bi.BrokerOrder.AvgPx + ", " + executions.RowCount + " rows, " + string.Join(" ", reports.Select(r => r.ExecType + ":" + r.CumQty)));
+			}
+			finally
+			{
+				if (list != null) TheProgram.OnUi(() => list.Close());
+				Stop(client, form);
+			}
+		}
+
+		/// <summary>
+		/// Execuções lists the BI order's fill; Desfazer execução on it, with a reason, takes it back: the BI order's Executado
+		/// drops and its client gets the bust (150=H); on the bust's own row, nothing is left to bust and the program says so.
+		/// </summary>
+		[Fact]
+		public void Busted_execution_of_a_BI_order_is_taken_back_for_the_desk_and_its_client()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentBag<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Add(e.Message);
+			FrmOrderList list = null;
+			try
+			{
+				UiBiOrder bi = AcceptedBi(client, "C-BUST", 2300);
+				OrdersBiTests.ManualFill(bi, 100, 27.10);
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 100 && reports.Any(r => r.ClOrdID == "C-BUST" && r.ExecType == ExecType.Trade)), "filled");
+				list = Ordens(bi);
+				DataGridView executions = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_executions").DataGrid;
+				DataGridViewRow Row(bool bust) => executions.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => ((IUiOrder)r.DataBoundItem).OrderID == bi.OrderID && (((LorraLin.Broker.IFixOrder)((IUiOrder)r.DataBoundItem).BrokerOrder).ExecType == ExecType.TradeCancel) == bust);
+				Assert.True(TheProgram.WaitFor(() => Row(false) != null), "execution listed: " + executions.RowCount);
+				// Clicked as the user does: Execuções is the grid the buttons act on, the row selected.
+				var grid = typeof(FrmOrderList).GetProperty("SelectedGrid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				void Click(bool bust) => TheProgram.OnUi(() => { grid.SetValue(list, Enum.Parse(grid.PropertyType, "Executions")); executions.ClearSelection(); Row(bust).Selected = true; });
+				Click(false);
+				TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => list.TradeBustSelected())));
+				OrdersBiTests.Reason("Execucao errada");
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 0 && ((UiExec)Row(false).DataBoundItem).IsCanceled && Row(true) != null
+					&& reports.Any(r => r.ClOrdID == "C-BUST" && r.ExecType == ExecType.TradeCancel && r.CumQty == 0)),
+					bi.BrokerOrder.CumQty + ", " + string.Join(" ", reports.Select(r => r.ExecType + ":" + r.CumQty)));
+
+				Click(true);
+				Assert.Contains("Nenhuma execução para ser desfeita", OrdersImportTests.WithBoxes(() => list.TradeBustSelected(), DialogResult.OK));
+			}
+			finally
+			{
+				if (list != null) TheProgram.OnUi(() => list.Close());
+				Stop(client, form);
+			}
+		}
+
 		/// <summary>
 		/// The client logs on again with its sequence started over: the server rejects it ("MsgSeqNum too low"). A right
 		/// click on that warning in Ferramentas → Log → Mostrar log offers the reset on next logon, the view's own items

@@ -62,13 +62,45 @@ namespace LorraLin.Tests.InterfaceCore
 		static void Reject(UiBiOrder order)
 		{
 			TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<BiOrderControl>().RejectNew(order))));
+			Reason("Sem limite");
+		}
+
+		/// <summary>The reason dialog of a desk action (reject, Finalizar por hoje, Desfazer execução): typed and confirmed.</summary>
+		internal static void Reason(string text)
+		{
 			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.OfType<FrmSingleLineEdit>().Any(f => f.Visible)), "reason dialog");
 			TheProgram.OnUi(() =>
 			{
 				Form dialog = Application.OpenForms.OfType<FrmSingleLineEdit>().First();
-				dialog.Controls.OfType<ComboBox>().Single().Text = "Sem limite";
+				dialog.Controls.OfType<ComboBox>().Single().Text = text;
 				dialog.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
 			});
+		}
+
+		/// <summary>A manual fill of the BI order as Ordens sends it ("Ordem BI manual", "Colar execuções manuais BI"): through the session's broker.</summary>
+		internal static void ManualFill(IUiOrder bi, double qty, double price) => TheProgram.OnUi(() =>
+		{
+			IBroker broker = TheProgram.LogIn().Context.Get<IBroker>();
+			var fill = (LorraLin.InterfaceServer.Core.IOrder)broker.NewOrder();
+			fill.Symbol = bi.Symbol;
+			fill.Side = bi.SideValue;
+			fill.IsBiManualFill = true;
+			fill.BiParentOrderID = bi.OrderID;
+			fill.HandlInst = LorraLin.Fix.HandlInst.AutoMayReceiveBiCheck;
+			fill.OrderQty = qty;
+			fill.Price = price;
+			broker.SendNewOrder(fill);
+		});
+
+		/// <summary>The manual fill leaves with its manual-fill and parent tags (6005, 6002): the server books it on the BI order.</summary>
+		[Fact]
+		public void Manual_BI_order_is_booked_as_an_execution_of_its_BI_order()
+		{
+			UiBiOrder order = SendBi(1600);
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(order));
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
+			ManualFill(order, 100, 27.10);
+			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.CumQty == 100 && order.BrokerOrder.AvgPx == 27.10), order.BrokerOrder.CumQty + " @ " + order.BrokerOrder.AvgPx);
 		}
 
 		/// <summary>The order's rows in Ordens: the pending "Int n" row it showed as sent, until its own report replaces it.</summary>

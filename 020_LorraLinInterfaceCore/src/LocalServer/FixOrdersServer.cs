@@ -537,7 +537,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			report.CumQty = cumQty;
 			report.OrderQty = orderQty;
 			report.ExecType = order.ExecTypeValue;
-			// Only cancel, replace and pending-replace pass through; every other status is derived
+			// Only cancel, replace, pending-replace and done for the day pass through; every other status is derived
 			// from quantities, e.g. CumQty 0 gives New, 40 of 100 gives PartiallyFilled, 100 of
 			// 100 gives Filled.
 			switch (order.OrdStatusValue) {
@@ -549,6 +549,9 @@ namespace LorraLin.Interface.Core.LocalServer {
 					break;
 				case ExtendedOrdStatus.PendingReplace:
 					report.OrdStatus = OrdStatus.PendingReplace;
+					break;
+				case ExtendedOrdStatus.DoneForDay:
+					report.OrdStatus = OrdStatus.DoneForDay;
 					break;
 				default:
 					if (cumQty < 0.00001) {

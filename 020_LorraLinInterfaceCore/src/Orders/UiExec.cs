@@ -64,11 +64,11 @@ namespace LorraLin.Interface.Core.Orders
             get
             {
                 // Only Trade executions are reclassified, based on the prefix of Text. The first
-                // matching prefix wins, and any other text leaves the type as Trade.
+                // matching prefix wins, and any other text, or none, leaves the type as Trade.
                 var type = base.ExecTypeValue;
                 if (type == LorraLin.Fix.ExecType.Trade)
                 {
-                    string textValue = Text;
+                    string textValue = Text ?? "";
 
                     if (textValue.StartsWith("Post fill: "))
                         return (LorraLin.Fix.ExecType)ExcExecType.PostFill;

@@ -93,9 +93,10 @@ namespace LorraLin.Broker
 		}
 
 		/// <summary>
-		/// The order's fields that the message has, keeping the message's own header (type,
-		/// sequence number, comp ids, times): an order built from a received report carries the
-		/// header of that report.
+		/// The order's fields that the message has, and the program's own tags (FIX's user-defined
+		/// range: report type, BI parent, manual fill, memo...), which no FIX 4.4 message lists,
+		/// keeping the message's own header (type, sequence number, comp ids, times): an order built
+		/// from a received report carries the header of that report.
 		/// </summary>
 		private static void Copy(IOrder order, IMessage msg)
 		{
@@ -105,6 +106,9 @@ namespace LorraLin.Broker
 			for (int i = 0; i < header.Length; i++)
 				headerData[i] = fields.GetData((FieldTag)header[i]);
 			msg.CopyFields((IFieldMapper)order, true);
+			foreach (var field in ((IFieldMapper)order).FieldSet.BaseFields)
+				if ((int)field.Key >= 5000)
+					fields.SetData(field.Key, (IData)field.Value.Clone());
 			for (int i = 0; i < header.Length; i++)
 			{
 				if (headerData[i] != null)
