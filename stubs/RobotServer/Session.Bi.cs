@@ -2,7 +2,9 @@
 // (FIX 35=D with HandlInst 21=3, IxnoZa HandlInst.BI). Each is held pending new and reported to every
 // logged-on connection as a BI report (35=8, tag 6001 ReportType 2); the desk's answer comes as a 35=8
 // whose ExecType (150, coded) is ExtendedExecType AcceptNew, RejectNew, UnsolicitedlyCancel or
-// AssignExecutingTrader.
+// AssignExecutingTrader, or DoneForDay (150=3, done for the day with the desk's reason), or, with 6001=3, the
+// trade bust of one execution (150=106, its ExecID in 17: reported 150=H). The desk's manual fills (35=D with
+// 6005=Y, the BI order's OrderID in 6002) are booked as the BI order's executions (ExecID "man ...").
 using System;
 using System.Collections.Generic;
 using System.Linq;
