@@ -96,7 +96,7 @@ namespace LorraLin.Tests.InterfaceCore
 		[Fact]
 		public void Manual_BI_order_is_booked_as_an_execution_of_its_BI_order()
 		{
-			UiBiOrder order = SendBi(1600);
+			UiBiOrder order = SendBi(1800);
 			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(order));
 			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
 			ManualFill(order, 100, 27.10);
