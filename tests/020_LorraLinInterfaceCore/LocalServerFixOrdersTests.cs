@@ -253,7 +253,7 @@ namespace LorraLin.Tests.InterfaceCore
 			client.Receiver.OrderCancelReject += (s, e) => rejects.Enqueue(e.Message);
 			try
 			{
-				UiBiOrder bi = AcceptedBi(client, "C-BR", 2100);
+				UiBiOrder bi = AcceptedBi(client, "C-BR", 3500);
 				IOrderCancelReplaceRequest replace = client.Factory.NewOrderCancelReplaceRequest();
 				replace.ClOrdID = "C-BR-2";
 				replace.OrigClOrdID = "C-BR";
@@ -292,19 +292,6 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
-		/// <summary>The client's BI order (21=3), accepted by the desk.</summary>
-		static UiBiOrder AcceptedBi(FixClient client, string clOrdId, double qty)
-		{
-			INewOrderSingle order = NewOrder(client, clOrdId, Side.Buy, qty, 27.20);
-			order.HandlInst = HandlInst.Manual;
-			client.Sender.Send(order);
-			UiBiOrder bi = null;
-			Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().FirstOrDefault(o => o.BrokerOrder.OrderQty == qty)) != null), "BI order");
-			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(bi));
-			Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
-			return bi;
-		}
-
 		/// <summary>The desk opens the BI order's window from its row, as a double click does, and answers with the button once it is live.</summary>
 		static void Desk(UiBiOrder bi, OrdStatus status, string button)
 		{
@@ -329,7 +316,7 @@ namespace LorraLin.Tests.InterfaceCore
 			FrmOrderList list = null;
 			try
 			{
-				UiBiOrder bi = AcceptedBi(client, "C-DC", 2300);
+				UiBiOrder bi = AcceptedBi(client, "C-DC", 3600);
 				list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
 				DataGridView grid = list.ParentOrders.DataGrid;
 				Button check = OrdersWindowsTests.Field<Button>(list, "btnCheckPastDcTrade");

@@ -191,7 +191,7 @@ namespace LorraLin.Tests.InterfaceCore
 			return list;
 		}
 
-		/// <summary>Compra on the BI row: the ticket opens with the BI order as its parent and sends its order.</summary>
+		/// <summary>Compra on the BI row: the ticket opens with the BI order as its parent and the order sent from it is the BI order's child.</summary>
 		[Fact]
 		public void Buy_on_a_BI_row_opens_a_ticket_with_the_BI_order_as_parent()
 		{
@@ -215,7 +215,7 @@ namespace LorraLin.Tests.InterfaceCore
 					typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
 				});
 				// Sent, it is confirmed; it is listed under the BI order once its parent (6002) leaves with it (issue 71 item 2).
-				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.Price == 26.95 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New)), "sent");
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.Price == 26.95 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New && o.ParentOrderID == order.OrderID)), "sent as the BI order's child");
 			}
 			finally
 			{
