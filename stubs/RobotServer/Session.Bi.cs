@@ -200,12 +200,21 @@ namespace RobotServer
 					.Add(55, m.Get(55)).Add(54, m.Get(54)).Add(38, m.Get(38)).Add(14, 0).Add(151, 0).Add(6, 0).Add(58, error), begin);
 				return;
 			}
+			Console.WriteLine("{0} BI order {1}: manual fill {2}@{3}", _peer, fo.OrderID, qty, price);
+			BookBiFill(fo, qty, price, "man " + _server.NewExecId());
+		}
+
+		/// <summary>
+		/// A fill the desk books on the BI order (a manual fill, an assigned drop-copy trade): the desk gets its execution
+		/// (6001=3, 150=F, under the ExecID given) and the BI order's new state (6001=2), the client the fill (6001=1).
+		/// </summary>
+		private void BookBiFill(FixOrder fo, long qty, double price, string execId)
+		{
 			fo.CumQty += qty;
 			fo.Notional += price * qty;
 			fo.Status = fo.Leaves <= 0 ? "2" : "1";
-			Console.WriteLine("{0} BI order {1}: manual fill {2}@{3}", _peer, fo.OrderID, qty, price);
 			FixLine execution = FixReport(fo, "F", null, ReportExecution).Add(31, price).Add(32, qty);
-			execution.Fields[execution.Fields.FindIndex(f => f.Key == 17)] = new KeyValuePair<int, string>(17, "man " + _server.NewExecId());
+			execution.Fields[execution.Fields.FindIndex(f => f.Key == 17)] = new KeyValuePair<int, string>(17, execId);
 			fo.Executions.Add(execution);
 			_server.ToUser(execution, fo.Begin);
 			_server.ToUser(BiReport(fo, "F").Add(31, price).Add(32, qty), fo.Begin);

@@ -51,16 +51,8 @@ namespace RobotServer
 				return true;
 			}
 			trade.OrderID = fo.OrderID;
-			fo.CumQty += trade.Qty;
-			fo.Notional += trade.Price * trade.Qty;
-			fo.Status = fo.Leaves == 0 ? "2" : "1";
 			Console.WriteLine("{0} BI order {1}: drop copy trade {2} {3}@{4} assigned", _peer, fo.OrderID, trade.ExecID, trade.Qty, trade.Price);
-			FixLine execution = FixReport(fo, "F", null, "3").Add(31, trade.Price).Add(32, trade.Qty);
-			execution.Fields[execution.Fields.FindIndex(f => f.Key == 17)] = new KeyValuePair<int, string>(17, trade.ExecID);
-			fo.Executions.Add(execution);
-			_server.ToUser(execution, fo.Begin);
-			_server.ToUser(FixReport(fo, "F").Add(31, trade.Price).Add(32, trade.Qty), fo.Begin);
-			_server.ToUser(BiReport(fo, "F").Add(31, trade.Price).Add(32, trade.Qty), fo.Begin);
+			BookBiFill(fo, trade.Qty, trade.Price, trade.ExecID); // Session.Bi.cs
 			return true;
 		}
 

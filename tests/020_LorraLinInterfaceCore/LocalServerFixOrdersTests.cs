@@ -114,8 +114,9 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Two manual fills of the accepted BI order ("Colar execuções manuais BI", two lines): the BI order's fills, its
-		/// Executado and Preço médio following, Execuções listing them, its client getting each (150=F).
+		/// Two manual fills of the accepted BI order ("Colar execuções manuais BI", two lines), leaving with their manual-fill
+		/// and parent tags (6005, 6002): the BI order's fills, its Executado and Preço médio following, Execuções listing
+		/// them, its client getting each (150=F).
 		/// </summary>
 		[Fact]
 		public void Manual_fills_are_the_BI_orders_fills_for_the_desk_and_its_client()

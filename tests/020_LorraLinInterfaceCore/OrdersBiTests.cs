@@ -92,17 +92,6 @@ namespace LorraLin.Tests.InterfaceCore
 			broker.SendNewOrder(fill);
 		});
 
-		/// <summary>The manual fill leaves with its manual-fill and parent tags (6005, 6002): the server books it on the BI order.</summary>
-		[Fact]
-		public void Manual_BI_order_is_booked_as_an_execution_of_its_BI_order()
-		{
-			UiBiOrder order = SendBi(1800);
-			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(order));
-			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
-			ManualFill(order, 100, 27.10);
-			Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.CumQty == 100 && order.BrokerOrder.AvgPx == 27.10), order.BrokerOrder.CumQty + " @ " + order.BrokerOrder.AvgPx);
-		}
-
 		/// <summary>The order's rows in Ordens: the pending "Int n" row it showed as sent, until its own report replaces it.</summary>
 		static IUiOrder[] Rows(UiBiOrder order) => DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.BrokerOrder.ClOrdID == order.BrokerOrder.ClOrdID).ToArray();
 		static string States(UiBiOrder order) => string.Join(" ", Rows(order).Select(o => o.OrderID + ":" + o.OrdStatusValue));
@@ -214,7 +203,7 @@ namespace LorraLin.Tests.InterfaceCore
 					ticket.Price = 26.95;
 					typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
 				});
-				// Sent, it is confirmed; it is listed under the BI order once its parent (6002) leaves with it (issue 71 item 2).
+				// Sent, it is confirmed and listed under the BI order: its parent (6002) leaves with it.
 				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.Price == 26.95 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New && o.ParentOrderID == order.OrderID)), "sent as the BI order's child");
 			}
 			finally
