@@ -23,7 +23,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			FixClient client = StartAndLogOn(out FrmDdeServer form);
 			IExecutionReport report = null;
-			client.Receiver.ExecutionReport += (s, e) => report = e.Message;
+			client.Receiver.ExecutionReport += (s, e) => report = report ?? e.Message; // the first: the order's New may follow at once
 			try
 			{
 				client.Sender.Send(NewOrder(client, "C-1", Side.Buy, 100, 27.20));
