@@ -211,6 +211,35 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Lista de leilões with Tipo de ativo on Ação lists the stand-in's auction (ABEV3); the filter's × lists every
+		/// auction again (still ABEV3 alone) under the plain title, with no error.
+		/// </summary>
+		[Fact]
+		public void Auction_list_filter_removed_lists_every_auction_under_the_plain_title()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmAuctionList>("tsiAuctionSecurityList");
+			try
+			{
+				var filter = TheProgram.OnUi(() => OrdersWindowsTests.Field<StaticFilterClass<LorraLin.Interface.Core.Feeding.SecurityType>>(frm, "_fcSymbolType"));
+				var grid = TheProgram.OnUi(() => OrdersWindowsTests.Field<DataGridView>(frm, "dtg"));
+				Func<string> rows = () => TheProgram.OnUi(() => string.Join(" ", grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem.GetType().GetProperty("Symbol").GetValue(r.DataBoundItem))));
+				TheProgram.OnUi(() => filter.SetItemEnabled(LorraLin.Interface.Core.Feeding.SecurityType.Cash, true, true)); // as its menu's Ação does
+				Assert.True(TheProgram.WaitFor(() => rows() == "ABEV3"), "Ação: " + rows());
+				Assert.Equal("Monitor de ativos em leilão - Ação", TheProgram.OnUi(() => frm.Text));
+				var close = TheProgram.OnUi(() => OrdersWindowsTests.Field<FlowLayoutPanel>(OrdersWindowsTests.Field<UcFilter>(frm, "ucFilter"), "flpFilters")
+					.Controls.Cast<Control>().Single(p => p.Tag == filter).Controls.OfType<PictureBox>().Single());
+				TheProgram.OnUi(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(close, new object[] { EventArgs.Empty }));
+				Assert.Equal("Monitor de ativos em leilão", TheProgram.OnUi(() => frm.Text));
+				Assert.True(TheProgram.WaitFor(() => rows() == "ABEV3"), "all: " + rows());
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
+
+		/// <summary>
 		/// Ranking de corretoras on PETR4, switched to VALE3 in its symbol box while PETR4 still trades (another
 		/// window holds its trades): after PETR4's next trades every row is a VALE3 broker's.
 		/// </summary>

@@ -436,7 +436,7 @@ namespace LorraLin.Interface.Core.Feeding {
 
       sb.Append(Resources.InAuctionSecurityMonitor);
 
-      if (Collections.IsEmpty(enabledItemsEnumerable) == false) {
+      if (enabledItemsEnumerable != null && Collections.IsEmpty(enabledItemsEnumerable) == false) {
         // With Option selected, the title becomes the monitor name, " - " and the option type
         // name.
         sb.Append(" - " + Print.PrintEnumerable(enabledItemsEnumerable, ", ", GetName));
