@@ -277,7 +277,7 @@ namespace LorraLin.Tests.InterfaceCore
 				IOrderCancelRequest cancel = client.Factory.NewOrderCancelRequest();
 				cancel.ClOrdID = "C-BR-3";
 				cancel.OrigClOrdID = "C-BR-2";
-				cancel.OrderID = bi.OrderID; // the server finds a replaced order by its OrderID (README: known open items)
+				cancel.OrderID = bi.OrderID;
 				cancel.Symbol = "PETR4";
 				cancel.Side = Side.Buy;
 				cancel.TransactTime = DateTime.UtcNow;
@@ -286,6 +286,69 @@ namespace LorraLin.Tests.InterfaceCore
 				Desk(bi, OrdStatus.PendingCancel, "btnReject");
 				Assert.True(TheProgram.WaitFor(() => rejects.Any(r => r.ClOrdID == "C-BR-3" && r.OrdStatus == OrdStatus.New) && bi.BrokerOrder.OrdStatus == OrdStatus.New), "cancel rejected");
 				Assert.DoesNotContain(reports, r => r.ExecType == ExecType.Canceled);
+			}
+			finally
+			{
+				Stop(client, form);
+			}
+		}
+
+		/// <summary>
+		/// Each request of the client's BI order is answered under its own ClOrdID: its replace's 150=E and 150=5 (41 the
+		/// order's) name the replace, a cancel sent while it waits for the desk names the cancel (150=6, then 35=9: one
+		/// request at a time); a replace changing Side and one the desk rejects get 35=9 (434=2), with no report naming a
+		/// ClOrdID the client never sent; a later fill names the replace done.
+		/// </summary>
+		[Fact]
+		public void Clients_requests_of_a_BI_order_are_answered_under_their_own_ClOrdIDs()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentQueue<IExecutionReport>();
+			var rejects = new System.Collections.Concurrent.ConcurrentQueue<IOrderCancelReject>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Enqueue(e.Message);
+			client.Receiver.OrderCancelReject += (s, e) => rejects.Enqueue(e.Message);
+			string Seen() => string.Join(" ", reports.Select(r => r.ExecType + ":" + r.ClOrdID + "/" + r.OrigClOrdID)) + " | " + string.Join(" ", rejects.Select(r => r.CxlRejResponseTo + ":" + r.ClOrdID + "/" + r.OrigClOrdID));
+			void Send(LorraLin.Fix.IOrderCancelOrReplaceRequest request, string clOrdId, string origClOrdId, Side side, double price)
+			{
+				request.ClOrdID = clOrdId;
+				request.OrigClOrdID = origClOrdId;
+				request.Symbol = "PETR4";
+				request.Side = side;
+				request.TransactTime = DateTime.UtcNow;
+				if (request is IOrderCancelReplaceRequest replace)
+				{
+					replace.Account = "12345";
+					replace.OrderQty = 4200;
+					replace.OrdType = OrdType.Limit;
+					replace.Price = price;
+				}
+				client.Sender.Send(request);
+			}
+			try
+			{
+				UiBiOrder bi = AcceptedBi(client, "C-ID", 4200);
+				Send(client.Factory.NewOrderCancelReplaceRequest(), "C-ID-2", "C-ID", Side.Buy, 27.30);
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.OrdStatus == OrdStatus.PendingReplace), "pending replace: " + Seen());
+				Send(client.Factory.NewOrderCancelRequest(), "C-ID-3", "C-ID", Side.Buy, 0);
+				Assert.True(TheProgram.WaitFor(() => rejects.Any(r => r.ClOrdID == "C-ID-3")), "cancel refused: " + Seen());
+				Desk(bi, OrdStatus.PendingReplace, "btnAccept");
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Replaced)), "replaced: " + Seen());
+				Send(client.Factory.NewOrderCancelReplaceRequest(), "C-ID-4", "C-ID-2", Side.Sell, 27.40);
+				Send(client.Factory.NewOrderCancelReplaceRequest(), "C-ID-5", "C-ID-2", Side.Buy, 27.40);
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.OrdStatus == OrdStatus.PendingReplace), "pending replace: " + Seen());
+				Desk(bi, OrdStatus.PendingReplace, "btnReject");
+				OrdersBiTests.ManualFill(bi, 100, 27.20);
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Trade)), "fill: " + Seen());
+
+				string Of(ExecType type) => string.Join(" ", reports.Where(r => r.ExecType == type).Select(r => r.ClOrdID + "/" + r.OrigClOrdID));
+				Assert.Equal("C-ID-2/C-ID C-ID-5/C-ID-2", Of(ExecType.PendingReplace));
+				Assert.Equal("C-ID-3/C-ID", Of(ExecType.PendingCancel));
+				Assert.Equal("C-ID-2/C-ID", Of(ExecType.Replaced));
+				Assert.Equal("C-ID-2/", Of(ExecType.Trade));
+				Assert.Equal("OrderCancelRequest:C-ID-3/C-ID OrderCancelReplaceRequest:C-ID-4/C-ID-2 OrderCancelReplaceRequest:C-ID-5/C-ID-2",
+					string.Join(" ", rejects.Select(r => r.CxlRejResponseTo + ":" + r.ClOrdID + "/" + r.OrigClOrdID)));
+				Assert.All(reports, r => Assert.StartsWith("C-ID", r.ClOrdID));
+				Assert.DoesNotContain(reports, r => r.ExecType == ExecType.Rejected);
 			}
 			finally
 			{

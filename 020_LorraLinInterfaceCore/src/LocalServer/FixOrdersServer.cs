@@ -31,7 +31,8 @@ namespace LorraLin.Interface.Core.LocalServer {
 			public IUiOrder UiOrder;
 			public IExecutionReport ExecReport;
 			public FixClient FixClient;
-			public Dictionary<string, LorraLin.Fix.IOrder> OpenRequests = new Dictionary<string, LorraLin.Fix.IOrder>();
+			public string ClOrdID; // the client's, of its new order, then of each replace done
+			public Dictionary<string, IOrderCancelOrReplaceRequest> OpenRequests = new Dictionary<string, IOrderCancelOrReplaceRequest>(); // by the client's ClOrdID
 		}
 
 		private const string ClOrdIdPrefix = "fs."; // 'fs' stands for 'FIX order Server'
@@ -289,7 +290,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 				data.FixClient = client;
 				// Two maps by ClOrdID: the OMS one uses the "fs." ClOrdID from broker updates, the
 				// client one uses the id from the FIX message.
-				data.OpenRequests[brkOrder.ClOrdID] = msg;
+				data.ClOrdID = clOrdId;
 				_ordersByClOrdIdToOms[brkOrder.ClOrdID] = data;
 				_ordersByClOrdIdToClient[clOrdId] = data;
 
@@ -337,7 +338,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 					errorMsg = string.Format("Order is already cancelled - OrderID:{0}", data.UiOrder.OrderID);
 				}
 				if (errorMsg != null) {
-					RejectOrderWithExecReport(client, msg, null, errorMsg);
+					RejectRequest(client, msg, data, CxlRejResponseTo.OrderCancelReplaceRequest, errorMsg);
 					return;
 				}
 				IOrder replace = data.BrkOrder;
@@ -349,7 +350,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 					errorMessages.AppendFormat("Can't replace Side (54) from '{0}' to '{1}'", replace.Side, msg.Side);
 				}
 				if (errorMessages.Length != 0) {
-					RejectOrderWithExecReportWithData(client, msg, data, errorMessages.ToString());
+					RejectRequest(client, msg, data, CxlRejResponseTo.OrderCancelReplaceRequest, errorMessages.ToString());
 					return;
 				}
 				replace.Price = msg.Price;
@@ -364,10 +365,9 @@ namespace LorraLin.Interface.Core.LocalServer {
 					replace.OrderID = null;
 				}
 				IBroker broker = _context.Get<IBroker>();
+				// Filed before it is sent on, as its pending report (150=E) leaves within the call.
+				data.OpenRequests[msg.ClOrdID] = msg;
 				broker.ReplaceOrder(replace);
-				// Keyed by the replaced order's ClOrdID so OnChildOrderUpdated can echo the
-				// client's ClOrdID on the reply.
-				data.OpenRequests[replace.ClOrdID] = msg;
 			}
 		}
 
@@ -380,32 +380,24 @@ namespace LorraLin.Interface.Core.LocalServer {
 
 				string cancelErrorMessage = null;
 				if (data == null || data.BrkOrder == null) {
-					cancelErrorMessage = string.Format("Order not found by ClOrdId:{0} or OrderID:{1}", msg.ClOrdID, msg.OrderID);
+					cancelErrorMessage = string.Format("Order not found by OrigClOrdID:{0} or OrderID:{1}", msg.OrigClOrdID, msg.OrderID);
 				} else if (data.UiOrder != null && data.UiOrder.OrdStatusValue == ExtendedOrdStatus.Cancelled) {
 					cancelErrorMessage = string.Format("Order is already cancelled - OrderID:{0}", data.UiOrder.OrderID);
 				}
 				if (cancelErrorMessage != null) {
-					IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
-					rejection.Account = msg.Account;
-					rejection.OrigClOrdID = msg.ClOrdID;
-					// Status Replaced is sent even for an unknown order, and OrigClOrdID holds the
-					// request's ClOrdID.
-					rejection.OrdStatus = OrdStatus.Replaced;
-					rejection.CxlRejResponseTo = CxlRejResponseTo.OrderCancelRequest;
-					rejection.CxlRejReason = CxlRejReason.UnknownOrder;
-					rejection.Text = cancelErrorMessage;
 					if (data != null && data.BrkOrder == null) {
-						rejection.Text += " (Data found, but no Broker Order present)";
+						cancelErrorMessage += " (Data found, but no Broker Order present)";
 					}
-					client.Sender.Send(rejection);
+					RejectRequest(client, msg, data, CxlRejResponseTo.OrderCancelRequest, cancelErrorMessage);
 					return;
 				}
 
 				IBroker broker = _context.Get<IBroker>();
 				IOrder order = data.BrkOrder;
 
+				// Filed before it is sent on, under its own ClOrdID: an open replace stays filed.
+				data.OpenRequests[msg.ClOrdID] = msg;
 				broker.CancelOrder(order);
-				data.OpenRequests[order.ClOrdID] = msg;
 			}
 		}
 
@@ -446,15 +438,27 @@ namespace LorraLin.Interface.Core.LocalServer {
 			IUiOrder uiOrder = odata.UiOrder;
 			IFixClient client = odata.FixClient;
 			IExecutionReport lastReport = odata.ExecReport;
-			// Requests are keyed by the OMS-side ClOrdID (a cancel's or replace's report has it in
-			// OrigClOrdID); when one is found the client's own ClOrdID is echoed back, otherwise the
-			// OMS ClOrdID is sent.
-			LorraLin.Fix.IOrder request = odata.OpenRequests.Get(order.ClOrdID) ?? (origClOrdId != null ? odata.OpenRequests.Get(origClOrdId) : null);
+			// A replace's pending and done reports (150=E, 5) name the client's open replace, a cancel's (150=6, 4) its
+			// open cancel; answered, the request is dropped (a replace's ClOrdID is then the order's), and other reports
+			// name the order's ClOrdID.
+			ExecType execType = order.ExecTypeValue;
+			bool replace = execType == ExecType.PendingReplace || execType == ExecType.Replaced;
+			IOrderCancelOrReplaceRequest request;
+			lock (SyncRoot) {
+				request = replace || execType == ExecType.PendingCancel || execType == ExecType.Canceled ? OpenRequest(odata, replace) : null;
+				if (request != null && (execType == ExecType.Replaced || execType == ExecType.Canceled)) {
+					odata.OpenRequests.Remove(request.ClOrdID);
+					if (replace) {
+						odata.ClOrdID = request.ClOrdID;
+						_ordersByClOrdIdToClient[request.ClOrdID] = odata;
+					}
+				}
+			}
 			string clOrdId = order.ClOrdID;
 			if (request != null && request.ClOrdID != null) {
 				clOrdId = request.ClOrdID;
-			} else if (odata.BrkOrder != null) {
-				clOrdId = odata.BrkOrder.ClOrdID;
+			} else if (odata.ClOrdID != null) {
+				clOrdId = odata.ClOrdID;
 			} else {
 				// Only reached for orders with no broker order, which CheckReportNewChildOrder
 				// adopts after a reconnect.
@@ -483,6 +487,9 @@ namespace LorraLin.Interface.Core.LocalServer {
 			}
 			IExecutionReport report = CreateExecReport(order);
 			report.ClOrdID = clOrdId;
+			if (request != null) {
+				report.OrigClOrdID = request.OrigClOrdID;
+			}
 			if (report.ExecType == ExecType.NotSpecified) {
 				report.ExecType = GetExecType(report.OrdStatus);
 			}
@@ -499,9 +506,14 @@ namespace LorraLin.Interface.Core.LocalServer {
 			IOrderCancelOrReplaceRequest request;
 			ValroVan odata;
 			lock (SyncRoot) {
-				// The client's requests are kept under the ClOrdID of the order as this server sent it.
+				// The client's open request of the kind refused; dropped, and the client has the order's status from the
+				// 35=9, so the order's update that follows (its status put back) sends no report of it again.
 				odata = GetDataFromOms(order.OrderID, reject.OrigClOrdID);
-				request = odata != null && odata.BrkOrder != null ? odata.OpenRequests.Get(odata.BrkOrder.ClOrdID) as IOrderCancelOrReplaceRequest : null;
+				request = odata != null ? OpenRequest(odata, reject.CxlRejResponseTo == CxlRejResponseTo.OrderCancelReplaceRequest) : null;
+				if (request != null) {
+					odata.OpenRequests.Remove(request.ClOrdID);
+					odata.ExecReport.OrdStatus = reject.OrdStatus;
+				}
 			}
 			if (request == null || odata.FixClient == null) {
 				return;
@@ -524,8 +536,36 @@ namespace LorraLin.Interface.Core.LocalServer {
 			client.Sender.Send(report);
 		}
 
-		private void RejectOrderWithExecReportWithData(FixClient client, IOrder2 msg, ValroVan data, string reason) {
-			RejectOrderWithExecReport(client, msg, data != null ? data.UiOrder : null, reason);
+		/// <summary>
+		/// A cancel or replace refused here (35=9): the ClOrdIDs the client sent, the order's OrderID and the status it
+		/// last reported; an order not found is "NONE", rejected (FIX's unknown order).
+		/// </summary>
+		private void RejectRequest(FixClient client, IOrderCancelOrReplaceRequest msg, ValroVan data, CxlRejResponseTo responseTo, string text) {
+			bool known = data != null && data.BrkOrder != null;
+			IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
+			rejection.Account = msg.Account;
+			rejection.OrderID = known ? data.BrkOrder.OrderID : "NONE";
+			rejection.ClOrdID = msg.ClOrdID;
+			rejection.OrigClOrdID = msg.OrigClOrdID;
+			rejection.OrdStatus = known ? data.ExecReport.OrdStatus : OrdStatus.Rejected;
+			rejection.CxlRejResponseTo = responseTo;
+			if (!known) {
+				rejection.CxlRejReason = CxlRejReason.UnknownOrder;
+			}
+			rejection.Text = text;
+			client.Sender.Send(rejection);
+		}
+
+		/// <summary>
+		/// The client's open replace (or cancel) of the order; null when none is open.
+		/// </summary>
+		private static IOrderCancelOrReplaceRequest OpenRequest(ValroVan data, bool replace) {
+			foreach (IOrderCancelOrReplaceRequest request in data.OpenRequests.Values) {
+				if (request is IOrderCancelReplaceRequest == replace) {
+					return request;
+				}
+			}
+			return null;
 		}
 
 		private IExecutionReport CreateExecReport(IOrder msg, IUiOrder order) {

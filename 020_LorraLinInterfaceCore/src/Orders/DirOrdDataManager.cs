@@ -399,6 +399,8 @@ namespace LorraLin.Interface.Core.Orders
         /// <summary>
         /// A replace or cancel the server refused: the refusal is logged and the order leaves its
         /// pending status for the one the reject gives (the order's last), as a report would set it.
+        /// ChildOrderCancelRejected is raised first: the FIX order server's client gets its refusal
+        /// (35=9, with that status) before the order's update, which is no pending report of it.
         /// </summary>
         private static void OnCancelReject(Broker.Broker sender, IOrderCancelReject reject)
         {
@@ -408,10 +410,10 @@ namespace LorraLin.Interface.Core.Orders
             if (uiOrder == null)
                 return;
             uiOrder.BrokerOrder.OrdStatus = reject.OrdStatus;
-            OnChildOrder(uiOrder.BrokerOrder);
             var t = ChildOrderCancelRejected;
             if (t != null)
                 t(uiOrder, reject);
+            OnChildOrder(uiOrder.BrokerOrder);
         }
 
         public static void RegisterMassStatusReqUpdateCallback(string reqId, Deleg<int, int> callback)
