@@ -86,6 +86,12 @@ namespace LorraLin.Interface.Core.Orders
             }
             reason = frm.Value;
 
+            IList<string> updatedRecentValues = frm.UpdatedRecentValues;
+            if (updatedRecentValues != null)
+            {
+                Config.User.RecentBiTradeBustReasons = updatedRecentValues;
+            }
+
             ExecutionControl ctrl = _context.Get<ExecutionControl>();
             SendExecReportTo(
                 tradableOrders,
