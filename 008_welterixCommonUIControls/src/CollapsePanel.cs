@@ -344,7 +344,10 @@ namespace welterix.Common.UI.Controls
 				top = item.Top + item.Height;
 
 				Control chl = item.ChildControl;
-				chl.Height = item.Height - ITEM_HEADER_HEIGHT;
+				// A collapsed item's control, hidden, keeps its height: under Mono a panel shown again
+				// takes its anchored children's distances from their bounds, squashed at a height of 0.
+				if( !item.Collapsed )
+					chl.Height = item.Height - ITEM_HEADER_HEIGHT;
 				chl.Top = item.Top + ITEM_HEADER_HEIGHT;
 				chl.Left = 0;
 				chl.Width = this.Width;
