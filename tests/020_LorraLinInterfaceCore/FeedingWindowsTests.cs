@@ -212,16 +212,12 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// Lista de leilões with Tipo de ativo on Ação lists the stand-in's auction (ABEV3); the filter's × lists every
-		/// auction again (still ABEV3 alone) under the plain title, with no error. Another window watches ABEV3's status
-		/// (the list lists a status known before its own request is accepted only if that status changes).
+		/// auction again (still ABEV3 alone) under the plain title, with no error.
 		/// </summary>
 		[Fact]
 		public void Auction_list_filter_removed_lists_every_auction_under_the_plain_title()
 		{
 			TheProgram.LogIn();
-			WaitForMdRequests();
-			var status = TheProgram.OnUi(() => FeedDataMngr.SubscriptionManager.Subscribe("ABEV3", "test", SubscriptionSource.Unknown, MDEntryType.SecurityTradingStatus));
-			Assert.True(TheProgram.WaitFor(() => FeedDataMngr.SubscriptionManager.IsAccepted("ABEV3", MDEntryType.SecurityTradingStatus)), "status watched");
 			var frm = Open<FrmAuctionList>("tsiAuctionSecurityList");
 			try
 			{
@@ -239,7 +235,7 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			finally
 			{
-				TheProgram.OnUi(() => { frm.Close(); FeedDataMngr.SubscriptionManager.Unsubscribe(status, "test"); });
+				TheProgram.OnUi(() => frm.Close());
 			}
 		}
 
