@@ -512,9 +512,9 @@ namespace LorraLin.Interface.Core.Feeding {
 
           _subTracking.Add(sub);
 
-          // Only subscriptions that are already active are evaluated now. The others create their
-          // line when StatusUpdated fires.
-          if (sub.Status == SubscriptionStatus.Accepted) {
+          // A status already known (another window's subscription) is evaluated now: it fires
+          // StatusUpdated again only when it changes. The others create their line when it fires.
+          if (sub.IsAcceptedOrRequested) {
             var uiSec = FeedDataMngr.GetUiSecurity(sub.Security);
             OnStatusUpdated(uiSec, uiSec.Status);
           }
