@@ -293,6 +293,54 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>
+		/// The client sends a replace and, the replace still open, a cancel of its order: it gets the cancel's 150=6 (39=6),
+		/// the replace's 150=5 and the cancel's 150=4.
+		/// </summary>
+		[Fact]
+		public void Clients_replace_answered_after_its_cancel_was_sent_is_reported()
+		{
+			FixClient client = StartAndLogOn(out FrmDdeServer form);
+			var reports = new System.Collections.Concurrent.ConcurrentQueue<IExecutionReport>();
+			client.Receiver.ExecutionReport += (s, e) => reports.Enqueue(e.Message);
+			try
+			{
+				client.Sender.Send(NewOrder(client, "C-RC", Side.Buy, 4100, 26.00));
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ClOrdID == "C-RC" && r.ExecType == ExecType.New)), "new");
+				IOrderCancelReplaceRequest replace = client.Factory.NewOrderCancelReplaceRequest();
+				replace.ClOrdID = "C-RC-2";
+				replace.OrigClOrdID = "C-RC";
+				replace.Account = "12345";
+				replace.Symbol = "PETR4";
+				replace.Side = Side.Buy;
+				replace.OrderQty = 4100;
+				replace.OrdType = OrdType.Limit;
+				replace.Price = 26.10;
+				replace.TransactTime = DateTime.UtcNow;
+				IOrderCancelRequest cancel = client.Factory.NewOrderCancelRequest();
+				cancel.ClOrdID = "C-RC-3";
+				cancel.OrigClOrdID = "C-RC-2";
+				cancel.OrderID = reports.First(r => r.ClOrdID == "C-RC" && r.ExecType == ExecType.New).OrderID;
+				cancel.Symbol = "PETR4";
+				cancel.Side = Side.Buy;
+				cancel.TransactTime = DateTime.UtcNow;
+				// The robot server's answers wait (its FIX lines' decoder held) until the cancel left: the replace is answered after it.
+				lock (OrdersWindowsTests.Field<object>(TheProgram.LogIn(), "_fixDecoder"))
+				{
+					client.Sender.Send(replace);
+					client.Sender.Send(cancel);
+					Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.PendingCancel)), "pending cancel");
+				}
+				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Canceled)), "canceled");
+				Assert.True(reports.Any(r => r.ExecType == ExecType.Replaced && r.Price == 26.10) && reports.Any(r => r.ExecType == ExecType.PendingCancel && r.OrdStatus == OrdStatus.PendingCancel),
+					string.Join(" ", reports.Select(r => r.ExecType + ":" + r.OrdStatus)));
+			}
+			finally
+			{
+				Stop(client, form);
+			}
+		}
+
 		/// <summary>The desk opens the BI order's window from its row, as a double click does, and answers with the button once it is live.</summary>
 		static void Desk(UiBiOrder bi, OrdStatus status, string button)
 		{
@@ -395,6 +443,21 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>The tags the program's dictionary (Resources/FixOrders_44.xml) requires of a 35=8 and a 35=9, those of their required components too.</summary>
+		static readonly System.Collections.Generic.Dictionary<string, int[]> Required = RequiredTags();
+
+		static System.Collections.Generic.Dictionary<string, int[]> RequiredTags()
+		{
+			var fix = System.Xml.Linq.XDocument.Load(new System.IO.MemoryStream(LorraLin.Interface.Core.Properties.Resources.FixOrders_44)).Root;
+			System.Xml.Linq.XElement Named(string list, string name) => fix.Element(list).Elements().Single(e => (string)e.Attribute("name") == name);
+			System.Collections.Generic.IEnumerable<int> Of(System.Xml.Linq.XElement e) => e.Elements().Where(f => (string)f.Attribute("required") == "Y")
+				.SelectMany(f => f.Name == "component" ? Of(Named("components", (string)f.Attribute("name"))) : new[] { (int)Named("fields", (string)f.Attribute("name")).Attribute("number") });
+			return new[] { "8", "9" }.ToDictionary(t => t, t => Of(fix.Element("messages").Elements().Single(m => (string)m.Attribute("msgtype") == t)).ToArray());
+		}
+
+		/// <summary>Each 35=8 and 35=9 a client of StartAndLogOn got without a tag the dictionary requires; Stop checks there is none.</summary>
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<FixClient, System.Collections.Concurrent.ConcurrentQueue<string>> Missing = new System.Runtime.CompilerServices.ConditionalWeakTable<FixClient, System.Collections.Concurrent.ConcurrentQueue<string>>();
+
 		/// <summary>The program logged in; the user starts the FIX order server; a FIX 4.4 client logs on to it.</summary>
 		internal static FixClient StartAndLogOn(out FrmDdeServer form)
 		{
@@ -416,6 +479,15 @@ namespace LorraLin.Tests.InterfaceCore
 			FixClient client = factory.Build();
 			client.Session = new FixSession { BeginString = "FIX.4.4", SenderCompId = "CLIENT", TargetCompId = "LORRALIN", Address = "127.0.0.1:" + port, HeartbeatInterval = 30, ConnectionType = ConnectionType.Initiator, Active = true };
 			client.SetResetOnNextLogon(); // a new session each time: the server keeps the sequence numbers of the last one
+			var missing = Missing.GetOrCreateValue(client);
+			client.Receiver.MessageBytes += (s, bytes, start, length, msg) =>
+			{
+				string[] fields = System.Text.Encoding.ASCII.GetString(bytes, start, length).Split('\x01');
+				string type = fields.FirstOrDefault(f => f.StartsWith("35="))?.Substring(3);
+				int[] lacking = type != null && Required.ContainsKey(type) ? Required[type].Where(t => !fields.Any(f => f.StartsWith(t + "=") && f.Length > (t + "=").Length)).ToArray() : new int[0];
+				if (lacking.Length > 0)
+					missing.Enqueue(string.Join("|", fields.Where(f => f.StartsWith("35=") || f.StartsWith("11=") || f.StartsWith("150=") || f.StartsWith("39="))) + " lacks " + string.Join(",", lacking));
+			};
 			client.Start();
 			Assert.True(SpinWait.SpinUntil(() => client.Status == ConnectionStatus.Connected, 10000), "logon: " + client.LastMessage);
 			return client;
@@ -446,6 +518,8 @@ namespace LorraLin.Tests.InterfaceCore
 				Config.User.FixOrderServerEnabled = false;
 				form.Close();
 			});
+			var missing = Missing.GetOrCreateValue(client);
+			Assert.True(missing.IsEmpty, "required tags missing: " + string.Join("; ", missing));
 		}
 	}
 }

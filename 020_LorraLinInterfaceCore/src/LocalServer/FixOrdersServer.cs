@@ -42,6 +42,8 @@ namespace LorraLin.Interface.Core.LocalServer {
 		private TcpListener _tcpListener;
 		private IRegistry _context;
 		private IEnumerable<IMessage> _messagesAtClientConnect;
+		// The last ExecID (17) sent; counting on from the start time, no ExecID repeats in the session, across runs too.
+		private long _lastExecId = DateTime.UtcNow.Ticks;
 
 		private Dictionary<string, ValroVan> _ordersByClOrdIdToOms = new Dictionary<string, ValroVan>();
 		private Dictionary<string, ValroVan> _ordersByClOrdIdToClient = new Dictionary<string, ValroVan>();
@@ -472,19 +474,22 @@ namespace LorraLin.Interface.Core.LocalServer {
 			if (order.CumQty > lastCumQty + 0.00001) {
 				IExecutionReport execReport = CreateExecReport(order);
 				execReport.ExecType = ExecType.Trade;
+				execReport.LastQty = order.LastQty ?? order.CumQty - lastCumQty;
+				execReport.LastPx = order.LastPx ?? order.AvgPx;
 				execReport.ClOrdID = clOrdId;
 				execReport.OrderID = order.OrderID;
 				client.Sender.Send(execReport);
 				odata.ExecReport = execReport;
-				return;
-			} else if (lastReport != null && (int)order.OrdStatusValue == (int)lastReport.OrdStatus) {
-				// Same status... do not update client
 				return;
 			}
 			IExecutionReport report = CreateExecReport(order);
 			report.ClOrdID = clOrdId;
 			if (report.ExecType == ExecType.NotSpecified) {
 				report.ExecType = GetExecType(report.OrdStatus);
+			}
+			if (lastReport != null && report.OrdStatus == lastReport.OrdStatus && report.ExecType == lastReport.ExecType) {
+				// Same status and execution type... do not update client
+				return;
 			}
 			report.OrderID = order.OrderID;
 			client.Sender.Send(report);
@@ -530,8 +535,14 @@ namespace LorraLin.Interface.Core.LocalServer {
 
 		private IExecutionReport CreateExecReport(IOrder msg, IUiOrder order) {
 			IExecutionReport report = _server.Factory.NewExecutionReport();
+			report.ExecID = System.Threading.Interlocked.Increment(ref _lastExecId).ToString();
+			report.OrderID = "NONE"; // the pending new: no order is known yet
 			report.Symbol = msg.Symbol;
+			report.Side = msg.Side;
 			report.ClOrdID = msg.ClOrdID;
+			report.LeavesQty = msg.OrderQty;
+			report.CumQty = msg.CumQty ?? 0;
+			report.AvgPx = msg.AvgPx ?? 0;
 			if (order != null) {
 				report.OrderID = order.OrderID;
 				report.OrigClOrdID = order.ClOrdID;
@@ -541,11 +552,19 @@ namespace LorraLin.Interface.Core.LocalServer {
 
 		private IExecutionReport CreateExecReport(IOrder2 msg, IUiOrder order) {
 			IExecutionReport report = _server.Factory.NewExecutionReport();
+			report.ExecID = System.Threading.Interlocked.Increment(ref _lastExecId).ToString();
+			report.OrderID = "NONE"; // a refused request: no order is known for it
 			report.Symbol = msg.Symbol;
+			report.Side = msg.Side;
 			report.ClOrdID = msg.ClOrdID;
+			report.LeavesQty = 0;
+			report.CumQty = 0;
+			report.AvgPx = 0;
 			if (order != null) {
 				report.OrderID = order.OrderID;
 				report.OrigClOrdID = order.ClOrdID;
+				report.CumQty = order.CumQty ?? 0;
+				report.AvgPx = order.AvgPx ?? 0;
 			}
 			return report;
 		}
@@ -557,6 +576,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 
 		private IExecutionReport CreateExecReport(IUiOrder order) {
 			IExecutionReport report = _server.Factory.NewExecutionReport();
+			report.ExecID = System.Threading.Interlocked.Increment(ref _lastExecId).ToString();
 			report.Symbol = order.Symbol;
 			report.Side = order.SideValue;
 			report.Text = order.Text;
@@ -565,9 +585,11 @@ namespace LorraLin.Interface.Core.LocalServer {
 			double orderQty = order.OrderQty ?? 0;
 			report.CumQty = cumQty;
 			report.OrderQty = orderQty;
+			report.LeavesQty = order.LeavesQty ?? orderQty - cumQty;
+			report.AvgPx = order.AvgPx ?? 0;
 			report.Price = order.Price;
 			report.ExecType = order.ExecTypeValue;
-			// Only cancel, replace, pending-replace and done for the day pass through; every other status is derived
+			// Only cancel, replace, pending-replace, done for the day, pending new, pending cancel and rejected pass through; every other status is derived
 			// from quantities, e.g. CumQty 0 gives New, 40 of 100 gives PartiallyFilled, 100 of
 			// 100 gives Filled.
 			switch (order.OrdStatusValue) {
@@ -582,6 +604,11 @@ namespace LorraLin.Interface.Core.LocalServer {
 					break;
 				case ExtendedOrdStatus.DoneForDay:
 					report.OrdStatus = OrdStatus.DoneForDay;
+					break;
+				case ExtendedOrdStatus.PendingNew:
+				case ExtendedOrdStatus.PendingCancel:
+				case ExtendedOrdStatus.Rejected:
+					report.OrdStatus = (OrdStatus)order.OrdStatusValue;
 					break;
 				default:
 					if (cumQty < 0.00001) {
