@@ -650,7 +650,7 @@ namespace LorraLin.Interface.Core
 
 		/// <summary>
 		/// Executed and ordered quantities of the legs of the robot orders placed for the
-		/// parent (BI) order.
+		/// parent (BI) order: its parent, or the leg's OrderID (a robot order sent from its row).
 		/// </summary>
 		public static void GetRobotOrderQtysForParentOrderId(string parentOrderId, out int cumQty, out long totalQty)
 		{
@@ -659,7 +659,7 @@ namespace LorraLin.Interface.Core
 			foreach (VirtualOrderItem leg in GetAllBaseVirtualOrderItems())
 			{
 				VirtualOrder vo = leg.VirtualOrder;
-				if (vo == null || leg.IsResultLine || vo.ParentOrderID != parentOrderId)
+				if (vo == null || leg.IsResultLine || (vo.ParentOrderID != parentOrderId && leg.OrderID != parentOrderId))
 					continue;
 				cumQty += leg.ConfAccumQtyValue ?? 0;
 				totalQty += leg.OrderQtyValue;
@@ -676,7 +676,7 @@ namespace LorraLin.Interface.Core
 			foreach (VirtualOrderItem leg in GetAllBaseVirtualOrderItems())
 			{
 				VirtualOrder vo = leg.VirtualOrder;
-				if (vo == null || leg.IsResultLine || vo.ParentOrderID != parentOrderId)
+				if (vo == null || leg.IsResultLine || (vo.ParentOrderID != parentOrderId && leg.OrderID != parentOrderId))
 					continue;
 				if (leg.Price == null)
 					return string.Format("Ordem {0} sem preço limite", leg.Symbol);

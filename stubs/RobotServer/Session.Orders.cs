@@ -336,7 +336,7 @@ namespace RobotServer
 		/// fill is canceled; a limit order's rest stays open), 35=F cancel, 35=G replace of quantity
 		/// and price (of a BI order the desk took, and a replace of one pending new, held for the desk:
 		/// Session.Bi.cs). Bad symbols, quantities off the lot and missing prices are rejected. A parent order (6002) is
-		/// told again on the order's reports.
+		/// told again on the order's reports, with OrigHandlInst Manual (6007=3).
 		/// </summary>
 		private void OnFixOrder(FixLine m, string begin)
 		{
@@ -439,7 +439,7 @@ namespace RobotServer
 			if (fo.ExpireDate != null) r.Add(432, fo.ExpireDate);
 			if (fo.Account != null) r.Add(1, fo.Account);
 			if (fo.Exchange != null) r.Add(207, fo.Exchange);
-			if (fo.ParentOrderID != null) r.Add(6002, fo.ParentOrderID);
+			if (fo.ParentOrderID != null) r.Add(6002, fo.ParentOrderID).Add(6007, "3"); // with its parent, OrigHandlInst Manual: an order the desk sent for it
 			if (text != null) r.Add(58, text);
 			return r;
 		}

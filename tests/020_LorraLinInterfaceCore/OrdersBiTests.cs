@@ -180,6 +180,26 @@ namespace LorraLin.Tests.InterfaceCore
 			return list;
 		}
 
+		/// <summary>Compra on the BI row, its ticket filled in (the quantity at 26.95) and sent.</summary>
+		static LorraLin.Interface.Core.Orders.FrmOrder Buy(FrmOrderList list, double qty)
+		{
+			var ticket = TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<Button>(list, "btBuy").PerformClick();
+				return Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrder>().Last(f => f.Visible);
+			});
+			// Its client box takes the parent's account once the symbol's info says its exchange (Bovespa only).
+			Assert.True(TheProgram.WaitFor(() => !OrdersWindowsTests.Field<CmbClientAccount>(ticket, "cmbClient").HasBmf), "exchange");
+			TheProgram.OnUi(() =>
+			{
+				ticket.OrderQty = qty;
+				OrdersWindowsTests.Field<CheckBox>(ticket, "chkPrice").Checked = true;
+				ticket.Price = 26.95;
+				typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
+			});
+			return ticket;
+		}
+
 		/// <summary>Compra on the BI row: the ticket opens with the BI order as its parent and the order sent from it is the BI order's child.</summary>
 		[Fact]
 		public void Buy_on_a_BI_row_opens_a_ticket_with_the_BI_order_as_parent()
@@ -188,21 +208,7 @@ namespace LorraLin.Tests.InterfaceCore
 			FrmOrderList list = OrdersWithBiRow(order);
 			try
 			{
-				var ticket = TheProgram.OnUi(() =>
-				{
-					OrdersWindowsTests.Field<Button>(list, "btBuy").PerformClick();
-					return Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmOrder>().Last(f => f.Visible);
-				});
-				Assert.Same(order, ticket.ParentOrder);
-				// Its client box takes the parent's account once the symbol's info says its exchange (Bovespa only).
-				Assert.True(TheProgram.WaitFor(() => !OrdersWindowsTests.Field<CmbClientAccount>(ticket, "cmbClient").HasBmf), "exchange");
-				TheProgram.OnUi(() =>
-				{
-					ticket.OrderQty = 300;
-					OrdersWindowsTests.Field<CheckBox>(ticket, "chkPrice").Checked = true;
-					ticket.Price = 26.95;
-					typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
-				});
+				Assert.Same(order, Buy(list, 300).ParentOrder);
 				// Sent, it is confirmed and listed under the BI order: its parent (6002) leaves with it.
 				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.Price == 26.95 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New && o.ParentOrderID == order.OrderID)), "sent as the BI order's child");
 			}
@@ -213,14 +219,12 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Ordem de Robô → VWAP on the BI row: the ticket opens bound to the BI order with its one leg, is sent (Executar,
-		/// each box answered as the user does), and its robot order is listed as the BI order's child.
+		/// Ordem de Robô → VWAP on the BI row: the ticket opens bound to the BI order with its one leg (edit, if any, sees
+		/// its VWAP form first) and is sent (Executar, each box answered as the user does) until the BI order has a robot
+		/// order. What the boxes asked.
 		/// </summary>
-		[Fact]
-		public void Robot_order_from_a_BI_row_is_sent_with_its_one_leg_as_the_BI_orders_child()
+		static string RobotOrder(FrmOrderList list, UiBiOrder order, Action<Control> edit = null)
 		{
-			UiBiOrder order = SendBi(3400);
-			FrmOrderList list = OrdersWithBiRow(order);
 			FrmBiLegAssignment legs = null;
 			try
 			{
@@ -233,6 +237,7 @@ namespace LorraLin.Tests.InterfaceCore
 				});
 				legs = TheProgram.OnUi(() => Application.OpenForms.OfType<FrmBiLegAssignment>().Last());
 				var ticket = OrdersWindowsTests.Field<LorraLin.Interface.Core.FrmOrder>(legs, "_orderForm");
+				if (edit != null) TheProgram.OnUi(() => edit((Control)ticket.ActiveOrderForm));
 				string asked = "";
 				TheProgram.OnUi(() => ticket.BeginInvoke(new Action(((Button)ticket.Controls.Find("btnExecute", true)[0]).PerformClick)));
 				Assert.True(TheProgram.WaitFor(() =>
@@ -245,16 +250,74 @@ namespace LorraLin.Tests.InterfaceCore
 					}
 					return DataManager.VirtualOrderMapper.BaseData.Data.Any(i => i.VirtualOrder?.OrderID == order.OrderID);
 				}), "robot order: " + asked);
-				// Its only question is the VWAP's own warning; no leg left over.
-				Assert.DoesNotContain("pernas", asked);
+				return asked;
 			}
 			finally
 			{
 				TheProgram.OnUi(() =>
 				{
 					if (legs != null && !legs.IsDisposed) LorraLin.Common.Utils.ControlUtils.GetTopLevelForm(OrdersWindowsTests.Field<LorraLin.Interface.Core.FrmOrder>(legs, "_orderForm")).Hide();
-					list.Close();
 				});
+			}
+		}
+
+		/// <summary>Ordem de Robô → VWAP on the BI row: the ticket is sent with its one leg, and its robot order is listed as the BI order's child.</summary>
+		[Fact]
+		public void Robot_order_from_a_BI_row_is_sent_with_its_one_leg_as_the_BI_orders_child()
+		{
+			UiBiOrder order = SendBi(3400);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				// Its only question is the VWAP's own warning; no leg left over.
+				Assert.DoesNotContain("pernas", RobotOrder(list, order));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>
+		/// The BI order's row in Ordens (4400) as the desk assigns it: Qtd. atrib. counts a child sent from the row (Compra,
+		/// 300; Qtd aberta 300 while it is open), each manual fill (200, 100), a robot order (Ordem de Robô, its ticket
+		/// prefilled with what remains, 3800, sent with 100), and no more a manual fill busted (Desfazer execução).
+		/// </summary>
+		[Fact]
+		public void Bi_rows_assigned_quantity_counts_its_child_manual_fills_and_robot_order()
+		{
+			UiBiOrder order = SendBi(4400);
+			FrmOrderList list = OrdersWithBiRow(order);
+			DataGridView grid = list.ParentOrders.DataGrid;
+			string Cell(string header) => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Cells.Cast<DataGridViewCell>()
+				.First(c => c.OwningColumn.HeaderText == header).FormattedValue.ToString());
+			void Row(string assigned, string open = null) => Assert.True(TheProgram.WaitFor(() => Cell("Qtd. atrib.") == assigned && (open == null || Cell("Qtd aberta") == open)),
+				"Qtd. atrib. " + Cell("Qtd. atrib.") + ", Qtd aberta " + Cell("Qtd aberta") + " (expected " + assigned + ", " + open + ")");
+			try
+			{
+				Buy(list, 300);
+				Row("300", "300");
+				ManualFill(order, 200, 27.10);
+				Row("500");
+				ManualFill(order, 100, 27.10);
+				Row("600");
+				string prefilled = null;
+				RobotOrder(list, order, vwap =>
+				{
+					TextBox qty = OrdersWindowsTests.Field<TextBox>(vwap, "txtOrderQty");
+					prefilled = qty.Text;
+					qty.Text = "100";
+				});
+				Assert.Equal("3.800", prefilled);
+				Row("700");
+				UiExec fill = TheProgram.OnUi(() => DirOrdDataManager.ExecutionDataSync.Data.OfType<UiExec>().Last(e => e.OrderID == order.OrderID && ((IFixOrder)e.BrokerOrder).LastQty == 100));
+				TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<ExecutionControl>().TradeBust(new IUiOrder[] { fill }))));
+				Reason("Execucao errada");
+				Row("600");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
 			}
 		}
 

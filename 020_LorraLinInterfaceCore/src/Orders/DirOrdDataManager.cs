@@ -712,10 +712,14 @@ namespace LorraLin.Interface.Core.Orders
                     _childValroVanSync.AddOrUpdate(uiOrder);
                     // The parent's open quantity is recalculated only when this child's open
                     // quantity changed. A new child with any open quantity always triggers it.
+                    // A BI parent's assigned quantity is recalculated on each report: the first one,
+                    // replacing the pending row, keeps its open quantity but is the first to count.
                     if (uiOrder.ParentOrderID != null && uiOrder.OpenQty != prevOpenQty)
                     {
                         ScheduleUpdateOpenQty(uiOrder.ParentOrderID);
                     }
+                    if (uiOrder.ParentOrderID != null)
+                        ScheduleUpdateAssignedQty(uiOrder.ParentOrderID);
                     // Only today's orders touch the position. Both the new and the previous
                     // CumQty/AvgPx are passed in.
                     if (brkOrder.IsTodayOrder)
@@ -948,7 +952,8 @@ namespace LorraLin.Interface.Core.Orders
                 }
             }
             // The child order is pushed again so views showing fill-dependent values refresh. A
-            // manual trade on a parent ID only dirties that parent.
+            // manual trade dirties its parent's cached manual quantity, also when the parent's own
+            // client order is listed as a child under the same ID.
             if (!string.IsNullOrEmpty(brkOrder.OrderID))
             {
                 lock (OrderSyncRoot)
@@ -961,7 +966,7 @@ namespace LorraLin.Interface.Core.Orders
                         {
                             _childValroVanSync.AddOrUpdate(order);
                         }
-                        else if (OrderUtils.IsManualTrade(brkOrder))
+                        if (OrderUtils.IsManualTrade(brkOrder))
                         {
                             // oId may be executing a mkt child, in which case we still have to dirty the parent ManualExecutionQty, so it can be recalculated.
                             var parent = _parentValroVanSync.Get(oId);
@@ -1197,7 +1202,7 @@ namespace LorraLin.Interface.Core.Orders
                             return;
                         }
                     }
-                    var grOrder = pOrder as GroupUiOrder;
+                    var grOrder = pOrder as IUiOrderParent;
                     if (grOrder != null)
                     {
                         grOrder.AddChildOrder(uiOrder);

@@ -418,8 +418,13 @@ namespace LorraLin.Interface.Core.Orders
                     if (brkOrder.OrderID != orderId)
                         continue;
 
-                    // The manual and cancelled filters run only when Text is non-null. An
-                    // execution with null Text is always summed.
+                    // ignore canceled execs
+                    UiExec exec = uiOrder as UiExec;
+                    if (exec != null && exec.IsCanceled)
+                        continue;
+
+                    // The manual filter runs only when Text is non-null. An execution with null
+                    // Text that is not cancelled is always summed.
                     if (brkOrder.Text != null)
                     {
                         if (!IsManualTrade(brkOrder))
@@ -432,11 +437,6 @@ namespace LorraLin.Interface.Core.Orders
                         if (orderExtended != null)
                             if (!orderExtended.SystemExecID.StartsWith("man ")) // filter manual trades
                                 continue;
-
-                        // ignore canceled execs
-                        UiExec exec = uiOrder as UiExec;
-                        if (exec != null && exec.IsCanceled)
-                            continue;
                     }
 
                     // A missing LastQty adds 0.

@@ -340,11 +340,12 @@ namespace LorraLin.Interface.Core.Orders
         }
 
         /// <summary>
-        /// No duplicate check is made here, unlike UpdateRobotOrders.
+        /// A child already in the list (each of its reports comes here) is not added again.
         /// </summary>
         public void AddChildOrder(IUiOrder order)
         {
-            _childOrders.Add(order);
+            if (!_childOrders.Contains(order))
+                _childOrders.Add(order);
         }
 
         /// <summary>
