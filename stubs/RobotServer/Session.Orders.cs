@@ -322,6 +322,7 @@ namespace RobotServer
 			public string ExecTrader; // the desk trader a BI order is assigned to
 			public FixLine Held; public string HeldStatus, HeldClOrdID; // a client's cancel or replace of a BI order waiting for the desk, and the order's state before it (Session.Bi.cs)
 			public string ParentOrderID; // 6002: the program's parent order (a BI order its desk works), told again on each report
+			public string Memo; // 5149: the program's memo (a basket's order: its basket and group quantities), told again on each report
 			public readonly List<FixLine> Executions = new List<FixLine>(); // its fills as reported (6001=3), for the report's request
 			public long Leaves { get { return Qty - CumQty; } }
 			public bool IsOver { get { return Status == "2" || Status == "4" || Status == "8"; } }
@@ -352,7 +353,7 @@ namespace RobotServer
 				{
 					ClOrdID = m.Get(11), OrderID = _server.NewExchangeOrderId(), Symbol = (m.Get(55) ?? "").Trim(), Side = m.Get(54),
 					OrdType = m.Get(40) ?? (m.Get(44) == null ? "1" : "2"), Account = m.Get(1), Exchange = m.Get(207), Qty = (long)FixNumber(m.Get(38)), Price = FixNumber(m.Get(44)),
-					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432), Begin = begin, ParentOrderID = m.Get(6002)
+					TimeInForce = m.Get(59) ?? "0", ExpireDate = m.Get(432), Begin = begin, ParentOrderID = m.Get(6002), Memo = m.Get(5149)
 				};
 				Symbol sym = _server.Find(fo.Symbol);
 				string error = sym == null ? "Ativo desconhecido: " + fo.Symbol
@@ -441,6 +442,7 @@ namespace RobotServer
 			if (fo.Exchange != null) r.Add(207, fo.Exchange);
 			if (fo.ParentOrderID != null) r.Add(6002, fo.ParentOrderID);
 			if (text != null) r.Add(58, text);
+			if (fo.Memo != null) r.Add(5149, fo.Memo);
 			return r;
 		}
 

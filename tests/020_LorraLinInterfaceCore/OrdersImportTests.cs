@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using LorraLin.Interface.Core;
+using Orders = LorraLin.Interface.Core.Orders;
 using Xunit;
 
 namespace LorraLin.Tests.InterfaceCore
@@ -128,6 +129,50 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				LorraLin.Logging.Log.RemoveListener(errors);
 				TheProgram.OnUi(() => import.Close());
+			}
+		}
+
+		/// <summary>
+		/// Ordem, two rows with the account: Grupos lists the two orders under their basket's one row (the memo 5149 names
+		/// it), with their quantities; no stale basket row and no G group of their own.
+		/// </summary>
+		[Fact]
+		public void Imported_orders_are_listed_under_their_basket_in_Grupos()
+		{
+			TheProgram.LogIn();
+			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
+			FrmImport import = TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
+				var frm = Application.OpenForms.OfType<FrmImport>().Last();
+				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
+				return frm;
+			});
+			try
+			{
+				DataGridView grid = list.ParentOrders.DataGrid;
+				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildValroVanSync.Data.ToList());
+				var groups = TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((Orders.IUiOrder)r.DataBoundItem).OrderID).ToList());
+				Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t100\nVALE3\tV\t200\n"), DialogResult.OK));
+				TheProgram.OnUi(() =>
+				{
+					import.CmbClientAccount.Text = "12345";
+					import.CurrentPriceType = Orders.PriceType.Market;
+				});
+				WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.OK);
+				Orders.IUiOrder[] sent = null;
+				Assert.True(TheProgram.WaitFor(() => (sent = Orders.DirOrdDataManager.ChildValroVanSync.Data.Except(before)
+					.Where(o => o.ClOrdID.StartsWith("bskt.") && o.OrdStatusValue != LorraLin.InterfaceServer.Core.ExtendedOrdStatus.PendingNew).ToArray()).Length == 2), "both reported");
+				// Grupos' new group rows and the rows the orders are filed under: their quantity, executed and children.
+				string Rows() => string.Join(", ", TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (Orders.IUiOrder)r.DataBoundItem)
+					.Where(o => o is Orders.IUiOrderParent && (!groups.Contains(o.OrderID) || sent.Any(c => c.ParentOrderID == o.OrderID)))
+					.Select(o => o.OrderID + " " + o.OrderQty + " " + o.CumQty + ": " + string.Join(" ", ((Orders.IUiOrderParent)o).ChildOrders.Select(c => c.OrderID).OrderBy(c => c))).ToArray()));
+				string Basket() => sent[0].ParentOrderID + " 300 " + sent.Sum(o => o.CumQty) + ": " + string.Join(" ", sent.Select(c => c.OrderID).OrderBy(c => c));
+				Assert.True(TheProgram.WaitFor(() => Rows() == Basket()), Rows());
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { import.Close(); list.Close(); });
 			}
 		}
 	}

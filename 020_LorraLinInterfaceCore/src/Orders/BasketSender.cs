@@ -640,6 +640,13 @@ namespace LorraLin.Interface.Core.Orders
                 return false;
             }
 
+            // Listed before its orders are sent: CheckGroup files each order under it, and each order's
+            // report, which may come before the next order is sent.
+            if (basketOrder != null)
+            {
+                ((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ParentValroVanSync).AddOrUpdate(basketOrder);
+            }
+
             // Manda ordens.
             bool first = true;
             InterfaceBroker broker = (InterfaceBroker)_context.Get<IBroker>();
@@ -658,8 +665,7 @@ namespace LorraLin.Interface.Core.Orders
                 // Cria ClOrdId staticamente para poder imprimir depois no GenericMainForm o nome correto
                 // da child order que está sendo enviada.
                 order.ClOrdID = GenerateBasketClOrdId();
-                IUiOrder uiOrder = broker.SendNewOrder2(order);
-                basketOrder.AddChildOrder(uiOrder);
+                broker.SendNewOrder2(order);
             }
 
             // Rows rejected during Build are registered as rejected children, so they still appear
@@ -667,12 +673,6 @@ namespace LorraLin.Interface.Core.Orders
             foreach (LorraLin.Broker.IOrder order in rejectedOrders)
             {
                 DirOrdDataManager.AddRejectedChildOrder(order);
-            }
-
-            // Não seria mais necessário pois já inseriu manualmetne todas ordens, mas deixamos por precaução.
-            if (basketOrder != null)
-            {
-                ((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ParentValroVanSync).AddOrUpdate(basketOrder);
             }
 
             // Se não tem nenhum cliente logado, todas ordens foram rejeitadas e nada será recebido,
