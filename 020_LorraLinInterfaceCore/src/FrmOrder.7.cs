@@ -869,8 +869,6 @@ namespace LorraLin.Interface.Core
 			// Self-assignment so that the property setter runs again at load time.
 			SendUserTextToMemo = SendUserTextToMemo;
 
-			InitControlNames();
-
 			Boolean autoSendEmail = ClientManager.RobotClient.ClientPushAvailable;
 			tsiClientPush.Visible = autoSendEmail;
 			tsiClientPush.Enabled = autoSendEmail;

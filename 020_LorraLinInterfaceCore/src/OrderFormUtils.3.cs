@@ -315,6 +315,7 @@ namespace LorraLin.Interface.Core {
       cmbSymbol.GotFocus += cmbSymbol_GotFocus;
       cmbSymbol.DragDrop += cmbSymbol_DragDrop;
       cmbSymbol.DragEnter += cmbSymbol_DragEnter;
+      cmbSymbol.AllowDrop = true;
       cmbSymbol.Validating += cmbSymbol_Validating;
       cmbSymbol.TextChanged += cmbSymbol_TextChanged;
       cmbSymbol.DropDownClosed += cmbSymbol_DropDownClosed;

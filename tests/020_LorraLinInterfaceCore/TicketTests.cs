@@ -58,6 +58,29 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>Lembrar último robô ticked and R2 chosen and sent: the next ticket shows R2 and its order goes to R2.</summary>
+		[Fact]
+		public void Robot_ticket_shows_the_remembered_robot_and_sends_on_it()
+		{
+			try
+			{
+				Send(f =>
+				{
+					var menu = OrdersWindowsTests.Field<ContextMenuStrip>(f, "ctxRobotId").Items;
+					if (!((ToolStripMenuItem)menu["tsiRememberLastRobotId"]).Checked)
+						menu["tsiRememberLastRobotId"].PerformClick();
+					menu.Cast<ToolStripItem>().First(i => i.Text == "Robo Reserva (R2)").PerformClick();
+				});
+				string seen = null;
+				var created = Send(f => seen = OrdersWindowsTests.Field<Label>(f, "lblRobotId").Text);
+				Assert.Equal("Robo Reserva (R2): R2", seen + ": " + TheProgram.OnUi(() => DataManager.GetVirtualOrder(created.VirtualOrderId).RobotID));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => Config.User.RememberLastRobotId = "");
+			}
+		}
+
 		/// <summary>Opens a VWAP ticket as the robot order list does, fills it, runs onTicket, sends it; returns the order the stand-in acknowledged.</summary>
 		static IRobotOrder Send(Action<FrmOrder> onTicket)
 		{
