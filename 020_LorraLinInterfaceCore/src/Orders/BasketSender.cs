@@ -603,9 +603,10 @@ namespace LorraLin.Interface.Core.Orders
         /// <returns></returns>
         public bool SendLastSimulationOrBuildAndSend(DataTable table)
         {
-            // _lastOrders is non-null only after a Build that got past the account check.
-            // Otherwise the table is built again.
-            if (_lastOrders != null)
+            // _lastOrders is non-null only after a Build that got past the account check. A
+            // simulation whose rows were refused (e.g. a book still empty when it ran) left its
+            // errors, so the table is built again then too, with the market data now received.
+            if (_lastOrders != null && _errorMessages.Length == 0)
             {
                 return Send(_lastOrders, _lastRejectedOrders);
             }
