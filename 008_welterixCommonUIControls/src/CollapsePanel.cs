@@ -639,7 +639,9 @@ namespace welterix.Common.UI.Controls
 				if( Double.IsNaN( minHeightWeight ) )
 					minHeightWeight = GetHeightWeightSum() / GetAvailableHeight();
 			}
-			if( itemsBelowMinhHeight.Count == 0 )
+			// Only expanded items at or above their MinhHeight give weight: with none, no height can be given.
+			int numBiggerItems = _items.FindAll( it => !it.Collapsed ).Count - itemsBelowMinhHeight.Count;
+			if( itemsBelowMinhHeight.Count == 0 || numBiggerItems == 0 )
 				return false;
 
 			// Example: weight per pixel 0.0128 and MinhHeight 40 give 0.51. With two items below
@@ -661,13 +663,12 @@ namespace welterix.Common.UI.Controls
 			}
 
 			// Decrement weight of items with height > MinhHeight, so weight is distributed evenly
-			int numBiggerItems = _items.Count - itemsBelowMinhHeight.Count;
 			if( numBiggerItems != 0 )
 			{
 				hwAccum /= numBiggerItems;
 				for( int i = 0; i < _items.Count; ++i )
 				{
-					if( itemsBelowMinhHeight.Contains( i ) )
+					if( itemsBelowMinhHeight.Contains( i ) || _items[i].Collapsed )
 						continue;
 					var it = _items[i];
 					double hw = it.HeightWeight - hwAccum;

@@ -449,6 +449,33 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens opened from the toolbar, then Execuções opened by a click on its title: the three groups share the height
+		/// alike (Grupos and Ordens are not squeezed to their headers, the collapsed Execuções having been given their weight
+		/// while the panel was shorter than its headers).
+		/// </summary>
+		[Fact]
+		public void Executions_opened_in_the_order_list_share_the_height_with_the_other_groups()
+		{
+			TheProgram.LogIn();
+			var list = TheProgram.OnUi(() =>
+			{
+				Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
+				return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
+			});
+			var panel = Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel");
+			try
+			{
+				TheProgram.OnUi(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel.GetItem(2).TitleLabel, new object[] { System.EventArgs.Empty }));
+				int[] heights = TheProgram.OnUi(() => Enumerable.Range(0, 3).Select(i => panel.GetItem(i).Height).ToArray());
+				Assert.True(heights.Distinct().Count() == 1, string.Join(" ", heights));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>
 		/// A PETR4 buy, then Ordens opened from the toolbar: its groups grid has the Total row selected (no group chosen)
 		/// and its orders grid lists every order, the buy among them.
 		/// </summary>
