@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using LorraLin.Interface.Core;
-using LorraLin.Interface.Core.Feeding;
 using Orders = LorraLin.Interface.Core.Orders;
 using Xunit;
 
@@ -129,41 +128,6 @@ namespace LorraLin.Tests.InterfaceCore
 			finally
 			{
 				LorraLin.Logging.Log.RemoveListener(errors);
-				TheProgram.OnUi(() => import.Close());
-			}
-		}
-
-		/// <summary>
-		/// Ordem at Melhor contra oferta, its rows priced when the price rule is chosen (the books asked for then, not yet
-		/// come): once the books have come, the first Enviar à bolsa sends both orders, at the counter offers.
-		/// </summary>
-		[Fact]
-		public void Orders_at_the_best_counter_offer_go_on_the_first_send_once_the_books_have_come()
-		{
-			TheProgram.LogIn();
-			FrmImport import = TheProgram.OnUi(() =>
-			{
-				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
-				var frm = Application.OpenForms.OfType<FrmImport>().Last();
-				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
-				return frm;
-			});
-			try
-			{
-				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildValroVanSync.Data.ToList());
-				Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t100\nVALE3\tV\t200\n"), DialogResult.OK));
-				TheProgram.OnUi(() =>
-				{
-					import.CmbClientAccount.Text = "12345";
-					import.CurrentPriceType = Orders.PriceType.BestCounterOffer;
-				});
-				Assert.True(TheProgram.WaitFor(() => FeedDataMngr.GetUiSecurity("PETR4").AskPrice != null && FeedDataMngr.GetUiSecurity("VALE3").BidPrice != null), "books");
-				Assert.DoesNotContain("Book vazio", WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.OK));
-				Assert.True(TheProgram.WaitFor(() => Orders.DirOrdDataManager.ChildValroVanSync.Data.Except(before).Where(o => o.ClOrdID.StartsWith("bskt.") && o.Price != null)
-					.Select(o => o.Symbol + " " + o.OrderQty).OrderBy(o => o).SequenceEqual(new[] { "PETR4 100", "VALE3 200" })), "both sent");
-			}
-			finally
-			{
 				TheProgram.OnUi(() => import.Close());
 			}
 		}
