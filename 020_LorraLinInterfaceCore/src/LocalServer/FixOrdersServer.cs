@@ -523,14 +523,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			if (request == null || odata.FixClient == null) {
 				return;
 			}
-			IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
-			rejection.OrderID = order.OrderID;
-			rejection.ClOrdID = request.ClOrdID;
-			rejection.OrigClOrdID = request.OrigClOrdID;
-			rejection.OrdStatus = reject.OrdStatus;
-			rejection.CxlRejResponseTo = reject.CxlRejResponseTo;
-			rejection.Text = reject.Text;
-			odata.FixClient.Sender.Send(rejection);
+			RejectRequest(odata.FixClient, request, odata, reject.CxlRejResponseTo, reject.Text);
 		}
 
 		private void RejectOrderWithExecReport(FixClient client, IOrder2 msg, IUiOrder order, string reason) {
@@ -542,7 +535,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 		}
 
 		/// <summary>
-		/// A cancel or replace refused here (35=9): the ClOrdIDs the client sent, the order's OrderID and the status it
+		/// A cancel or replace refused, here or by the server (35=9): the ClOrdIDs the client sent, the order's OrderID and the status it
 		/// last reported; an order not found is "NONE", rejected (FIX's unknown order).
 		/// </summary>
 		private void RejectRequest(FixClient client, IOrderCancelOrReplaceRequest msg, ValroVan data, CxlRejResponseTo responseTo, string text) {
