@@ -390,11 +390,11 @@ namespace LorraLin.Interface.Core
                 cm.Connected -= this.OnAllClientsConnected;
                 cm.OnTwoFactorLogonResponse -= OnLogonTwoFactorAuthResponse;
 
-                _server.MessageReceiver.StrategyValue -= StrategyValueManager.Instance.OnStrategyValue;
+                _server?.MessageReceiver.StrategyValue -= StrategyValueManager.Instance.OnStrategyValue;
 
                 StrategyValueManager.Instance.RealStrategyValue -= DataManager.StrategyValueMapper.OnStrategyValue;
                 StrategyValueManager.Instance.ArtificialStrategyValue -= DataManager.StrategyValueMapper.OnArtificialStrategyValue;
-                _server.Client.ConnectionStopped -= DataManager.StrategyValueMapper.OnDisconnect;
+                _server?.Client.ConnectionStopped -= DataManager.StrategyValueMapper.OnDisconnect;
 
                 UiSignal.BeginInvokeDelayed -= OnBeginInvokeDelayed;
 
