@@ -1092,7 +1092,7 @@ namespace LorraLin.ClientServer.EFFix
             // Only structured text notifications are handled here. Their text is converted back to
             // bytes with the sender's encoding and deserialized as a binary message. This needs a
             // non-null sender that provides BinaryDeserializer and BinaryReceiver.
-            if (msg.NotifyCode == NotifyCodes.StructuredTextMessage)
+            if (msg.NotifyCode == NotifyCodes.StructuredTextMessage && sender != null)
             {
                 string txt = msg.Text;
                 LorraLin.ClientServer.Binary.Messages.StructuredTextNessage stm;

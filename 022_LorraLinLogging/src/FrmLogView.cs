@@ -654,11 +654,11 @@ namespace LorraLin.Logging
             IEnumerable<ILogEntry> log = Log.MemoryLog.LogItems;
             for (int i = (int)Log.Level.CriticalError; i < (int)Log.Level.Debug; i++)
                 _messageCounts[i] = 0;
-            // The lock is held for the whole replay so the memory log cannot change while it is
-            // enumerated.
+            // The lock is held for the whole replay so other threads cannot add to the memory log
+            // meanwhile; a copy is enumerated, as a filter may still log on this thread.
             lock (log)
             {
-                foreach (LogEntry entry in log)
+                foreach (LogEntry entry in new List<ILogEntry>(log))
                 {
                     int index = (int)entry.Level;
                     if (index < _messageCounts.Length)

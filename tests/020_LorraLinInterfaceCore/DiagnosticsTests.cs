@@ -67,5 +67,50 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => frm.Close());
 			}
 		}
+
+		/// <summary>
+		/// Ferramentas → Log → Mostrar log after Alocação de risco: the viewer's first update replays the day's log through
+		/// its message filters, the stand-in's answer (a structured text notice, logged as received) among it. The replay
+		/// logs nothing, it lists the answer's line and the program goes on.
+		/// </summary>
+		[Fact]
+		public void Log_view_replays_the_risk_answer()
+		{
+			TheProgram.LogIn();
+			var memory = LorraLin.Logging.Log.MemoryLog;
+			var level = memory.LogLevel;
+			// The program's level (the logging tests change it).
+			memory.LogLevel = LorraLin.Logging.Log.Level.Info;
+			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
+			var frm = TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tsiRiskAllocation").PerformClick();
+				return Application.OpenForms.OfType<LorraLin.Interface.Core.Orders.FrmRiskAllocation>().Last();
+			});
+			try
+			{
+				var account = OrdersWindowsTests.Field<ComboBox>(frm, "cmbAccount");
+				Assert.True(TheProgram.WaitFor(() => account.Items.Count > 0), "accounts");
+				TheProgram.OnUi(() => account.SelectedIndex = account.Items.Cast<object>().ToList().FindIndex(i => account.GetItemText(i).Contains("12345")));
+				Assert.True(TheProgram.WaitFor(() => { lock (memory.LogItems) return memory.LogItems.Any(e => e.Message.Contains("Risk.Get.Result")); }), "answer");
+				LorraLin.Logging.Log.AddListener(errors);
+				var shown = TheProgram.OnUi(() =>
+				{
+					Utils.ShowLogView();
+					var view = LorraLin.Logging.FrmLogView.Instance;
+					// The update timer's first tick, here so that a failure reaches the test (the program's loop ends the program).
+					typeof(LorraLin.Logging.FrmLogView).GetMethod("tmFullUpdate_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, EventArgs.Empty });
+					return view.LogEntries.Select(e => e.Message).ToList();
+				});
+				Assert.Contains(shown, m => m.Contains("Risk.Get.Result"));
+				Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains("StructuredTextNessage"));
+			}
+			finally
+			{
+				LorraLin.Logging.Log.RemoveListener(errors);
+				memory.LogLevel = level;
+				TheProgram.OnUi(() => { LorraLin.Logging.FrmLogView.Instance.Close(); frm.Close(); });
+			}
+		}
 	}
 }
