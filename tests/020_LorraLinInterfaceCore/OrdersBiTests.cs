@@ -19,7 +19,7 @@ namespace LorraLin.Tests.InterfaceCore
 	public class OrdersBiTests
 	{
 		/// <summary>A client's BI order as the program's FIX order server passes it on: through the session's broker.</summary>
-		internal static UiBiOrder SendBi(double qty)
+		internal static UiBiOrder SendBi(double qty, Side side = Side.Buy)
 		{
 			var client = TheProgram.LogIn();
 			TheProgram.OnUi(() =>
@@ -27,19 +27,19 @@ namespace LorraLin.Tests.InterfaceCore
 				IBroker broker = client.Context.Get<IBroker>();
 				LorraLin.Broker.IOrder order = broker.NewOrder();
 				order.Symbol = "PETR4";
-				order.Side = Side.Buy;
+				order.Side = side;
 				order.OrderQty = qty;
 				order.Price = 27.00;
 				order.Account = "12345";
 				order.HandlInst = LorraLin.Fix.HandlInst.Manual;
 				broker.SendNewOrder(order);
 			});
-			Assert.True(TheProgram.WaitFor(() => Bi(qty)?.BrokerOrder.OrdStatus == OrdStatus.PendingNew), "pending new");
-			return Bi(qty);
+			Assert.True(TheProgram.WaitFor(() => Bi(qty, side)?.BrokerOrder.OrdStatus == OrdStatus.PendingNew), "pending new");
+			return Bi(qty, side);
 		}
 
-		static UiBiOrder Bi(double qty) => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>()
-			.FirstOrDefault(o => o.BrokerOrder.Symbol == "PETR4" && o.BrokerOrder.OrderQty == qty);
+		static UiBiOrder Bi(double qty, Side side) => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>()
+			.FirstOrDefault(o => o.BrokerOrder.Symbol == "PETR4" && o.BrokerOrder.OrderQty == qty && o.BrokerOrder.Side == side);
 
 		[Fact]
 		public void Bi_order_accepted_by_the_desk_becomes_working()
@@ -314,6 +314,42 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<ExecutionControl>().TradeBust(new IUiOrder[] { fill }))));
 				Reason("Execucao errada");
 				Row("600");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>
+		/// Ordens, Execuções at "Todas": the BI order and its group chosen in Grupos, and in Ordens its own client order (the same
+		/// OrderID) and, after it, another BI order's (a sell): every chosen row's manual fill is listed.
+		/// </summary>
+		[Fact]
+		public void Executions_of_a_BI_order_chosen_with_its_own_client_order_list_the_rows_after_it()
+		{
+			UiBiOrder order = SendBi(5400), other = SendBi(5400, Side.Sell);
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(other));
+			FrmOrderList list = OrdersWithBiRow(order);
+			DataGridView orders = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_childOrders").DataGrid;
+			DataGridView executions = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_executions").DataGrid;
+			DataGridViewRow Row(DataGridView grid, string id) => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => ((IUiOrder)r.DataBoundItem).OrderID == id);
+			try
+			{
+				ManualFill(order, 100, 27.10);
+				Assert.True(TheProgram.WaitFor(() => other.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
+				ManualFill(other, 100, 27.10);
+				TheProgram.OnUi(() =>
+				{
+					OrdersWindowsTests.Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel").GetItem(2).Collapsed = false;
+					Row(list.ParentOrders.DataGrid, Rows(order)[0].ParentOrderID).Selected = true;
+				});
+				Assert.True(TheProgram.WaitFor(() => Row(orders, order.OrderID) != null && Row(orders, other.OrderID) != null), "client orders");
+				// Chosen the other first: the grid goes through its chosen rows the last chosen first.
+				TheProgram.OnUi(() => { Row(orders, other.OrderID).Selected = true; Row(orders, order.OrderID).Selected = true; });
+				string Listed() => TheProgram.OnUi(() => string.Join(" ", executions.Rows.Cast<DataGridViewRow>().Select(r => ((IUiOrder)r.DataBoundItem).OrderID).Distinct().OrderBy(id => id)));
+				Assert.True(TheProgram.WaitFor(() => Listed() == string.Join(" ", new[] { order.OrderID, other.OrderID }.OrderBy(id => id))), "listed: " + Listed()
+					+ ", chosen: " + TheProgram.OnUi(() => string.Join(" ", orders.SelectedRows.Cast<DataGridViewRow>().Select(r => ((IUiOrder)r.DataBoundItem).OrderID))));
 			}
 			finally
 			{

@@ -1425,7 +1425,8 @@ namespace LorraLin.Interface.Core.Orders
                     foreach (DataGridViewRow row in _parentOrders.DataGrid.SelectedRows)
                     {
                         IUiOrder order = (IUiOrder)row.DataBoundItem;
-                        filter.VisibleOrderIds.Set(order.OrderID);
+                        if (!filter.VisibleOrderIds.IsSet(order.OrderID))
+                            filter.VisibleOrderIds.Set(order.OrderID);
 
                         string text = order.OrderID;
                         if (order.Category != UiOrderCategory.Bi)
@@ -1446,11 +1447,13 @@ namespace LorraLin.Interface.Core.Orders
                         if (vItem != null && vItem.VirtualOrder != null &&
                             vItem.VirtualOrder.OrigHandlInst == HandlInst.Robot)
                         {
-                            filter.VisibleOrderIds.Set(vItem.OrderID);
+                            if (!filter.VisibleOrderIds.IsSet(vItem.OrderID))
+                                filter.VisibleOrderIds.Set(vItem.OrderID);
                         }
                         else
                         {
-                            filter.VisibleOrderIds.Set(order.OrderID);
+                            if (!filter.VisibleOrderIds.IsSet(order.OrderID))
+                                filter.VisibleOrderIds.Set(order.OrderID);
                         }
                     }
                 }
