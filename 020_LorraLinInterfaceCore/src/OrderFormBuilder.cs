@@ -97,6 +97,8 @@ namespace LorraLin.Interface.Core
 			// (FrmOrder.Panel), the grid in the panel to its right (FrmOrder.TopRightPanel).
 			var host = new FrmMultiPanel { Text = frm.Text };
 			frm.FrmMultiPanel = host;
+			// The grid is a form inside the window: it is closed with it, which releases its resources.
+			host.FormClosed += delegate { multiEdit.Close(); };
 			frm.Panel = host.Panel;
 			host.Panel.Control = frm;
 			multiEdit.Panel = new LeafMultiPanel { CollapseToOwner = host };

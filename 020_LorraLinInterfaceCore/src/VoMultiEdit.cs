@@ -764,6 +764,7 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		public void ReleaseResources()
 		{
+			ClientManager.RobotClient.EfFixClient.Receiver.VirtualOrder -= OnVirtualOrder;
 			List<VoMultiEditItem> items = new List<VoMultiEditItem>(_items);
 			
 			// libera recursos de memória dos forms
