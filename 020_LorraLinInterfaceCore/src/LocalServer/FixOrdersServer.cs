@@ -494,8 +494,8 @@ namespace LorraLin.Interface.Core.LocalServer {
 			if (report.ExecType == ExecType.NotSpecified) {
 				report.ExecType = GetExecType(report.OrdStatus);
 			}
-			if (lastReport != null && report.OrdStatus == lastReport.OrdStatus && report.ExecType == lastReport.ExecType) {
-				// Same status and execution type... do not update client
+			if (lastReport != null && report.OrdStatus == lastReport.OrdStatus && report.ExecType == lastReport.ExecType && report.CumQty == lastReport.CumQty && report.LeavesQty == lastReport.LeavesQty) {
+				// Same status, execution type and quantities... do not update client
 				return;
 			}
 			report.OrderID = order.OrderID;
@@ -542,7 +542,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			bool known = data != null && data.BrkOrder != null;
 			IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
 			rejection.Account = msg.Account;
-			rejection.OrderID = known ? data.BrkOrder.OrderID : "NONE";
+			rejection.OrderID = known && !data.BrkOrder.OrderID.StartsWith("Int ") ? data.BrkOrder.OrderID : "NONE";
 			rejection.ClOrdID = msg.ClOrdID;
 			rejection.OrigClOrdID = msg.OrigClOrdID;
 			rejection.OrdStatus = known ? data.ExecReport.OrdStatus : OrdStatus.Rejected;
