@@ -321,6 +321,29 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>Compra 100 on the BI row (5100), then Cancelar of that child: the BI row's Qtd aberta goes from 100 to 0.</summary>
+		[Fact]
+		public void Bi_rows_open_quantity_leaves_out_a_cancelled_child()
+		{
+			UiBiOrder order = SendBi(5100);
+			FrmOrderList list = OrdersWithBiRow(order);
+			DataGridView grid = list.ParentOrders.DataGrid;
+			string Open() => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Cells.Cast<DataGridViewCell>()
+				.First(c => c.OwningColumn.HeaderText == "Qtd aberta").FormattedValue.ToString());
+			IUiOrder Child() => DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.ParentOrderID == order.OrderID && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New);
+			try
+			{
+				Buy(list, 100);
+				Assert.True(TheProgram.WaitFor(() => Child() != null && Open() == "100"), "Qtd aberta " + Open());
+				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<ChildOrderControl>().Cancel(new[] { Child() }));
+				Assert.True(TheProgram.WaitFor(() => Open() == "0"), "Qtd aberta " + Open());
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
 		[Fact]
 		public void Manual_order_of_a_robot_order_shows_as_its_pending_leg()
 		{

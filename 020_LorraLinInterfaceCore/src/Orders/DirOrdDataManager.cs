@@ -1234,6 +1234,8 @@ namespace LorraLin.Interface.Core.Orders
                 return;
             var pOrder = _parentValroVanSync.Get(pId);
             var groupOrder = pOrder as GroupUiOrder;
+            if (pOrder is UiBiOrder)
+                ((UiBiOrder)pOrder).ChildOrders.Remove(uiOrder);
             if (groupOrder != null)
             {
                 groupOrder.RemoveChildOder(uiOrder);
