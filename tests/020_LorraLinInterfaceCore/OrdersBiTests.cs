@@ -357,7 +357,7 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
-		/// <summary>Compra 100 on the BI row (5100), then Cancelar of that child: the BI row's Qtd aberta goes from 100 to 0.</summary>
+		/// <summary>Compra of the whole BI order (5100) on its row, then Cancelar of that child: the BI row's Qtd aberta goes from 5.100 to 0.</summary>
 		[Fact]
 		public void Bi_rows_open_quantity_leaves_out_a_cancelled_child()
 		{
@@ -369,8 +369,8 @@ namespace LorraLin.Tests.InterfaceCore
 			IUiOrder Child() => DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.ParentOrderID == order.OrderID && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New);
 			try
 			{
-				Buy(list, 100);
-				Assert.True(TheProgram.WaitFor(() => Child() != null && Open() == "100"), "Qtd aberta " + Open());
+				Buy(list, 5100);
+				Assert.True(TheProgram.WaitFor(() => Child() != null && Open() == "5.100"), "Qtd aberta " + Open());
 				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<ChildOrderControl>().Cancel(new[] { Child() }));
 				Assert.True(TheProgram.WaitFor(() => Open() == "0"), "Qtd aberta " + Open());
 			}

@@ -498,7 +498,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 				// Same status, execution type and quantities... do not update client
 				return;
 			}
-			report.OrderID = order.OrderID;
+			report.OrderID = order.OrderID.StartsWith("Int ") ? "NONE" : order.OrderID;
 			client.Sender.Send(report);
 			odata.ExecReport = report;
 		}

@@ -1109,9 +1109,7 @@ namespace LorraLin.Interface.Core.Orders
                         newOpenQty += order.OpenQty;
                     }
                 }
-                // The comparison is against the broker's LeavesQty, not the current OpenQty. A
-                // parent whose LeavesQty already equals the sum is not pushed.
-                if (((IFixOrder)parentOrder.BrokerOrder).LeavesQty != newOpenQty)
+                if (parentOrder.OpenQty != newOpenQty)
                 {
                     parentOrder.OpenQty = newOpenQty;
                     changed = true;
