@@ -662,7 +662,9 @@ namespace LorraLin.Interface.Core
 				if (vo == null || leg.IsResultLine || (vo.ParentOrderID != parentOrderId && leg.OrderID != parentOrderId))
 					continue;
 				cumQty += leg.ConfAccumQtyValue ?? 0;
-				totalQty += leg.OrderQtyValue;
+				// A robot order that ended (cancelled, rejected, expired) counts what it executed.
+				bool ended = leg.StatusValue == VirtualOrderStatus.Cancelled || leg.StatusValue == VirtualOrderStatus.Rejected || leg.StatusValue == VirtualOrderStatus.Expired;
+				totalQty += ended ? leg.ConfAccumQtyValue ?? 0 : leg.OrderQtyValue;
 			}
 		}
 

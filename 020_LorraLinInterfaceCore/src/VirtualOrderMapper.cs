@@ -1458,6 +1458,9 @@ namespace LorraLin.Interface.Core
 
             // this further update ensures that the Sort on pending VOs is already up to date
             Update(curItem);
+            // The BI order it was sent for counts it by its state (an ended one by what it executed).
+            if (previousVe == null || previousVe.Status != ve.Status)
+                DirOrdDataManager.ScheduleUpdateAssignedQty(curItem.OrderID);
 
             // Update second leg: the robot does not send updates to any leg other than 0 in a multi-leg.
             if (statusChanged)

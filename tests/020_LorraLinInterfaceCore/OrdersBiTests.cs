@@ -278,6 +278,16 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>The BI order's row in Ordens comes to show this Qtd. atrib. (and this Qtd aberta, if given).</summary>
+		static void BiRow(FrmOrderList list, UiBiOrder order, string assigned, string open = null)
+		{
+			DataGridView grid = list.ParentOrders.DataGrid;
+			string Cell(string header) => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Cells.Cast<DataGridViewCell>()
+				.First(c => c.OwningColumn.HeaderText == header).FormattedValue.ToString());
+			Assert.True(TheProgram.WaitFor(() => Cell("Qtd. atrib.") == assigned && (open == null || Cell("Qtd aberta") == open)),
+				"Qtd. atrib. " + Cell("Qtd. atrib.") + ", Qtd aberta " + Cell("Qtd aberta") + " (expected " + assigned + ", " + open + ")");
+		}
+
 		/// <summary>
 		/// The BI order's row in Ordens (4400) as the desk assigns it: Qtd. atrib. counts a child sent from the row (Compra,
 		/// 300; Qtd aberta 300 while it is open), each manual fill (200, 100), a robot order (Ordem de Robô, its ticket
@@ -288,11 +298,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			UiBiOrder order = SendBi(4400);
 			FrmOrderList list = OrdersWithBiRow(order);
-			DataGridView grid = list.ParentOrders.DataGrid;
-			string Cell(string header) => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Cells.Cast<DataGridViewCell>()
-				.First(c => c.OwningColumn.HeaderText == header).FormattedValue.ToString());
-			void Row(string assigned, string open = null) => Assert.True(TheProgram.WaitFor(() => Cell("Qtd. atrib.") == assigned && (open == null || Cell("Qtd aberta") == open)),
-				"Qtd. atrib. " + Cell("Qtd. atrib.") + ", Qtd aberta " + Cell("Qtd aberta") + " (expected " + assigned + ", " + open + ")");
+			void Row(string assigned, string open = null) => BiRow(list, order, assigned, open);
 			try
 			{
 				Buy(list, 300);
@@ -314,6 +320,26 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<ExecutionControl>().TradeBust(new IUiOrder[] { fill }))));
 				Reason("Execucao errada");
 				Row("600");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>A robot order sent from the BI row (Ordem de Robô, 200), cancelled (Ordens Robô, Cancelar) with nothing executed: Qtd. atrib. counts it no more.</summary>
+		[Fact]
+		public void Bi_rows_assigned_quantity_leaves_out_a_cancelled_robot_order()
+		{
+			UiBiOrder order = SendBi(5200);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				RobotOrder(list, order, vwap => OrdersWindowsTests.Field<TextBox>(vwap, "txtOrderQty").Text = "200");
+				BiRow(list, order, "200");
+				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<LorraLin.Interface.Core.Robot.Orders.RobotAlgoControl>()
+					.Cancel(DataManager.VirtualOrderMapper.BaseData.Data.Where(i => i.VirtualOrder?.OrderID == order.OrderID).ToList()));
+				BiRow(list, order, "0");
 			}
 			finally
 			{
