@@ -431,7 +431,6 @@ namespace LorraLin.Tests.InterfaceCore
 				UiBiOrder bi = AcceptedBi(client, "C-DC", 3600);
 				list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
 				DataGridView grid = list.ParentOrders.DataGrid;
-				Button check = OrdersWindowsTests.Field<Button>(list, "btnCheckPastDcTrade");
 				Assert.True(TheProgram.WaitFor(() => grid.Rows.Cast<DataGridViewRow>().Any(r => r.DataBoundItem == bi)), "BI row");
 				TheProgram.OnUi(() =>
 				{
@@ -439,22 +438,8 @@ namespace LorraLin.Tests.InterfaceCore
 					grid.ClearSelection();
 					grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == bi).Selected = true;
 				});
-				Assert.True(TheProgram.WaitFor(() => check.Enabled), "Verificar DC");
-				TheProgram.OnUi(() => check.PerformClick());
-
-				FrmUnmatchedExecutions unmatched = null;
-				DataGridView rows = null;
-				int row = -1;
-				Assert.True(TheProgram.WaitFor(() => (unmatched = Application.OpenForms.OfType<FrmUnmatchedExecutions>().FirstOrDefault(f => f.Visible)) != null
-					&& (row = (rows = OrdersWindowsTests.Field<DataGridView>(unmatched, "dtg")).Rows.Cast<DataGridViewRow>()
-						.FirstOrDefault(r => ((IUiOrder)r.DataBoundItem).PossibleOrderIds?.Split(';').Contains(bi.OrderID) == true)?.Index ?? -1) >= 0), "unmatched execution");
-				TheProgram.OnUi(() => { rows.ClearSelection(); rows.Rows[row].Selected = true; });
-				// The row's menu, as a right click on it asks for it.
-				TheProgram.OnUi(() => typeof(DataGridView).GetMethod("OnCellContextMenuStripNeeded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-					.Invoke(rows, new object[] { new DataGridViewCellContextMenuStripNeededEventArgs(0, row) }));
-				TheProgram.OnUi(() => rows.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Tag == bi).PerformClick());
+				AssignDropCopy(list, bi);
 				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 300 && reports.Any(r => r.ExecType == ExecType.Trade && r.CumQty == 300)), "fill: " + bi.BrokerOrder.CumQty);
-				TheProgram.OnUi(() => unmatched.Close());
 			}
 			finally
 			{
@@ -462,6 +447,27 @@ namespace LorraLin.Tests.InterfaceCore
 					TheProgram.OnUi(() => list.Close());
 				Stop(client, form);
 			}
+		}
+
+		/// <summary>Verificar DC on the BI order's row chosen in Ordens; in Execuções não associadas its drop-copy trade assigned to it (its row's menu), the window closed.</summary>
+		internal static void AssignDropCopy(FrmOrderList list, UiBiOrder bi)
+		{
+			Button check = OrdersWindowsTests.Field<Button>(list, "btnCheckPastDcTrade");
+			Assert.True(TheProgram.WaitFor(() => check.Enabled), "Verificar DC");
+			TheProgram.OnUi(() => check.PerformClick());
+			FrmUnmatchedExecutions unmatched = null;
+			DataGridView rows = null;
+			int row = -1;
+			Assert.True(TheProgram.WaitFor(() => (unmatched = Application.OpenForms.OfType<FrmUnmatchedExecutions>().FirstOrDefault(f => f.Visible)) != null
+				&& (row = (rows = OrdersWindowsTests.Field<DataGridView>(unmatched, "dtg")).Rows.Cast<DataGridViewRow>()
+					.FirstOrDefault(r => ((IUiOrder)r.DataBoundItem).PossibleOrderIds?.Split(';').Contains(bi.OrderID) == true)?.Index ?? -1) >= 0), "unmatched execution");
+			TheProgram.OnUi(() => { rows.ClearSelection(); rows.Rows[row].Selected = true; });
+			// The row's menu, as a right click on it asks for it.
+			TheProgram.OnUi(() => typeof(DataGridView).GetMethod("OnCellContextMenuStripNeeded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(rows, new object[] { new DataGridViewCellContextMenuStripNeededEventArgs(0, row) }));
+			TheProgram.OnUi(() => rows.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Tag == bi).PerformClick());
+			Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty > 0), "assigned");
+			TheProgram.OnUi(() => unmatched.Close());
 		}
 
 		/// <summary>

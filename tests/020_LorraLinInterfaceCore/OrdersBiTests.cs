@@ -19,7 +19,7 @@ namespace LorraLin.Tests.InterfaceCore
 	public class OrdersBiTests
 	{
 		/// <summary>A client's BI order as the program's FIX order server passes it on: through the session's broker.</summary>
-		internal static UiBiOrder SendBi(double qty)
+		internal static UiBiOrder SendBi(double qty, Side side = Side.Buy)
 		{
 			var client = TheProgram.LogIn();
 			TheProgram.OnUi(() =>
@@ -27,19 +27,19 @@ namespace LorraLin.Tests.InterfaceCore
 				IBroker broker = client.Context.Get<IBroker>();
 				LorraLin.Broker.IOrder order = broker.NewOrder();
 				order.Symbol = "PETR4";
-				order.Side = Side.Buy;
+				order.Side = side;
 				order.OrderQty = qty;
 				order.Price = 27.00;
 				order.Account = "12345";
 				order.HandlInst = LorraLin.Fix.HandlInst.Manual;
 				broker.SendNewOrder(order);
 			});
-			Assert.True(TheProgram.WaitFor(() => Bi(qty)?.BrokerOrder.OrdStatus == OrdStatus.PendingNew), "pending new");
-			return Bi(qty);
+			Assert.True(TheProgram.WaitFor(() => Bi(qty, side)?.BrokerOrder.OrdStatus == OrdStatus.PendingNew), "pending new");
+			return Bi(qty, side);
 		}
 
-		static UiBiOrder Bi(double qty) => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>()
-			.FirstOrDefault(o => o.BrokerOrder.Symbol == "PETR4" && o.BrokerOrder.OrderQty == qty);
+		static UiBiOrder Bi(double qty, Side side) => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>()
+			.FirstOrDefault(o => o.BrokerOrder.Symbol == "PETR4" && o.BrokerOrder.Side == side && o.BrokerOrder.OrderQty == qty);
 
 		[Fact]
 		public void Bi_order_accepted_by_the_desk_becomes_working()
@@ -340,6 +340,23 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<LorraLin.Interface.Core.Robot.Orders.RobotAlgoControl>()
 					.Cancel(DataManager.VirtualOrderMapper.BaseData.Data.Where(i => i.VirtualOrder?.OrderID == order.OrderID).ToList()));
 				BiRow(list, order, "0");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>Verificar DC on the BI row, its drop-copy trade (the stand-in's DC3, a sale of 200) assigned to it in Execuções não associadas: Qtd. atrib. counts it.</summary>
+		[Fact]
+		public void Bi_rows_assigned_quantity_counts_an_assigned_drop_copy_trade()
+		{
+			UiBiOrder order = SendBi(5200, Side.Sell);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				LocalServerFixOrdersTests.AssignDropCopy(list, order);
+				BiRow(list, order, "200");
 			}
 			finally
 			{

@@ -954,8 +954,9 @@ namespace LorraLin.Interface.Core.Orders
                 }
             }
             // The child order is pushed again so views showing fill-dependent values refresh. A
-            // manual trade dirties its parent's cached manual quantity, also when the parent's own
-            // client order is listed as a child under the same ID.
+            // manual trade, or a fill with no text (an assigned drop-copy trade), dirties its
+            // parent's cached manual quantity, also when the parent's own client order is listed
+            // as a child under the same ID.
             if (!string.IsNullOrEmpty(brkOrder.OrderID))
             {
                 lock (OrderSyncRoot)
@@ -968,7 +969,7 @@ namespace LorraLin.Interface.Core.Orders
                         {
                             _childValroVanSync.AddOrUpdate(order);
                         }
-                        if (OrderUtils.IsManualTrade(brkOrder))
+                        if (OrderUtils.IsManualTrade(brkOrder) || brkOrder.Text == null)
                         {
                             // oId may be executing a mkt child, in which case we still have to dirty the parent ManualExecutionQty, so it can be recalculated.
                             var parent = _parentValroVanSync.Get(oId);
