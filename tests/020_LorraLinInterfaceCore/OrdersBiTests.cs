@@ -278,6 +278,16 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>The BI order's row in Ordens comes to show this Qtd. atrib. (and this Qtd aberta, if given).</summary>
+		static void BiRow(FrmOrderList list, UiBiOrder order, string assigned, string open = null)
+		{
+			DataGridView grid = list.ParentOrders.DataGrid;
+			string Cell(string header) => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Cells.Cast<DataGridViewCell>()
+				.First(c => c.OwningColumn.HeaderText == header).FormattedValue.ToString());
+			Assert.True(TheProgram.WaitFor(() => Cell("Qtd. atrib.") == assigned && (open == null || Cell("Qtd aberta") == open)),
+				"Qtd. atrib. " + Cell("Qtd. atrib.") + ", Qtd aberta " + Cell("Qtd aberta") + " (expected " + assigned + ", " + open + ")");
+		}
+
 		/// <summary>
 		/// The BI order's row in Ordens (4400) as the desk assigns it: Qtd. atrib. counts a child sent from the row (Compra,
 		/// 300; Qtd aberta 300 while it is open), each manual fill (200, 100), a robot order (Ordem de Robô, its ticket
@@ -288,11 +298,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			UiBiOrder order = SendBi(4400);
 			FrmOrderList list = OrdersWithBiRow(order);
-			DataGridView grid = list.ParentOrders.DataGrid;
-			string Cell(string header) => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Cells.Cast<DataGridViewCell>()
-				.First(c => c.OwningColumn.HeaderText == header).FormattedValue.ToString());
-			void Row(string assigned, string open = null) => Assert.True(TheProgram.WaitFor(() => Cell("Qtd. atrib.") == assigned && (open == null || Cell("Qtd aberta") == open)),
-				"Qtd. atrib. " + Cell("Qtd. atrib.") + ", Qtd aberta " + Cell("Qtd aberta") + " (expected " + assigned + ", " + open + ")");
+			void Row(string assigned, string open = null) => BiRow(list, order, assigned, open);
 			try
 			{
 				Buy(list, 300);
@@ -357,22 +363,57 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>A robot order sent from the BI row (Ordem de Robô, 200), cancelled (Ordens Robô, Cancelar) with nothing executed: Qtd. atrib. counts it no more.</summary>
+		[Fact]
+		public void Bi_rows_assigned_quantity_leaves_out_a_cancelled_robot_order()
+		{
+			UiBiOrder order = SendBi(5200);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				RobotOrder(list, order, vwap => OrdersWindowsTests.Field<TextBox>(vwap, "txtOrderQty").Text = "200");
+				BiRow(list, order, "200");
+				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<LorraLin.Interface.Core.Robot.Orders.RobotAlgoControl>()
+					.Cancel(DataManager.VirtualOrderMapper.BaseData.Data.Where(i => i.VirtualOrder?.OrderID == order.OrderID).ToList()));
+				BiRow(list, order, "0");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
 		/// <summary>Compra of the whole BI order (5100) on its row, then Cancelar of that child: the BI row's Qtd aberta goes from 5.100 to 0.</summary>
 		[Fact]
 		public void Bi_rows_open_quantity_leaves_out_a_cancelled_child()
 		{
 			UiBiOrder order = SendBi(5100);
 			FrmOrderList list = OrdersWithBiRow(order);
-			DataGridView grid = list.ParentOrders.DataGrid;
-			string Open() => TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == order).Cells.Cast<DataGridViewCell>()
-				.First(c => c.OwningColumn.HeaderText == "Qtd aberta").FormattedValue.ToString());
 			IUiOrder Child() => DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.ParentOrderID == order.OrderID && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New);
 			try
 			{
 				Buy(list, 5100);
-				Assert.True(TheProgram.WaitFor(() => Child() != null && Open() == "5.100"), "Qtd aberta " + Open());
+				Assert.True(TheProgram.WaitFor(() => Child() != null), "sent");
+				BiRow(list, order, "5.100", "5.100");
 				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<ChildOrderControl>().Cancel(new[] { Child() }));
-				Assert.True(TheProgram.WaitFor(() => Open() == "0"), "Qtd aberta " + Open());
+				BiRow(list, order, "0", "0");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>Verificar DC on the BI row, its drop-copy trade (the stand-in's DC3, a sale of 200) assigned to it in Execuções não associadas: Qtd. atrib. counts it.</summary>
+		[Fact]
+		public void Bi_rows_assigned_quantity_counts_an_assigned_drop_copy_trade()
+		{
+			UiBiOrder order = SendBi(5200, Side.Sell);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				LocalServerFixOrdersTests.AssignDropCopy(list, order);
+				BiRow(list, order, "200");
 			}
 			finally
 			{
