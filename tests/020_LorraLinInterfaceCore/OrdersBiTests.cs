@@ -421,6 +421,31 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>Ordem de Robô on the BI row (5500), then its group chosen in Grupos: Ordens still lists the BI order's own client order (the same OrderID).</summary>
+		[Fact]
+		public void Robot_order_from_a_BI_row_leaves_its_own_client_order_listed_under_its_group()
+		{
+			UiBiOrder order = SendBi(5500);
+			FrmOrderList list = OrdersWithBiRow(order);
+			DataGridView groups = list.ParentOrders.DataGrid, orders = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_childOrders").DataGrid;
+			try
+			{
+				RobotOrder(list, order);
+				TheProgram.OnUi(() =>
+				{
+					groups.ClearSelection();
+					groups.Rows.Cast<DataGridViewRow>().First(r => ((IUiOrder)r.DataBoundItem).OrderID == Rows(order)[0].ParentOrderID).Selected = true;
+				});
+				bool RobotListed() => DirOrdDataManager.ChildOrderOrVoDataSync.Data.OfType<VirtualOrderItem>().Any(i => i.VirtualOrder?.OrderID == order.OrderID);
+				bool ClientListed() => TheProgram.OnUi(() => orders.Rows.Cast<DataGridViewRow>().Any(r => ((IUiOrder)r.DataBoundItem).OrderID == order.OrderID));
+				Assert.True(TheProgram.WaitFor(() => RobotListed() && ClientListed()), "robot order listed: " + RobotListed() + ", client order listed: " + ClientListed());
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
 		[Fact]
 		public void Manual_order_of_a_robot_order_shows_as_its_pending_leg()
 		{

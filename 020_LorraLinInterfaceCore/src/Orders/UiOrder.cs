@@ -963,6 +963,12 @@ namespace LorraLin.Interface.Core.Orders
         /// </summary>
         public static long GetOrderOrVoKey(IUiOrder order)
         {
+            // A BI order's robot order has its BI order's OrderID, as the BI order's own client
+            // order and its other robot orders have: it is kept under its own key.
+            var voItem = order as VirtualOrderItem;
+            if (voItem != null && voItem.HandlInst == IxnoZa.Structures.HandlInst.Manual)
+                using (Safe.LockInternal(DirOrdDataManager.OrderSyncRoot))
+                    return DirOrdDataManager.GetLongOrderId("VO " + voItem.Key);
             if (order.OrderID != null)
             {
                 return order.LongOrderID;
