@@ -498,7 +498,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 				// Same status, execution type and quantities... do not update client
 				return;
 			}
-			report.OrderID = order.OrderID.StartsWith("Int ") ? "NONE" : order.OrderID;
+			report.OrderID = string.IsNullOrEmpty(order.OrderID) || order.OrderID.StartsWith("Int ") ? "NONE" : order.OrderID;
 			client.Sender.Send(report);
 			odata.ExecReport = report;
 		}
@@ -542,7 +542,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			bool known = data != null && data.BrkOrder != null;
 			IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
 			rejection.Account = msg.Account;
-			rejection.OrderID = known && !data.BrkOrder.OrderID.StartsWith("Int ") ? data.BrkOrder.OrderID : "NONE";
+			rejection.OrderID = known && !string.IsNullOrEmpty(data.BrkOrder.OrderID) && !data.BrkOrder.OrderID.StartsWith("Int ") ? data.BrkOrder.OrderID : "NONE";
 			rejection.ClOrdID = msg.ClOrdID;
 			rejection.OrigClOrdID = msg.OrigClOrdID;
 			rejection.OrdStatus = known ? data.ExecReport.OrdStatus : OrdStatus.Rejected;
