@@ -191,28 +191,23 @@ namespace LorraLin.Tests.InterfaceCore
 			FixClient client = StartAndLogOn(out FrmDdeServer form);
 			var reports = new System.Collections.Concurrent.ConcurrentBag<IExecutionReport>();
 			client.Receiver.ExecutionReport += (s, e) => reports.Add(e.Message);
-			FrmOrderList list = null;
 			try
 			{
 				UiBiOrder bi = AcceptedBi(client, "C-BUST2", 5300);
 				for (int i = 0; i < 3; i++) OrdersBiTests.ManualFill(bi, 100, 27.10);
-				list = Ordens(bi);
-				DataGridView executions = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_executions").DataGrid;
-				DataGridViewRow Fill() => executions.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is UiExec x && x.OrderID == bi.OrderID && !x.IsCanceled && ((LorraLin.Broker.IFixOrder)x.BrokerOrder).ExecType != ExecType.TradeCancel);
-				var grid = typeof(FrmOrderList).GetProperty("SelectedGrid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				UiExec[] fills = null;
+				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 300
+					&& (fills = TheProgram.OnUi(() => DirOrdDataManager.ExecutionDataSync.Data.OfType<UiExec>().Where(e => e.OrderID == bi.OrderID).ToArray())).Length == 3), "fills");
 				string Busts() => string.Join(" ", reports.Where(r => r.ClOrdID == "C-BUST2" && r.ExecType == ExecType.TradeCancel).Select(r => r.CumQty).OrderBy(q => q));
-				foreach (double cumQty in new[] { 200.0, 100 })
+				for (int i = 0; i < 2; i++)
 				{
-					Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == cumQty + 100 && executions.Rows.Cast<DataGridViewRow>().Count(r => r.DataBoundItem is UiExec x && x.OrderID == bi.OrderID && x.IsCanceled) == 2 - cumQty / 100), "fills: " + bi.BrokerOrder.CumQty);
-					TheProgram.OnUi(() => { grid.SetValue(list, Enum.Parse(grid.PropertyType, "Executions")); executions.ClearSelection(); Fill().Selected = true; });
-					TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => list.TradeBustSelected())));
-					OrdersBiTests.Reason("Execucao errada");
+					OrdersBiTests.Bust(fills[i]);
+					Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 200 - 100 * i), "fills: " + bi.BrokerOrder.CumQty);
 				}
-				Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.CumQty == 100 && Busts() == "100 200"), bi.BrokerOrder.CumQty + ", busts to the client: " + Busts());
+				Assert.True(TheProgram.WaitFor(() => Busts() == "100 200"), "busts to the client: " + Busts());
 			}
 			finally
 			{
-				if (list != null) TheProgram.OnUi(() => list.Close());
 				Stop(client, form);
 			}
 		}

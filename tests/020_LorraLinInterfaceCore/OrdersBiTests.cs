@@ -78,6 +78,13 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>A manual fill of the BI order as Ordens sends it ("Ordem BI manual", "Colar execuções manuais BI"): through the session's broker.</summary>
+		/// <summary>Desfazer execução of the fill, with a reason.</summary>
+		internal static void Bust(UiExec fill)
+		{
+			TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<ExecutionControl>().TradeBust(new IUiOrder[] { fill }))));
+			Reason("Execucao errada");
+		}
+
 		internal static void ManualFill(IUiOrder bi, double qty, double price) => TheProgram.OnUi(() =>
 		{
 			IBroker broker = TheProgram.LogIn().Context.Get<IBroker>();
@@ -316,9 +323,7 @@ namespace LorraLin.Tests.InterfaceCore
 				});
 				Assert.Equal("3.800", prefilled);
 				Row("700");
-				UiExec fill = TheProgram.OnUi(() => DirOrdDataManager.ExecutionDataSync.Data.OfType<UiExec>().Last(e => e.OrderID == order.OrderID && ((IFixOrder)e.BrokerOrder).LastQty == 100));
-				TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<ExecutionControl>().TradeBust(new IUiOrder[] { fill }))));
-				Reason("Execucao errada");
+				Bust(TheProgram.OnUi(() => DirOrdDataManager.ExecutionDataSync.Data.OfType<UiExec>().Last(e => e.OrderID == order.OrderID && ((IFixOrder)e.BrokerOrder).LastQty == 100)));
 				Row("600");
 			}
 			finally
