@@ -78,11 +78,11 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>A manual fill of the BI order as Ordens sends it ("Ordem BI manual", "Colar execuções manuais BI"): through the session's broker.</summary>
-		/// <summary>Desfazer execução of the fill, with a reason.</summary>
-		internal static void Bust(UiExec fill)
+		/// <summary>Desfazer execução of the fill, with this reason.</summary>
+		internal static void Bust(UiExec fill, string reason = "Execucao errada")
 		{
 			TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<ExecutionControl>().TradeBust(new IUiOrder[] { fill }))));
-			Reason("Execucao errada");
+			Reason(reason);
 		}
 
 		internal static void ManualFill(IUiOrder bi, double qty, double price) => TheProgram.OnUi(() =>
@@ -325,6 +325,26 @@ namespace LorraLin.Tests.InterfaceCore
 				Row("700");
 				Bust(TheProgram.OnUi(() => DirOrdDataManager.ExecutionDataSync.Data.OfType<UiExec>().Last(e => e.OrderID == order.OrderID && ((IFixOrder)e.BrokerOrder).LastQty == 100)));
 				Row("600");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>Manual fills of 200 and 150 on the BI order (5700), then Desfazer execução of the 150 with the reason left empty: Qtd. atrib. 200, its bust not counted as a fill.</summary>
+		[Fact]
+		public void Bi_rows_assigned_quantity_leaves_out_a_fill_busted_with_no_reason()
+		{
+			UiBiOrder order = SendBi(5700);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				ManualFill(order, 200, 27.10);
+				ManualFill(order, 150, 27.10);
+				BiRow(list, order, "350");
+				Bust(TheProgram.OnUi(() => DirOrdDataManager.ExecutionDataSync.Data.OfType<UiExec>().Last(e => e.OrderID == order.OrderID && ((IFixOrder)e.BrokerOrder).LastQty == 150)), "");
+				BiRow(list, order, "200");
 			}
 			finally
 			{

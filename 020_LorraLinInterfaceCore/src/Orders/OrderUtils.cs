@@ -418,13 +418,13 @@ namespace LorraLin.Interface.Core.Orders
                     if (brkOrder.OrderID != orderId)
                         continue;
 
-                    // ignore canceled execs
+                    // ignore canceled execs and trade busts
                     UiExec exec = uiOrder as UiExec;
-                    if (exec != null && exec.IsCanceled)
+                    if ((exec != null && exec.IsCanceled) || uiOrder.ExecTypeValue == ExecType.TradeCancel)
                         continue;
 
                     // The manual filter runs only when Text is non-null. An execution with null
-                    // Text that is not cancelled is always summed.
+                    // Text that is neither cancelled nor a trade bust is always summed.
                     if (brkOrder.Text != null)
                     {
                         if (!IsManualTrade(brkOrder))
