@@ -451,6 +451,37 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>Ordens, lower grid: a right click on the robot order sent from the BI row (5800), then on its child sent with Compra (100): the menu keeps none of the robot order's items.</summary>
+		[Fact]
+		public void Row_menu_of_an_order_after_a_robot_order_has_none_of_its_items()
+		{
+			UiBiOrder order = SendBi(5800);
+			FrmOrderList list = OrdersWithBiRow(order);
+			FrmOrderTypeList orders = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_childOrders");
+			ContextMenuStrip menu = OrdersWindowsTests.Field<ContextMenuStrip>(orders, "ctxOrder");
+			int Row(Func<object, bool> which) => TheProgram.OnUi(() => orders.DataGrid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => which(r.DataBoundItem))?.Index ?? -1);
+			void RightClick(int row)
+			{
+				TheProgram.OnUi(() => orders.DataGrid.FirstDisplayedScrollingRowIndex = row);
+				OrdersWindowsTests.RightClick(orders.DataGrid, TheProgram.OnUi(() => orders.DataGrid.FirstDisplayedScrollingColumnIndex), row);
+			}
+			try
+			{
+				Buy(list, 100);
+				RobotOrder(list, order);
+				int robot = -1, child = -1;
+				Assert.True(TheProgram.WaitFor(() => (robot = Row(o => o is VirtualOrderItem)) >= 0 && (child = Row(o => !(o is VirtualOrderItem) && ((IUiOrder)o).OrderQty == 100)) >= 0), "rows");
+				RightClick(robot);
+				TheProgram.OnUi(() => menu.Close());
+				RightClick(child);
+				Assert.Empty(TheProgram.OnUi(() => menu.Items.Cast<ToolStripItem>().Where(i => i.Tag is LorraLin.Common.Interfaces.IAction).Select(i => i.Text).ToList()));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { menu.Close(); list.Close(); });
+			}
+		}
+
 		[Fact]
 		public void Manual_order_of_a_robot_order_shows_as_its_pending_leg()
 		{

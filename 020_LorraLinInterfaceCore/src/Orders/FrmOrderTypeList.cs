@@ -1328,12 +1328,12 @@ namespace LorraLin.Interface.Core.Orders {
 			}
 
 			var actionsForSelection = GetActionsForSelection();
+			_actionListMenuFactory.New();
 
 			// When the selected orders offer actions, the menu is built from them and the fixed
 			// order items are hidden. Otherwise the derived class sets the fixed items through
 			// UpdateButtons.
 			if (actionsForSelection.Count != 0) {
-				_actionListMenuFactory.New();
 				_actionListMenuFactory.Build(actionsForSelection);
 
 				tsiCopyOrderAndResend.Visible = false;
