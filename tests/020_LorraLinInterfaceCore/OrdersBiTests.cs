@@ -285,6 +285,34 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>Ordem de Robô on the BI row (5900), then Compra on its robot order's row in Ordens: the ticket, the robot order its parent, is sent.</summary>
+		[Fact]
+		public void Buy_on_a_robot_order_row_of_a_BI_order_sends_the_ticket()
+		{
+			UiBiOrder order = SendBi(5900);
+			FrmOrderList list = OrdersWithBiRow(order);
+			DataGridView orders = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_childOrders").DataGrid;
+			DataGridViewRow RobotRow() => orders.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as VirtualOrderItem)?.VirtualOrder?.OrderID == order.OrderID);
+			try
+			{
+				RobotOrder(list, order);
+				Assert.True(TheProgram.WaitFor(() => RobotRow() != null), "robot order row");
+				TheProgram.OnUi(() =>
+				{
+					orders.Focus();
+					orders.ClearSelection();
+					RobotRow().Selected = true;
+				});
+				Assert.IsType<VirtualOrderItem>(Buy(list, 100).ParentOrder);
+				// Sent as the robot order's manual order: the stand-in acknowledges it with its exchange order's id.
+				Assert.True(TheProgram.WaitFor(() => DataManager.RealOrders.Data.Any(o => o.Symbol == "PETR4" && ((IUiOrder)o).OrderQty == 100 && o.OrderId != null)), "sent");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
 		/// <summary>The BI order's row in Ordens comes to show this Qtd. atrib. (and this Qtd aberta, if given).</summary>
 		static void BiRow(FrmOrderList list, UiBiOrder order, string assigned, string open = null)
 		{

@@ -302,6 +302,8 @@ namespace LorraLin.Interface.Core.Orders {
 						}
 						lblSymbol.Enabled = parentIsAlgoOrderFilho;
 						cmbSymbol.Enabled = parentIsAlgoOrderFilho;
+						if (!parentIsAlgoOrderFilho)
+							cmbSymbol_TextChanged(cmbSymbol, EventArgs.Empty);
 						lblClient.Enabled = parentIsAlgoOrderFilho;
 						cmbClient.Enabled = parentIsAlgoOrderFilho;
 
@@ -1578,6 +1580,7 @@ namespace LorraLin.Interface.Core.Orders {
 				double remainingQty = parentOrderQty.Value - cumQty.Value;
 				// Truncated to int. Example: parent 1,000 with 350 filled leaves 650.
 				_remainingQty = (int)remainingQty;
+				_openQty = selectedParentOrder.OpenQty;
 
 				if (selectedParentOrder.Price.HasValue)
 					_priceLimit = selectedParentOrder.Price.Value;
