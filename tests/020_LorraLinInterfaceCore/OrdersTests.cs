@@ -259,6 +259,25 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => history.Close());
 		}
 
+		/// <summary>Ordens robô: a manual order of the robot order, nothing executed, chosen in its sent orders: the label beside their buttons asks for orders with executed quantity.</summary>
+		[Fact]
+		public void Sent_order_with_nothing_executed_chosen_asks_for_orders_with_executed_quantity()
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(NewRobotOrder("PETR4", 1368))));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1368).Any()), "acknowledged");
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFRealOrderMsg(new RealOrder { Manual = true, Symbol = "PETR4", OrderSide = OrderSide.Buy, OrderQty = 200, PriceLimit = 20.00f,
+				OrdType = OrderType.LIMIT, VirtualOrderID = ItemsOf("PETR4", 1368)[0].VirtualOrder.VirtualOrderID, TraderID = "trader", OrderStatus = RealOrderStatus.MessageQueuedRoSend })));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1368)[0].HasOpenManualOrders), "manual order");
+			var list = ListWithRow("PETR4", 1368, out Action select);
+			var sent = OrdersWindowsTests.Field<DataGridView>(list, "dtgRo");
+			TheProgram.OnUi(() => { OrdersWindowsTests.Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel").GetItem(2).Collapsed = false; select(); });
+			DataGridViewRow Mine() => sent.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.DataBoundItem is IRealOrderItem o && o.VirtualOrderId == ItemsOf("PETR4", 1368)[0].VirtualOrderIdValue);
+			Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => Mine() != null)), "sent order");
+			TheProgram.OnUi(() => { sent.ClearSelection(); Mine().Selected = true; });
+			Assert.Equal("Sel. ordens de 'PETR4' com qtd executada maior que 0", TheProgram.OnUi(() => OrdersWindowsTests.Field<Label>(list, "lblRoExecCoef").Text));
+		}
+
 		/// <summary>Alterar on an "Ordem Simples" robot order's row in Ordens robô asks, with its two options, how to change it.</summary>
 		[Fact]
 		public void Replace_of_a_simple_order_from_the_robot_order_list_asks_with_its_options()

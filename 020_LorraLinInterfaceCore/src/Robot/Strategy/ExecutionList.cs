@@ -223,11 +223,11 @@ namespace LorraLin.Interface.Core.Robot.Strategy
                     {
                         // Weighted average example: 100 held at 10 (volume 1000) plus a fill of 50
                         // at 13 (volume 650) gives qty 150 and AvgPx 1650 / 150 = 11. A combined
-                        // quantity of zero makes the decimal division throw DivideByZeroException.
+                        // quantity of zero gives decimal.MinValue, as RealOrderItemExecution does.
                         decimal newVol = exec.Volume + existingExec.Volume;
                         decimal newQty = (ex.Quantity +exec.Quantity);
                         ex.Quantity = newQty;
-                        ex.AvgPx = newVol / newQty;
+                        ex.AvgPx = newQty == 0 ? decimal.MinValue : newVol / newQty;
                         // The loop continues rather than breaks, so every slot whose symbol and
                         // side match takes the fill.
                         continue;
@@ -248,7 +248,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
                     decimal qty = exec.Quantity + oldQty;
                     ex.Symbol = exec.Symbol;
                     ex.Quantity = qty;
-                    ex.AvgPx = vol / qty;
+                    ex.AvgPx = qty == 0 ? decimal.MinValue : vol / qty;
                     ex.Side = exec.Side;
 
                     _execLists[i] = ex;
