@@ -388,6 +388,29 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>A robot order sent from the BI row (5600) and cancelled, then Compra 300 on the row: the child goes out under the BI order, in its Qtd aberta and Qtd. atrib.</summary>
+		[Fact]
+		public void Child_sent_from_a_BI_row_after_its_robot_orders_cancel_is_the_BI_orders_own()
+		{
+			UiBiOrder order = SendBi(5600);
+			FrmOrderList list = OrdersWithBiRow(order);
+			try
+			{
+				RobotOrder(list, order, vwap => OrdersWindowsTests.Field<TextBox>(vwap, "txtOrderQty").Text = "200");
+				BiRow(list, order, "200");
+				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<LorraLin.Interface.Core.Robot.Orders.RobotAlgoControl>()
+					.Cancel(DataManager.VirtualOrderMapper.BaseData.Data.Where(i => i.VirtualOrder?.OrderID == order.OrderID).ToList()));
+				BiRow(list, order, "0");
+				Buy(list, 300);
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.ParentOrderID == order.OrderID)), "listed under the BI order");
+				BiRow(list, order, "300", "300");
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
 		/// <summary>Compra of the whole BI order (5100) on its row, then Cancelar of that child: the BI row's Qtd aberta goes from 5.100 to 0.</summary>
 		[Fact]
 		public void Bi_rows_open_quantity_leaves_out_a_cancelled_child()
