@@ -204,12 +204,12 @@ namespace RobotServer
 				ro.OrderID = _server.NewExchangeOrderId();
 				ro.TransactionTime = DateTime.UtcNow;
 				// A manual order on a robot order (its ticket sends no leg index) works the leg of its symbol: a pending leg;
-				// it goes to the robot of its robot order.
+				// it goes to the robot of its robot order, reported under that robot's id (some tickets send its name).
 				RobotOrder parent;
 				if (ro.VirtualOrderID != 0 && _server.RobotOrders.TryGetValue(ro.VirtualOrderID, out parent))
 				{
 					if (ro.SymbolIndex < 0) ro.SymbolIndex = parent.Order.Symbols.IndexOf(symbolName);
-					if (string.IsNullOrEmpty(ro.RobotID)) ro.RobotID = parent.Order.RobotID;
+					ro.RobotID = parent.Order.RobotID;
 				}
 				var eo = new ExchangeOrder { Order = ro };
 				string error = sym == null ? "Ativo desconhecido: " + symbolName

@@ -304,8 +304,9 @@ namespace LorraLin.Tests.InterfaceCore
 					RobotRow().Selected = true;
 				});
 				Assert.IsType<VirtualOrderItem>(Buy(list, 100).ParentOrder);
-				// Sent as the robot order's manual order: the stand-in acknowledges it with its exchange order's id.
-				Assert.True(TheProgram.WaitFor(() => DataManager.RealOrders.Data.Any(o => o.Symbol == "PETR4" && ((IUiOrder)o).OrderQty == 100 && o.OrderId != null)), "sent");
+				// Sent as the robot order's manual order: its row counts it open.
+				string OpenQty() => TheProgram.OnUi(() => RobotRow().Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.HeaderText == "Qtd aberta").FormattedValue.ToString());
+				Assert.True(TheProgram.WaitFor(() => OpenQty() == "100"), "robot order's Qtd aberta " + OpenQty());
 			}
 			finally
 			{
