@@ -77,7 +77,6 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 		}
 
-		/// <summary>A manual fill of the BI order as Ordens sends it ("Ordem BI manual", "Colar execuções manuais BI"): through the session's broker.</summary>
 		/// <summary>Desfazer execução of the fill, with this reason.</summary>
 		internal static void Bust(UiExec fill, string reason = "Execucao errada")
 		{
@@ -85,6 +84,7 @@ namespace LorraLin.Tests.InterfaceCore
 			Reason(reason);
 		}
 
+		/// <summary>A manual fill of the BI order as Ordens sends it ("Ordem BI manual", "Colar execuções manuais BI"): through the session's broker.</summary>
 		internal static void ManualFill(IUiOrder bi, double qty, double price) => TheProgram.OnUi(() =>
 		{
 			IBroker broker = TheProgram.LogIn().Context.Get<IBroker>();
@@ -417,31 +417,14 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
-		/// <summary>A robot order sent from the BI row (Ordem de Robô, 200), cancelled (Ordens Robô, Cancelar) with nothing executed: Qtd. atrib. counts it no more.</summary>
+		/// <summary>
+		/// A robot order sent from the BI row (Ordem de Robô, 200), cancelled (Ordens Robô, Cancelar) with nothing executed: Qtd. atrib.
+		/// counts it no more, and Compra 300 on the row then goes out under the BI order, in its Qtd aberta and Qtd. atrib.
+		/// </summary>
 		[Fact]
 		public void Bi_rows_assigned_quantity_leaves_out_a_cancelled_robot_order()
 		{
 			UiBiOrder order = SendBi(5200);
-			FrmOrderList list = OrdersWithBiRow(order);
-			try
-			{
-				RobotOrder(list, order, vwap => OrdersWindowsTests.Field<TextBox>(vwap, "txtOrderQty").Text = "200");
-				BiRow(list, order, "200");
-				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<LorraLin.Interface.Core.Robot.Orders.RobotAlgoControl>()
-					.Cancel(DataManager.VirtualOrderMapper.BaseData.Data.Where(i => i.VirtualOrder?.OrderID == order.OrderID).ToList()));
-				BiRow(list, order, "0");
-			}
-			finally
-			{
-				TheProgram.OnUi(() => list.Close());
-			}
-		}
-
-		/// <summary>A robot order sent from the BI row (5600) and cancelled, then Compra 300 on the row: the child goes out under the BI order, in its Qtd aberta and Qtd. atrib.</summary>
-		[Fact]
-		public void Child_sent_from_a_BI_row_after_its_robot_orders_cancel_is_the_BI_orders_own()
-		{
-			UiBiOrder order = SendBi(5600);
 			FrmOrderList list = OrdersWithBiRow(order);
 			try
 			{
