@@ -498,7 +498,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 				// Same status, execution type and quantities... do not update client
 				return;
 			}
-			report.OrderID = string.IsNullOrEmpty(order.OrderID) || order.OrderID.StartsWith("Int ") ? "NONE" : order.OrderID;
+			report.OrderID = ClientOrderId(order.OrderID);
 			client.Sender.Send(report);
 			odata.ExecReport = report;
 		}
@@ -526,6 +526,11 @@ namespace LorraLin.Interface.Core.LocalServer {
 			RejectRequest(odata.FixClient, request, odata, reject.CxlRejResponseTo, reject.Text);
 		}
 
+		/// <summary>The OrderID the client is told: "NONE" while the order has none, or only a temporary "Int " one.</summary>
+		private static string ClientOrderId(string orderId) {
+			return string.IsNullOrEmpty(orderId) || orderId.StartsWith("Int ") ? "NONE" : orderId;
+		}
+
 		private void RejectOrderWithExecReport(FixClient client, IOrder2 msg, IUiOrder order, string reason) {
 			IExecutionReport report = CreateExecReport(msg, order);
 			report.ExecType = ExecType.Rejected;
@@ -542,7 +547,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			bool known = data != null && data.BrkOrder != null;
 			IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
 			rejection.Account = msg.Account;
-			rejection.OrderID = known && !string.IsNullOrEmpty(data.BrkOrder.OrderID) && !data.BrkOrder.OrderID.StartsWith("Int ") ? data.BrkOrder.OrderID : "NONE";
+			rejection.OrderID = known ? ClientOrderId(data.BrkOrder.OrderID) : "NONE";
 			rejection.ClOrdID = msg.ClOrdID;
 			rejection.OrigClOrdID = msg.OrigClOrdID;
 			rejection.OrdStatus = known ? data.ExecReport.OrdStatus : OrdStatus.Rejected;
