@@ -231,7 +231,8 @@ namespace RobotServer
 			if (!_server.ExchangeOrders.TryGetValue(ro.RealOrderID, out stored) || stored.IsOver)
 			{
 				var re = stored != null ? _server.Report(stored) : new RealExecReport { RealOrderID = ro.RealOrderID, Stock = symbolName };
-				re.OrderStatus = refusal;
+				// An order that is over keeps its own final status in the refusal.
+				if (stored == null) re.OrderStatus = refusal;
 				re.RejectReason = stored == null ? "Ordem #" + ro.RealOrderID + " nao encontrada" : "Ordem #" + ro.RealOrderID + " ja encerrada";
 				Send(new EFRealExecReportMsg(re));
 				return;

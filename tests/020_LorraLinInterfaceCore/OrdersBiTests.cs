@@ -187,8 +187,8 @@ namespace LorraLin.Tests.InterfaceCore
 			return list;
 		}
 
-		/// <summary>Compra on the BI row, its ticket filled in (the quantity at 26.95) and sent.</summary>
-		static LorraLin.Interface.Core.Orders.FrmOrder Buy(FrmOrderList list, double qty)
+		/// <summary>Compra on the chosen row, its ticket filled in (the quantity at 26.95 unless priced) and sent.</summary>
+		static LorraLin.Interface.Core.Orders.FrmOrder Buy(FrmOrderList list, double qty, double price = 26.95)
 		{
 			var ticket = TheProgram.OnUi(() =>
 			{
@@ -201,7 +201,7 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				ticket.OrderQty = qty;
 				OrdersWindowsTests.Field<CheckBox>(ticket, "chkPrice").Checked = true;
-				ticket.Price = 26.95;
+				ticket.Price = price;
 				typeof(LorraLin.Interface.Core.Orders.FrmOrder).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ticket, null);
 			});
 			return ticket;
@@ -285,28 +285,71 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>The row of the BI order's robot order in Ordens' lower grid.</summary>
+		static DataGridViewRow RobotRow(FrmOrderList list, UiBiOrder order) => OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_childOrders").DataGrid.Rows
+			.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as VirtualOrderItem)?.VirtualOrder?.OrderID == order.OrderID);
+
+		/// <summary>The robot order's row chosen in Ordens' lower grid, once listed, as the user clicks it.</summary>
+		static void ChooseRobotRow(FrmOrderList list, UiBiOrder order)
+		{
+			Assert.True(TheProgram.WaitFor(() => RobotRow(list, order) != null), "robot order row");
+			TheProgram.OnUi(() =>
+			{
+				DataGridViewRow row = RobotRow(list, order);
+				row.DataGridView.Focus();
+				row.DataGridView.ClearSelection();
+				row.Selected = true;
+			});
+		}
+
 		/// <summary>Ordem de Robô on the BI row (5900), then Compra on its robot order's row in Ordens: the ticket, the robot order its parent, is sent.</summary>
 		[Fact]
 		public void Buy_on_a_robot_order_row_of_a_BI_order_sends_the_ticket()
 		{
 			UiBiOrder order = SendBi(5900);
 			FrmOrderList list = OrdersWithBiRow(order);
-			DataGridView orders = OrdersWindowsTests.Field<FrmOrderTypeList>(list, "_childOrders").DataGrid;
-			DataGridViewRow RobotRow() => orders.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.DataBoundItem as VirtualOrderItem)?.VirtualOrder?.OrderID == order.OrderID);
 			try
 			{
 				RobotOrder(list, order);
-				Assert.True(TheProgram.WaitFor(() => RobotRow() != null), "robot order row");
-				TheProgram.OnUi(() =>
-				{
-					orders.Focus();
-					orders.ClearSelection();
-					RobotRow().Selected = true;
-				});
+				ChooseRobotRow(list, order);
 				Assert.IsType<VirtualOrderItem>(Buy(list, 100).ParentOrder);
 				// Sent as the robot order's manual order: its row counts it open.
-				string OpenQty() => TheProgram.OnUi(() => RobotRow().Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.HeaderText == "Qtd aberta").FormattedValue.ToString());
+				string OpenQty() => TheProgram.OnUi(() => RobotRow(list, order).Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.HeaderText == "Qtd aberta").FormattedValue.ToString());
 				Assert.True(TheProgram.WaitFor(() => OpenQty() == "100"), "robot order's Qtd aberta " + OpenQty());
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>
+		/// The desk's Cancelar on a BI order (6000) whose robot order (VWAP 200) holds a manual order filled (Compra 100 at 27.40 on
+		/// its row) and an open one (100 at 26.95): the question counts the filled one finished, and after Sim the robot order and
+		/// the open one are cancelled, the filled one's cancel refused, it stays filled, and the BI order's cancel goes out.
+		/// </summary>
+		[Fact]
+		public void Bi_order_cancel_goes_out_after_its_robot_order_with_a_filled_manual_order_is_cancelled()
+		{
+			UiBiOrder order = SendBi(6000);
+			FrmOrderList list = OrdersWithBiRow(order);
+			IRealOrderItem[] Manual() => DataManager.RealOrders.Data.Cast<IRealOrderItem>().Where(r => r.Manual && r.VirtualOrderId ==
+				DataManager.VirtualOrderMapper.BaseData.Data.First(i => i.VirtualOrder?.OrderID == order.OrderID).VirtualOrderIdValue).ToArray();
+			try
+			{
+				RobotOrder(list, order, vwap => OrdersWindowsTests.Field<TextBox>(vwap, "txtOrderQty").Text = "200");
+				ChooseRobotRow(list, order);
+				Buy(list, 100, 27.40);
+				Assert.True(TheProgram.WaitFor(() => Manual().Any(r => r.Status == RealOrderStatus.Filled)), "filled");
+				Buy(list, 100);
+				Assert.True(TheProgram.WaitFor(() => Manual().Any(r => r.Status == RealOrderStatus.New)), "open");
+				string question = null;
+				TheProgram.OnUi(() => TheProgram.Main.BeginInvoke((Action)(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AskCancel(new IUiOrder[] { order }))));
+				Reason("Cliente pediu");
+				OrdersWindowsTests.Answer("MessageBoxForm", box => { question = OrdersWindowsTests.Field<string>(box, "msgbox_text"); box.DialogResult = DialogResult.Yes; });
+				Assert.True(TheProgram.WaitFor(() => order.BrokerOrder.OrdStatus == OrdStatus.Canceled), "BI order " + order.BrokerOrder.OrdStatus + ", manual orders " + string.Join(" ", Manual().Select(r => r.Status)));
+				Assert.Contains("(1) já finalizada.", question);
+				Assert.True(Manual().Select(r => r.Status).OrderBy(s => s).SequenceEqual(new[] { RealOrderStatus.Filled, RealOrderStatus.Canceled }), "manual orders");
 			}
 			finally
 			{

@@ -711,9 +711,9 @@ namespace IxnoZa.Structures {
 		Unknown = 999,
 		// Names 020 (LorraLin.Interface.Core) uses.
 		BOSentToTrader = 1000,
-		CancelRequestRejected = 1001,
+		CancelRequestRejected = CancelRequestReject,
 		Cancelled = Canceled,
-		Complete = 1002,
+		Complete = Filled,
 		Creating = 1003,
 		Dead = 1004,
 		MessageQueuedRoRep = 1005,

@@ -135,6 +135,11 @@ namespace LorraLin.Interface.Core.Orders
 					switch (result)
 					{
 						case DialogResult.Yes:
+							// Listening before the cancels go, so an answer that comes back at once is not missed (the
+							// lists are passed as copies, as an answer takes its order out of them).
+							ClientManager.RobotClient.EfFixClient.Receiver.VirtualExecReport += OnVe;
+							ClientManager.RobotClient.EfFixClient.Receiver.RealExecReport += OnRe;
+							DirOrdDataManager.ChildValroVanSync.ItemAddedOrUpdated += OnChildOrderUpdated;
 							if (_activeRobotOrders.Count != 0)
 							{
 								RobotAlgoControl robotControl = _context.Get<RobotAlgoControl>();
@@ -143,12 +148,12 @@ namespace LorraLin.Interface.Core.Orders
 							if (_activeRobotManualSentOrders.Count != 0)
 							{
 								RobotSentOrderControl robotControl = _context.Get<RobotSentOrderControl>();
-								robotControl.Cancel(_activeRobotManualSentOrders);
+								robotControl.Cancel(_activeRobotManualSentOrders.ToList());
 							}
 							if (_activeChildOrders.Count != 0)
 							{
 								ChildOrderControl child = _context.Get<ChildOrderControl>();
-								child.Cancel(_activeChildOrders);
+								child.Cancel(_activeChildOrders.ToList());
 							}
 							return true;
 
@@ -171,10 +176,12 @@ namespace LorraLin.Interface.Core.Orders
 
 		public void AddAfterChildOrdersCancelledCallback(Deleg<object> callback, object data)
 		{
-			ClientManager.RobotClient.EfFixClient.Receiver.VirtualExecReport += OnVe;
-			ClientManager.RobotClient.EfFixClient.Receiver.RealExecReport += OnRe;
-			DirOrdDataManager.ChildValroVanSync.ItemAddedOrUpdated += OnChildOrderUpdated;
-			_afterChildOrdersCancelledCallback.Add(tuple.Make<Deleg<object>, object>(callback, data));
+			lock (_activeRobotOrders)
+			{
+				_afterChildOrdersCancelledCallback.Add(tuple.Make<Deleg<object>, object>(callback, data));
+				// The child orders may all have ended before the callback was added.
+				CheckAllOrdersCancelled();
+			}
 		}
 
 		private void OnVe(object sender, EFVirtualExecReportMsg ve)
@@ -224,8 +231,9 @@ namespace LorraLin.Interface.Core.Orders
 						break;
 					}
 				}
-				CheckAllOrdersCancelled();
 			}
+			// Outside its lock: CheckAllOrdersCancelled takes the locks in their one order.
+			CheckAllOrdersCancelled();
 		}
 
 		private void OnChildOrderUpdated(object sender, IUiOrder order)
@@ -250,8 +258,9 @@ namespace LorraLin.Interface.Core.Orders
 						break;
 					}
 				}
-				CheckAllOrdersCancelled();
 			}
+			// Outside its lock: CheckAllOrdersCancelled takes the locks in their one order.
+			CheckAllOrdersCancelled();
 		}
 
 		private void CheckAllOrdersCancelled()
