@@ -230,9 +230,8 @@ namespace RobotServer
 			RealOrderStatus refusal = cancel ? RealOrderStatus.CancelRequestReject : RealOrderStatus.CancelReplaceRequestReject;
 			if (!_server.ExchangeOrders.TryGetValue(ro.RealOrderID, out stored) || stored.IsOver)
 			{
-				var re = stored != null ? _server.Report(stored) : new RealExecReport { RealOrderID = ro.RealOrderID, Stock = symbolName };
 				// An order that is over keeps its own final status in the refusal.
-				if (stored == null) re.OrderStatus = refusal;
+				var re = stored != null ? _server.Report(stored) : new RealExecReport { RealOrderID = ro.RealOrderID, Stock = symbolName, OrderStatus = refusal };
 				re.RejectReason = stored == null ? "Ordem #" + ro.RealOrderID + " nao encontrada" : "Ordem #" + ro.RealOrderID + " ja encerrada";
 				Send(new EFRealExecReportMsg(re));
 				return;
