@@ -512,6 +512,9 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Ticket_from_the_order_list_keeps_its_book_while_its_symbol_is_typed()
 		{
 			TheProgram.LogIn();
+			// After a login, new requests wait for a first accepted one (a window's quotes bring it) when another went out in
+			// the last 10 s, as an earlier test's may have: as that acceptance does.
+			TheProgram.OnUi(() => LorraLin.Interface.Core.Feeding.FeedDataMngr.SubscriptionManager.EnableSendRequests());
 			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
 			var ticket = TheProgram.OnUi(() =>
 			{
