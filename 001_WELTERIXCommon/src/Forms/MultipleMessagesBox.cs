@@ -181,7 +181,13 @@ namespace WELTERIX.Common.Forms
 
         private void MultipleMessagesBox_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The close is cancelled so this instance and its messages survive; it is only hidden.
+            // Except on application exit or system shutdown, the close is cancelled so this
+            // instance and its messages survive; it is only hidden.
+            if (e.CloseReason == CloseReason.ApplicationExitCall ||
+                e.CloseReason == CloseReason.WindowsShutDown)
+            {
+                return;
+            }
             e.Cancel = true;
             Hide();
             enableTimer = true;
