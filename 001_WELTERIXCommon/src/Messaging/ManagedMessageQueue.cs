@@ -67,7 +67,7 @@ namespace WELTERIX.Common.Messaging
             //處理路徑，正規化使用本機的情況
             if (queuePath.StartsWith("."))
             {   //取得本機的實際名稱，加以存放-----
-                Path = Path.Replace(".", System.Environment.MachineName);
+                Path = System.Environment.MachineName + Path.Substring(1);
                 if (!MessageQueue.Exists(Path))
                 {   //建立本機私人的運用此名稱的佇列                    
                     mqQueue = MessageQueue.Create(Path, transacional);
@@ -210,8 +210,8 @@ namespace WELTERIX.Common.Messaging
                             m = messages.RemoveCurrent();
 
                         m.Formatter = GetFormatter(Format);
-                        //go to the next message in the queue
-                        messages.MoveNext();
+                        //return to the front so the loop's MoveNext reaches the next message in the queue
+                        messages.Reset();
 
                         lastMessageTime = DateTime.Now;
 
