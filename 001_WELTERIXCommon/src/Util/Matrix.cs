@@ -893,6 +893,7 @@ namespace WELTERIX.Common.Util
                     }
                 }
                 // Erro do sistema e desvio padrao do sistema.
+                desv[1] = 0.0;
                 if (_error.Length >= N)
                 {
                     for (i = 0; (i < N) && (i < Error.nlin); i++)
