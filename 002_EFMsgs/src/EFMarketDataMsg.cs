@@ -170,12 +170,14 @@ namespace EFMsgs
             /// <summary>
             /// Combines Date and Time. Setting it splits the value, so 2020-01-02 10:30 gives Date
             /// 2020-01-02 and Time 10:30:00. Reading it while Time still holds TimeSpan.MinValue
-            /// adds a large negative span to Date.
+            /// returns Date alone.
             /// </summary>
             public DateTime DateTime
             {
                 get
                 {
+                    if (_time == TimeSpan.MinValue)
+                        return _date;
                     return _date.Add(_time);
                 }
                 set

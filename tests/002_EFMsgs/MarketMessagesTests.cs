@@ -90,5 +90,14 @@ namespace LorraLin.Tests.EFMsgs
 			Assert.Equal("PETR4", back.UnderlyingSymbol);
 			Assert.Equal(1, back.RoundLot);
 		}
+
+		[Fact]
+		public void EntryWithADateAndNoTimeGivesItsDate()
+		{
+			var md = new EFMarketDataMsg();
+			md.Entries.Add(new EFMarketDataMsg.MarketDataEntry { UpdateAction = EFMarketDataMsg.MDUpdateAction.New, Type = EFMarketDataMsg.MDEntryType.Offer, ID = "A1", Date = new DateTime(2024, 3, 28) });
+			var back = EFText.RoundTrip(md.ToString(), m => new EFMarketDataMsg(m));
+			Assert.Equal(new DateTime(2024, 3, 28), back.Entries[0].DateTime);
+		}
 	}
 }
