@@ -43,8 +43,7 @@ namespace EFMsgs
         //construct a new EFMsg object by parsing a message String
         public EFMsg(ref string message)
         {
-            char[] separators = new char[] { EFMsg.interFieldSeparator, EFMsg.intraFieldSeparator };
-            string[] messageFields = message.Split(separators);
+            string[] messageFields = message.Split(EFMsg.interFieldSeparator).SelectMany(f => f.Split(new char[] { EFMsg.intraFieldSeparator }, 2)).ToArray();
             // Six split pieces are the three header tag/value pairs, so the rest is the body;
             // Math.Max keeps the capacity at 0 for short input.
             this.bodyContents = new List<string>(Math.Max(0, messageFields.Length - 6));
@@ -52,9 +51,8 @@ namespace EFMsgs
             {
                 for (int fieldIndex = 0; fieldIndex < messageFields.Length; fieldIndex++)
                 {
-                    // Splitting on both '=' and the field separator gives a flat
-                    // tag,value,tag,value array, so a value containing '=' shifts every later pair
-                    // by one.
+                    // Splitting on the field separator and then on the first '=' of each field
+                    // gives a flat tag,value,tag,value array, so a value may contain '='.
                     switch (messageFields[fieldIndex])
                     {
                         case beginStringFieldCode://8 --  verify we know this message type - should be first 
@@ -202,7 +200,7 @@ namespace EFMsgs
                 }
                 // normal extract loop to copy field names and values
 
-                if (countCollectedFields == 0)
+                if (countCollectedFields == 0 || !headerDone)
                 {                  
                     msg.BodyContents = new List<String>();
                     return msg;

@@ -116,5 +116,14 @@ namespace LorraLin.Tests.EFMsgs
 			Assert.Equal(EFTwoFactorAuthResponseMsg.Response2FACode.Success, respBack.Response2FA);
 			Assert.Equal(EFTwoFactorAuthResponseMsg.Response2FACode.OK, respBack.Response2FA);
 		}
+
+		[Fact]
+		public void PasswordWithAnEqualsSignReadsBack()
+		{
+			var req = new EFSystemLogonRequestMsg { SenderPassword = "se=nha", TraderLogin = "joao" };
+			var back = EFText.RoundTrip(req.ToString(), m => new EFSystemLogonRequestMsg(m));
+			Assert.Equal("se=nha", back.SenderPassword);
+			Assert.Equal("joao", back.TraderLogin);
+		}
 	}
 }
