@@ -38,6 +38,12 @@ namespace EFMsgs
             // be attached.
             set
             {
+                if (null == value)
+                {
+                    nextEFPriceUpdateMsg = null;
+                    return;
+                }
+
                 // don't actually set the next field and return
                 // if the following is true:
                 if (null != value.nextEFPriceUpdateMsg)
