@@ -33,7 +33,7 @@ namespace EFMsgs
         {
             msgType = msgTypeCode;
         }
-        public EFRawDataMsg(string rawData)
+        public EFRawDataMsg(string rawData) : this()
         {
             this.rawData = rawData;
         }
