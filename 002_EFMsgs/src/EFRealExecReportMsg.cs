@@ -336,6 +336,15 @@ namespace EFMsgs
 			}
 			AppendBodyField(msg, lastQtyFieldCode, re.LastQty.ToString( CultureInfo.InvariantCulture ));
 
+			if (re.ExecByPrices != null && re.ExecByPrices.Count > 0)
+			{
+				foreach (var entry in re.ExecByPrices)
+				{
+					AppendBodyField(msg, ListPriceFieldCode, entry.Key.ToString(CultureInfo.InvariantCulture));
+					AppendBodyField(msg, ListQtyFieldCode, entry.Value.ToString(CultureInfo.InvariantCulture));
+				}
+			}
+
 			// NaN marks an unset price, so it is never written.
 			if (!float.IsNaN(re.NewPrice))
 				AppendBodyField( msg, NewPriceFieldCode, re.NewPrice.ToString(CultureInfo.InvariantCulture));

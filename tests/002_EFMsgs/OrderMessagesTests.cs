@@ -119,5 +119,14 @@ namespace LorraLin.Tests.EFMsgs
 			Assert.Equal(RealOrderStatus.PartiallyFilled, back.OrderStatus);
 			Assert.Equal(new[] { "E1" }, back.ExecIDs);
 		}
+
+		[Fact]
+		public void FillsPerPriceReadBack()
+		{
+			var re = new RealExecReport { RealOrderID = 172, OrderStatus = RealOrderStatus.PartiallyFilled };
+			re.InsertExec_price(30.5, 100);
+			var back = EFText.RoundTrip(EFRealExecReportMsg.Convert(re), m => new EFRealExecReportMsg(m)).RealExecReport;
+			Assert.Equal(100, back.ExecByPrices[30.5]);
+		}
 	}
 }
