@@ -707,9 +707,18 @@ namespace EFMsgs {
             this.passwordCreationRules = other.passwordCreationRules;
             useFraction = other.useFraction;
 
-            // The two-factor flags, fullName, email, _login, response, brokerCode, _isSimulation
-            // and the BMF start time's companion fields not listed here are left at their defaults
-            // in the copy.
+            // The two-factor flags, fullName, email, _login, response, brokerCode and _isSimulation
+            // are carried over to the copy as well.
+            _twoFaVerification = other._twoFaVerification;
+            _hasTwoFactor = other._hasTwoFactor;
+            _twoFaTerminated = other._twoFaTerminated;
+            twoFactorMandatory = other.twoFactorMandatory;
+            response = other.response;
+            fullName = other.fullName;
+            email = other.email;
+            _login = other._login;
+            brokerCode = other.brokerCode;
+            _isSimulation = other._isSimulation;
             _passwordResetAvailable = other._passwordResetAvailable;
             _eMailRequiredOnPasswordReset = other._eMailRequiredOnPasswordReset;
             _taxPayerIdRequiredOnPasswordReset = other._taxPayerIdRequiredOnPasswordReset;
