@@ -152,6 +152,8 @@ namespace EFMsgs
         public EFSystemStatusMsg( EFSystemStatusMsg msg )
         {
             this.msgType = msg.msgType;
+            this.OnBehalfOf = msg.OnBehalfOf;
+            this.bodyContents = msg.bodyContents;
             this.status = msg.status;
             this.module = msg.module;
             this.moduleID = msg.moduleID;
@@ -282,7 +284,7 @@ namespace EFMsgs
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Status.GetHashCode() ^ Module.GetHashCode() ^ (ModuleID == null ? 0 : ModuleID.GetHashCode()) ^ (Description == null ? 0 : Description.GetHashCode());
         }
     }
 }
