@@ -107,6 +107,8 @@ namespace EFMsgs
         /// <param name="msg"></param>
         public PNTUMDFchannelState(PNTUMDFchannelState msg)
         {
+            this.msgType = msg.msgType;
+            this.OnBehalfOf = msg.OnBehalfOf;
             this.uMDFchstatus = msg.uMDFchstatus;
             this.uMDFchannel = msg.uMDFchannel;
         }
@@ -176,12 +178,12 @@ namespace EFMsgs
         }
 
         /// <summary>
-        /// Uses the base hash, which ignores the fields Equals compares, so two equal messages may
-        /// hash differently in hashed collections.
+        /// Hashes the same fields Equals compares, so two equal messages hash alike in hashed
+        /// collections.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return uMDFchstatus.GetHashCode() ^ (uMDFchannel == null ? 0 : uMDFchannel.GetHashCode());
         }
     }
 }
