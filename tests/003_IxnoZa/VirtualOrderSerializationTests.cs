@@ -57,5 +57,20 @@ namespace LorraLin.Tests.IxnoZa
 			Assert.Equal(node.OuterXml, Serialize(doc, serialization.Deserialize(node)).OuterXml);
 			Assert.Null(serialization.Deserialize(doc.CreateElement("RealOrder")));
 		}
+
+		[Fact]
+		public void FractionsReadBackUnderThePortugueseCulture()
+		{
+			var vo = new VirtualOrder { Rate = 0.5f, BidPQty = 2.5f };
+			var doc = new XmlDocument();
+			XmlNode node = Serialize(doc, vo);
+			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
+			VirtualOrder back;
+			try { back = new VirtualOrderXmlSerialization(doc).Deserialize(node); }
+			finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+			Assert.Equal(0.5f, back.Rate);
+			Assert.Equal(2.5f, back.BidPQty);
+		}
 	}
 }

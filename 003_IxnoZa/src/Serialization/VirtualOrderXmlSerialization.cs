@@ -297,7 +297,7 @@ namespace IxnoZa.Serialization
                         vo.Proclaim = bool.Parse(attributeNode.InnerText);
                         break;
                     case "Rate":
-                        vo.Rate = float.Parse(attributeNode.InnerText);
+                        vo.Rate = float.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "BookDepth1":
                         vo.BookDepth1 = int.Parse(attributeNode.InnerText);
@@ -334,16 +334,16 @@ namespace IxnoZa.Serialization
                         vo.MaxReplacement = int.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "MaxJumpPercent":
-                        vo.MaxJumpPercent = float.Parse(attributeNode.InnerText);
+                        vo.MaxJumpPercent = float.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "MaxJumpPercent2":
-                        vo.MaxJumpPercent2 = float.Parse(attributeNode.InnerText);
+                        vo.MaxJumpPercent2 = float.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "LastPricePercentLimit":
-                        vo.LastPricePercentLimit = float.Parse(attributeNode.InnerText);
+                        vo.LastPricePercentLimit = float.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "MaxLeftPercent":
-                        vo.MaxLeftPercent = float.Parse(attributeNode.InnerText);
+                        vo.MaxLeftPercent = float.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "ExecOnlyOnPrice":
                         vo.ExecOnlyOnPrice = bool.Parse(attributeNode.InnerText);
@@ -367,10 +367,10 @@ namespace IxnoZa.Serialization
                         vo.ExecutionOption = (ExecutionOption)System.Enum.Parse(typeof(ExecutionOption), attributeNode.InnerText);
                         break;
                     case "BidPQty":
-                        vo.BidPQty = float.Parse(attributeNode.InnerText);
+                        vo.BidPQty = float.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "AskPQty":
-                        vo.AskPQty = float.Parse(attributeNode.InnerText);
+                        vo.AskPQty = float.Parse(attributeNode.InnerText, CultureInfo.InvariantCulture);
                         break;
                     case "OnlyTopOffer":
                         vo.OnlyTopOffer = bool.Parse(attributeNode.InnerText);
