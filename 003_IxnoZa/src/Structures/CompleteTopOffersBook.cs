@@ -108,17 +108,23 @@ namespace IxnoZa.Structures
         #region Modification methods
 
         /// <summary>
-        /// Clears without taking either lock.
+        /// Clears each side under its own lock.
         /// </summary>
         public virtual void Empty()
         {
-            if (bids != null && bids.Count > 0)
+            lock (bidsLocker)
             {
-                bids.Clear();
+                if (bids != null && bids.Count > 0)
+                {
+                    bids.Clear();
+                }
             }
-            if (asks != null && asks.Count > 0)
+            lock (asksLocker)
             {
-                asks.Clear();
+                if (asks != null && asks.Count > 0)
+                {
+                    asks.Clear();
+                }
             }
         }
 
@@ -403,7 +409,7 @@ namespace IxnoZa.Structures
                     // A side with fewer than five levels is sent whole, with blank cancel offers
                     // at the missing positions. This way the receiver clears levels that
                     // disappeared.
-                    if (item.Dirty || this.asks.Count < CompleteTopOffersBook<T>.defaultBookSize)
+                    if (item.Position <= CompleteTopOffersBook<T>.defaultBookSize && (item.Dirty || this.asks.Count < CompleteTopOffersBook<T>.defaultBookSize))
                     {
                         result.Offers.Add(item);
                     }
@@ -429,7 +435,7 @@ namespace IxnoZa.Structures
             {
                 foreach (T item in this.bids)
                 {
-                    if (item.Dirty || this.bids.Count < CompleteTopOffersBook<T>.defaultBookSize)
+                    if (item.Position <= CompleteTopOffersBook<T>.defaultBookSize && (item.Dirty || this.bids.Count < CompleteTopOffersBook<T>.defaultBookSize))
                     {
                         result.Offers.Add(item);
                     }
