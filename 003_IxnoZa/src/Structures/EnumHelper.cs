@@ -19,7 +19,7 @@ namespace IxnoZa.Structures
                 {
                     return string.Empty;
                 }
-                return Resources.ResourceManager.GetString(enumType.Name + "_" + Enum.GetName(enumType, value));
+                return Resources.ResourceManager.GetString(enumType.Name + "_" + Enum.GetName(enumType, value)) ?? string.Empty;
             }
             catch
             {
@@ -36,7 +36,7 @@ namespace IxnoZa.Structures
                     return string.Empty;
                 }
                 // Same as above but looks up the given culture instead of the current UI culture.
-                return Resources.ResourceManager.GetString(enumType.Name + "_" + Enum.GetName(enumType, value), culture);
+                return Resources.ResourceManager.GetString(enumType.Name + "_" + Enum.GetName(enumType, value), culture) ?? string.Empty;
             }
             catch
             {
