@@ -39,6 +39,8 @@ namespace IxnoZa.Structures {
             this.lastOrderQty = other.lastOrderQty;
             this.orderQty = other.orderQty;
             this.possResend = other.possResend;
+            this.isBroker = other.isBroker;
+            this.megaBolsaPortNumber = other.megaBolsaPortNumber;
             this.accessorCode = other.accessorCode;
             this.AccessorCode = other.AccessorCode;
             this.bmfCode = other.bmfCode;
@@ -266,7 +268,7 @@ namespace IxnoZa.Structures {
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return virtualOrderID.GetHashCode();
         }
 
         /// <summary>
