@@ -244,6 +244,7 @@ namespace IxnoZa.Structures
             EndDayTime = other.EndDayTime;
             bIDSAorderID = other.bIDSAorderID;
             symbolIndex = other.symbolIndex;
+            mMIIposI = other.mMIIposI;
             autoPriceLimit = other.autoPriceLimit;
             origClOrdID = other.origClOrdID;
             maxShow = other.maxShow;
