@@ -47,11 +47,12 @@ namespace IxnoZa.Structures
         /// </param>
         public SecurityInfo(SecurityInfo other)
 		{
-            // Not every field is copied here: minQuantity, minCrossQuantity, userData,
-            // securityExchange and securityType keep their defaults, unlike CopyFrom, which does
-            // copy the quantities and userData.
+            // Not every field is copied here: userData, securityExchange and securityType keep
+            // their defaults, unlike CopyFrom, which does copy userData.
             MarketSegmentID = other.MarketSegmentID;
 			tickSizeDenominator = other.tickSizeDenominator;
+			minQuantity = other.minQuantity;
+			minCrossQuantity = other.minCrossQuantity;
 			minPriceIncrement = other.minPriceIncrement;
 			symbol = other.symbol;
 			securityID = other.securityID;
