@@ -472,6 +472,7 @@ namespace IxnoZa.Structures
 			r.OptionType = OptionType;
 			r.RateDI = RateDI;
 			r.Rollover = Rollover;
+			r.NoMarketData = NoMarketData;
 			r.FutureShort = FutureShort;
 			r.FutureLong = FutureLong;
 
