@@ -6,7 +6,7 @@ namespace IxnoZa.Structures
     /// / <summary> It is a collection of strings.</summary>
     public class StringFastCollection : ICollection
     {
-        private StringDictionary stringDictionary = new StringDictionary();
+        private Hashtable stringDictionary = new Hashtable();
 
         /// / <summary>
         /// <para>
@@ -18,7 +18,7 @@ namespace IxnoZa.Structures
         }
 
         /// <summary>
-        /// Copy elements of StringDictionary to Array, starting at particular Array index.
+        /// Copy elements of Hashtable to Array, starting at particular Array index.
         /// </summary>
         /// <param name="array"></param>
         /// <param name="arrayIndex"></param>
@@ -28,7 +28,7 @@ namespace IxnoZa.Structures
         }
 
         /// <summary>
-        /// Gets if the access to StringDictionary is synchronized (thread-safe).
+        /// Gets if the access to Hashtable is synchronized (thread-safe).
         /// </summary>
         public virtual bool IsSynchronized
         {
@@ -36,7 +36,7 @@ namespace IxnoZa.Structures
         }
 
         /// <summary>
-        /// Gets an object that can be used to synchronize the access to the StringDictionary.
+        /// Gets an object that can be used to synchronize the access to the Hashtable.
         /// </summary>
         public virtual object SyncRoot
         {
@@ -47,7 +47,7 @@ namespace IxnoZa.Structures
 
         /// / <summary>
         /// <para>
-        /// Returns an IEnumerator used to navigate through the StringDictionary.</para>
+        /// Returns an IEnumerator used to navigate through the Hashtable.</para>
         /// </summary>
         public virtual IEnumerator GetEnumerator()
         {
@@ -61,7 +61,7 @@ namespace IxnoZa.Structures
         /// </summary>
         public void Add(string value)
         {
-            // Duplicates are ignored instead of throwing, which StringDictionary.Add would do; a
+            // Duplicates are ignored instead of throwing, which Hashtable.Add would do; a
             // null value throws.
             if (!stringDictionary.ContainsKey(value)) stringDictionary.Add(value, null);
         }
