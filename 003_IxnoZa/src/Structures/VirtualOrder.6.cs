@@ -796,7 +796,7 @@ namespace IxnoZa.Structures
 			{
 				virtualOrder.Proclaim = a.Proclaim;
 			}
-			else if (virtualOrder.Proclaim)
+			else if (b.Proclaim)
 			{
 				virtualOrder.Proclaim = b.Proclaim;
 			}
@@ -1222,7 +1222,7 @@ namespace IxnoZa.Structures
 			{
 				virtualOrder.PriceStartSniper = a.PriceStartSniper;
 			}
-			if (!float.IsNaN(b.PriceStartSniper))
+			else if (!float.IsNaN(b.PriceStartSniper))
 			{
 				virtualOrder.PriceStartSniper = b.PriceStartSniper;
 			}
@@ -1230,7 +1230,7 @@ namespace IxnoZa.Structures
 			{
 				virtualOrder.QtdStartSniper = a.QtdStartSniper;
 			}
-			if (!float.IsNaN(b.QtdStartSniper))
+			else if (!float.IsNaN(b.QtdStartSniper))
 			{
 				virtualOrder.QtdStartSniper = b.QtdStartSniper;
 			}
@@ -1238,7 +1238,7 @@ namespace IxnoZa.Structures
 			{
 				virtualOrder.PartQtdStartBOffer = a.PartQtdStartBOffer;
 			}
-			if (!float.IsNaN(b.PartQtdStartBOffer))
+			else if (!float.IsNaN(b.PartQtdStartBOffer))
 			{
 				virtualOrder.PartQtdStartBOffer = b.PartQtdStartBOffer;
 			}
