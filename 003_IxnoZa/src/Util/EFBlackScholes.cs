@@ -527,7 +527,7 @@ namespace IxnoZa.Util
                     prob1 = EFBlackScholes.NormalPDF(d1);
 
                     BSRho = (strikePrice * dT) * Math.Exp(-rate * dT) * N2;
-                    BSTheta = (prob1 * Math.Exp(-payout * dT)) * stockPrice * Sigma / (2 * Math.Sqrt(dT))
+                    BSTheta = -1 * (prob1 * Math.Exp(-payout * dT)) * stockPrice * Sigma / (2 * Math.Sqrt(dT))
                         - rate * strikePrice * Math.Exp(-rate * dT) * N2
                         + payout * stockPrice * Math.Exp(-payout * dT) * N1;
                 }
