@@ -34,5 +34,29 @@ namespace LorraLin.Tests.IxnoZa
 				Directory.Delete(dir, true);
 			}
 		}
+
+		[Fact]
+		public void ASecondArchiveOfTheSameDayKeepsTheFirst()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "ixnoza-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string baseFile = Path.Combine(dir, "app.log");
+				string old = FileHandler.DatedFileName(baseFile, ".log", DateTime.Today.AddDays(-3));
+				File.WriteAllText(old, "primeira ");
+				FileHandler.EraseOldDatedFiles(baseFile, ".log");
+				File.WriteAllText(old, "segunda");
+				FileHandler.EraseOldDatedFiles(baseFile, ".log");
+
+				Assert.False(File.Exists(old));
+				Assert.True(FileHandler.UnZipDatedFileName(Path.ChangeExtension(old, ".zip")));
+				Assert.Equal("primeira segunda", File.ReadAllText(old));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }

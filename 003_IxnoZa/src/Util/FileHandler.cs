@@ -140,19 +140,37 @@ namespace IxnoZa.Util
                      {
                          // Any error for one file is swallowed so the rest still get processed;
                          // the file stays for the next call.
+                         string tempFile = null;
                          try
                          {
                              using (ZipFile zip1 = new ZipFile())
                              {
                                  zip1.UseZip64WhenSaving = Zip64Option.AsNecessary;  // Needed for 2GB + zip files
-                                 // The file is stored at the archive root without its folder path.
-                                 zip1.AddFile(auxFileName, String.Empty);
  
                                  // Saves the .zip fila before deleting to avoid data loss in case of power outage or process termination
                                  string outStr = auxFileName;
                                  if (outStr.EndsWith(fileExtension))
                                  outStr = outStr.Remove(outStr.Length - fileExtension.Length, fileExtension.Length);
                                  outStr += ".zip";
+ 
+                                 // The file is stored at the archive root without its folder path.
+                                 string entryName = Path.GetFileName(auxFileName);
+                                 if (File.Exists(outStr))
+                                 {
+                                     // An archive already made for this date keeps its content;
+                                     // the file's content is appended after it.
+                                     tempFile = Path.GetTempFileName();
+                                     using (ZipFile oldZip = ZipFile.Read(outStr))
+                                     using (FileStream tempStream = new FileStream(tempFile, FileMode.Create))
+                                     {
+                                         if (oldZip.ContainsEntry(entryName))
+                                             oldZip[entryName].Extract(tempStream);
+                                     }
+                                     FileHandler.MergeFiles(tempFile, auxFileName);
+                                     zip1.AddFile(tempFile, String.Empty).FileName = entryName;
+                                 }
+                                 else
+                                     zip1.AddFile(auxFileName, String.Empty);
  
                                  // The archive is written before the source is deleted, so a
                                  // failure leaves the original in place.
@@ -166,6 +184,11 @@ namespace IxnoZa.Util
                          catch
                          {
  
+                         }
+                         finally
+                         {
+                             if (tempFile != null)
+                                 File.Delete(tempFile);
                          }
                      }
                  }
