@@ -315,6 +315,7 @@ namespace IxnoZa.Util
             fsMsg.Seek(0, SeekOrigin.Begin);
             swMsg.Write(msgID);
             swMsg.Flush();
+            fsMsg.SetLength(fsMsg.Position);
             lastMsgDate = File.GetLastWriteTime(ConfigHandler.MessageIDFile);
         }
 
@@ -387,9 +388,24 @@ namespace IxnoZa.Util
 
         public static void Close()
         {
-            if (swLog != null)
+            lock (lockListLog)
             {
-                swLog.Close();
+                lock (Lock_swLog)
+                {
+                    if (swLog != null)
+                    {
+                        while (ListLog2.Count > 0)
+                        {
+                            swLog.WriteLine(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss fff") + " - " + ListLog2.Dequeue());
+                        }
+                        while (ListLog.Count > 0)
+                        {
+                            swLog.WriteLine(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss fff") + " - " + ListLog.Dequeue());
+                        }
+                        swLog.Close();
+                        swLog = null;
+                    }
+                }
             }
             if (ConfigHandler.MessageIDFile.Length>0 && swMsg!=null)
             {
