@@ -20,9 +20,9 @@ namespace IxnoZa.Util
         public MultiLock(IList lockObjects, int millisecondsTimeout,int millisecondsRetry)
         {
             this.lockObjects = lockObjects;
+            DateTime inicTime = DateTime.Now;
             while (true)
             {
-                DateTime inicTime = DateTime.Now;
 
                 bool allAcquired = true;
                 for (int i = 0; i < lockObjects.Count; ++i)
@@ -43,8 +43,7 @@ namespace IxnoZa.Util
                 // spin an wait before trying again
                 if (millisecondsTimeout != InfiniteTimeout)
                 {
-                    millisecondsTimeout -= (int)DateTime.Now.Subtract(inicTime).TotalMilliseconds;
-                    if (millisecondsTimeout < 0)
+                    if (DateTime.Now.Subtract(inicTime).TotalMilliseconds > millisecondsTimeout)
                         throw new TimeoutException("Unable to acquire the locks in the specified timeout.");
                     Thread.Sleep(millisecondsRetry);
                 }
