@@ -49,6 +49,11 @@ namespace IxnoZa.Util
             }
         }
 
+        public override void Write(char value)
+        {
+            this.Write(value.ToString());
+        }
+
         public override void WriteLine(string value)
         {
             if (value == null)
