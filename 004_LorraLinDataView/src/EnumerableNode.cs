@@ -167,9 +167,12 @@ namespace LorraLin.DataView
                 result.Add(_buildNodeCallback(_srcEnumerable, e.Current));
             }
 
-            NodeComparer comparer = new NodeComparer(context);
-            // Children are sorted by name as given for this context.
-            result.Sort(comparer);
+            if (_sort)
+            {
+                NodeComparer comparer = new NodeComparer(context);
+                // Children are sorted by name as given for this context.
+                result.Sort(comparer);
+            }
 
             return result;
         }
