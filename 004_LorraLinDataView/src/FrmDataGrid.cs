@@ -106,6 +106,11 @@ namespace LorraLin.DataView
 
         private void dtg_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
+            if (e.ColumnIndex < 0)
+            {
+                return;
+            }
+
             PerColumnData data = dtg.Columns[e.ColumnIndex].Tag as PerColumnData;
 
             if (data != null && data.CellFormatCallback != null)
