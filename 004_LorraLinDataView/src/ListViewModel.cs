@@ -87,7 +87,7 @@ namespace LorraLin.DataView
                 {
                     ListViewItem newItem = new ListViewItem();
                     AssignItem(newItem, _bindingList[e.NewIndex]);
-                    AddItem(newItem);
+                    _listView.Items.Insert(e.NewIndex, newItem);
                     break;
                 }
                 case ListChangedType.ItemChanged:
@@ -108,7 +108,12 @@ namespace LorraLin.DataView
                     MoveItem(e.OldIndex, e.NewIndex);
                     break;
                 }
-                // Reset and property descriptor changes are not mirrored.
+                case ListChangedType.Reset:
+                {
+                    Refresh();
+                    break;
+                }
+                // Property descriptor changes are not mirrored.
                 default:
                     break;
             }

@@ -47,5 +47,15 @@ namespace LorraLin.Tests.LorraLinDataView
 			// Names starting with digits compare as text ("11" before "9"), others ignoring case.
 			Assert.Equal(new[] { "11", "9", "A", "b" }, Texts(tree.Nodes));
 		}
+
+		[Fact]
+		public void ListViewFollowsAnInsertInTheMiddleOfTheList()
+		{
+			var list = new System.ComponentModel.BindingList<string> { "a", "c" };
+			ListView view = new ListView();
+			new ListViewModel(view).BindingList = list;
+			list.Insert(1, "b");
+			Assert.Equal(new[] { "a", "b", "c" }, view.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+		}
 	}
 }
