@@ -241,7 +241,7 @@ namespace LorraLin.DataView
                 TreeNode trn = new TreeNode();
                 // Runs before Tag is set and before the table entry exists, so an Updated event
                 // cannot yet map to this TreeNode.
-                UpdateTreeNode(node, trn);
+                trn.Text = node.GetName(_context);
 
                 trn.Tag = node;
 
