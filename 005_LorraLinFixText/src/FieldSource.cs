@@ -70,7 +70,7 @@ namespace LorraLin.Fix.Text {
 				return false;
 			}
 			try {
-                using (Safe.LockInternal(_data)) {
+                using (Safe.LockInternal(_dataMutex)) {
 					if (_curFieldEnd != -1) {
 						// If there is a "nextMsgStart", use it
 						// otherwise read the next checkSum field
@@ -94,6 +94,7 @@ namespace LorraLin.Fix.Text {
 							// and move start to the next message
 							
 							_curMessageStart += _curMessageLength + checkSumFieldLength;
+							_nextMsgStart = -1;
 						}
 
                         // check if we actually have more data
