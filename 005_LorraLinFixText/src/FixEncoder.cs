@@ -63,6 +63,8 @@ namespace LorraLin.Fix.Text {
             encoder._appendCheckSumToMsgObject = _appendCheckSumToMsgObject;
             encoder._useMilisecondsInTime = _useMilisecondsInTime;
             encoder._useMilisecondsInDateTime = _useMilisecondsInDateTime;
+            encoder._forceCheckSumTo3Digits = _forceCheckSumTo3Digits;
+            encoder._beginString = _beginString;
             return encoder;
         }
 
