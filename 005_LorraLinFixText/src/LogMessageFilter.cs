@@ -14,7 +14,7 @@ namespace LorraLin.Fix.Text {
 
         public LogMessageFilter() {
             _startRegex = new Regex(@"8=FIX.4.", RegexOptions.Compiled | RegexOptions.Singleline);
-            _endRegex = new Regex(@"10=[0-9]+", RegexOptions.Compiled | RegexOptions.Singleline);
+            _endRegex = new Regex(@"(?<=\x01)10=[0-9]+", RegexOptions.Compiled | RegexOptions.Singleline);
             _spaceSeparatorRegex = new Regex(@" (?<tag>[0-9]+=)", RegexOptions.Compiled | RegexOptions.Singleline);
         }
 
