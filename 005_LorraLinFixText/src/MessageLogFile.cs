@@ -463,6 +463,8 @@ namespace LorraLin.Fix.Text
 
             Flush();
 
+            using (Safe.Lock(this.SyncRoot))
+            {
             int foundMessages = 0;
             
             // Marks the whole file as scanned, so later GetSentMessages calls do not read back
@@ -579,10 +581,15 @@ namespace LorraLin.Fix.Text
 
                 // Read more data
 
-                if (_fileStream.Read(bytes, remainingBytes, bytes.Length - remainingBytes) == 0)
+                int bytesRead = _fileStream.Read(bytes, remainingBytes, bytes.Length - remainingBytes);
+                if (bytesRead == 0)
                     return foundMessages;
 
+                // Zeroes any part of the buffer that the read did not fill.
+                Array.Clear(bytes, remainingBytes + bytesRead, bytes.Length - remainingBytes - bytesRead);
+
                 bytesReadTotal += bytes.Length - remainingBytes;
+            }
             }
 
         }
@@ -600,8 +607,9 @@ namespace LorraLin.Fix.Text
 
             if (seekOrigin == SeekOrigin.Begin && offset < 0)
                 offset = 0;
-            // Offset 0 skips the seek, so reading starts at the current stream position.
-            if (offset != 0)
+            // Offset 0 skips the seek unless it is measured from the file start, so reading then
+            // starts at the current stream position.
+            if (offset != 0 || seekOrigin == SeekOrigin.Begin)
                 _fileStream.Seek(offset, seekOrigin);
 
 
