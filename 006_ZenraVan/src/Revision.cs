@@ -32,7 +32,7 @@ namespace ZenraVan
       get
       {
         // Any value other than "true" counts as no local changes.
-        if (_localModificationsFound == "$WCMODS?true:false$") return false;
+        if (_localModificationsFound == "$WC" + "MODS?true:false$") return false;
         else return _localModificationsFound == "true";
       }
     }
