@@ -275,6 +275,11 @@ namespace welterix.Common.UI.Controls
             _tabs.RemoveAt(position);
             _tabDimensionsDirty = true;
 
+            if (position < _activeTab)
+            {
+                _activeTab--;
+            }
+
             if (_includeNewTabShortcut)
             {
                 // When only the shortcut tab, or nothing, is left, a fresh blank tab is added so
@@ -287,14 +292,14 @@ namespace welterix.Common.UI.Controls
                 }
             }
 
-            // When the active index now points at the shortcut slot, it steps back one so a real
-            // tab stays selected.
-            if (_activeTab == _tabs.Count - 1 && _activeTab > 0)
+            // When the active index now points at the shortcut slot or past the last tab, it steps
+            // back one so a real tab stays selected.
+            if (_activeTab > LastTabIndex && _activeTab > 0)
             {
                 _activeTab--;
             }
 
-            if (position == _tabs.Count - 1 && position > 0)
+            if (position > LastTabIndex && position > 0)
             {
                 position--;
             }
@@ -796,6 +801,8 @@ namespace welterix.Common.UI.Controls
                         if ((activeForm == null || !activeForm.Created) && _activeTab != -1 && _tabs[_activeTab].Control == activeControl)
                         {
                             RemoveTab(_activeTab, false);
+                            Refresh();
+                            return;
                         }
                     }
                 }
@@ -816,8 +823,7 @@ namespace welterix.Common.UI.Controls
                 this.AddTab(NEW_TAB_TEXT, _newTabDefaultControlDelegate());
                 _tabs[_tabs.Count - 1].Blank = true;
             }
-            // The clicked index is selected even after the close branch above, so it can point at
-            // a shifted or removed entry.
+            // The clicked index is selected unless the close branch above removed the tab.
             ActiveTab = index;
             Refresh();
         }
