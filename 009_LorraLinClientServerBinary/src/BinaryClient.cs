@@ -154,7 +154,6 @@ namespace LorraLin.ClientServer.Binary
 
             var logon = new Logon() { Login = _login };
             Sender.Send(logon);
-            SetStatus(ConnectionStatus.Connected);
         }
 
         /// <summary>
@@ -162,6 +161,9 @@ namespace LorraLin.ClientServer.Binary
         /// </summary>
         public override void Stop()
         {
+            _stopRequested = true;
+            DisableReconnectTimer();
+
             var lastStatus = Status;
             SetStatus(ConnectionStatus.Stopped);
 
