@@ -141,7 +141,7 @@ namespace LorraLin.ClientServer.Binary
                     if (msg == null)
                     {
                         _binaryClient.Logger.Error("Error deserializing BinaryClient message: Unknown error.");
-                        CheckInvokeMessageBytesEvent(null, bytes, msgStartInBytes, byteCount);
+                        CheckInvokeMessageBytesEvent(null, bytes, msgStartInBytes, (int)length);
                         pos = msgStartInBytes + (int)length;
                         continue;
                     }
@@ -149,7 +149,7 @@ namespace LorraLin.ClientServer.Binary
                 catch (Exception exc)
                 {
                     _binaryClient.Logger.Error("Error deserializing BinaryClient message: {0}", Print.PrintException(exc));
-                    CheckInvokeMessageBytesEvent(null, bytes, msgStartInBytes, byteCount);
+                    CheckInvokeMessageBytesEvent(null, bytes, msgStartInBytes, (int)length);
                     pos = msgStartInBytes + (int)length;
                     continue;
                 }
@@ -162,7 +162,7 @@ namespace LorraLin.ClientServer.Binary
                 }
 
                 CheckInvokeMessageEvent(msg);
-                CheckInvokeMessageBytesEvent(msg, bytes, msgStartInBytes, byteCount);
+                CheckInvokeMessageBytesEvent(msg, bytes, msgStartInBytes, (int)length);
 
                 Receive(_binaryClient, msg, deserializeData);
 
