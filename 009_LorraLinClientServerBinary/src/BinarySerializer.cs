@@ -131,7 +131,7 @@ namespace LorraLin.ClientServer.Binary {
 			var msgCount = msg.Messages.Count;
 
 			///Start with safe estimation of each msg having 20 bytes.
-			ArrayUtils.Resize(ref bytes, 20 * msgCount);
+			CheckArraySizeAndResize(ref bytes, pos, 20 * msgCount);
 
 			for (var i = 0; i < msgCount; i++) {
 				/// Do quick memory reserve estimation in case we're running a lot of messages.
@@ -162,6 +162,8 @@ namespace LorraLin.ClientServer.Binary {
 			switch (msg.Compression) {
 				case Container.CompressionOption.None:
 					var sizeOfMsg = 1 + (Int32)VarInt.GetUIntSize((UInt32)(MsgType.Container));
+					while ((Int32)VarInt.GetUIntSize((UInt32)(decompressedSize + sizeOfMsg)) + (Int32)VarInt.GetUIntSize((UInt32)(MsgType.Container)) > sizeOfMsg)
+						sizeOfMsg++;
 
 					var fullMsgSize = decompressedSize + sizeOfMsg;
 					CheckArraySizeAndResizeAddingMsgSizeLen(ref bytes, lastContainerHeaderPos, (UInt32)fullMsgSize);
@@ -232,7 +234,7 @@ namespace LorraLin.ClientServer.Binary {
 				LorraLin.Logging.Log.Error(errStr);
 				switch (_correctMsgSize) {
 					case CorrectOptions.Fix:
-						msgEnd = diff + startAfterMsgSize;
+						msgEnd = startAfterMsgSize + calculatedMsgSize;
 						break;
 					case CorrectOptions.ThrowException:
 						throw new ApplicationException(errStr);
@@ -259,17 +261,17 @@ namespace LorraLin.ClientServer.Binary {
 		private UInt32 GetStructuredTextNodeSize(StructuredTextNessage.INode node) {
 			UInt32 size;
 			if (node.Name != null)
-				size = (UInt32)node.Name.Length;
+				size = (UInt32)ENCODING.GetByteCount(node.Name);
 			else
 				size = 0;
 			if (node is StructuredTextNessage.LeafNode)
 				return size;
 			if (size != 0)
 				size++;
-			if (node.Nodes.Count == 1 && node.Nodes[0].Nodes.Count == 0) {
+			if (node.Nodes.Count == 1 && node.Nodes[0] is StructuredTextNessage.LeafNode) {
 
 				var value = node.Nodes[0].Name;
-				size += (UInt32)value.Length;
+				size += (UInt32)ENCODING.GetByteCount(value);
 				if (value.IndexOfAny(ValueTerminators) != -1)
 					size += 2;
 				var idx = value.IndexOf('"');
@@ -299,13 +301,12 @@ namespace LorraLin.ClientServer.Binary {
 			var size = 0;
 			if (node.Name != null) {
 				size = node.Name.Length;
-				ENCODING.GetBytes(node.Name, 0, size, bytes, pos);
-				pos += size;
+				pos += ENCODING.GetBytes(node.Name, 0, size, bytes, pos);
 				size += 2;
 			}
 			if (node is StructuredTextNessage.LeafNode)
 				return;
-			if (node.Nodes.Count == 1 && node.Nodes[0].Nodes.Count == 0) {
+			if (node.Nodes.Count == 1 && node.Nodes[0] is StructuredTextNessage.LeafNode) {
 				bytes[pos++] = (Byte)'=';
 				var value = node.Nodes[0].Name;
 
@@ -317,13 +318,11 @@ namespace LorraLin.ClientServer.Binary {
 				while (true) {
 					var quotsPos = value.IndexOf('"', vStart);
 					if (quotsPos == -1) {
-						ENCODING.GetBytes(value, vStart, value.Length - vStart, bytes, pos);
-						pos += value.Length - vStart;
+						pos += ENCODING.GetBytes(value, vStart, value.Length - vStart, bytes, pos);
 						break;
 					} else {
 						quotsPos++;
-						ENCODING.GetBytes(value, vStart, quotsPos - vStart, bytes, pos);
-						pos += quotsPos - vStart;
+						pos += ENCODING.GetBytes(value, vStart, quotsPos - vStart, bytes, pos);
 						vStart = quotsPos;
 						bytes[pos++] = (Byte)'"';
 					}

@@ -107,5 +107,20 @@ namespace LorraLin.Tests.ClientServerBinary
 					Assert.True(length < firstLength);
 			}
 		}
+
+		[Fact]
+		public void StructuredTextWithAccentsAndAnEmptyNodeRoundTrips()
+		{
+			var msg = new StructuredTextNessage();
+			msg.MsgNode.Name = "Aviso";
+			msg.MsgNode.Set("texto", "Ação concluída, às 10h");
+			msg.MsgNode.AddWithNoValue("Ordens").AddWithNoValue("Vazia");
+			byte[] bytes = Serialize(new BinarySerializer(), msg, out int length);
+			int pos = 0;
+			var read = (StructuredTextNessage)new BinaryDeserializer().Deserialize(bytes, ref pos);
+			Assert.Equal(length, pos);
+			Assert.True(msg.Equals(read), read.ToString());
+		}
+
 	}
 }
