@@ -80,7 +80,7 @@ namespace LorraLin.ClientServer.Binary {
 					case '9':
 						continue;
 				}
-				return true;
+				return false;
 			}
 			return true;
 		}
