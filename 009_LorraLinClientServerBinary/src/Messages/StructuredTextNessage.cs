@@ -453,7 +453,7 @@ namespace LorraLin.ClientServer.Binary.Messages
                     sb.Append('=');
                 }
 
-                if (Nodes.Count == 1 && Nodes[0].Nodes.Count == 0)
+                if (Nodes.Count == 1 && Nodes[0] is LeafNode)
                 {
                     string value = Nodes[0].Name;
 
