@@ -67,11 +67,12 @@ namespace LorraLin.ClientServer.Binary {
 				}
 			}
 			int bitpos = 0;
-			int newSize = (pos + 7) / 8;
-			// The buffer only grows here, so bits from an earlier, longer read can stay in the
-			// upper bytes.
+			int newSize = Math.Max((pos + 7) / 8, c);
+			// The buffer only grows here; upper bytes left from an earlier, longer read are cleared.
 			if(_bits.Length < newSize)
 				_bits = new byte[ newSize ];
+			else
+				Array.Clear(_bits, newSize, _bits.Length - newSize);
 			for(int p = 0; p < c; p++) {
 				byte val = bytes[start + p];
 				if(p < _fixedBytes)
@@ -105,7 +106,7 @@ namespace LorraLin.ClientServer.Binary {
 				byte val = 0;
 				if(c < _bits.Length)
 					val = (byte) (_bits[c] << bitpos);
-				if(bitpos != 0)
+				if(bitpos != 0 && c - 1 < _bits.Length)
 					val |= (byte) (_bits[c - 1] >> (8 - bitpos));
 				if(c >= _fixedBytes) {
 					bitpos++;
