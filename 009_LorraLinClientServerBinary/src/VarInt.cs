@@ -152,8 +152,8 @@ namespace LorraLin.ClientServer.Binary {
 		}
 		
 		/// <summary>
-		/// If fewer than 4 bytes remain, the buffer grows to pos plus resizeIncrement, or pos plus
-		/// the exact size when resizeIncrement is below 4.
+		/// If fewer bytes remain than the value needs, the buffer grows to pos plus resizeIncrement,
+		/// or pos plus the exact size when resizeIncrement is below 5.
 		/// </summary>
 		public static void SetUint(uint value, ref byte[] bytes, ref int pos, int resizeIncrement) {
 			try {
@@ -163,8 +163,8 @@ namespace LorraLin.ClientServer.Binary {
 				else
 					len = bytes.Length;
 					
-				if(len - pos < 4) {
-					if(resizeIncrement >= 4)
+				if(len - pos < VarInt.GetUIntSize(value)) {
+					if(resizeIncrement >= 5)
 						len = resizeIncrement;
 					else
 						len = (int) VarInt.GetUIntSize(value);
@@ -200,8 +200,8 @@ namespace LorraLin.ClientServer.Binary {
 				else
 					len = bytes.Length;
 					
-				if(len - pos < 8) {
-					if(resizeIncrement >= 4)
+				if(len - pos < VarInt.GetUIntSize(value)) {
+					if(resizeIncrement >= 10)
 						len = resizeIncrement;
 					else
 						len = (int) VarInt.GetUIntSize(value);
@@ -355,7 +355,7 @@ namespace LorraLin.ClientServer.Binary {
 				} else
 					backupBits = 1;
 				output |= ((long) v) << shift;
-				if(c >= 8)
+				if(c >= 9)
 					throw new ApplicationException("VarInt.GetUint64() - Too many bytes to decode to 64-bits on zig-zag uint. Read: " + output);
 				
 				c ++;
@@ -394,8 +394,8 @@ namespace LorraLin.ClientServer.Binary {
 		public static void SetInt(int value, ref byte[] bytes, ref int pos, int resizeIncrement) {
 			int c = 0;
 			int len = bytes != null? bytes.Length: 0;
-			if(len - pos < 4) {
-				if(resizeIncrement >= 4)
+			if(len - pos < VarInt.GetIntSize(value)) {
+				if(resizeIncrement >= 5)
 					len = resizeIncrement;
 				else
 					len = (int) VarInt.GetIntSize(value);
@@ -448,8 +448,8 @@ namespace LorraLin.ClientServer.Binary {
 		public static void SetInt(long value, ref byte[] bytes, ref int pos, int resizeIncrement) {
 			int c = 0;
 			int len = bytes != null? bytes.Length: 0;
-			if(len - pos < 8) {
-				if(resizeIncrement >= 4)
+			if(len - pos < VarInt.GetIntSize(value)) {
+				if(resizeIncrement >= 10)
 					len = resizeIncrement;
 				else
 					len = (int) VarInt.GetIntSize(value);

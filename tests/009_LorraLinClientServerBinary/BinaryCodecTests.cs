@@ -122,5 +122,17 @@ namespace LorraLin.Tests.ClientServerBinary
 			Assert.True(msg.Equals(read), read.ToString());
 		}
 
+		[Fact]
+		public void LargeValuesFitAndRoundTripThroughVarInt()
+		{
+			byte[] bytes = new byte[4];
+			int pos = 0;
+			VarInt.SetUint(uint.MaxValue, ref bytes, ref pos);
+			VarInt.SetInt(-(1L << 62), ref bytes, ref pos);
+			pos = 0;
+			Assert.Equal(uint.MaxValue, VarInt.GetUint(bytes, ref pos));
+			Assert.Equal(-(1L << 62), VarInt.GetInt64(bytes, ref pos));
+			Assert.Equal(bytes.Length, pos);
+		}
 	}
 }
