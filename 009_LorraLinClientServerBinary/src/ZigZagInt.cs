@@ -177,8 +177,8 @@ namespace LorraLin.ClientServer.Binary {
 			else
 				len = bytes.Length;
 				
-			if(len - pos < 4) {
-				if(resizeIncrement >= 4)
+			if(len - pos < GetUIntSize(value)) {
+				if(resizeIncrement >= 5)
 					len = resizeIncrement;
 				else
 					len = GetUIntSize(value);
