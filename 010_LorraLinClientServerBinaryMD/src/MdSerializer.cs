@@ -210,7 +210,7 @@ namespace LorraLin.ClientServer.Binary.MD
       msgSize += bitMap.GetWriteSize();
 
       // The grown buffer also leaves room for the size prefix written in front of the body.
-      if (bytes.Length - pos < msgSize)
+      if (bytes.Length - pos < msgSize + GetUIntSize(msgSize))
       {
         ArrayUtils.Resize(ref bytes, (int)(msgSize + pos + GetUIntSize(msgSize)));
       }
@@ -346,7 +346,7 @@ namespace LorraLin.ClientServer.Binary.MD
         last = curr;
       }
 
-      if (bytes.Length - pos < msgSize)
+      if (bytes.Length - pos < msgSize + GetUIntSize(msgSize))
       {
         ArrayUtils.Resize(ref bytes, (int)(msgSize + pos + GetUIntSize(msgSize)));
       }
