@@ -91,9 +91,12 @@ namespace welterix.Common.UI.Graph
 			}
 			set
 			{
+				int i;
+				lock (_data)
+				{
                 // Inserting before the first point with a greater X keeps equal X values in
                 // insertion order.
-                int i = GetFirstGreater(x);
+                i = GetFirstGreater(x);
 				Point2d p = new Point2d(x, value);
 				if (i >= 0 && i < _data.Count)
 				{
@@ -102,7 +105,10 @@ namespace welterix.Common.UI.Graph
 				else
 				{
 					_data.Add(p);
+					i = _data.Count - 1;
 				}
+				}
+				SendItemUpdated(i);
 			}
 		}
 
