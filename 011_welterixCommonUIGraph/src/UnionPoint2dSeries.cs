@@ -48,7 +48,7 @@ namespace welterix.Common.UI.Graph
 				{
 					// The first child whose X range holds the time answers; overlapping children
 					// are not merged.
-					if (time >= _series[s].First.X && time <= _series[s].Last.X) return _series[s][time];
+					if (!_series[s].Empty && time >= _series[s].First.X && time <= _series[s].Last.X) return _series[s][time];
 				}
 				throw new IndexOutOfRangeException("Element [" + time + "] not found on the " + _series.Count + " series");
 			}
