@@ -38,8 +38,8 @@ namespace welterix.Common.UI.Graph
                                 drawArea.Width - 1, drawArea.Height - 1);
 
                 // 1 unit == ? pixels
-                double dstSpan = _graph.XScale.DstSpan;
-                double pixelsPerUnit = (double)drawArea.Width / dstSpan;
+                double srcSpan = _graph.XScale.SrcMax - _graph.XScale.SrcMin;
+                double pixelsPerUnit = (double)drawArea.Width / srcSpan;
 
                 // base on maximum x-coord width, calculate units in skip step
                 double unitsInSkipStep = (int)Math.Ceiling((double)_maxItemWidth / pixelsPerUnit);
