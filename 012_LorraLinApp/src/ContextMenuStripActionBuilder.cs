@@ -16,10 +16,11 @@ namespace LorraLin.App
 
         public ContextMenuStrip Build(IList<IAction> actions, object context)
         {
-            // The context is kept on the builder, so building another menu changes the context
-            // used by every menu built before it.
+            // The context is also kept on the menu itself, so each menu's items run with the
+            // context that menu was built with.
             _context = context;
             var contextMenu = new ContextMenuStrip();
+            contextMenu.Tag = context;
             foreach (var action in actions)
             {
                 var menu = new ToolStripMenuItem();
@@ -48,9 +49,8 @@ namespace LorraLin.App
         {
             var menu = (ToolStripMenuItem)sender;
             var action = (IAction)menu.Tag;
-            // The action runs with the context of the most recent Build call, not necessarily the
-            // one this menu was built with.
-            action.Run(_context);
+            // The action runs with the context this menu was built with.
+            action.Run(menu.Owner != null ? menu.Owner.Tag : _context);
         }
     }
 }

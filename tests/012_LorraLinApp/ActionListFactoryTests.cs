@@ -70,5 +70,18 @@ namespace LorraLin.Tests.LorraLinApp
 				texts.Add(item.Text);
 			return texts.ToArray();
 		}
+
+		[Fact]
+		public void AMenuItemRunsWithTheContextOfItsOwnMenu()
+		{
+			var ran = new List<object>();
+			var actions = new List<IAction> { new StaticAction("&Cancelar", (a, target) => ran.Add(target)) };
+			var builder = new LorraLin.App.ContextMenuStripActionBuilder();
+			ContextMenuStrip first = builder.Build(actions, "A");
+			builder.Build(actions, "B");
+
+			first.Items[0].PerformClick();
+			Assert.Equal(new object[] { "A" }, ran);
+		}
 	}
 }
