@@ -259,7 +259,7 @@ namespace LorraLin.App
             lblNumLoadedItems.Text = numLoadedItemsS;
 
             // Update speed if the log time has advanced.
-            if (_logLastTime.TimeOfDay > _prevLogLastTime.TimeOfDay)
+            if (_logLastTime > _prevLogLastTime)
             {
                 TimeSpan curUpdateTime = _stopwatch.Elapsed;
                 // The speed is recomputed only when both the log time and the stopwatch have
@@ -364,8 +364,8 @@ namespace LorraLin.App
             double avg = double.NaN;
             TimeSpan elapsedTicks = _stopwatch.Elapsed;
             double seconds = elapsedTicks.TotalSeconds;
-            // Only the time of day is compared; the date parts are ignored.
-            double logTimeElapsed = (_logLastTime.TimeOfDay - _logStartTime.TimeOfDay).TotalSeconds;
+            // The full date and time are compared, so logs that run past midnight stay positive.
+            double logTimeElapsed = (_logLastTime - _logStartTime).TotalSeconds;
             // Below 10 microseconds of wall time, NaN is returned instead of dividing by almost
             // zero.
             if (seconds > 1e-5)
