@@ -190,6 +190,15 @@ namespace LorraLin.App
 				try
 				{
 					int bytes = _stream.EndRead(ar);
+					// A last line with no '\n' is put back in the buffer with one, so it is still
+					// dispatched; the next read then ends the file.
+					if (bytes == 0 && _pendBytes == 0 && _lastLineRemainder.Length > 0)
+					{
+						bytes = ENCODING.GetBytes(_lastLineRemainder, 0, _lastLineRemainder.Length, _buffer, 0);
+						_buffer[bytes++] = (byte)'\n';
+						_lastLineRemainder = "";
+						_readBytes -= bytes;
+					}
 					if (bytes == 0)
 					{
 						if (_queuedFilenames.Count == 0)
@@ -221,7 +230,9 @@ namespace LorraLin.App
 					{
 						if (_cancel)
 						{
-							break;
+							_isReadActive = false;
+							Finished?.Invoke(this);
+							return;
 						}
 
 						// Blocks here while suspended. The manual-reset event starts signalled, so
@@ -331,7 +342,7 @@ namespace LorraLin.App
 										// unread tail is shifted to the front and the next read
 										// appends after it. This return skips the ScheduleRead at
 										// the bottom.
-										if (idxMsgStart + nBytes > bytes)
+										if (i + idxSeparator + nBytes > bytes)
 										{
 											_isReadActive = false;
 											int remain = bytes - i;

@@ -39,5 +39,29 @@ namespace LorraLin.Tests.LorraLinApp
 				File.Delete(file);
 			}
 		}
+
+		[Fact]
+		public void ALastLineWithoutNewlineStillReachesItsProcessor()
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, "  10:00:01.000 INFO Recv: EF01 a=1\n  10:00:02.000 INFO Recv: EF01 a=2");
+			try
+			{
+				List<string> messages = new List<string>();
+				LorraLinLogLoader loader = new LorraLinLogLoader();
+				loader.AddMessageProcessor("EF01", a => messages.Add(a.InMsg));
+				ManualResetEvent finished = new ManualResetEvent(false);
+				loader.Finished += sender => finished.Set();
+
+				loader.Load(file);
+
+				Assert.True(finished.WaitOne(10000));
+				Assert.Equal(new[] { "a=1", "a=2" }, messages);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 	}
 }
