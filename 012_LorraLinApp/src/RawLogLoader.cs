@@ -132,7 +132,17 @@ namespace LorraLin.App
                 // chain stops here.
                 if (read == 0)
                 {
-                    Finished(this);
+                    if (_lastLineRemainder != null)
+                    {
+                        int tailSize = _lastLineRemainder.Length;
+                        ProcessLine(_lastLineRemainder, 0, tailSize);
+                        _lastLineRemainder = null;
+                        _numLinesRead++;
+                        _readBytes += tailSize;
+                    }
+
+                    if (Finished != null)
+                        Finished(this);
                     return;
                 }
 
