@@ -89,8 +89,8 @@ namespace LorraLin.App.Fix
 		{
 			AssignValueFieldFixAction obj= new AssignValueFieldFixAction();
 			obj.Tag= Tag;
-			// Throws when Data is null.
-			obj.Data= (IData)Data.Clone();
+			// Data stays null when no parameter has been set.
+			obj.Data= Data == null ? null : (IData)Data.Clone();
 			return obj;
 		}
 
