@@ -50,10 +50,12 @@ namespace LorraLin.App.Fix
 		}
 
 		/// <summary>
-		/// Always returns the value to assign, whatever the index.
+		/// Returns the condition as "FieldNumber=ExpectedValue" for index 1, else the value to assign.
 		/// </summary>
 		public override object GetParameter(int index)
 		{
+			if (index == 1)
+				return _conditionValue == null ? null : ((int)_conditionField).ToString() + "=" + _conditionValue;
 			return _dataToAssign == null ? null : _dataToAssign.ValueObject;
 		}
 
@@ -67,11 +69,10 @@ namespace LorraLin.App.Fix
 					break;
 
 				case 1:
-					// Parameter 1 also clears the value to assign, so parameter 0 must be set
-					// after parameter 1. Only the first '=' splits the text, so "58=a=b" expects
+					// Parameter 1 leaves the value to assign as it is, so the parameters may be set
+					// in any order. Only the first '=' splits the text, so "58=a=b" expects
 					// "a=b".
 					_conditionValue= null;
-                    _dataToAssign = null;
 					if (string.IsNullOrEmpty(strValue))
 						break;
 
@@ -122,9 +123,9 @@ namespace LorraLin.App.Fix
 
 			// condition
 			string conditionField= Xml.GetAttributeText(elem, "ConditionField");
-			// Throws when ConditionField is missing or not a number. Save() drops the attribute
-			// when the field is 0, so such saved data fails to load.
-			_conditionField= (FieldTag)int.Parse(conditionField);
+			// A missing ConditionField, which Save() drops when the field is 0, loads as 0.
+			// Throws when ConditionField is not a number.
+			_conditionField= string.IsNullOrEmpty(conditionField) ? (FieldTag)0 : (FieldTag)int.Parse(conditionField);
 			_conditionValue= Xml.GetAttributeText(elem, "ConditionValue");
 		}
 
@@ -170,8 +171,8 @@ namespace LorraLin.App.Fix
 			obj._conditionValue= _conditionValue;
 			obj._conditionField= _conditionField;
 
-			// Throws when DataToAssign is null, for example after parameter 1 was set last.
-			obj.DataToAssign= (IData)DataToAssign.Clone();
+			// DataToAssign stays null when no value has been set.
+			obj.DataToAssign= DataToAssign == null ? null : (IData)DataToAssign.Clone();
 			return obj;
 		}
 
