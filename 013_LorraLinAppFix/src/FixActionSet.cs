@@ -96,8 +96,11 @@ namespace LorraLin.App.Fix
       #region Persist
 
       public void Load(FixClient client, XmlElement elem)
-      {  foreach (XmlElement subElem in elem.ChildNodes)
-         {  IFixAction newObj = null;
+      {  foreach (XmlNode childNode in elem.ChildNodes)
+         {  XmlElement subElem = childNode as XmlElement;
+            if (subElem == null)
+               continue;
+            IFixAction newObj = null;
             switch (subElem.Name)
             {  case "NullFieldFixAction":
                   newObj = new NullFieldFixAction();

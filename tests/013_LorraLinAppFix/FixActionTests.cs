@@ -39,18 +39,24 @@ namespace LorraLin.Tests.LorraLinAppFix
 			return order;
 		}
 
-		[Fact]
-		public void ConfiguredActionSetChangesTheSentMessagesItsConditionMatches()
+		static LorraLin.App.Fix.FixClient LoadedClient(FixFactory_44 factory, string config)
 		{
-			var factory = new FixFactory_44();
 			factory.Init();
 			var client = new LorraLin.App.Fix.FixClient(factory);
 			client.Session = new FixSession { BeginString = "FIX.4.4", SenderCompId = "CLI", TargetCompId = "SRV" };
 			client.Sender.Encoder = new FixEncoder();
 			client.Sender.ByteSender = new NullByteSender();
 			var doc = new XmlDocument();
-			doc.LoadXml(Config);
+			doc.LoadXml(config);
 			client.Load(new FixClientConfig(new XmlConfig(doc.DocumentElement)));
+			return client;
+		}
+
+		[Fact]
+		public void ConfiguredActionSetChangesTheSentMessagesItsConditionMatches()
+		{
+			var factory = new FixFactory_44();
+			var client = LoadedClient(factory, Config);
 
 			INewOrderSingle petr = Order(factory, "PETR4");
 			INewOrderSingle vale = Order(factory, "VALE3");
@@ -70,6 +76,17 @@ namespace LorraLin.Tests.LorraLinAppFix
 			Assert.Equal(3, vale.OrderQty);
 			Assert.Equal("C-1", vale.ClOrdID);
 			Assert.Equal(Side.Buy, vale.Side);
+		}
+
+		[Fact]
+		public void ACommentAmongTheActionsDoesNotStopTheirLoading()
+		{
+			var factory = new FixFactory_44();
+			var client = LoadedClient(factory, Config.Replace("<Actions>", "<Actions><!-- conta -->"));
+
+			INewOrderSingle petr = Order(factory, "PETR4");
+			client.Sender.Send(petr);
+			Assert.Equal("ACC9", petr.FieldSet.GetString(FieldTag.Account));
 		}
 	}
 }
