@@ -612,18 +612,18 @@ namespace LorraLin.App.Fix
             }
             else
             {
+                // The clone is taken before the conditions run, so the last-message tables
+                // record the message as it arrived and not as the actions may have changed it.
+                IMessage clone = _keepLastMessages ? (IMessage)msg.Clone() : null;
+
+                FixActionRunArgs args = new FixActionRunArgs();
+                // The true argument runs the conditions in received mode. OnBeforeMessageSent
+                // passes false for outgoing messages.
+                _conditions.MatchAndRun(this, msg, true, args);
+                _lastRecvFixActionDescription = args.Description;
+
                 if (_keepLastMessages)
                 {
-                    // The clone is taken before the conditions run, so the last-message tables
-                    // record the message as it arrived and not as the actions may have changed it.
-                    IMessage clone = (IMessage)msg.Clone();
-
-                    FixActionRunArgs args = new FixActionRunArgs();
-                    // The true argument runs the conditions in received mode. OnBeforeMessageSent
-                    // passes false for outgoing messages.
-                    _conditions.MatchAndRun(this, msg, true, args);
-                    _lastRecvFixActionDescription = args.Description;
-
                     ProcessLastMsgBuySideRequest(clone);
                     ProcessLastMsgBuySideResponse(clone);
                 }
@@ -786,6 +786,9 @@ namespace LorraLin.App.Fix
             if (Config.CheckClOrdId != FixCheckType.None && msg.MsgType == MsgType.ExecutionReport)
             {
                 IExecutionReport execRep = (IExecutionReport) msg;
+
+                if (_lastReplaceExecRepByOrderId == null)
+                    _lastReplaceExecRepByOrderId = new Dictionary<string, IExecutionReport>();
 
                 string orderId = execRep.OrderID;
 
