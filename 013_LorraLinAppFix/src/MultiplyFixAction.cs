@@ -82,9 +82,12 @@ namespace LorraLin.App.Fix
       public override void Load(FixClient client, XmlElement elem)
       {  base.Load(client, elem);
          String multiplierVal = Xml.GetAttributeText(elem, "multiplier");
-         // On a failed parse, TryParse leaves _multiplier at 0, which would zero every value.
-         if (!Double.TryParse (multiplierVal, NumberStyles.Float, CultureInfo.InvariantCulture, out _multiplier))
+         // On a failed parse, _multiplier keeps its current value.
+         Double newMultiplier;
+         if (!Double.TryParse (multiplierVal, NumberStyles.Float, CultureInfo.InvariantCulture, out newMultiplier))
             Log.Error("Could not parse '{0}' to double in MultiplyFixAction.", multiplierVal);
+         else
+            _multiplier = newMultiplier;
       }
       public override void Save(XmlElement elem)
       {  base.Save(elem);
