@@ -105,7 +105,7 @@ namespace LorraLin.App.Fix.UI
 
             // The span is rounded before comparing, because casting to int truncates; a span of
             // 0.9999 days counts as 1. Clicks at or above cal.Top + 60 never toggle a mark.
-            if((int)(cal.SelectionEnd.Subtract(cal.SelectionStart).TotalDays + 0.5) == 1 && e.Y > cal.Top + 60)
+            if((int)(cal.SelectionEnd.Subtract(cal.SelectionStart).TotalDays + 0.5) == 0 && e.Y > cal.Top + 60)
             {
                 DateTime dt = cal.SelectionStart;
 
