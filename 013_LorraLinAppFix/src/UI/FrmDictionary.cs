@@ -350,14 +350,18 @@ namespace LorraLin.App.Fix.UI
                             {
                                 // Need to make a new Equal Action
                                 ValueFixCondition newCond = new ValueFixCondition();
+                                newCond.Tag = oldTag;
                                 this._curConditionSet.Conditions[e.RowIndex] = newCond;
+                                notifyModified = true;
                             }
                             break;
                         case Condition.NeverWas:
                             if (!(cond is NeverHadValueFixCondition))
                             {
                                 NeverHadValueFixCondition newCond = new NeverHadValueFixCondition();
+                                newCond.Tag = oldTag;
                                 this._curConditionSet.Conditions[e.RowIndex] = newCond;
+                                notifyModified = true;
                             }
                             break;
                         default:
@@ -492,7 +496,7 @@ namespace LorraLin.App.Fix.UI
                     return;
                 }
                 // Redraws the name so it follows the newly entered tag.
-                dtgAction.UpdateCellValue(e.RowIndex, this.colActionFieldName.Index);
+                dtgAction.UpdateCellValue(this.colActionFieldName.Index, e.RowIndex);
             }
         }
 
@@ -809,6 +813,14 @@ namespace LorraLin.App.Fix.UI
                 }
                 _actionNewRowIndex = -1;
             }
+            if (this._curCondActions != null && _conditionNewRowIndex != -1)
+            {
+                if (this._curCondActions.Condition.Conditions.Count > _conditionNewRowIndex)
+                {
+                    this._curCondActions.Condition.Conditions.RemoveAt(_conditionNewRowIndex);
+                }
+                _conditionNewRowIndex = -1;
+            }
 
             FixConditionSet conditionSet = condActions.Condition;
             FixActionSet actionSet = condActions.Actions;
@@ -966,7 +978,22 @@ namespace LorraLin.App.Fix.UI
 
             foreach (var row in rows)
             {
+                int i = row.Index;
                 this.dtgCondition.Rows.Remove(row);
+                if (i >= 0 && i < this._curConditionSet.Conditions.Count)
+                {
+                    this._curConditionSet.Conditions.RemoveAt(i);
+                }
+
+                if (_conditionNewRowIndex > i)
+                {
+                    _conditionNewRowIndex--;
+                }
+            }
+
+            if (rows.Count > 0)
+            {
+                this.NotifyModified();
             }
         }
 
@@ -1036,6 +1063,11 @@ namespace LorraLin.App.Fix.UI
                 {
                     _actionNewRowIndex--;
                 }
+            }
+
+            if (rowIndicies.Count > 0)
+            {
+                this.NotifyModified();
             }
         }
 
