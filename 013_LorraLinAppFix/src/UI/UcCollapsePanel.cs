@@ -368,7 +368,7 @@ namespace LorraLin.App.Fix.UI
                     }
                 }
 
-                if (height <= pnlContent.Bottom && _height < height)
+                if (height <= pnlContent.Bottom && _height > height)
                     height = _height;
                     
                 this.Height = height;
