@@ -207,9 +207,8 @@ namespace LorraLin.App.Fix.UI
             if (visible)
             {
                 // Multiplying before dividing keeps the precision: with Maximum 1000, 3 of 7 gives
-                // 428. A receivedItems above int.MaxValue / 1000 (about 2.1 million) overflows the
-                // product.
-                pbrProgress.Value = receivedItems * pbrProgress.Maximum / totalItems;
+                // 428. The product is computed as a long so that large counts do not overflow.
+                pbrProgress.Value = (int)((long)receivedItems * pbrProgress.Maximum / totalItems);
                 lblProgress.Text = receivedItems.ToString("N0") + " / " + totalItems.ToString("N0");
             }
         }
