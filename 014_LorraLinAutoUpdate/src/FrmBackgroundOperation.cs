@@ -185,8 +185,14 @@ namespace LorraLin.AutoUpdate
 			}
 			else
 			{
+				bool idle = s_instance._activeOperation == null;
 				foreach (IOperation operation in operations)
 					s_instance.Operations.Enqueue(operation);
+				if (idle && s_instance.Operations.Count > 0)
+				{
+					s_instance.tmClose.Enabled = false;
+					s_instance.RunFirstAvailableOperation();
+				}
 			}
 		}
 
@@ -204,6 +210,7 @@ namespace LorraLin.AutoUpdate
 				if (_operations.Count == 0)
 				{
 					// No more operations to process, close
+					_activeOperation = null;
 					if (_keepWindow == 0)
 					{
 						CloseForm();
@@ -335,7 +342,8 @@ namespace LorraLin.AutoUpdate
 					Log.Exception("Error setting background operation item ToolTip", e);
 				}
 
-				lstTasks.EnsureVisible(item.Index);
+				if (item.Index != -1)
+					lstTasks.EnsureVisible(item.Index);
 			}
 		}
 
