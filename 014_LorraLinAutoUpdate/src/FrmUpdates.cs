@@ -331,7 +331,7 @@ namespace LorraLin.AutoUpdate
 			{
 				MessageBox.Show(this, Properties.Resources.PleaseSelectAnUpdate, base.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
-			else
+			else if (btnUpdate.Enabled)
 			{
 				// btnUpdate_Click never reads its EventArgs, so null is passed.
 				btnUpdate_Click(sender, null);
