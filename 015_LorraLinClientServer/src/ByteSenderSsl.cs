@@ -244,7 +244,7 @@ namespace LorraLin.ClientServer
                     // Reread because a concurrent disconnect may have cleared the client.
                     // Disconnect is called only when one is still attached.
                     _tcpClient = (SslTcpClient)TcpClient; // incase the tcpClient has already been Disconnected.
-                    Log.Exception("Error sending message to server - ByteSenderSsl {0} - Sample: [{1}]", ex, TcpClient.Name, Encoding.ASCII.GetString(buffer, offset, size));
+                    Log.Exception("Error sending message to server - ByteSenderSsl {0} - Sample: [{1}]", ex, _tcpClient?.Name, Encoding.ASCII.GetString(buffer, offset, size));
                     if (_tcpClient != null)
                     {
                         _tcpClient.Disconnect(ConnectionStatus.Error);
@@ -391,13 +391,19 @@ namespace LorraLin.ClientServer
             finally
             {
                 // Cleared on every path so the queue can never stall after a failed completion.
-                // Note that this block does not take writeLock.
-                _isWriting = false;
-
-                // maintain FIFO order by ensuring any waiting writes are processed.
-                if (writeQueue.Count > 0)
+                // SyncRoot is taken before writeLock, the same order Send uses.
+                using (Safe.Lock(SyncRoot))
                 {
-                    ProcessNextWrite();
+                    lock (writeLock)
+                    {
+                        _isWriting = false;
+
+                        // maintain FIFO order by ensuring any waiting writes are processed.
+                        if (writeQueue.Count > 0)
+                        {
+                            ProcessNextWrite();
+                        }
+                    }
                 }
             }
         }
