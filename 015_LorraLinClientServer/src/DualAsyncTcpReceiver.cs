@@ -203,9 +203,9 @@ namespace LorraLin.ClientServer
 			if (_processThreadActive)
 				Log.Error("Processing thread was already active when calling DualAsyncTcpReceiver.StartThread_internal()");
 
-			// The first receive uses buffer 0 and queues the data if it completes synchronously,
-			// which keeps deep recursion off this thread.
-			ReceiveData data = new ReceiveData(0, true);
+			// The first receive uses buffer 0 and is processed directly even if it completes
+			// synchronously, since no processor is active yet to drain a queue.
+			ReceiveData data = new ReceiveData(0, false);
 
 			ScheduleReceive(data);
 		}
