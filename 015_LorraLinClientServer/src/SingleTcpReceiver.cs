@@ -464,9 +464,10 @@ namespace LorraLin.ClientServer
                         }
                     }
 
-                    // Reached when this thread was replaced or stopped; it sets status Stopping if
-                    // still Started.
-                    StopThread_internal();
+                    // Reached when this thread was replaced or stopped; when stopped it sets status
+                    // Stopping if still Started.
+                    if (_recvThread == null)
+                        StopThread_internal();
                 } //implicit disposing of thread tracking
             }
             catch (Exception e)
@@ -488,7 +489,8 @@ namespace LorraLin.ClientServer
             
             // Final status is Stopped, so Active stays true and only the NotStarted state allows a
             // restart through the Active setter.
-            _status = ConnectionStatus.Stopped;
+            if (_recvThread == null)
+                _status = ConnectionStatus.Stopped;
             Log.Write(_logStartAndStop, "Stopped SingleThreadTcpReceiver thread '{0}' / {1}.",
                 _threadName, Thread.CurrentThread.ManagedThreadId);
         }
@@ -556,6 +558,8 @@ namespace LorraLin.ClientServer
 
                 _status = ConnectionStatus.Stopping;
             }
+
+            _backgroundRead.Set();
         }
         
         /// <summary>
@@ -621,8 +625,8 @@ namespace LorraLin.ClientServer
                         bool waited = (len == 0);
                         if (len == 0)
                         {
-                            // Woken by AddToBackgroundBuffer; if the receive thread stops, this
-                            // wait only ends when another append sets the event.
+                            // Woken by AddToBackgroundBuffer, or by StopThread_internal when the
+                            // receive thread stops.
                             _backgroundRead.WaitOne();
                             len = _backgroundBuffer.Length;
                         }
