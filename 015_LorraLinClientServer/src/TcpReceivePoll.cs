@@ -124,6 +124,7 @@ namespace LorraLin.ClientServer
         public bool RemoveReceiver(TcpClient receiver)
         {
             var removed = false;
+            var stop = false;
 
             using (Safe.LockInternal(_receivers.SyncRoot))
             {
@@ -133,11 +134,22 @@ namespace LorraLin.ClientServer
                 if (receiver.DotNetTcpClient != null)
                     _socketMap.Remove(receiver.DotNetTcpClient.Client);
 
-                // The thread stops when the last receiver leaves. The join then happens while the
-                // lock is held.
+                // The thread stops when the last receiver leaves. The join happens after the
+                // lock is released.
                 if (_receivers.Count == 0 && _threadType == ThreadTypes.AutoStartAndStop && _thread != null)
                 {
-                    StopPollThread_internal();
+                    stop = true;
+                }
+            }
+
+            if (stop)
+            {
+                StopPollThread_internal();
+                // A receiver added while the thread was stopping gets a new thread.
+                using (Safe.LockInternal(_receivers.SyncRoot))
+                {
+                    if (_receivers.Count > 0 && _threadType == ThreadTypes.AutoStartAndStop && _thread == null)
+                        StartPollThread_internal();
                 }
             }
 
@@ -362,25 +374,31 @@ namespace LorraLin.ClientServer
             // _active is cleared before the join so the loop and Poll notice the stop and return.
             _active = false;
 
+            Thread thread;
             using (Safe.LockInternal(_receivers.SyncRoot))
             {
-                if (_thread == null)
+                thread = _thread;
+                if (thread == null)
                     return;
+            }
 
-                // The join is skipped when the stop is triggered from the poll thread itself,
-                // since a thread cannot join itself.
-                if (_thread != Thread.CurrentThread)
+            // The join is skipped when the stop is triggered from the poll thread itself,
+            // since a thread cannot join itself.
+            if (thread != Thread.CurrentThread)
+            {
+                // The wait is capped at 10 s. After that the thread is forgotten even if it is
+                // still running.
+                if (!thread.Join(10000))
                 {
-                    // The wait is capped at 10 s. After that the thread is forgotten even if it is
-                    // still running.
-                    if (!_thread.Join(10000))
-                    {
-                        Log.Warning("Warning: TcpReceivePoll thread '{0}' could not be terminated after 10s", _thread.Name);
-                    }
+                    Log.Warning("Warning: TcpReceivePoll thread '{0}' could not be terminated after 10s", thread.Name);
                 }
-                DeadlockMonitor.RemoveThread(_thread);
-                ThreadTracker.RemoveThread(_thread);
-                _thread = null;
+            }
+            using (Safe.LockInternal(_receivers.SyncRoot))
+            {
+                DeadlockMonitor.RemoveThread(thread);
+                ThreadTracker.RemoveThread(thread);
+                if (_thread == thread)
+                    _thread = null;
             }
         }
 
