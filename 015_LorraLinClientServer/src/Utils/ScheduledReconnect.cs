@@ -62,8 +62,17 @@ namespace LorraLin.ClientServer.Utils
                     nextTime = DateTime.Today.Add(t.TimeOfDay);
             }
 
-            // If no time is left today, nothing is scheduled. The next check happens only when
-            // Times is set again.
+            // If no time is left today, the earliest time tomorrow is used.
+            if (nextTime == DateTime.MaxValue)
+            {
+                foreach (var t in _times)
+                {
+                    if (t.TimeOfDay < nextTime.TimeOfDay)
+                        nextTime = DateTime.Today.AddDays(1).Add(t.TimeOfDay);
+                }
+            }
+
+            // Nothing is scheduled only when the list holds no times.
             if (nextTime != DateTime.MaxValue)
             {
                 _nextReconnectEvent = scheduler.AtDateTime(nextTime, OnReconnect, null);
