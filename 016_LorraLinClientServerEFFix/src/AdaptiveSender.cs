@@ -49,6 +49,7 @@ namespace LorraLin.ClientServer.EFFix
     private int _targetPendingBytes = 16384;
     private int _numSuppressedMsgs;
     private int _numSuppressedBytes;
+    private EfPendingMsg _trackedPendingMsg;
 
     private class PendingMsg : IPendingMsg
     {
@@ -112,6 +113,7 @@ namespace LorraLin.ClientServer.EFFix
         }
         else
         {
+          _trackedPendingMsg = null;
           ar = CheckHasPendingMsg(msg, null);
           if (ar != null)
           {
@@ -121,11 +123,11 @@ namespace LorraLin.ClientServer.EFFix
           }
           // The caller gets this result now, before the message has been written.
           ar = new AsyncResultBase();
-          EfPendingMsg pendingMsg = new EfPendingMsg
+          EfPendingMsg pendingMsg = _trackedPendingMsg ?? new EfPendingMsg
           {
             Msg = msg,
-            AsyncResult = ar,
           };
+          pendingMsg.AsyncResult = ar;
           _pendingMsgs.Enqueue(pendingMsg);
         }
       }
@@ -243,6 +245,7 @@ namespace LorraLin.ClientServer.EFFix
         }
         else
         {
+          _trackedPendingMsg = null;
           ar = CheckHasPendingMsg(msg.OriginalMsg, msg);
           if (ar != null)
           {
@@ -250,12 +253,12 @@ namespace LorraLin.ClientServer.EFFix
           }
 
           ar = new AsyncResultBase();
-          OptimizedEfPendingMsg pendingMsg = new OptimizedEfPendingMsg
+          OptimizedEfPendingMsg pendingMsg = (_trackedPendingMsg as OptimizedEfPendingMsg) ?? new OptimizedEfPendingMsg
           {
             Msg = msg.OriginalMsg,
             OptimizedMsg = msg,
-            AsyncResult = ar,
           };
+          pendingMsg.AsyncResult = ar;
           _pendingMsgs.Enqueue(pendingMsg);
         }
       }
@@ -337,8 +340,8 @@ namespace LorraLin.ClientServer.EFFix
             break;
           }
 
-          // This tracking entry is separate from the object Send enqueues, so its Sent flag never
-          // becomes true and later updates write to it, not to the queued copy.
+          // This tracking entry is the object Send enqueues, so later updates write to the queued
+          // message until it is sent.
           exPendingMsg = CreatePendingMsg(msg, optimizedMsg);
           _realOrder[realOrderID] = exPendingMsg;
 
@@ -475,6 +478,12 @@ namespace LorraLin.ClientServer.EFFix
           // Re-read after each send, because each send raises _pendingBytes.
           pendingBytes = Thread.VolatileRead(ref _pendingBytes);
         }
+        if (_pendingMsgs.Count == 0)
+        {
+          _realOrder.Clear();
+          _realExecReport.Clear();
+          _virtualExecReports.Clear();
+        }
       }
     }
 
@@ -497,13 +506,13 @@ namespace LorraLin.ClientServer.EFFix
     {
       if (optimizedMsg == null)
       {
-        return new EfPendingMsg
+        return _trackedPendingMsg = new EfPendingMsg
         {
           Msg = msg,
         };
       }
 
-      return new OptimizedEfPendingMsg
+      return _trackedPendingMsg = new OptimizedEfPendingMsg
       {
         OptimizedMsg = optimizedMsg,
         Msg = msg,
