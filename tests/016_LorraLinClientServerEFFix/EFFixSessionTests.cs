@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using EFMsgs;
 using IxnoZa.Structures;
+using LorraLin.ClientServer.EFFix.Binary.Messages;
 using LorraLin.ClientServer;
 using LorraLin.ClientServer.EFFix;
 using Xunit;
@@ -147,6 +149,26 @@ namespace LorraLin.Tests.ClientServerEFFix
 					client.Stop();
 				}
 			}
+		}
+
+		[Fact]
+		public void SentOrderDecodedOnTheLastOneLeavesThatOneAsItWas()
+		{
+			var serializer = new LorraLin.ClientServer.EFFix.Binary.IntSerializer();
+			serializer.SetRobotSentOrderDiffEncodingByObjId(false);
+			var deserializer = new LorraLin.ClientServer.EFFix.Binary.IntDeserializer { DifEncRobotSentOrderByObjId = false };
+			var read = new System.Collections.Generic.List<RobotSentOrder>();
+			foreach (var order in new[] { new RobotSentOrder { ObjId = 1, RealOrderId = 10 }, new RobotSentOrder { ObjId = 2, RealOrderId = 20 } })
+			{
+				byte[] bytes = new byte[0];
+				int pos = 0;
+				serializer.Serialize(order, ref bytes, ref pos);
+				serializer.SetLastSent(order);
+				pos = 0;
+				read.Add((RobotSentOrder)deserializer.Deserialize(bytes, ref pos));
+				deserializer.SetLastRecv(read[read.Count - 1]);
+			}
+			Assert.Equal(new[] { 1u, 2u }, read.Select(o => o.ObjId));
 		}
 	}
 }

@@ -642,10 +642,10 @@ namespace LorraLin.ClientServer.EFFix.Binary
                 prevOrder = _lastRobotSentOrder;
                 if (prevOrder != null)
                 {
-                    // In All mode the previous order takes the incoming objId before it is copied,
-                    // so the new order carries the objId of this message and not the one of the
-                    // order it was built from. This writes into the stored previous instance
-                    // itself.
+                    // In All mode a copy of the previous order takes the incoming objId, so the new
+                    // order carries the objId of this message and not the one of the order it was
+                    // built from. The stored previous instance itself is left as it was.
+                    prevOrder = new RobotSentOrder(prevOrder);
                     prevOrder.ObjId = objId;
                 }
             }
@@ -659,8 +659,8 @@ namespace LorraLin.ClientServer.EFFix.Binary
             else
             {
                 // A copy is made so that the stored previous state stays as it was if decoding
-                // fails halfway. Nothing here stores the new order, so SetLastRobotSentOrderRecv
-                // has to be called for the next change message to build on it.
+                // fails halfway. The new order is stored once it has been decoded, so the next
+                // change message builds on it.
                 order = new RobotSentOrder(prevOrder);
             }
 
@@ -668,6 +668,7 @@ namespace LorraLin.ClientServer.EFFix.Binary
             try
             {
                 DeserializeRobotSentOrder(bytes, robotSentOrderArgs, msgSize, ref pos);
+                SetLastRobotSentOrderRecv(order);
             }
             catch (Exception e)
             {
