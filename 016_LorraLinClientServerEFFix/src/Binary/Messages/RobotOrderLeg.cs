@@ -41,6 +41,13 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
 			MarketQty = other.MarketQty;
 			ResetMarketQty = other.ResetMarketQty;
 			IgnoredMarketQty = other.IgnoredMarketQty;
+			UsedCoef = other.UsedCoef;
+			ExecCoef = other.ExecCoef;
+			ExecCoefOnTake = other.ExecCoefOnTake;
+			ExecCoefOnInc = other.ExecCoefOnInc;
+			MarketCoef = other.MarketCoef;
+			ExecVega = other.ExecVega;
+			MarketVega = other.MarketVega;
 			BestCounterOfferValue = other.BestCounterOfferValue;
 			LastPx = other.LastPx;
 			InputPx = other.InputPx;
@@ -54,6 +61,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
 			VwapPeriod = other.VwapPeriod;
 			Side = other.Side;
 			SendingTime = other.SendingTime;
+			StatusTime = other.StatusTime;
 			StatusDescription = other.StatusDescription;
 
 			IsShort = other.IsShort;
