@@ -254,7 +254,7 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
         {
             if (s < 50) { return (RealOrderStatus)(short)s; }
             // Undoes the +10 applied to high codes by the default branch of the packer.
-            if (s > 140) { return (RealOrderStatus)(short)(s - 10); }
+            if (s >= 140) { return (RealOrderStatus)(short)(s - 10); }
             // The special codes are checked before the range shifts so that they are not treated
             // as shifted values.
             if (s == 130) { return RealOrderStatus.PartiallyCanceled; }
@@ -389,11 +389,11 @@ namespace LorraLin.ClientServer.EFFix.Binary.Messages
         }
 
         /// <summary>
-        /// Uses the base hash rather than the field values compared in Equals.
+        /// Hashes ObjId and RealOrderId, which Equals compares by value, so equal orders share a hash.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ObjId.GetHashCode() ^ RealOrderId.GetHashCode();
         }
     }
 }
