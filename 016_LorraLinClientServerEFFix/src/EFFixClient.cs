@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Timers;
 using LorraLin.ClientServer.EFFix.Binary;
@@ -1197,7 +1198,7 @@ namespace LorraLin.ClientServer.EFFix {
 		}
 
 		public static string FilterXmlFromSerialize(string xmlStr) {
-			return xmlStr.Replace(Environment.NewLine, "\\n").Replace("\\\\n", "\\n").Replace('\x001F', '=');
+			return Regex.Replace(xmlStr, @"\\\\n|\\n", m => m.Value.Length == 3 ? "\\n" : Environment.NewLine).Replace('\x001F', '=');
 		}
 
 		/// <summary>
