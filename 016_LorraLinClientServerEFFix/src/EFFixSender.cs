@@ -161,8 +161,7 @@ namespace LorraLin.ClientServer.EFFix
             strMsg = msgStrings[byteStart];
             int strMsgLen = strMsg.Length;
 
-            strMsgLen = ENCODING.GetBytes(msgStrings[byteStart], 0, strMsgLen, buffer, begin);
-            int end = begin + strMsgLen + 1;
+            int end = begin + ENCODING.GetByteCount(strMsg) + 1;
 
             // A message that would overflow the chunk ends it; byteStart keeps its index so the
             // next chunk starts with it.
@@ -170,10 +169,10 @@ namespace LorraLin.ClientServer.EFFix
             {
               if (_effixClient.TraceLogging)
                 Log.Trace("EFFixSender.Send() - Send buffer of {0} broken in {1} chunk", totalSize, end);
-              totalSize -= maxSend;
               break;
             }
 
+            strMsgLen = ENCODING.GetBytes(msgStrings[byteStart], 0, strMsgLen, buffer, begin);
             begin += strMsgLen;
             buffer[begin] = (byte)'\n';
             begin++;
@@ -184,10 +183,10 @@ namespace LorraLin.ClientServer.EFFix
           }
         }
 
-        // The whole buffer is sent, including any unused tail.
-        _effixClient.ComputeSentMessages(buffer.Length, msgCount);
+        // Only the written part of the buffer is sent.
+        _effixClient.ComputeSentMessages(begin, msgCount);
 
-        ar = AsyncSend(buffer, 0, buffer.Length);
+        ar = AsyncSend(buffer, 0, begin);
         if (ar == null)
         {
           return ar;
