@@ -14,6 +14,7 @@ namespace LorraLin.Common.Containers
         /// Values are ignored; only the keys form the set.
         /// </summary>
         private Dictionary<T, bool> _dictionary;
+        private readonly object _syncRoot = new object();
         public DictionarySet()
         {
             AllocateDictionary();
@@ -66,7 +67,7 @@ namespace LorraLin.Common.Containers
 
         #endregion
 
-        public object SyncRoot { get { return _dictionary; } }
+        public object SyncRoot { get { return _syncRoot; } }
 
         public Dictionary<T, bool> Dictionary { get { return _dictionary; } }
 
