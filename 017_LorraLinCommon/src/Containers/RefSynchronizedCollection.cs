@@ -38,7 +38,7 @@ namespace LorraLin.Common.Containers
         {
             get
             {
-                // Count and Contains read without the lock.
+                // Count reads without the lock.
                 return _list.Count;
             }
         }
@@ -51,7 +51,8 @@ namespace LorraLin.Common.Containers
 
         bool ICollection<T>.Contains(T item)
         {
-            return _list.Contains(item);
+            lock (SyncRoot)
+                return _list.Contains(item);
         }
 
         void ICollection<T>.CopyTo(T[] array, int arrayIndex)
@@ -67,9 +68,8 @@ namespace LorraLin.Common.Containers
 
         object System.Collections.ICollection.SyncRoot
         {
-            // Differs from the public SyncRoot: this returns the wrapper, while writes lock the
-            // wrapped collection.
-            get { return this; }
+            // Same as the public SyncRoot: the wrapped collection, which writes lock.
+            get { return SyncRoot; }
         }
 
         void System.Collections.ICollection.CopyTo(Array array, int index)
