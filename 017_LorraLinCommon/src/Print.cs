@@ -963,9 +963,13 @@ namespace LorraLin.Common
                     return "";
                 }
             }
+            if (count <= 0)
+            {
+                return "";
+            }
             sb.AppendFormat(format, ie.Current);
-            // count extra items are read after the first, so up to count + 1 items are printed.
-            for (int i = 0; i < count; i++)
+            // count - 1 extra items are read after the first, so up to count items are printed.
+            for (int i = 0; i < count - 1; i++)
             {
                 bool next = ie.MoveNext();
                 if (!next)
