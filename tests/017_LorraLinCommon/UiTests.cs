@@ -78,5 +78,24 @@ namespace LorraLin.Tests.LorraLinCommon
 			Assert.Equal(utc.ToLocalTime(), DateTime.SpecifyKind(utc, DateTimeKind.Unspecified).ToLocalAssumeUtc());
 			Assert.Equal(utc.ToLocalTime(), utc.ToLocalTime().ToLocalAssumeUtc());
 		}
+
+		[Fact]
+		public void ListSyncClearedOffTheUiThreadEmptiesTheListAtItsUpdate()
+		{
+			using (var control = new Control())
+			{
+				var handle = control.Handle;
+				var list = new System.Collections.Generic.List<Row>();
+				var sync = new ListDataSync2<string, Row>(r => r.Name, list, control, "t");
+				sync.AddOrUpdate(new Row { Name = "a" });
+				sync.Update();
+				Assert.Single(list);
+				var clear = new System.Threading.Thread(sync.Clear);
+				clear.Start();
+				clear.Join();
+				sync.Update();
+				Assert.Empty(list);
+			}
+		}
 	}
 }

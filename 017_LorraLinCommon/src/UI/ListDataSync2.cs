@@ -264,7 +264,7 @@ namespace LorraLin.Common.UI
             // that the producers use.
             using (Safe.LockMulti(SyncData, SyncRoot, _cache))
             {
-                if (_itemsToAdd.Count == 0 && _itemsToRemove.Count == 0 && _itemsToUpdate.Count == 0)
+                if (_itemsToAdd.Count == 0 && _itemsToRemove.Count == 0 && _itemsToUpdate.Count == 0 && !_clearSignaled)
                     return;
             }
 
@@ -429,7 +429,7 @@ namespace LorraLin.Common.UI
                         if (off != 0)
                         {
                             nextRow = row - off;
-                            if (nextRow >= 0)
+                            if (nextRow >= 0 && nextRow < _list.Count)
                             {
                                 if (TryUpdateItem(item, nextRow, sbDebug))
                                 {
@@ -533,15 +533,15 @@ namespace LorraLin.Common.UI
 
                                         if (betterPos != -1 && betterPos < _list.Count)
                                             _list.Insert(betterPos, itemData);
-                                        else if (betterPos != -1)
+                                        else
                                             _list.Add(itemData);
 
                                         disconnectCallbackRan = true;
                                         row = betterPos;
+                                        // A row that is moved skips the plain overwrite and
+                                        // AfterItemUpdate.
+                                        continue;
                                     }
-                                    // A row that is out of order skips the plain overwrite and
-                                    // AfterItemUpdate, whether or not it was moved.
-                                    continue;
                                 }
 
                             }
@@ -581,7 +581,10 @@ namespace LorraLin.Common.UI
                     if (remSet.Contains(key))
                     {
                         itemRemoved?.Invoke(this, row, _list[row]);
-                        _list.RemoveAt(row);
+                        using (Safe.Lock(_cache))
+                        {
+                            _list.RemoveAt(row);
+                        }
                     }
                 }
             }
