@@ -11,7 +11,20 @@ namespace LorraLin.Common.UI
 				/// Keyed by descriptor, so one compiled getter is shared across every object of
 				/// that component type.
 				/// </summary>
-				private static readonly Dictionary < PropertyDescriptor, Func < object, object>> _cache = new Dictionary< PropertyDescriptor, Func< object, object>>();
+				private static readonly Dictionary < PropertyDescriptor, Func < object, object>> _cache = new Dictionary< PropertyDescriptor, Func< object, object>>( new DescriptorComparer () );
+
+				private sealed class DescriptorComparer : IEqualityComparer < PropertyDescriptor >
+				{
+						public bool Equals ( PropertyDescriptor a, PropertyDescriptor b )
+						{
+								return ReferenceEquals ( a, b ) || ( a != null && b != null && a.Equals ( b ) && a.ComponentType == b.ComponentType );
+						}
+
+						public int GetHashCode ( PropertyDescriptor p )
+						{
+								return p.GetHashCode ();
+						}
+				}
 
 				public static object GetValue ( PropertyDescriptor prop, object obj )
 				{
