@@ -24,7 +24,7 @@ namespace LorraLin.Common.Utils
             c[3] = (Byte)ToBase32Digit((Byte)((a >> 15) & 0x1F));
             c[2] = (Byte)ToBase32Digit((Byte)((a >> 20) & 0x1F));
             c[1] = (Byte)ToBase32Digit((Byte)((a >> 25) & 0x1F));
-            c[0] = (Byte)ToBase32Digit((Byte)(a >> 30));
+            c[0] = (Byte)ToBase32Digit((Byte)((a >> 30) & 0x3));
 
             int i;
             // Leading '0' digits are dropped, but the last digit is always kept, so 0 gives "0"
