@@ -93,7 +93,7 @@ namespace LorraLin.Common.Utils
             foreach (Control child in parent.Controls)
             {
                 control = child as T;
-                if (control != null)
+                if (control != null && child.Controls.Count == 0)
                     action(control);
                 if (child.Controls.Count > 0)
                     ForEach(child, action);
