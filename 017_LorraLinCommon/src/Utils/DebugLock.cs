@@ -45,7 +45,7 @@ namespace LorraLin.Common.Utils
                 if (!EnterMonitor(obj, true))
                     return null;
             }
-            catch (Exception) { }
+            catch (Exception) { Monitor.Enter(obj); }
             return new LockRef(obj);
         }
 
@@ -56,7 +56,7 @@ namespace LorraLin.Common.Utils
                 if (!EnterMonitor(obj, false))
                     return null;
             }
-            catch (Exception) { }
+            catch (Exception) { Monitor.Enter(obj); }
             return new LockRef(obj);
         }
 
