@@ -39,9 +39,9 @@ namespace LorraLin.Common.Utils
             int i = 0;
             foreach (var del in invocationList)
             {
-                // Each handler's method is rebound to from as its target, so the method must match
-                // Action<T1, T2> and accept from as the instance.
-                var action = (Action<T1, T2>)Delegate.CreateDelegate(typeof(Action<T1, T2>), from, del.Method);
+                // Each handler's method is rebound to its own target, so the method must match
+                // Action<T1, T2>.
+                var action = (Action<T1, T2>)Delegate.CreateDelegate(typeof(Action<T1, T2>), del.Target, del.Method);
                 actions[i++] = action;
             }
             return actions;
