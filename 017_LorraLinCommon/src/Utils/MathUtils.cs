@@ -33,9 +33,9 @@ namespace LorraLin.Common.Utils
 
                 var decPart = splits[1];
 
-                for (int i = 0; i < decPart.Length; i++)
-                    if (decPart[i] > '\0')
-                        return i;
+                for (int i = decPart.Length - 1; i >= 0; i--)
+                    if (decPart[i] > '0')
+                        return i + 1;
                 return 10;
             }
 
