@@ -74,7 +74,7 @@ namespace LorraLin.Common.Utils
                             Delegate deleg = handlers[i];
                             itemCopy.Click += delegate (object s, EventArgs e)
                             {
-                                deleg.Method.Invoke(itemCopy, new object[] { s, e } );
+                                deleg.DynamicInvoke(s, e);
                             };
                         }
                     }
@@ -109,7 +109,10 @@ namespace LorraLin.Common.Utils
                 {
                     last = items.Length - 1;
                     if (num == last)
+                    {
+                        newItems.Add(items[num]);
                         break;
+                    }
                 }
 
                 string startStr = items[num].Text;
@@ -132,11 +135,12 @@ namespace LorraLin.Common.Utils
                             break;
                     }
 
-                    if (last + 1 >= items.Length)
+                    if (last + 1 >= items.Length || last <= num)
                         break;
                     if (items[last + 1].Text.Substring(0, j) != end)
                         break;
                     last--;
+                    lastStr = items[last].Text;
                 }
 
                 var itemCopy = new ToolStripMenuItem();
