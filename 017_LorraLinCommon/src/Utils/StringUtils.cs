@@ -944,7 +944,10 @@ namespace LorraLin.Common.Utils
 
                 if (achar != bchar)
                 {
-                    return CopmareChar(achar, bchar, ignoreCase);
+                    int charCmp = CopmareChar(achar, bchar, ignoreCase);
+
+                    if (charCmp != 0)
+                        return charCmp;
                 }
             }
 
