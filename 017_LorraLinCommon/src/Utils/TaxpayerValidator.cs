@@ -49,9 +49,9 @@ namespace LorraLin.Common.Utils
             if (String.IsNullOrEmpty(cpf))
                 return false;
 
-            // Input must be exactly 11 chars. A non-digit char in the first 10 makes the digit
-            // calculators throw FormatException from Int32.Parse instead of returning false.
-            if (cpf.Length != 11)
+            // Input must be exactly 11 chars, all digits, so the digit calculators never receive
+            // a non-digit char.
+            if (cpf.Length != 11 || !Regex.IsMatch(cpf, @"^[0-9]+\z"))
                 return false;
 
             // The first check digit covers digits 0-8. The second covers digits 0-9, including the
@@ -198,9 +198,9 @@ namespace LorraLin.Common.Utils
             if (String.IsNullOrEmpty(cnpj))
                 return false;
 
-            // Exactly 14 chars are required. Non-digit chars among the first 13 throw
-            // FormatException from Int32.Parse.
-            if (cnpj.Length != 14)
+            // Exactly 14 chars are required, all digits, so the digit calculators never receive
+            // a non-digit char.
+            if (cnpj.Length != 14 || !Regex.IsMatch(cnpj, @"^[0-9]+\z"))
                 return false;
 
             if (CalculateFirstCheckDigitCNPJ(cnpj.Substring(0, 12)) != cnpj[12].ToString())
