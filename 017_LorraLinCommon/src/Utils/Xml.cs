@@ -601,7 +601,10 @@ namespace LorraLin.Common.Utils {
       }
 
       foreach ( XmlNode elem in node.ChildNodes ) {
-        // Every child node is read, including text and comments; GetAttribute<T> supports only int
+        if ( elem.NodeType != XmlNodeType.Element || elem.Name != elemName ) {
+          continue;
+        }
+        // Only child elements named elemName are read; GetAttribute<T> supports only int
         // and string, and a missing int attribute becomes 0.
         rst.Add( new KeyValuePair<T0, T1>( GetAttribute<T0>( elem, attributeName0 ), GetAttribute<T1>( elem, attributeName1 ) ) );
       }
