@@ -813,7 +813,7 @@ namespace LorraLin.Fix {
     /// Date 2020-03-05 with time 14:30:15 gives 2020-03-05 14:30:15.
     /// </summary>
     DateTime GetCombinedDateTime(FieldTag dateTag, FieldTag timeTag) {
-      var date = this._fields.GetDateTime(dateTag);
+      var date = this._fields.GetDate(dateTag);
       // Returning here means the time field is never read when there is no date.
       if(date == DateTime.MinValue) return DateTime.MinValue;
       var time = this._fields.GetTime(timeTag);
