@@ -354,7 +354,7 @@ namespace LorraLin.Fix
                     309,//UnderlyingSecurityID,
                     305,//UnderlyingSecurityIDSource,
                     457,// NoUnderlyingSecurityAltID,
-                    459,// UnderlyingSecurityAltID,
+                    458,// UnderlyingSecurityAltID,
                     459,// UnderlyingSecurityAltIDSource,
                     462,//UnderlyingProduct,
                     463,//UnderlyingCFICode,
@@ -518,7 +518,7 @@ namespace LorraLin.Fix
     internal class TradeCaptureReportMapper : OrderSingleMapper, ITradeCaptureReport
     {
         GroupMapper<SideMapper, ISide> _sides;
-        GroupMapper<SecurityAltID, ISecurityAltID> _securityAltIDs;
+        IGroup<ISecurityAltID> _securityAltIDs;
 
         public TradeCaptureReportMapper(IFieldSet fields)
             : base(fields, MsgType.TradeCaptureReport)
@@ -601,7 +601,7 @@ namespace LorraLin.Fix
                     })
                     );
 
-            _securityAltIDs = new GroupMapper<SecurityAltID, ISecurityAltID>(FieldTag.NoSecurityAltID, FieldTag.SecurityAltID);
+            _securityAltIDs = InitGroup<ISecurityAltID>(FieldTag.NoSecurityAltID, fields, new GroupMapper<SecurityAltID, ISecurityAltID>(FieldTag.NoSecurityAltID, FieldTag.SecurityAltID), CreateHardcodedInstrumentSecurityAltIDs);
 
             ((IWriteableFieldSet)fields).SetInt(FieldTag.NoSides, 0);
             // Adding the group after the count is set lets later Adds update NoSides through this
@@ -852,10 +852,10 @@ namespace LorraLin.Fix
 
         public void CopyTo(T[] array, int arrayIndex)
         {
-            int count = Items.Count;
+            int count = _items.Count;
             for (int i = 0; i < count; i++, arrayIndex++)
             {
-                array[arrayIndex] = (T)Items[i];
+                array[arrayIndex] = _items[i];
             }
         }
 
@@ -1121,10 +1121,10 @@ namespace LorraLin.Fix
 
         public void CopyTo(T[] array, int arrayIndex)
         {
-            int count = Items.Count;
+            int count = _items.Count;
             for (int i = 0; i < count; i++, arrayIndex++)
             {
-                array[arrayIndex] = (T)Items[i];
+                array[arrayIndex] = _items[i];
             }
         }
 

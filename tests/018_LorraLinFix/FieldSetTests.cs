@@ -65,5 +65,30 @@ namespace LorraLin.Tests.LorraLinFix
 			Assert.Contains("PartyRole=ExecutingTrader ", text);
 			Assert.Contains("OrdType=Market ", text);
 		}
+
+		static T RoundTrip<T>(FixFactory_44 factory, IMessage msg)
+		{
+			msg.SenderCompID = "SRV";
+			msg.TargetCompID = "CLI";
+			msg.MsgSeqNum = 5;
+			byte[] bytes = new FixEncoder().ToBytes(msg);
+			return (T)FieldSource.DecodeToMessage(bytes, 0, bytes.Length, factory);
+		}
+
+		[Fact]
+		public void TradeCaptureReportWritesAndReadsItsSecurityAltIDs()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			ITradeCaptureReport report = factory.NewTradeCaptureReport();
+			ISecurityAltID alt = report.SecurityAltIDs.NewItem();
+			alt.SecurityAltID = "BRPETRACNPR6";
+			alt.SecurityAltIDSource = SecurityIDSource.ISINNumber;
+			report.SecurityAltIDs.Add(alt);
+
+			var back = RoundTrip<ITradeCaptureReport>(factory, report);
+			Assert.Equal("BRPETRACNPR6", back.SecurityAltIDs.Single().SecurityAltID);
+		}
+
 	}
 }
