@@ -805,11 +805,11 @@ namespace LorraLin.Fix
       /// </summary>
       public bool CheckMsgSeqNum(IMessage message, int expectedMsgSeqNum)
       {
-         // A gap-fill SequenceReset always passes here. A plain SequenceReset passes only when
+         // A plain SequenceReset always passes here. A gap-fill SequenceReset passes only when
          // RejectWrongMsgSeqNumOnSequenceResetWithGapFill is false.
          if (message.MsgType == MsgType.SequenceReset)
          {
-            if (!RejectWrongMsgSeqNumOnSequenceResetWithGapFill || message.FieldSet.GetBool(FieldTag.GapFillFlag, false))
+            if (!RejectWrongMsgSeqNumOnSequenceResetWithGapFill || !message.FieldSet.GetBool(FieldTag.GapFillFlag, false))
             {
                return true;
             }
@@ -1419,6 +1419,7 @@ namespace LorraLin.Fix
          int nOfAdminMsgsSkipped = 0;
          var s1 = new SeparatorStringBuilder(", ");
          var s2 = new SeparatorStringBuilder(", ");
+         int expectedStartMsgSeqNum = -1;
 
          try
          {
@@ -1436,7 +1437,7 @@ namespace LorraLin.Fix
                IEnumerable<IMessage> resentMsgs;
                _messagesLog.GetSentMessages(msg.BeginSeqNo, msg.EndSeqNo, out resentMsgs);
                // Saved so the live sequence can be restored once the replay is done.
-               int expectedStartMsgSeqNum = Sender.MsgSeqNum;
+               expectedStartMsgSeqNum = Sender.MsgSeqNum;
 
                // Rewinds so that the next resent or gap-filled message is numbered BeginSeqNo. For
                // example, a request from 10 sets the counter to 9.
@@ -1506,6 +1507,10 @@ namespace LorraLin.Fix
          catch (Exception ex)
          {
             Log.Exception("Unexpected error handling ResendRequest", ex);
+            if (expectedStartMsgSeqNum != -1)
+            {
+               Sender.MsgSeqNum = expectedStartMsgSeqNum;
+            }
          }
 
          if (s1.Length == 0)
@@ -1745,6 +1750,7 @@ namespace LorraLin.Fix
                      _eventLog.Write(msg);
                      Log.Error(msg);
                      ScheduleReconnect();
+                     ForceStop(ConnectionStatus.Error);
                   }
                }
             }

@@ -87,5 +87,21 @@ namespace LorraLin.Tests.LorraLinFixText
 				server.Stop();
 			}
 		}
+
+		[Fact]
+		public void OnlyAGapFillWithAWrongNumberIsHeldBackWhenTheGapFillCheckIsOn()
+		{
+			var clientFactory = new ClientFactory();
+			_ = clientFactory.TcpClient;
+			FixClient client = clientFactory.Build();
+			client.RejectWrongMsgSeqNum = true;
+			client.RejectWrongMsgSeqNumOnSequenceResetWithGapFill = true;
+			ISequenceReset reset = client.Factory.NewSequenceReset();
+			reset.MsgSeqNum = 3;
+			reset.PossDupFlag = true;
+			Assert.True(client.CheckMsgSeqNum(reset, 5));
+			reset.GapFillFlag = true;
+			Assert.False(client.CheckMsgSeqNum(reset, 5));
+		}
 	}
 }
