@@ -323,6 +323,10 @@ namespace LorraLin.Fix
 			_orderMassStatusRequestMapper = CreateMsgIndexMapper();
 
 			_sequenceResetMapper = CreateMsgIndexMapper();
+
+			_securityStatusIndexMapper = CreateMsgIndexMapper();
+
+			_marketDataRequestRejectIndexMapper = CreateMsgIndexMapper();
 		}
 
 		public virtual string GetFieldTagName( FieldTag tag )
@@ -510,8 +514,7 @@ namespace LorraLin.Fix
 		}
 
 		/// <summary>
-		/// Init never assigns _securityStatusIndexMapper, so it is still null here unless a
-		/// subclass sets it.
+		/// Uses _securityStatusIndexMapper, which Init assigns with the header/trailer layout.
 		/// </summary>
 		public virtual ISecurityStatus NewSecurityStatus()
 		{
@@ -530,8 +533,7 @@ namespace LorraLin.Fix
 		}
 
 		/// <summary>
-		/// Init never assigns _marketDataRequestRejectIndexMapper, so it is null here unless a
-		/// subclass sets it.
+		/// Uses _marketDataRequestRejectIndexMapper, which Init assigns with the header/trailer layout.
 		/// </summary>
 		public virtual IMarketDataRequestReject NewMarketDataRequestReject()
 		{
