@@ -117,7 +117,7 @@ namespace LorraLin.Fix
 
             // The byte sender is read once so the lock chosen here matches the sender seen at the
             // start of the call, even if ByteSender is replaced meanwhile.
-            object sync = byteSender == null ? SyncRoot : byteSender.SyncRoot;
+            object sync = byteSender == null ? SyncRoot : (byteSender.SyncRoot ?? this);
 
             byte[] msgBytes;
             bool hasSent;
@@ -193,7 +193,7 @@ namespace LorraLin.Fix
             IByteSender byteSender = _byteSender;
             bool hasSent = true;
             
-            object sync = byteSender == null ? SyncRoot : byteSender.SyncRoot;
+            object sync = byteSender == null ? SyncRoot : (byteSender.SyncRoot ?? this);
 
             var arrayBuilder = new ArrayBuilder<byte>();
 
@@ -213,7 +213,10 @@ namespace LorraLin.Fix
                     // if there is a pre-send event which abort the send,
                     // stop as well.
                     if (!hasSent)
+                    {
+                        Interlocked.Add(ref _msgSeqNum, 1 - msgOffsets.Count);
                         break;
+                    }
                 }
 
                 IFixClient client = _client;
