@@ -46,8 +46,8 @@ namespace LorraLin.Fix
         {
             // An absent tag reads as int.MinValue rather than zero, so callers can tell "not set"
             // apart from an explicit zero count.
-            get { return _fields.GetIntOrMinValue(FieldTag.NoAllocs); }
-            set { _fields.SetInt(FieldTag.NoAllocs, value); }
+            get { return _fields.GetIntOrMinValue(FieldTag.NoLegAllocs); }
+            set { _fields.SetInt(FieldTag.NoLegAllocs, value); }
         }
 
         public IGroup<IAlloc> Allocs
