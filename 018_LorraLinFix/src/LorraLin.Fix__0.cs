@@ -227,11 +227,10 @@ namespace LorraLin.Fix
                     Log.Warning("Unknown key '{0}' when reading XML '{1}'.", elem.Name, document.Name);
             }
 
-            // Last() follows the dictionary's enumeration order, not the numeric order of the
-            // tags. maxFieldTag, which holds the true maximum, is not used here.
+            // maxFieldTag holds the numerically largest tag read from this document's fields.
             if (_fields.Count != 0)
             {
-                int extMaxFieldTag = _fields.Last().Key;
+                int extMaxFieldTag = maxFieldTag;
                 if (extMaxFieldTag > _maxAutoFieldTag)
                 {
                     Log.Warning("Maximum field tag code ajusted from {0} to {1} when reading FIX Dictionary '{2}'.", _maxAutoFieldTag, extMaxFieldTag, filename);
