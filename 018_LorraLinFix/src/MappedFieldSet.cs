@@ -1063,9 +1063,10 @@ namespace LorraLin.Fix
         {
             MappedFieldSet<FIELD_DICT,GROUP_DICT> result = new MappedFieldSet<FIELD_DICT,GROUP_DICT>(this._fieldIndexMapper);
             result._parentFieldSet = this._parentFieldSet;
+            result._fields = new FIELD_DICT();
+            result._groups = new GROUP_DICT();
 
-            // The new set's dictionaries are never assigned, so _fields and _groups are read here
-            // while still null. Derived classes that assign them override this method.
+            // The new set gets fresh dictionaries of the same types before anything is copied.
             using (IEnumerator<KeyValuePair<int, IData>> en = this._fields.GetEnumerator())
             {
                 while (en.MoveNext())
