@@ -339,8 +339,8 @@ namespace LorraLin.Fix
         }
         public override bool Equals(object other)
         {
-            // Accepts only DateTimeData, so comparing two DateData values returns false.
-            DateTimeData otherObj = other as DateTimeData;
+            // Accepts any DateTimeDataNonSealed, including another DateData.
+            DateTimeDataNonSealed otherObj = other as DateTimeDataNonSealed;
             if (otherObj == null) return false; // it can be null if the type is different.
             return _value.Year == otherObj.Value.Year
                     && _value.Month == otherObj.Value.Month
