@@ -240,8 +240,11 @@ namespace LorraLin.Fix
                         digit = value[i] - 'a' + 10 + 26;
                         break;
                     default:
-                        // Any other character returns int.MinValue even when throwException is
-                        // true.
+                        // Any other character throws, or returns int.MinValue when throwException
+                        // is false.
+                        if (throwException) {
+                            throw new FormatException(string.Format("Invalid character '{0}' in Coded Int '{1}'", c, value));
+                        }
                         return int.MinValue;
                 }
                 num += digit;
@@ -265,10 +268,12 @@ namespace LorraLin.Fix
         }
         /// <summary>
         /// Accepts coded ints, numeric values compared by text, enums compared by integer, and any
-        /// other object compared by its ToString. A null argument throws at GetType.
+        /// other object compared by its ToString. A null argument returns false.
         /// </summary>
         public override bool Equals(object other)
         {
+            if (other == null)
+                return false;
             if ( other is CodedIntData o) {
                 if (OriginalValueString == o.OriginalValueString)
                     return true;
@@ -289,10 +294,10 @@ namespace LorraLin.Fix
         }
 
         /// <summary>
-        /// Uses the object-identity hash, so values that are equal can hash differently. This
+        /// Hashes the coded text, so values that are equal hash the same. This
         /// matters in hashed collections.
         /// </summary>
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return OriginalValueString.GetHashCode(); }
 
         public virtual Object Clone()
         {
