@@ -22,16 +22,16 @@ namespace LorraLin.Fix
 
 		/// <summary>
 		/// Reuses a template already registered on the field set when one exists. Otherwise it
-		/// builds a fixed leg layout with auto-mapping off.
+		/// builds a fixed layout with auto-mapping off.
 		/// </summary>
 		protected IGroup<ISecurityAltID> InitSecurityAltIDGroup( IFieldSet fs )
 		{
-			IGroup templateGroup = fs.GetGroup( FieldTag.NoLegSecurityAltID );
-			var r = new GroupMapper<SecurityAltID, ISecurityAltID>( FieldTag.NoLegSecurityAltID, FieldTag.LegSecurityAltID );
+			IGroup templateGroup = fs.GetGroup( FieldTag.NoSecurityAltID );
+			var r = new GroupMapper<SecurityAltID, ISecurityAltID>( FieldTag.NoSecurityAltID, FieldTag.SecurityAltID );
 			if ( templateGroup != null && templateGroup.TemplateFieldSet != null )
 				r.TemplateFieldSet = templateGroup.TemplateFieldSet;
 			else
-				r.TemplateFieldSet = new DefaultMappedFieldSet( new FieldIndexMapper( false, null, new[] { FieldIndexMapper.InstrumentLeg, FieldIndexMapper.LegSecurityAltId, new[] {(int)FieldTag.LegAllocAccount,(int)FieldTag.LegIndividualAllocID,(int)FieldTag.LegAllocQty,(int)FieldTag.LegAllocAcctIDSource,(int)FieldTag.LegSettlCurrency} } ) );
+				r.TemplateFieldSet = new DefaultMappedFieldSet( new FieldIndexMapper( false, null, new[] { new[] {(int)FieldTag.SecurityAltID,(int)FieldTag.SecurityAltIDSource} } ) );
 			TryAddGroup( r );
 			return r;
 		}
