@@ -425,6 +425,8 @@ namespace LorraLin.Fix
         {
             if (value.HasValue)
                 SetData(fieldTag, new IntData(value.Value));
+            else if (_sortedFields.ExplicitlyContainsField(fieldTag))
+                _sortedFields.Remove(fieldTag);
             else
                 Remove(fieldTag);
         }
