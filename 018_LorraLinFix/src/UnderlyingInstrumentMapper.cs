@@ -43,8 +43,8 @@ namespace LorraLin.Fix
 
 		public string CFICode
 		{
-			get { return _fields.GetString(FieldTag.CFICode); }
-			set { _fields.SetString(FieldTag.CFICode, value); }
+			get { return _fields.GetString(FieldTag.UnderlyingCFICode); }
+			set { _fields.SetString(FieldTag.UnderlyingCFICode, value); }
 		}
 
 		public string SecurityType
@@ -99,8 +99,8 @@ namespace LorraLin.Fix
 
 		public double StrikePrice
 		{
-			get { return _fields.GetDoubleOrMinValue(FieldTag.StrikePrice); }
-			set { _fields.SetDouble(FieldTag.StrikePrice, value);}
+			get { return _fields.GetDoubleOrMinValue(FieldTag.UnderlyingStrikePrice); }
+			set { _fields.SetDouble(FieldTag.UnderlyingStrikePrice, value);}
 		}
 
 		/// <summary>
