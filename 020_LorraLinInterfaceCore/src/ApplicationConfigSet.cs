@@ -513,7 +513,7 @@ namespace LorraLin.Interface.Core {
 		#region Demo Mode
 		public bool DemoMode {
 			get { return _demoMode; }
-			set { _demoMode = true; }
+			set { _demoMode = value; }
 		}
 
         public bool IsRetail
