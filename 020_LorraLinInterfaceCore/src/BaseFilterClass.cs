@@ -464,9 +464,10 @@ namespace LorraLin.Interface.Core
 				} else if (scb != null) {
 					string s = o.ToString();
 					IEnumerable<T> parsedValue;
-					scb(ref s, out parsedValue);
-					foreach (T t in parsedValue) {
-						_enabledItems.Add(t);
+					if (scb(ref s, out parsedValue) && parsedValue != null) {
+						foreach (T t in parsedValue) {
+							_enabledItems.Add(t);
+						}
 					}
 				}
 			}
@@ -532,7 +533,13 @@ namespace LorraLin.Interface.Core
 
 		public static bool EnumStringParse(ref string str, out IEnumerable<T> value)
 		{
-			T v = (T)Enum.Parse(typeof(T), str);
+			T v;
+			try {
+				v = (T)Enum.Parse(typeof(T), str);
+			} catch (ArgumentException) {
+				value = null;
+				return false;
+			}
 			value = new SingleEnumerable<T>(v);
 			return true;
 		}
