@@ -180,10 +180,10 @@ namespace LorraLin.Interface.Core
                         break;
 
                     case LorraLin.Fix.Side.Sell:
-                        // asks.Last() is the highest ask level, because the dictionary sorts
+                        // asks.First() is the lowest ask level, because the dictionary sorts
                         // ascending.
-                        pxUpdate = asks.Count == 0 || offer.Price < asks.Last().Key;
-                        offerUpdate = asks.Count == 0 || offer.Price <= asks.Last().Key;
+                        pxUpdate = asks.Count == 0 || offer.Price < asks.First().Key;
+                        offerUpdate = asks.Count == 0 || offer.Price <= asks.First().Key;
                         listToUpdate = asks.GetOrCreate(offer.Price);
                         break;
                 }
