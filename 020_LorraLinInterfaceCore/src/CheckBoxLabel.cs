@@ -30,7 +30,8 @@ namespace LorraLin.Interface.Core
         }
 
         private void OnLabelClick(object sender, System.EventArgs e) {
-            // Toggling disabled checkboxes is not prevented here.
+            // Disabled checkboxes are not toggled, matching a direct click.
+            if (!_checkBox.Enabled) return;
             _checkBox.Checked = !_checkBox.Checked;
         }
 
