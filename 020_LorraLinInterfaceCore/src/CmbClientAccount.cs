@@ -114,8 +114,8 @@ namespace LorraLin.Interface.Core
 					int n = this.Items.Count;
 					for(int i=0; i<n; i++)
 					{
-						var item = (DataItem<ITradingClient>)Items[i];
-						if(item.Value == TradingClient.AllClients)
+						var item = Items[i] as DataItem<ITradingClient>;
+						if(item != null && item.Value == TradingClient.AllClients)
 						{
 							return; //TradingClient.AllClients already exists
 						}
@@ -264,7 +264,7 @@ namespace LorraLin.Interface.Core
 						{
 							return selectedItem.Value;
 						}
-                        else if(this.CreateVirtualClientForTypedAccount)
+                        else if(this.CreateVirtualClientForTypedAccount && item is DataItem<tuple<string,string>>)
                         {
                             var tuple = item as DataItem<tuple<string,string>>;
                             // First is passed in the BVSP-account position and Second in the BMF
@@ -444,7 +444,9 @@ namespace LorraLin.Interface.Core
 
 			for (int i = 0; i < Items.Count; i++)
 			{
-				DataItem<ITradingClient> di = (DataItem<ITradingClient>) this.Items[i];
+				DataItem<ITradingClient> di = this.Items[i] as DataItem<ITradingClient>;
+				if (di == null)
+					continue;
 				ITradingClient c = di.Value;
 				// An account is ignored when its exchange is off or the argument is empty, so the
 				// first entry matching the rest wins. With only bvspAccount given, the first entry
