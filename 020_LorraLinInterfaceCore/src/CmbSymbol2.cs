@@ -58,8 +58,9 @@ namespace LorraLin.Interface.Core
             }
             remove
             {
-                _cmbSymbolDropdown.Filler.EnterPressed -= OnDropdown_EnterPressed;
                 _enterPressed -= value;
+                if (_enterPressed == null)
+                    _cmbSymbolDropdown.Filler.EnterPressed -= OnDropdown_EnterPressed;
             }
         }
 
@@ -267,7 +268,9 @@ namespace LorraLin.Interface.Core
             base.OnVisibleChanged(e);
             if (Visible && !DesignMode)
             {
+                FeedDataMngr.SecurityListUpdated -= DirtySecurityList;
                 FeedDataMngr.SecurityListUpdated += DirtySecurityList;
+                DirtySecurityList();
                 UpdateSymbolListCount();
                 _textChangedSignal.Signal();
 
@@ -281,6 +284,13 @@ namespace LorraLin.Interface.Core
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                FeedDataMngr.SecurityListUpdated -= DirtySecurityList;
+            base.Dispose(disposing);
         }
 
         protected override void OnDropDown(EventArgs e)
@@ -469,6 +479,7 @@ namespace LorraLin.Interface.Core
                 {
                     list = ArrayUtils.Merge(list, _supportedFormulas.Keys);
                 }
+                _allSecuritiesSorted = list;
             }
 
             bool match = false;
