@@ -46,7 +46,7 @@ namespace LorraLin.Interface.Core
 				// (1000 + 3600) / 400 = 11.50. cumQty is filled inside the selector, so it matches
 				// the summed quantity only if the selector runs once per child.
 				double x = SumBaseVoItemValues(voItem => { var openQty = ((VirtualOrderItem)voItem).OpenQtyValue; cumQty += openQty; return openQty * ((VirtualOrderItem)voItem).OpenPriceValue ?? 0; });
-				return Utils.PrintPrice(Symbol, x / cumQty);
+				return cumQty == 0 ? "" : Utils.PrintPrice(Symbol, x / cumQty);
 			}
 		}
 		public bool ShortLeg { get { return AnyTrueValue(item => item.ShortLeg); } }
@@ -204,7 +204,7 @@ namespace LorraLin.Interface.Core
 		public string NrExecuted { get { return SumBaseVoItemValues(voItem => ((VirtualOrderItem)voItem).NrExecutedValue ?? 0).ToString("N0"); } }
 		public string NrRejected { get { return SumBaseVoItemValues(voItem => ((VirtualOrderItem)voItem).NrRejectedValue ?? 0).ToString("N0"); } }
 		public string NrCanceled { get { return SumBaseVoItemValues(voItem => ((VirtualOrderItem)voItem).NrCanceledValue ?? 0).ToString("N0"); } }
-		public string NrReplaced { get { return SumBaseVoItemValues(voItem => ((VirtualOrderItem)voItem).NrRejectedValue ?? 0).ToString("N0"); } }
+		public string NrReplaced { get { return SumBaseVoItemValues(voItem => ((VirtualOrderItem)voItem).NrReplacedValue ?? 0).ToString("N0"); } }
 		public string NrOverrun { get { return SumBaseVoItemValues(voItem => ((VirtualOrderItem)voItem).NrOverrunValue ?? 0).ToString("N0"); } }
 		public string BestCounterOffer { get { return ValueOfFirst(item => item.BestCounterOffer); } }
 		public string FinancialLim { get { return ValueOfFirst(item => item.FinancialLim); } }
@@ -237,9 +237,9 @@ namespace LorraLin.Interface.Core
 		public string UsedCoef { get { return ValueOfFirst(item => item.UsedCoef); } }
 		public string UsedCoefSource { get { return ValueOfFirst(item => item.UsedCoefSource); } }
 		public string StopSendCoef { get { return ValueOfFirst(item => item.StopSendCoef); } }
-		public string StopTriggerCoef { get { return ValueOfFirst(item => item.StopSendCoef); } }
+		public string StopTriggerCoef { get { return ValueOfFirst(item => item.StopTriggerCoef); } }
 		public string ClientName { get { return UniqueStringValues(item => item.ClientName, " + "); } }
-		public string ClientAccount { get { return UniqueStringValues(item => item.ClientName, " + "); } }
+		public string ClientAccount { get { return UniqueStringValues(item => item.ClientAccount, " + "); } }
 		public string ClientNameTooltip { get { return UniqueStringValues(item => item.ClientNameTooltip, " + "); } }
 		public string ClientAccountTooltip { get { return UniqueStringValues(item => item.ClientAccountTooltip, " + "); } }
 		public ITradingClient TradingClient { get { return ValueOfFirst(item => item.TradingClient); } }
@@ -387,7 +387,7 @@ namespace LorraLin.Interface.Core
 		public string PercGain { get { return ""; } }
 		public double? PercGainValue { get { return null; } }
 		public string CoefOnMissLegTake { get { return UniqueStringValues(item => item.CoefOnMissLegTake, " + "); } }
-		public string CoefOnMissLegPxInc { get { return UniqueStringValues(item => item.CoefOnMissLegTake, " + "); } }
+		public string CoefOnMissLegPxInc { get { return UniqueStringValues(item => item.CoefOnMissLegPxInc, " + "); } }
 		public int? VwapInterval { get { return null; } }
 		public bool HasOpenManualOrders { get { return ValueOfFirst(item => item.HasOpenManualOrders); } }
 		public HashSet<string> SortedSymbols { get { return ValueOfFirst(item => item.SortedSymbols); } }
