@@ -117,7 +117,7 @@ namespace LorraLin.Interface.Core
 			}
 			// Added last so it sits above the saved sets. It uses the column of the most recent
 			// cell mouse-down in the grid.
-			if (CopyCurrentColumnItem)
+			if (CopyCurrentColumnItem && _lastColumnIndex >= 0 && _lastColumnIndex < _dtg.Columns.Count)
 			{
 				var item = new ToolStripMenuItem();
 				CopyColumnSet columnSet = new CopyColumnSet();
@@ -139,8 +139,9 @@ namespace LorraLin.Interface.Core
 			ToolStripMenuItem item = sender as ToolStripMenuItem;
 			// Only assigns when the value differs, so the setting is not rewritten with the same
 			// value.
-			if (Config.User.CopyColumnsHeader != item.Checked)
-				Config.User.CopyColumnsHeader = item.Checked;
+			var cfg = Config.User;
+			if (cfg != null && cfg.CopyColumnsHeader != item.Checked)
+				cfg.CopyColumnsHeader = item.Checked;
 		}
 		private void ConfigureFrmCopyColumnList(FrmCopyColumnList frm)
 		{
@@ -195,7 +196,11 @@ namespace LorraLin.Interface.Core
 		}
 		private void CustomizeColumns(object sender, EventArgs e)
 		{
-			IList<CopyColumnSet> list = _loadColumns(this);
+			IList<CopyColumnSet> list;
+			if (_loadColumns != null)
+				list = _loadColumns(this);
+			else
+				list = new List<CopyColumnSet>();
 			FrmCopyColumnList frm = new FrmCopyColumnList();
 			ConfigureFrmCopyColumnList(frm);
 			frm.Items = list;
