@@ -225,9 +225,15 @@ namespace LorraLin.Interface.Core
                     lock (_cellHighlights)
                     {
                         List<IHighlight> highlights = _cellHighlights.Get(key);
-                        if (highlights != null)
+                        if (highlights == null || !highlights.Remove(highlight))
                         {
-                            highlights.Remove(highlight);
+                            foreach (List<IHighlight> other in _cellHighlights.Values)
+                            {
+                                if (other.Remove(highlight))
+                                {
+                                    break;
+                                }
+                            }
                         }
                         // The return keeps a cell highlight's removal from also searching the row
                         // dictionary.
@@ -237,9 +243,15 @@ namespace LorraLin.Interface.Core
                 lock (_fullRowHighlights)
                 {
                     List<IHighlight> highlights2 = _fullRowHighlights.Get(highlight.Row);
-                    if (highlights2 != null)
+                    if (highlights2 == null || !highlights2.Remove(highlight))
                     {
-                        highlights2.Remove(highlight);
+                        foreach (List<IHighlight> other in _fullRowHighlights.Values)
+                        {
+                            if (other.Remove(highlight))
+                            {
+                                break;
+                            }
+                        }
                     }
                 }
             }
@@ -314,6 +326,7 @@ namespace LorraLin.Interface.Core
         private void OnRowsAddedOrRemoved(int startRow, int rowCount, int rowsAdded)
         {
             List<tuple<int, int>> list = new List<tuple<int, int>>();
+            Dictionary<tuple<int, int>, List<IHighlight>> moved = new Dictionary<tuple<int, int>, List<IHighlight>>();
             foreach (KeyValuePair<tuple<int, int>, List<IHighlight>> cellHighlight in _cellHighlights)
             {
                 int second = cellHighlight.Key.Second;
@@ -325,7 +338,8 @@ namespace LorraLin.Interface.Core
                     }
                     else
                     {
-                        cellHighlight.Key.Second += rowsAdded;
+                        moved.Add(new tuple<int, int>(cellHighlight.Key.First, second + rowsAdded), cellHighlight.Value);
+                        list.Add(cellHighlight.Key);
                     }
                 }
             }
@@ -334,6 +348,26 @@ namespace LorraLin.Interface.Core
             foreach (tuple<int, int> item in list)
             {
                 _cellHighlights.Remove(item);
+            }
+            foreach (KeyValuePair<tuple<int, int>, List<IHighlight>> pair in moved)
+            {
+                _cellHighlights[pair.Key] = pair.Value;
+            }
+            Dictionary<int, List<IHighlight>> movedRows = new Dictionary<int, List<IHighlight>>();
+            foreach (int row in new List<int>(_fullRowHighlights.Keys))
+            {
+                if (row >= startRow)
+                {
+                    if (row >= startRow + rowCount)
+                    {
+                        movedRows.Add(row + rowsAdded, _fullRowHighlights[row]);
+                    }
+                    _fullRowHighlights.Remove(row);
+                }
+            }
+            foreach (KeyValuePair<int, List<IHighlight>> pair in movedRows)
+            {
+                _fullRowHighlights[pair.Key] = pair.Value;
             }
         }
     }

@@ -595,5 +595,18 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => ((Form)list.TopLevelControl).Close());
 			}
 		}
+
+		/// <summary>Order grid with row 1 highlighted: a row inserted above moves the highlight to row 2, with its row.</summary>
+		[Fact]
+		public void Row_highlight_follows_its_row_when_a_row_is_inserted_above()
+		{
+			var dtg = new DataGridView();
+			dtg.Columns.Add("a", "a");
+			dtg.Rows.Add(3);
+			var highlight = new DataGridViewHighlight(dtg);
+			highlight.AddSolid(-1, 1, System.Drawing.Color.Red, 60);
+			dtg.Rows.Insert(0, 1);
+			Assert.Equal(new[] { 2 }, Field<Dictionary<int, List<DataGridViewHighlight.IHighlight>>>(highlight, "_fullRowHighlights").Keys);
+		}
 	}
 }
