@@ -43,7 +43,7 @@ namespace LorraLin.Interface.Core
 
         public bool IsEmpty
         {
-            get { return Count != 0; }
+            get { return Count == 0; }
         }
 
         public IEnumerable<T> Values
