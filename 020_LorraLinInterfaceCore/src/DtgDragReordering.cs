@@ -177,7 +177,7 @@ namespace LorraLin.Interface.Core
             int targetIndex = _dtg.HitTest(clientPoint.X, clientPoint.Y).RowIndex;
             if (e.Effect == DragDropEffects.Move && _sourceListStartObject != null)
             {
-                if (_sourceList != null && _moveSourceListItem)
+                if (_sourceList != null && _moveSourceListItem && targetIndex >= 0)
                 {
                     // Remove runs before Insert, so the target index counts positions after
                     // removal. Moving row 1 to row 3 in [A,B,C,D] gives [A,C,D,B].
