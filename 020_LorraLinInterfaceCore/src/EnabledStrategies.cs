@@ -124,6 +124,10 @@ namespace LorraLin.Interface.Core
             get
             {
                 List<UiStrategy> list = new List<UiStrategy>();
+                if (_permissionSet == null)
+                {
+                    return list;
+                }
                 // Results always come in the order Vwap, Twap, VolumePartic.
                 if (_permissionSet.Has(UiStrategy.Vwap, StrategyType.Fix))
                 {
