@@ -95,6 +95,7 @@ namespace LorraLin.Interface.Core.Feeding
         /// </summary>
         public static IBookCombiner GetBookCombiner(IUiSecurity security, BookConfig bookConfig)
         {
+            using (Safe.LockInternal(_perSecurityData))
             {
                 var key = tuple.Make(security.Id, bookConfig);
                 BookData bookData;
@@ -117,6 +118,12 @@ namespace LorraLin.Interface.Core.Feeding
                     if (bookData.Listeners.Count == 0)
                     {
                         Log.Info("Releasing {0} book combiner for {1}", bookConfig, security.Symbol);
+                        if (bookData.CompositeBook != null)
+                        {
+                            var uiSecurity = security as UiSecurity;
+                            if (uiSecurity != null)
+                                uiSecurity.CompositeBooks.Remove(bookData.CompositeBook as CompositeBook);
+                        }
                         _perSecurityData.Remove(key);
                     }
                 }
