@@ -73,5 +73,20 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => { frm.Close(); SessionRelogTests.ClearConditions(); });
 			}
 		}
+
+		/// <summary>Composite book with asks at 10 and 11: an emptied quote at 10,5, a price it has no level at, leaves both.</summary>
+		[Fact]
+		public void Composite_book_keeps_its_levels_when_a_price_it_lacks_empties()
+		{
+			var sec = new UiSecurity(new StockInfoSecurity(new global::IxnoZa.Structures.StockInfo { Symbol = "TST" }));
+			var book = new CompositeBook();
+			foreach (var px in new[] { 10.0, 11.0 })
+			{
+				sec.SellOffers.Add(new UiOffer { Price = px, Qty = 100 });
+				book.UpdateCompositeBook(sec, MDEntryType.OFFER, px, System.DateTime.Now, -1);
+			}
+			book.UpdateCompositeBook(sec, MDEntryType.OFFER, 10.5, System.DateTime.Now, -1);
+			Assert.Equal(new[] { 10.0, 11.0 }, book.CompositeSellOffers.Select(o => o.Price));
+		}
 	}
 }

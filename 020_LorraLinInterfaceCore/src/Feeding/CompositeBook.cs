@@ -162,7 +162,7 @@ namespace LorraLin.Interface.Core.Feeding
         }
         else
         {
-          if (compPos != -1)
+          if (compPos != -1 && Math.Abs(compOffers[compPos].Price - px) < 1e-05)
             compOffers.RemoveAt(compPos);
         }
       }
