@@ -54,13 +54,13 @@ namespace LorraLin.Interface.Core.Feeding.Condition
 			var screen = Screen.FromControl(FrmMain.Instance);
 			var area = screen.WorkingArea;
 
-			// This is the bottom edge of the box, 40 px above the working-area height. The form
+			// This is the bottom edge of the box, 40 px above the working-area bottom. The form
 			// grows upward from here.
-			var left = area.Height - 40;
+			var left = area.Bottom - 40;
 
 			_originalBottom = left;
 			_resizeAnimationHeight = _originalHeight;
-			this.Location = new Point(area.Width - this.Width - 32, left);
+			this.Location = new Point(area.Right - this.Width - 32, left);
 		}
 
 		internal void ShowAlert(IfThen ifThen, string message) {
