@@ -234,8 +234,11 @@ namespace LorraLin.Interface.Core.Feeding.Condition
         /// </summary>
         void OnRefSecurityChanged(UiRefSecurity uiRefSec, IUiSecurity oldSec, IUiSecurity newSec)
         {
-            if (newSec != null)
+            if (newSec != null && _active)
+            {
+                Unsubscribe();
                 Subscribe(newSec);
+            }
         }
     }
 }
