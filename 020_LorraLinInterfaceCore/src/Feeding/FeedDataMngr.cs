@@ -571,8 +571,9 @@ namespace LorraLin.Interface.Core.Feeding
 				
 					HashSet<string> hs = new HashSet<string>();
 					opUnds = new List<IUiSecurity>();
+					List<IUiSecurity> allSecs = AllSecuritiesSorted;
 					
-					foreach(IUiSecurity sec in _allSecuritiesSorted)
+					foreach(IUiSecurity sec in allSecs)
 					{
 						if (sec.Security.IsOption)
 						{
@@ -584,7 +585,7 @@ namespace LorraLin.Interface.Core.Feeding
 						}
 					}
 					
-					foreach(IUiSecurity sec in _allSecuritiesSorted)
+					foreach(IUiSecurity sec in allSecs)
 					{
 						if (hs.Contains(sec.Symbol))
 						{
@@ -604,7 +605,7 @@ namespace LorraLin.Interface.Core.Feeding
 		{
 			HashSet<int> existingNames = new HashSet<int>();
 			List<tuple<int, string>> tuples;
-			lock(TradeParties)
+			lock(_tradeParties)
 			{
 				tuples = new List<tuple<int, string>>(TradeParties.Count);
 				foreach(TradeParty party in TradeParties)
@@ -633,6 +634,7 @@ namespace LorraLin.Interface.Core.Feeding
 			_allUiSecuritiesObjArray = null;
 			_allSymbolsTupleCollection = null;
 			_optionUnderlyings = null;
+			_objSecuritiesList = new Dictionary<Exchange, object[]>();
 			// A fresh array is used instead of clearing, so per-type lists already handed out keep
 			// their contents.
 			_allSecuritiesSortedByType = new List<IUiSecurity>[9];
@@ -935,11 +937,11 @@ namespace LorraLin.Interface.Core.Feeding
 				}
 				bool added = GetUiSecurity(sec) == null;
 				IUiSecurity uiSec = GetUiSecurityOrCreateNonRef(sec);
-				// A null result, such as an index with no known composition, ends processing of
-				// the remaining securities and skips SecurityListUpdated.
+				// A null result, such as an index with no known composition, is skipped and the
+				// remaining securities are still processed.
 				if(uiSec == null)
 				{
-					return;
+					continue;
 				}
 				uiSec.IsOfficial = true;
 				AddOrUpdateSecurity(uiSec, added);
@@ -971,7 +973,7 @@ namespace LorraLin.Interface.Core.Feeding
 				ISubscriptionTarget target = null;
 				using (Safe.LockMulti(new object[] { SecuritiesSyncRoot, SubscriptionManager.SyncRoot }))
 				{
-					UiSecurity sec = (UiSecurity)GetUiSecurity(secStatus);
+					UiSecurity sec = GetUiSecurity(secStatus) as UiSecurity;
 					ISecurity secOrDefaultSec = null;
 					if (sec != null)
 					{
@@ -1498,9 +1500,9 @@ namespace LorraLin.Interface.Core.Feeding
 								}
 								
 								//ICH! cabou de sobrar só as ultimas quantidades!, tudo que era diferente de eu já limpei o composite book
-								if (numOffersToDelete < originalOfferCount && lastPx != double.MinValue)
+								if (lastPx != double.MinValue)
 								{
-									if (System.Math.Abs(offers[numOffersToDelete].Price - lastPx) > 0.00001)
+									if (numOffersToDelete >= originalOfferCount || System.Math.Abs(offers[numOffersToDelete].Price - lastPx) > 0.00001)
 										firstPxOrDistinct.Add(lastPx);
 								}
 							}
@@ -1791,7 +1793,7 @@ namespace LorraLin.Interface.Core.Feeding
 		
 		public static void OnMd(IInstrument instr, IList<IMarketDataEntry> entries, IMessage msg)
 		{
-			UiSecurity sec = (UiSecurity)GetUiSecurity(instr);
+			UiSecurity sec = GetUiSecurity(instr) as UiSecurity;
 			if(sec == null)
 			{
 				// After 1000 misses the error is no longer logged, but the update is still
@@ -2989,7 +2991,7 @@ namespace LorraLin.Interface.Core.Feeding
 				
 				using (Safe.LockInternal(SecuritiesSyncRoot))
 				{
-					_securitiesBySymbol[symbol] = sec;
+					AssignUniqueIdAndRegister(sec);
 				}
 				return sec;
 			}// Otherwise is unknown
