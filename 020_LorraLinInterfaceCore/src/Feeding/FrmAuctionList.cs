@@ -71,6 +71,9 @@ namespace LorraLin.Interface.Core.Feeding {
            MDEntryType.AuctionClearingPrice,
            MDEntryType.SimpleOpeningPrice,
            MDEntryType.TheoreticalOpeningPrice);
+      if (colImbalance.Visible) {
+        _subscriptions.AddType(MDEntryType.ImbalanceVolume);
+      }
 
       // Lines are keyed by symbol, and GetLine and RemoveLine_NonUI depend on that key.
       _baseSync = new CompositeDataSync<string, UiAuctionPriceLine>(line => line.Symbol);
@@ -479,15 +482,22 @@ namespace LorraLin.Interface.Core.Feeding {
         foreach (var uiSec in uiSecs) {
           // Removing before adding keeps exactly one handler on a security that is subscribed
           // again, so status updates are not handled twice.
-          uiSec.Status.StatusUpdated -= OnStatusUpdated;
-          uiSec.Status.StatusUpdated += OnStatusUpdated;
+          if (uiSec.Status != null) {
+            uiSec.Status.StatusUpdated -= OnStatusUpdated;
+            uiSec.Status.StatusUpdated += OnStatusUpdated;
+          }
 
           secList.Add(uiSec.Security);
         }
 
         // An empty list only updates the label; no subscription request is sent.
         if (secList.Count == 0) {
-          lblSubscribing.Text = Resources.NoMonitoredSecurity;
+          if (InvokeRequired) {
+            BeginInvoke(new Action(() => lblSubscribing.Text = Resources.NoMonitoredSecurity));
+          }
+          else {
+            lblSubscribing.Text = Resources.NoMonitoredSecurity;
+          }
           return;
         }
 
@@ -535,13 +545,15 @@ namespace LorraLin.Interface.Core.Feeding {
     }
 
     void CheckUnsubscribeSecurity(IUiSecurity uiSec) {
-      if (_statusSubscriptions.TryGetValue(uiSec.Id, out var sub)) {
-        // Dispose Trading Status subscription
-        FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "Action List");
+      using (Safe.LockMulti(FeedDataMngr.SecuritiesSyncRoot, FeedDataMngr.SubscriptionManager.SyncRoot)) {
+        if (_statusSubscriptions.TryGetValue(uiSec.Id, out var sub)) {
+          // Dispose Trading Status subscription
+          FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "Action List");
 
-        _statusSubscriptions.Remove(uiSec.Id);
+          _statusSubscriptions.Remove(uiSec.Id);
 
-        _subTracking.Remove(sub);
+          _subTracking.Remove(sub);
+        }
       }
 
       // Status can be null, as the line's Status and OpenTime properties also allow for.
