@@ -242,12 +242,12 @@ namespace LorraLin.Interface.Core.Feeding
 
                         bool isValid;
                         DataGridView dtg;
-                        if (e.ColumnIndex == colBuyPrice.Index || e.ColumnIndex == colBuyQty.Index)
+                        if (sender == dtgBuy && (e.ColumnIndex == colBuyPrice.Index || e.ColumnIndex == colBuyQty.Index))
                         {
                             dtg = dtgBuy;
                             isValid = true;
                         }
-                        else if (e.ColumnIndex == colSellPrice.Index || e.ColumnIndex == colSellQty.Index)
+                        else if (sender == dtgSell && (e.ColumnIndex == colSellPrice.Index || e.ColumnIndex == colSellQty.Index))
                         {
                             dtg = dtgSell;
                             isValid = true;
@@ -257,6 +257,8 @@ namespace LorraLin.Interface.Core.Feeding
                             // Broker column clicks raise neither PriceClicked nor QtyClicked.
                             break;
                         }
+
+                        if (e.RowIndex < 0) break;
 
                         UiOffer dgtOffer = (UiOffer)dtg.Rows[e.RowIndex].DataBoundItem;
                         bookArgs.Price = dgtOffer.Price;
@@ -276,7 +278,7 @@ namespace LorraLin.Interface.Core.Feeding
                             }
                         }
 
-                        if (e.ColumnIndex == colBuyPrice.Index || e.ColumnIndex == colSellPrice.Index)
+                        if (e.ColumnIndex == (dtg == dtgBuy ? colBuyPrice.Index : colSellPrice.Index))
                         {
                             if (!isValid) break;
 
@@ -295,7 +297,8 @@ namespace LorraLin.Interface.Core.Feeding
                     {
                         if (_showOrderFormOnClick)
                         {
-                            bool isBuyer = (e.ColumnIndex < 3) ? true : false;
+                            DataGridView dtg = (DataGridView)sender;
+                            bool isBuyer = (dtg == dtgBuy);
                             double accRollQty = 0;
                             double rollPrice;
 
@@ -314,21 +317,9 @@ namespace LorraLin.Interface.Core.Feeding
                             // ends at the last non-null price in that range.
                             for (int i = 0; i <= e.RowIndex; i++)
                             {
-                                UiBookLine bkLineBuy = (UiBookLine)dtgBuy.Rows[i].DataBoundItem;
-                                if (isBuyer)
-                                {
-                                    if (bkLineBuy.BuyQty != null)
-                                        accRollQty += (double)bkLineBuy.BuyQty;
-                                    if (bkLineBuy.BuyPrice != null)
-                                        rollPrice = (double)bkLineBuy.BuyPrice;
-                                }
-                                else
-                                {
-                                    if (bkLineBuy.SellQty != null)
-                                        accRollQty += (double)bkLineBuy.SellQty;
-                                    if (bkLineBuy.SellPrice != null)
-                                        rollPrice = (double)bkLineBuy.SellPrice;
-                                }
+                                UiOffer rowOffer = (UiOffer)dtg.Rows[i].DataBoundItem;
+                                accRollQty += rowOffer.Qty;
+                                rollPrice = rowOffer.Price;
                             }
 
                             var frmOrder = new Orders.FrmOrder(_context, null);
@@ -406,6 +397,10 @@ namespace LorraLin.Interface.Core.Feeding
             {
                 Unsubscribe();
             }
+            else if (_subscription == null && _uiSecurity != null)
+            {
+                Subscribe(_uiSecurity.Symbol);
+            }
         }
 
         private void FrmBook_FormClosed(object sender, FormClosedEventArgs e)
@@ -425,7 +420,10 @@ namespace LorraLin.Interface.Core.Feeding
         private void Unsubscribe()
         {
             if (_subscription != null)
+            {
                 FeedDataMngr.SubscriptionManager.Unsubscribe(_subscription, "Book dbl dtg");
+                _subscription = null;
+            }
         }
 
         private void OnBookAddingNew(object sender, AddingNewEventArgs e)
