@@ -911,14 +911,14 @@ namespace LorraLin.Interface.Core.Feeding
             else
             {
                 this.Disconnect();
-                this._subscriptions.UnsubscribeAll();
+                this.UnsubscribeAll();
             }
         }
 
         private void FrmSecurityQuotes_FormClosed(object sender, FormClosedEventArgs e)
         {
             WindowManager.RemoveWindow(this);
-            this._subscriptions.UnsubscribeAll();
+            this.UnsubscribeAll();
             this.Disconnect();
         }
 
@@ -994,6 +994,10 @@ namespace LorraLin.Interface.Core.Feeding
             this.ucFilter.AddFilterClass(filterClass);
             this.InitControlNames();
             this.tsiSyncWith.Visible = false;
+            if (DataManager.SymbolsUpToDate)
+            {
+                this.OnSymbolsUpToDate_UI();
+            }
         }
 
         private void tsiSyncWith_DropDownOpening(object sender, EventArgs e)
@@ -1637,8 +1641,8 @@ namespace LorraLin.Interface.Core.Feeding
         private DateTime GetExpirationDate(string expDateStr, SeparatorStringBuilder sbErrors)
         {
             // Tries the IND contract for the given maturity code first, then the WIN contract, and
-            // returns that contract's maturity date. When neither exists it returns
-            // DateTime.MinValue.
+            // returns that contract's maturity date. When neither exists it records an error and
+            // returns DateTime.MinValue.
             ISecurity securityBySymbol = FeedDataMngr.GetSecurityBySymbol("IND" + expDateStr);
             if (securityBySymbol == null)
             {
@@ -1648,6 +1652,7 @@ namespace LorraLin.Interface.Core.Feeding
             {
                 return securityBySymbol.MaturityDate;
             }
+            sbErrors.AppendFormat("Código de vencimento '{0}' não corresponde a nenhum contrato conhecido.", expDateStr);
             return DateTime.MinValue;
         }
 
