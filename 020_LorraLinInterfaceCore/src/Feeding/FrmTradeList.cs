@@ -260,6 +260,7 @@ namespace LorraLin.Interface.Core.Feeding {
 			// When hidden we unsubscribe from updates for performance purposes.
 			if (this.Visible) {
 				if (_securities.Count != 0) {
+					FeedDataMngr.UiTrades.RemoveSync(_dataSync);
 					FeedDataMngr.UiTrades.AddSync(_dataSync);
 
 					FeedDataMngr.UiTrades.FullRefresh(_dataSync, true);
