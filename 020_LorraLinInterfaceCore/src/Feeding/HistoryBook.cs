@@ -83,7 +83,7 @@ namespace LorraLin.Interface.Core.Feeding {
         }
 
         public void MoveNext() {
-            if ((_snapshotIndices.Count <= _index) || (_snapshotIndices.Count == 0))
+            if ((_snapshotIndices.Count <= _index + 1) || (_snapshotIndices.Count == 0))
                 return;
             _index++;
             // With marks [4, 9] and _index now 0, the range is 5..9; on the last mark it runs to
@@ -108,13 +108,15 @@ namespace LorraLin.Interface.Core.Feeding {
         }
 
         public void MovePrev() {
-            if ((_snapshotIndex == 0) || (_snapshotIndices.Count == 0))
+            if ((_snapshotIndex <= 0) || (_snapshotIndices.Count == 0))
                 return;
             var from = _snapshotIndices[_snapshotIndex - 1];
             var to = _snapshotIndices[_snapshotIndex];
-            // Walks from the later mark back to the earlier one, both ends included, newest entry
+            _snapshotIndex--;
+            _index = from;
+            // Walks from the later mark back to just after the earlier one, newest entry
             // first.
-            for (var i = to; i >= from; i--) {
+            for (var i = to; i > from; i--) {
                 var t = _bidsAsksByCreationTime[i];
                 var entry = t.First;
                 var offer = t.Second;
