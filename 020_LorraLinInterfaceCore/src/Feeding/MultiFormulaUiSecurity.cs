@@ -123,7 +123,7 @@ namespace LorraLin.Interface.Core.Feeding
             for (int i = 0; i < _securities.Count; i++)
             {
                 IUiSecurity sec = _securities[i];
-                if (sec.DecimalDigits.HasValue && sec.DecimalDigits.Value > dd)
+                if (sec != null && sec.DecimalDigits.HasValue && sec.DecimalDigits.Value > dd)
                     dd = sec.DecimalDigits.Value;
             }
             return dd;
