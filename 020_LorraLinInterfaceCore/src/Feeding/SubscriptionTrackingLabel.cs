@@ -83,6 +83,14 @@ namespace LorraLin.Interface.Core.Feeding {
 
         public void Remove( ISubscription sub )
         {
+            CompSubscription cs = sub as CompSubscription;
+            if( cs != null ) {
+                foreach( var sub2 in cs.Subscriptions ) {
+                    Remove(sub2);
+                }
+                return;
+            }
+
             using( Safe.LockInternal(_subscriptions) ) {
                 var id = MakeSubId(sub);
                 bool r = _subscriptions.Remove(id);
