@@ -164,11 +164,14 @@ namespace LorraLin.Interface.Core.Feeding {
 		}
 
 		public object Clone() {
-			// The clone is a new group holding a clone of each child, so it does not share
-			// children with this one.
+			// The clone is a new group holding a clone of each child that clones to a non-null
+			// value, so it does not share children with this one.
 			var clone = new CompSubscription();
 			foreach (ISubscription sub in _subscriptions) {
-				clone.AddSubscription((ISubscription) sub.Clone());
+				var childClone = (ISubscription) sub.Clone();
+				if (childClone != null) {
+					clone.AddSubscription(childClone);
+				}
 			}
 
 			return clone;
