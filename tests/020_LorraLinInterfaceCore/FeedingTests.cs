@@ -130,5 +130,19 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => price.Active = false);
 			}
 		}
+
+		/// <summary>A trade taken back whose buyer and seller are one broker takes off both its buy and its sell.</summary>
+		[Fact]
+		public void A_trade_taken_back_from_one_broker_on_both_sides_leaves_no_line()
+		{
+			var party = new TradeParty { ExchangeCode = "8" };
+			var line = new UiBrokerStatisticsLine(null, party);
+			line.AddBuy(100, 2.5);
+			line.AddSell(100, 2.5);
+			var lines = new LorraLin.Common.UI.CompositeDataSync<string, UiBrokerStatisticsLine>(UiBrokerStatisticsLine.GetKey);
+			lines.AddOrUpdate(line);
+			new UiBrokerStatisticsGroup { Lines = lines }.SubtractTrade(new UiTrade { Volume = 100, Price = 2.5, BuyingParty = party, SellingParty = party });
+			Assert.Null(lines.Get("8"));
+		}
 	}
 }

@@ -220,7 +220,6 @@ namespace LorraLin.Interface.Core.Feeding {
             CompositeDataSync<string, UiBrokerStatisticsLine> dataSync = Lines;
 
             UiBrokerStatisticsLine buyStats = dataSync.Get(trade.BuyingParty.ExchangeCode);
-            UiBrokerStatisticsLine sellStats = dataSync.Get(trade.SellingParty.ExchangeCode);
 
             if (buyStats != null)
             {
@@ -239,6 +238,7 @@ namespace LorraLin.Interface.Core.Feeding {
                }
             }
 
+            UiBrokerStatisticsLine sellStats = dataSync.Get(trade.SellingParty.ExchangeCode);
             if (sellStats != null)
             {
                sellStats = new UiBrokerStatisticsLine(sellStats);
@@ -282,7 +282,7 @@ namespace LorraLin.Interface.Core.Feeding {
                DateTime dt = _timeSource.GetCurrentDateTime();
                foreach (UiTrade trade in FeedDataMngr.UiTrades.Data)
                {
-                  if(trade.Security.Id == _security.Id && IsFiltered(trade, dt))
+                  if(trade.Security != null && trade.Security.Id == _security.Id && IsFiltered(trade, dt))
                   {
                      threadCopyTrades[tuple.Make(trade.Security.Id, trade.TradeID)] = trade;
                      uiBrokerStats.OnSecurityTrade_internal(uiSec, trade);
