@@ -508,6 +508,11 @@ namespace LorraLin.Interface.Core.Feeding
 				_subscription.Unsubscribe();
 				_subscription = null;
 			}
+			if ( _dataSubscription != null )
+			{
+				_dataSubscription.Unsubscribe();
+				_dataSubscription = null;
+			}
 		}
 
 		private void dtg_CellFormatting( object sender, DataGridViewCellFormattingEventArgs e )

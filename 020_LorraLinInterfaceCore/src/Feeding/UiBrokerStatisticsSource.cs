@@ -108,16 +108,20 @@ namespace LorraLin.Interface.Core.Feeding {
             {
                groups = new List<UiBrokerStatisticsGroup>(1);
                _brokerStatsSyncs[brokerStats.Security.Id] = groups;
+            }
 
+            if(!_subscriptions.ContainsKey(brokerStats.Security.Id))
+            {
                SubscriptionManager subMngr = _context.Get<SubscriptionManager>();
-               // The feed subscription is opened only when no group list exists yet for the
+               // The feed subscription is opened only when none is open yet for the
                // security.
                ISubscription sub = subMngr.Subscribe(brokerStats.Security, "Broker Stats", SubscriptionSource.BrokerStats, MDEntryType.Trade);
                _subscriptions.Add(brokerStats.Security.Id, sub);
             }
 
 
-            groups.Add(brokerStats);
+            if(!groups.Contains(brokerStats))
+               groups.Add(brokerStats);
 
             IUiSecurity uiSec = FeedDataMngr.GetUiSecurity(brokerStats.Security);            
             // Live trades reach the group only from here on.
@@ -140,6 +144,9 @@ namespace LorraLin.Interface.Core.Feeding {
             Log.Trace("All UiBrokerStatistics DataSyncs for '{0}' unsubscribed, removing it.", brokerStats.Security.ShortDesc);
 
             groups.Remove(brokerStats);
+
+            IUiSecurity uiSec = FeedDataMngr.GetUiSecurity(brokerStats.Security);
+            uiSec.Trade -= brokerStats.OnSecurityTrade;
             
             // Closes the feed subscription once the last group for the security is gone.
             if(groups.Count == 0)
