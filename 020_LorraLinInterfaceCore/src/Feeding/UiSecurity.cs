@@ -368,7 +368,7 @@ namespace LorraLin.Interface.Core.Feeding
                 {
                     openingPx = _openingPx;
                     if( openingPx != double.MinValue &&
-                        !_status.IsSecurityAndGroupTrading )
+                        (_status == null || !_status.IsSecurityAndGroupTrading) )
                         return openingPx;
 
                     if( _lastTrade != null )
