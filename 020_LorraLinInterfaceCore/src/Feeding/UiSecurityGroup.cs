@@ -21,9 +21,9 @@ namespace LorraLin.Interface.Core.Feeding
 
         public UiSecurityGroup()
         {
-            // Starts as NotAvailable so a new group shows no trading status until a message sets
+            // Starts as Undefined so a new group shows no trading status until a message sets
             // one.
-            _status = SecurityTradingStatus.NotAvailable;
+            _status = SecurityTradingStatus.Undefined;
         }
 
         public SecurityTradingStatus Status
