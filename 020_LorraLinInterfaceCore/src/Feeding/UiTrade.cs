@@ -215,14 +215,20 @@ namespace LorraLin.Interface.Core.Feeding
             {
                 if (other.BuyingParty == null || this.BuyingParty.ExchangeCode != other.BuyingParty.ExchangeCode) return false;
             }
+            else if (other.BuyingParty != null)
+                return false;
             if (this.SellingParty != null)
             {
                 if (other.SellingParty == null || this.SellingParty.ExchangeCode != other.SellingParty.ExchangeCode) return false;
             }
+            else if (other.SellingParty != null)
+                return false;
             if (_chainedTrade != null)
             {
                 if (other.ChainedTrade == null || !this.ChainedTrade.Equals(other.ChainedTrade)) return false;
             }
+            else if (other.ChainedTrade != null)
+                return false;
 
             return true;
         }
