@@ -126,7 +126,7 @@ namespace LorraLin.Interface.Core
 			{
 				_lockEvents = true;
 				foreach (CheckBox c in _checkBoxes) {
-					c.Checked = true;
+					c.Checked = value;
 				}
 				_lockEvents = false;
 				OnCheckBox_CheckedChanged(null, null);
