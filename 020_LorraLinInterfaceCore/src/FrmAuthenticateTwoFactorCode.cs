@@ -90,12 +90,13 @@ namespace LorraLin.Interface.Core {
 
         private void SetMessage_UI() {
             // A single "&" would be taken as a mnemonic marker, so it is doubled to show
-            // literally. Null or empty text hides the label, and nothing here makes it visible
+            // literally. Null or empty text hides the label, and non-empty text makes it visible
             // again.
             string safeMsg = _statusMessage?.Replace("&", "&&");
 
             if (!string.IsNullOrEmpty(safeMsg)) {
                 this.lblStatus.Text = safeMsg;
+                this.lblStatus.Visible = true;
             } else {
                 this.lblStatus.Visible = false;
             }
