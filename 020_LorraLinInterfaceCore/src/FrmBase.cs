@@ -557,6 +557,7 @@ namespace LorraLin.Interface.Core
         {
             // The menu is built once the form is shown, when its top-level state has been settled.
             OnAttachmentUpdated();
+            base.OnShown(e);
         }
 
         protected override void OnClosing(CancelEventArgs e)
@@ -591,7 +592,8 @@ namespace LorraLin.Interface.Core
 
         protected virtual void OnShowInTaskbarToggled(object sender, EventArgs e)
         {
-            ShowInTaskbar = !ShowInTaskbar;
+            _showInTaskbar = !ShowInTaskbar;
+            ShowInTaskbar = _showInTaskbar;
             UpdateContextMenu();
         }
 

@@ -181,7 +181,7 @@ namespace LorraLin.Interface.Core {
         }
 
         private void FrmVirtualOrderList_Shown(object sender, EventArgs e) {
-            _voSync.Update();
+            _voSync?.Update();
             dtgVo.RowsDefaultCellStyle.BackColor = Config.User.DtgRowBackColor;
             dtgVo.AlternatingRowsDefaultCellStyle.BackColor=Config.User.DtgAltRowBackColor;
         }
