@@ -267,6 +267,14 @@ namespace LorraLin.Interface.Core
                     {
                         vo.UseTQtys = true;
                     }
+                    if (_frmIndexStocks.EditEffectiveQty)
+                    {
+                        vo.UseOrderQtys = true;
+                        if (vo.OrderQtys.Count == 0)
+                        {
+                            vo.OrderQtys.Add(1);
+                        }
+                    }
                     foreach (FrmIndexStocks.UiIndexStock stock in stocks)
                     {
                         if (stock.Included)
@@ -275,6 +283,10 @@ namespace LorraLin.Interface.Core
                             if (_frmIndexStocks.Edit)
                             {
                                 vo.TQtys.Add(stock.TheoreticalQty);
+                            }
+                            if (_frmIndexStocks.EditEffectiveQty)
+                            {
+                                vo.OrderQtys.Add((long)stock.EffectiveQty);
                             }
                         }
                     }
@@ -521,6 +533,7 @@ namespace LorraLin.Interface.Core
                     _frmIndexStocks.LoadIndexFromSignal = false;
                 }
                 List<FrmIndexStocks.UiIndexStock> stocks = new List<FrmIndexStocks.UiIndexStock>();
+                int tQtyOffset = vo.TQtys.Count == vo.Symbols.Count - 1 ? 1 : 0;
                 // Symbols[0] is the future, so the basket starts at 1, and "_RESULT" entries are
                 // skipped whatever their case. TQtys, OrderQtys and Adders use the same index i,
                 // and a stock whose list is too short keeps its default value.
@@ -532,9 +545,9 @@ namespace LorraLin.Interface.Core
                         stock.Symbol = vo.Symbols[i];
                         stock.Included = true;
                         stock.Execute = true;
-                        if (vo.UseTQtys && vo.TQtys.Count > i)
+                        if (vo.UseTQtys && vo.TQtys.Count > i - tQtyOffset)
                         {
-                            stock.TheoreticalQty = vo.TQtys[i];
+                            stock.TheoreticalQty = vo.TQtys[i - tQtyOffset];
                         }
                         if (vo.UseOrderQtys && vo.OrderQtys.Count > i)
                         {

@@ -121,5 +121,19 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			Assert.Contains(string.Format(LorraLin.Interface.Core.Properties.Resources.MinimumNumLegsIsX, 2), error);
 		}
+
+		[Fact]
+		public void CashCarry_edited_effective_quantities_go_with_the_order()
+		{
+			var vo = StrategyTicketTests.OnTicket(UiStrategy.CashCarryIndex, OrderSide.Buy, new[] { "cmbSymbol", "WINZ26" }, (f, o) =>
+			{
+				var stocks = (FrmIndexStocks)o.GetType().GetField("_frmIndexStocks", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+				stocks.EditEffectiveQty = true;
+				foreach (var s in stocks.Stocks) s.EffectiveQty = 300;
+				return StrategyTicketTests.Build(o);
+			});
+			Assert.True(vo.UseOrderQtys);
+			Assert.Equal(new long[] { 300, 300 }, vo.OrderQtys.Skip(1).ToArray());
+		}
 	}
 }
