@@ -493,6 +493,8 @@ namespace LorraLin.Interface.Core
 
                 if (apiIndex == null)
                 {
+                    _indexLoadUrl = null;
+                    UpdateIndexFromSiteControls();
                     return;
                 }
                 var indexStocks = apiIndex.IbovIndexResults;
@@ -523,6 +525,7 @@ namespace LorraLin.Interface.Core
             }
             catch (Exception exc)
             {
+                _indexLoadUrl = null;
                 Logging.Log.Exception("Error processing downloaded index composition", exc);
             }
         }
@@ -544,11 +547,17 @@ namespace LorraLin.Interface.Core
                 var response = wexc.Response.GetResponseStream();
                 StreamReader reader = new StreamReader(response);
                 string result = reader.ReadToEnd();
-                JObject v = (JObject)JsonConvert.DeserializeObject(result);
-                if (v != null)
+                try
                 {
-                    lblIndexLoadedFromSite.Text += " \'" + v["title"].ToString()+Environment.NewLine
-                        + v["message"].ToString() + "\' ";
+                    JObject v = JsonConvert.DeserializeObject(result) as JObject;
+                    if (v != null && v["title"] != null && v["message"] != null)
+                    {
+                        lblIndexLoadedFromSite.Text += " \'" + v["title"].ToString()+Environment.NewLine
+                            + v["message"].ToString() + "\' ";
+                    }
+                }
+                catch (JsonException)
+                {
                 }
             }
             Logging.Log.Error(lblIndexLoadedFromSite.Text);
