@@ -216,6 +216,7 @@ namespace LorraLin.Interface.Core {
                 vo.BookDepths.Clear();
                 vo.WorkDays.Clear();
                 vo.PriceLimits.Clear();
+                vo.FinancialLims.Clear();
 
                 vo.LegSymbols.Clear();
                 vo.LegSides.Clear();
@@ -405,6 +406,13 @@ namespace LorraLin.Interface.Core {
                 chkStartTime.Checked = true;
             } else {
                 chkStartTime.Checked = false;
+            }
+
+            if (vo.Endtime != DateTime.MinValue) {
+                dtpEndTime.Value = Utils.CreateTodayDateTime(vo.Endtime);
+                chkEndTime.Checked = true;
+            } else {
+                chkEndTime.Checked = false;
             }
 
             foreach (var leg in ucSymbolList.EffectiveLegs) {
