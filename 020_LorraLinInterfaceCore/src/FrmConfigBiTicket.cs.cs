@@ -166,8 +166,8 @@ namespace LorraLin.Interface.Core {
 
         private void btnBiRules_Click(object sender, EventArgs e) {
             var frm = FrmBiAutoExec.Instance(_context);
-            if (frm != null) 
-                WindowManager.AddNewFloattingWindow(frm);
+            if (frm == null) return;
+            WindowManager.AddNewFloattingWindow(frm);
             frm.Show ();
         }
 
