@@ -333,7 +333,7 @@ namespace LorraLin.Interface.Core
 
     private void nudUiWarningMiliseconds_ValueChanged( object sender, EventArgs e )
     {
-      if( _selfUpdate.Locked ) return;
+      if( _selfUpdate.Locked || !chkUiWarning.Checked ) return;
 
       // Converts seconds back to milliseconds, e.g. 2.5 becomes 2500. With one decimal place the
       // int cast drops nothing.
