@@ -97,7 +97,7 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private void SaveDoubleCheckBooks()
         {
-            if (_selfUpdate.Locked)
+            if (_selfUpdate.Locked || Config.User == null)
                 return;
 
             if (chkDoubleCheckBooks.Checked == false)
@@ -113,21 +113,29 @@ namespace LorraLin.Interface.Core
 
         private void chkAutoUpdateNewFrmPositionPrices_CheckedChanged(object sender, EventArgs e)
         {
+            if (Config.User == null)
+                return;
             Config.User.AutoUpdateNewFrmPositionPrices = chkAutoUpdateNewFrmPositionPrices.Checked;
         }
 
         private void chkSaveMdLog_CheckedChanged(object sender, EventArgs e)
         {
+            if (Config.User == null)
+                return;
             Config.User.SaveMdLog = chkSaveMdLog.Checked;
         }
 
         private void chkKeepHistoryBook_CheckedChanged(object sender, EventArgs e)
         {
+            if (Config.User == null)
+                return;
             Config.User.KeepHistoryBook = chkKeepHistoryBook.Checked;
         }
 
         private void chkRetrieveSvFromMdFeed_CheckedChanged(object sender, EventArgs e)
         {
+            if (Config.User == null)
+                return;
             Config.User.RetrieveSvFromMdFeed = chkRetrieveSvFromMdFeed.Checked;
         }
 
@@ -135,19 +143,19 @@ namespace LorraLin.Interface.Core
         {
             // Config changes only when the helper returns true; the label's new colour is what
             // gets stored.
-            if (Utils.ShowColorDialogAndAssignBackColor(lblDtgRowBackColor))
+            if (Config.User != null && Utils.ShowColorDialogAndAssignBackColor(lblDtgRowBackColor))
                 Config.User.QuotesDtgRowBackColor = lblDtgRowBackColor.BackColor;
         }
 
         private void lblDtgAltRowBackColor_Click(object sender, EventArgs e)
         {
-            if (Utils.ShowColorDialogAndAssignBackColor(lblDtgAltRowBackColor))
+            if (Config.User != null && Utils.ShowColorDialogAndAssignBackColor(lblDtgAltRowBackColor))
                 Config.User.QuotesDtgAltRowBackColor = lblDtgAltRowBackColor.BackColor;
         }
 
         private void rbtNameOnly_CheckedChanged(object sender, EventArgs e)
         {
-            if (_selfUpdate.Locked)
+            if (_selfUpdate.Locked || Config.User == null)
                 return;
 
             // All four buttons share one panel, so a switch also raises this event on the button
@@ -158,7 +166,7 @@ namespace LorraLin.Interface.Core
 
         private void rbtNameCode_CheckedChanged(object sender, EventArgs e)
         {
-            if (_selfUpdate.Locked)
+            if (_selfUpdate.Locked || Config.User == null)
                 return;
 
             if (rbtNameCode.Checked)
@@ -167,7 +175,7 @@ namespace LorraLin.Interface.Core
 
         private void rbtCodeName_CheckedChanged(object sender, EventArgs e)
         {
-            if (_selfUpdate.Locked)
+            if (_selfUpdate.Locked || Config.User == null)
                 return;
 
             if (rbtCodeName.Checked)
@@ -176,7 +184,7 @@ namespace LorraLin.Interface.Core
 
         private void rbtCodeOnly_CheckedChanged(object sender, EventArgs e)
         {
-            if (_selfUpdate.Locked)
+            if (_selfUpdate.Locked || Config.User == null)
                 return;
 
             if (rbtCodeOnly.Checked)
