@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 using LorraLin.Common.Utils;
@@ -96,7 +97,7 @@ namespace LorraLin.Interface.Core
 			// Text that does not parse, such as an empty box or a lone "-", leaves the stored
 			// percentage unchanged. Each keystroke that parses is saved at once, so typing "12.5"
 			// stores 1, then 12, then 12.5.
-			if (double.TryParse(txtTicketIntoCoefficientWarningPercentage.Text, out var percent))
+			if (double.TryParse(txtTicketIntoCoefficientWarningPercentage.Text, NumberStyles.Float | NumberStyles.AllowThousands, _context.Get<IFormatProvider>(), out var percent))
 			{
 				Config.User.TicketIntoCoefficientWarningPercentage = percent;
 			}
@@ -106,7 +107,7 @@ namespace LorraLin.Interface.Core
 		{
 			if (_selfUpdate.Locked) { return; }
 
-			if (double.TryParse(txtTicketOutOfCoefficientWarningPercentage.Text, out var percent))
+			if (double.TryParse(txtTicketOutOfCoefficientWarningPercentage.Text, NumberStyles.Float | NumberStyles.AllowThousands, _context.Get<IFormatProvider>(), out var percent))
 			{
 				Config.User.TicketOutOfCoefficientWarningPercentage = percent;
 			}
