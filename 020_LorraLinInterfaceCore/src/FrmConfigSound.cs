@@ -396,7 +396,10 @@ namespace LorraLin.Interface.Core
 				&& !Config.Application.EventMessageBoxEnabledFor.Contains(tag))
 			{
 				chkShowMessageBox.Enabled = false;
-				chkShowMessageBox.Checked = false;
+				using (_selfUpdate.CreateLock())
+				{
+					chkShowMessageBox.Checked = false;
+				}
 			}
 			else
 			{
@@ -408,7 +411,10 @@ namespace LorraLin.Interface.Core
 				&& !Config.Application.EventMiniLogEnabledFor.Contains(tag))
 			{
 				chkShowMiniLog.Enabled = false;
-				chkShowMiniLog.Checked = false;
+				using (_selfUpdate.CreateLock())
+				{
+					chkShowMiniLog.Checked = false;
+				}
 			}
 			else
 			{
