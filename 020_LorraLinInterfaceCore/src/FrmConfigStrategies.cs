@@ -189,6 +189,7 @@ namespace LorraLin.Interface.Core
             chkSelectRobotOrderAfterModify.Checked = Config.User.SelectRobotOrderAfterModify;
             chkShowVirtualOrderIdOnAllLines.Checked = Config.User.ShowVirtualOrderIdOnAllLines;
             chkAutoGroupCashAndCarry.Checked = Config.User.AutoGroupCashAndCarry;
+            chkSimplifyStatusMsgForActiveRobotOrders.Checked = Config.User.SimplifyStatusMsgForRobotOrders;
 
             _selfUpdate = false;
         }
