@@ -546,7 +546,7 @@ namespace LorraLin.Interface.Core
         private void txtMaxShowMinMult_TextChanged(object sender, EventArgs e)
         {
             double value;
-            if (Double.TryParse(txtMaxShowMinMult.Text, out value))
+            if (Double.TryParse(txtMaxShowMinMult.Text, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, _context.Get<IFormatProvider>(), out value))
                 Config.User.MaxShowMinMultiplier = value;
         }
 
