@@ -132,11 +132,11 @@ namespace EFMsgs
     }
 
     /// <summary>
-    /// Falls back to the base hash, so two messages that are Equal may still hash differently.
+    /// Hashes the two passwords Equals compares, so two equal messages hash alike.
     /// </summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return (CurrentPassword == null ? 0 : CurrentPassword.GetHashCode()) ^ (NewPassword == null ? 0 : NewPassword.GetHashCode());
     }
 
   }
