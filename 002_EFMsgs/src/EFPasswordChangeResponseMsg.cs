@@ -197,11 +197,11 @@ namespace EFMsgs
     }
     
     /// <summary>
-    /// Falls back to the base hash, so two messages that are Equal may still hash differently.
+    /// Hashes the response Equals compares, so two equal messages hash alike.
     /// </summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return Response.GetHashCode();
     }
 	}
 }
