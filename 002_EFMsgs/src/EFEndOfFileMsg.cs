@@ -101,6 +101,7 @@ namespace EFMsgs
 		public EFEndOfFileMsg(EFEndOfFileMsg msg)
 			{
 			msgType = msg.msgType;
+			OnBehalfOf = msg.OnBehalfOf;
 			description = msg.Description;
 			Time = msg.Time;
 			EndOfFile = msg.EndOfFile;
@@ -145,7 +146,7 @@ namespace EFMsgs
 
 		public override int GetHashCode()
 			{
-			return base.GetHashCode();
+			return Time.GetHashCode() ^ EndOfFile.GetHashCode() ^ (Description == null ? 0 : Description.GetHashCode());
 			}
 		}
 	}
