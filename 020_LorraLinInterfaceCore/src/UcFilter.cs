@@ -216,9 +216,9 @@ namespace LorraLin.Interface.Core {
 			pnlProgress.Visible = showProgress;
 			if (showProgress) {
 				// Scales to the bar's Maximum (1000 in the designer). Example: 3 of 7 gives 3000/7
-				// = 428. The product must fit in an int, so receivedItems must stay below about
-				// 2.1 million. totalItems is never zero here, since receivedItems < totalItems.
-				pbrProgress.Value = receivedItems * pbrProgress.Maximum / totalItems;
+				// = 428. The product is computed as a long so that large counts do not overflow.
+				// totalItems is never zero here, since receivedItems < totalItems.
+				pbrProgress.Value = (int)((long)receivedItems * pbrProgress.Maximum / totalItems);
 				lblProgress.Text = receivedItems.ToString("N0") + " / " + totalItems.ToString("N0");
 			}
 		}
