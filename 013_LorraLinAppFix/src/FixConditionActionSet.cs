@@ -97,8 +97,11 @@ namespace LorraLin.App.Fix
         {
             // Rules are appended to the existing list, one per child element, in document order,
             // which becomes the run order.
-            foreach (XmlElement condElem in elem.ChildNodes)
+            foreach (XmlNode node in elem.ChildNodes)
             {
+                var condElem = node as XmlElement;
+                if (condElem == null)
+                    continue;
                 var fca = new FixConditionSet();
                 fca.Load(condElem);
                 var actionsElem = condElem.GetElement("Actions");
