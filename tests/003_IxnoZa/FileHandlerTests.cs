@@ -7,14 +7,26 @@ namespace LorraLin.Tests.IxnoZa
 {
 	public class FileHandlerTests
 	{
-		[Fact]
-		public void DatedLogsOlderThanADayAreZippedAndUnzipBack()
+		/// <summary>Runs the test on a log file name in a new temporary folder, deleted afterwards.</summary>
+		static void InNewFolder(Action<string> test)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "ixnoza-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			try
 			{
-				string baseFile = Path.Combine(dir, "app.log");
+				test(Path.Combine(dir, "app.log"));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		[Fact]
+		public void DatedLogsOlderThanADayAreZippedAndUnzipBack()
+		{
+			InNewFolder(baseFile =>
+			{
 				string old = FileHandler.DatedFileName(baseFile, ".log", DateTime.Today.AddDays(-3));
 				string today = FileHandler.DatedFileName(baseFile, ".log");
 				File.WriteAllText(old, "linha antiga");
@@ -28,21 +40,14 @@ namespace LorraLin.Tests.IxnoZa
 				Assert.True(File.Exists(today));
 				Assert.True(FileHandler.UnZipDatedFileName(zip));
 				Assert.Equal("linha antiga", File.ReadAllText(old));
-			}
-			finally
-			{
-				Directory.Delete(dir, true);
-			}
+			});
 		}
 
 		[Fact]
 		public void ASecondArchiveOfTheSameDayKeepsTheFirst()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "ixnoza-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			try
+			InNewFolder(baseFile =>
 			{
-				string baseFile = Path.Combine(dir, "app.log");
 				string old = FileHandler.DatedFileName(baseFile, ".log", DateTime.Today.AddDays(-3));
 				File.WriteAllText(old, "primeira ");
 				FileHandler.EraseOldDatedFiles(baseFile, ".log");
@@ -52,11 +57,7 @@ namespace LorraLin.Tests.IxnoZa
 				Assert.False(File.Exists(old));
 				Assert.True(FileHandler.UnZipDatedFileName(Path.ChangeExtension(old, ".zip")));
 				Assert.Equal("primeira segunda", File.ReadAllText(old));
-			}
-			finally
-			{
-				Directory.Delete(dir, true);
-			}
+			});
 		}
 	}
 }

@@ -9,30 +9,24 @@ namespace LorraLin.Tests.LorraLinApp
 {
 	public class LogLoaderTests
 	{
-		[Fact]
-		public void InterfaceLogLinesGoToTheProcessorOfTheirTitle()
+		/// <summary>Loads the text as a log file with one processor a title, each message read as "title|message".</summary>
+		static List<string> LoadedMessages(string text, params string[] titles)
 		{
 			string file = Path.GetTempFileName();
-			File.WriteAllText(file,
-				"  10:00:01.000 INFO Recv: EF01 login=ana\r\n" +
-				"\n" +
-				"  short line\n" +
-				"  10:00:02.000 INFO Recv: HB\n" +
-				"  10:00:03.000 INFO Sent: EF02 ok=Y\n" +
-				"  10:00:04.000 no separator in this line\n");
+			File.WriteAllText(file, text);
 			try
 			{
 				List<string> messages = new List<string>();
 				LorraLinLogLoader loader = new LorraLinLogLoader();
-				loader.AddMessageProcessor("EF01", a => { messages.Add("EF01|" + a.InMsg); });
-				loader.AddMessageProcessor("EF02", a => messages.Add("EF02|" + a.InMsg));
+				foreach (string title in titles)
+					loader.AddMessageProcessor(title, a => messages.Add(title + "|" + a.InMsg));
 				ManualResetEvent finished = new ManualResetEvent(false);
 				loader.Finished += sender => finished.Set();
 
 				loader.Load(file);
 
 				Assert.True(finished.WaitOne(10000));
-				Assert.Equal(new[] { "EF01|login=ana", "EF02|ok=Y" }, messages);
+				return messages;
 			}
 			finally
 			{
@@ -41,27 +35,23 @@ namespace LorraLin.Tests.LorraLinApp
 		}
 
 		[Fact]
+		public void InterfaceLogLinesGoToTheProcessorOfTheirTitle()
+		{
+			List<string> messages = LoadedMessages(
+				"  10:00:01.000 INFO Recv: EF01 login=ana\r\n" +
+				"\n" +
+				"  short line\n" +
+				"  10:00:02.000 INFO Recv: HB\n" +
+				"  10:00:03.000 INFO Sent: EF02 ok=Y\n" +
+				"  10:00:04.000 no separator in this line\n", "EF01", "EF02");
+			Assert.Equal(new[] { "EF01|login=ana", "EF02|ok=Y" }, messages);
+		}
+
+		[Fact]
 		public void ALastLineWithoutNewlineStillReachesItsProcessor()
 		{
-			string file = Path.GetTempFileName();
-			File.WriteAllText(file, "  10:00:01.000 INFO Recv: EF01 a=1\n  10:00:02.000 INFO Recv: EF01 a=2");
-			try
-			{
-				List<string> messages = new List<string>();
-				LorraLinLogLoader loader = new LorraLinLogLoader();
-				loader.AddMessageProcessor("EF01", a => messages.Add(a.InMsg));
-				ManualResetEvent finished = new ManualResetEvent(false);
-				loader.Finished += sender => finished.Set();
-
-				loader.Load(file);
-
-				Assert.True(finished.WaitOne(10000));
-				Assert.Equal(new[] { "a=1", "a=2" }, messages);
-			}
-			finally
-			{
-				File.Delete(file);
-			}
+			List<string> messages = LoadedMessages("  10:00:01.000 INFO Recv: EF01 a=1\n  10:00:02.000 INFO Recv: EF01 a=2", "EF01");
+			Assert.Equal(new[] { "EF01|a=1", "EF01|a=2" }, messages);
 		}
 	}
 }
