@@ -133,7 +133,7 @@ namespace LorraLin.Interface.Core
 				try
 				{
 					WebClient webClient = new WebClient();
-					if (webClient.Proxy.Credentials != null)
+					if (webClient.Proxy != null)
 					{
 						webClient.Proxy.Credentials = CredentialCache.DefaultCredentials;
 					}
