@@ -147,10 +147,12 @@ namespace LorraLin.Interface.Core {
 
     private void btnUpColumnSet_Click(object sender, EventArgs e) {
       MoveItemUp(lstColumnSets);
+      _editIndex = lstColumnSets.SelectedIndex;
     }
 
     private void btnDownColumnSet_Click(object sender, EventArgs e) {
       MoveItemDown(lstColumnSets);
+      _editIndex = lstColumnSets.SelectedIndex;
     }
 
     /// <summary>
@@ -417,6 +419,7 @@ namespace LorraLin.Interface.Core {
           lstColumnSets.Items.Add(new DataItem<CopyColumnSet>(item, description));
           // Runs under the lock, so selecting the new row does not reload it into the editor.
           lstColumnSets.SelectedIndex = lstColumnSets.Items.Count - 1;
+          _editIndex = lstColumnSets.SelectedIndex;
         }
 
         EditMode = false;
@@ -501,6 +504,8 @@ namespace LorraLin.Interface.Core {
         // outside the lock, so it loads that set. If the list becomes empty, the editor keeps its
         // old content.
         lstColumnSets.Items.RemoveAt(lstColumnSets.SelectedIndex);
+        _editIndex = -1;
+        btnExclude.Enabled = false;
       }
       if (lstColumnSets.Items.Count != 0) {
         lstColumnSets.SelectedIndex = 0;
