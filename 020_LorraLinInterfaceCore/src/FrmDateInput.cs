@@ -181,7 +181,7 @@ namespace LorraLin.Interface.Core
 			TimeSpan daysSpan = end.Subtract(cal.SelectionStart);
 			// Rounds the span to the nearest whole day.
 			int days = (int) (daysSpan.TotalDays + 0.5);
-			if (days == 1 && e.Y > cal.Top+60) 
+			if (days == 0 && e.Y > cal.Top+60) 
 			{
 				DateTime date = cal.SelectionStart;
 				if (!cal.BoldedDates.Contains(date))
