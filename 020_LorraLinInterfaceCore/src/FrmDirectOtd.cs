@@ -245,9 +245,9 @@ namespace LorraLin.Interface.Core
 				vo.PriceLimit2 = _utils.ParseDouble(nudBuyPx.Text, double.NaN);
 			if (chkProclaim.Enabled)
 				vo.Proclaim = chkProclaim.Checked;
-			// When the cross method combo is disabled (protocol below 101), CrossMethod keeps its
-			// default or loaded value.
-			if (cmbCrossMethod.Enabled)
+			// When the cross method combo is disabled (protocol below 101) or has no method
+			// selected, CrossMethod keeps its default or loaded value.
+			if (cmbCrossMethod.Enabled && cmbCrossMethod.SelectedItem is DataItem<CrossMethod>)
 				vo.CrossMethod = this.Method;
 			return vo;
 		}
@@ -403,7 +403,8 @@ namespace LorraLin.Interface.Core
 					return true;
 				case "CrossMethod":
 					lblCrossMethod.Enabled = enabled;
-					cmbCrossMethod.Items.Add(text);
+					if (cmbCrossMethod.FindStringExact(text) < 0)
+						cmbCrossMethod.Items.Add(text);
 					cmbCrossMethod.Text = text;
 					cmbCrossMethod.Enabled = enabled;
 					return true;
