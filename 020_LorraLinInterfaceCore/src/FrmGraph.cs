@@ -79,7 +79,10 @@ namespace LorraLin.Interface.Core {
             PermissionSet permissions = _context.Get<PermissionSet>();
 
             if (!permissions.Has("Robot.Graph.Enabled")) {
+                // FormClosed decrements the count, so keep it paired before leaving.
+                ++FrmMain.Instance.QuantityChartsOpen;
                 Close();
+                return;
             }
 
             SetGraphSize();
