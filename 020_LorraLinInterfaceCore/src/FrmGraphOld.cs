@@ -647,6 +647,8 @@ namespace LorraLin.Interface.Core
 
         private void FrmGraph_FormClosed(object sender, FormClosedEventArgs e)
         {
+            Application.ApplicationExit -= OnApplicationExit;
+            FeedDataMngr.SecurityListUpdated -= OnItemAddedOrUpdated;
         }
 
         private void FrmGraph_FormClosing(object sender, FormClosingEventArgs e)
@@ -751,7 +753,7 @@ namespace LorraLin.Interface.Core
                 return false;
             }
 
-            SetXRange(frmGraphOptions.StartDate, frmGraphOptions.EndDate.AddDays(1));
+            SetXRange(frmGraphOptions.StartDate, frmGraphOptions.EndDate);
 
             return true;
         }
@@ -1079,6 +1081,7 @@ namespace LorraLin.Interface.Core
             this.cmbSymbol.Name = "cmbSymbol";
             this.toolTip.SetToolTip(this.cmbSymbol, resources.GetString("cmbSymbol.ToolTip"));
             this.cmbSymbol.TextUpdate += new System.EventHandler(this.cmbSymbol_TextUpdate);
+            this.cmbSymbol.SelectedIndexChanged += new System.EventHandler(this.cmbSymbol_SelectedIndexChanged);
             // 
             // btnZoomIn
             // 
