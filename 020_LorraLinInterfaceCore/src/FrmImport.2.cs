@@ -237,7 +237,7 @@ namespace LorraLin.Interface.Core
                 txtPrice.Visible = value;
                 lblPrice.Visible = value;
 
-                if (_selfUpdate.Locked)
+                if (!_selfUpdate.Locked)
                 {
                     using (_selfUpdate.CreateLock())
                     {
