@@ -140,11 +140,14 @@ namespace LorraLin.Interface.Core
             {
                 case "AM":
                     // AM returns the upper-cased prefix text as it is, not the parsed number, so
-                    // "09 am" gives "09 ".
-                    str = strbldr.ToString();
+                    // "09 am" gives "09 ". Twelve AM is midnight and gives "0".
+                    str = hours == 12 ? "0" : strbldr.ToString();
                     break;
                 case "PM":
-                    hours += 12;
+                    if (hours != 12)
+                    {
+                        hours += 12;
+                    }
                     str = hours.ToString();
                     break;
             }
@@ -214,6 +217,10 @@ namespace LorraLin.Interface.Core
         public void PasteIfTextOnClipboard(bool checkPresetOrder)
         {
             string text = GetClipboardText(true);
+            if (text == null)
+            {
+                return;
+            }
             PasteDataIntoGrid(text, checkPresetOrder);
         }
 
