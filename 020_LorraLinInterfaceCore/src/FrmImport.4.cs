@@ -522,9 +522,8 @@ namespace LorraLin.Interface.Core
             // one is what the user typed.
             Log.Trace("FrmImport - Cell '{0}' edited in row #{1} - Value changed from '{2}' to '{3}'", column.HeaderText, e.RowIndex, oldCell.FormattedValue, e.Value);
 
-            // Unlike formatting, parsing maps the grid position straight onto the Columns enum, so
-            // enum values must match column order in the grid.
-            var columnIndex = (Columns)column.Index;
+            // As in formatting, the column is identified by the ColumnAndIndex in its Tag.
+            var columnIndex = ((ColumnAndIndex)column.Tag).Column;
             switch (columnIndex)
             {
                 case Columns.Side:
