@@ -272,8 +272,8 @@ namespace LorraLin.Interface.Core
                                 }
                                 if (stockInfo == null || stockInfo.Exchange == Exchange.BMF)
                                 {
-                                    cashQtyWarn = Math.Min(cashQtyWarn, Config.User.TicketBmfCashQtyFatFingerWarn);
-                                    cashQtyErr = Math.Min(cashQtyErr, Config.User.TicketBmfCashQtyFatFingerError);
+                                    cashQtyWarn = stockInfo == null ? Math.Min(cashQtyWarn, Config.User.TicketBmfCashQtyFatFingerWarn) : Config.User.TicketBmfCashQtyFatFingerWarn;
+                                    cashQtyErr = stockInfo == null ? Math.Min(cashQtyErr, Config.User.TicketBmfCashQtyFatFingerError) : Config.User.TicketBmfCashQtyFatFingerError;
 
                                     // BMF cash checks are skipped only for a symbol known to be
                                     // BMF while that setting is off. Unknown symbols are still
@@ -295,8 +295,8 @@ namespace LorraLin.Interface.Core
                                     }
                                     if (stockInfo == null || stockInfo.Exchange == Exchange.BMF)
                                     {
-                                        qtyWarn = Math.Min(qtyWarn, Config.User.TicketBmfQtyFatFingerWarn);
-                                        qtyErr = Math.Min(qtyErr, Config.User.TicketBmfQtyFatFingerError);
+                                        qtyWarn = stockInfo == null ? Math.Min(qtyWarn, Config.User.TicketBmfQtyFatFingerWarn) : Config.User.TicketBmfQtyFatFingerWarn;
+                                        qtyErr = stockInfo == null ? Math.Min(qtyErr, Config.User.TicketBmfQtyFatFingerError) : Config.User.TicketBmfQtyFatFingerError;
                                     }
 
                                     // The 0.00001 tolerance makes a value equal to the limit count
