@@ -72,10 +72,10 @@ namespace LorraLin.Interface.Core
             {
                 for (int x = 0; x < notFindedColumn.Count; x++)
                 {
-                    // This is a break, not a continue: reaching the coefficient entry title stops
-                    // the listing of every later missing column as well.
+                    // The coefficient entry title is skipped; later missing columns are still
+                    // listed.
                     if (hasCoefTitle && notFindedColumn[x] == COEF_TITLE)
-                        break;
+                        continue;
 
                     if (string.IsNullOrEmpty(propMessage) && !string.IsNullOrEmpty(notFindedColumn[x]))
                         propMessage = string.Format(Resources.UnableToImportValueX, notFindedColumn[x]);
@@ -235,7 +235,7 @@ namespace LorraLin.Interface.Core
         {
             foreach (DataGridViewColumn curColumn in columns)
             {
-                if (string.Equals(curColumn.HeaderText, columnName.ToString(), StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(curColumn.HeaderText, columnName.HeaderText, StringComparison.OrdinalIgnoreCase))
                     return true;
             }
 
@@ -894,9 +894,9 @@ namespace LorraLin.Interface.Core
         int ParseInt(string str, StringBuilder sb, CultureInfo ci)
         {
             string strNorm = str.Replace(ci.NumberFormat.NumberGroupSeparator, "");
-            int sep = str.IndexOf(ci.NumberFormat.NumberDecimalSeparator);
+            int sep = strNorm.IndexOf(ci.NumberFormat.NumberDecimalSeparator);
             if (sep != -1)
-                strNorm = str.Substring(0, sep);
+                strNorm = strNorm.Substring(0, sep);
             int resNorm;
             if (int.TryParse(strNorm, out resNorm))
             {
