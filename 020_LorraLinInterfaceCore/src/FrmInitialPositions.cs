@@ -111,11 +111,11 @@ namespace LorraLin.Interface.Core
             }
             else
             {
-                if (_frmQuotes != null)
+                if (_frmQuotes != null && _frmQuotes.Created)
                     WindowManager.AddNewFloattingWindow(_frmQuotes);
-                if (_frmBook != null)
+                if (_frmBook != null && _frmBook.Created)
                     WindowManager.AddNewFloattingWindow(_frmBook);
-                if (_frmTrades != null)
+                if (_frmTrades != null && _frmTrades.Created)
                     WindowManager.AddNewFloattingWindow(_frmTrades);
             }
         }
@@ -244,10 +244,16 @@ namespace LorraLin.Interface.Core
                 Form fQuotes = this.FrmQuotes;
                 if (chkQuotes.Checked)
                     ShowAndMove(fQuotes, r.Left + cob_w, r.Top, th_w + bh_w, cobh);
+                else
+                    CheckHide(_frmQuotes);
                 if (chkBooks.Checked)
                     ShowAndMove(this.FrmBook, r.Left + cob_w, r.Top + cobh, th_w, ch_h);
+                else
+                    CheckHide(_frmBook);
                 if (chkTrades.Checked)
                     ShowAndMove(this.FrmTrades, r.Left + cob_w + th_w, r.Top + cobh, bh_w, ch_h);
+                else
+                    CheckHide(_frmTrades);
                 fQuotes.Refresh();
                 frmMain.Location = r.Location;
                 frmMain.Size = new Size(cob_w, r.Height);
@@ -288,6 +294,7 @@ namespace LorraLin.Interface.Core
             // Adding tabs can change the active tab, so the previous selection is put back
             // afterwards; -1 means no tab was active.
             int cur = frmMain.TabContainer.ActiveTab;
+            var curCtr = cur != -1 ? frmMain.TabContainer.GetControl(cur) : null;
             if (chkRobotOrders.Checked)
             {
                 // A tab is added only if no tab of that type exists, so repeated layout changes
@@ -323,7 +330,11 @@ namespace LorraLin.Interface.Core
             else
                 RemoveTab<FrmAuctionList>(frmMain);
             if (cur != -1)
-                frmMain.TabContainer.ActiveTab = cur;
+            {
+                for (int i = 0; i < frmMain.TabContainer.NumTabs; i++)
+                    if (frmMain.TabContainer.GetControl(i) == curCtr)
+                        frmMain.TabContainer.ActiveTab = i;
+            }
         }
 
         private void ShowAndMove(Form frm, int x, int y, int width, int height)
