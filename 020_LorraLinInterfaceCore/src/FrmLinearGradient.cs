@@ -1325,8 +1325,10 @@ namespace LorraLin.Interface.Core
             // The order is rebuilt with ExportOptions.None so times are always exported. Strategy
             // errors are shown on the controls, and the returned string carries only the base
             // form's errors.
-            _strat.VirtualOrder = ParentFrmOrder.BuildVirtualOrder(ExportOptions.None);
-            ValidateAndApplyErrors(_strat);
+            IxnoZa.Structures.VirtualOrder builtVo = ParentFrmOrder.BuildVirtualOrder(ExportOptions.None);
+            LinearGradientStrategy strat = _strat ?? new LinearGradientStrategy(builtVo, im);
+            strat.VirtualOrder = builtVo;
+            ValidateAndApplyErrors(strat);
 
             return null;
         }
