@@ -1505,7 +1505,16 @@ namespace LorraLin.Interface.Core
             FrmResetPassword frm = new FrmResetPassword(_context);
             frm.Login = cmbUsername.Text;
             string address = FilterServerAlias(cmbRobotAddress.Text);
-            ClientManager.RobotClient.ServerAddress = address;
+            try
+            {
+                ClientManager.RobotClient.ServerAddress = address;
+            }
+            catch (Exception ex)
+            {
+                Log.Exception("Unexpected error connecting to address '{0}'", ex, address);
+                SetMessage(Resources.ErrorParsingAddress + ": " + ex.Message);
+                return;
+            }
             frm.ServerAddress = address;
 
             EFSystemLogonResponseMsg msg = ClientManager.RobotClient.LastPasswordResetLogonResp;
