@@ -235,8 +235,8 @@ namespace LorraLin.Interface.Core
 		}
 
 		private void btnYes_Click(object sender, EventArgs e) => this.Close(DialogResult.Yes);
-		private void btnNo_Click(object sender, EventArgs e) { if (this.btnNo.Text != Resources.Cancel) this.Close(DialogResult.No); }
-		private void btnOK_Click(object sender, EventArgs e) { if (this.btnOK.Text != Resources.Cancel) this.Close(DialogResult.OK); }
+		private void btnNo_Click(object sender, EventArgs e) { this.Close(this.btnNo.Text != Resources.Cancel ? DialogResult.No : DialogResult.Cancel); }
+		private void btnOK_Click(object sender, EventArgs e) { this.Close(this.btnOK.Text != Resources.Cancel ? DialogResult.OK : DialogResult.Cancel); }
 		private void btnCopy_Click(object sender, EventArgs e) { Clipboard.SetText(lblText.Text); }
 		private void btnSwap_Click(object sender, EventArgs e) => OnBottomSwapClick?.Invoke(this);
 
