@@ -921,7 +921,7 @@ namespace LorraLin.Interface.Core
 						int maxColumnsInRow = 0;
 						for( var i = 0; i < lines.Length; i++ )
 						{
-							var processedLine = lines[i].Split( _fieldSeparators );
+							var processedLine = lines[i].TrimEnd( _trimEndChars ).Split( _fieldSeparators );
 							processedLines[i] = processedLine;
 							if( processedLine.Length > maxColumnsInRow )
 								maxColumnsInRow = processedLine.Length;
@@ -966,6 +966,8 @@ namespace LorraLin.Interface.Core
 										MessageBox.Show( this,
 											string.Format( Properties.Resources.TooManyRowsPasted, lines.Length, _dataTable.Rows.Count ),
 											FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Information );
+										_multiEditGroup.AfterInsertItems();
+										SetProgress( -1 );
 										return;
 									}
 
@@ -1201,6 +1203,8 @@ namespace LorraLin.Interface.Core
 						Log.Info( "User selected '{0}' at dialog '{1}'", result, msg );
 						if( result == DialogResult.Cancel )
 						{
+							_multiEditGroup.AfterInsertItems();
+							SetProgress( -1 );
 							return;
 						}
 					}
@@ -1883,7 +1887,8 @@ namespace LorraLin.Interface.Core
 
 			VoMultiEditItem instance = me as VoMultiEditItem;
 
-			instance.FrmOrder.ActiveOrderForm.OrderUtils.UpdateTimeUpdate();
+			if( instance.FrmOrder != null )
+				instance.FrmOrder.ActiveOrderForm.OrderUtils.UpdateTimeUpdate();
 
 
 
@@ -2099,6 +2104,7 @@ namespace LorraLin.Interface.Core
 				Log.Info( "Message shown to user: {0} - FrmMultiEdit", message );
 				MessageBox.Show( this, message,
 					FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning );
+				btnExecute.Enabled = true;
 				return;
 			}
 
@@ -2160,7 +2166,7 @@ namespace LorraLin.Interface.Core
 		private void IncCells( string str, bool negate )
 		{
 			decimal inc;
-			if( !decimal.TryParse( txtIncValue.Text, out inc ) )
+			if( !decimal.TryParse( txtIncValue.Text, NumberStyles.Number, _context.Get<IFormatProvider>(), out inc ) )
 			{
 				MessageBox.Show( this, string.Format( "Valor não é um número válido: '{0}'", txtIncValue.Text ), "Erro no valor informado", MessageBoxButtons.OK, MessageBoxIcon.Warning );
 				return;
