@@ -92,7 +92,7 @@ namespace LorraLin.Interface.Core
 
 		public void AddOption(string title, Image image)
 		{
-			AddOption(title, null, image);
+			AddOption(title, null, image, null, Properties.Resources.check_icon);
 		}
 
 		public void AddOption(string title, string description, object optionUserData, Image imageText)
