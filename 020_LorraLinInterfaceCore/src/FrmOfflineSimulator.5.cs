@@ -387,6 +387,9 @@ namespace LorraLin.Interface.Core {
 
         private void SaveState() {
             IConfig userConfig = Config.User.InternalConfig;
+            if (userConfig == null) {
+                return;
+            }
 
             // The whole FixedPrices list is rebuilt on every save, one FixedPrice entry per row.
             // Empty cells are written as empty strings.
