@@ -75,7 +75,7 @@ namespace LorraLin.Interface.Core
                 }
                 // A '\n' right after another '\n' marks an empty line and adds nothing. Its
                 // position still becomes the start of the next segment.
-                if (error2[indexPos - 1] != '\n')
+                if (indexPos > 0 && error2[indexPos - 1] != '\n')
                 {
                     sb.Append(error2, initialPos, indexPos - initialPos);
                     sb2str = sb.ToString();
@@ -342,11 +342,11 @@ namespace LorraLin.Interface.Core
         /// </summary>
         public void ForceUpdateSize()
         {
-            _resizing = true;
             if (_activeOrderForm == null || _selfUpdate.Locked)
             {
                 return;
             }
+            _resizing = true;
             Log.Trace("Force Update Size");
             using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch, string.Format("FrmOrder[{0}].UpdateSize()", _debugName)))
             {
@@ -411,7 +411,7 @@ namespace LorraLin.Interface.Core
                                 if (myform.Left + size.Width > area.Right)
                                     myform.Left = Math.Max(area.Left, area.Right - size.Width);
                             // Coloca novo tamanho na tela
-                            if (Size == size) return;
+                            if (Size == size) { _resizing = false; return; }
                             AutoScroll = enableScroll;
                             tlp.AutoScroll = false;
                             // With manual resize off, MinimumSize and MaximumSize both become the
@@ -485,7 +485,7 @@ namespace LorraLin.Interface.Core
                             {
                                 found = true;
                                 bool hasParentOrderID = order.OrderID != null && order.OrderIDs.Count > 1;
-                                if (hasParentOrderID && ParentOrderIDsSymbol.TryGetValue(order.OrderIDs[i], out currSymb) && currSymb != orderIdSymb)
+                                if (hasParentOrderID && i < order.OrderIDs.Count && ParentOrderIDsSymbol.TryGetValue(order.OrderIDs[i], out currSymb) && currSymb != orderIdSymb)
                                     order.OrderIDs[i] = parentOrderIds[i];
                                 else
                                     order.OrderIDs.Add(parentOrderIds[i]);
@@ -746,6 +746,7 @@ namespace LorraLin.Interface.Core
                         // error is cancelable. Otherwise the error is returned without asking.
                         if (!(SusppressAlertsOnExecute || canCancel) || !AskUserToBypassErrors(errorString))
                         {
+                            if (@of != null) { @of.UiSelfUpdates = false; }
                             return errorString;
                         }
                     }
