@@ -168,7 +168,7 @@ namespace LorraLin.Interface.Core
             }catch(Exception ex)
             {
                 Log.Error(ex.ToString());
-                return null;
+                return ex.Message;
             }
         }
         #endregion
