@@ -713,7 +713,7 @@ namespace LorraLin.Interface.Core
 				}
 				else if (!_copyOnResendRobot)
 				{
-					if (tsiName == prop.FullName || tsiName == prop.CustomName)
+					if ((tsiName == prop.FullName || tsiName == prop.CustomName) && (prop.FullName == value || prop.CustomName == value || prop.RobotId == value))
 					{
 						return value;
 					}
