@@ -167,11 +167,11 @@ namespace LorraLin.Interface.Core{
                     break;
                 case HandlInst.DSAMode:
                     sbExtraInfo.AppendFormat("{0}: {1}", LorraLin.Interface.Core.Properties.Resources.DsaOrder, orderID);
-                    if (!string.IsNullOrEmpty(vo.ClOrdID))
+                    if (vo != null && !string.IsNullOrEmpty(vo.ClOrdID))
                     {
                         sbExtraInfo.Append("ClOrdID=" + vo.ClOrdID);
                     }
-                    if (!string.IsNullOrEmpty(vo.OrigClOrdID))
+                    if (vo != null && !string.IsNullOrEmpty(vo.OrigClOrdID))
                     {
                         sbExtraInfo.Append("OrigClOrdID=" + vo.OrigClOrdID);
                     }
