@@ -778,7 +778,8 @@ namespace LorraLin.Interface.Core
 
                             var us = FeedDataMngr.GetUiSecurity( voItem.Symbol );
                             voItemLeg.Security = us;
-                            if( us != null )
+                            bool replaceRow = existingIndex != -1 && !_pendingItemLegs[existingIndex].Equals( voItemLeg );
+                            if( us != null && ( existingIndex == -1 || replaceRow ) )
                             {
                                 voItemLeg.Subscription = FeedDataMngr.SubscriptionManagerOrRobotSv.Subscribe( svr, us.Security, MDEntryType.Trade, MDEntryType.Bid, MDEntryType.Offer );
 
@@ -795,8 +796,9 @@ namespace LorraLin.Interface.Core
                                 var existingItem = _pendingItemLegs[existingIndex];
                                 // The row is replaced only when a displayed value differs, which
                                 // avoids redrawing unchanged rows.
-                                if( !existingItem.Equals( voItemLeg ) )
+                                if( replaceRow )
                                 {
+                                    ReleaseFeed( existingItem );
                                     _pendingItemLegs[existingIndex] = voItemLeg;
                                 }
                             }
@@ -809,10 +811,14 @@ namespace LorraLin.Interface.Core
                             {
                                 var us = _pendingItemLegs[existingIndex].Security;
 
-                                us.Trade -= OnTrade;
-                                us.BidsOrAsksUpdated -= OnBidsOrAsksUpdated;
+                                if( us != null )
+                                {
+                                    us.Trade -= OnTrade;
+                                    us.BidsOrAsksUpdated -= OnBidsOrAsksUpdated;
+                                }
 
-                                FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( _pendingItemLegs[existingIndex].Subscription );
+                                if( _pendingItemLegs[existingIndex].Subscription != null )
+                                    FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( _pendingItemLegs[existingIndex].Subscription );
                                 _pendingItemLegs.RemoveAt( existingIndex );
                             }
                         }
@@ -852,7 +858,8 @@ namespace LorraLin.Interface.Core
                             var item = new RoItem( ro );
                             var security = FeedDataMngr.GetUiSecurity( ro.Symbol );
                             item.Security = security;
-                            if( security != null )
+                            bool replaceRow = existingIndex != -1 && ro.OpenQty > 0 && !_pendingItemLegs[existingIndex].Equals( item );
+                            if( security != null && ( ( existingIndex == -1 && ro.OpenQty > 0 ) || replaceRow ) )
                             {
                                 item.Subscription = FeedDataMngr.SubscriptionManagerOrRobotSv.Subscribe( svr, security.Security, subs );
                             }
@@ -869,13 +876,17 @@ namespace LorraLin.Interface.Core
                                 if( ro.OpenQty > 0 )
                                 {
                                     var existingItem = _pendingItemLegs[existingIndex];
-                                    if( !existingItem.Equals( item ) )
+                                    if( replaceRow )
                                     {
+                                        if( existingItem.Subscription != null )
+                                            FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( existingItem.Subscription );
                                         _pendingItemLegs[existingIndex] = item;
                                     }
                                 }
                                 else
                                 {
+                                    if( _pendingItemLegs[existingIndex].Subscription != null )
+                                        FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( _pendingItemLegs[existingIndex].Subscription );
                                     _pendingItemLegs.RemoveAt( existingIndex );
                                 }
                             }
@@ -935,12 +946,32 @@ namespace LorraLin.Interface.Core
         private void FrmPendingLeg_FormClosing( object sender, FormClosingEventArgs e )
         {
             DataManager.ShortLegUpdated -= OnShortLegUpdated_NonUI;
+            ClientManager.RobotClient.EfFixClient.Receiver.RealExecReport -= OnRe;
+            ClientManager.RobotClient.EfFixClient.Receiver.RealOrder -= OnRealOrder_NonUI;
 
             foreach( var subsc in _pendingItemLegs )
             {
+                if( subsc.Security != null )
+                {
+                    subsc.Security.Trade -= OnTrade;
+                    subsc.Security.BidsOrAsksUpdated -= OnBidsOrAsksUpdated;
+                }
                 if( subsc.Subscription != null )
                     subsc.Subscription.Unsubscribe();
             }
+        }
+
+        private void ReleaseFeed( IItem item )
+        {
+            var us = item.Security;
+            if( us != null )
+            {
+                us.Trade -= OnTrade;
+                us.BidsOrAsksUpdated -= OnBidsOrAsksUpdated;
+            }
+
+            if( item.Subscription != null )
+                FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( item.Subscription );
         }
 
         private void FrmPendingLeg_FormClosed( object sender, FormClosedEventArgs e )
@@ -1118,19 +1149,6 @@ namespace LorraLin.Interface.Core
                 minDigits = 2;
 
             {
-                OrderSide newOrderSide;
-                if( hasBuy && !hasSell )
-                    newOrderSide = OrderSide.Buy;
-                else if( hasSell && !hasBuy )
-                    newOrderSide = OrderSide.Sell;
-                else
-                    newOrderSide = OrderSide.None;
-
-                if( newOrderSide != _side )
-                    ChangeSide( newOrderSide );
-            }
-
-            {
                 var ros = new List<IRealOrderItem>();
                 foreach( var item in items )
                 {
@@ -1207,6 +1225,19 @@ namespace LorraLin.Interface.Core
                             lblManualInfo.Text = string.Format( Resources.ButtonsAboveWillAffectAllXOpenManualOrders, ros.Count );
                     }
                 }
+            }
+
+            {
+                OrderSide newOrderSide;
+                if( hasBuy && !hasSell )
+                    newOrderSide = OrderSide.Buy;
+                else if( hasSell && !hasBuy )
+                    newOrderSide = OrderSide.Sell;
+                else
+                    newOrderSide = OrderSide.None;
+
+                if( newOrderSide != _side )
+                    ChangeSide( newOrderSide );
             }
         }
 
@@ -1815,6 +1846,8 @@ namespace LorraLin.Interface.Core
             // The grid is detached while the list is cleared and rebuilt, then reattached and
             // resized to the new content.
             dtg.DataSource = null;
+            foreach( var item in _pendingItemLegs )
+                ReleaseFeed( item );
             _pendingItemLegs.Clear();
             UpdateLegDataGrid();
             dtg.DataSource = _pendingItemLegs;
