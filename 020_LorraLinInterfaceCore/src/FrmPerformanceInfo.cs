@@ -162,7 +162,8 @@ namespace LorraLin.Interface.Core
 
                 if (allStackTraces == null || allStackTraces.Count == 0)
                 {
-                    this.txtInfo.Text = string.Format("No stacktrace info to print. ThreadTracker.Active={0}", Common.Utils.ThreadTracker.Active);
+                    this.BeginInvoke(new Action<string, bool>(SetInfo),
+                        string.Format("No stacktrace info to print. ThreadTracker.Active={0}", Common.Utils.ThreadTracker.Active), true);
                     return;
                 }
                 foreach (StackTraceInfo stInfo in allStackTraces)
