@@ -297,7 +297,7 @@ internal class FrmPortfolioUpdate : FrmStrategyBase, IOrderForm {
          else
          {
             double diffTol = vo.DifferenceTol;
-            if (chkInvert.Checked)
+            if (vo.InvertOnInterface)
                diffTol = -diffTol;
             if (vo.DifferenceTol != double.MinValue)
             {
@@ -462,7 +462,7 @@ internal class FrmPortfolioUpdate : FrmStrategyBase, IOrderForm {
    #region Internal Methods
 
    /// <summary>
-   /// When legIndex is beyond the effective legs, the leg count is raised to legIndex before
+   /// When legIndex is beyond the effective legs, the leg count is raised to legIndex + 1 before
    /// writing. The double-to-decimal cast throws OverflowException for NaN, infinity or
    /// out-of-range values, and NumericUpDown.Value throws when the value lies outside
    /// Minimum..Maximum.
@@ -470,7 +470,7 @@ internal class FrmPortfolioUpdate : FrmStrategyBase, IOrderForm {
    public void SetQuantity(int legIndex, double qty)
    {
       if (ucSymbolList.NumEffectiveLegs <= legIndex) {
-         ucSymbolList.NumLegs = legIndex;
+         ucSymbolList.NumLegs = legIndex + 1;
       }
 
       ucSymbolList.Legs[legIndex].nudQty.Value = (decimal) qty;
@@ -1006,6 +1006,8 @@ internal class FrmPortfolioUpdate : FrmStrategyBase, IOrderForm {
                lnkTotalPart.Text = msg;
                lnkTotalPart.LinkArea = new LinkArea(0, 0);  //Clear Link
                _errorValidator.ValidateError(c, msg);
+            } else {
+               _errorValidator.ValidateSuccess(c);
             }
          } else if (totalParticipation < 0) {
             string msg = string.Format(Resources.ValueX0OfControlX1MustBeMoreThanX2, totalParticipation , Resources.TargetPercentage6, 0);
@@ -1014,7 +1016,6 @@ internal class FrmPortfolioUpdate : FrmStrategyBase, IOrderForm {
             lnkTotalPart.LinkArea = new LinkArea(0, 0);  //Clear Link       
             _errorValidator.ValidateError(c, msg);
          }        
-         _errorValidator.ValidateSuccess(c);
       }
 
       // highlight problems
