@@ -1128,9 +1128,9 @@ namespace LorraLin.Interface.Core
 						// gives 10,000 − 3,000 + 1,000 = 8,000.
 						double leftover = mvoItem.OrderQtyValue - Math.Max(mvoItem.CumQtyFromRos, mvoItem.ConfAccumQtyValue ?? 0);
 	
-						if (_robotRoId != -1)
+						if (_localRoId != -1)
 						{
-							var roItem = DataManager.RealOrderMapper.Data.Get(_robotRoId);
+							var roItem = DataManager.RealOrderMapper.Data.Get(_localRoId);
 							leftover += roItem.CumQty ?? 0;
 						}
 
