@@ -458,7 +458,7 @@ namespace LorraLin.Interface.Core
             // Buy is then booked as a sell.
             if (side == Fix.Side.NotSet)
             {
-                side = parentOrder.SideValue;
+                side = OrderUtils.ConvertBiSide(parentOrder.SideValue);
             }
 
             object accQty;
@@ -608,7 +608,7 @@ namespace LorraLin.Interface.Core
         private bool IsFilteredRow(DataRow dr, TradingClient client)
         {
             // Trader
-            if (!_traderFilter.IsAcceptAll && !_traderFilter.IsItemEnabled((string)dr["TraderId"]))
+            if (!_traderFilter.IsAcceptAll && !_traderFilter.IsItemEnabled(Convert.ToString(dr["TraderId"])))
             {
                 return false;
             }
