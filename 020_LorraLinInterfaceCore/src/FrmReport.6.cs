@@ -583,11 +583,11 @@ namespace LorraLin.Interface.Core {
 			if(robotOrder != null)
 				transactTime = robotOrder.TransactTime;
 
-			if(!IsFilteredDate(transactTime))
+			if(!IsFilteredDate(transactTime.ToLocalTime()))
 				return false;
 
-			// The date check above takes the day of the stored transaction time as it is, while
-			// this time-of-day check converts the same value to local time first.
+			// The date check above and this time-of-day check both convert the stored
+			// transaction time to local time first.
 			if(!IsFilteredTime(transactTime.ToLocalTime().TimeOfDay))
 				return false;
 
