@@ -196,10 +196,12 @@ namespace LorraLin.Interface.Core
 
         private void dtg_CellContextMenuStripNeeded(object sender, DataGridViewCellContextMenuStripNeededEventArgs e)
         {
-            DataGridViewColumn dgvColumn = dtg.Columns[e.ColumnIndex];
+            // A row header or the top-left cell has column index -1: the menu opens without a
+            // column.
+            DataGridViewColumn dgvColumn = e.ColumnIndex < 0 ? null : dtg.Columns[e.ColumnIndex];
             // Null when the grid column has no matching table column. The decimal-places option is
             // then disabled.
-            DataColumn dataColumn = _dataTable.Columns[dgvColumn.DataPropertyName];
+            DataColumn dataColumn = dgvColumn == null ? null : _dataTable.Columns[dgvColumn.DataPropertyName];
             bool isDouble =
                 dataColumn != null
                 &&
@@ -213,7 +215,7 @@ namespace LorraLin.Interface.Core
                     dataColumn.DataType == typeof(float)
                 );
             tsiMaxDecimalPlaces.Enabled = isDouble;
-            ctxReport.Tag = dgvColumn.DataPropertyName;
+            ctxReport.Tag = dgvColumn?.DataPropertyName;
             e.ContextMenuStrip = ctxReport;
         }
 
