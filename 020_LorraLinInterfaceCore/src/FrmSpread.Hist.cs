@@ -357,6 +357,10 @@ namespace LorraLin.Interface.Core
             {
                 col.Visible = this.chkPlaced.Checked;
             }
+            foreach (var col in this._execQtyCols.Concat(this._execPxCols))
+            {
+                col.Visible = this.chkExec.Checked;
+            }
             foreach (var col in this._missQtyCols)
             {
                 col.Visible = this.chkMissLeg.Checked;
