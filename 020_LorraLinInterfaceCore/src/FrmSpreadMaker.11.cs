@@ -178,18 +178,22 @@ namespace LorraLin.Interface.Core
             // shifted alike.
             if (optAdder != 0)
             {
-                calc.OptionPrice += (float)optAdder;
-                calc2.OptionPrice += (float)optAdder;
+                if (calc != null)
+                    calc.OptionPrice += (float)optAdder;
+                if (calc2 != null)
+                    calc2.OptionPrice += (float)optAdder;
             }
             if (stkAdder != 0)
             {
-                calc.StockPrice += (float)stkAdder;
-                calc2.StockPrice += (float)stkAdder;
+                if (calc != null)
+                    calc.StockPrice += (float)stkAdder;
+                if (calc2 != null)
+                    calc2.StockPrice += (float)stkAdder;
             }
 
             if (calc == null || !calc.CanComputeVolatility())
             {
-                if (calc.DiscreetRate == 0)  // rate ainda não preenchido
+                if (calc != null && calc.DiscreetRate == 0)  // rate ainda não preenchido
                 {
                     lblCoef.Text = Resources.FillRates;
                     lblCoefByLast.Text = "";
@@ -230,7 +234,7 @@ namespace LorraLin.Interface.Core
 
             IFormatProvider formatProvider = im.Get<IFormatProvider>();
             lblCoef.SetValue(Resources.VolatilityAbrev + ": {0}", Utils.PrintVol(vol, formatProvider));
-            lblCoefByLast.SetValue(Resources.LastAbrev4 + ": {0}", Utils.PrintVol(vol, formatProvider));
+            lblCoefByLast.SetValue(Resources.LastAbrev4 + ": {0}", Utils.PrintVol(baseVol, formatProvider));
             SetCurSpreadTooltip(PrintVolCalc(calc), PrintVolCalc(calc2));
 
             CalcPercentCoefficient(vol);
