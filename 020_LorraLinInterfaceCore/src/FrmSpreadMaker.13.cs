@@ -142,7 +142,7 @@ namespace LorraLin.Interface.Core
             // This is the only item that can precede Ratio, and it is selected here because the
             // final selection block skips stiff vol parity.
             cmbMethod.Items.Add(DataItem.Make(SpreadMethod.Vol, Properties.Resources.VolatilityAbrev + " (Rígida)"));
-            DataItem<SpreadMethod>.SetSelectedItem(cmbMethod, spreadMethod);
+            DataItem<SpreadMethod>.SetSelectedItem(cmbMethod, SpreadMethod.Vol);
           }
         }
         // Labels use points only when both legs are priced in points; any mix keeps "$".
