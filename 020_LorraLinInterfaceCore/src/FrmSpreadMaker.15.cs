@@ -177,12 +177,12 @@ namespace LorraLin.Interface.Core {
             case SpreadMethod.ImpliedDifBM:
             case SpreadMethod.ImpliedVolatility:
             case SpreadMethod.FatorSigmaTolerancia:
-              if (Utils.IsWorkDaysDependant(cmbBuySymbol.SymbolType) && !ParentFrmOrder.DisabledControls.ContainsKey("BuyRate")) {
+              if (Utils.IsWorkDaysDependant(cmbBuySymbol.SymbolType) && (ParentFrmOrder == null || !ParentFrmOrder.DisabledControls.ContainsKey("BuyRate"))) {
                 lblBuyRate.Enabled = true;
                 txtBuyRate.Enabled = true;
                 showRate = true;
               }
-              if (Utils.IsWorkDaysDependant(cmbSellSymbol.SymbolType) && !ParentFrmOrder.DisabledControls.ContainsKey("SellRate")) {
+              if (Utils.IsWorkDaysDependant(cmbSellSymbol.SymbolType) && (ParentFrmOrder == null || !ParentFrmOrder.DisabledControls.ContainsKey("SellRate"))) {
                 lblSellRate.Enabled = true;
                 txtSellRate.Enabled = true;
                 showRate = true;
@@ -212,13 +212,13 @@ namespace LorraLin.Interface.Core {
 
               break;
             case SpreadMethod.StaticSpread:
-              if (!ParentFrmOrder.DisabledControls.ContainsKey("BuyRate")) {
+              if (ParentFrmOrder == null || !ParentFrmOrder.DisabledControls.ContainsKey("BuyRate")) {
                 lblBuyRate.Enabled = true;
                 txtBuyRate.Enabled = true;
                 showUndSymbol = true;
                 showRate = true;
               }
-              if (!ParentFrmOrder.DisabledControls.ContainsKey("SellRate")) {
+              if (ParentFrmOrder == null || !ParentFrmOrder.DisabledControls.ContainsKey("SellRate")) {
                 lblSellRate.Enabled = true;
                 txtSellRate.Enabled = true;
                 showRate = true;
