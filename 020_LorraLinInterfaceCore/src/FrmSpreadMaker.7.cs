@@ -222,7 +222,7 @@ namespace LorraLin.Interface.Core
                             if (info.MaturityDate.Date == im.Get<ITimeSource>().GetCurrentDateTime().Date)
                             {
                                 _errorValidator.ValidateError(cmbMethod, MyResources.CantTradeVolOnOptionsExpireDate);
-                                continue;
+                                return;
                             }
                             _errorValidator.ValidateSuccess(this.cmbMethod);
 
