@@ -792,7 +792,7 @@ internal partial class FrmSpreadMaker : FrmStrategyBase, IOrderForm
 
             double gain = Double.NaN;
             double revGain = double.NaN;
-            if (visibleControls && qty != 0)
+            if (visibleControls && qty > 0)
             {
                 // While the lock is held, CalcDiffFromGain(TextBox, TextBox) returns at once, so
                 // writing the cash box does not recompute the diff.
