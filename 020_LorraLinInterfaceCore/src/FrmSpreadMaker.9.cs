@@ -652,6 +652,7 @@ namespace LorraLin.Interface.Core
 							Swap(ref symbol1, ref symbol2);
 							Swap(ref info1, ref info2);
 							Swap(ref daysToSettlementBuy, ref daysToSettlementSell);
+							Swap(ref buyLastPrice, ref sellLastPrice);
 						}
 
 						// The Brazil convention applies only when both legs are known Brazil
@@ -763,7 +764,7 @@ namespace LorraLin.Interface.Core
 							// Without Invert, buyPrice is scaled by the factor built from the sell
 							// rate and sellPrice by the factor built from the buy rate.
 							auxDouble = buyPrice * MultThat - sellPrice * MultEstimate;
-							lastPxCoef = buyLastPrice - sellLastPrice;
+							lastPxCoef = buyLastPrice * MultThat - sellLastPrice * MultEstimate;
 
 							auxDouble *= _formulaMult;
 							lastPxCoef *= _formulaMult;
