@@ -36,7 +36,7 @@ namespace LorraLin.Interface.Core
                 case SymbolType.BmfFOption:
                     return MarketSegmentEF.BmfFractionalOption;
                 case SymbolType.BmfIndexFut:
-                    return MarketSegmentEF.BovespaIndex;
+                    return MarketSegmentEF.BmfFuture;
                 case SymbolType.BmfFut:
                     return MarketSegmentEF.BmfFuture;
                 default:
@@ -624,10 +624,10 @@ namespace LorraLin.Interface.Core
                     result.DiscreetRate = dailyRate;
 
                 StockInfo underlyingInfo = DataManager.GetInfo(undSymbol);
-                // Only a BMF future underlying is discounted. Its price is brought to present
+                // Only a BMF future underlying with a usable rate is discounted. Its price is brought to present
                 // value over the other leg's work days, using that leg's rate after conversion to
                 // a continuous rate.
-                if (underlyingInfo != null && underlyingInfo.MarketSegment == MarketSegmentEF.BmfFuture)
+                if (underlyingInfo != null && underlyingInfo.MarketSegment == MarketSegmentEF.BmfFuture && underlyingDailyRate >= 0)
                 {
                     float numberOfWorkingDays = OptionsCalculator.NormalizeWorkDays(workDays);
                     float futureContinuousRate = OptionsCalculator.ToContinuousRate(underlyingDailyRate);
