@@ -394,12 +394,12 @@ namespace LorraLin.Interface.Core
                 case "MissLegQty0":
                     lblSellMissLegQty.Enabled = enabled;
                     nudSellMissLegQty.Enabled = enabled;
-                    if ( text != null ) txtSellQty.Text = text;
+                    if ( text != null ) Utils.GetNumericUpDownTextBox(nudSellMissLegQty).Text = text;
                     return true;
                 case "MissLegQty1":
                     lblBuyMissLegQty.Enabled = enabled;
                     nudBuyMissLegQty.Enabled = enabled;
-                    if ( text != null ) txtBuyQty.Text = text;
+                    if ( text != null ) Utils.GetNumericUpDownTextBox(nudBuyMissLegQty).Text = text;
                     return true;
                 case "PartialMissLegQty":
                     lblBuyPartialMissLegQty.Enabled = enabled;
