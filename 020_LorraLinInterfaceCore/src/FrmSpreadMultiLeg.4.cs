@@ -50,6 +50,8 @@ namespace LorraLin.Interface.Core
                 order.InterfaceQtyMultipliers.Clear();
                 order.MaxVolumeParticipations.Clear();
                 order.MinVolumeParticipations.Clear();
+                order.UnderLyingIndices.Clear();
+                order.Rates.Clear();
             }
             else
             {
