@@ -153,6 +153,8 @@ namespace LorraLin.Interface.Core {
         // value of exactly 100 takes no branch and leaves the earlier state.
         if (max.Value < 100m && min.Value < 100m)
           _errorValidator.ValidateSuccess(max);
+        if (min.Value <= 100m)
+          _errorValidator.ValidateSuccess(min);
         if (max.Value > 100)
           _errorValidator.ValidateError(max,
              string.Format(Resources.ValueX0OfControlX1MustBeLessThanX2, max.Value, Resources.MaxPercentage6, 100));
