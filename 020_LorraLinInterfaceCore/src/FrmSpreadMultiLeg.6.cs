@@ -359,7 +359,9 @@ namespace LorraLin.Interface.Core
 								catch (Exception ex)
 								{
 									// Treats Exception of EF.Common.Util.EFMath on SetEstCoefError
+									_coef = double.NaN;
 									SetEstCoefError(Resources.Error + ": " + ex.Message);
+									return;
 								}
 
 								// The comparison is strict and mainTenor starts at 0, so the first
@@ -740,10 +742,10 @@ namespace LorraLin.Interface.Core
 										{
 											// The fee and brokerage add-on is scaled by the
 											// already-signed leg price, and the by-last figure is
-											// derived after this scaling, so these two lines must
-											// stay in this order.
-											valueRountLot = legWorkMult * valueRountLot;
+											// derived from the unscaled add-on, so these two lines
+											// must stay in this order.
 											valueRountLotByLast = lastWorkMult * valueRountLot;
+											valueRountLot = legWorkMult * valueRountLot;
 										}
 										// Invert the value of a sold leg before sum
 										if (currLeg.rbtSell.Checked)
@@ -877,7 +879,7 @@ namespace LorraLin.Interface.Core
 									{
 										_coef = double.NaN;
 										SetEstCoefError("Can't comp. VOL of: " + currLeg.Symbol);
-										break;
+										return;
 									}
 									var legVirtualValue = dict.GetStrategyValue(currLeg.Symbol);
 									// The calculator is given the last price after the live IV has
