@@ -500,7 +500,7 @@ namespace LorraLin.Interface.Core
                         {
                             // The return keeps the warning; falling through reaches the removal
                             // below.
-                            ParentFrmOrder.UcWarning.AddWarning(TWO_LEGS_WARNING, UcWarning.WarningOptions.AllowIgnoreOnGroup, Resources.UseSpreadForTwoLegsWarning);
+                            ParentFrmOrder?.UcWarning.AddWarning(TWO_LEGS_WARNING, UcWarning.WarningOptions.AllowIgnoreOnGroup, Resources.UseSpreadForTwoLegsWarning);
                             return;
                         }
 
@@ -509,7 +509,7 @@ namespace LorraLin.Interface.Core
                 }
             }
 
-            ParentFrmOrder.UcWarning.RemoveWarning(TWO_LEGS_WARNING);
+            ParentFrmOrder?.UcWarning.RemoveWarning(TWO_LEGS_WARNING);
         }
 
         private void ValidateBookDepths()
@@ -775,7 +775,7 @@ namespace LorraLin.Interface.Core
                     }
                 }
 
-                if (minQty != maxQty)
+                if (minQty < maxQty)
                 {
                     // Enable Larger Lot checkbox
                     var fontColor = System.Drawing.Color.Black;
