@@ -240,8 +240,8 @@ namespace LorraLin.Interface.Core
                 }
             }
 
-            // With no effective legs, info1Longest stays null and this check is passed.
-            if (info1Longest != null && longQty == double.MinValue)
+            // With no effective legs, info1Longest stays null and the method returns false.
+            if (info1Longest == null || longQty == double.MinValue)
             {
                 return false;
             }
