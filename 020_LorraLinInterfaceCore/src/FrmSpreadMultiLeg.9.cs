@@ -125,6 +125,10 @@ namespace LorraLin.Interface.Core
             }
 
             var info1 = DataManager.GetInfo(l1.Symbol);
+            if (info1 == null)
+            {
+                return;
+            }
             // The call/put choice always comes from the first leg's symbol, not from the leg being
             // edited.
             if (info1.OptionType == PutOrCall.Call)
@@ -322,14 +326,14 @@ namespace LorraLin.Interface.Core
             }
             if (MinimumSize.Width != _cs2.Right || MinimumSize.Height != newHeight)
             {
+                if (!changed) SuspendLayout();
                 changed = true;
-                SuspendLayout();
                 MinimumSize = new Size(_cs2.Right, newHeight);
             }
 
             if (pnlFormula.Width != ucSymbolList.Width)
             {
-                SuspendLayout();
+                if (!changed) SuspendLayout();
                 changed = true;
                 pnlFormula.Width = ucSymbolList.Width;
             }
@@ -338,7 +342,7 @@ namespace LorraLin.Interface.Core
             int htFilConta = multilegFormula.Height + SystemInformation.HorizontalScrollBarHeight;
             if (htFilConta != pnlFormula.Height)
             {
-                SuspendLayout();
+                if (!changed) SuspendLayout();
                 changed = true;
                 pnlFormula.Height = htFilConta;
             }
@@ -346,7 +350,7 @@ namespace LorraLin.Interface.Core
             int top = _gridLayout.Bottom - pnlFormula.Height - 10;
             if (pnlFormula.Top != top)
             {
-                SuspendLayout();
+                if (!changed) SuspendLayout();
                 changed = true;
                 // TwapMultileg places the formula 45 pixels below the grid. Other strategies place
                 // it 10 pixels above the grid bottom.
@@ -363,7 +367,7 @@ namespace LorraLin.Interface.Core
             top = top - pnlFormula.Height - 10;
             if (pnlFormula.Top != top)
             {
-                SuspendLayout();
+                if (!changed) SuspendLayout();
                 changed = true;
                 lblFormula.Top = top;
             }
