@@ -1573,6 +1573,7 @@ namespace LorraLin.Interface.Core
       this.txtPriceSendOrderGain.Name = "txtPriceSendOrderGain";
       this.txtPriceSendOrderGain.Size = new System.Drawing.Size(116, 20);
       this.txtPriceSendOrderGain.TabIndex = 33;
+      this.txtPriceSendOrderGain.Validating += new System.ComponentModel.CancelEventHandler(this.txtPriceSendOrderGain_Validating);
       // 
       // lblPriceStartGain
       // 
@@ -1590,6 +1591,7 @@ namespace LorraLin.Interface.Core
       this.txtPriceStartGain.Name = "txtPriceStartGain";
       this.txtPriceStartGain.Size = new System.Drawing.Size(116, 20);
       this.txtPriceStartGain.TabIndex = 30;
+      this.txtPriceStartGain.Validating += new System.ComponentModel.CancelEventHandler(this.txtPriceStartGain_Validating);
       // 
       // panel1
       // 
@@ -1631,6 +1633,7 @@ namespace LorraLin.Interface.Core
       this.txtOrderLossInc.Name = "txtOrderLossInc";
       this.txtOrderLossInc.Size = new System.Drawing.Size(116, 20);
       this.txtOrderLossInc.TabIndex = 15;
+      this.txtOrderLossInc.Validating += new System.ComponentModel.CancelEventHandler(this.txtOrderLossInc_Validating);
       // 
       // lblPriceInitOrderLossInc
       // 
@@ -1648,6 +1651,7 @@ namespace LorraLin.Interface.Core
       this.txtPriceInitOrderLossInc.Name = "txtPriceInitOrderLossInc";
       this.txtPriceInitOrderLossInc.Size = new System.Drawing.Size(116, 20);
       this.txtPriceInitOrderLossInc.TabIndex = 13;
+      this.txtPriceInitOrderLossInc.Validating += new System.ComponentModel.CancelEventHandler(this.txtPriceInitOrderLossInc_Validating);
       // 
       // FrmStopLossStartGain
       // 
