@@ -26,6 +26,7 @@ namespace LorraLin.Interface.Core
         /// </summary>
         const string SendPxConservativeTriggerPxWarning = "SEND_PX_CONSERVATIVE_TRIGGER_PX";
         private BoolLock _selfUpdate = new BoolLock();
+        private IStrategyValueRequest _strategyValueRequest;
         TimeUpdate _timeUpdate;
 
         #region Ctors
@@ -733,6 +734,7 @@ namespace LorraLin.Interface.Core
 
             IStrategyValueRequest svr = im.Get<IStrategyValueRequest>();
             svr.StrategyValueUpdated += OnStrategyValueUpdated;
+            _strategyValueRequest = svr;
 
             // Price break is offered only when the server protocol is at least
             // allowPriceTriggerBreak. BuildVirtualOrder reads the box only when it is enabled.
@@ -1202,7 +1204,7 @@ namespace LorraLin.Interface.Core
                     }
                     if (!double.IsNaN(entrySend))
                     {
-                        _errorValidator.ValidateDoubleWithName(txtStopTriggerPx, stopTriggerPx, Validator.Compare.IsLess, entrySend, lblStopTriggerPx.Text, lblEntrySendPx.Text);
+                        _errorValidator.ValidateDoubleWithName(txtStopSendPx, stopSendPx, Validator.Compare.IsGreater, entrySend, lblStopSendPx.Text, lblEntrySendPx.Text);
                     }
                     return;
                 }
@@ -1638,6 +1640,11 @@ namespace LorraLin.Interface.Core
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing && (_strategyValueRequest != null))
+            {
+                _strategyValueRequest.StrategyValueUpdated -= OnStrategyValueUpdated;
+                _strategyValueRequest = null;
             }
             base.Dispose(disposing);
         }
