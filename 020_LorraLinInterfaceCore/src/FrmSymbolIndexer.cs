@@ -244,9 +244,9 @@ namespace LorraLin.Interface.Core
                     ucFormula.AddSymbol();
                 }
 
-                // Trims only terms beyond Symbols.Count, so one term past Symbols.Count - 1 can
-                // remain. An order with no symbols keeps up to two terms.
-                int desiredNumTerms = (vo.Symbols.Count == 0) ? 2 : vo.Symbols.Count;
+                // Trims terms beyond Symbols.Count - 1, keeping at least one. An order with no
+                // symbols keeps up to two terms.
+                int desiredNumTerms = (vo.Symbols.Count == 0) ? 2 : Math.Max(1, vo.Symbols.Count - 1);
                 while (ucFormula.Terms.Count > desiredNumTerms)
                 {
                     ucFormula.RemoveLastSymbol();
@@ -1040,17 +1040,20 @@ namespace LorraLin.Interface.Core
         private void ucFormula_Validating(object sender, CancelEventArgs e)
         {
             string err = string.Format(Resources.ValueOfControlMustBeFilled, Resources.SymbolFormula);
+            bool anyEmpty = false;
             foreach (var term in ucFormula.Terms)
             {
                 if (string.IsNullOrEmpty(term.Symbol.Control.Text) || term.Symbol.Control.Text == "Pr( <Ativo> )")
                 {
+                    anyEmpty = true;
                     _errorValidator.ValidateError(ucFormula, err);
                     errorProvider.SetIconAlignment(term.Symbol.Control, ErrorIconAlignment.MiddleLeft);
                     _errorValidator.ValidateError(term.Symbol.Control, err);
                 }
                 else
                 {
-                    _errorValidator.ValidateSuccess(ucFormula);
+                    if (!anyEmpty)
+                        _errorValidator.ValidateSuccess(ucFormula);
                     _errorValidator.ValidateSuccess(term.Symbol.Control);
                 }
             }
