@@ -590,9 +590,9 @@ namespace LorraLin.Interface.Core
 				for (int i = 0; i < count; i++)
 				{
 					var p = ucPriceRange.Params[i];
-					// If the last price range row has no price (MinValue), it reuses the previous
-					// row's price. Earlier rows are copied as they are.
-					if (p.Px != double.MinValue || i != count - 1)
+					// If the last price range row has no price (MinValue) and follows another row,
+					// it reuses the previous row's price. Other rows are copied as they are.
+					if (p.Px != double.MinValue || i != count - 1 || i == 0)
 					{
 						vo.PriceLimits.Add(p.Px);
 					}
