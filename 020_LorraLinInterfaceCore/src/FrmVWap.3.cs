@@ -231,9 +231,9 @@ namespace LorraLin.Interface.Core
 				else
 					txtAvgPriceLimit.Text = "";
 
-				// The cast to decimal throws for NaN or for values outside the control's range,
-				// and the wrapped exception carries the value.
-				if (vo.DifferenceTol != double.MinValue && Strategy != UiStrategy.Iceberg)
+				// The cast to decimal throws for values outside the control's range, and the
+				// wrapped exception carries the value.
+				if (vo.DifferenceTol != double.MinValue && !double.IsNaN(vo.DifferenceTol) && Strategy != UiStrategy.Iceberg)
 				{
 					try
 					{
@@ -370,7 +370,7 @@ namespace LorraLin.Interface.Core
 					var priceLimit = vo.PriceLimits.Count > i ? vo.PriceLimits[i] : double.MinValue;
 					var vol = vo.MaxVolumeParticipations.Count > i ? vo.MaxVolumeParticipations[i] : double.MinValue;
 
-					if (i == nRows - 1 && i != 0 && vo.PriceLimits[i] == vo.PriceLimits[i - 1])
+					if (i == nRows - 1 && i != 0 && i < vo.PriceLimits.Count && vo.PriceLimits[i] == vo.PriceLimits[i - 1])
 					{
 						priceLimit = double.MinValue;
 					}
