@@ -447,11 +447,11 @@ namespace LorraLin.Interface.Core
             }
 
             // Throws OverflowException if sniperPrice cannot fit in a decimal, which is why the
-            // check above runs first. Example: Buy, best offer 10.50, sniper 10.20 gives Compare =
-            // +1, which matches direction +1, so the warning shows. Sell, best offer 10.00, sniper
+            // check above runs first. Example: Buy, best offer 10.20, sniper 10.50 gives Compare =
+            // +1, which matches direction +1, so the warning shows. Sell, best offer 10.50, sniper
             // 10.20 gives -1, which matches -1, so it warns too. Equal prices give 0 and never
             // warn.
-            var compareSniperPriceToBestOfferPrice = decimal.Compare(bestOfferPrice, (decimal)sniperPrice);
+            var compareSniperPriceToBestOfferPrice = decimal.Compare((decimal)sniperPrice, bestOfferPrice);
             if (SignEqualNonZero(compareSniperPriceToBestOfferPrice, directionCompareBestOfferSniperPrice))
             {
                 warningProvider.SetError(txtPriceLimit, LorraLin.Interface.Core.Properties.Resources.BestOfferPxMoreConservativeThanSniperPx);
