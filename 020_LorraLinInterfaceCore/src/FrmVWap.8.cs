@@ -736,6 +736,7 @@ namespace LorraLin.Interface.Core
                                 lblOperate.Text = Properties.Resources.OperateX0;
                                 lblMiniSymbol.Text = equivalentSymbols[0];
                                 pnlMiniSymbol.Visible = true;
+                                ctxMiniSymbol.Items.Clear();
                                 for (int i = 1; i < equivalentSymbols.Count; i++)
                                 {
                                     var sym = equivalentSymbols[i].ToString();
