@@ -75,6 +75,8 @@ namespace LorraLin.Interface.Core
                             if (!alreadySelectedVoIds.Add(item.VirtualOrderIdValue.Value))
                                 continue; // a row was already added
                         }
+                        else
+                            continue;
 
                         selectedOrderIds.Add(item.VirtualOrderIdValue.Value);
                         selectedOrders.Add(item.FullVirtualOrderId);
