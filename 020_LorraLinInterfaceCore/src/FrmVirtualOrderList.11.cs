@@ -775,6 +775,8 @@ namespace LorraLin.Interface.Core
             var sb = new StringBuilder();
 
             //Add Quick Orders Shortcuts
+            // Rebuilt from the saved shortcuts on every update, so none is added twice.
+            _shortcutHandler.Shortcuts.Clear();
             var quickOrders = Config.User.ShortCuts;
             foreach (int quickOrderId in quickOrders.Keys)
             {
