@@ -135,7 +135,7 @@ namespace LorraLin.Interface.Core
 							DataManager.RealOrdersByExecPrices.AddSync(_roByExecPriceSync);
 						}
 
-						using (Safe.LockMulti(DataManager.RealOrders, DataManager.RealOrdersByExecPrices.SyncRoot))
+						using (Safe.LockMulti(DataManager.RealOrders.SyncRoot, DataManager.RealOrdersByExecPrices.SyncRoot))
 						// need to lock both because the source is DataManager.RealOrders
 						{
 							DataManager.RealOrdersByExecPrices.FullRefresh(_roByExecPriceSync, false);
