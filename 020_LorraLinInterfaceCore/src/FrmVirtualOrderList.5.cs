@@ -698,7 +698,7 @@ namespace LorraLin.Interface.Core
                 if (strategy == null ||
                     (!strategy.CanGetExecCoef))
                 {
-                    msg = "Strategy object not found.";
+                    SetRoExecCoef(null, null, null);
                     return;
                 }
 
