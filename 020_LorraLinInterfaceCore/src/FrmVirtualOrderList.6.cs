@@ -751,6 +751,12 @@ namespace LorraLin.Interface.Core
 
             var baseVoItem = DataManager.GetBaseVirtualOrderItemFor(voItem, 0);
 
+            if (baseVoItem == null)
+            {
+                Log.Error("No Base RobotOrder found for {0}.", voItem);
+                return;
+            }
+
             var msg = new EFVirtualOrderMsg(baseVoItem.VirtualOrder);
             var msgText = msg.ToString();
             // The SOH field separator is swapped for '|' so the copied text is readable. Pasting
@@ -778,6 +784,7 @@ namespace LorraLin.Interface.Core
             catch (Exception ex)
             {
                 string msgBoxText = Resources.Error + ":" + Environment.NewLine + Environment.NewLine + ex.PrintException();
+                MessageBox.Show(this, msgBoxText, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
