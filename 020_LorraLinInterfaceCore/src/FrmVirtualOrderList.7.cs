@@ -49,6 +49,8 @@ namespace LorraLin.Interface.Core
                         throw new NotImplementedException("Invalid ResendMode: " + mode);
                 }
 
+                if (vo == null)
+                    return;
                 voList.Add(vo);
             }
 
@@ -548,6 +550,10 @@ namespace LorraLin.Interface.Core
         private Form ShowCopyAndRevertAndOpenSingle(IVirtualOrderItem voItem)
         {
             var newVo = CreateCopyAndRevertVo(voItem);
+            if (newVo == null)
+            {
+                return null;
+            }
             return OpenTicketForNewOrder(newVo, voItem, DataManager.ClOrdIdActions.Revert);
         }
 
@@ -599,6 +605,10 @@ namespace LorraLin.Interface.Core
         private Form ShowAndCompleteAndOpenSingle(IVirtualOrderItem voItem)
         {
             var newVo = CreateCopyAndCompleteVo(voItem);
+            if (newVo == null)
+            {
+                return null;
+            }
 
             var frm = OrderFormBuilder.BuildFrmOrder((IxnoZa.Structures.VirtualOrder)null, _context, OrderFormBuilder.Options.None);
             CheckRemoveOrderId(frm, newVo);
