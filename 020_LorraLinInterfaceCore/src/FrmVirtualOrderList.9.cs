@@ -245,6 +245,7 @@ namespace LorraLin.Interface.Core
         private void InactivateOrdersInData(List<VirtualOrderItem> items)
         {
             CheckHistoryTab();
+            if (this.IsHistoryTab) return;
 
             var req = new VirtualExecReport() { Status = IxnoZa.Structures.VirtualOrderStatus.NotActive };
             
@@ -266,6 +267,7 @@ namespace LorraLin.Interface.Core
         private void ActivateOrdersInData(List<VirtualOrderItem> items)
         {
             CheckHistoryTab();
+            if (this.IsHistoryTab) return;
 
             var req = new VirtualExecReport() { Status = IxnoZa.Structures.VirtualOrderStatus.Active };
             // Only orders in Error are left out; orders that are already active are sent again.
@@ -594,11 +596,10 @@ namespace LorraLin.Interface.Core
                 // Changes the "mu" orders status to the active status, before that they
                 // had their status filled with the original order's status, this is
                 // now necessary to keep things consistent
-                if (okOders.Count != 0)
+                if (status != IxnoZa.Structures.VirtualOrderStatus.Error)
                 {
-                    // okOders.Count counts every id accepted so far, not just this one. After the
-                    // first accepted id, this block runs for every later item whatever its own
-                    // status. The status is changed locally before the Active message below is
+                    // This block runs only for an item that was accepted above. The status is
+                    // changed locally before the Active message below is
                     // sent.
                     if (voItem.ClOrdID.IndexOf("iMuEd")!= -1 || voItem.ClOrdID.IndexOf("iMuImp") != -1)
                     {
