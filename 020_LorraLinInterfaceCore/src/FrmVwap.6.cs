@@ -800,7 +800,7 @@ namespace LorraLin.Interface.Core
 				}
 				else
 				{
-					_errorValidator.ValidateSuccess(txtPriceLimit);
+					_errorValidator.ValidateDoubleWithName(txtPriceLimit, txtPriceLimit.Text, lblPriceLimit.Text);
 				}
 			}
 			else
@@ -843,7 +843,7 @@ namespace LorraLin.Interface.Core
 					// For a buy, the second price must be strictly above the first, e.g. 10.00
 					// then 10.50. For a sell, it must be strictly below. Values within 1e-10 count
 					// as equal and fail.
-					if (p1 > p2 || Math.Abs(p1 - p2) < 1e-10)
+					if (double.IsNaN(p2) || p1 > p2 || Math.Abs(p1 - p2) < 1e-10)
 					{
 						_errorValidator.ValidateDoubleWithName(txtPriceLimit2Iceberg, txtPriceLimit2Iceberg.Text, Validator.Compare.IsGreater, p1, lblPriceLimit2Iceberg.Text);
 					}
@@ -852,7 +852,7 @@ namespace LorraLin.Interface.Core
 				}
 				else
 				{
-					if (p1 < p2 || Math.Abs(p1 - p2) < 1e-10)
+					if (double.IsNaN(p2) || p1 < p2 || Math.Abs(p1 - p2) < 1e-10)
 					{
 						_errorValidator.ValidateDoubleWithName(txtPriceLimit2Iceberg, txtPriceLimit2Iceberg.Text, Validator.Compare.IsLess, p1, lblPriceLimit2Iceberg.Text);
 					}
@@ -928,7 +928,8 @@ namespace LorraLin.Interface.Core
 
 				// Otherwise it must be a whole number of ticks, within 0.0001. With a tick of
 				// 0.01, 0.05 is 5 ticks and passes, while 0.055 is 5.5 and fails.
-				if (Math.Abs(modVal - Math.Round(modVal)) > 0.0001)
+				if ((v == double.MinValue && !string.IsNullOrEmpty(txtDifferenceTolIceberg.Text))
+					|| Math.Abs(modVal - Math.Round(modVal)) > 0.0001)
 				{
 					errorMsg = string.Format(
 						Resources.ValueOfControlX1MustBeMultipleOfX2,
