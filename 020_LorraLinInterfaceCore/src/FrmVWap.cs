@@ -469,9 +469,9 @@ namespace LorraLin.Interface.Core {
       _gridLayout = new GridLayout(this);
       _gridLayout.ParentControl = this;
 
-      // Every change of the layout area moves the checkbox panel and recomputes the minimum size.
+      // Every change of the layout area recomputes the minimum size. The grid itself places the
+      // checkbox panel, which spans columns 4 and 5.
       _gridLayout.AreaUpdated += delegate(object sender, Rectangle area) {
-        UpdateFlpCheckBoxesLocation();
         ScheduleUpdateFormSize();
       };
       _gridLayout.RowSizeErrorMargin = 30;

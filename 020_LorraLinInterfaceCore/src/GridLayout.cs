@@ -344,18 +344,18 @@ namespace LorraLin.Interface.Core
 		/// <summary>
 		/// Stores the target only. The control is moved later by OnAnimation. The leading margin is
 		/// added to pos, and GetEnd adds the trailing one. Returns false and signals nothing when
-		/// the control already starts at pos.
+		/// the target already starts at pos.
 		/// </summary>
 		private			bool			SetStart(Item item, int pos)
 											{
 												switch (item.Direction)
 												{
 													case Direction.Horizontal:
-														if (item.Control.Left == pos)	return false;
+														if (item.Location.X == pos + item.Control.Margin.Left)	return false;
 														item.Location = new Point(pos + item.Control.Margin.Left, item.Location.Y);
 														break;
 													case Direction.Vertical:
-														if (item.Control.Top == pos)		return false;
+														if (item.Location.Y == pos + item.Control.Margin.Top)		return false;
 														item.Location = new Point(item.Location.X, pos + item.Control.Margin.Top);
 														break;
 													default:															return false;
@@ -545,6 +545,7 @@ namespace LorraLin.Interface.Core
 			{
 				Rectangle		area = _area;
 				_frameInterval.Stop();
+				UpdateArea();
 				Log.Trace("GridLayout.OnAnimation() - Area updated {0} <- {1}", _area, area);
 			}
 		}
