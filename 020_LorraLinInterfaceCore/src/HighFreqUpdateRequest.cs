@@ -19,12 +19,15 @@ namespace LorraLin.Interface.Core
       _active = 1;
       // Increment returns the new count, so only the first live request (count 0 to 1) switches
       // the client to the fast heartbeat and echo.
+      lock ( s_lock )
+      {
       int activated = System.Threading.Interlocked.Increment( ref s_count );
       if ( activated == 1 )
       {
         ClientServer.EFFix.EFFixClient client = ClientManager.RobotClient.EfFixClient;
         client.HeartbeatSendInterval  = Config.Application.HeartbeatSendIntervalHighFreq * 1000d;
         client.RequestHeartbeatEcho   = true;
+      }
       }
     }
 
@@ -48,6 +51,8 @@ namespace LorraLin.Interface.Core
       if ( deactivated == 0 ) return;
 
       // Release this request.
+      lock ( s_lock )
+      {
       int previousCount = System.Threading.Interlocked.Decrement( ref s_count );
       // Decrement returns the new count, so 0 means this was the last live request.
       if ( previousCount == 0 )
@@ -64,6 +69,7 @@ namespace LorraLin.Interface.Core
         client.HeartbeatSendInterval  = slowSendInterval;
         client.RequestHeartbeatEcho   = false;
       }
+      }
     }
     #endregion
 
@@ -79,5 +85,10 @@ namespace LorraLin.Interface.Core
     /// High frequency only turned on while count is non-zero.
     /// </summary>
     private static int s_count;
+
+    /// <summary>
+    /// Serialises count changes with the client settings they apply.
+    /// </summary>
+    private static readonly object s_lock = new object();
   }
 }
