@@ -647,14 +647,14 @@ namespace LorraLin.Interface.Core {
           day = _loadingLocalDays.Dequeue();
           if (day != lastLoadedDay) {
             Log.Error("Local day loading queue out of order. Expected '{0}' but dequeued '{1}'. Queue: {2}", lastLoadedDay, day, _loadingLocalDays.PrintEnumerable(";"));
-          } else {
-            if (_loadingLocalDays.Count == 0) break;
-            day = _loadingLocalDays.Dequeue();
           }
+          if (_loadingLocalDays.Count == 0) break;
+          day = _loadingLocalDays.Peek();
         }
 
         // Loading runs outside the lock, so other threads can enqueue more days meanwhile.
-        LoadLocalHistoryDay(day);
+        ThreadPool.QueueUserWorkItem(LoadLocalHistoryDay, day);
+        break;
       }
     }
 
