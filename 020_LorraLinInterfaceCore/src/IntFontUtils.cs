@@ -43,7 +43,7 @@ namespace LorraLin.Interface.Core
 			} else
 				fontStyle = FontStyles.Normal;
 					
-			return GetFontScreenSize(text, fontFamily, font.Size, fontStyle, fontWeight, System.Windows.FontStretches.Normal);
+			return GetFontScreenSize(text, fontFamily, font.SizeInPoints * 96.0 / 72.0, fontStyle, fontWeight, System.Windows.FontStretches.Normal);
 		}
 	}
 }
