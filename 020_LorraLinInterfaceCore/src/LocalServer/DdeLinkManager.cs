@@ -82,7 +82,11 @@ namespace LorraLin.Interface.Core.LocalServer
             DdeLink link = new DdeLink();
             link.Item = item;
             link.Client = data.Client;
-            List<DdeLink> advices = data.Advices.GetOrCreate(item);
+            List<DdeLink> advices;
+            lock (data.Advices)
+            {
+                advices = data.Advices.GetOrCreate(item);
+            }
             // The per-item list's lock orders starting and stopping the advise loop for that item
             // across threads.
             lock (advices)
@@ -130,7 +134,11 @@ namespace LorraLin.Interface.Core.LocalServer
             {
                 return false;
             }
-            List<DdeLink> advices = data.Advices.Get(ddeLink.Item);
+            List<DdeLink> advices;
+            lock (data.Advices)
+            {
+                advices = data.Advices.Get(ddeLink.Item);
+            }
             if (advices == null)
             {
                 ex = null;
