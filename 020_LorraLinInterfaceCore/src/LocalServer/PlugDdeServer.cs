@@ -122,6 +122,28 @@ namespace LorraLin.Interface.Core.LocalServer
                     IUiSecurity uiSec = FeedDataMngr.GetUiSecurityById(kvp.Key);
                     UnsubscribeEvents(uiSec);
 
+                    foreach (TopicData topicData in kvp.Value.Topics.Values)
+                    {
+                        foreach (ISubscription sub in topicData.Subscriptions)
+                        {
+                            FeedDataMngr.SubscriptionManager.Unsubscribe(sub, "DDE StopAdvice");
+                        }
+
+                        topicData.Subscriptions.Clear();
+                    }
+                }
+
+                foreach (var kvp in _referencedSecurities)
+                {
+                    UnsubscribeReferenceEvents(FeedDataMngr.GetUiSecurityById(kvp.Key));
+                }
+
+                _referencedSecurities.Clear();
+
+                Position stopPos = DataManager.RealOrderMapper.Position;
+                if (stopPos != null)
+                {
+                    stopPos.InstPositionUpdated -= OnInstPositionUpdated;
                 }
 
                 // Once the map is cleared, any handler that still fires finds no entry and returns
@@ -268,6 +290,12 @@ namespace LorraLin.Interface.Core.LocalServer
                         // Volatility depends on the underlying's last price. Registering the
                         // underlying makes its trades re-advise this option's Volatility topic.
                         IUiSecurity refSec = FeedDataMngr.GetUiSecurity(uiSec.UnderlyingSymbol);
+                        if (refSec == null)
+                        {
+                            Log.Error("DDE - Underlying '{0}' not found for '{1}'", uiSec.UnderlyingSymbol, uiSec.ShortDesc);
+                            TriggerAdviceForTopic(secData, uiSec, topicType);
+                            break;
+                        }
                         AddReferenceSecurity(refSec, secData);
 
                         // The underlying's subscription is kept in this topic's list. Stop advise
@@ -850,8 +878,8 @@ namespace LorraLin.Interface.Core.LocalServer
 
 
         /// <summary>
-        /// All handlers are detached regardless of which topics were advised, including the handler
-        /// on the shared position.
+        /// All handlers are detached regardless of which topics were advised. The handler on the
+        /// shared position is kept while any security still advises an Intraday topic.
         /// </summary>
         private void UnsubscribeEvents(IUiSecurity uiSec)
         {
@@ -865,13 +893,29 @@ namespace LorraLin.Interface.Core.LocalServer
                 uiSec.OpeningPxQtyImbalanceyUpdated -= (OnOpeningPxOrQtyUpdated);
                 uiSec.Security.Updated -= OnSecurityUpdated;
                 Position pos = DataManager.RealOrderMapper.Position;
-                if (pos != null)
+                if (pos != null && !HasIntradayTopics())
                 {
                     pos.InstPositionUpdated -= OnInstPositionUpdated;
                 }
             }
 
             Log.Info("DDE - Unsubscribed from events for '{0}'", uiSec.ShortDesc);
+        }
+
+        private bool HasIntradayTopics()
+        {
+            foreach (SecurityData secData in _dataBySecurity.Values)
+            {
+                foreach (TopicType topicType in secData.Topics.Keys)
+                {
+                    if (topicType >= TopicType.IntradayBuyQty && topicType <= TopicType.IntradayNetCashQty)
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            return false;
         }
 
         private void UnsubscribeReferenceEvents(IUiSecurity uiSec)
