@@ -54,10 +54,11 @@ namespace LorraLin.Interface.Core
 					string str = artificial.ToString();
 					// The combined item is inserted before the first existing item whose text
 					// sorts after it, ignoring case.
-					for (int i = 0; i < cmb.Items.Count; i++)
+					// When no existing item sorts after it, it is added at the end.
+					for (int i = 0; i <= cmb.Items.Count; i++)
 					{
-						string itemStr = cmb.Items[i].ToString();
-						int comp = string.Compare(itemStr, str, true);
+						string itemStr = i < cmb.Items.Count ? cmb.Items[i].ToString() : null;
+						int comp = itemStr != null ? string.Compare(itemStr, str, true) : 1;
 						if (comp > 0)
 						{
 							// Setting SelectedIndex raises SelectedIndexChanged again before this
@@ -574,11 +575,11 @@ namespace LorraLin.Interface.Core
 
 				// Hidden symbol combos are skipped, except in multi-edit or while the form itself
 				// is hidden.
-				if (_parentFrmOrder.IsMultiEdit || cmbSymbol.Visible || (_parentFrmOrder != null && !_parentFrmOrder.Visible))
+				if ((_parentFrmOrder != null && _parentFrmOrder.IsMultiEdit) || cmbSymbol.Visible || (_parentFrmOrder != null && !_parentFrmOrder.Visible))
 				{
 					var symbol = cmbSymbol.Text.Trim();
 					var multiple = Properties.Resources.Multiple;
-					if (_parentFrmOrder.IsBasketImport)
+					if (_parentFrmOrder != null && _parentFrmOrder.IsBasketImport)
 					{
 						// In basket import a "Multiple" symbol means both exchanges, and scanning
 						// stops.
