@@ -278,7 +278,7 @@ namespace LorraLin.Interface.Core {
     }
 
     public void ConfigureSymbolCtrl(ComboBox cmbSymbol, ComboBox cmbSymbolType, bool defaultValidation = true) {
-      ConfigureSymbolCtrl(cmbSymbol, cmbSymbolType, SymbolOptions.DefaultValidation);
+      ConfigureSymbolCtrl(cmbSymbol, cmbSymbolType, defaultValidation ? SymbolOptions.DefaultValidation : default(SymbolOptions));
     }
 
     public void ConfigureSymbolCtrl(ComboBox cmbSymbol, bool defaultValidation = true) {
