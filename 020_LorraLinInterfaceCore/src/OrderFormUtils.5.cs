@@ -319,7 +319,7 @@ namespace LorraLin.Interface.Core
             {
                 if (txt.Tag is PriceData priceData)
                 {
-                    priceData.SymbolData.RelatedPriceTxts.Remove(txt);
+                    priceData.SymbolData?.RelatedPriceTxts.Remove(txt);
                 }
                 SymbolData symbolData = (SymbolData)cmbSymbol.Tag;
                 txt.Tag = symbolData;
@@ -387,12 +387,13 @@ namespace LorraLin.Interface.Core
             if (!_errorValidator.ValidateNotEmptyWithName(txt, txt.Text, name))
                 return;
 
-            if (priceData != null)
+            if (priceData != null && priceData.SymbolData != null)
             {
                 ISecurity security = FeedDataMngr.GetSecurityBySymbol(priceData.SymbolData.CmbSymbol.Text);
                 if (security != null && security.AllowNegativePx)
                 {
                     _errorValidator.ValidateSuccess(txt);
+                    return;
                 }
             }
 
@@ -410,7 +411,7 @@ namespace LorraLin.Interface.Core
             }
             else
             {
-                SymbolData symbolData = txt.Tag as SymbolData;
+                SymbolData symbolData = txt.Tag as SymbolData ?? (txt.Tag as PriceData)?.SymbolData;
                 if (symbolData != null)
                 {
                     ISecurity securityBySymbol = FeedDataMngr.GetSecurityBySymbol(symbolData.CmbSymbol.Text.Trim());
@@ -442,7 +443,7 @@ namespace LorraLin.Interface.Core
             if (_errorValidator.ValidateEmpty(control, text))
                 return;
 
-            SymbolData symbolData = control.Tag as SymbolData;
+            SymbolData symbolData = control.Tag as SymbolData ?? (control.Tag as PriceData)?.SymbolData;
             if (symbolData != null)
             {
                 ISecurity securityBySymbol = FeedDataMngr.GetSecurityBySymbol(symbolData.CmbSymbol.Text.Trim());
@@ -473,7 +474,7 @@ namespace LorraLin.Interface.Core
             }
 
             string text = GetControlText(control);
-            SymbolData symbolData = control.Tag as SymbolData;
+            SymbolData symbolData = control.Tag as SymbolData ?? (control.Tag as PriceData)?.SymbolData;
             if (symbolData != null)
             {
                 ISecurity securityBySymbol = FeedDataMngr.GetSecurityBySymbol(symbolData.CmbSymbol.Text.Trim());
@@ -592,6 +593,7 @@ namespace LorraLin.Interface.Core
                 if (security != null && security.AllowNegativePx)
                 {
                     _errorValidator.ValidateSuccess(nudPrice);
+                    return;
                 }
             }
 
@@ -611,6 +613,7 @@ namespace LorraLin.Interface.Core
                 if (security != null && security.AllowNegativePx)
                 {
                     _errorValidator.ValidateSuccess(nudPrice);
+                    return;
                 }
             }
 
@@ -645,6 +648,7 @@ namespace LorraLin.Interface.Core
                 if (security != null && security.AllowNegativePx)
                 {
                     _errorValidator.ValidateSuccess(txtPrice);
+                    return;
                 }
             }
 
@@ -684,6 +688,8 @@ namespace LorraLin.Interface.Core
             // 120 is the standard wheel delta per notch. Integer division keeps the sign of the
             // scroll direction.
             int incDirection = e.Delta / 120;
+            if (incDirection == 0)
+                return;
             IncrementPriceTextField((Control)sender, incDirection);
         }
 
