@@ -413,7 +413,7 @@ namespace LorraLin.Interface.Core
 
             // Cash value is cross-checked only when configured, when a real symbol is chosen, and
             // when a price source is available. A quantity warning does not stop this check.
-            if( crossValidateCashQty
+            if( crossValidateCashQty && symData != null
             
                 && !string.Equals(symData.CmbSymbol.Text, UcSymbolList.SYMBOL_NULL, StringComparison.InvariantCultureIgnoreCase)
                 && _strategyValueRequest != null )
@@ -565,7 +565,7 @@ namespace LorraLin.Interface.Core
                 _warningValidator.ValidateError(control, Resources.QuantityX0IsMoreThanConfiguredFatfingerX1, Utils.PrintQuantity(stock,quantity), Utils.PrintQuantity(stock,maxWarning) ); 
             }
 
-            if( crossValidateCashQty
+            if( crossValidateCashQty && symData != null
             
                 && !string.Equals(symData.CmbSymbol.Text, UcSymbolList.SYMBOL_NULL, StringComparison.InvariantCultureIgnoreCase)
                 && _strategyValueRequest != null )
@@ -656,6 +656,8 @@ namespace LorraLin.Interface.Core
             // One wheel notch reports a Delta of 120. Only the sign matters downstream, so two
             // notches (240) still move by one round lot.
             int step = e.Delta / 120;
+            if (step == 0)
+                return;
             this.IncrementQtyTextField( (Control) sender, step );
         }
 
