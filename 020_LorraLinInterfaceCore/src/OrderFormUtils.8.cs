@@ -238,7 +238,7 @@ namespace LorraLin.Interface.Core
             // Stays int.MinValue when there is no symbol combo, so no lower bound applies.
             int minBookDepth = int.MinValue;
             BookDepthData data = (BookDepthData)cmbBookDepth.Tag;
-            SymbolData symbolData = data.SymbolData;
+            SymbolData symbolData = (data != null) ? data.SymbolData : null;
             
             PermissionSet perms = _context.Get<PermissionSet>();
             StockInfo info = (cmbSymbol != null) ? DataManager.GetInfo(cmbSymbol.Text.Trim()) : null;
@@ -295,7 +295,7 @@ namespace LorraLin.Interface.Core
             if ((Config.Application.MaxBookDepth >= -1 && -1 >= minBookDepth) && hasMinusOne)
                 cmbBookDepth.Items.Add(new DataItem<int>(-1, GetBookDepthTitle(-1)));
 
-            if (symbolData.HasBookDepth0 && Config.Application.MaxBookDepth >= 0 && 0 >= minBookDepth && maxBookDepth >= 0)
+            if ((symbolData == null || symbolData.HasBookDepth0) && Config.Application.MaxBookDepth >= 0 && 0 >= minBookDepth && maxBookDepth >= 0)
                 cmbBookDepth.Items.Add(new DataItem<int>(0, GetBookDepthTitle(0)));
 
             int i;
