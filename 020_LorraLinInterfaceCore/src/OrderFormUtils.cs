@@ -162,7 +162,7 @@ namespace LorraLin.Interface.Core
         public Form ParentFrm
         {
             get
-            { return _parentFrmOrder; }
+            { return _parentFrm ?? _parentFrmOrder; }
             set
             {
                 // Replaces the update-accounts signal with one bound to this form.
@@ -912,7 +912,7 @@ namespace LorraLin.Interface.Core
                     selectionStart -= accountDisplayBeginIndex;
                     if (selectionStart < 0)
                     {
-                        selectionLength += selectionStart;
+                        selectionLength = Math.Max(0, selectionLength + selectionStart);
                         selectionStart = 0;
                     }
                     else if (selectionStart > textSelected.Length)
