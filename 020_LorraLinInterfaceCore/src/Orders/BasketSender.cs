@@ -224,7 +224,7 @@ namespace LorraLin.Interface.Core.Orders
                 foreach (DataRow row in table.Rows)
                 {
                     // ignorar linhas deletadas
-                    if (row.RowState == DataRowState.Detached)
+                    if (row.RowState == DataRowState.Detached || row.RowState == DataRowState.Deleted)
                     {
                         continue;
                     }
@@ -271,7 +271,7 @@ namespace LorraLin.Interface.Core.Orders
             {
                 DataRow row = table.Rows[i];
                 // ignorar linhas deletadas
-                if (row.RowState == DataRowState.Detached)
+                if (row.RowState == DataRowState.Detached || row.RowState == DataRowState.Deleted)
                 {
                     continue;
                 }
@@ -504,16 +504,16 @@ namespace LorraLin.Interface.Core.Orders
                                                 switch (fracOrder.Side)
                                                 {
                                                     case Side.Buy:
-                                                        counterOfferPx = uiSecurity.AskPrice;
+                                                        counterOfferPx = fracSecurity.AskPrice;
                                                         break;
                                                     case Side.Sell:
-                                                        counterOfferPx = uiSecurity.BidPrice;
+                                                        counterOfferPx = fracSecurity.BidPrice;
                                                         break;
                                                 }
                                                 // For BestCounterOffer the fractional order does not
                                                 // keep the regular price it copied above. It takes
                                                 // this side's book price instead.
-                                                fracOrder.Price = counterOfferPx;
+                                                fracOrder.Price = counterOfferPx != null ? Utils.RoundPx(fracSecurity, (double)counterOfferPx) : (double?)null;
                                                 // The regular order has already been reduced. If no
                                                 // price is found here, the remainder is dropped from
                                                 // the basket.
