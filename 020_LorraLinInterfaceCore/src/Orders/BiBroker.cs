@@ -135,11 +135,11 @@ namespace LorraLin.Interface.Core.Orders
                     }
 
                 }
-                else if (maxQty > 0)
+                else
                 {
-                    if(_biOrder.OrderQty.GetValueOrDefault(0) > biOrderQtys.RemainingQtyUsingLocalTotalQtys)
+                    if(order.OrderQty.GetValueOrDefault(0) > biOrderQtys.RemainingQtyUsingLocalTotalQtys)
                     {
-                        var dr = MessageBox.Show(FrmMain.Instance, string.Format(Resources.SentOrderExceedsAvailableQty, order.OrderQty, maxQty), FrmMain.Instance.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+                        var dr = MessageBox.Show(FrmMain.Instance, string.Format(Resources.SentOrderExceedsAvailableQty, order.OrderQty, biOrderQtys.RemainingQtyUsingLocalTotalQtys), FrmMain.Instance.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
                         // No, Cancel or closing the box all abort without sending anything.
                         if (dr != DialogResult.Yes)
                             return null;
