@@ -61,6 +61,7 @@ namespace LorraLin.Interface.Core.Orders
                 {
                     if (value)
                     {
+                        if (_inactivateTime == DateTime.MinValue) { return; }
                         //if scheduler is active we need to fix scheduled executors base on inactive time
                         var now = DateTime.UtcNow;
                         var nextMaxExecutionTime = DateTime.MaxValue;
@@ -323,9 +324,8 @@ namespace LorraLin.Interface.Core.Orders
                     if (item.ExecuteAt <= now)
                     {
                         toExec.Add(item);
+                        _scheduledOrders[item.Order.OrderID] = DateTime.UtcNow;
                     }
-
-                    _scheduledOrders[item.Order.OrderID] = DateTime.UtcNow;
                 }
                 // Due items are removed in a second loop because removing inside the foreach above
                 // would throw.
@@ -334,9 +334,22 @@ namespace LorraLin.Interface.Core.Orders
                     _scheduledExecutors.Remove(item);
                 }
 
-                // No new timer is armed here. Items not yet due run when Add, resuming or an
-                // overdue GetCount next triggers OnSchedule.
+                // While active, one timer is armed at the earliest remaining ExecuteAt.
+                var evt = _event;
+                if (evt != null)
+                {
+                    Utils.Scheduler.Remove(evt);
+                }
                 _event = null;
+                if (Active && _scheduledExecutors.Count > 0)
+                {
+                    var nextExecuteAt = DateTime.MaxValue;
+                    foreach (var item in _scheduledExecutors)
+                    {
+                        if (item.ExecuteAt < nextExecuteAt) { nextExecuteAt = item.ExecuteAt; }
+                    }
+                    _event = Utils.Scheduler.AtDateTime(nextExecuteAt, OnSchedule, null);
+                }
                
             }
             Log.Trace("BI Auto Exec - OnSchedule - Executing {0} / {1}", toExec.Count, prevCount);
