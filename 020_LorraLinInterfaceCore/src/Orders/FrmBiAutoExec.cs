@@ -492,6 +492,7 @@ namespace LorraLin.Interface.Core.Orders {
             // Runs before the new rule is loaded, while _loadedQuickOrder and _previewFrmOrder
             // still belong to the previously shown rule.
             CheckSaveCurrentRobotOrder();
+            _changesApplied = false;
 
             if (!enable) {
                 SetStatusMsg(StatusIcon.Error, Resources.RuleNotSelected);
@@ -506,13 +507,10 @@ namespace LorraLin.Interface.Core.Orders {
 
             LoadRule((DataItem<BiFilterExecutor>)lstRules.SelectedItems[0]);
 
-            // _loadedQuickOrder is only updated when the preview is shown and the rule has an
-            // order.
+            // _loadedQuickOrder is only updated when the preview is shown.
             if (PreviewVisible) {
                 LoadRobotOrderPreview();
-                if (node != null) {
-                    _loadedQuickOrder = node;
-                }
+                _loadedQuickOrder = node;
             }
         }
 
@@ -1076,7 +1074,7 @@ namespace LorraLin.Interface.Core.Orders {
             Log.Info("BI Auto Execute - QuickOrder assigned to item '{0}': '{1}'", dataItem, executor.QuickOrder);
 
             // Persists the rule list right after the assignment.
-            Config.User.BiFilterExecutors = _biExecutors;
+            Config.User.BiFilterExecutors = DirOrdDataManager.BiExecutors;
         }
 
         /// <summary>
@@ -1089,6 +1087,10 @@ namespace LorraLin.Interface.Core.Orders {
             var node = (VoQuickOrderNode) menu.Tag;
             AssignQuickOrderToExecutor(node);
             LoadRobotOrderPreview();
+            if (PreviewVisible) {
+                var executor = GetSelectedExecutor();
+                _loadedQuickOrder = executor == null ? null : executor.QuickOrder;
+            }
         }
 
         /// <summary>
@@ -1338,6 +1340,7 @@ namespace LorraLin.Interface.Core.Orders {
                 lstRules.Items[idx + (int)dir] = dataItem;
                 lstRules.Items[idx] = otherDataItem;
                 lstRules.SelectedItem = dataItem;
+                _lastIndex = lstRules.SelectedIndex;
             }
         }
 
