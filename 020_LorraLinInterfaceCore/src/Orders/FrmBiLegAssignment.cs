@@ -85,6 +85,8 @@ namespace LorraLin.Interface.Core.Orders
 
 		private bool _biOrderDesc;
 
+		private bool _blankLegInserted;
+
 		private IUiOrder _mainSymbol;
 
 		private IContainer components;
@@ -321,6 +323,15 @@ namespace LorraLin.Interface.Core.Orders
 			UpdateColOrderIdItems();
 		}
 
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			if (_orderForm.ActiveOrderForm != null)
+			{
+				_orderForm.ActiveOrderForm.LegDescriptionUpdated -= OnLegDescriptionUpdated;
+			}
+			base.OnFormClosed(e);
+		}
+
 		private string ValidateLegs()
 		{
 			IOrderForm activeOrderForm = _orderForm.ActiveOrderForm;
@@ -536,10 +547,11 @@ namespace LorraLin.Interface.Core.Orders
 			foreach (string legsDescription in _orderForm.ActiveOrderForm.LegsDescription)
 			{
 				bool flag2 = false;
+				int shift = (num > 0 && _blankLegInserted) ? 1 : 0;
 				Leg leg;
-				if (_legs.Count > num)
+				if (_legs.Count > num + shift)
 				{
-					leg = _legs[num];
+					leg = _legs[num + shift];
 				}
 				else
 				{
@@ -556,10 +568,11 @@ namespace LorraLin.Interface.Core.Orders
 					_legs.Add(leg);
 					leg = new Leg();
 					leg.Index = num + 1;
+					_blankLegInserted = true;
 				}
 				else
 				{
-					leg.Index = num;
+					leg.Index = num + shift;
 				}
 				if (flag2)
 				{
@@ -570,7 +583,7 @@ namespace LorraLin.Interface.Core.Orders
 				else
 				{
 					leg.Description = legsDescription;
-					_legs.ResetItem(num);
+					_legs.ResetItem(num + shift);
 				}
 				num++;
 			}
@@ -618,7 +631,7 @@ namespace LorraLin.Interface.Core.Orders
 					_orderForm.ParentOrderIDs.Add("");
 					continue;
 				}
-				_orderForm.ParentOrderIDsSymbol.Add(_legs[i].OrderId, list[i]);
+				_orderForm.ParentOrderIDsSymbol.Add(_legs[i].OrderId, list[(_blankLegInserted && i > 1) ? i - 1 : i]);
 				_orderForm.ParentOrderIDs.Add(_legs[i].OrderId);
 			}
 			Log.Trace("FrmBiLegAssignment.AssignOrderIdsToFrmOrder() - ParentOrderIDs: {0}", Print.PrintEnumerable(_orderForm.ParentOrderIDs, "; "));
