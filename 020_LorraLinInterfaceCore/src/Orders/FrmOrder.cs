@@ -1031,6 +1031,14 @@ namespace LorraLin.Interface.Core.Orders {
 					order.OrderQty = orderQty - remainder;
 					var secondOrder = (InterfaceServer.Core.IOrder)_broker.NewOrder();
 					AssignFormParameters(secondOrder);
+					secondOrder.Account = order.Account;
+					InterfaceServer.Core.Order fromIntOrder = order as InterfaceServer.Core.Order;
+					InterfaceServer.Core.Order toIntOrder = secondOrder as InterfaceServer.Core.Order;
+					if (fromIntOrder != null && toIntOrder != null)
+						toIntOrder.AccountID = fromIntOrder.AccountID;
+					InterfaceServer.Core.IOrder fromOrder = order as InterfaceServer.Core.IOrder;
+					if (fromOrder != null && fromOrder.ParentOrderID != null)
+						secondOrder.ParentOrderID = fromOrder.ParentOrderID;
 					secondOrder.Symbol = fractionalSec.Symbol;
 					secondOrder.OrderQty = remainder;
 					_broker.SendNewOrder(secondOrder);
@@ -1866,7 +1874,7 @@ namespace LorraLin.Interface.Core.Orders {
 
 			// Fills the quantity with what the parent still lacks, excluding what is already
 			// working. Example: 1,000 − 300 filled − 200 leaves = 500.
-			double missingQty = order.OrderQty.Value - order.CumQty.Value;
+			double missingQty = order.OrderQty.Value - (order.CumQty ?? 0);
 			double missingWithLeave = missingQty - leaveQty;
 
 			OrderQtyText = missingWithLeave.ToString("N0");
