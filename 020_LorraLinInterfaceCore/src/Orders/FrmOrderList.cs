@@ -633,6 +633,8 @@ namespace LorraLin.Interface.Core.Orders
 						),
 
 					FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+				if (dr == DialogResult.Yes)
+					cancellable.AddRange(differentDay);
 			}
 
 			// Confirmation is asked only when the remaining orders include child orders.
@@ -957,6 +959,7 @@ namespace LorraLin.Interface.Core.Orders
 			_executions.DataGrid.Columns.Clear();
 			DirOrdDataManager.BiExecutorScheduler.ExecutorsUpdated -= OnBiExecutorsUpdated;
 			DirOrdDataManager.HasBiExecutorsChanged -= UpdateSvr;
+			ClientManager.RobotClient.LogonResponse_UI -= OnLogonResponse;
 		}
 
         void FrmOrderList_FormClosing(object sender, FormClosingEventArgs e)
@@ -2764,7 +2767,7 @@ namespace LorraLin.Interface.Core.Orders
 		/// Maps the two last clicked row indexes back to the selected orders, so the first clicked
 		/// order becomes the main symbol and the second the hedge. If either index no longer
 		/// matches a selected row, selection order is used instead. With fewer than two tracked
-		/// clicks, the previous main and hedge values are kept.
+		/// clicks, selection order is used as well.
 		/// </summary>
 		private void UpdateHedgeSymbol()
 		{
@@ -2792,6 +2795,11 @@ namespace LorraLin.Interface.Core.Orders
 					_mainSymbol = selectedUiOrders[0];
 					_hedgeSymbol = selectedUiOrders[1];
 				}
+			}
+			else
+			{
+				_mainSymbol = selectedUiOrders[0];
+				_hedgeSymbol = selectedUiOrders[1];
 			}
 		}
 
