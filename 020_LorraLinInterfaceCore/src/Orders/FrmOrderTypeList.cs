@@ -352,7 +352,7 @@ namespace LorraLin.Interface.Core.Orders {
 			CheckInitList();
 
 			var filterState = elem.GetElement("Filter");
-			if (elem != null)
+			if (filterState != null)
 				ucFilter.LoadState(filterState);
 			else {
 				var today = DateTime.Now;
@@ -1065,7 +1065,7 @@ namespace LorraLin.Interface.Core.Orders {
 
 					if (roMsg != null && roMsg.RobotID != null)
 						RobotOrderID = roMsg.RobotID + "-" + roMsg.OrigVirtualOrderID;
-					else
+					else if (roMsg != null)
 						RobotOrderID = roMsg.OrigVirtualOrderID.ToString();
 
 					string title = String.Format("{0} - {1}", Resources.RobotOrder, frmOrder.Text);
@@ -1623,7 +1623,7 @@ namespace LorraLin.Interface.Core.Orders {
 				return;
 			}
 
-			if (e.RowIndex > dtg.Rows.Count) {
+			if (e.RowIndex < 0 || e.RowIndex >= dtg.Rows.Count) {
 				return;
 			}
 
@@ -2592,11 +2592,14 @@ namespace LorraLin.Interface.Core.Orders {
 			var sb = new StringBuilder();
 
 			// When only 2-column lines were pasted, the fills are stored under the single selected
-			// order's id. With more than one selection the key is the empty string.
+			// order's id. Without exactly one selected row the paste is refused.
 			if (items.Count == 0) {
 				string orderId = "";
 				if (dtg.SelectedRows.Count == 1) {
 					orderId = ((IUiOrder)dtg.SelectedRows[0].DataBoundItem).OrderID;
+				} else {
+					ShowExecImportPasteError(Resources.SelectASingleOrder);
+					return;
 				}
 
 				items[orderId] = currentItem;
