@@ -45,6 +45,13 @@ namespace LorraLin.Interface.Core.Orders
             dtg.DataSource = _items;
         }
 
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (_dataSync != null)
+                DirOrdDataManager.ExecutionDataSync.RemoveSync(_dataSync);
+            base.OnFormClosed(e);
+        }
+
         bool FilterExec(IUiOrder order)
         {
             // Only executions whose OrderID is null or empty are kept.
