@@ -193,13 +193,17 @@ namespace LorraLin.Interface.Core.Orders
         }
 
         /// <summary>
-        /// Returns the dictionary's live value collection, so it reflects later adds and removes.
+        /// Returns a snapshot of the child orders taken under the dictionary's lock, so it does not
+        /// reflect later adds and removes.
         /// </summary>
         public System.Collections.Generic.ICollection<IUiOrder> ChildOrders
         {
             get
             {
-                return _childOrders.Values;
+                using (Safe.Lock(_childOrders))
+                {
+                    return new List<IUiOrder>(_childOrders.Values);
+                }
             }
         }
 
