@@ -435,7 +435,7 @@ namespace LorraLin.Interface.Core.Orders
                         // skipped when the order is extended.
                         LorraLin.InterfaceServer.Core.IOrder orderExtended = brkOrder as LorraLin.InterfaceServer.Core.IOrder;
                         if (orderExtended != null)
-                            if (!orderExtended.SystemExecID.StartsWith("man ")) // filter manual trades
+                            if (orderExtended.SystemExecID == null || !orderExtended.SystemExecID.StartsWith("man ")) // filter manual trades
                                 continue;
                     }
 
