@@ -244,6 +244,9 @@ namespace LorraLin.Interface.Core.Orders
 				foreach (var pos in _positions.Data)
 					pos.Reset();
 
+				foreach (var compPos in this._subTotals)
+					compPos.Reset();
+
 				// Calculate current position data
 
 				foreach (var roItem in DataManager.RealOrderMapper.Data.Data)
