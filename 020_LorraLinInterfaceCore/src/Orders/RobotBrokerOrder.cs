@@ -316,7 +316,7 @@ namespace LorraLin.Interface.Core.Orders
                 ParentOrderID = robOrd.ParentOrderID;
             }
 
-            SecurityExchangeString = other.SecurityExchangeString;
+            SecurityExchange = other.SecurityExchange;
         }
 
         #endregion
