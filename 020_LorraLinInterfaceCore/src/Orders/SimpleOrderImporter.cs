@@ -213,11 +213,10 @@ namespace LorraLin.Interface.Core.Orders
             _frmImport = frm;
 
             TradingClient tc = frm.CmbClientAccount.SelectedClient;
-            // Without a selected client, the error is shown on the account box and the sender
-            // keeps its previous settings. Otherwise any earlier error is cleared.
+            // Without a selected client, the error is shown on the account box and only rows
+            // with their own account can be sent. Otherwise any earlier error is cleared.
             if (tc == null) {
                 frm.ErrorProvider.SetError(frm.CmbClientAccount, "Informe a conta do cliente");
-                return false;
             }
             else {
                 frm.ErrorProvider.SetError(frm.CmbClientAccount, null);
@@ -227,7 +226,7 @@ namespace LorraLin.Interface.Core.Orders
             _basketSender.Price = frm.Price;
             _basketSender.PriceType = frm.CurrentPriceType;
 
-            return true;
+            return tc != null;
         }
 
         private void OnExecutionReport(object sender, MessageEventArgs<IExecutionReport> e)
