@@ -311,8 +311,7 @@ namespace LorraLin.Interface.Core.Orders
                 else
                 {
                     var realTotalAssigned = assignment.ChildTotalQty + assignment.ManualExecTotalQty + assignment.RobotTotalQtyLocal;
-                    var possiblyPendingLocal = assignment.RobotTotalQtyLocal - totalAssigned;
-                    _assignedQty = string.Format("{0:N0} (Local: {1:N0})", possiblyPendingLocal, realTotalAssigned);
+                    _assignedQty = string.Format("{0:N0} (Local: {1:N0})", totalAssigned, realTotalAssigned);
                 }
 
                 return _assignedQty;
