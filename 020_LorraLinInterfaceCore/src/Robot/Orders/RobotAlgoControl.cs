@@ -195,8 +195,8 @@ namespace LorraLin.Interface.Core.Robot.Orders
                 server.ErrorDescription = reason;
             }
 
-            // The full voIds collection is passed here, not the filtered sentOrders list.
-            Cancel(voIds);
+            // The filtered sentOrders list is passed here, not the full voIds collection.
+            Cancel(sentOrders);
         }
 
         public void AskCancel(IEnumerable<VirtualOrderItem> orders)
