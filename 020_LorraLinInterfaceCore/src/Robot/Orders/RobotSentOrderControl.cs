@@ -107,7 +107,7 @@ namespace LorraLin.Interface.Core.Robot.Orders
 				ro.OrderStatus = RealOrderStatus.Canceled;
 				_context.Get<IServer>().Send(new EFRealOrderMsg(ro));
 				var vo = DataManager.GetVirtualOrder(item.VirtualOrderId);
-				switch (vo.TargetStrategy)
+				switch (vo?.TargetStrategy)
 				{
 					case StrategyAlgorithm.StrategyAlgorithmCashVsFuture:
 					case StrategyAlgorithm.StrategyAlgorithmCashCarry:
