@@ -92,7 +92,7 @@ namespace LorraLin.Interface.Core.Robot.Orders
             get
             {
                 var item = DataManager.GetFirstBaseVirtualOrderItemFor(_vo.VirtualOrderID);
-                return item.OrderDesc;
+                return item != null ? item.OrderDesc : null;
             }
         }
 
@@ -189,7 +189,7 @@ namespace LorraLin.Interface.Core.Robot.Orders
                     // A SymbolIndex of -1 means the report carries no leg index. The leg is then
                     // found by symbol in the order, which requires _vo to be set and yields -1 if
                     // the symbol is absent.
-                    if (leg == -1)
+                    if (leg == -1 && _vo != null)
                     {
                         leg = _vo.Symbols.IndexOf(_ve.Symbol);
                     }
