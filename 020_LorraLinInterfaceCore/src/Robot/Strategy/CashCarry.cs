@@ -215,6 +215,11 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 					}
 					if (this.VirtualOrder.TQtys == null || this.VirtualOrder.TQtys.Count == 0)
 					{
+						if (idxComp == null)
+						{
+							description = String.Format("No index composition found for '{0}'", idxNtnl);
+							return decimal.MinusOne;
+						}
 						foreach (IndexStock stock in idxComp.IndexStocks)
 						{
 							if (stock.Symbol == symbol)
@@ -277,7 +282,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 			{
 				if (!execs.Symbols.Contains(VirtualOrder.Symbols[i]))
 				{
-					diffSum += this.VirtualOrder.TQtys[i];
+					diffSum += this.VirtualOrder.TQtys[i] * DataManager.GetClosePrice(VirtualOrder.Symbols[i]);
 				}
 			}
 			idxItemCount = this.VirtualOrder.TQtys.Count;
