@@ -65,9 +65,9 @@ namespace LorraLin.Interface.Core.Robot.Strategy
             // Each estimate is the price of one leg that meets the difference, given the other
             // leg's current price. Example with multipliers 1 and difference 2: leg 0 at 100 and
             // leg 1 at 103 give 102 for leg 1 and 101 for leg 0. The _buyMult == 0 check above
-            // keeps the first division from dividing by zero.
-            decimal priceEstim1 = (_sellMult * execs[0].AvgPx + (decimal)difference) / _buyMult;
-            decimal priceEstim2 = (_buyMult * execs[1].AvgPx - (decimal)difference) / _sellMult;
+            // keeps the second division from dividing by zero.
+            decimal priceEstim1 = (_buyMult * execs[0].AvgPx + (decimal)difference) / _sellMult;
+            decimal priceEstim2 = (_sellMult * execs[1].AvgPx - (decimal)difference) / _buyMult;
             
             // There is one slot per symbol; only the first two are filled and any others stay
             // null.
