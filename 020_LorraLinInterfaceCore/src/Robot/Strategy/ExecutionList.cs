@@ -63,13 +63,13 @@ namespace LorraLin.Interface.Core.Robot.Strategy
         }
 
         /// <summary>
-        /// Symbols holds each symbol once. Count can therefore exceed Symbols.Count when several
+        /// Symbols holds one entry per execution, so Count equals Symbols.Count even when several
         /// executions share a symbol.
         /// </summary>
         public ExecutionList(IEnumerable<IExecution> lists)
         {
-            // Create Set of Symbols.
-            HashSet<string> symbols = new HashSet<string>();
+            // Create List of Symbols.
+            List<string> symbols = new List<string>();
 
             foreach (IExecution list in lists)
             {
@@ -263,6 +263,8 @@ namespace LorraLin.Interface.Core.Robot.Strategy
         {
             _execLists.RemoveAt(i);
             _symbols.RemoveAt(i);
+            if (_sides != null && _sides.Count > i)
+                _sides.RemoveAt(i);
         }
 
         #endregion
