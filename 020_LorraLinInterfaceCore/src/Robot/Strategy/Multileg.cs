@@ -73,8 +73,9 @@ namespace LorraLin.Interface.Core.Robot.Strategy
                 // e.g. 200 and 300 shares with round lot 100 give 2 and 3. The symbol named by
                 // RESULT_SYMBOL is skipped, so indexes here must line up with the executions.
                 legsQtys = GetLegsQtys(true);
-                // A null list from a zero quantity would fail here, since CalcGcd then returns -1
-                // and the loop dereferences null.
+                // A null list from a zero quantity yields no coefficient.
+                if (legsQtys == null)
+                    return decimal.MinusOne;
                 int gcd = CalcGcd(legsQtys);
                 for (int i = 0; i < legsQtys.Count; i++)
                     legsQtys[i] /= gcd;
