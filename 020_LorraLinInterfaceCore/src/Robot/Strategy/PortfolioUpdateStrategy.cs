@@ -116,7 +116,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
                 // gives 2500 of target cash for the leg.
                 double orderCashPerLeg = totalOrderValue * maxVolumealloc * 0.01;
                 double price = prices[i];
-                long qty = vo.OrderQtys[i];
+                long qty = i < vo.OrderQtys.Count ? vo.OrderQtys[i] : 0;
                 string symbol = vo.Symbols[i];
                 double executedCashPerLeg = Utils.CalcVolume(symbol, price, qty);
 
