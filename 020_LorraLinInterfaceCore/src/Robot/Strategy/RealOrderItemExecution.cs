@@ -159,7 +159,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
         public object Clone()
         {
             // The clone shares the same order list, so both objects report the same figures.
-            return new RealOrderItemExecution(_realOrders);
+            return new RealOrderItemExecution(_realOrders) { AddOpenQtyAndPx = _addOpenQtyAndPx };
         }
     }
 }
