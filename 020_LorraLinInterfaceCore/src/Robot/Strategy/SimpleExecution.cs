@@ -58,9 +58,9 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 
         public decimal Volume
         {
-            // An unset quantity returns decimal.MaxValue rather than multiplying, which would
+            // An unset quantity or AvgPx returns decimal.MaxValue rather than multiplying, which would
             // overflow. Example: quantity 200 at AvgPx 9.5 gives a volume of 1900.
-            get { return _quantity != decimal.MaxValue ? _quantity*_avgPx : decimal.MaxValue/*Can have position and no Executions*/; }
+            get { return _quantity != decimal.MaxValue && _avgPx != decimal.MinValue ? _quantity*_avgPx : decimal.MaxValue/*Can have position and no Executions*/; }
         }
 
         public decimal Quantity
