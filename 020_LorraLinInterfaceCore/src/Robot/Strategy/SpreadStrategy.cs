@@ -153,7 +153,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
             for (int i = 0; i < 2; i++)
             {
                 VirtualOrderItem vor = DataManager.GetBaseVirtualOrderItemFor(VirtualOrder.VirtualOrderID, i);
-                if (vor.ConfAccumQtyValue.HasValue && vor.OrderQtyValue != 0)
+                if (vor != null && vor.ConfAccumQtyValue.HasValue && vor.OrderQtyValue != 0)
                 {
                     int acum = vor.ConfAccumQtyValue.Value;
                     long total = vor.OrderQtyValue;
@@ -278,6 +278,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
                         decimal dif = highVal - avgPx;
                         if (dif <= 0.0001m)
                         {
+                            noSolution = true;
                             break;
                         }
                         if (highVal > 1000000000000000)
