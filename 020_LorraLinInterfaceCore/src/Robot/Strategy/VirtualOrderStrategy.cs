@@ -80,7 +80,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
         protected virtual long GetOrderQtyLot(int i)
         {
             ISecurity sec = GetSecurityOrDefault(i);
-            return _virtualOrder.OrderQtys[i] / (sec.RoundLot ?? 1);
+            return GetOrderQty(i) / (sec.RoundLot ?? 1);
         }
 
         protected IList<int> GetOrderQtyLots()
