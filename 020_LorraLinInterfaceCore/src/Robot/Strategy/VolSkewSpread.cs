@@ -86,6 +86,8 @@ namespace LorraLin.Interface.Core.Robot.Strategy
             double vol0;
             vol1 = opc1.ComputeVolatility();
             vol0 = opc0.ComputeVolatility();
+            if (vol1 < 0 || vol0 < 0)
+                return -1;
             // Scaled to percent, e.g. 0.253 becomes 25.3. The sign follows InvertOnInterface, and
             // the result is rounded to 4 decimals.
             vol1 *= 100.0;
