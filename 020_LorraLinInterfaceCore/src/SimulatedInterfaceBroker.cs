@@ -106,7 +106,7 @@ namespace LorraLin.Interface.Core
             execOrd.ExecID = FrmOfflineSimulator.GenerateExecId();
 
             // Sending response.
-            RelayMessage(newOrd);
+            RelayMessage(execOrder);
 
             return uiOrder;
         }
