@@ -702,8 +702,11 @@ namespace LorraLin.Interface.Core
 
                         EnqueueMsg(msg);
                         // This is safe because EnqueueMsg turns the message into text before
-                        // returning. The same object is then reused for the delete entries.
+                        // returning. The same object is then reused for the delete entries,
+                        // unless it is a snapshot, which is replaced by an incremental refresh.
                         msg.MarketDataEntries.Clear();
+                        if (msg.MsgType == MsgType.MarketDataSnapshotFullRefresh)
+                            msg = factory.NewMarketDataIncrementalRefresh();
 
                         int nextIndex;
                         // This issues one delete per offer beyond ten. Example: 13 bids give 3
