@@ -771,6 +771,11 @@ namespace LorraLin.Interface.Core
 			// Stopping the timer keeps ticks from updating a label whose handle is gone.
 			tm250.Stop();
 
+			if (hfUpdReq != null)
+			{
+				ClientManager.RobotClient.EfFixClient.LatencyInfoUpdated -= OnLatencyInfoUpdated;
+			}
+
 			Closed();
 		}
 
@@ -812,6 +817,7 @@ namespace LorraLin.Interface.Core
 				_highFreqUpdateRequest = HighFreqUpdateRequest.Request();
 				_highFreqUpdateRequestSw = Stopwatch.StartNew();
 
+				ClientManager.RobotClient.EfFixClient.LatencyInfoUpdated -= OnLatencyInfoUpdated;
 				ClientManager.RobotClient.EfFixClient.LatencyInfoUpdated += OnLatencyInfoUpdated;
 			}
 
@@ -1324,7 +1330,7 @@ namespace LorraLin.Interface.Core
 							sb.AppendFormat(Properties.Resources.NoHeartbeatForX, Print.PrintDateTimeInTicks(elapsedSinceEcho));
 						}
 					}
-					else if (connecting.IsDone && Config.User.HeartbeatAbscenceAlert)
+					else if ((connecting == null || connecting.IsDone) && Config.User.HeartbeatAbscenceAlert)
 					{
 						long elapsedSinceEcho = PerfCounter.NowTicks - cli.LastRecvEchoTick;
 
