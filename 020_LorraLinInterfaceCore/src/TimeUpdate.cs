@@ -421,7 +421,8 @@ namespace LorraLin.Interface.Core
 				_dtpStartTime.Value = Utils.CreateTodayDateTime(vo.StartTime);
 			}
 			// Checked when the order has a start time, reversed when the checkbox is inverted.
-			_chkStartTime.Checked = (vo.StartTime != DateTime.MinValue) ^ _chkStartTimeInvert;
+			if (_chkStartTime != null)
+				_chkStartTime.Checked = (vo.StartTime != DateTime.MinValue) ^ _chkStartTimeInvert;
 			if (_updateStartTimeAssignTitle)
 				UpdateStartTimeTitleOnLoad(vo);
 		}
@@ -485,6 +486,8 @@ namespace LorraLin.Interface.Core
 			{
 				control = null;
 			}
+			if (control == null)
+				return;
 
 			if (!string.IsNullOrEmpty(_safeStartTimeSrc))
 				control.Text = string.Format("{0} ({1})", Resources.StartTimeAbrev6, _safeStartTimeSrc);
@@ -1117,14 +1120,14 @@ namespace LorraLin.Interface.Core
                 // Text typed as a TimeSpan, such as "01:30:00", is first rewritten into unit
                 // words. As a side effect this replaces the combo's text, so reading this property
                 // can change the control.
-                if (TimeSpan.TryParse(s, out tsParse))
+                if (!Double.TryParse(s, out _) && TimeSpan.TryParse(s, out tsParse))
                 {
                     s = ConvertMaxTipeSpan(tsParse);
                 }
 
                 if (s == untilEndTime)
                     return TimeSpan.Zero;
-                foreach (var tkn in s.Split(new char[] { ' ', ',' }))
+                foreach (var tkn in s.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     if (Double.TryParse(tkn, out var intToken))
                     {
@@ -1258,7 +1261,7 @@ namespace LorraLin.Interface.Core
 		{
 			using (_selfUpdate.CreateLock())
 			{
-				if (_utils != null && _utils.ParentFrmOrder.IsMultiEditMaster)
+				if (_utils != null && _utils.ParentFrmOrder != null && _utils.ParentFrmOrder.IsMultiEditMaster)
 					return;
 
 				var currentDateTime = _context.Get<ITimeSource>().GetCurrentDateTime();
@@ -1416,7 +1419,7 @@ namespace LorraLin.Interface.Core
 			{
 				endTimeTitle = "<null>";
 			}
-			if (     _utils != null && _utils.ParentFrmOrder != null && ! _utils.ParentFrmOrder.IsBasketImport)
+			if (     _validator != null && _utils != null && _utils.ParentFrmOrder != null && ! _utils.ParentFrmOrder.IsBasketImport)
 				cancel = _validator.ValidateTime(_dtpEndTime, _dtpEndTime.Value.TimeOfDay, Validator.Compare.IsGreater, _dtpStartTime.Value.TimeOfDay, endTimeTitle);
 
 			if (disableBlink)
