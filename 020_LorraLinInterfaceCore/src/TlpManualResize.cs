@@ -141,8 +141,8 @@ namespace LorraLin.Interface.Core
                 column.SetAttribute("name", control.Name);
                 float floatWidth = _tlp.ColumnStyles[i].Width;
                 int columnWidth;
-                int.TryParse(floatWidth.ToString(), out columnWidth);
-                column.SetAttribute("width", columnWidth.ToString("N0"));
+                columnWidth = (int)Math.Round(floatWidth);
+                column.SetAttribute("width", columnWidth.ToString());
             }
         }
 
@@ -274,18 +274,18 @@ namespace LorraLin.Interface.Core
                     if (ph.Position > 0)
                     {
                         int fixedLeft = 0;
-                        // Sums the columns before the left neighbour, plus one border each for
-                        // Single.
-                        for (int i = 0; i < ph.Position - 1; i++)
-                        {
-                            fixedLeft += (widths[i] + borderWidth);
-                        }
-
                         int leftNonZero = ph.Position - 1;
                         left = _tlp.ColumnStyles[leftNonZero];
                         while (left.Width < 0.00001f && leftNonZero > 0) // 0.00001 is used to account for floating point errors
                         {
                             left = _tlp.ColumnStyles[leftNonZero -= 1];
+                        }
+
+                        // Sums the columns before the left neighbour, plus one border each for
+                        // Single.
+                        for (int i = 0; i < leftNonZero; i++)
+                        {
+                            fixedLeft += (widths[i] + borderWidth);
                         }
 
                         if (left.SizeType == SizeType.Absolute)
