@@ -450,7 +450,7 @@ namespace LorraLin.Interface.Core {
 			for (int i = flpFilters.Controls.Count - 1; i >= 0; i--) {
 				Control c = flpFilters.Controls[i];
 				if (c.Visible)
-					maxBottom = c.Bottom + ContentsMargin.Bottom;
+					maxBottom = Math.Max(maxBottom, c.Bottom + ContentsMargin.Bottom);
 			}
 
 			// The height never drops below one row: 26 plus the vertical contents margin, which is
