@@ -62,8 +62,9 @@ namespace LorraLin.Interface.Core
             var text = helpText == null ? null : helpText.Text;
             var title = helpText == null ? null : helpText.Title;
             var endTags = helpText == null ? null : helpText.EndTags;
+            var warning = helpText == null ? null : helpText.Warning;
 
-            SetHelpText(control, title, text, endTags);
+            SetHelpText(control, title, text, endTags, warning);
         }
 
         public void SetHelpText(Control control, string title, string text, string endTags)
@@ -191,7 +192,7 @@ namespace LorraLin.Interface.Core
             if (control != null && _helpTextDic.TryGetValue(control, out text) && control != _curActiveControl)
             {
                 if (_curActiveControl != null)
-                    ShowHelpText(text);
+                    ShowHelpRtf(text);
                 _curActiveControl = control;
             }
         }
