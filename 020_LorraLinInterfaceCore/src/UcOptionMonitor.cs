@@ -833,7 +833,7 @@ namespace LorraLin.Interface.Core
         /// </summary>
         void GetStrikeLineIndex(IUiSecurity sec)
         {
-            if (_lastPxSymbol == sec.LastPrice)
+            if (!sec.LastPrice.HasValue || _lastPxSymbol == sec.LastPrice)
                 return;
 
             foreach (var item in _dtgs)
@@ -910,6 +910,10 @@ namespace LorraLin.Interface.Core
                     break;
 
                 }
+            }
+            if (index == dtg.List.Count)
+            {
+                index--;
             }
             _strikeIndexDic[dtg] = index;
         }
@@ -1352,6 +1356,10 @@ namespace LorraLin.Interface.Core
                             colNameAsk = colNameAskSis;
                             break;
                         }
+                    }
+                    if (index == list.Count)
+                    {
+                        mirrorOpt = null;
                     }
                 }
 
@@ -1894,13 +1902,15 @@ namespace LorraLin.Interface.Core
             {
                 PerDtgData dtgData = _dtgs[i];
 
-                // An empty grid is swapped one place back. Once it is last, it is removed, unless
-                // it is the only grid.
+                // An empty grid is moved to the end and removed, unless it is the only grid.
                 if (dtgData.List.Count == 0)
                 {
                     if (i < _dtgs.Count - 1)
                     {
-                        SwapDtgs(i, i + 1);
+                        for (int j = i; j < _dtgs.Count - 1; j++)
+                            SwapDtgs(j, j + 1);
+                        RemoveDtg(_dtgs.Count - 1);
+                        i--;
                     }
                     else if (_dtgs.Count > 1)
                         RemoveDtg(i);
@@ -2183,7 +2193,7 @@ namespace LorraLin.Interface.Core
         {
             return new tuple<DateTime, int>(
                 option.MaturityDate.GetValueOrDefault(DateTime.MinValue),
-                (int)(option.StrikePrice.GetValueOrDefault(-1) * Math.Pow(option.Security.DecimalDigits.GetValueOrDefault(4), 10) + 0.5)); //make the param int
+                (int)(option.StrikePrice.GetValueOrDefault(-1) * Math.Pow(10, option.Security.DecimalDigits.GetValueOrDefault(4)) + 0.5)); //make the param int
         }
 
         private void UpdatePanelItemTitle(CollapsePanelItem panelItem, DateTime date)
