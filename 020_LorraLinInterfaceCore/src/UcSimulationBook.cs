@@ -114,7 +114,7 @@ namespace LorraLin.Interface.Core
 
 		private void UcSimulationBook_Paint(object sender, PaintEventArgs e)
 		{
-			using (Graphics g = e.Graphics)
+			Graphics g = e.Graphics;
 			{
 				if (DesignMode) DrawDashedBorder(g);
 
