@@ -31,6 +31,7 @@ namespace LorraLin.Interface.Core
 		private IButtonControl _originalCancelButton;
 		private Dictionary<object, bool> _excludedKeyPressControls;
 		private readonly BoolLock _selfUpdate = new BoolLock();
+		private UiRefSecurity _refSecurity;
 
 		public event RetDeleg<bool, object, string> SymbolSet;
 		public event Action<object, ISecurity> SecuritySet;
@@ -49,6 +50,7 @@ namespace LorraLin.Interface.Core
 			// caption match the enabled state of OK from the start.
 			OkButtonEnabled = OkButtonEnabled;
 			cmbSymbol.EnterPressed += OnCmbSymbol_EnterPressed;
+			Disposed += (s, e) => { if (_refSecurity != null) _refSecurity.RefSecurityChanged -= OnRefSecurityChanged; };
 		}
 
 		public override string Text
@@ -180,6 +182,11 @@ namespace LorraLin.Interface.Core
 
 					// Unsubscribing first keeps one subscription when the same reference is set
 					// more than once.
+					if (_refSecurity != null)
+					{
+						_refSecurity.RefSecurityChanged -= OnRefSecurityChanged;
+					}
+					_refSecurity = refSecurity;
 					refSecurity.RefSecurityChanged -= OnRefSecurityChanged;
 					refSecurity.RefSecurityChanged += OnRefSecurityChanged;
 				}
@@ -283,7 +290,7 @@ namespace LorraLin.Interface.Core
 
 				if (cmbSymbol.Text.Length > selectStart)
 				{
-					afterIdx = cmbSymbol.Text.IndexOfAny(MultipleSymbolAfterSeparators, selectStart + 1);
+					afterIdx = cmbSymbol.Text.IndexOfAny(MultipleSymbolAfterSeparators, selectStart);
 				}
 
 				if (afterIdx == -1)
@@ -359,12 +366,12 @@ namespace LorraLin.Interface.Core
 
 		private void RestoreDefaultButtons()
 		{
-			if (_originalAcceptButton != null)
+			if (_parentForm.AcceptButton == btnOk)
 			{
 				_parentForm.AcceptButton = _originalAcceptButton;
 			}
 
-			if (_originalCancelButton != null)
+			if (_parentForm.CancelButton == btnCancel)
 			{
 				_parentForm.CancelButton = _originalCancelButton;
 			}
@@ -480,8 +487,9 @@ namespace LorraLin.Interface.Core
 				}
 
 				// MultipleSecuritiesSet serves as the single-security path only when SecuritySet
-				// has no subscriber. The security is wrapped in a one-item collection.
-				if (multipleSecuritiesSet != null && securitySet == null)
+				// has no subscriber and InvokeMultipleSecuritiesMethodForSingleSecurity is true.
+				// The security is wrapped in a one-item collection.
+				if (multipleSecuritiesSet != null && securitySet == null && _invokeMultipleSecuritiesMethodForSingleSecurity)
 				{
 					IUiSecurity uiSecurity = cmbSymbol.SelectedSecurity;
 					if (uiSecurity != null && uiSecurity.Security != null)
@@ -529,15 +537,25 @@ namespace LorraLin.Interface.Core
 			{
 				// KeyPreview lets the form see key presses first, so typing anywhere on it can
 				// open the box.
-				form.KeyPreview = true;
 				_parentForm = form;
-				UpdateDefaultButtons();
+				if (active)
+				{
+					form.KeyPreview = true;
+					UpdateDefaultButtons();
+				}
+				else
+				{
+					RestoreDefaultButtons();
+				}
 			}
 
 			// MakeActive runs on Load, on ParentChanged and from Active. Removing the handler
 			// first prevents duplicate handlers.
 			control.KeyPress -= OnParentKeyPress;
-			control.KeyPress += OnParentKeyPress;
+			if (active)
+			{
+				control.KeyPress += OnParentKeyPress;
+			}
 		}
 
 		private void OnParentKeyPress(object sender, KeyPressEventArgs e)
