@@ -39,8 +39,9 @@ namespace LorraLin.Interface.Core.UiControls
         {
             if (!string.IsNullOrEmpty(base.Text))
             {
-                Text = base.Text;
+                string text = base.Text;
                 base.Text = null;
+                Text = text;
             }
             base.OnTextChanged(e);
         }
