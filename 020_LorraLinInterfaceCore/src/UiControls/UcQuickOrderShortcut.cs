@@ -290,8 +290,8 @@ namespace LorraLin.Interface.Core.UiControls
         }
 
         /// <summary>
-        /// Expects the tagged id to still exist in QuickOrderPrefs, because node.Name is read for
-        /// the trace before the ticket opens.
+        /// Ignores a tagged id that no longer exists in QuickOrderPrefs; otherwise node.Name is
+        /// read for the trace before the ticket opens.
         /// </summary>
         private void OnSpreadClick(object sender, EventArgs e)
         {
@@ -299,6 +299,10 @@ namespace LorraLin.Interface.Core.UiControls
 
             int id = (int)ctl.Tag;
             IQuickOrderNode node = id.FindById(Config.User.QuickOrderPrefs);
+            if (node == null)
+            {
+                return;
+            }
             Log.Trace("User clicked on Spread quick order item '{0}'", node.Name);
             OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(node, OrderSide.Unspecified, _context, this.GetTopLevelForm(),this.OrderCreateCallback);
         }
@@ -309,6 +313,10 @@ namespace LorraLin.Interface.Core.UiControls
 
             int id = (int)ctl.Tag;
             IQuickOrderNode node = id.FindById(Config.User.QuickOrderPrefs);
+            if (node == null)
+            {
+                return;
+            }
             Log.Trace("User clicked on buy button of quick order item '{0}'", node.Name);
             OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(node, OrderSide.Buy, _context, this.GetTopLevelForm(), this.OrderCreateCallback);
         }
@@ -319,6 +327,10 @@ namespace LorraLin.Interface.Core.UiControls
 
             int id = (int)ctl.Tag;
             IQuickOrderNode node = id.FindById(Config.User.QuickOrderPrefs);
+            if (node == null)
+            {
+                return;
+            }
             Log.Trace("User clicked on sell button of quick order item '{0}'", node.Name);
             OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(node, OrderSide.Sell, _context, this.GetTopLevelForm(), this.OrderCreateCallback);
         }
