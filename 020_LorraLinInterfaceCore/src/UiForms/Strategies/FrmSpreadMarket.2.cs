@@ -510,14 +510,14 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
           lblSellMissLegQty.Enabled = enabled;
           nudSellMissLegQty.Enabled = enabled;
           if (text != null)
-            txtSellQty.Text = text;
+            Utils.GetNumericUpDownTextBox(nudSellMissLegQty).Text = text;
           return true;
 
         case "MissLegQty1":
           lblBuyMissLegQty.Enabled = enabled;
           nudBuyMissLegQty.Enabled = enabled;
           if (text != null)
-            txtBuyQty.Text = text;
+            Utils.GetNumericUpDownTextBox(nudBuyMissLegQty).Text = text;
           return true;
 
         case "PartialMissLegQty":
