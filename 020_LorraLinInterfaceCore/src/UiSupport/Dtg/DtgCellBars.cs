@@ -92,7 +92,7 @@ namespace LorraLin.Interface.Core.UiSupport.Dtg
 
         private void ScheduleCellRedraw_UI(int row, int column)
         {
-            this._dtg.InvalidateCell(row, column);
+            this._dtg.InvalidateCell(column, row);
         }
         
         private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
