@@ -163,6 +163,7 @@ namespace LorraLin.Interface.Core.UiSupport.Dtg
                     foreach (var field in _properties)
                     {
                         var val = NumberUtils.AsDouble(typeof(DATA).GetProperty(field).GetValue(line), double.MinValue);
+                        if (val == double.MinValue) continue;
                         if (val > _max) _max = val;
                         if (val < _min) _min = val;
                     }
@@ -226,6 +227,7 @@ namespace LorraLin.Interface.Core.UiSupport.Dtg
 
                 // Obtains the percentage in relation to the maximum of the current column
                 double doubleMax = Math.Max(Math.Abs(minMaxData.MinMax.Max), Math.Abs(minMaxData.MinMax.Min));
+                if (doubleMax == 0) return float.MinValue;
                 return (float)(doubleValue / doubleMax) * minMaxData.Multiplier;
             }
         }
