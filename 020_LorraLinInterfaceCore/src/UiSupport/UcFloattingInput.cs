@@ -176,9 +176,9 @@ namespace LorraLin.Interface.Core.UiSupport
 
         private void RestoreDefaultButtons()
         {
-            if (_originalAcceptButton != null)
+            if (_parentForm.AcceptButton == btnOk)
                 _parentForm.AcceptButton = _originalAcceptButton;
-            if (_originalCancelButton != null)
+            if (_parentForm.CancelButton == btnCancel)
                 _parentForm.CancelButton = _originalCancelButton;
         }
 
@@ -207,7 +207,10 @@ namespace LorraLin.Interface.Core.UiSupport
                 // KeyPreview lets the form's KeyPress see keys before the focused child does.
                 parent.KeyPreview = true;
                 _parentForm = parent;
-                UpdateDefaultButtons();
+                if (active)
+                    UpdateDefaultButtons();
+                else
+                    RestoreDefaultButtons();
                 // Unsubscribing first keeps a single handler across the calls from Load and
                 // ParentChanged, and turning the flag off removes it.
                 parent.KeyPress -= OnControlKeyPress;
