@@ -913,6 +913,7 @@ namespace LorraLin.Interface.Core
                         tradingGroup.Visible = Xml.GetAttributeBool(node, "Visible", true);
                         
                         XmlElement clientsElem = Xml.GetElement(node, "Clients");
+                        if (clientsElem != null)
                         foreach (XmlNode client in clientsElem.ChildNodes)
                         {    
                             string bvspAccount = Xml.GetAttributeText(client, "BvspAccount");
@@ -1174,15 +1175,19 @@ namespace LorraLin.Interface.Core
                 XmlConfig config = (XmlConfig)_config;
 
                 XmlElement indexElem = config.GetXmlElement("//Configuration/CashAndCarryIndex/SiteIndex", true);
-                // A missing SiteIndex element yields null. Once the element exists, IndexCode and
-                // every stock field (Code, Found, Symbol, TheoricalQty, Weight) must be present
-                // and parseable, or the getter throws; nothing here catches it.
+                // A missing SiteIndex or IndexCode element yields null. Otherwise every stock
+                // field (Code, Found, Symbol, TheoricalQty, Weight) must be present and
+                // parseable, or the getter throws; nothing here catches it.
                 if (indexElem == null)
                 {
                     return null;
                 }
 
                 XmlElement indexCode = indexElem["IndexCode"];
+                if (indexCode == null)
+                {
+                    return null;
+                }
                 XmlElement indexStocks = Xml.GetOrCreateElement(indexElem, "IndexStocks");
 
                 IndexComposition siteIndexComposition = new IndexComposition();
