@@ -106,6 +106,7 @@ namespace LorraLin.Interface.Core
                 {
                     // This getter changes the config: the boolean key is deleted once it has been
                     // read, whichever value it held.
+                    _config.SetEnum("//Configuration/Clients/AccountDisplayMode", AccountDisplayModes.AccountBeforeName);
                     _config.RemoveKey("//Configuration/Clients/ClientAccountBeforeName");
                     return AccountDisplayModes.AccountBeforeName;
                 }
@@ -131,6 +132,7 @@ namespace LorraLin.Interface.Core
                 if (opt == null) return CodeDisplayModes.NameBeforeCode;
                 if ((bool)opt)
                 {
+                    _config.SetEnum("//Configuration/Broker/CodeDisplayMode", CodeDisplayModes.CodeBeforeName);
                     _config.RemoveKey("//Configuration/Broker/CodeBeforeName");
                     return CodeDisplayModes.CodeBeforeName;
                 }
@@ -780,7 +782,7 @@ namespace LorraLin.Interface.Core
         {
             // decimal.MinValue is returned when no increment is stored. Callers must treat it as
             // "no stored value".
-            return _config.GetDecimal("//Configuration/MultiEdit/Incs/" + category + "/" + fieldName, decimal.MinValue);
+            return _config.GetDecimal("//Configuration/FrmMultiEdit/" + category + "/" + fieldName, decimal.MinValue);
         }
 
         public void SetDefaultMultiEditInc(string category, string fieldName, decimal value)
