@@ -366,6 +366,7 @@ namespace LorraLin.Interface.Core
 
                 // Saved templates that still use SpreadDebitCredit are loaded as SpreadDifference.
                 // The change reaches the file on the next SaveQuickOrderPrefs.
+                if (savedSettings != null)
                 foreach(var s in savedSettings.ChildrenRecursive)
                 {
                     var st = s.UiStrategy;
