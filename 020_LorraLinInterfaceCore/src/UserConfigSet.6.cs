@@ -155,8 +155,8 @@ namespace LorraLin.Interface.Core
 
             _highlightVirtualOrderSelCoefChange = _config.GetBool("//Configuration/Orders/Highlight/SelCoefChange/Enabled", true);
             _highlightVirtualOrderMarketCoefChange = _config.GetBool("//Configuration/Orders/Highlight/MarketCoefChange/Enabled", false);
-            _highlightVirtualOrderMarketCoefChangeTime = _config.GetDouble("//Configuration/Orders/Highlight/SelCoefChange/Time", 5);
-            _highlightVirtualOrderSelCoefChangeTime = _config.GetDouble("//Configuration/Orders/Highlight/MarketCoefChange/Time", 5);
+            _highlightVirtualOrderMarketCoefChangeTime = _config.GetDouble("//Configuration/Orders/Highlight/MarketCoefChange/Time", 5);
+            _highlightVirtualOrderSelCoefChangeTime = _config.GetDouble("//Configuration/Orders/Highlight/SelCoefChange/Time", 5);
 
             _showVirtualOrderIdOnAllLines = _config.GetBool("//Configuration/Orders/ShowVirtualOrderIdOnAllLines", false);
 
