@@ -308,7 +308,7 @@ namespace LorraLin.Interface.Core
                 var updaters = Orders.DirOrdDataManager.BiOrderUpdaters.StaticList;
                 if(updaters == null || updaters.Count == 0)
                 {
-                    _config.ClearKey("Orders/Parent/BiOrderUpdaters");
+                    _config.ClearKey("//Configuration/Orders/Parent/BiOrderUpdaters");
                     return;
                 }
 
