@@ -368,7 +368,7 @@ namespace LorraLin.Interface.Core
 
 			set
 			{
-				_config.GetDecimal("//Configuration/Maintenance/PerformanceInfo", "Interval", value);
+				_config.SetDecimal("//Configuration/Maintenance/PerformanceInfo", "Interval", value);
 			}
 		}
 		#endregion
