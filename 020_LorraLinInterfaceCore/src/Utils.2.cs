@@ -1013,7 +1013,8 @@ namespace LorraLin.Interface.Core
 			// param is 3.
 			var spread = (pxInc * 100) / total;
 			var logRate = Math.Log10(Math.Abs(spread));
-			param += (int)Math.Round(Math.Abs(logRate));
+			if (!Double.IsInfinity(logRate) && !Double.IsNaN(logRate))
+				param += (int)Math.Round(Math.Abs(logRate));
 
 			return Math.Round(percentual, param).ToString(formatProvider);
 		}
