@@ -1027,7 +1027,7 @@ namespace LorraLin.Interface.Core
 				return Resources.ClosedRefGroup;
 			
 			case SecurityTradingStatus.Open:
-				return Resources.Unknown;
+				return Resources.OpenedRefSecurity;
 			
 			case SecurityTradingStatus.Pre_Open:
 				return Resources.Auction;
