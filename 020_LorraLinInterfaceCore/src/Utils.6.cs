@@ -199,8 +199,8 @@ namespace LorraLin.Interface.Core
             int base100year2 = year2 % 100;
             int base100year = year % 100;
 
-            if (base100year2 == year)
-                return year - base100year;
+            if (year2 - base100year2 == year - base100year)
+                return base100year;
             else
                 return year;
         }
@@ -284,7 +284,7 @@ namespace LorraLin.Interface.Core
         {
             DateTime today = DateTime.Today;
             DateTime date = today.Add(timeSpan);
-            return date.ToString("hh\\:mm\\:ss");
+            return date.ToString(format);
         }
 
         #endregion
@@ -460,7 +460,7 @@ namespace LorraLin.Interface.Core
             string defaultPath = Path.GetFullPath("../sounds/");
 
             FileInfo selectedFile = new FileInfo(result);
-            if (selectedFile.DirectoryName.StartsWith(defaultPath))
+            if ((selectedFile.DirectoryName + Path.DirectorySeparatorChar).StartsWith(defaultPath))
             {
                 result = PathUtil.RelativePathTo(Path.GetFullPath("../sounds/"), result);
             }
