@@ -850,7 +850,10 @@ namespace LorraLin.Interface.Core {
 		/// <returns></returns>
 		public bool ValidateIntWithName(Control controlA, string textA, Validator.Compare compare, int valueB, string nameA) {
 			int intValue;
-			ConvertToIntAndValidate(textA, out intValue, controlA);
+			// Blank text is still compared as 0, as the forms that leave a field blank expect.
+			if (!ConvertToIntAndValidate(textA, out intValue, controlA) && !string.IsNullOrWhiteSpace(textA)) {
+				return false;
+			}
 			return ValidateIntWithName(controlA, intValue, compare, valueB, nameA, valueB.ToString());
 		}
 
@@ -924,7 +927,10 @@ namespace LorraLin.Interface.Core {
 		/// </param>
 		public bool ValidateInt(Control control, string text, Validator.Compare compare, int refValue) {
 			int value;
-			ConvertToIntAndValidate(text, out value, control);
+			// Blank text is still compared as 0, as the forms that leave a field blank expect.
+			if (!ConvertToIntAndValidate(text, out value, control) && !string.IsNullOrWhiteSpace(text)) {
+				return false;
+			}
 			return ValidateInt(control, value, compare, refValue);
 		}
 

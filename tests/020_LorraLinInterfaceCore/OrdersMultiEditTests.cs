@@ -83,7 +83,7 @@ namespace LorraLin.Tests.InterfaceCore
 			string refused = Execute(multiEdit, DialogResult.Cancel);
 			Assert.Contains("não é possível importar 2 de 2", refused);
 			// The ticket's strategy form is on screen: its checks name the field.
-			Assert.Contains("O valor de Quantidade deve ser maior que 0", refused);
+			Assert.Contains("Valor '1x0' de 'Quantidade' não é inteiro", refused);
 			Assert.Equal(new long[] { 100, 100 }, Orders(3.21).Select(v => v.OrderQty));
 
 			TheProgram.OnUi(() => qty.Text = "700");
