@@ -462,7 +462,7 @@ namespace LorraLin.Interface.Core
             var vo = VirtualOrder;
             // Items without a virtual order pass any time filter.
             if (vo == null) return true;
-            return vo.StartTime <= maxTime || vo.Endtime >= minTime;
+            return vo.StartTime <= maxTime && vo.Endtime >= minTime;
         }
 
         OrderQtys IUiOrder.GetOrderQtys()
@@ -690,6 +690,7 @@ namespace LorraLin.Interface.Core
         {
             get
             {
+                if (_vo == null) return "";
                 if (Utils.IsDirectional(_vo.TargetStrategy))
                 {
                     // GainValue resets _gainSufix, so the suffix is read only after GainValue has
@@ -780,6 +781,7 @@ namespace LorraLin.Interface.Core
             get
             {
                 var gain = GainValue;
+                if (_vo == null) return null;
                 double coef;
                 // For directional strategies, the gain is taken as a percentage of the accumulated
                 // value. A missing value counts as 0 and gives null.
