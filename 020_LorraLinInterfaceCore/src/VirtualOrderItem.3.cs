@@ -267,7 +267,7 @@ namespace LorraLin.Interface.Core
                     if (item.MarketQty - item.MarketQtyReset > prevCumQty)
                     {
                         showDiff = true;
-                        previousBreakdownQty = previousCumQty;
+                        previousBreakdownQty = Math.Max(previousCumQty, 0);
                         prevCumQty = item.MarketQty - item.MarketQtyReset;
                     }
                     if (item.CumQty > previousCumQty)
@@ -577,6 +577,8 @@ namespace LorraLin.Interface.Core
                         break;
                 }
 
+                if (_vo == null)
+                    return "No VO";
                 if (_vo.BVSPAccounts.Count > 1 && _vo.BVSPAccounts.Count > idx)
                     return $"VO( #{Utils.GetDesc(_vo, true)} ).BVSPAccounts[SymbolIndex={idx}] = {_vo.BVSPAccounts[idx]}^,";
                 if (_vo.BMFAccounts.Count > 1 && _vo.BMFAccounts.Count > idx)
@@ -677,7 +679,7 @@ namespace LorraLin.Interface.Core
                         // One leg without price or quantity makes the whole sum unknown.
                         if (tempAveragePrice == null || tempAccumQty == null)
                             return null;
-                        var volume = Utils.CalcVolume(Symbol, tempAveragePrice.Value, tempAccumQty.Value);
+                        var volume = Utils.CalcVolume(prvItem.Symbol, tempAveragePrice.Value, tempAccumQty.Value);
                         if (prvItem.OrderSideValue == IxnoZa.Structures.OrderSide.Sell)
                             volume = -volume;
                         value += volume;
