@@ -532,13 +532,14 @@ namespace LorraLin.Interface.Core {
                 // A null value is ignored and the previous order is kept.
                 if(value == null)
                     return;
+                VirtualOrder prev = _vo;
                 _vo = value;
                 _lastWasVo = true;
                 // Setting the status must come after _vo is assigned, because CorrectStatus reads
                 // _vo and the open and sent quantities of this item.
                 _lastStatus = this.CorrectStatus(value.Status);
                 VirtualOrder old = value;
-                bool newOnly = old == null  ||  !ArrayUtils.AreEqual(old.OrderQtys, value.OrderQtys);
+                bool newOnly = prev == null  ||  !ArrayUtils.AreEqual(prev.OrderQtys, value.OrderQtys);
 
                 // By default symbol 1 is labelled as the buy side and symbol 0 as the sell side,
                 // and InvertOnInterface swaps them. These indexes only shape the spread label
