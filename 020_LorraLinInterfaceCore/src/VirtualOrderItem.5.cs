@@ -485,6 +485,8 @@ namespace LorraLin.Interface.Core
 				{
 					return _ve.Symbol;
 				}
+				if (_symbolIndex >= _vo.Symbols.Count)
+					return "?";
 				return _vo.Symbols[_symbolIndex];
 			}
 		}
@@ -933,7 +935,7 @@ namespace LorraLin.Interface.Core
 					return _ve.FinancialLim;
 
 				var vo = _vo;
-				if (vo != null && vo.FinancialLims.Count > _symbolIndex)
+				if (vo != null && _symbolIndex >= 0 && vo.FinancialLims.Count > _symbolIndex)
 					return vo.FinancialLims[_symbolIndex];
 
 				return 0;
