@@ -516,8 +516,8 @@ namespace LorraLin.Interface.Core
             {
                 if (_ve != null)
                 {
-                    if (_ve.StockStatus != Structures.SISecurityStatus.NonTrading ||
-                        _ve.GroupStatus != Structures.QuotationGroupStatusTypes.TradingAuction ||
+                    if (_ve.StockStatus == Structures.SISecurityStatus.NonTrading ||
+                        _ve.GroupStatus == Structures.QuotationGroupStatusTypes.TradingAuction ||
                         _ve.OutOfLimPrice)
                         return true;
                 }
