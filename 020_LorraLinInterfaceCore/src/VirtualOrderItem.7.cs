@@ -140,7 +140,7 @@ namespace LorraLin.Interface.Core
             get 
             {
                 if (!_revCoefNotInv.HasValue || SymbolIndex < NumLegs / 2)
-                    return _selCoefNotInv.Value;
+                    return _selCoefNotInv;
                 return _revCoefNotInv;
             }
         }
@@ -149,7 +149,7 @@ namespace LorraLin.Interface.Core
         { 
             get 
             { 
-                if (SymbolIndex > NumLegs/2)
+                if (IsReturnLeg)
                     return _coefRevertSource;
                 return _selCoefSource;
             } 
@@ -231,7 +231,7 @@ namespace LorraLin.Interface.Core
                                 default:
                                     if (symIndex == 0)
                                     {
-                                        if (_vo.LossDivisionTol != 0D)
+                                        if (_vo.InversibleLossDifferenceTol != 0D)
                                             return _vo.InversibleLossDifferenceTol.ToString("N4", fmt);
                                     }
                                     else if (symIndex == NumLegs / 2
