@@ -431,7 +431,7 @@ namespace LorraLin.Interface.Core
                         idCollection.Remove(removedPair.Key);
 
                         var newIdCollection = Collections.GetOrCreate(_voIdPerRobotRemap, vo.VirtualOrderID);
-                        newIdCollection[vo.RobotID] = removedPair.Value;
+                        newIdCollection[robotId] = removedPair.Value;
                     }
 
                     vo.OrigVirtualOrderID = 0;
@@ -460,9 +460,8 @@ namespace LorraLin.Interface.Core
                             vo.VirtualOrderID = localVo.VirtualOrderID;
                             doRemap = false;
                             var newIdCollection = Collections.GetOrCreate(_voIdPerRobotRemap, vo.OrigVirtualOrderID);
-                            // Dictionary.Add throws ArgumentException if this robot already has a
-                            // mapping for the temporary id.
-                            newIdCollection.Add(robotId, vo.VirtualOrderID);
+                            // Replaces any mapping this robot already has for the temporary id.
+                            newIdCollection[robotId] = vo.VirtualOrderID;
                             DataManager.RemovePendingLocalVo(vo.ClOrdID);
                         }
                     }
@@ -509,7 +508,7 @@ namespace LorraLin.Interface.Core
                     if (isPendingPushOrder)
                     {
                         // Register the remapping
-                        ForceRemappedVoId(vo.RobotID, vo.OrigVirtualOrderID, vo.VirtualOrderID);
+                        ForceRemappedVoId(robotId, vo.OrigVirtualOrderID, vo.VirtualOrderID);
                     }
                 }
                 #endregion
@@ -692,7 +691,7 @@ namespace LorraLin.Interface.Core
                     switch (oldVo.Status)
                     {
                         case VirtualOrderStatus.Suspended:
-                            if ((isPendingPushOrder == false && vo.Status != VirtualOrderStatus.Suspended && DataManager.UpToDate) || Config.Application.MuteAllSounds)
+                            if (isPendingPushOrder == false && vo.Status != VirtualOrderStatus.Suspended && DataManager.UpToDate && !Config.Application.MuteAllSounds)
                             {
                                 var args = new EventManager.Args(Properties.Resources.PushOrderXConfirmed, Utils.GetDesc(vo, true));
                                 EventManager.OnPushOrderPendingConfirmed(args);
@@ -2371,6 +2370,7 @@ namespace LorraLin.Interface.Core
                             }
                             co.AddOrUpdateOrder(item);
                             item.Parent = co;
+                            _data.AddOrUpdate(co);
 
                             /* remove broker from _data when item is hidden */
                             _data.Remove(item.Key);
