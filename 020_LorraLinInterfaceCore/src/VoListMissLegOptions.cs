@@ -384,12 +384,12 @@ namespace LorraLin.Interface.Core
                 // This counts only the clicked item's own manual open orders, not its base
                 // children. A composite row whose pending legs sit in its children keeps the
                 // single-leg price items hidden while the all-legs item stays visible.
-                int numMissLegs = item0.ManualOpenOrders.Count;
+                int numMissLegs = item0 != null ? item0.ManualOpenOrders.Count : 0;
                 if (haveMiss)
                 {
                     // Only rows with pending legs take part. One disagreeing side among them makes
                     // this NONE, which selects the generic labels below.
-                    IxnoZa.Structures.OrderSide side = item0.OrderSideValue;
+                    IxnoZa.Structures.OrderSide side = item0 != null ? item0.OrderSideValue : IxnoZa.Structures.OrderSide.NONE;
                     foreach (DataGridViewRow r in _dtgVo.SelectedRows)
                     {
                         IVirtualOrderItem g = (IVirtualOrderItem)r.DataBoundItem;
