@@ -619,7 +619,7 @@ namespace LorraLin.Interface.Core
             // unique selection list
             if (e != null)
             {
-                foreach (XmlElement element in e.ChildNodes)
+                foreach (XmlElement element in e.ChildNodes.Cast<XmlElement>().ToList())
                 {
                     try
                     {
@@ -689,6 +689,7 @@ namespace LorraLin.Interface.Core
                                 frm = new FrmQuotePanel(_context);
                                 break;
 
+                            case "LorraLin.Interface.Core.Feeding.FrmAuctionPriceMonitor":
                             case "LorraLin.Interface.Core.Feeding.FrmAuctionMonitor":
                                 frm = new FrmAuctionPriceMonitor(_context);
                                 break;
