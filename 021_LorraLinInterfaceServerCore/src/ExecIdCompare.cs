@@ -179,13 +179,13 @@ namespace LorraLin.InterfaceServer.Core
 
 		private static int CompareBmf(string a, string b)
 		{
-			// The text after the last '_' or ':' is compared. An ID separated only by '-' throws
-			// here.
+			// The text after the last '_' or ':' is compared. An ID separated only by '-' is
+			// compared part by part.
 			int num = a.LastIndexOfAny(BMF_EXECID_SEPARATORS);
 			int num2 = b.LastIndexOfAny(BMF_EXECID_SEPARATORS);
 			if (num == -1 || num2 == -1)
 			{
-				throw new InvalidOperationException(string.Format("Could not find separator in ExecIDs: {0} / {1}", a, b));
+				return CompareMultipart(a, b);
 			}
 			string text = a.Substring(num + 1);
 			string text2 = b.Substring(num2 + 1);
