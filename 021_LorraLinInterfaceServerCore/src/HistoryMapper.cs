@@ -174,13 +174,16 @@ namespace LorraLin.InterfaceServer.Core
 					_lastVes.Clear();
 				}
 			}
-			// Checked without the lock, so a concurrent Close can null the writer between this
-			// check and the lock.
+			// Checked again under the lock, since a concurrent Close can null the writer between
+			// this check and the lock.
 			if (_streamWriter != null)
 			{
 				using (Safe.LockInternal(this))
 				{
-					_streamWriter.Flush();
+					if (_streamWriter != null)
+					{
+						_streamWriter.Flush();
+					}
 				}
 			}
 			Log.Trace("History - Flushed ({0}) VirtualExecReports to disk (reason: {2}). VirtualOrderIDs: {1}.", num, Common.Print.PrintEnumerable(hashSet, ","), reason);
@@ -235,6 +238,10 @@ namespace LorraLin.InterfaceServer.Core
 			}
 			using (Safe.LockInternal(this))
 			{
+				if (_streamWriter == null)
+				{
+					return;
+				}
 				_streamWriter.WriteLine(str);
 				// At most one background flush is queued at a time. _flushQueued is reset only
 				// after that flush runs.
@@ -259,6 +266,10 @@ namespace LorraLin.InterfaceServer.Core
 
 		private void Flush(object state)
 		{
+			using (Safe.LockInternal(this))
+			{
+				_flushQueued = false;
+			}
 			if (_streamWriter != null)
 			{
 				using (Safe.LockInternal(this))
