@@ -149,12 +149,12 @@ namespace LorraLin.Logging
         public void Load(string filename)
         {
             BackgroundLoader loader = new BackgroundLoader(filename, this, _frmLogView);
-            _loaders.Add(loader);
 
-            // Locking makes sure only one worker thread is ever started, however many files are
+            // Locking makes sure only one worker thread runs at a time, however many files are
             // loaded.
             lock(this)
             {
+                _loaders.Add(loader);
                 if (_thread == null)
                 {
                     _thread = new System.Threading.Thread(new System.Threading.ThreadStart(this.Run));
@@ -165,11 +165,18 @@ namespace LorraLin.Logging
 
         private void Run()
         {
-            // _active is never cleared here, so this loop keeps running every loader again after
-            // each pass.
+            // Each pass runs the loaders added since the last pass; the thread ends when none are
+            // left.
             while (_active)
             {
-                foreach (BackgroundLoader loader in _loaders) loader.Run();
+                BackgroundLoader[] loaders;
+                lock(this)
+                {
+                    if (_loaders.Count == 0) { _thread = null; return; }
+                    loaders = _loaders.ToArray();
+                    _loaders.Clear();
+                }
+                foreach (BackgroundLoader loader in loaders) loader.Run();
             }
         }
     }
