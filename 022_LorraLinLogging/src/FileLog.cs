@@ -84,9 +84,9 @@ namespace LorraLin.Logging
                     if (len != 0) 
                     {
                         if (_onAppendSkipLine) fileStream.Write(new byte[] { (byte)'\n', (byte)'\r' }, 0, 2);
-                        // Goes through Log, so it obeys LogLevel and the size limit like any other
-                        // entry.
-                        if (_onAppendPrintExistingFileSize) this.Write("FileLog appended to an existing file with {0:N0} bytes.", len);
+                        // Written directly, so it obeys LogLevel but does not trigger another
+                        // size-limit reopen.
+                        if (_onAppendPrintExistingFileSize) WriteLog(new LogEntry(0, DateTime.Now, string.Format("FileLog appended to an existing file with {0:N0} bytes.", len)));
                     }
                 }
             }
@@ -365,10 +365,10 @@ namespace LorraLin.Logging
             if (bufferLen < len)
             {
                 // Grows by at least 25% so slowly growing lines don't reallocate every time. The
-                // old content is not copied.
+                // old content is kept.
                 bufferLen = bufferLen * 5 / 4;
                 if (bufferLen < len) bufferLen = len;
-                _buffer = new byte[bufferLen];
+                Array.Resize(ref _buffer, bufferLen);
             }
         }
 
@@ -456,9 +456,8 @@ namespace LorraLin.Logging
 
                         if (byteLogEntry != null)
                         {
-                            // Safe only because EnsureBufferSize keeps the current buffer when it
-                            // is already large enough; a reallocation would lose the encoded
-                            // header.
+                            // EnsureBufferSize keeps the encoded header when it grows the
+                            // buffer.
                             EnsureBufferSize(logSize + byteLogEntry.ByteLen);
 
                             // The bytes overwrite the header's '\n', and a new '\n' is placed
@@ -470,9 +469,11 @@ namespace LorraLin.Logging
 
                         if (!_autoFlush)
                         {
-                            // The shared buffer is handed to an async write and can be overwritten
-                            // by the next entry before that write completes.
-                            _fileStream.BeginWrite(_buffer, 0, logSize, new AsyncCallback(OnWrite), null);
+                            // The async write gets its own copy, so the next entry can reuse the
+                            // shared buffer.
+                            byte[] data = new byte[logSize];
+                            Array.Copy(_buffer, data, logSize);
+                            _fileStream.BeginWrite(data, 0, logSize, new AsyncCallback(OnWrite), null);
                         }
                         else
                         {
