@@ -382,6 +382,8 @@ namespace LorraLin.Logging
             // Every column receives the whole entry from dtg_CellValueNeeded, and the column index
             // decides what is drawn from it.
             LogEntry logEntry = (LogEntry)e.Value;
+            if (logEntry == null)
+                return;
             e.CellStyle.ForeColor = GetColor(logEntry.Level);
 
             switch (e.ColumnIndex)
@@ -862,8 +864,8 @@ namespace LorraLin.Logging
         {
             ILogEntry logEntry;
             lock (_logEntries)
-                logEntry = _logEntries[e.RowIndex];
-            string message = logEntry.Message;
+                logEntry = e.RowIndex < _logEntries.Count ? _logEntries[e.RowIndex] : null;
+            string message = logEntry != null ? logEntry.Message : null;
             if (message == null)
                 message = "(null)";
             //can't use Log here !!
