@@ -540,7 +540,9 @@ namespace LorraLin.Logging {
       // Control resize
       if(!_mouseDownPos.IsEmpty) {
         // Moving the cursor up makes the difference positive and the strip taller.
-        Height += _mouseDownPos.Y - Cursor.Position.Y;
+        Point cursorPos = Cursor.Position;
+        Height += _mouseDownPos.Y - cursorPos.Y;
+        _mouseDownPos = cursorPos;
       }
     }
 
