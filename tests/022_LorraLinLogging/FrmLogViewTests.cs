@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using LorraLin.Logging;
@@ -79,6 +80,37 @@ namespace LorraLin.Tests.LorraLinLogging
 			finally
 			{
 				Log.MemoryLog.LogLevel = Log.Level.HighestPriority;
+			}
+		}
+
+		/// <summary>
+		/// Two log files opened in the viewer one after the other (as Abrir does for each file chosen): the lines of both
+		/// show.
+		/// </summary>
+		[Fact]
+		public void Two_log_files_opened_one_after_the_other_both_show()
+		{
+			Log.QueueBypass = true;
+			string first = Path.GetTempFileName(), second = Path.GetTempFileName();
+			File.WriteAllText(first, "e 10:15:30.120: primeiro arquivo\n");
+			File.WriteAllText(second, "e 10:15:31.200: segundo arquivo\n");
+			FrmLogView view = FrmLogView.ShowInstance();
+			try
+			{
+				Pump(500);
+				view.LoadFile(first);
+				Pump(500);
+				view.LoadFile(second);
+				Pump(500);
+				var shown = view.LogEntries.Select(e => e.Message).ToArray();
+				Assert.Contains(": primeiro arquivo", shown);
+				Assert.Contains(": segundo arquivo", shown);
+			}
+			finally
+			{
+				view.Close();
+				File.Delete(first);
+				File.Delete(second);
 			}
 		}
 	}
