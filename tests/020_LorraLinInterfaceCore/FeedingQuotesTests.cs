@@ -51,5 +51,32 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => frm.Close());
 			}
 		}
+
+		/// <summary>
+		/// Quotes window, "PETR;VALE3" in its symbol box and the 4 typed back after PETR: the box's list offers PETR4,
+		/// the symbol at the caret.
+		/// </summary>
+		[Fact]
+		public void The_symbol_box_lists_the_symbol_typed_before_a_separator()
+		{
+			TheProgram.LogIn();
+			var frm = TheProgram.OnUi(() =>
+			{
+				Field<ToolStripButton>(TheProgram.Main, "tbtPrices").PerformClick();
+				return Application.OpenForms.OfType<FrmSecuriyQuotes>().Last();
+			});
+			try
+			{
+				var input = TheProgram.OnUi(() => Field<UcSymbolInput>(frm, "ucSymbolInput"));
+				var box = TheProgram.OnUi(() => Field<CmbSymbol2>(input, "cmbSymbol"));
+				TheProgram.OnUi(() => { input.ShowAndFocus(); box.Text = "PETR;VALE3"; box.Select(4, 0); box.SelectedText = "4"; });
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => box.Dropdown.Filler.SelectedSecurity?.Symbol == "PETR4")),
+					TheProgram.OnUi(() => box.Text + " | " + box.CustomFilterText));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => frm.Close());
+			}
+		}
 	}
 }
