@@ -358,5 +358,23 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			return texts;
 		}
+
+		/// <summary>Ordens robô: the row of a robot order whose symbol trades normally, clicked: no status line opens under the grid.</summary>
+		[Fact]
+		public void Robot_order_of_a_normally_trading_symbol_clicked_in_the_list_shows_no_status_line()
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(NewRobotOrder("PETR4", 3700))));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 3700).Any(i => i.VirtualExecReport != null)), "reported");
+			var list = ListWithRow("PETR4", 3700, out Action select);
+			var rows = OrdersWindowsTests.Field<DataGridView>(list, "dtgVo");
+			TheProgram.OnUi(() =>
+			{
+				select();
+				var r = rows.GetRowDisplayRectangle(rows.SelectedRows[0].Index, false);
+				typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+			});
+			Assert.False(TheProgram.OnUi(() => OrdersWindowsTests.Field<Label>(list, "lblVoStatus").Visible));
+		}
 	}
 }
