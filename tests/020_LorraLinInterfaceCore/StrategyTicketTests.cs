@@ -125,5 +125,19 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(27.3, vo.PriceLimit, 6);
 			Assert.Equal(26.9f, vo.PriceStopLoss);
 		}
+
+		/// <summary>A bare number typed in Duração máx. over a picked span counts as hours, not as days cut to "Até a hora de fim".</summary>
+		[Fact]
+		public void Vwap_max_time_span_typed_as_a_bare_number_is_hours()
+		{
+			var vo = OnTicket(UiStrategy.Vwap, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtPriceLimit", "27,5" }, (f, o) =>
+			{
+				var span = (ComboBox)((Control)o).Controls.Find("cmbMaxTimeSpan", true)[0];
+				span.SelectedIndex = 1;
+				span.Text = "2";
+				return Build(o);
+			});
+			Assert.Equal(TimeSpan.FromHours(2), vo.MaxTimeSpan);
+		}
 	}
 }
