@@ -121,7 +121,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
             for (int i = 0; i < 2; i++)
             {
                 VirtualOrderItem item = DataManager.GetBaseVirtualOrderItemFor(VirtualOrder.VirtualOrderID, i);
-                if (item.ConfAccumQtyValue != null && item.OrderQtyValue != 0)
+                if (item != null && item.ConfAccumQtyValue != null && item.OrderQtyValue != 0)
                 {
                     int confQty = item.ConfAccumQtyValue.Value;
                     long orderQty = item.OrderQtyValue;
@@ -257,6 +257,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
                     diff = highLegExecMargin - init;
                     if (diff <= 0.0001M)
                     {
+                        cantFind = true;
                         break;
                     }
                     else
