@@ -175,5 +175,29 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => { import.Close(); list.Close(); });
 			}
 		}
+
+		/// <summary>Ordem, a future of quantity 1: the send checks it against the BMF fat finger limits and finds it under them.</summary>
+		[Fact]
+		public void A_future_of_small_quantity_is_not_refused_by_the_fat_finger_check()
+		{
+			TheProgram.LogIn();
+			FrmImport import = TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
+				var frm = Application.OpenForms.OfType<FrmImport>().Last();
+				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
+				return frm;
+			});
+			try
+			{
+				Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid("WINZ26\tC\t1\n"), DialogResult.OK));
+				Assert.True(TheProgram.WaitFor(() => DataManager.GetInfo("WINZ26") != null), "WINZ26 known");
+				Assert.DoesNotContain("fat finger configurado", WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.No));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => import.Close());
+			}
+		}
 	}
 }
