@@ -131,5 +131,26 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => ticket.Controls.Find("btnClose", true).OfType<Button>().First().PerformClick());
 			Assert.True(TheProgram.WaitFor(() => window.IsDisposed), "the multi edit window is closed");
 		}
+
+		/// <summary>
+		/// Colar over the two orders' rows with three lines: refused with its message; the progress bar goes and the
+		/// robot orders sent afterwards are listed (the paste leaves the order lists free).
+		/// </summary>
+		[Fact]
+		public void Pasting_more_lines_than_orders_is_refused_and_later_orders_are_still_listed()
+		{
+			var client = TheProgram.LogIn();
+			var ids = SendOrders(3.41, 300);
+			FrmMultiEdit multiEdit = TheProgram.OnUi(() =>
+			{
+				client.Context.Get<RobotAlgoControl>().Replace(ids, null);
+				return Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("dtg", true)).Select(c => c.FindForm()).OfType<FrmMultiEdit>().Last();
+			});
+			Assert.True(TheProgram.WaitFor(() => multiEdit.SelectedRows.Count == 2), "both rows selected");
+			TheProgram.OnUi(() => Clipboard.SetText("700\n700\n700\n"));
+			Assert.Contains("Foram coladas 3 linhas", OrdersImportTests.WithBoxes(() => OrdersWindowsTests.Field<Button>(multiEdit, "btnPaste").PerformClick(), DialogResult.OK));
+			Assert.False(TheProgram.OnUi(() => multiEdit.Controls.Find("lorralinProgress", true)[0].Visible), "progress hidden");
+			SendOrders(3.51, 100);
+		}
 	}
 }
