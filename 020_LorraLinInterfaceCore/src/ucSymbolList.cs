@@ -1869,6 +1869,8 @@ namespace LorraLin.Interface.Core
 			if (autoPaste)
 			{
 				string text = fImport.GetClipboardText(true);
+				if (text == null)
+					return true;
 				int cols_, rows_;
 				List<string[]> values = fImport.SplitClipboardData(text, out cols_, out rows_);
 
