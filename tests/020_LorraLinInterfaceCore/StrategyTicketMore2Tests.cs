@@ -223,5 +223,21 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			Assert.Equal("V,C,V", sides);
 		}
+
+		/// <summary>Portfolio update targets of 70% and 50% (120% in all) are refused, naming the limit.</summary>
+		[Fact]
+		public void PortfolioUpdate_targets_over_100_percent_in_all_are_refused()
+		{
+			var refused = OnTicket(UiStrategy.PortfolioUpdate, OrderSide.Undefined, new[] { "cmbSymbol", "PETR4", "nudQty", "400", "cmbSymbol#2", "VALE3", "nudQty#2", "500" }, frm => TheProgram.OnUi(() =>
+			{
+				var legs = ((UcSymbolList)((Control)frm.ActiveOrderForm).Controls.Find("ucSymbolList", true)[0]).Legs;
+				legs[0].nudMaxParticipation.Value = 70;
+				legs[1].nudMaxParticipation.Value = 50;
+				bool bypass = true;
+				return frm.CanExecuteOrError(ref bypass);
+			}));
+			Assert.Contains("deve ser menor ou igual a 100", refused);
+		}
+
 	}
 }
