@@ -239,5 +239,24 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Contains("deve ser menor ou igual a 100", refused);
 		}
 
+		/// <summary>
+		/// A portfolio update order in cash with the coefficient 2 inverted, opened again on a ticket whose invert
+		/// box is off, shows 2.
+		/// </summary>
+		[Fact]
+		public void PortfolioUpdate_inverted_cash_coefficient_opens_as_typed()
+		{
+			var shown = OnTicket(UiStrategy.PortfolioUpdate, OrderSide.Undefined, new[] { "cmbSymbol", "PETR4", "nudQty", "400", "txtCoefficient", "2" }, frm => TheProgram.OnUi(() =>
+			{
+				var form = (Control)frm.ActiveOrderForm;
+				var invert = (CheckBox)form.Controls.Find("chkInvert", true)[0];
+				invert.Checked = true;
+				var vo = frm.ActiveOrderForm.BuildVirtualOrder(ExportOptions.None);
+				invert.Checked = false;
+				frm.ImportVirtualOrder(vo, UiStrategy.PortfolioUpdate, false);
+				return form.Controls.Find("txtCoefficient", true)[0].Text;
+			}));
+			Assert.Equal("2,00", shown);
+		}
 	}
 }
