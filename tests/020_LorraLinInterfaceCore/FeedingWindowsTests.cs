@@ -509,5 +509,34 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => frm.Close());
 			}
 		}
+
+		/// <summary>
+		/// Monitor de preço de leilão left open is opened again from the saved windows, as at the next login.
+		/// </summary>
+		[Fact]
+		public void Auction_price_monitor_left_open_is_opened_again_from_the_saved_windows()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmAuctionPriceMonitor>("tsiAuctionPriceMonitor");
+			var doc = new XmlDocument();
+			var windows = (XmlElement)doc.AppendChild(doc.CreateElement("Configuration")).AppendChild(doc.CreateElement("Windows"));
+			TheProgram.OnUi(() =>
+			{
+				WindowManager.SaveState(doc, windows);
+				// The other tests' windows stay open: only the monitor's entry is loaded back.
+				foreach (var other in windows.ChildNodes.Cast<XmlElement>().Where(w => !w.Name.EndsWith(".FrmAuctionPriceMonitor")).ToList())
+					windows.RemoveChild(other);
+				frm.Close();
+				WindowManager.LoadState(doc, windows);
+			});
+			try
+			{
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => Application.OpenForms.OfType<FrmAuctionPriceMonitor>().Any())));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { foreach (var f in Application.OpenForms.OfType<FrmAuctionPriceMonitor>().ToList()) f.Close(); });
+			}
+		}
 	}
 }
