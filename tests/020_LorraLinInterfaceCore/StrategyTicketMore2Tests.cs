@@ -258,5 +258,24 @@ namespace LorraLin.Tests.InterfaceCore
 			}));
 			Assert.Equal("2,00", shown);
 		}
+
+		/// <summary>
+		/// The spread ticket with a stop coefficient shows its stop interval; 1,5 typed there is refused as not a whole
+		/// number, not sent as an order with no interval.
+		/// </summary>
+		[Fact]
+		public void SpreadMaker_stop_interval_that_is_not_a_whole_number_is_refused()
+		{
+			var refused = OnTicket(UiStrategy.SpreadDifference, OrderSide.Undefined, new string[0], frm => TheProgram.OnUi(() =>
+			{
+				var o = frm.ActiveOrderForm;
+				o.GetType().GetProperty("StopCoefVisible").SetValue(o, true); // as the coefficient menu's Stop does
+				OrdersWindowsTests.Field<Control>(o, "txtStopCoefSend").Text = "1";
+				OrdersWindowsTests.Field<Control>(o, "txtSpreadStopInterval").Text = "1,5";
+				bool bypass = true;
+				return frm.CanExecuteOrError(ref bypass);
+			}));
+			Assert.Contains("Valor '1,5' de '' não é inteiro", refused);
+		}
 	}
 }
