@@ -151,6 +151,8 @@ namespace LorraLin.Interface.Core.Orders
 
             // Unsubscribed so quote updates no longer reach a closing form.
             this.svr.StrategyValueUpdated -= new Deleg<object, IxnoZa.Structures.StrategyValue>(OnStrategyValueUpdated);
+            if (_sync != null)
+                DataManager.RealOrderMapper.GetOrCreatePosition().DataSync.RemoveSync(_sync);
         }
 
         #endregion
