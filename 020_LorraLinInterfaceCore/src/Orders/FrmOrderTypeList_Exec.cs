@@ -298,6 +298,8 @@ namespace LorraLin.Interface.Core.Orders
     /// </summary>
     private void dtg_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
     {
+      if (e.RowIndex < 0)
+        return;
       DataGridViewRow dgr = DataGrid.Rows[e.RowIndex];
       var execution = (UiOrder)dgr.DataBoundItem;
       DataGridViewColumn col = DataGrid.Columns[e.ColumnIndex];

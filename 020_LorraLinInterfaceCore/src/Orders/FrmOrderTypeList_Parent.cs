@@ -283,6 +283,8 @@ namespace LorraLin.Interface.Core.Orders {
         }
 
         private void dtg_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) {
+            if (e.RowIndex < 0)
+                return;
             IUiOrder order = (IUiOrder)dtg.Rows[e.RowIndex].DataBoundItem;
             IOrder bo = (IOrder)order.BrokerOrder;
             DataGridViewColumn col = dtg.Columns[e.ColumnIndex];
