@@ -199,5 +199,36 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => import.Close());
 			}
 		}
+
+		/// <summary>Ordem with the account column (no account box), at Melhor contra oferta: the row goes out priced, not at market.</summary>
+		[Fact]
+		public void Orders_with_their_own_account_are_sent_at_the_chosen_price_type()
+		{
+			TheProgram.LogIn();
+			FrmImport import = TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
+				var frm = Application.OpenForms.OfType<FrmImport>().Last();
+				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
+				OrdersWindowsTests.Field<CheckBox>(frm, "chkClientAccount").Checked = true;
+				return frm;
+			});
+			try
+			{
+				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildValroVanSync.Data.ToList());
+				TheProgram.OnUi(() => import.CurrentPriceType = Orders.PriceType.BestCounterOffer);
+				Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t300\t12345\n"), DialogResult.OK));
+				WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.OK);
+				Orders.IUiOrder sent = null;
+				Assert.True(TheProgram.WaitFor(() => (sent = Orders.DirOrdDataManager.ChildValroVanSync.Data.Except(before)
+					.FirstOrDefault(o => o.ClOrdID.StartsWith("bskt.") && o.Symbol == "PETR4" && o.OrderQty == 300)) != null), "sent");
+				Assert.NotNull(sent.BrokerOrder.Price);
+				Assert.Equal("12345", sent.BrokerOrder.Account);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => import.Close());
+			}
+		}
 	}
 }
