@@ -617,5 +617,25 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => form.Close());
 			}
 		}
+
+		/// <summary>Two BI orders auto executed after 1 and 2 seconds: each becomes its robot order, the later one too.</summary>
+		[Fact]
+		public void Bi_orders_auto_executed_after_different_delays_both_become_robot_orders()
+		{
+			UiBiOrder first = SendBi(1700), second = SendBi(1800);
+			var control = TheProgram.LogIn().Context.Get<BiOrderControl>();
+			TheProgram.OnUi(() => { control.AcceptNew(first); control.AcceptNew(second); });
+			Assert.True(TheProgram.WaitFor(() => first.BrokerOrder.OrdStatus == OrdStatus.New && second.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
+			TheProgram.OnUi(() => control.AssignUsers(new IUiOrder[] { first, second }, "trader;1"));
+			// The assignment's reports change the orders' parties meanwhile, so a read that meets one is taken again.
+			Assert.True(TheProgram.WaitFor(() => { try { return first.ExecBroker == "trader" && second.ExecBroker == "trader"; } catch (InvalidOperationException) { return false; } }), "assigned");
+			foreach (var (order, seconds) in new[] { (first, 1), (second, 2) })
+			{
+				var executor = new VoBiOrderExecutor { QuickOrder = (VoQuickOrderNode)Config.User.FindQuickOrder("VWAP", true).Clone(), StartDelay = TimeSpan.FromSeconds(seconds) };
+				executor.QuickOrder.VirtualOrder.DifferenceTol = 0.01;
+				Assert.Null(TheProgram.OnUi(() => executor.Execute(order)));
+			}
+			Assert.True(TheProgram.WaitFor(() => new[] { first, second }.All(o => DataManager.VirtualOrderMapper.BaseData.Data.Any(i => i.VirtualOrder?.OrderID == o.OrderID))), "robot orders");
+		}
 	}
 }
