@@ -457,9 +457,9 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
         // value.
         if ((double) rateForBuy >= 0.0)
           calculator.DiscreetRate = rateForBuy;
-        // A futures price is a forward value. It is brought to present value using the opposite
-        // leg's work days and the other rate converted to a continuous rate.
-        if (info2 != null && info2.MarketSegment == MarketSegmentEF.Bovespa_Futures)
+        // A futures price is a forward value. With a usable rate, it is brought to present value
+        // using the opposite leg's work days and the other rate converted to a continuous rate.
+        if (info2 != null && info2.MarketSegment == MarketSegmentEF.Bovespa_Futures && (double) rateForSell >= 0.0)
         {
           double normalizeWorkDays = (double) OptionsCalculator.NormalizeWorkDays(num);
           double toContinuousRate = (double) OptionsCalculator.ToContinuousRate(rateForSell);
