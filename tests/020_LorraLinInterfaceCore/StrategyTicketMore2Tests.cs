@@ -277,5 +277,21 @@ namespace LorraLin.Tests.InterfaceCore
 			}));
 			Assert.Contains("Valor '1,5' de '' não é inteiro", refused);
 		}
+
+		/// <summary>
+		/// A sell swing trade whose stop is sent between the entry and the stop trigger: the stop send price is
+		/// checked against the entry send price, and the stop trigger is not refused for it.
+		/// </summary>
+		[Fact]
+		public void SwingTrade_sell_stop_sent_below_its_trigger_is_checked_on_the_stop_send_price()
+		{
+			var refused = OnTicket(UiStrategy.SwingTrade, OrderSide.Sell, new[] { "cmbSymbol", "VALE3", "txtOrderQty", "300",
+				"txtEntryTriggerPx", "61,40", "txtEntrySendPx", "61,35", "txtStopTriggerPx", "62", "txtStopSendPx", "61,90" }, frm => TheProgram.OnUi(() =>
+			{
+				bool bypass = true;
+				return frm.CanExecuteOrError(ref bypass);
+			}));
+			Assert.DoesNotContain("do stop", refused);
+		}
 	}
 }
