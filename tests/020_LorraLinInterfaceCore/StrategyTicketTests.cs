@@ -139,5 +139,17 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 			Assert.Equal(TimeSpan.FromHours(2), vo.MaxTimeSpan);
 		}
+
+		/// <summary>The Iceberg ticket refuses a price increment that is no number.</summary>
+		[Fact]
+		public void Iceberg_refuses_a_price_increment_that_is_no_number()
+		{
+			var refused = OnTicket(UiStrategy.Iceberg, OrderSide.Buy, new[] { "cmbSymbol", "PETR4", "txtOrderQty", "500", "txtPriceLimit", "27,5", "txtDifferenceTolIceberg", "abc" }, (f, o) =>
+			{
+				bool bypass = true;
+				return f.CanExecuteOrError(ref bypass);
+			});
+			Assert.Contains("O valor abc de Incremento automático de preço", refused);
+		}
 	}
 }
