@@ -36,17 +36,23 @@ namespace LorraLin.Tests.InterfaceCore
 			return items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripMenuItem m ? Items(m.DropDownItems) : new ToolStripItem[0]));
 		}
 
+		/// <summary>Importar ordens from the main window's menu, with the order type chosen.</summary>
+		static FrmImport OpenImport(FrmImport.OrderType type)
+		{
+			return TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
+				var frm = Application.OpenForms.OfType<FrmImport>().Last();
+				frm.SetCurrentOrderType(type);
+				return frm;
+			});
+		}
+
 		[Fact]
 		public void Robot_orders_of_a_file_with_a_header_line_go_to_configure_and_execute_and_each_is_sent_at_its_row_price()
 		{
 			TheProgram.LogIn();
-			FrmImport import = TheProgram.OnUi(() =>
-			{
-				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
-				var frm = Application.OpenForms.OfType<FrmImport>().Last();
-				frm.SetCurrentOrderType(FrmImport.OrderType.Directional);
-				return frm;
-			});
+			FrmImport import = OpenImport(FrmImport.OrderType.Directional);
 			var grid = OrdersWindowsTests.Field<DataGridView>(import, "dtg");
 			try
 			{
@@ -98,13 +104,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Orders_refused_for_no_account_leave_no_error_on_later_execution_reports()
 		{
 			var client = TheProgram.LogIn();
-			FrmImport import = TheProgram.OnUi(() =>
-			{
-				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
-				var frm = Application.OpenForms.OfType<FrmImport>().Last();
-				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
-				return frm;
-			});
+			FrmImport import = OpenImport(FrmImport.OrderType.ChildOrder);
 			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
 			try
 			{
@@ -141,13 +141,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			TheProgram.LogIn();
 			var list = TheProgram.OnUi(() => TheProgram.Main.CreateAndShowNewFrmOrderList(true));
-			FrmImport import = TheProgram.OnUi(() =>
-			{
-				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
-				var frm = Application.OpenForms.OfType<FrmImport>().Last();
-				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
-				return frm;
-			});
+			FrmImport import = OpenImport(FrmImport.OrderType.ChildOrder);
 			try
 			{
 				DataGridView grid = list.ParentOrders.DataGrid;
@@ -181,13 +175,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void A_future_of_small_quantity_is_not_refused_by_the_fat_finger_check()
 		{
 			TheProgram.LogIn();
-			FrmImport import = TheProgram.OnUi(() =>
-			{
-				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
-				var frm = Application.OpenForms.OfType<FrmImport>().Last();
-				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
-				return frm;
-			});
+			FrmImport import = OpenImport(FrmImport.OrderType.ChildOrder);
 			try
 			{
 				Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid("WINZ26\tC\t1\n"), DialogResult.OK));
@@ -205,14 +193,8 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Orders_with_their_own_account_are_sent_at_the_chosen_price_type()
 		{
 			TheProgram.LogIn();
-			FrmImport import = TheProgram.OnUi(() =>
-			{
-				OrdersWindowsTests.Field<ToolStripMenuItem>(TheProgram.Main, "tmiImportOrders").PerformClick();
-				var frm = Application.OpenForms.OfType<FrmImport>().Last();
-				frm.SetCurrentOrderType(FrmImport.OrderType.ChildOrder);
-				OrdersWindowsTests.Field<CheckBox>(frm, "chkClientAccount").Checked = true;
-				return frm;
-			});
+			FrmImport import = OpenImport(FrmImport.OrderType.ChildOrder);
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<CheckBox>(import, "chkClientAccount").Checked = true);
 			try
 			{
 				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildValroVanSync.Data.ToList());
