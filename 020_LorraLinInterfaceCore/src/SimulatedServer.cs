@@ -551,6 +551,10 @@ namespace LorraLin.Interface.Core
 
         private void OnContinuousQuoteTimer(object sender, ElapsedEventArgs e)
         {
+            // The quotes are turned into text under the locks and handed to the client after them.
+            // The client's handling takes its receiver's and the securities' locks, which other
+            // threads (a logon, a closing quotes window) hold while they wait for these.
+            var texts = new List<string>();
             using (Safe.LockMulti(new object[] { FeedDataMngr.SubscriptionManager.SyncRoot, _symbolSubscriptions }))
             {
                 // Subscriptions are keyed by (symbol, entry type), so the symbols are collected
@@ -600,7 +604,7 @@ namespace LorraLin.Interface.Core
                         item.MDEntryDateTime = DateTime.UtcNow;
                         item.MDEntryType = MDEntryType.Trade;
                         msg.MarketDataEntries.Add(item);
-                        EnqueueMsg(msg);
+                        texts.Add(_client.FixEncoder.ToString(msg));
                     }
 
                     string bidReqId = null, askReqId = null;
@@ -700,9 +704,9 @@ namespace LorraLin.Interface.Core
                                 Print.PrintEnumerable(security.BuyOffers.Select(o => o.Price), "; "));
                         }
 
-                        EnqueueMsg(msg);
-                        // This is safe because EnqueueMsg turns the message into text before
-                        // returning. The same object is then reused for the delete entries,
+                        texts.Add(_client.FixEncoder.ToString(msg));
+                        // This is safe because the message is already text. The same object is
+                        // then reused for the delete entries,
                         // unless it is a snapshot, which is replaced by an incremental refresh.
                         msg.MarketDataEntries.Clear();
                         if (msg.MsgType == MsgType.MarketDataSnapshotFullRefresh)
@@ -723,9 +727,14 @@ namespace LorraLin.Interface.Core
                             DeleteRandomOffer(msg, modifiedAskIndices, security.SellOffers, MDEntryType.Offer, symbol);
                         }
 
-                        EnqueueMsg(msg);
+                        texts.Add(_client.FixEncoder.ToString(msg));
                     }
                 }
+            }
+            foreach (string text in texts)
+            {
+                string str = text;
+                _client.Receiver.ForceProcessMessage(_client, ref str);
             }
         }
 
