@@ -809,16 +809,7 @@ namespace LorraLin.Interface.Core
                             // its feed handlers and subscription are released first.
                             if( existingIndex != -1 )
                             {
-                                var us = _pendingItemLegs[existingIndex].Security;
-
-                                if( us != null )
-                                {
-                                    us.Trade -= OnTrade;
-                                    us.BidsOrAsksUpdated -= OnBidsOrAsksUpdated;
-                                }
-
-                                if( _pendingItemLegs[existingIndex].Subscription != null )
-                                    FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( _pendingItemLegs[existingIndex].Subscription );
+                                ReleaseFeed( _pendingItemLegs[existingIndex] );
                                 _pendingItemLegs.RemoveAt( existingIndex );
                             }
                         }
@@ -878,15 +869,13 @@ namespace LorraLin.Interface.Core
                                     var existingItem = _pendingItemLegs[existingIndex];
                                     if( replaceRow )
                                     {
-                                        if( existingItem.Subscription != null )
-                                            FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( existingItem.Subscription );
+                                        ReleaseFeed( existingItem );
                                         _pendingItemLegs[existingIndex] = item;
                                     }
                                 }
                                 else
                                 {
-                                    if( _pendingItemLegs[existingIndex].Subscription != null )
-                                        FeedDataMngr.SubscriptionManagerOrRobotSv.Unsubscribe( _pendingItemLegs[existingIndex].Subscription );
+                                    ReleaseFeed( _pendingItemLegs[existingIndex] );
                                     _pendingItemLegs.RemoveAt( existingIndex );
                                 }
                             }
