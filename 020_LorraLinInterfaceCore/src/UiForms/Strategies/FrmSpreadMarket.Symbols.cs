@@ -43,23 +43,23 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
     {
       // Legs are fixed with buy first and sell second. Rate labels use the typed symbol unless the
       // parent form disables that combo; otherwise they use the lowercase words buy and sell.
-      string str1 = Resources.BovespaStock;
-      string str2 = Resources.FutureStock;
+      string buySymbolTitle = Resources.BovespaStock;
+      string sellSymbolTitle = Resources.FutureStock;
       this._entrySide0 = OrderSide.Buy;
       this._entrySide1 = OrderSide.Sell;
-      string str3 = Resources.Buy.ToLower();
-      string str4 = Resources.Sell.ToLower();
+      string buyRateName = Resources.Buy.ToLower();
+      string sellRateName = Resources.Sell.ToLower();
       if (this.ParentFrmOrder != null)
       {
         if (!this.ParentFrmOrder.DisabledControls.ContainsKey("BuySymbol") && !string.IsNullOrEmpty(this.cmbBuySymbol.Text))
-          str3 = this.cmbBuySymbol.Text.Trim();
+          buyRateName = this.cmbBuySymbol.Text.Trim();
         if (!this.ParentFrmOrder.DisabledControls.ContainsKey("SellSymbol") && !string.IsNullOrEmpty(this.cmbSellSymbol.Text))
-          str4 = this.cmbSellSymbol.Text.Trim();
+          sellRateName = this.cmbSellSymbol.Text.Trim();
       }
-      this.lblBuySymbol.Text = str1;
-      this.lblSellSymbol.Text = str2;
-      this.lblBuyRate.Text = string.Format(Resources.RateForSymbolPerYear, (object) str3);
-      this.lblSellRate.Text = string.Format(Resources.RateForSymbolPerYear, (object) str4);
+      this.lblBuySymbol.Text = buySymbolTitle;
+      this.lblSellSymbol.Text = sellSymbolTitle;
+      this.lblBuyRate.Text = string.Format(Resources.RateForSymbolPerYear, (object) buyRateName);
+      this.lblSellRate.Text = string.Format(Resources.RateForSymbolPerYear, (object) sellRateName);
     }
 
     /// <summary>
@@ -153,16 +153,16 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
       using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch, "FrmSpreadMaker.ValidateSymbols()"))
       {
         // Empty symbols are shown as a bracketed placeholder in the error messages.
-        string str1 = this.cmbBuySymbol.Text;
-        if (string.IsNullOrEmpty(str1.Trim()))
-          str1 = "<" + Resources.BuySecurity + ">";
-        string str2 = this.cmbSellSymbol.Text;
-        if (string.IsNullOrEmpty(str2.Trim()))
-          str2 = "<" + Resources.SellSecurity + ">";
-        SymbolType symbolType1 = this.cmbBuySymbol.SymbolType;
-        SymbolType symbolType2 = this.cmbSellSymbol.SymbolType;
-        StockInfo info1 = DataManager.GetInfo(this.cmbBuySymbol.Text);
-        StockInfo info2 = DataManager.GetInfo(this.cmbSellSymbol.Text);
+        string buySymbolName = this.cmbBuySymbol.Text;
+        if (string.IsNullOrEmpty(buySymbolName.Trim()))
+          buySymbolName = "<" + Resources.BuySecurity + ">";
+        string sellSymbolName = this.cmbSellSymbol.Text;
+        if (string.IsNullOrEmpty(sellSymbolName.Trim()))
+          sellSymbolName = "<" + Resources.SellSecurity + ">";
+        SymbolType buySymbolType = this.cmbBuySymbol.SymbolType;
+        SymbolType sellSymbolType = this.cmbSellSymbol.SymbolType;
+        StockInfo buyInfo = DataManager.GetInfo(this.cmbBuySymbol.Text);
+        StockInfo sellInfo = DataManager.GetInfo(this.cmbSellSymbol.Text);
         if (this._errorValidator == null)
         {
           LorraLin.Logging.Log.Error("_errorValidator is null on FrmSpreadMaker.ValidateSymbols()");
@@ -172,7 +172,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
           bool isValid = this._errorValidator.ValidateNotEmptyWithName((Control) this.cmbBuySymbol, this.cmbBuySymbol.Text, this.lblBuySymbol.Text);
           isValid &= this._errorValidator.ValidateNotEmptyWithName((Control) this.cmbSellSymbol, this.cmbSellSymbol.Text, this.lblSellSymbol.Text);
           // Two futures options together are rejected, and both combos are flagged.
-          if (symbolType1 == SymbolType.BmfFOption && symbolType2 == SymbolType.BmfFOption)
+          if (buySymbolType == SymbolType.BmfFOption && sellSymbolType == SymbolType.BmfFOption)
           {
             this._errorValidator.ValidateError((Control) this.cmbBuySymbol, Resources.CantOperateSkewOfFutureOptions);
             this._errorValidator.ValidateError((Control) this.cmbSellSymbol, Resources.CantOperateSkewOfFutureOptions);
@@ -191,22 +191,22 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
               case SpreadMethod.RatioNeutral:
                 // These methods need DI1 or DAP contracts on both legs, and the two legs must use
                 // different assets.
-                if (info1 == null || info1.Asset != "DI1" && info1.Asset != "DAP")
-                  this._errorValidator.ValidateError((Control) this.cmbBuySymbol, string.Format(Resources.ConditionX0MustBeX1ForX2, (object) str1, (object) ("DI1 " + Resources.Or + " DAP"), (object) Resources.TaxRatio));
-                if (info2 == null || info2.Asset != "DI1" && info2.Asset != "DAP")
-                  this._errorValidator.ValidateError((Control) this.cmbSellSymbol, string.Format(Resources.ConditionX0MustBeX1ForX2, (object) str2, (object) ("DI1 " + Resources.Or + " DAP"), (object) Resources.TaxRatio));
-                if (info1 != null && info2 != null && info1.Asset == info2.Asset)
+                if (buyInfo == null || buyInfo.Asset != "DI1" && buyInfo.Asset != "DAP")
+                  this._errorValidator.ValidateError((Control) this.cmbBuySymbol, string.Format(Resources.ConditionX0MustBeX1ForX2, (object) buySymbolName, (object) ("DI1 " + Resources.Or + " DAP"), (object) Resources.TaxRatio));
+                if (sellInfo == null || sellInfo.Asset != "DI1" && sellInfo.Asset != "DAP")
+                  this._errorValidator.ValidateError((Control) this.cmbSellSymbol, string.Format(Resources.ConditionX0MustBeX1ForX2, (object) sellSymbolName, (object) ("DI1 " + Resources.Or + " DAP"), (object) Resources.TaxRatio));
+                if (buyInfo != null && sellInfo != null && buyInfo.Asset == sellInfo.Asset)
                 {
-                  string str3 = string.Format(Resources.X0AndX1CantBothBeX2, (object) str1, (object) str2, (object) info1.Asset);
-                  this._errorValidator.ValidateError((Control) this.cmbBuySymbol, str3);
-                  this._errorValidator.ValidateError((Control) this.cmbSellSymbol, str3);
+                  string sameAssetError = string.Format(Resources.X0AndX1CantBothBeX2, (object) buySymbolName, (object) sellSymbolName, (object) buyInfo.Asset);
+                  this._errorValidator.ValidateError((Control) this.cmbBuySymbol, sameAssetError);
+                  this._errorValidator.ValidateError((Control) this.cmbSellSymbol, sameAssetError);
                   break;
                 }
                 break;
             }
             // Fractional-market symbols need the FractionaryArbitrage permission. Only one combo
             // is flagged, with the buy side taking precedence.
-            if (info1 != null && info1.MarketSegment == MarketSegmentEF.Bovespa_Fractional || info2 != null && info2.MarketSegment == MarketSegmentEF.Bovespa_Fractional)
+            if (buyInfo != null && buyInfo.MarketSegment == MarketSegmentEF.Bovespa_Fractional || sellInfo != null && sellInfo.MarketSegment == MarketSegmentEF.Bovespa_Fractional)
             {
               PermissionSet permissionSet = this.im.Get<PermissionSet>();
               if (permissionSet == null)
@@ -218,9 +218,9 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
               }
               if (!permissionSet.Has("Robot.Strategy.FractionaryArbitrage"))
               {
-                if (info1 != null && info1.MarketSegment == MarketSegmentEF.Bovespa_Fractional)
+                if (buyInfo != null && buyInfo.MarketSegment == MarketSegmentEF.Bovespa_Fractional)
                   this._errorValidator.ValidateError((Control) this.cmbBuySymbol, Resources.NoPermission8 + ": Robot.Strategy.FractionaryArbitrage");
-                else if (info2 != null && info2.MarketSegment == MarketSegmentEF.Bovespa_Fractional)
+                else if (sellInfo != null && sellInfo.MarketSegment == MarketSegmentEF.Bovespa_Fractional)
                   this._errorValidator.ValidateError((Control) this.cmbSellSymbol, Resources.NoPermission8 + ": Robot.Strategy.FractionaryArbitrage");
               }
             }
@@ -358,37 +358,37 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
         calculator = new OptionsCalculator();
         calculator.OptionSymbol = optSymbol;
         calculator.UnderlyingSymbol = undSymbol;
-        int num = -1;
+        int otherLegWorkDays = -1;
         switch (side)
         {
           case IxnoZa.Structures.OrderSide.Buy:
             if (!this.chkBuyAutoWorkDays.Checked)
               calculator.WorkDaysToMaturity = (int) this.nudBuyWorkDays.Value;
-            // num holds the opposite leg's work days. It is used below only to discount a futures
+            // otherLegWorkDays holds the opposite leg's work days. It is used below only to discount a futures
             // underlying to present value.
-            num = (int) this.nudSellWorkDays.Value;
+            otherLegWorkDays = (int) this.nudSellWorkDays.Value;
             break;
           case IxnoZa.Structures.OrderSide.Sell:
             if (!this.chkSellAutoWorkDays.Checked)
               calculator.WorkDaysToMaturity = (int) this.nudSellWorkDays.Value;
-            num = (int) this.nudBuyWorkDays.Value;
+            otherLegWorkDays = (int) this.nudBuyWorkDays.Value;
             break;
         }
         IStrategyValueRequest requestStrategy = this.im.Get<IStrategyValueRequest>();
-        IxnoZa.Structures.StrategyValue strategyValue1 = requestStrategy.GetStrategyValue(optSymbol);
-        IxnoZa.Structures.StrategyValue strategyValue2 = requestStrategy.GetStrategyValue(undSymbol);
+        IxnoZa.Structures.StrategyValue optValue = requestStrategy.GetStrategyValue(optSymbol);
+        IxnoZa.Structures.StrategyValue undValue = requestStrategy.GetStrategyValue(undSymbol);
         // Without live values for both symbols, the calculator carries only the symbols, work days
         // and current time, with no prices or rates.
-        if (strategyValue1 == null || strategyValue2 == null)
+        if (optValue == null || undValue == null)
         {
           calculator.CurrentDateTime = this.im.Get<ITimeSource>().GetCurrentDateTime();
           return calculator;
         }
-        StockInfo info1 = DataManager.GetInfo(optSymbol);
-        StockInfo info2 = DataManager.GetInfo(undSymbol);
+        StockInfo optInfo = DataManager.GetInfo(optSymbol);
+        StockInfo undInfo = DataManager.GetInfo(undSymbol);
         // The underlying is traded on the opposite side for calls and on the same side for puts.
         // When the option has no catalog info, it is treated like a call.
-        IxnoZa.Structures.OrderSide optionside = info1 == null || info1.OptionType != PutOrCall.Put ? Utils.Inv(side) : side;
+        IxnoZa.Structures.OrderSide optionside = optInfo == null || optInfo.OptionType != PutOrCall.Put ? Utils.Inv(side) : side;
         IxnoZa.Structures.OrderSide undSide;
         float rateForBuy;
         float rateForSell;
@@ -397,15 +397,15 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
           case IxnoZa.Structures.OrderSide.Buy:
             if (!useLastPrice)
             {
-              calculator.OptionPrice = this.GetBuyPrice(strategyValue1);
-              calculator.StockPrice = Utils.GetPrice(strategyValue2, optionside);
+              calculator.OptionPrice = this.GetBuyPrice(optValue);
+              calculator.StockPrice = Utils.GetPrice(undValue, optionside);
               undSide = optionside;
               calculator.StockSide = undSide;
             }
             else
             {
-              calculator.OptionPrice = Utils.GetLastPrice(strategyValue1);
-              calculator.StockPrice = Utils.GetLastPrice(strategyValue2);
+              calculator.OptionPrice = Utils.GetLastPrice(optValue);
+              calculator.StockPrice = Utils.GetLastPrice(undValue);
               undSide = IxnoZa.Structures.OrderSide.Invalid;
               calculator.StockSide = undSide;
             }
@@ -424,15 +424,15 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
           case IxnoZa.Structures.OrderSide.Sell:
             if (!useLastPrice)
             {
-              calculator.OptionPrice = this.GetSellPrice(strategyValue1);
-              calculator.StockPrice = Utils.GetPrice(strategyValue2, optionside);
+              calculator.OptionPrice = this.GetSellPrice(optValue);
+              calculator.StockPrice = Utils.GetPrice(undValue, optionside);
               undSide = optionside;
               calculator.StockSide = undSide;
             }
             else
             {
-              calculator.OptionPrice = Utils.GetLastPrice(strategyValue1);
-              calculator.StockPrice = Utils.GetLastPrice(strategyValue2);
+              calculator.OptionPrice = Utils.GetLastPrice(optValue);
+              calculator.StockPrice = Utils.GetLastPrice(undValue);
               undSide = IxnoZa.Structures.OrderSide.Invalid;
               calculator.StockSide = undSide;
             }
@@ -459,9 +459,9 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
           calculator.DiscreetRate = rateForBuy;
         // A futures price is a forward value. With a usable rate, it is brought to present value
         // using the opposite leg's work days and the other rate converted to a continuous rate.
-        if (info2 != null && info2.MarketSegment == MarketSegmentEF.Bovespa_Futures && (double) rateForSell >= 0.0)
+        if (undInfo != null && undInfo.MarketSegment == MarketSegmentEF.Bovespa_Futures && (double) rateForSell >= 0.0)
         {
-          double normalizeWorkDays = (double) OptionsCalculator.NormalizeWorkDays(num);
+          double normalizeWorkDays = (double) OptionsCalculator.NormalizeWorkDays(otherLegWorkDays);
           double toContinuousRate = (double) OptionsCalculator.ToContinuousRate(rateForSell);
           calculator.StockPrice = (float) IxnoZa.Util.WorkDays.ConvertToPresentPrice((double) calculator.StockPrice, normalizeWorkDays, toContinuousRate);
         }
@@ -563,19 +563,19 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
 
     private void chkExecOnlyOnPrice_CheckedChanged(object sender, EventArgs e)
     {
-      bool flag = this.chkExecOnlyOnPrice.Checked;
-      this.pnlBuyTol.Visible = flag;
-      this.pnlSellTol.Visible = flag;
+      bool execOnlyOnPrice = this.chkExecOnlyOnPrice.Checked;
+      this.pnlBuyTol.Visible = execOnlyOnPrice;
+      this.pnlSellTol.Visible = execOnlyOnPrice;
     }
 
     private void ValidateBuySellTol()
     {
-      StockInfo infoOrDefault1 = DataManager.GetInfoOrDefault(this.cmbBuySymbol.Text);
-      StockInfo infoOrDefault2 = DataManager.GetInfoOrDefault(this.cmbSellSymbol.Text);
+      StockInfo buyInfo = DataManager.GetInfoOrDefault(this.cmbBuySymbol.Text);
+      StockInfo sellInfo = DataManager.GetInfoOrDefault(this.cmbSellSymbol.Text);
       // The warning fires when either tolerance exceeds five price ticks. For example, with a tick
       // of 0.01 the limit is 0.05, so a tolerance of 0.06 warns. It is a warning that can be
       // ignored, not a validation error.
-      if (this.nudBuyTol.Value > (decimal) (infoOrDefault1.MinPriceIncrement * 5f) || this.nudSellTol.Value > (decimal) (infoOrDefault2.MinPriceIncrement * 5f))
+      if (this.nudBuyTol.Value > (decimal) (buyInfo.MinPriceIncrement * 5f) || this.nudSellTol.Value > (decimal) (sellInfo.MinPriceIncrement * 5f))
         this.ParentFrmOrder.UcWarning.AddWarning(this.BUY_SELL_TOLL_TOO_HIGH, UcWarning.WarningOptions.AllowIgnoreOnGroup, Resources.BuySelltollTooHigh);
       else
         this.ParentFrmOrder.UcWarning.RemoveWarning(this.BUY_SELL_TOLL_TOO_HIGH);
@@ -635,14 +635,14 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
     /// </summary>
     private bool ValidatePartialQtys(EventArgs e)
     {
-      int num1 = 0;
+      int maxPartialQty = 0;
       for (int index = 0; index < this.ucSymbolList.NumLegs; ++index)
       {
-        if (num1 < (int) this.ucSymbolList.Legs[index].nudPartialQty.Value)
-          num1 = (int) this.ucSymbolList.Legs[index].nudPartialQty.Value;
+        if (maxPartialQty < (int) this.ucSymbolList.Legs[index].nudPartialQty.Value)
+          maxPartialQty = (int) this.ucSymbolList.Legs[index].nudPartialQty.Value;
       }
-      int num2 = this._utils.ParseIntOrDefault(this.txtSellQty.Text, 0);
-      if (num2 >= num1)
+      int sellQty = this._utils.ParseIntOrDefault(this.txtSellQty.Text, 0);
+      if (sellQty >= maxPartialQty)
         this._errorValidator.ValidateSuccess((Control) this.ucSymbolList.Legs[0].nudPartialQty);
       else
         this._errorValidator.ValidateError((Control) this.ucSymbolList.Legs[0].nudPartialQty, string.Format(Resources.ValueX0MustBeLessThanTheBiggerValueAtX1, (object) Resources.PartialQty, (object) this.lblSellQty.Text), this.txtBuyDivisionTol.Text);
