@@ -257,7 +257,7 @@ namespace LorraLin.Interface.Core
 
 				// double.MinValue marks that no coefficient was computed. The label switch below
 				// runs only when a branch replaced it.
-				double auxDouble = double.MinValue;
+				double marketCoef = double.MinValue;
 				double lastPxCoef = double.MinValue;
 				string curCoefValueExpl = null, curCoefValueExplByLast = null;
 				IFormatProvider fp = im.Get<IFormatProvider >();
@@ -339,11 +339,11 @@ namespace LorraLin.Interface.Core
 							// Box spread compares notionals, each being lots × contract multiplier
 							// × price. Buying 10 lots at 5.00 and selling 10 at 4.50, both with
 							// multiplier 100, gives 5000 − 4500 = 500 before _formulaMult.
-							auxDouble = buyPrice * buyLots * buyMult - sellPrice * sellLots * sellMult;
+							marketCoef = buyPrice * buyLots * buyMult - sellPrice * sellLots * sellMult;
 							lastPxCoef = buyLastPrice * buyLots * buyMult - sellLastPrice * sellLots * sellMult;
 							curCoefValueExpl = "";
 
-							auxDouble *= _formulaMult;
+							marketCoef *= _formulaMult;
 							lastPxCoef *= _formulaMult;
 
 							_aFormulaPrefix.Text = Utils.PrintQuantity(info1, buyLots) + " x ";
@@ -358,7 +358,7 @@ namespace LorraLin.Interface.Core
 							_bPriceFormula.DetailsText = symbol2;
 
 							_operationFormula.Text = "-";
-							_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, auxDouble, cir);
+							_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, marketCoef, cir);
 						}
 						else if(!IsWeightedDifference())
 						{
@@ -373,7 +373,7 @@ namespace LorraLin.Interface.Core
 							}
 
 
-							auxDouble = buyPrice - sellPrice;
+							marketCoef = buyPrice - sellPrice;
 							lastPxCoef = buyLastPrice - sellLastPrice;
 
 							curCoefValueExpl = string.Format(fp, "{0:N2} - {1:N2} = {2}-{3}", buyPrice, sellPrice, symbol1, symbol2);
@@ -387,7 +387,7 @@ namespace LorraLin.Interface.Core
 							_bPriceFormula.DetailsText = symbol2;
 
 							_operationFormula.Text = "-";
-							_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, auxDouble, cir);
+							_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, marketCoef, cir);
 							HideMultFormulas();
 						}
 						else
@@ -395,14 +395,14 @@ namespace LorraLin.Interface.Core
 						    // The buy price is scaled by the lot and multiplier ratio to the sell
 						    // leg's size. Buying 2 lots at 30 against 3 sold at 19, all
 						    // multipliers 1, gives 30 × 2 / 3 − 19 = 1.
-						    auxDouble = buyPrice * buyLots * buyMult / (sellLots * sellMult) - sellPrice;
+						    marketCoef = buyPrice * buyLots * buyMult / (sellLots * sellMult) - sellPrice;
 						    lastPxCoef = buyLastPrice * buyLots * buyMult / (sellLots * sellMult) - sellLastPrice;
 						    // Invert negates the result after weighting instead of recomputing it,
 						    // so the lot ratio stays buy over sell. The swaps after it only change
 						    // the displayed formula.
 						    if(Invert)
 						    {
-							auxDouble = -auxDouble;
+							marketCoef = -marketCoef;
 							lastPxCoef = -lastPxCoef;
 						    }
 
@@ -418,7 +418,7 @@ namespace LorraLin.Interface.Core
 
 						    curCoefValueExpl = "";
 
-						    auxDouble *= _formulaMult;
+						    marketCoef *= _formulaMult;
 						    lastPxCoef *= _formulaMult;
 
 						    _aPriceFormula.Text = Utils.PrintPrice(info1, buyPrice);
@@ -428,7 +428,7 @@ namespace LorraLin.Interface.Core
 						    _bPriceFormula.DetailsText = symbol2;
 
 						    _operationFormula.Text = "-";
-						    _mrktDiffFormula.Text = Utils.PrintPriceRatio(symbol1, symbol2, auxDouble, cir);
+						    _mrktDiffFormula.Text = Utils.PrintPriceRatio(symbol1, symbol2, marketCoef, cir);
 						}
 						}
 						break;
@@ -543,7 +543,7 @@ namespace LorraLin.Interface.Core
 
 							if(!Invert)
 							{
-								auxDouble = forwardBuyPrice - forwardSellPrice + forwardRolloverPrice;
+								marketCoef = forwardBuyPrice - forwardSellPrice + forwardRolloverPrice;
 								lastPxCoef = forwardBuyLastPrice - forwardSellLastPrice + forwardRolloverLastPrice;
 
 								curCoefValueExpl = string.Format("{0:N2} - {1:N2} {6} {2:N0} = p({7:N2}) - p({8:N2}) {6} p({9:N0}) = {3}-({4}{6}{5}))",
@@ -553,11 +553,11 @@ namespace LorraLin.Interface.Core
 								curCoefValueExplByLast = string.Format("{0:N2} - {1:N2} {6} {2:N0} = p({7:N2}) - p({8:N2}) {6} p({9:N0}) = {3}-({4}{6}{5}))",
 									forwardBuyLastPrice, forwardSellLastPrice, Math.Abs(forwardRolloverLastPrice),
 									symbol1, symbol2, rollSymbol, echar, buyLastPrice, sellLastPrice, Math.Abs(rolloverLastPrice));
-								_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, auxDouble, cir);
+								_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, marketCoef, cir);
 							}
 							else
 							{
-								auxDouble = forwardSellPrice - forwardBuyPrice + forwardRolloverPrice;
+								marketCoef = forwardSellPrice - forwardBuyPrice + forwardRolloverPrice;
 								lastPxCoef = forwardSellLastPrice - forwardBuyLastPrice + forwardRolloverLastPrice;
 
 								curCoefValueExpl = string.Format("{0:N2} - {1:N2} {6} {2:N0} = p({7:N2}) - p({8:N2}) {6} p({9:N0}) = {3}-({4}{6}{5}))",
@@ -567,7 +567,7 @@ namespace LorraLin.Interface.Core
 								curCoefValueExplByLast = string.Format("{0:N2} - {1:N2} {6} {2:N0} = p({7:N2}) - p({8:N2}) {6} p({9:N0}) = {3}-({4}{6}{5}))",
 									forwardSellLastPrice, forwardBuyLastPrice, Math.Abs(forwardRolloverLastPrice),
 									symbol2, symbol1, rollSymbol, echar, sellLastPrice, buyLastPrice, Math.Abs(rolloverLastPrice));
-								_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, auxDouble, cir);
+								_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, marketCoef, cir);
 							}
 							
 						}
@@ -607,7 +607,7 @@ namespace LorraLin.Interface.Core
 
 						if(method == SpreadMethod.RatioMult)
 						{
-							auxDouble = (buyPrice / sellPrice - 1) * 100;
+							marketCoef = (buyPrice / sellPrice - 1) * 100;
 							lastPxCoef = (buyLastPrice / sellLastPrice - 1) * 100;
 
 							curCoefValueExpl = string.Format("( ( {0:N2}/100 + 1 ) / ( {1:N2}/100 + 1 ) - 1 )*100", origBuyPriceStock, origSellPriceStock);
@@ -620,7 +620,7 @@ namespace LorraLin.Interface.Core
 						}
 						else
 						{
-							auxDouble = buyPrice / sellPrice;
+							marketCoef = buyPrice / sellPrice;
 							lastPxCoef = buyLastPrice / sellLastPrice;
 							curCoefValueExpl = string.Format("{0:N2}/{1:N2}", buyPrice, sellPrice);
 							curCoefValueExplByLast = string.Format("{0:N2}/{1:N2}", buyLastPrice, sellLastPrice);
@@ -634,7 +634,7 @@ namespace LorraLin.Interface.Core
                         _aPriceFormula.DetailsText = symbol1;
                         _bPriceFormula.DetailsText = symbol2;
 						_operationFormula.Text = "/";
-						_mrktDiffFormula.Text = Utils.PrintPriceRatio(symbol1, symbol2, auxDouble, cir);
+						_mrktDiffFormula.Text = Utils.PrintPriceRatio(symbol1, symbol2, marketCoef, cir);
 						_aMultFormula.Visible = false;
 						HideMultFormulas();
 
@@ -661,7 +661,7 @@ namespace LorraLin.Interface.Core
 							info1 != null && info1.Commodity == Commodity.Brazil &&
 							info2 != null && info2.Commodity == Commodity.Brazil;
 
-						auxDouble = WELTERIX.Common.Util.EFMath.RateFras(buyPrice, daysToSettlementBuy, sellPrice, daysToSettlementSell, forceDI);
+						marketCoef = WELTERIX.Common.Util.EFMath.RateFras(buyPrice, daysToSettlementBuy, sellPrice, daysToSettlementSell, forceDI);
 
 						lastPxCoef = WELTERIX.Common.Util.EFMath.RateFras(buyLastPrice, daysToSettlementBuy, sellLastPrice, daysToSettlementSell, forceDI);
 
@@ -682,7 +682,7 @@ namespace LorraLin.Interface.Core
 						_bPriceFormula.DetailsText = symbol2;
 
 						_operationFormula.Text = ";";
-						_mrktDiffFormula.Text = auxDouble.ToString("N4", cir);
+						_mrktDiffFormula.Text = marketCoef.ToString("N4", cir);
 						HideMultFormulas();
 						}
 						break;
@@ -763,10 +763,10 @@ namespace LorraLin.Interface.Core
 
 							// Without Invert, buyPrice is scaled by the factor built from the sell
 							// rate and sellPrice by the factor built from the buy rate.
-							auxDouble = buyPrice * MultThat - sellPrice * MultEstimate;
+							marketCoef = buyPrice * MultThat - sellPrice * MultEstimate;
 							lastPxCoef = buyLastPrice * MultThat - sellLastPrice * MultEstimate;
 
-							auxDouble *= _formulaMult;
+							marketCoef *= _formulaMult;
 							lastPxCoef *= _formulaMult;
 
 							curCoefValueExpl = string.Format(fp, "{0:N2}{4} - {1:N2}{5} = {2}-{3}",
@@ -783,7 +783,7 @@ namespace LorraLin.Interface.Core
 							_bPriceFormula.DetailsText = symbol2;
 
 							_operationFormula.Text = "-";
-							_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, auxDouble, cir);
+							_mrktDiffFormula.Text = Utils.PrintPriceDifference(symbol1, symbol2, marketCoef, cir);
 						}
 						break;
 				}
@@ -801,7 +801,7 @@ namespace LorraLin.Interface.Core
 				}
 				else
 				{
-					if(auxDouble != double.MinValue )
+					if(marketCoef != double.MinValue )
 					{
 						string reason = "";
 
@@ -822,34 +822,34 @@ namespace LorraLin.Interface.Core
 						case SpreadMethod.DiffMaxDupL:
 						case SpreadMethod.ForwardEstimate:
 						case SpreadMethod.BoxSpread:
-							lblCoef.SetValue(Properties.Resources.DiffAbrev + ": {0}" + reason , Utils.PrintPriceDifference(symbol1, symbol2, auxDouble, cir));
+							lblCoef.SetValue(Properties.Resources.DiffAbrev + ": {0}" + reason , Utils.PrintPriceDifference(symbol1, symbol2, marketCoef, cir));
 							lblCoefByLast.SetValue(Properties.Resources.LastAbrev4 + " : {0}", Utils.PrintPriceDifference(symbol1, symbol2, lastPxCoef, cir));
 							break;
 						case SpreadMethod.ExpressionSum:
-							lblCoef.SetValue(Properties.Resources.DiffAbrev + ": {0}" + reason, auxDouble.ToString("N4", cir));
+							lblCoef.SetValue(Properties.Resources.DiffAbrev + ": {0}" + reason, marketCoef.ToString("N4", cir));
 							lblCoefByLast.SetValue(Properties.Resources.LastAbrev4 + ": {0}", lastPxCoef.ToString("N4", cir));
 							break;
 						case SpreadMethod.Ratio:
-							lblCoef.SetValue(Properties.Resources.Ratio3 + ": {0}" + reason, Utils.PrintPriceRatio(symbol1, symbol2, auxDouble, cir));
+							lblCoef.SetValue(Properties.Resources.Ratio3 + ": {0}" + reason, Utils.PrintPriceRatio(symbol1, symbol2, marketCoef, cir));
 							lblCoefByLast.SetValue(Properties.Resources.LastAbrev4 + ": {0}", Utils.PrintPriceRatio(symbol1, symbol2, lastPxCoef, cir));
 							break;
 						case SpreadMethod.RatioMult:
-							lblCoef.SetValue(Properties.Resources.Ratio3 + ": {0} %" + reason, Utils.PrintPriceRatio(symbol1, symbol2, auxDouble, cir));
+							lblCoef.SetValue(Properties.Resources.Ratio3 + ": {0} %" + reason, Utils.PrintPriceRatio(symbol1, symbol2, marketCoef, cir));
 							lblCoefByLast.SetValue(Properties.Resources.LastAbrev4 + ": {0} %", Utils.PrintPriceRatio(symbol1, symbol2, lastPxCoef, cir));
 							break;
 						case SpreadMethod.YieldCurveInversionCutEstimateDI:
 						case SpreadMethod.YieldCurveInversionRiskPerMaturity:
-							lblCoef.SetValue("Dif F: {0}" + reason, Utils.PrintPriceDifference(symbol1, symbol2, auxDouble, cir));
+							lblCoef.SetValue("Dif F: {0}" + reason, Utils.PrintPriceDifference(symbol1, symbol2, marketCoef, cir));
 							lblCoefByLast.SetValue(Properties.Resources.LastAbrev4 + " : {0}", Utils.PrintPriceDifference(symbol1, symbol2, lastPxCoef, cir));
 							break;
 						default:
-							lblCoef.SetValue("Coef: {0}" + reason, auxDouble.ToString(cir));
+							lblCoef.SetValue("Coef: {0}" + reason, marketCoef.ToString(cir));
 							break;
 						}
 						
 					}
 
-					CalcPercentCoefficient(auxDouble);
+					CalcPercentCoefficient(marketCoef);
 					SetCurSpreadTooltip(curCoefValueExpl, curCoefValueExplByLast);
 				}
 				}

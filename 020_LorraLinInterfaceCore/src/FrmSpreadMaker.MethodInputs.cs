@@ -459,14 +459,14 @@ namespace LorraLin.Interface.Core
         {
             // A disabled control always validates. Otherwise the typed text of the inner box is
             // checked as an integer of 0 or more.
-            NumericUpDown num = (NumericUpDown)sender;
-            if (!num.Enabled)
+            NumericUpDown nud = (NumericUpDown)sender;
+            if (!nud.Enabled)
             {
-                _errorValidator.ValidateSuccess(num);
+                _errorValidator.ValidateSuccess(nud);
                 return;
             }
-            TextBox text = Utils.GetNumericUpDownTextBox(num);
-            _errorValidator.ValidateInt(num, text.Text, Validator.Compare.IsGreaterOrEqual, 0);
+            TextBox text = Utils.GetNumericUpDownTextBox(nud);
+            _errorValidator.ValidateInt(nud, text.Text, Validator.Compare.IsGreaterOrEqual, 0);
         }
 
         void txtBuyFinancial_Validating(object sender, CancelEventArgs e)

@@ -521,21 +521,21 @@ namespace LorraLin.Interface.Core {
       using (MultilevelStopwatch.StartGuardian(Utils.Stopwatch,
           "FrmSpreadMaker.GetOptionsCalculator()")) {
 
-        var sign = new OptionsCalculator();
-        sign.OptionSymbol = optSymbol;
-        sign.UnderlyingSymbol = undSymbol;
+        var calculator = new OptionsCalculator();
+        calculator.OptionSymbol = optSymbol;
+        calculator.UnderlyingSymbol = undSymbol;
 
         // The planned days come from the opposite leg's work-days control, not from this leg's.
         int planedDays = -1;
 
         switch (side) {
           case OrderSide.Buy:
-            if (!chkBuyAutoWorkDays.Checked) sign.WorkDaysToMaturity = (int)nudBuyWorkDays.Value;
+            if (!chkBuyAutoWorkDays.Checked) calculator.WorkDaysToMaturity = (int)nudBuyWorkDays.Value;
             planedDays = (int)nudSellWorkDays.Value;
             break;
 
           case OrderSide.Sell:
-            if (!chkSellAutoWorkDays.Checked) sign.WorkDaysToMaturity = (int)nudSellWorkDays.Value;
+            if (!chkSellAutoWorkDays.Checked) calculator.WorkDaysToMaturity = (int)nudSellWorkDays.Value;
             planedDays = (int)nudBuyWorkDays.Value;
             break;
         }
@@ -558,9 +558,9 @@ namespace LorraLin.Interface.Core {
               undSymbol);
           lblAgressiveCoef.Visible = false;
 
-          sign.CurrentDateTime = im.Get<ITimeSource>().GetCurrentDateTime();
+          calculator.CurrentDateTime = im.Get<ITimeSource>().GetCurrentDateTime();
 
-          return sign;
+          return calculator;
         }
 
         var optInfo = DataManager.GetInfo(optSymbol);
@@ -587,13 +587,13 @@ namespace LorraLin.Interface.Core {
           case OrderSide.Buy:
 
             if (!useLastPrice) {
-              sign.OptionPrice = GetBuyPrice(optValue);
-              sign.StockPrice = Utils.GetPrice(undValue, undSide);
-              sign.StockSide = undSide;
+              calculator.OptionPrice = GetBuyPrice(optValue);
+              calculator.StockPrice = Utils.GetPrice(undValue, undSide);
+              calculator.StockSide = undSide;
             } else {
-              sign.OptionPrice = Utils.GetLastPrice(optValue);
-              sign.StockPrice = Utils.GetLastPrice(undValue);
-              sign.StockSide = OrderSide.None;
+              calculator.OptionPrice = Utils.GetLastPrice(optValue);
+              calculator.StockPrice = Utils.GetLastPrice(undValue);
+              calculator.StockSide = OrderSide.None;
             }
 
             // Each rate falls back to the other leg's field, so one filled field serves both. A
@@ -610,13 +610,13 @@ namespace LorraLin.Interface.Core {
           case OrderSide.Sell:
 
             if (!useLastPrice) {
-              sign.OptionPrice = GetSellPrice(optValue);
-              sign.StockPrice = Utils.GetPrice(undValue, undSide);
-              sign.StockSide = undSide;
+              calculator.OptionPrice = GetSellPrice(optValue);
+              calculator.StockPrice = Utils.GetPrice(undValue, undSide);
+              calculator.StockSide = undSide;
             } else {
-              sign.OptionPrice = Utils.GetLastPrice(optValue);
-              sign.StockPrice = Utils.GetLastPrice(undValue);
-              sign.StockSide = OrderSide.None;
+              calculator.OptionPrice = Utils.GetLastPrice(optValue);
+              calculator.StockPrice = Utils.GetLastPrice(undValue);
+              calculator.StockSide = OrderSide.None;
             }
 
             // On the sell side the fields swap: buyRate reads this leg's own field first, and
@@ -642,22 +642,22 @@ namespace LorraLin.Interface.Core {
 
         var utcNow = im.Get<ITimeSource>().GetCurrentDateTime();
 
-        sign.CurrentDateTime = utcNow;
+        calculator.CurrentDateTime = utcNow;
 
         // A negative rate means no rate was entered, so the calculator keeps its own default
         // DiscreetRate.
         if (buyRate >= 0)
-          sign.DiscreetRate = buyRate;
+          calculator.DiscreetRate = buyRate;
 
         //Observar que caso o papel seja do mercado de balcão e nao esteja usando as linhas
         //de settlementdays / rate
         if (undInfo != null && undInfo.MarketSegment == MarketSegmentEF.Balcao) {
           var days = OptionsCalculator.NormalizeWorkDays(planedDays);
           var rate = OptionsCalculator.ToContinuousRate(sellRate);
-          sign.StockPrice = (float)WorkDays.ConvertToPresentPrice(sign.StockPrice, days, rate);
+          calculator.StockPrice = (float)WorkDays.ConvertToPresentPrice(calculator.StockPrice, days, rate);
         }
 
-        return sign;
+        return calculator;
       }
     }
 
