@@ -624,7 +624,7 @@ namespace LorraLin.Interface.Core
 			var buyInfo = DataManager.GetInfo( this.cmbBuySymbol.Text );
 			var sellInfo = DataManager.GetInfo( this.cmbSellSymbol.Text );
 
-			if ( (int)this.ProtocolFeatures <= 101 )
+			if ( this.ProtocolFeatures <= EFMsgs.Version.Features.BlockGainSpreadOnFractionarySymbols )
 			{
 				if ( ( buyInfo != null && buyInfo.MarketSegment == MarketSegmentEF.F ) ||
 					 ( sellInfo != null && sellInfo.MarketSegment == MarketSegmentEF.F ) )
