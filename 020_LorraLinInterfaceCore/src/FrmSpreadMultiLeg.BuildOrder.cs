@@ -720,7 +720,7 @@ namespace LorraLin.Interface.Core
 
                 if( multiEdit.IsMasterMultiEdit )
                 {
-                    ucSymbolList.Enabled = false;  //Multiedit of legs is considered too problematic. Issue 51905
+                    ucSymbolList.Enabled = false;  //Multiedit of legs is considered too problematic.
                 }
 
                 // When replacing, the automatic extra leg gets its own columns, so each group has

@@ -843,7 +843,7 @@ namespace LorraLin.Interface.Core
             // Leave another leg, sender is the other leg
             var leg = ucSymbolList.GetLeg(sender);
             
-            // #3222 - Quando a qty for de um básico, atualiza as demais pernas onde a qty for proporcional
+            // Quando a qty for de um básico, atualiza as demais pernas onde a qty for proporcional
             for (int i = ucSymbolList.NumEffectiveLegs, j = 0; j < i; j++)
             {
                 var currentLeg = ucSymbolList.Legs[j];
