@@ -46,10 +46,10 @@ namespace LorraLin.Interface.Core
 		{
 			int numEffectiveLegs = ucSymbolList.NumEffectiveLegs;
 			_reversionGain = null;
-			double num = double.NaN;
+			double diff = double.NaN;
 			// An unparsable entry coefficient becomes double.MinValue, not NaN, so a difference is
 			// still computed.
-			double num2 = _utils.ParseDouble(txtCoef.Text, double.MinValue);
+			double coef = _utils.ParseDouble(txtCoef.Text, double.MinValue);
 			bool bold = false;
 			Color forecolor = Color.Gray;
 			if (RevertTolVisible)
@@ -63,18 +63,18 @@ namespace LorraLin.Interface.Core
 						UcSymbolList.LegControls legControls = ucSymbolList.Legs[i];
 						// A blank or unparsable tolerance ends the loop. _reversionGain then stays
 						// null and the label keeps its previous text.
-						double num3 = _utils.ParseDouble(txtRevertTol.Text, double.NaN);
-						if (double.IsNaN(num3))
+						double revertTol = _utils.ParseDouble(txtRevertTol.Text, double.NaN);
+						if (double.IsNaN(revertTol))
 						{
 							break;
 						}
 						// The difference is tolerance minus entry coefficient, or the reverse when
 						// Invert is set. With tolerance 1.50 and coefficient 1.20 it is 0.30;
 						// inverted it is -0.30.
-						num = ((!Invert) ? (num3 - num2) : (num2 - num3));
-						string text = Utils.PrintPriceDifference(legControls.cmbSymbol.Text, num, formatProvider);
+						diff = ((!Invert) ? (revertTol - coef) : (coef - revertTol));
+						string text = Utils.PrintPriceDifference(legControls.cmbSymbol.Text, diff, formatProvider);
 						_reversionGain = text;
-						if (!double.IsNaN(num) && num < 0.0)
+						if (!double.IsNaN(diff) && diff < 0.0)
 						{
 							bold = true;
 							forecolor = Color.Firebrick;
@@ -84,7 +84,7 @@ namespace LorraLin.Interface.Core
 						// The label reads "Loss" only when the difference is negative and
 						// chkInvert is unchecked. Otherwise it reads "Profit", even for a negative
 						// value.
-						if (num < 0.0 && !chkInvert.Checked && !double.IsNaN(num))
+						if (diff < 0.0 && !chkInvert.Checked && !double.IsNaN(diff))
 						{
 							lblRevertInfo.Text = LorraLin.Interface.Core.Properties.Resources.Loss + ":" + text;
 							continue;
@@ -225,28 +225,28 @@ namespace LorraLin.Interface.Core
 
 		private void txtStopCoefTrigger_TextChanged(object sender, EventArgs e)
 		{
-			bool flag = false;
+			bool intervalVisible = false;
 			// The interval row shows only when stop tolerance is checked, the protocol feature
 			// level is at least 106, and a stop field has text.
 			if (chkStopTol.Checked && (int)ProtocolFeatures >= 106 && (!string.IsNullOrEmpty(txtStopCoefSend.Text) || !string.IsNullOrEmpty(txtStopCoefTrigger.Text)))
-				flag = true;
-			flpSpreadStopInterval.Visible = (flag);
-			flpSpreadStopInterval.Enabled = (flag);
+				intervalVisible = true;
+			flpSpreadStopInterval.Visible = (intervalVisible);
+			flpSpreadStopInterval.Enabled = (intervalVisible);
 		}
 
 		private void dtpSuspendTime_ValueChanged(object sender, EventArgs e)
 		{
-			bool flag;
+			bool visible;
 			if ((int)ProtocolFeatures >= 109)
 			{
 				DateTime value = dtpSuspendTime.Value;
 				TimeSpan timeOfDay = value.TimeOfDay;
 				// A midnight time of day hides the close option.
-				flag = timeOfDay.Ticks != 0;
+				visible = timeOfDay.Ticks != 0;
 			}
 			else
-				flag = false;
-			bool flag2 = flag;
+				visible = false;
+			bool flag2 = visible;
 			flpSuspendSpreadClose.Visible = (flag2);
 		}
 

@@ -112,13 +112,13 @@ namespace LorraLin.Interface.Core
 				}
 			}
 			bool redraw = this.UpdateEndDateVisibility();
-			bool flag = this.UpdateStopFields();
-			bool flag2 = this.UpdateRevertFields();
+			bool stopChanged = this.UpdateStopFields();
+			bool revertChanged = this.UpdateRevertFields();
 			this.UpdateMissLegPartial();
 			// The three updates are stored in locals first so every one of them runs. Putting the
 			// calls straight into the || would skip the later ones once an earlier one returned
 			// true.
-			this.CheckRedrawIsNeeded(flag2 || flag || redraw);
+			this.CheckRedrawIsNeeded(revertChanged || stopChanged || redraw);
 			this.InitHelp();
 		}
 
@@ -132,10 +132,10 @@ namespace LorraLin.Interface.Core
 			}
 			this.ucSymbolList.WorkDays2Visible = (this.Strategy == UiStrategy.SwaptionsDI);
 			this.ucSymbolList.QtyMultVisible = false;
-			bool flag = this.Method == SpreadMethod.Volatility && this.Strategy != UiStrategy.SwaptionsDI;
-			if (this.ucSymbolList.RatesVisible != flag)
+			bool ratesVisible = this.Method == SpreadMethod.Volatility && this.Strategy != UiStrategy.SwaptionsDI;
+			if (this.ucSymbolList.RatesVisible != ratesVisible)
 			{
-				this.ucSymbolList.RatesVisible = flag;
+				this.ucSymbolList.RatesVisible = ratesVisible;
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace LorraLin.Interface.Core
 		private bool UpdateEndDateVisibility()
 		{
 			UiStrategy strategy = this.Strategy;
-			bool flag = false;
+			bool visible = false;
 			if (Utils.IsMultilegOrCross(strategy) && strategy != UiStrategy.SpreadMultiLegVol)
 			{
 				switch (this.Method)
@@ -156,18 +156,18 @@ namespace LorraLin.Interface.Core
 				case SpreadMethod.Cash:
 				case SpreadMethod.HighAndLow:
 				case SpreadMethod.Manual:
-					flag = (this.ProtocolVersion >= 92);
+					visible = (this.ProtocolVersion >= 92);
 					break;
 				}
 			}
-			bool flag2 = flag != this.flpEndDate.Visible;
-			if (flag2)
+			bool changed = visible != this.flpEndDate.Visible;
+			if (changed)
 			{
-				this.chkEndDate.Visible = flag;
-				this.dtpEndDate.Visible = flag;
-				this.flpEndDate.Visible = flag;
+				this.chkEndDate.Visible = visible;
+				this.dtpEndDate.Visible = visible;
+				this.flpEndDate.Visible = visible;
 			}
-			return flag2;
+			return changed;
 		}
 
 		/// <summary>
@@ -242,11 +242,11 @@ namespace LorraLin.Interface.Core
 			{
 				return;
 			}
-			bool flag = this.chkCalculateBvspBrokerage.Checked;
-			this.lblBvspFee.Enabled = flag;
-			this.txtBvspFee.Enabled = flag;
-			this.lblBvspBrokerageDeduction.Enabled = flag;
-			this.txtBvspBrokerageDeduction.Enabled = flag;
+			bool enabled = this.chkCalculateBvspBrokerage.Checked;
+			this.lblBvspFee.Enabled = enabled;
+			this.txtBvspFee.Enabled = enabled;
+			this.lblBvspBrokerageDeduction.Enabled = enabled;
+			this.txtBvspBrokerageDeduction.Enabled = enabled;
 			this._updateEstCoefSignal.Signal();
 		}
 
@@ -304,23 +304,23 @@ namespace LorraLin.Interface.Core
 			bool enabled = this.Strategy == UiStrategy.MultiLegCross;
 			// Max exposure needs all three: a cross strategy, a non-blank change interval, and
 			// protocol 100 or later.
-			bool flag = this.txtChangeInterval.Text.Trim().Length != 0 & enabled && this.ProtocolVersion >= 100;
-			this.lblMaxExposure.Enabled = flag;
-			this.txtMaxExposure.Enabled = flag;
+			bool maxExposureEnabled = this.txtChangeInterval.Text.Trim().Length != 0 & enabled && this.ProtocolVersion >= 100;
+			this.lblMaxExposure.Enabled = maxExposureEnabled;
+			this.txtMaxExposure.Enabled = maxExposureEnabled;
 		}
 
 		/// <summary>
 		/// When every leg is a long-minus-short instrument, the invert box is locked to the side of
 		/// the leg with the latest maturity. Example: legs maturing in January and July, with the
 		/// July leg sold, leave it checked. On a tie the first such leg wins, because the
-		/// comparison is strict. With no legs, flag stays true, so the box ends disabled and
+		/// comparison is strict. With no legs, allLongMinusShort stays true, so the box ends disabled and
 		/// unchecked.
 		/// </summary>
 		private void CheckInvert()
 		{
-			bool flag = true;
-			bool flag2 = false;
-			DateTime t = DateTime.MinValue;
+			bool allLongMinusShort = true;
+			bool longIsSell = false;
+			DateTime longMaturityDate = DateTime.MinValue;
 			for (int i = 0; i < this.ucSymbolList.NumEffectiveLegs; i++)
 			{
 				UcSymbolList.LegControls legControls = this.ucSymbolList.Legs[i];
@@ -330,15 +330,15 @@ namespace LorraLin.Interface.Core
 				// set the side.
 				if (!DataManager.IsLongMinusShort(info))
 				{
-					flag = false;
+					allLongMinusShort = false;
 				}
-				else if (info != null && info.MaturityDate > t)
+				else if (info != null && info.MaturityDate > longMaturityDate)
 				{
-					t = info.MaturityDate;
-					flag2 = legControls.rbtSell.Checked;
+					longMaturityDate = info.MaturityDate;
+					longIsSell = legControls.rbtSell.Checked;
 				}
 			}
-			if (!flag)
+			if (!allLongMinusShort)
 			{
 				this.chkInvert.Enabled = true;
 				this.chkInvert.Text = Resources.InvertCoefficient;
@@ -347,14 +347,14 @@ namespace LorraLin.Interface.Core
 			{
 				this.chkInvert.Enabled = false;
 				this.lblInvert.Text = Resources.Long + " - " + Resources.Short.ToLower();
-				this._longSymbolIsSell = flag2;
-				this.chkInvert.Checked = flag2;
+				this._longSymbolIsSell = longIsSell;
+				this.chkInvert.Checked = longIsSell;
 			}
 			Log.Trace("FrmSpreadMultiLeg - CheckInvert() - allDiOrFrc={0} longIsSell={1} longMaturityDate={2} chkInvert:[Text={3} Checked={4} Enabled={5}]", new object[]
 			{
-				flag,
-				flag2,
-				t,
+				allLongMinusShort,
+				longIsSell,
+				longMaturityDate,
 				this.lblInvert.Text,
 				this.chkInvert.Checked,
 				this.chkInvert.Enabled
@@ -400,19 +400,19 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		private void UpdatePartialQty()
 		{
-			int num = 2147483647;
+			int smallestLot = 2147483647;
 			foreach (UcSymbolList.LegControls legControls in this.ucSymbolList.EffectiveLegs)
 			{
 				StockInfo info = DataManager.GetInfo(legControls.cmbSymbol.Text);
-				if (info != null && info.RoundLot < num)
+				if (info != null && info.RoundLot < smallestLot)
 				{
-					num = info.RoundLot;
+					smallestLot = info.RoundLot;
 				}
 			}
 			int increment;
-			if (num != 2147483647)
+			if (smallestLot != 2147483647)
 			{
-				increment = num;
+				increment = smallestLot;
 			}
 			else
 			{
@@ -426,14 +426,14 @@ namespace LorraLin.Interface.Core
 
 		private void UpdateChangeToMenu()
 		{
-			bool flag;
-			bool flag2;
-			this._utils.GetSymbolTypesExchanges(out flag, out flag2);
+			bool bvsp;
+			bool bmf;
+			this._utils.GetSymbolTypesExchanges(out bvsp, out bmf);
 			// When neither exchange is found among the legs, both exchange-specific permissions
 			// are consulted.
-			if (!flag && !flag2)
+			if (!bvsp && !bmf)
 			{
-				flag = (flag2 = true);
+				bvsp = (bmf = true);
 			}
 			PermissionSet permissionSet = this.im.Get<PermissionSet>();
 			ToolStripMenuItem[] array = new ToolStripMenuItem[]
@@ -449,20 +449,20 @@ namespace LorraLin.Interface.Core
 			// loop bound must match the array length.
 			for (int i = 0; i <= 5; i++)
 			{
-				int num = i - 1;
-				string permissionName = "Robot.Order.Proclaim.Pos" + num;
-				bool flag3 = permissionSet.Has(permissionName);
+				int bookDepth = i - 1;
+				string permissionName = "Robot.Order.Proclaim.Pos" + bookDepth;
+				bool allowed = permissionSet.Has(permissionName);
 				// The global permission wins. Otherwise the exchange-suffixed one counts only if a
 				// leg trades on that exchange.
-				if (!flag3 & flag)
+				if (!allowed & bvsp)
 				{
-					flag3 = permissionSet.Has(permissionName + ".BVSP");
+					allowed = permissionSet.Has(permissionName + ".BVSP");
 				}
-				if (!flag3 & flag2)
+				if (!allowed & bmf)
 				{
-					flag3 = permissionSet.Has(permissionName + ".BMF");
+					allowed = permissionSet.Has(permissionName + ".BMF");
 				}
-				array[i].Visible = flag3;
+				array[i].Visible = allowed;
 			}
 		}
 
@@ -606,9 +606,9 @@ namespace LorraLin.Interface.Core
 
 		private void UpdateClientLabel()
 		{
-			bool flag = this.Strategy == UiStrategy.MultiLegCross;
+			bool isCross = this.Strategy == UiStrategy.MultiLegCross;
 			this.lblClient2.Text = Resources.Client + " 2 - " + Resources.Opposite;
-			if (flag)
+			if (isCross)
 			{
 				this.lblClient.Text = Resources.Client + " 1 - " + Resources.Pivot;
 				// For a cross, client 1 is labelled with the first leg's side and symbol, and
@@ -637,18 +637,18 @@ namespace LorraLin.Interface.Core
 
 		private void UpdateSpreadCloseInterval()
 		{
-			bool flag = false;
+			bool visible = false;
 			UiStrategy strategy = this.Strategy;
 			// The close interval is shown for non-cross strategies on protocol 69 or later.
 			if (strategy != UiStrategy.MultiLegCross && this.ProtocolVersion >= 69)
 			{
-				flag = true;
+				visible = true;
 			}
-			this.lblSpreadCloseInterval.Visible = flag;
-			this.lblSpreadCloseInterval.Enabled = flag;
-			this.txtSpreadCloseInterval.Visible = flag;
-			this.txtSpreadCloseInterval.Enabled = flag;
-			this.flpCloseInterval.Visible = flag;
+			this.lblSpreadCloseInterval.Visible = visible;
+			this.lblSpreadCloseInterval.Enabled = visible;
+			this.txtSpreadCloseInterval.Visible = visible;
+			this.txtSpreadCloseInterval.Enabled = visible;
+			this.flpCloseInterval.Visible = visible;
 		}
 
 		private void UpdateMissLegPartial()
@@ -736,23 +736,23 @@ namespace LorraLin.Interface.Core
 			// This covers SpreadMultiLeg and the three enum values after it, plus CashRatio.
 			if ((strategy >= UiStrategy.SpreadMultiLeg && strategy <= UiStrategy.SpreadMultiLeg + 3) || strategy == UiStrategy.SpreadMultiLegCashRatio)
 			{
-				double num;
-				if (!double.TryParse(this.txtCoef.Text, out num))
+				double coef;
+				if (!double.TryParse(this.txtCoef.Text, out coef))
 				{
-					num = 0.0;
+					coef = 0.0;
 				}
-				double num2;
-				if (!double.TryParse(this.txtRevertTol.Text, out num2))
+				double revertTol;
+				if (!double.TryParse(this.txtRevertTol.Text, out revertTol))
 				{
-					num2 = 0.0;
+					revertTol = 0.0;
 				}
 				this.lblStopCoefTrigger.Text = Resources.TriggerDifference;
 				this.lblStopCoefSend.Text = Resources.StopDifference;
 				this.lblSpreadStopInterval.Text = Resources.StopIntervalTitle;
-				int num3;
+				int gain;
 				// The revert tolerance is negated before choosing the pay/receive wording.
 				// Unparsable text counts as 0.
-				this.lblRevertTolTitle.Text = Resources.DiffAbrev + " " + Resources.ExitGain.ToLower() + " " + this.GetPayReceiveTitle(-num2, out num3) + this.InvComparerSymbolInsideParens;
+				this.lblRevertTolTitle.Text = Resources.DiffAbrev + " " + Resources.ExitGain.ToLower() + " " + this.GetPayReceiveTitle(-revertTol, out gain) + this.InvComparerSymbolInsideParens;
 			}
 		}
 
@@ -761,7 +761,7 @@ namespace LorraLin.Interface.Core
 			UiStrategy strategy = this.Strategy;
 			SpreadMethod method = this.Method;
 			int protocolVersion = this.ProtocolVersion;
-			bool flag = FrmSpreadMultiLeg.RevertCoefAvailable(strategy, method, protocolVersion);
+			bool visible = FrmSpreadMultiLeg.RevertCoefAvailable(strategy, method, protocolVersion);
 			if (Utils.IsPureMultileg(this.Strategy))
 			{
 				switch (method)
@@ -785,29 +785,29 @@ namespace LorraLin.Interface.Core
 					break;
 				}
 			}
-			this.chkRevertTol.Visible = flag;
-			this.lblRevertTol.Visible = flag;
+			this.chkRevertTol.Visible = visible;
+			this.lblRevertTol.Visible = visible;
 			// An unavailable revert tolerance is unchecked so a hidden value is not carried into
 			// the order.
-			if (!flag)
+			if (!visible)
 			{
 				this.chkRevertTol.Checked = false;
 			}
 			// The panel is shown only when the feature is available and also checked. The return
 			// value reports whether its visibility changed.
-			flag &= this.chkRevertTol.Checked;
-			bool flag2 = this.flpRevertTol.Visible != flag;
-			if (flag2)
+			visible &= this.chkRevertTol.Checked;
+			bool changed = this.flpRevertTol.Visible != visible;
+			if (changed)
 			{
-				this.flpRevertTol.Visible = flag;
+				this.flpRevertTol.Visible = visible;
 			}
-			this.txtRevertTol.Enabled = (flag && !this._revertDisabled);
-			return flag2;
+			this.txtRevertTol.Enabled = (visible && !this._revertDisabled);
+			return changed;
 		}
 
 		private bool UpdateStopFields()
 		{
-			bool flag = false;
+			bool visible = false;
 			if (Utils.IsPureMultileg(this.Strategy))
 			{
 				switch (this.Method)
@@ -820,36 +820,36 @@ namespace LorraLin.Interface.Core
 				case SpreadMethod.CashRatioMultileg:
 					if ((int)this.ProtocolFeatures >= 102)
 					{
-						flag = true;
+						visible = true;
 					}
 					break;
 				}
 			}
-			if (this.chkStopTol.Visible != flag)
+			if (this.chkStopTol.Visible != visible)
 			{
-				this.chkStopTol.Visible = flag;
-				this.lblStopTol.Visible = flag;
+				this.chkStopTol.Visible = visible;
+				this.lblStopTol.Visible = visible;
 			}
 			// As with the revert fields, an unavailable stop is unchecked before the panel state
 			// is derived.
-			if (!flag)
+			if (!visible)
 			{
 				this.chkStopTol.Checked = false;
 			}
-			flag &= this.chkStopTol.Checked;
-			bool flag2 = flag != Utils.IsVisible(this.flpStopCoefTrigger) || flag != Utils.IsVisible(this.flpStopCoefSend);
-			if (flag2)
+			visible &= this.chkStopTol.Checked;
+			bool changed = visible != Utils.IsVisible(this.flpStopCoefTrigger) || visible != Utils.IsVisible(this.flpStopCoefSend);
+			if (changed)
 			{
-				this.flpStopCoefSend.Visible = flag;
-				this.flpStopCoefTrigger.Visible = flag;
+				this.flpStopCoefSend.Visible = visible;
+				this.flpStopCoefTrigger.Visible = visible;
 			}
-			bool flag3 = false;
+			bool intervalVisible = false;
 			// The stop interval appears only when both stop panels are visible, the features are
 			// 106 or later, and at least one stop value is filled in.
-			flag3 = (this.flpStopCoefSend.Visible && this.flpStopCoefTrigger.Visible && (int)this.ProtocolFeatures >= 106 && (!string.IsNullOrEmpty(this.txtStopCoefSend.Text) || !string.IsNullOrEmpty(this.txtStopCoefTrigger.Text)));
-			this.flpSpreadStopInterval.Visible = flag3;
-			this.flpSpreadStopInterval.Enabled = flag3;
-			return flag2;
+			intervalVisible = (this.flpStopCoefSend.Visible && this.flpStopCoefTrigger.Visible && (int)this.ProtocolFeatures >= 106 && (!string.IsNullOrEmpty(this.txtStopCoefSend.Text) || !string.IsNullOrEmpty(this.txtStopCoefTrigger.Text)));
+			this.flpSpreadStopInterval.Visible = intervalVisible;
+			this.flpSpreadStopInterval.Enabled = intervalVisible;
+			return changed;
 		}
 
 		private void CheckRedrawIsNeeded(bool redraw)
