@@ -89,8 +89,7 @@ namespace LorraLin.Interface.Core
 							lblRevertInfo.Text = LorraLin.Interface.Core.Properties.Resources.Loss + ":" + text;
 							continue;
 						}
-						string text2 = LorraLin.Interface.Core.Properties.Resources.Profit;
-						lblRevertInfo.Text = text2 + ": " + text;
+						lblRevertInfo.Text = LorraLin.Interface.Core.Properties.Resources.Profit + ": " + text;
 					}
 				}
 			}
@@ -239,15 +238,12 @@ namespace LorraLin.Interface.Core
 			bool visible;
 			if ((int)ProtocolFeatures >= 109)
 			{
-				DateTime value = dtpSuspendTime.Value;
-				TimeSpan timeOfDay = value.TimeOfDay;
 				// A midnight time of day hides the close option.
-				visible = timeOfDay.Ticks != 0;
+				visible = dtpSuspendTime.Value.TimeOfDay.Ticks != 0;
 			}
 			else
 				visible = false;
-			bool flag2 = visible;
-			flpSuspendSpreadClose.Visible = (flag2);
+			flpSuspendSpreadClose.Visible = (visible);
 		}
 
 		private void txtStopCoefSend_Validating(object sender, System.ComponentModel.CancelEventArgs e)

@@ -223,8 +223,7 @@ namespace LorraLin.Interface.Core
 				{
 					topLevelForm.TopMost = false;
 				}
-				bool flag2 = this.ucSymbolList.ShowPasteDialog(true);
-				if (flag2)
+				if (this.ucSymbolList.ShowPasteDialog(true))
 				{
 					this.UpdateStrategyValues(false);
 					this.UpdateChangeToMenu();
@@ -551,8 +550,7 @@ namespace LorraLin.Interface.Core
 							// This is set before the dialog opens, so a cancelled choice still
 							// suppresses the "all legs assigned" message.
 							flag = true;
-							DialogResult dialogResult = frmMultiOptionMessageBox.ShowDialog(this);
-							if (dialogResult != DialogResult.Cancel)
+							if (frmMultiOptionMessageBox.ShowDialog(this) != DialogResult.Cancel)
 							{
 								object selectedItemUserData = frmMultiOptionMessageBox.SelectedItemUserData;
 								string text = selectedItemUserData as string;
