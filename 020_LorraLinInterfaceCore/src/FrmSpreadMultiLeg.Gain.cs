@@ -227,7 +227,7 @@ namespace LorraLin.Interface.Core
 			bool intervalVisible = false;
 			// The interval row shows only when stop tolerance is checked, the protocol feature
 			// level is at least 106, and a stop field has text.
-			if (chkStopTol.Checked && (int)ProtocolFeatures >= 106 && (!string.IsNullOrEmpty(txtStopCoefSend.Text) || !string.IsNullOrEmpty(txtStopCoefTrigger.Text)))
+			if (chkStopTol.Checked && ProtocolFeatures >= EFMsgs.Version.Features.SpreadStopInterval && (!string.IsNullOrEmpty(txtStopCoefSend.Text) || !string.IsNullOrEmpty(txtStopCoefTrigger.Text)))
 				intervalVisible = true;
 			flpSpreadStopInterval.Visible = (intervalVisible);
 			flpSpreadStopInterval.Enabled = (intervalVisible);
@@ -236,7 +236,7 @@ namespace LorraLin.Interface.Core
 		private void dtpSuspendTime_ValueChanged(object sender, EventArgs e)
 		{
 			bool visible;
-			if ((int)ProtocolFeatures >= 109)
+			if (ProtocolFeatures >= EFMsgs.Version.Features.SuspendSpreadClose)
 			{
 				// A midnight time of day hides the close option.
 				visible = dtpSuspendTime.Value.TimeOfDay.Ticks != 0;

@@ -399,7 +399,7 @@ namespace LorraLin.Interface.Core
 		/// </summary>
 		private void UpdatePartialQty()
 		{
-			int smallestLot = 2147483647;
+			int smallestLot = int.MaxValue;
 			foreach (UcSymbolList.LegControls legControls in this.ucSymbolList.EffectiveLegs)
 			{
 				StockInfo info = DataManager.GetInfo(legControls.cmbSymbol.Text);
@@ -409,7 +409,7 @@ namespace LorraLin.Interface.Core
 				}
 			}
 			int increment;
-			if (smallestLot != 2147483647)
+			if (smallestLot != int.MaxValue)
 			{
 				increment = smallestLot;
 			}
@@ -816,7 +816,7 @@ namespace LorraLin.Interface.Core
 				case SpreadMethod.HighAndLow:
 				case SpreadMethod.Manual:
 				case SpreadMethod.CashRatioMultileg:
-					if ((int)this.ProtocolFeatures >= 102)
+					if (this.ProtocolFeatures >= EFMsgs.Version.Features.StopCoefOnMultileg)
 					{
 						visible = true;
 					}
@@ -844,7 +844,7 @@ namespace LorraLin.Interface.Core
 			bool intervalVisible = false;
 			// The stop interval appears only when both stop panels are visible, the features are
 			// 106 or later, and at least one stop value is filled in.
-			intervalVisible = (this.flpStopCoefSend.Visible && this.flpStopCoefTrigger.Visible && (int)this.ProtocolFeatures >= 106 && (!string.IsNullOrEmpty(this.txtStopCoefSend.Text) || !string.IsNullOrEmpty(this.txtStopCoefTrigger.Text)));
+			intervalVisible = (this.flpStopCoefSend.Visible && this.flpStopCoefTrigger.Visible && this.ProtocolFeatures >= EFMsgs.Version.Features.SpreadStopInterval && (!string.IsNullOrEmpty(this.txtStopCoefSend.Text) || !string.IsNullOrEmpty(this.txtStopCoefTrigger.Text)));
 			this.flpSpreadStopInterval.Visible = intervalVisible;
 			this.flpSpreadStopInterval.Enabled = intervalVisible;
 			return changed;
@@ -942,7 +942,7 @@ namespace LorraLin.Interface.Core
 				case SpreadMethod.HighAndLow:
 				case SpreadMethod.Manual:
 				case SpreadMethod.CashRatioMultileg:
-					return (int)prot >= 102;
+					return prot >= EFMsgs.Version.Features.StopCoefOnMultileg;
 				}
 			}
 			return false;
