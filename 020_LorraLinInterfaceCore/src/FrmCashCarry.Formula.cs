@@ -684,14 +684,14 @@ namespace LorraLin.Interface.Core
 
                     // An unparsable rate becomes -1. Any negative rate stops the calculation and
                     // shows "(Juros)" as the estimate.
-                    var z = _utils.ParseDouble(txtRate.Text, -1d);
-                    if (z < 0)
+                    var rate = _utils.ParseDouble(txtRate.Text, -1d);
+                    if (rate < 0)
                     {
                         lblEstDiff.Text = "(Juros)";
                         return;
                     }
 
-                    z = WorkDays.ToContinuousRate(z);
+                    rate = WorkDays.ToContinuousRate(rate);
                     double indexCoefficient = 1;
                     
                     if (calculatingIndexPrice && _indexComp != null)
@@ -738,8 +738,8 @@ namespace LorraLin.Interface.Core
                     // Working days are converted to years on a 252-day basis, so 21 days gives
                     // 0.0833. The spot index is carried forward at the continuous rate to a fair
                     // future price.
-                    indSideValue = WorkDays.ConvertToFuturePrice(indSideValue, ((double)nudWorkDays.Value/252), z);
-                    indLastValue = WorkDays.ConvertToFuturePrice(indLastValue, ((double)nudWorkDays.Value / 252), z);
+                    indSideValue = WorkDays.ConvertToFuturePrice(indSideValue, ((double)nudWorkDays.Value/252), rate);
+                    indLastValue = WorkDays.ConvertToFuturePrice(indLastValue, ((double)nudWorkDays.Value / 252), rate);
 
                     indSideValue *= indexCoefficient;
                     indLastValue *= indexCoefficient;

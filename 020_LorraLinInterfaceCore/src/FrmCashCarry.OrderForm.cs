@@ -462,10 +462,10 @@ namespace LorraLin.Interface.Core
                 _timeUpdate.Import(vo);
 
                 // Only the first work-day entry is used, and 0 when there is none.
-                int wd = 0;
+                int workDays = 0;
                 if (vo.WorkDays.Count >= 1)
-                    wd = vo.WorkDays[0];
-                _utils.SetWorkDays(nudWorkDays, chkAutoWorkDays, GetOptionsCalculator(cmbSymbol.Text.Trim()), wd);
+                    workDays = vo.WorkDays[0];
+                _utils.SetWorkDays(nudWorkDays, chkAutoWorkDays, GetOptionsCalculator(cmbSymbol.Text.Trim()), workDays);
 
                 DataItem<int>.SetSelectedItem(cmbBookDepth, vo.BookDepth1);
                 DataItem<ExecutionOption>.SetSelectedItem(cmbExecutionOption, vo.ExecutionOption);
