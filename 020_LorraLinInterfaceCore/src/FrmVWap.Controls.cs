@@ -937,9 +937,9 @@ namespace LorraLin.Interface.Core
             // end up with the same text.
             try
             {
-                string t1 = cmbSymbol.Text;
+                string symbol = cmbSymbol.Text;
                 cmbSymbol.Text = cmbHedgeSymbol.Text;
-                cmbHedgeSymbol.Text = t1;
+                cmbHedgeSymbol.Text = symbol;
             }
             catch (Exception)
             {

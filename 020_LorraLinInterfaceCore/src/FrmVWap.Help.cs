@@ -119,11 +119,11 @@ namespace LorraLin.Interface.Core
                 return;
             }
 
-            StockInfo StockInfo = DataManager.GetInfo(cmbSymbol.Text.Trim());
+            StockInfo info = DataManager.GetInfo(cmbSymbol.Text.Trim());
             // An unknown symbol is treated like one that forbids negative prices, so the start
             // price must be strictly above 0. Only a symbol known to allow negative prices accepts
             // any number, including negatives.
-            if (StockInfo == null || StockInfo.NoNegativePrice)
+            if (info == null || info.NoNegativePrice)
             {
                 if (txtPriceStartSniper.Enabled)
                 {

@@ -86,7 +86,7 @@ namespace LorraLin.Interface.Core
             PriceLimitType = frmVWap.PriceLimitType;
         }
 
-        private void OnLastPriceMaxIncVar_MultiEditValidaion(object arg1, MultiEditValidationArgs arg2)
+        private void OnLastPriceMaxIncVar_MultiEditValidaion(object sender, MultiEditValidationArgs e)
         {
             // In multi-edit, the field is shown whenever it holds text, so a pasted value is never
             // hidden.
