@@ -137,14 +137,14 @@ namespace LorraLin.Interface.Core
                 }
 
                 // A Tag of any type other than ColumnAndIndex throws here.
-                ColumnAndIndex tempObj = (ColumnAndIndex) column.Tag;
+                ColumnAndIndex columnTag = (ColumnAndIndex) column.Tag;
 
                 // Verify how many legs exists in current DataGridView
-                if (tempObj.Index >= numLegs)
+                if (columnTag.Index >= numLegs)
                 {
                     // Columns of legs 0 and 1 are never removed, so the grid always keeps at least
                     // two legs' worth of columns. Only legs 2 and above are deleted.
-                    if (tempObj.Index > 1)
+                    if (columnTag.Index > 1)
                     {
                         toDelete.Add(column);
                     }
@@ -153,14 +153,14 @@ namespace LorraLin.Interface.Core
                         tempColumn.Add(column);
                     }
                 }
-                else if (tempObj.Index > lastNumLeg)
+                else if (columnTag.Index > lastNumLeg)
                 {
-                    lastNumLeg = tempObj.Index;
+                    lastNumLeg = columnTag.Index;
                 }
 
                 // Resets visibility from the checkboxes on every call. Kinds not listed keep their
                 // current visibility.
-                switch (tempObj.Column)
+                switch (columnTag.Column)
                 {
                     case Columns.Symbol:
                     case Columns.Side:

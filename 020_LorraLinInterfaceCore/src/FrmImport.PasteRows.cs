@@ -397,10 +397,10 @@ namespace LorraLin.Interface.Core
 
                 // The cell count used is the smaller of the pasted and expected counts. Extra
                 // pasted cells are ignored, and missing ones stay DBNull.
-                int a = expectedOnPasteColumns.Count;
+                int cellCount = expectedOnPasteColumns.Count;
                 if (row.Length < expectedOnPasteColumns.Count)
                 {
-                    a = row.Length;
+                    cellCount = row.Length;
                 }
 
                 // Symbol and Side are filled in a first pass over all cells, because OrderQty
@@ -409,7 +409,7 @@ namespace LorraLin.Interface.Core
                 // the remaining cells of the row, but the row is still added to the table below.
                 try
                 {
-                    for (int j = 0; j < a; j++)
+                    for (int j = 0; j < cellCount; j++)
                     {
                         try
                         {
@@ -439,9 +439,9 @@ namespace LorraLin.Interface.Core
                         }
                     }
 
-                    for (int j = 0; j < a; j++)
+                    for (int j = 0; j < cellCount; j++)
                     {
-                        var isColumCold = expectedOnPasteColumns[j];
+                        var expectedColumn = expectedOnPasteColumns[j];
                         string stringValue = row[j].Trim();
                         // The field name and format hint are set before the try, so the
                         // MaxTimeSpan catch can build its message.
@@ -453,7 +453,7 @@ namespace LorraLin.Interface.Core
                         {
                             // This continue skips the second try for the same cell as well.
                             if (stringValue.Length == 0) continue;
-                            switch (isColumCold.Column)
+                            switch (expectedColumn.Column)
                             {
                                 case Columns.MaxTimeSpan:
 
@@ -502,7 +502,7 @@ namespace LorraLin.Interface.Core
                         try
                         {
                             if (stringValue.Length == 0) continue;
-                            switch (isColumCold.Column)
+                            switch (expectedColumn.Column)
                             {
                                 case Columns.OrderQty:
                                     // Rounding looks up the symbol already stored for the same leg
@@ -557,7 +557,7 @@ namespace LorraLin.Interface.Core
                                     // Only indexes 0 and 1 map to a column. Any other index is
                                     // ignored without a message. The same holds for Issuer and
                                     // DivisionTol below.
-                                    switch (isColumCold.Index)
+                                    switch (expectedColumn.Index)
                                     {
                                         case 0:
                                             newLine["ClientAccount"] = stringValue;
@@ -568,7 +568,7 @@ namespace LorraLin.Interface.Core
                                     }
                                     break;
                                 case Columns.Issuer:
-                                    switch (isColumCold.Index)
+                                    switch (expectedColumn.Index)
                                     {
                                         case 0:
                                             newLine["Issuer"] = stringValue;
@@ -612,7 +612,7 @@ namespace LorraLin.Interface.Core
                                     newLine["GainTriggerPx"] = ParseDouble(stringValue, alerts, culture);
                                     break;
                                 case Columns.DivisionTol:
-                                    switch (isColumCold.Index)
+                                    switch (expectedColumn.Index)
                                     {
                                         case 0:
                                             newLine["DivisionTol0"] = ParseDouble(stringValue, alerts, culture);
@@ -789,7 +789,7 @@ namespace LorraLin.Interface.Core
                                 // the enum value. Double columns are parsed, and every other type
                                 // is stored as the trimmed text.
                                 default:
-                                    string columnName = isColumCold.Column.ToString();
+                                    string columnName = expectedColumn.Column.ToString();
                                     if (!_table.Columns.Contains(columnName))
                                     {
                                         Log.Error("Unknown pasted column '{0}'", expectedOnPasteColumns[j].Column);
@@ -810,7 +810,7 @@ namespace LorraLin.Interface.Core
                         }
                         catch (Exception ex)
                         {
-                            string cColName = isColumCold.ToString();
+                            string cColName = expectedColumn.ToString();
                             cColName = cColName.Replace("-", string.Empty);
                             var columnName = GetColumnName(cColName);
                             string msgT = string.Format(Properties.Resources.UnableToImportValueXForColumn, stringValue, columnName, ConvertToString(row)) + ": " + ex.Message;
@@ -853,21 +853,21 @@ namespace LorraLin.Interface.Core
             // together. Long text is cut to its first 1000 characters, with a note.
             if (alerts.Length != 0)
             {
-                string frmSeisMsg = string.Format(Properties.Resources.ThereAreValueConversionAlerts + Environment.NewLine, culture.Name) + alerts.ToString();
-                if (frmSeisMsg.Length > MsgBoxMaxChars)
+                string alertsMsg = string.Format(Properties.Resources.ThereAreValueConversionAlerts + Environment.NewLine, culture.Name) + alerts.ToString();
+                if (alertsMsg.Length > MsgBoxMaxChars)
                 {
                     string remarque = "(" + string.Format(Properties.Resources.TextTrimmedAtX0Chars, 1000) + ")";
-                    frmSeisMsg = frmSeisMsg.Substring(0, 1000) + ". " + remarque;
+                    alertsMsg = alertsMsg.Substring(0, 1000) + ". " + remarque;
                 }
                 // While the form is hidden, the warning is kept in _pendingWarningOnShow so it can
                 // be shown later.
                 if (this.Visible)
                 {
-                    ShowWarning(frmSeisMsg);
+                    ShowWarning(alertsMsg);
                 }
                 else
                 {
-                    _pendingWarningOnShow = frmSeisMsg;
+                    _pendingWarningOnShow = alertsMsg;
                 }
             }
             tmSelectAll.Enabled = true;
