@@ -464,7 +464,7 @@ namespace LorraLin.Interface.Core
                 // True when every symbol equals the first one, and also for an empty list, because
                 // All returns true on an empty sequence without calling First. So the multi-symbol
                 // branch below treats "all the same" as its first case.
-                bool diffSymbols = symbols.All(s => s == symbols.First());
+                bool allSameSymbol = symbols.All(s => s == symbols.First());
 
                 // Only the single-symbol case takes this branch. Zero symbols and several symbols
                 // both go to the else branch.
@@ -506,7 +506,7 @@ namespace LorraLin.Interface.Core
                     string orderVoOrderId = order.OrderID;
                     string currSymb = "";
                     string currSymb2 = "";
-                    if (diffSymbols)
+                    if (allSameSymbol)
                     {
                         for (int i = 0; i < parentOrderIds.Count; i++)
                         {

@@ -603,8 +603,8 @@ namespace LorraLin.Interface.Core
 			Control actualControl;
 			// For a single-control container the inner control is embedded and tracked instead of
 			// the form.
-			var minimalFix = frm as ISingleControlContainer;
-			if (minimalFix != null) actualControl = minimalFix.SingleControl;
+			var singleControlContainer = frm as ISingleControlContainer;
+			if (singleControlContainer != null) actualControl = singleControlContainer.SingleControl;
 			else actualControl = frm;
 
 			// The previous control is unhooked first, so only the active control drives
@@ -702,11 +702,11 @@ namespace LorraLin.Interface.Core
 				var prop = allRobots[i];
 				if (_copyOnResendRobot)
 				{
-					bool iS = (prop.FullName == value || prop.CustomName == value || prop.RobotId == value);
+					bool matchesValue = (prop.FullName == value || prop.CustomName == value || prop.RobotId == value);
 					// In resend mode a robot must match the value by full name, custom name or id,
 					// must belong to the remembered entering firm, and must be the robot named in
 					// this item's tag.
-					if (iS && _robotEnteringFirm == prop.EnteringFirmName && tsiName == prop.FullName)
+					if (matchesValue && _robotEnteringFirm == prop.EnteringFirmName && tsiName == prop.FullName)
 					{
 						return value;
 					}

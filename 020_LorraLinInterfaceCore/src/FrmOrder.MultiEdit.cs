@@ -541,9 +541,9 @@ namespace LorraLin.Interface.Core
             {
                 var currentUpdate = frmOrderEdit.ActiveOrderForm.OrderUtils
                     .TimeUpdate;
-                var westUpdate = ActiveOrderForm.OrderUtils.TimeUpdate;
+                var ownUpdate = ActiveOrderForm.OrderUtils.TimeUpdate;
                 currentUpdate.AutoStartTime = false;
-                currentUpdate.IsUntilEndOfDay = westUpdate.IsUntilEndOfDay;
+                currentUpdate.IsUntilEndOfDay = ownUpdate.IsUntilEndOfDay;
             }
 
             // ... e pega o grupo no multiedit do FrmOrder
@@ -814,14 +814,14 @@ namespace LorraLin.Interface.Core
             {
                 // The end-of-day flag follows the group's form, but it is forced to false when the
                 // EndTime column is editable in the grid.
-                var udate = vo.FrmOrder.ActiveOrderForm.OrderUtils.TimeUpdate
+                var untilEndOfDay = vo.FrmOrder.ActiveOrderForm.OrderUtils.TimeUpdate
                     .IsUntilEndOfDay;
                 if (multiEdit.GetColumnEditable("EndTime", false))
                 {
-                    udate = false;
+                    untilEndOfDay = false;
                 }
 
-                ActiveOrderForm.OrderUtils.TimeUpdate.IsUntilEndOfDay = udate;
+                ActiveOrderForm.OrderUtils.TimeUpdate.IsUntilEndOfDay = untilEndOfDay;
             }
         }
 

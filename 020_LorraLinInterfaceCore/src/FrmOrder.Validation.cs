@@ -278,10 +278,10 @@ namespace LorraLin.Interface.Core
                 {
                     // The active form's control messages are not added here. This call only
                     // decides whether bypass is still allowed.
-                    bool temp = true;
+                    bool activeFormAllowsBypass = true;
                     var utils = _activeOrderForm.OrderUtils;
-                    utils.ValidateAllControls((Form)_activeOrderForm, ref temp);
-                    if (!temp)
+                    utils.ValidateAllControls((Form)_activeOrderForm, ref activeFormAllowsBypass);
+                    if (!activeFormAllowsBypass)
                         errorsAllowBypass = false;
                 }
 
