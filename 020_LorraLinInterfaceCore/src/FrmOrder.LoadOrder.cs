@@ -1105,7 +1105,7 @@ namespace LorraLin.Interface.Core
 				}
 				// Switching is skipped when the spread form is already active, so it isn't hidden
 				// and re-shown.
-				if (_activeOrderForm != (IOrderForm)_frmSpread)
+				if (_activeOrderForm != _frmSpread)
 				{
 					if (_activeOrderForm != null)
 						_activeOrderForm.Visible = false;
