@@ -648,8 +648,7 @@ namespace LorraLin.Interface.Core
                 frmOrderEdit.CopyMultiEditExtraParamsFrom(this);
 
                 // Troca de posição entre os forms
-                var loc = topLevelSource.Location;
-                topLevelTarget.Location = loc;
+                topLevelTarget.Location = topLevelSource.Location;
                 topLevelSource.Close();
 
                 _multiEdit = multiEdit;

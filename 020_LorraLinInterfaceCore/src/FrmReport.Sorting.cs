@@ -129,8 +129,7 @@ namespace LorraLin.Interface.Core
 					sortFields.Add("IsSubTotal");
 			}
 
-			string s = Print.PrintEnumerable(sortFields, ", ");
-			return s;
+			return Print.PrintEnumerable(sortFields, ", ");
 		}
 
 		private void UpdateGroupByComboBox()
