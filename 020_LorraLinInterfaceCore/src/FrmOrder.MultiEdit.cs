@@ -807,7 +807,7 @@ namespace LorraLin.Interface.Core
 
             VoMultiEdit vo = (VoMultiEdit)multiEdit;
 
-            //TP 867530 - Formato Moc não estava replicando os dados do autofill
+            // Formato Moc não estava replicando os dados do autofill
             if ((ActiveOrderForm != null)
                 && (vo.FrmOrder.ActiveOrderForm != null))
             {
