@@ -515,10 +515,10 @@ namespace LorraLin.Interface.Core
       private void CheckNetFrameworkDependencies()
       {
          // uses .NET Framework 3.5
-         Int64[] _someLongs = new long[] { };
+         Int64[] someLongs = new long[] { };
          // Distinct is lazy and is never enumerated. Only referencing the types matters here; the
          // results are discarded.
-         IEnumerable<Int64> _distinct = _someLongs.Distinct();
+         IEnumerable<Int64> distinct = someLongs.Distinct();
 
          // use .NET Framework 4.0 (e.g. CultureInfo)
          CultureInfo cultInfo = CultureInfo.CreateSpecificCulture("pt-BR");
@@ -579,44 +579,44 @@ namespace LorraLin.Interface.Core
             return;
          }
 
-         FrmLogin froma = new FrmLogin(_userContext);
-         _lastFrmlogin = froma;
+         FrmLogin frmLogin = new FrmLogin(_userContext);
+         _lastFrmlogin = frmLogin;
          if (Config.Application.DemoMode)
          {
-            froma.RobotAddress = "sample-host.example";
-            froma.Login = "demo";
-            froma.Password = "demo";
+            frmLogin.RobotAddress = "sample-host.example";
+            frmLogin.Login = "demo";
+            frmLogin.Password = "demo";
          }
          if (_robotAddress != null)
          {
-            froma.RobotAddress = _robotAddress;
+            frmLogin.RobotAddress = _robotAddress;
          }
          if (_login != null)
          {
-            froma.Login = _login;
+            frmLogin.Login = _login;
          }
          if (_passwordSha1 != null)
          {
-            froma.PasswordSha1 = _passwordSha1;
+            frmLogin.PasswordSha1 = _passwordSha1;
          }
          if (_password != null)
          {
-            froma.Password = _password;
+            frmLogin.Password = _password;
          }
          // Auto-connect is consumed once. It is cleared so a dialog shown after a later disconnect
          // waits for the user.
-         froma.AutoConnect = _autoConnect;
+         frmLogin.AutoConnect = _autoConnect;
          _autoConnect = false;
          if (!String.IsNullOrEmpty(message))
          {
-            froma.SetMessage(message);
+            frmLogin.SetMessage(message);
          }
-         froma.Show(this);
+         frmLogin.Show(this);
          // Briefly making the dialog topmost brings it in front of other applications. Clearing
          // TopMost afterwards stops it from staying above them.
-         froma.TopMost = true;
-         froma.Activate();
-         froma.TopMost = false;
+         frmLogin.TopMost = true;
+         frmLogin.Activate();
+         frmLogin.TopMost = false;
       }
 
       /// <summary>

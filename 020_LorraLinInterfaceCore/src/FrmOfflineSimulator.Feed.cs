@@ -419,9 +419,9 @@ namespace LorraLin.Interface.Core
                     {
                         for (int i = 0; i < this._csnaUsimRatioSpread.Symbols.Count; i++)
                         {
-                            VirtualExecReport errordsp = NewVe(this._csnaUsimRatioSpread, i);
-                            errordsp.Status = VirtualOrderStatus.ToWork;
-                            Receive(errordsp);
+                            VirtualExecReport toWorkReport = NewVe(this._csnaUsimRatioSpread, i);
+                            toWorkReport.Status = VirtualOrderStatus.ToWork;
+                            Receive(toWorkReport);
                         }
                     }
                     else

@@ -406,9 +406,9 @@ namespace LorraLin.Interface.Core {
 
       var prefix = "Robot.Strategy.Spread.BlockAsset.";
 
-      var bloodPerms = perms.GetPermissionsStartingWith(prefix);
+      var blockAssetPerms = perms.GetPermissionsStartingWith(prefix);
 
-      foreach (var permission in bloodPerms) {
+      foreach (var permission in blockAssetPerms) {
         // The text after the prefix names the blocked asset, e.g.
         // "Robot.Strategy.Spread.BlockAsset.ABC" gives "ABC".
         var asset = permission.Substring(prefix.Length);
@@ -428,9 +428,9 @@ namespace LorraLin.Interface.Core {
 
       var prefix = "Robot.Strategy.Spread.BlockAsset.";
 
-      var bloodPerms = perms.GetPermissionsStartingWith(prefix);
+      var blockAssetPerms = perms.GetPermissionsStartingWith(prefix);
 
-      foreach (var permission in bloodPerms) {
+      foreach (var permission in blockAssetPerms) {
         var asset = permission.Substring(prefix.Length);
 
         // This overload stops at the first blocked asset.

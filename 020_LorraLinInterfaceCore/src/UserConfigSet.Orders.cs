@@ -381,11 +381,11 @@ namespace LorraLin.Interface.Core
 					if (StringUtils.IsNullOrWhiteSpace(strcNum))
 						continue;
 
-					var id =
+					var parsed =
 						int.TryParse(strcNum, NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture,
 										out int num);
 
-					if (!id)
+					if (!parsed)
 					{
 						Log.Error("Can't parse BI Robot Order shortcut id '{0}'", strcNum);
 						continue;

@@ -448,7 +448,7 @@ namespace LorraLin.Interface.Core
         {
             var shortCut = new Dictionary<int, string>();
 
-            var string1 = string.Empty;
+            var shortCutName = string.Empty;
             var xmlConfig = (XmlConfig)_config;
             var savedSettingsRoot = xmlConfig.GetXmlElement("//Configuration/QuickVirtualOrders/ShortCuts", true);
             // With no ShortCuts section, _shortCut keeps its current contents.
@@ -462,12 +462,12 @@ namespace LorraLin.Interface.Core
                 if(shortCutNode == null) return;
                 if(shortCutNode.Name != "ShortCut") continue;
                 var quickOrderElem = Xml.GetElement(shortCutNode, "QuickOrder");
-                string1 = Xml.GetAttributeText(shortCutNode, "name");
-                if(string1 == null || quickOrderElem == null) return;
+                shortCutName = Xml.GetAttributeText(shortCutNode, "name");
+                if(shortCutName == null || quickOrderElem == null) return;
                 int val;
                 // Ids that do not parse as an integer are skipped silently.
                 if(int.TryParse(quickOrderElem.InnerText, out val))
-                    shortCut.Add(val, string1);
+                    shortCut.Add(val, shortCutName);
                 _shortCut = shortCut;
             }
         }

@@ -36,7 +36,7 @@ namespace LorraLin.Interface.Core
                 return new List<UiStrategy>();
             }
 
-            List<UiStrategy> _result = new List<UiStrategy>(childNode.ChildNodes.Count);
+            List<UiStrategy> result = new List<UiStrategy>(childNode.ChildNodes.Count);
             foreach (XmlNode child in childNode.ChildNodes)
             {
                 // Child element names are the UiStrategy names written by the strategy overload of
@@ -47,9 +47,9 @@ namespace LorraLin.Interface.Core
                     continue;
                 }
 
-                _result.Add(strat);
+                result.Add(strat);
             }
-            return _result;
+            return result;
         }
 
         /// <param name="soundTag">This tag is added to every sound setting save, in order to distinguish between sound setups</param>

@@ -424,9 +424,9 @@ namespace LorraLin.Interface.Core {
 		}
 
 		internal static T GetFirst<T>(IEnumerable<T> collection) {
-			IEnumerator<T> synsEnumerator = collection.GetEnumerator();
+			IEnumerator<T> enumerator = collection.GetEnumerator();
 			// Returns default(T) for an empty collection.
-			return synsEnumerator.MoveNext() ? synsEnumerator.Current : default;
+			return enumerator.MoveNext() ? enumerator.Current : default;
 		}
 
 		internal static void SetDoubleBuffered(DataGridView dtg, bool value) {
