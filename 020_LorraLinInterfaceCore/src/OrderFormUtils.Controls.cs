@@ -132,12 +132,12 @@ namespace LorraLin.Interface.Core
 							}
 							// long.MinValue marks "not a quantity". Decimal points are not allowed
 							// here, so "150.5" also lands on it.
-							long num = this.ParseLongOrDefault(orderQty, -9223372036854775808L);
+							long qty = this.ParseLongOrDefault(orderQty, -9223372036854775808L);
 							if (info != null)
 							{
 								if (!string.IsNullOrEmpty(orderQty))
 								{
-									if (num == -9223372036854775808L)
+									if (qty == -9223372036854775808L)
 									{
 										this.SetToolTip(lblOrderQty, Resources.FractionaryIsNotSupported + ": Not quantity");
 									}
@@ -146,10 +146,10 @@ namespace LorraLin.Interface.Core
 										// Remainder against the round lot decides fractional use.
 										// With RoundLot 100, qty 150 leaves 50 and checks the box;
 										// qty 200 leaves 0 and unchecks it.
-										long num2 = num % info.RoundLot;
-										if (num2 == 0L)
+										long remainder = qty % info.RoundLot;
+										if (remainder == 0L)
 										{
-											this.SetToolTip(lblOrderQty, string.Format("Fractionary is supported, but qty ({0}) has an exact lot ({1})", num, info.RoundLot));
+											this.SetToolTip(lblOrderQty, string.Format("Fractionary is supported, but qty ({0}) has an exact lot ({1})", qty, info.RoundLot));
 											chkUseFraction.Checked = false;
 										}
 										else
@@ -238,9 +238,9 @@ namespace LorraLin.Interface.Core
 			{
 				this._thousandsSepInputMaskHandler = new ThousandsSepInputMaskHandler(this._formatProvider);
 			}
-			catch (System.Exception exception_)
+			catch (System.Exception ex)
 			{
-				LorraLin.Logging.Log.Exception("Unexpected error intializing OrderFormUtils InputMask", exception_);
+				LorraLin.Logging.Log.Exception("Unexpected error intializing OrderFormUtils InputMask", ex);
 			}
 
 
@@ -281,29 +281,29 @@ namespace LorraLin.Interface.Core
 					this.cmbClient_Validating(current.Cmb, e);
 				}
 			}
-			foreach (OrderFormUtils.SymbolData current2 in this._symbols)
+			foreach (OrderFormUtils.SymbolData symbolData in this._symbols)
 			{
-				foreach (System.Windows.Forms.NumericUpDown current3 in current2.WorkDays)
+				foreach (System.Windows.Forms.NumericUpDown nudWorkDays in symbolData.WorkDays)
 				{
-					if (current2.NudWorkDaysDefaultValidation)
+					if (symbolData.NudWorkDaysDefaultValidation)
 					{
-						if (current3 != null)
+						if (nudWorkDays != null)
 						{
-							this.nudWorkDays_Validating(current3, e);
+							this.nudWorkDays_Validating(nudWorkDays, e);
 						}
 					}
 				}
 			}
 			this.CheckRates();
 			LorraLin.Common.Utils.SeparatorStringBuilder text = new LorraLin.Common.Utils.SeparatorStringBuilder(System.Environment.NewLine + System.Environment.NewLine);
-			foreach (System.Windows.Forms.Control current4 in this._validatedControls)
+			foreach (System.Windows.Forms.Control control in this._validatedControls)
 			{
-				string error = this._errorProvider.GetError(current4);
+				string error = this._errorProvider.GetError(control);
 				// Basket imports also skip disabled controls; normal tickets skip only hidden
 				// ones.
 				if (this.ParentFrmOrder.IsBasketImport)
 				{
-					if (!current4.Enabled || !current4.Visible)
+					if (!control.Enabled || !control.Visible)
 					{
 						continue;
 					}
@@ -316,14 +316,14 @@ namespace LorraLin.Interface.Core
 				{
 					// A multi-edit row's ticket is never shown (its controls never Visible): its errors count. The multi
 					// edit's own ticket, loaded before it is shown, counts only the controls it shows.
-					if ((!current4.Visible && (this.ParentFrmOrder.Visible || this.ParentFrmOrder.IsMultiEditMaster)) || string.IsNullOrEmpty(error))
+					if ((!control.Visible && (this.ParentFrmOrder.Visible || this.ParentFrmOrder.IsMultiEditMaster)) || string.IsNullOrEmpty(error))
 					{
 						continue;
 					}
 				}
 				// errorsAllowBypass is only ever lowered. One control that forbids bypass blocks
 				// it for the whole ticket.
-				if (errorsAllowBypass && !this._errorValidator.GetAllowErrorBypass(current4))
+				if (errorsAllowBypass && !this._errorValidator.GetAllowErrorBypass(control))
 				{
 					errorsAllowBypass = false;
 				}
@@ -349,11 +349,11 @@ namespace LorraLin.Interface.Core
 			{
 				this._errorProvider.SetError(current, "");
 			}
-			foreach (OrderFormUtils.SymbolData current2 in this._symbols)
+			foreach (OrderFormUtils.SymbolData symbolData in this._symbols)
 			{
-				foreach (System.Windows.Forms.NumericUpDown current3 in current2.ProportionalQtyUpDowns)
+				foreach (System.Windows.Forms.NumericUpDown upDown in symbolData.ProportionalQtyUpDowns)
 				{
-					Nud nud = current3 as Nud;
+					Nud nud = upDown as Nud;
 					if (nud != null)
 					{
 						// Clearing ChangedByUser lets later lot changes rescale these spinners
@@ -361,19 +361,19 @@ namespace LorraLin.Interface.Core
 						nud.ChangedByUser = false;
 					}
 				}
-				if (string.IsNullOrEmpty(current2.CmbSymbol.Text))
+				if (string.IsNullOrEmpty(symbolData.CmbSymbol.Text))
 				{
 					// Empty symbols fall back to the user's default round lot, so later rescaling
 					// has a base.
-					current2.RoundLot = Config.User.DefaultRoundLot;
+					symbolData.RoundLot = Config.User.DefaultRoundLot;
 				}
 				else
 				{
-					this.UpdateProportionalQtys(current2.CmbSymbol);
+					this.UpdateProportionalQtys(symbolData.CmbSymbol);
 				}
-				if (!string.IsNullOrEmpty(current2.CmbSymbol.Text))
+				if (!string.IsNullOrEmpty(symbolData.CmbSymbol.Text))
 				{
-					this.CheckRate(current2);
+					this.CheckRate(symbolData);
 				}
 			}
 			if (!this._parentFrmOrder.IsMultiEditMaster && this._cmbAccounts.Count != 0)
@@ -571,11 +571,11 @@ namespace LorraLin.Interface.Core
 					voMultiEditItem.AddCustomTextAssigner(current.Cmb, new System.Action<System.Windows.Forms.Control, MultiEditTextAssignArgs>(this.AssignClient));
 				}
 			}
-			foreach (OrderFormUtils.SymbolData current2 in this._symbols)
+			foreach (OrderFormUtils.SymbolData symbolData in this._symbols)
 			{
-				if (current2.CmbBookDepth != null)
+				if (symbolData.CmbBookDepth != null)
 				{
-					voMultiEditItem.AddCustomTextParser(current2.CmbBookDepth, new System.Action<System.Windows.Forms.Control, MultiEditTextParsingArgs>(this.OnMultiEditBookDepthValidation));
+					voMultiEditItem.AddCustomTextParser(symbolData.CmbBookDepth, new System.Action<System.Windows.Forms.Control, MultiEditTextParsingArgs>(this.OnMultiEditBookDepthValidation));
 				}
 			}
 		}
@@ -714,13 +714,13 @@ namespace LorraLin.Interface.Core
 
 		internal bool CheckAssignSymbols(UcSymbolList.LegControls leg, System.Collections.Generic.ICollection<string> symbols)
 		{
-			int num = symbols.Count;
-			if (num == 0)
+			int count = symbols.Count;
+			if (count == 0)
 			{
 				return false;
 			}
 			// A single candidate goes through the same confirmation rule as a typed symbol.
-			if (num == 1)
+			if (count == 1)
 			{
 				return this.CheckAssignSymbol(leg, symbols.First<string>());
 			}
@@ -828,9 +828,9 @@ namespace LorraLin.Interface.Core
 				// UpdateProportionalQtys.
 				current.Increment = new decimal(data.RoundLot);
 			}
-			foreach (System.Windows.Forms.NumericUpDown current2 in data.RelatedQtyUpDowns)
+			foreach (System.Windows.Forms.NumericUpDown relatedUpDown in data.RelatedQtyUpDowns)
 			{
-				current2.Increment = new decimal(data.RoundLot);
+				relatedUpDown.Increment = new decimal(data.RoundLot);
 			}
 		}
 
@@ -852,55 +852,55 @@ namespace LorraLin.Interface.Core
 		{
 			OrderFormUtils.SymbolData symbolData = (OrderFormUtils.SymbolData)cmbSymbol.Tag;
 			IxnoZa.Structures.StockInfo info = DataManager.GetInfo(cmbSymbol.Text);
-			bool flag = false;
+			bool changed = false;
 			// An unknown symbol leaves RoundLot and every quantity untouched.
 			if (info != null && info.RoundLot != symbolData.RoundLot)
 			{
 				// The ratio of new to old lot rescales typed quantities. From RoundLot 100 to 1
 				// the ratio is 0.01, so 500 becomes 5; from 1 to 100, 5 becomes 500.
-				double num = (double)info.RoundLot / (double)symbolData.RoundLot;
+				double ratio = (double)info.RoundLot / (double)symbolData.RoundLot;
 				symbolData.RoundLot = info.RoundLot;
 				foreach (System.Windows.Forms.TextBox current in symbolData.ProportionalQtyTextBoxes)
 				{
 					// -1 means "unparseable", so an empty or invalid box is left alone. A real
 					// "-1" entry is also skipped.
-					int num2 = this.ParseIntOrDefault(current.Text, -1);
-					if (num2 != -1)
+					int qty = this.ParseIntOrDefault(current.Text, -1);
+					if (qty != -1)
 					{
-						num2 = (int)System.Math.Round((double)num2 * num);
-						current.Text = num2.ToString("N0", this._formatProvider);
-						flag = true;
+						qty = (int)System.Math.Round((double)qty * ratio);
+						current.Text = qty.ToString("N0", this._formatProvider);
+						changed = true;
 					}
 				}
-				foreach (System.Windows.Forms.NumericUpDown current2 in symbolData.ProportionalQtyUpDowns)
+				foreach (System.Windows.Forms.NumericUpDown upDown in symbolData.ProportionalQtyUpDowns)
 				{
-					decimal num3 = current2.Value;
-					Nud nud = current2 as Nud;
+					decimal value = upDown.Value;
+					Nud nud = upDown as Nud;
 					// Spinners the user has edited keep their value. Only their Increment follows
 					// the new lot.
 					if (nud == null || !nud.ChangedByUser)
 					{
-						num3 *= (decimal)num;
+						value *= (decimal)ratio;
 						if (nud != null)
 						{
-							nud.Value = num3;
+							nud.Value = value;
 						}
 						else
 						{
-							current2.Value = num3;
+							upDown.Value = value;
 						}
-						flag = true;
+						changed = true;
 					}
-					current2.Increment = new decimal(symbolData.RoundLot);
+					upDown.Increment = new decimal(symbolData.RoundLot);
 				}
-				foreach (System.Windows.Forms.NumericUpDown current3 in symbolData.RelatedQtyUpDowns)
+				foreach (System.Windows.Forms.NumericUpDown relatedUpDown in symbolData.RelatedQtyUpDowns)
 				{
-					current3.Increment = new decimal(symbolData.RoundLot);
+					relatedUpDown.Increment = new decimal(symbolData.RoundLot);
 				}
 			}
 			// Whenever a quantity was rewritten, execution is paused briefly so the new values are
 			// on screen before anything is sent.
-			if (flag)
+			if (changed)
 			{
 				this._parentFrmOrder.DisableExecuteTemporarily();
 			}
@@ -909,13 +909,13 @@ namespace LorraLin.Interface.Core
 		public void UpdatePriceControlsFromSymbol(System.Windows.Forms.ComboBox cmbSymbol)
 		{
 			// Defaults when the symbol is unknown: 2 decimals and a 0.01 step.
-			int num = 2;
-			float num2 = 0.01f;
+			int decimalPlaces = 2;
+			float increment = 0.01f;
 			IxnoZa.Structures.StockInfo info = DataManager.GetInfo(cmbSymbol.Text);
 			if (info != null)
 			{
-				num = info.TickSizeDenominator;
-				num2 = info.MinPriceIncrement;
+				decimalPlaces = info.TickSizeDenominator;
+				increment = info.MinPriceIncrement;
 			}
 			OrderFormUtils.SymbolData symbolData = (OrderFormUtils.SymbolData)cmbSymbol.Tag;
 			if (symbolData == null)
@@ -927,11 +927,11 @@ namespace LorraLin.Interface.Core
 				// Each control is guarded on its own, so one failure does not skip the rest.
 				try
 				{
-					if (current.DecimalPlaces != num)
+					if (current.DecimalPlaces != decimalPlaces)
 					{
-						current.DecimalPlaces = num;
+						current.DecimalPlaces = decimalPlaces;
 					}
-					current.Increment = new decimal(num2);
+					current.Increment = new decimal(increment);
 					decimal minimum;
 					// Negative prices are allowed only for known symbols not flagged
 					// NoNegativePrice. Unknown symbols get a floor of zero.
@@ -957,36 +957,36 @@ namespace LorraLin.Interface.Core
 						current.Text = text;
 					}
 				}
-				catch (System.Exception exception_)
+				catch (System.Exception ex)
 				{
-					LorraLin.Logging.Log.Exception("Error configuring related price Dropdowns", exception_);
+					LorraLin.Logging.Log.Exception("Error configuring related price Dropdowns", ex);
 				}
 			}
-			foreach (System.Windows.Forms.NumericUpDown current2 in symbolData.RelatedPriceDiffNuds)
+			foreach (System.Windows.Forms.NumericUpDown diffNud in symbolData.RelatedPriceDiffNuds)
 			{
-				current2.DecimalPlaces = num;
-				current2.Increment = new decimal(num2);
+				diffNud.DecimalPlaces = decimalPlaces;
+				diffNud.Increment = new decimal(increment);
 			}
-			foreach (System.Windows.Forms.NumericUpDown current3 in symbolData.RelatedCashQtyNuds)
+			foreach (System.Windows.Forms.NumericUpDown cashQtyNud in symbolData.RelatedCashQtyNuds)
 			{
-				current3.DecimalPlaces = num;
-				current3.Increment = new decimal(num2);
-				current3.Minimum = decimal.Zero;
+				cashQtyNud.DecimalPlaces = decimalPlaces;
+				cashQtyNud.Increment = new decimal(increment);
+				cashQtyNud.Minimum = decimal.Zero;
 			}
 		}
 
 		public bool IsTypedRate(System.Windows.Forms.TextBox txtRate)
 		{
 			OrderFormUtils.SymbolData symbolData = (OrderFormUtils.SymbolData)txtRate.Tag;
-			float num;
+			float rate;
 			// Unparseable text counts as typed. So does a rate off the curve by more than
 			// RATE_PRECISION, or a symbol with no curve.
-			if (!float.TryParse(symbolData.TxtRate.Text, out num))
+			if (!float.TryParse(symbolData.TxtRate.Text, out rate))
 			{
 				return true;
 			}
 			float? rateFromRateCurve = this.GetRateFromRateCurve(symbolData);
-			return !rateFromRateCurve.HasValue || System.Math.Abs(rateFromRateCurve.Value - num) > OrderFormUtils.RATE_PRECISION;
+			return !rateFromRateCurve.HasValue || System.Math.Abs(rateFromRateCurve.Value - rate) > OrderFormUtils.RATE_PRECISION;
 		}
 
 		public void ScheduleValidateJumpQtys()
