@@ -116,7 +116,7 @@ namespace LorraLin.Interface.Core
             set
             {
                 // Once set, this stored mode takes precedence over the older boolean key.
-                _config.SetEnum("//Configuration/Clients/AccountDisplayMode", (AccountDisplayModes)value);
+                _config.SetEnum("//Configuration/Clients/AccountDisplayMode", value);
             }
         }
 
@@ -142,7 +142,7 @@ namespace LorraLin.Interface.Core
             set
             {
                 // Once set, this stored mode takes precedence over the older boolean key.
-                _config.SetEnum("//Configuration/Broker/CodeDisplayMode", (CodeDisplayModes)value);
+                _config.SetEnum("//Configuration/Broker/CodeDisplayMode", value);
             }
         }
 
