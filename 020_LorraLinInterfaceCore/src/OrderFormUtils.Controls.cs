@@ -132,12 +132,12 @@ namespace LorraLin.Interface.Core
 							}
 							// long.MinValue marks "not a quantity". Decimal points are not allowed
 							// here, so "150.5" also lands on it.
-							long qty = this.ParseLongOrDefault(orderQty, -9223372036854775808L);
+							long qty = this.ParseLongOrDefault(orderQty, long.MinValue);
 							if (info != null)
 							{
 								if (!string.IsNullOrEmpty(orderQty))
 								{
-									if (qty == -9223372036854775808L)
+									if (qty == long.MinValue)
 									{
 										this.SetToolTip(lblOrderQty, Resources.FractionaryIsNotSupported + ": Not quantity");
 									}
