@@ -530,8 +530,7 @@ namespace LorraLin.Interface.Core {
 			style.Font = SetFontBold(style.Font, bold);
 		}
 		internal static Font SetFontSize(Font font, float size) {
-			Font font2 = new Font(font.FontFamily, size, font.Style);
-			return font2;
+			return new Font(font.FontFamily, size, font.Style);
 		}
 
 		internal static Font SetFontUnderline(Font font, bool underline) {
