@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace LorraLin.Interface.Core.Feeding.Book
 {
-    public class ___BookSnapshot
+    public class BookSnapshot
     {
         private System.Collections.Generic.List<UiOffer> _bookUpdatesByCreateTime;
         /// <summary>
