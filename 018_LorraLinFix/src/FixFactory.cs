@@ -250,7 +250,7 @@ namespace LorraLin.Fix
                     XmlElement elem = node as XmlElement;
                     if (elem == null)
                         continue;
-                    string compName = ((XmlElement)elem).GetAttribute("name");
+                    string compName = elem.GetAttribute("name");
                     // Components are not auto-mapped and get no header or trailer; only their
                     // field order and groups are used by the sections that include them.
                     IFieldSet mappedMsg = ReadMsgSection(elem, String.Format("<component name=\"{0}\">", compName), false, null, null, components);

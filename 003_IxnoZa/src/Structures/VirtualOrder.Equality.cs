@@ -407,7 +407,7 @@ namespace IxnoZa.Structures
                 {
                     StrategyParameter parameter = new StrategyParameter();
                     parameter.parameterType = StrategyParameterType.StopDifferenceTol;
-                    parameter.parameterValue = ((double)value.Value).ToString(CultureInfo.InvariantCulture);
+                    parameter.parameterValue = value.Value.ToString(CultureInfo.InvariantCulture);
 
                     this.parameters.Add(parameter);
                 }

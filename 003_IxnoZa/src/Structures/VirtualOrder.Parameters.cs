@@ -623,7 +623,7 @@ namespace IxnoZa.Structures
 						if (float.IsNaN(a))
 								return false;
 
-						return (float)Math.Abs(a) > 1e-5f;
+						return Math.Abs(a) > 1e-5f;
 				}
 
 				/// <summary>
@@ -636,7 +636,7 @@ namespace IxnoZa.Structures
 						if (double.IsNaN(a))
 								return false;
 
-						return (double)Math.Abs(a) > 1e-5f;
+						return Math.Abs(a) > 1e-5f;
 
 				  }
 
