@@ -131,13 +131,13 @@ namespace LorraLin.Fix
 
             foreach (XmlNode elem in fix["fields"].ChildNodes)
             {
-                XmlElement ali = elem as XmlElement;
+                XmlElement fieldElem = elem as XmlElement;
                 if (elem.Name == "field")
                 {
                     // Interned because the same names recur across many dictionaries and sections.
-                    string name = string.Intern(ali.GetAttribute("name"));
-                    string numberStr = ali.GetAttribute("number");
-                    string ftype = ali.GetAttribute("type");
+                    string name = string.Intern(fieldElem.GetAttribute("name"));
+                    string numberStr = fieldElem.GetAttribute("number");
+                    string ftype = fieldElem.GetAttribute("type");
                     int number;
                     if (!int.TryParse(numberStr, out number))
                     {
@@ -275,17 +275,17 @@ namespace LorraLin.Fix
             {
                 if (elem.Name == "message")
                 {
-                    XmlElement ali = (XmlElement)elem;
-                    string msgName = ali.GetAttribute("name");
-                    string msgType = ali.GetAttribute("msgtype");
+                    XmlElement msgElem = (XmlElement)elem;
+                    string msgName = msgElem.GetAttribute("name");
+                    string msgType = msgElem.GetAttribute("msgtype");
                     // The result is discarded; msgcat is read but not stored.
-                    ali.GetAttribute("msgcat");
+                    msgElem.GetAttribute("msgcat");
 
                     string sectionName = String.Format("<message name='{0}' msgtype='{1}'>", msgName, msgType);
 
                     // The header array becomes the leading fields and the trailer array the ending
                     // fields of every message template.
-                    IFieldSet mappedMsg = ReadMsgSection(ali, sectionName, true, session_end_fields_array, session_fields_array, components);
+                    IFieldSet mappedMsg = ReadMsgSection(msgElem, sectionName, true, session_end_fields_array, session_fields_array, components);
                     _fieldSetsByMsgTypeStr[msgType] = mappedMsg;
                     // Only types whose coded value fits in a byte and matches a MsgType member can
                     // be looked up by enum. Every type can still be looked up by its string.
@@ -807,14 +807,14 @@ namespace LorraLin.Fix
         private int[] ToFieldsInOrderArray(List<PerFieldInfo> fields, int[] trailFields)
         {
             var res = new int[fields.Count + trailFields.Length];
-            int az = fields.Count;
-            int bz = trailFields.Length;
-            for (int i = 0; i < az; i++)
+            int fieldCount = fields.Count;
+            int trailCount = trailFields.Length;
+            for (int i = 0; i < fieldCount; i++)
                 res[i] = fields[i].Tag;
 
 
-                for (int i = 0; i < bz; i++)
-                    res[i + az] = trailFields[i];
+                for (int i = 0; i < trailCount; i++)
+                    res[i + fieldCount] = trailFields[i];
             return res;
         }
 

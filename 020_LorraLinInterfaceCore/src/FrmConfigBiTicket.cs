@@ -103,10 +103,10 @@ namespace LorraLin.Interface.Core {
             // Does nothing when no entry is selected.
             if (lstRobotShortcuts.SelectedIndex < 0) return;
             var item = lstRobotShortcuts.Items[lstRobotShortcuts.SelectedIndex];
-            var q = string.Format(Resources.RemoveItemX0, item.ToString());
-            var result = MessageBox.Show(this, q, FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            var question = string.Format(Resources.RemoveItemX0, item.ToString());
+            var result = MessageBox.Show(this, question, FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             // The answer is logged before it is checked, so a "No" is recorded too.
-            Log.Info(Resources.UserAnsweredX0ToQuestionX1, result, q);
+            Log.Info(Resources.UserAnsweredX0ToQuestionX1, result, question);
             if (result != DialogResult.Yes) return;
             // Reads the selection again after the modal dialog rather than reusing a copy.
             lstRobotShortcuts.Items.RemoveAt(lstRobotShortcuts.SelectedIndex);

@@ -29,22 +29,22 @@ namespace IxnoZa.Structures
 			{
 				virtualOrder.Parameters.Add(parameter);
 			}
-			foreach (StrategyParameter parameter2 in b.Parameters)
+			foreach (StrategyParameter parameterB in b.Parameters)
 			{
-				bool flag = false;
+				bool found = false;
 				// This scans the growing result list, so a second b parameter of a type already
 				// added from b is also dropped.
-				foreach (StrategyParameter parameter3 in virtualOrder.Parameters)
+				foreach (StrategyParameter resultParameter in virtualOrder.Parameters)
 				{
-					if (parameter3.parameterType == parameter2.parameterType)
+					if (resultParameter.parameterType == parameterB.parameterType)
 					{
-						flag = true;
+						found = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!found)
 				{
-					virtualOrder.Parameters.Add(parameter2);
+					virtualOrder.Parameters.Add(parameterB);
 				}
 			}
 			// For these flags true wins. The result is true when either input is true.
