@@ -70,8 +70,7 @@ namespace LorraLin.Interface.Core
 
             // This threshold is applied to the running connection as well as saved, so the change
             // takes effect without reconnecting.
-            ClientServer.EFFix.EFFixClient efFixClient = ClientManager.RobotClient.EfFixClient;
-            efFixClient.HeartbeatReceiveMaxInterval = delay.TotalMilliseconds;
+            ClientManager.RobotClient.EfFixClient.HeartbeatReceiveMaxInterval = delay.TotalMilliseconds;
         }
 
         private void dtpRobotReceiverFullLoadWarning_ValueChanged(object sender, EventArgs e)

@@ -425,8 +425,7 @@ namespace IxnoZa.Structures
                 // InterfaceMultiplier and negated when invertOnInterface is set. Example: stored
                 // 0.05, multiplier 100, inverted, so the UI shows -5.
                 var localStop = invertOnInterface ? -StopDifferenceTol : StopDifferenceTol;
-                var localInterfaceMultiplier = this.InterfaceMultiplier;
-                return localStop * localInterfaceMultiplier;
+                return localStop * this.InterfaceMultiplier;
             }
             // This is the inverse of the getter, so a UI value of -5 with multiplier 100 and
             // inversion stores 0.05. Null clears the tolerance and its parameter. A zero
@@ -440,10 +439,9 @@ namespace IxnoZa.Structures
                 }
 
                 var localStop = invertOnInterface ? -value : value;
-                var localInterfaceMultiplier = this.InterfaceMultiplier;
                 // Going through the StopDifferenceTol property rather than the field keeps the
                 // strategy parameter in step.
-                this.StopDifferenceTol = localStop / localInterfaceMultiplier;
+                this.StopDifferenceTol = localStop / this.InterfaceMultiplier;
             }
         }
 
