@@ -675,11 +675,11 @@ namespace IxnoZa.Structures
 			}
 			// Both 0.5 and float.MinValue mark SigmaTol as unset. A deliberate 0.5 on a is
 			// indistinguishable from the default and defers to b's non-default value.
-			if (a.SigmaTol != 0.5f && a.SigmaTol != float.MinValue)
+			if (a.SigmaTol != SIGMA_TOL_DEFAULT && a.SigmaTol != float.MinValue)
 			{
 				virtualOrder.SigmaTol = a.SigmaTol;
 			}
-			else if (b.SigmaTol != 0.5f && b.SigmaTol != float.MinValue)
+			else if (b.SigmaTol != SIGMA_TOL_DEFAULT && b.SigmaTol != float.MinValue)
 			{
 				virtualOrder.SigmaTol = b.SigmaTol;
 			}
@@ -693,11 +693,11 @@ namespace IxnoZa.Structures
 				virtualOrder.SigmaTol2 = b.SigmaTol2;
 			}
 			// For a, the values 1.0, 0.0 and double.MinValue all count as unset.
-			if (a.DivisionTol != 1.0 && a.DivisionTol != 0.0 && a.DivisionTol != double.MinValue)
+			if (a.DivisionTol != DIVISION_TOL_DEFAULT && a.DivisionTol != 0.0 && a.DivisionTol != double.MinValue)
 			{
 				virtualOrder.DivisionTol = a.DivisionTol;
 			}
-			else if (b.DivisionTol != 1.0 && b.DivisionTol != double.MinValue)
+			else if (b.DivisionTol != DIVISION_TOL_DEFAULT && b.DivisionTol != double.MinValue)
 			{
 				virtualOrder.DivisionTol = b.DivisionTol;
 			}

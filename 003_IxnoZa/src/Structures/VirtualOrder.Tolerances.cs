@@ -203,7 +203,7 @@ namespace IxnoZa.Structures
 				this.RemoveParameter(StrategyParameterType.DivisionTol);
                 // For this ratio 1.0 is the neutral value and is not sent, unlike StopDivisionTol
                 // and LossDivisionTol, where 0 is the unsent value.
-                if (!double.IsNaN(value) && !double.IsInfinity(value) && value != 1.0)
+                if (!double.IsNaN(value) && !double.IsInfinity(value) && value != DIVISION_TOL_DEFAULT)
                 {
                     StrategyParameter parameter;
 					parameter.parameterType = StrategyParameterType.DivisionTol;
@@ -296,7 +296,7 @@ namespace IxnoZa.Structures
 		/// </summary>
 		public bool SigmaTolHasValue {
 			get {
-				return this.sigmaTol != 0.5;
+				return this.sigmaTol != SIGMA_TOL_DEFAULT;
 			}
 		}
 
