@@ -220,11 +220,11 @@ namespace LorraLin.ClientServer.EFFix
                     message = "artificial delay of " + artificialAcceptDelay.ToString() + " ms";
                     System.Threading.Thread.Sleep(artificialAcceptDelay);
                 }
-                ITransportClient brivoriaClient = listener.EndAccept(ar);
+                ITransportClient transportClient = listener.EndAccept(ar);
 
                 // A null client while the server is not Started means the listener is shutting
                 // down. Returning here skips the next BeginAccept and ends the accept loop.
-                if(brivoriaClient == null)
+                if(transportClient == null)
                 {
                     if(Status != ConnectionStatus.Started)
                     {
@@ -232,27 +232,27 @@ namespace LorraLin.ClientServer.EFFix
                         return;
                     }
                 }
-                if(brivoriaClient != null)
+                if(transportClient != null)
                 {
                     EFFixClient client;
-                    if(brivoriaClient is ISslClient)
+                    if(transportClient is ISslClient)
                     {
                         // SSL clients are authenticated as server before any client data is
                         // handled.
-                        client = new EFFixClient((SslTcpClient)brivoriaClient);
+                        client = new EFFixClient((SslTcpClient)transportClient);
                         ((SslTcpClient)client.BaseClient).AuthenticateAsServer();
                         ((SslTcpClient)client.BaseClient).IsServer = true;
                     }
                     else
                     {
-                        client = new EFFixClient(brivoriaClient);
+                        client = new EFFixClient(transportClient);
                     }
                     client.SetStatus(ConnectionStatus.Starting);
 
                     // Receiver wiring comes before the client is queued, and receiving is enabled
                     // only after subscribers have seen the client. This way data cannot arrive
                     // before handlers are attached.
-                    brivoriaClient.ByteReceiver.Sender = client;
+                    transportClient.ByteReceiver.Sender = client;
 
                     // Queue order equals accept order with non-decreasing timestamps, which the
                     // timer relies on when it stops at the first unexpired entry.
@@ -265,9 +265,9 @@ namespace LorraLin.ClientServer.EFFix
                     if(ev != null)
                         ev(this, client, message);
 
-                    client.AddByteReceiver(brivoriaClient.ByteReceiver);
+                    client.AddByteReceiver(transportClient.ByteReceiver);
 
-                    listener.EnableReceive(brivoriaClient);
+                    listener.EnableReceive(transportClient);
 
                     if(_challengeBaseString != null)
                     {
