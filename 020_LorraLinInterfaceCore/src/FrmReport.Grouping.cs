@@ -282,7 +282,7 @@ namespace LorraLin.Interface.Core
       using (Safe.LockMulti(LorraLin.Interface.Core.Orders.DirOrdDataManager.OrderSyncRoot,
                   LorraLin.Interface.Core.Orders.DirOrdDataManager.ExecutionDataSync.SyncRoot))
       {
-        foreach (IUiOrder order in LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync.Data)
+        foreach (IUiOrder order in LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildOrderSync.Data)
         {
           if (!IsFilteredOrder(order))
             continue;

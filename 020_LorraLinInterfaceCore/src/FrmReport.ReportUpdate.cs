@@ -119,13 +119,13 @@ namespace LorraLin.Interface.Core
                 _selfUpdate = false;
 
                 // While the order quantity column is shown there is no subtotal column. Groupings
-                // by intra-valrovan or by sent order cannot be combined with it, and the method
+                // by intra-order or by sent order cannot be combined with it, and the method
                 // returns with the grid still unbound and cleared.
                 if (collOrderQty.Visible)
                 {
                     hasSubTotalColumn = false;
 
-                    if (GroupByHasIntraValroVan || GroupByHasSentOrder)
+                    if (GroupByHasIntraOrder || GroupByHasSentOrder)
                     {
                         FrmMain.Instance.ShowMsgBoxOnWin(this,
                             string.Format(Resources.GroupByXIsIncompatibleWithColumn, cmbGroupBy.Text,

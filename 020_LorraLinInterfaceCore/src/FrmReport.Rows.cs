@@ -424,9 +424,9 @@ namespace LorraLin.Interface.Core
             // InvalidCastException here.
             var tradeReport = ((LorraLin.Broker.IFixOrder)brkOrder);
 
-            // When the grouping keys on intra-valrovan, each fill needs its own key. The ExecID
+            // When the grouping keys on intra-order, each fill needs its own key. The ExecID
             // is appended, for example order "123" with exec "E7" gives "123_E7".
-            if (!GroupByHasIntraValroVan)
+            if (!GroupByHasIntraOrder)
             {
                 dr["RealOrderId"] = brkOrder.OrderID;
                 dr["OrderId"] = brkOrder.OrderID;
@@ -870,12 +870,12 @@ namespace LorraLin.Interface.Core
             TriggerUpdateReport();
             UpdateGroupByComboBox();
 
-            bool valroVan = true;
+            bool timeEnabled = true;
             chkOnlyExec.Enabled = true;
-            lblTime.Enabled = valroVan;
-            dtpStartTime.Enabled = valroVan;
-            lblTimeTo.Enabled = valroVan;
-            dtpEndTime.Enabled = valroVan;
+            lblTime.Enabled = timeEnabled;
+            dtpStartTime.Enabled = timeEnabled;
+            lblTimeTo.Enabled = timeEnabled;
+            dtpEndTime.Enabled = timeEnabled;
         }
 
         private void dtg_SortCompare(object sender, DataGridViewSortCompareEventArgs e)

@@ -134,7 +134,7 @@ namespace LorraLin.Interface.Core
             }
         }
 
-        public bool GroupByHasIntraValroVan
+        public bool GroupByHasIntraOrder
         {
             get
             {

@@ -1451,10 +1451,10 @@ namespace LorraLin.Interface.Core {
 								// The set of known parent IDs is built once per import, on the
 								// first ID that needs it, and reused for the later rows.
 								if(consolidatedOrderIds == null) {
-									using(Safe.Lock(DirOrdDataManager.ParentValroVanSync.SyncRoot)) {
+									using(Safe.Lock(DirOrdDataManager.ParentOrderSync.SyncRoot)) {
 										consolidatedOrderIds = new HashSet<string>();
 
-										foreach(var parentOrder in DirOrdDataManager.ParentValroVanSync.Data) {
+										foreach(var parentOrder in DirOrdDataManager.ParentOrderSync.Data) {
 											if(!string.IsNullOrEmpty(parentOrder.OrderID)) {
 												consolidatedOrderIds.Add(parentOrder.OrderID);
 											}

@@ -50,7 +50,7 @@ namespace LorraLin.Tests.InterfaceCore
 				INewOrderSingle order = NewOrder(client, "C-BI", Side.Buy, 1900, 27.20);
 				order.HandlInst = HandlInst.Manual;
 				client.Sender.Send(order);
-				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Any(o => o.BrokerOrder.OrderQty == 1900)), "BI order");
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ParentOrderSync.Data.OfType<UiBiOrder>().Any(o => o.BrokerOrder.OrderQty == 1900)), "BI order");
 				IOrderCancelRequest cancel = client.Factory.NewOrderCancelRequest();
 				cancel.ClOrdID = "C-BI-X";
 				cancel.OrigClOrdID = "C-BI";
@@ -58,7 +58,7 @@ namespace LorraLin.Tests.InterfaceCore
 				cancel.Side = Side.Buy;
 				cancel.TransactTime = DateTime.UtcNow;
 				client.Sender.Send(cancel);
-				string Rows() => string.Join(" ", DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.OrderQty == 1900).Select(o => o.OrdStatusValue));
+				string Rows() => string.Join(" ", DirOrdDataManager.ChildOrderSync.Data.Where(o => o.OrderQty == 1900).Select(o => o.OrdStatusValue));
 				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ExecType == ExecType.Canceled && r.ClOrdID == "C-BI-X") && Rows() == "Cancelled"), Rows() + " / " + string.Join(" ", reports.Select(r => r.ExecType + ":" + r.ClOrdID)));
 			}
 			finally
@@ -74,7 +74,7 @@ namespace LorraLin.Tests.InterfaceCore
 			order.HandlInst = HandlInst.Manual;
 			client.Sender.Send(order);
 			UiBiOrder bi = null;
-			Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().FirstOrDefault(o => o.BrokerOrder.OrderQty == qty)) != null), "BI order");
+			Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentOrderSync.Data.OfType<UiBiOrder>().FirstOrDefault(o => o.BrokerOrder.OrderQty == qty)) != null), "BI order");
 			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(bi));
 			Assert.True(TheProgram.WaitFor(() => bi.BrokerOrder.OrdStatus == OrdStatus.New), "accepted");
 			return bi;

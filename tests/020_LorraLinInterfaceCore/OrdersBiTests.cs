@@ -38,7 +38,7 @@ namespace LorraLin.Tests.InterfaceCore
 			return Bi(qty, side);
 		}
 
-		static UiBiOrder Bi(double qty, Side side) => DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>()
+		static UiBiOrder Bi(double qty, Side side) => DirOrdDataManager.ParentOrderSync.Data.OfType<UiBiOrder>()
 			.FirstOrDefault(o => o.BrokerOrder.Symbol == "PETR4" && o.BrokerOrder.OrderQty == qty && o.BrokerOrder.Side == side);
 
 		[Fact]
@@ -100,7 +100,7 @@ namespace LorraLin.Tests.InterfaceCore
 		});
 
 		/// <summary>The order's rows in Ordens: the pending "Int n" row it showed as sent, until its own report replaces it.</summary>
-		static IUiOrder[] Rows(UiBiOrder order) => DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.BrokerOrder.ClOrdID == order.BrokerOrder.ClOrdID).ToArray();
+		static IUiOrder[] Rows(UiBiOrder order) => DirOrdDataManager.ChildOrderSync.Data.Where(o => o.BrokerOrder.ClOrdID == order.BrokerOrder.ClOrdID).ToArray();
 		static string States(UiBiOrder order) => string.Join(" ", Rows(order).Select(o => o.OrderID + ":" + o.OrdStatusValue));
 
 		[Fact]
@@ -112,7 +112,7 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => States(accepted) == accepted.OrderID + ":New" && States(rejected) == rejected.OrderID + ":Rejected"), States(accepted) + " / " + States(rejected));
 			// Their group (PETR4, 12345) counts open only what its orders have open.
 			IUiOrder group = DirOrdDataManager.GetParentOrder(Rows(rejected)[0].ParentOrderID);
-			double Open() => DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
+			double Open() => DirOrdDataManager.ChildOrderSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
 			Assert.True(TheProgram.WaitFor(() => group.OpenQty == Open()), group.OpenQty + " != " + Open());
 		}
 
@@ -217,7 +217,7 @@ namespace LorraLin.Tests.InterfaceCore
 			{
 				Assert.Same(order, Buy(list, 300).ParentOrder);
 				// Sent, it is confirmed and listed under the BI order: its parent (6002) leaves with it.
-				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.Price == 26.95 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New && o.ParentOrderID == order.OrderID)), "sent as the BI order's child");
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildOrderSync.Data.Any(o => o.OrderQty == 300 && o.Price == 26.95 && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New && o.ParentOrderID == order.OrderID)), "sent as the BI order's child");
 			}
 			finally
 			{
@@ -477,7 +477,7 @@ namespace LorraLin.Tests.InterfaceCore
 					.Cancel(DataManager.VirtualOrderMapper.BaseData.Data.Where(i => i.VirtualOrder?.OrderID == order.OrderID).ToList()));
 				BiRow(list, order, "0");
 				Buy(list, 300);
-				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.OrderQty == 300 && o.ParentOrderID == order.OrderID)), "listed under the BI order");
+				Assert.True(TheProgram.WaitFor(() => DirOrdDataManager.ChildOrderSync.Data.Any(o => o.OrderQty == 300 && o.ParentOrderID == order.OrderID)), "listed under the BI order");
 				BiRow(list, order, "300", "300");
 			}
 			finally
@@ -492,7 +492,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			UiBiOrder order = SendBi(5100);
 			FrmOrderList list = OrdersWithBiRow(order);
-			IUiOrder Child() => DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.ParentOrderID == order.OrderID && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New);
+			IUiOrder Child() => DirOrdDataManager.ChildOrderSync.Data.FirstOrDefault(o => o.ParentOrderID == order.OrderID && o.OrdStatusValue == LorraLin.InterfaceServer.Core.ExtendedOrdStatus.New);
 			try
 			{
 				Buy(list, 5100);

@@ -120,7 +120,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 				LorraLin.Logging.Log.AddListener(errors);
 				OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "PETR4", 400, 27.18);
-				Assert.True(TheProgram.WaitFor(() => LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.Symbol == "PETR4" && o.OrderQty == 400 && o.CumQty == 400)), "filled");
+				Assert.True(TheProgram.WaitFor(() => LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildOrderSync.Data.Any(o => o.Symbol == "PETR4" && o.OrderQty == 400 && o.CumQty == 400)), "filled");
 				LorraLin.Logging.Log.Flush();
 				lock (errors.LogItems)
 					Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains("OrderImporter.OnExecutionReport"));
@@ -145,7 +145,7 @@ namespace LorraLin.Tests.InterfaceCore
 			try
 			{
 				DataGridView grid = list.ParentOrders.DataGrid;
-				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildValroVanSync.Data.ToList());
+				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildOrderSync.Data.ToList());
 				var groups = TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((Orders.IUiOrder)r.DataBoundItem).OrderID).ToList());
 				Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t100\nVALE3\tV\t200\n"), DialogResult.OK));
 				TheProgram.OnUi(() =>
@@ -155,7 +155,7 @@ namespace LorraLin.Tests.InterfaceCore
 				});
 				WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.OK);
 				Orders.IUiOrder[] sent = null;
-				Assert.True(TheProgram.WaitFor(() => (sent = Orders.DirOrdDataManager.ChildValroVanSync.Data.Except(before)
+				Assert.True(TheProgram.WaitFor(() => (sent = Orders.DirOrdDataManager.ChildOrderSync.Data.Except(before)
 					.Where(o => o.ClOrdID.StartsWith("bskt.") && o.OrdStatusValue != LorraLin.InterfaceServer.Core.ExtendedOrdStatus.PendingNew).ToArray()).Length == 2), "both reported");
 				// Grupos' new group rows and the rows the orders are filed under: their quantity, executed and children.
 				string Rows() => string.Join(", ", TheProgram.OnUi(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (Orders.IUiOrder)r.DataBoundItem)
@@ -197,12 +197,12 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => OrdersWindowsTests.Field<CheckBox>(import, "chkClientAccount").Checked = true);
 			try
 			{
-				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildValroVanSync.Data.ToList());
+				var before = TheProgram.OnUi(() => Orders.DirOrdDataManager.ChildOrderSync.Data.ToList());
 				TheProgram.OnUi(() => import.CurrentPriceType = Orders.PriceType.BestCounterOffer);
 				Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid("PETR4\tC\t300\t12345\n"), DialogResult.OK));
 				WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.OK);
 				Orders.IUiOrder sent = null;
-				Assert.True(TheProgram.WaitFor(() => (sent = Orders.DirOrdDataManager.ChildValroVanSync.Data.Except(before)
+				Assert.True(TheProgram.WaitFor(() => (sent = Orders.DirOrdDataManager.ChildOrderSync.Data.Except(before)
 					.FirstOrDefault(o => o.ClOrdID.StartsWith("bskt.") && o.Symbol == "PETR4" && o.OrderQty == 300)) != null), "sent");
 				Assert.NotNull(sent.BrokerOrder.Price);
 				Assert.Equal("12345", sent.BrokerOrder.Account);

@@ -157,7 +157,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		internal static IUiOrder Exchange(string symbol, double qty)
 		{
-			return DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.Symbol == symbol && o.OrderQty == qty);
+			return DirOrdDataManager.ChildOrderSync.Data.FirstOrDefault(o => o.Symbol == symbol && o.OrderQty == qty);
 		}
 
 		/// <summary>A direct ticket opened as the order list's Compra/Venda does, filled in as the user does (account 12345) and sent.</summary>
@@ -206,7 +206,7 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(TheProgram.WaitFor(() => Exchange("VALE3", 300).OrdStatusValue == ExtendedOrdStatus.Canceled));
 			// Its group (VALE3, 12345) no longer counts the cancelled order's 300 open.
 			IUiOrder group = DirOrdDataManager.GetParentOrder(Exchange("VALE3", 300).ParentOrderID);
-			double Open() => DirOrdDataManager.ChildValroVanSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
+			double Open() => DirOrdDataManager.ChildOrderSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
 			Assert.True(TheProgram.WaitFor(() => group.OpenQty == Open()), group.OpenQty + " != " + Open());
 		}
 

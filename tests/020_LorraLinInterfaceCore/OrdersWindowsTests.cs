@@ -256,7 +256,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			OrdersTests.Ticket(client, LorraLin.Fix.Side.BUY, "PETR4", 100, 27.25);
 			OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "VALE3", 200, 61.40);
-			var sent = LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync;
+			var sent = LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildOrderSync;
 			string group = null;
 			Assert.True(TheProgram.WaitFor(() => sent.Data.Any(o => o.Symbol == "PETR4" && o.Price == 27.25)
 				&& (group = sent.Data.FirstOrDefault(o => o.Symbol == "VALE3" && o.Price == 61.40 && o.CumQty == 200)?.ParentOrderID) != null), "sent");
@@ -484,7 +484,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			var client = TheProgram.LogIn();
 			OrdersTests.Ticket(client, LorraLin.Fix.Side.BUY, "PETR4", 100, 27.25);
-			var sent = LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync;
+			var sent = LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildOrderSync;
 			string group = null;
 			Assert.True(TheProgram.WaitFor(() => (group = sent.Data.LastOrDefault(o => o.Symbol == "PETR4" && o.Price == 27.25)?.ParentOrderID) != null), "sent");
 			var list = TheProgram.OnUi(() =>
@@ -550,7 +550,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			var client = TheProgram.LogIn();
 			OrdersTests.Ticket(client, LorraLin.Fix.Side.SELL, "VALE3", 200, 61.40);
-			Assert.True(TheProgram.WaitFor(() => LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildValroVanSync.Data.Any(o => o.Symbol == "VALE3" && o.CumQty == 200)), "filled");
+			Assert.True(TheProgram.WaitFor(() => LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildOrderSync.Data.Any(o => o.Symbol == "VALE3" && o.CumQty == 200)), "filled");
 			var report = OpenReport();
 			var progress = Field<UcProgress>(report, "ucProgress");
 			var changes = new List<bool>();

@@ -138,7 +138,7 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			LogOffAndOn();
 			IUiOrder order = null;
-			Assert.True(TheProgram.WaitFor(() => (order = DirOrdDataManager.ChildValroVanSync.Data.FirstOrDefault(o => o.BrokerOrder.ClOrdID == "r.67" && o.CumQty == 100)) != null), "filled");
+			Assert.True(TheProgram.WaitFor(() => (order = DirOrdDataManager.ChildOrderSync.Data.FirstOrDefault(o => o.BrokerOrder.ClOrdID == "r.67" && o.CumQty == 100)) != null), "filled");
 			var report = OrdersWindowsTests.OpenReport();
 			try
 			{
@@ -166,7 +166,7 @@ namespace LorraLin.Tests.InterfaceCore
 			double Open() => DirOrdDataManager.ChildOrderOrVoDataSync.Data.Where(o => o.ParentOrderID == group.OrderID && o.IsOpen).Sum(o => o.OpenQty);
 			Assert.True(TheProgram.WaitFor(() => group.OpenQty == Open()), group.OpenQty + " != " + Open());
 			// The desk accepts it: no order is left waiting for the desk.
-			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().Single(o => o.BrokerOrder.ClOrdID == clOrdId)));
+			TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(DirOrdDataManager.ParentOrderSync.Data.OfType<UiBiOrder>().Single(o => o.BrokerOrder.ClOrdID == clOrdId)));
 		}
 
 		/// <summary>
@@ -198,7 +198,7 @@ namespace LorraLin.Tests.InterfaceCore
 				Send(run + "-R", 0, ExecType.Rejected);
 				Send(run + "-A", 1700, ExecType.PendingNew);
 				UiBiOrder bi = null;
-				Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentValroVanSync.Data.OfType<UiBiOrder>().SingleOrDefault(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)) != null), "BI order listed");
+				Assert.True(TheProgram.WaitFor(() => (bi = DirOrdDataManager.ParentOrderSync.Data.OfType<UiBiOrder>().SingleOrDefault(o => o.BrokerOrder.OrderQty == 1700 && o.BrokerOrder.OrdStatus == OrdStatus.PendingNew)) != null), "BI order listed");
 				TheProgram.OnUi(() => TheProgram.LogIn().Context.Get<BiOrderControl>().AcceptNew(bi));
 				Assert.True(TheProgram.WaitFor(() => reports.Any(r => r.ClOrdID == run + "-A" && r.ExecType == ExecType.New)), "accepted");
 				DataGridView grid = OrdersWindowsTests.Field<FrmOrderTypeList>(Application.OpenForms.OfType<FrmOrderList>().Last(), "_childOrders").DataGrid;

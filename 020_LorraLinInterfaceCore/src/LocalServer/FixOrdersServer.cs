@@ -26,7 +26,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 
 	internal class FixOrdersServer {
 
-		private class ValroVan {
+		private class OrderData {
 			public IOrder BrkOrder;
 			public IUiOrder UiOrder;
 			public IExecutionReport ExecReport;
@@ -46,9 +46,9 @@ namespace LorraLin.Interface.Core.LocalServer {
 		// The last ExecID (17) sent; counting on from the start time, no ExecID repeats in the session, across runs too.
 		private long _lastExecId = DateTime.UtcNow.Ticks;
 
-		private Dictionary<string, ValroVan> _ordersByClOrdIdToOms = new Dictionary<string, ValroVan>();
-		private Dictionary<string, ValroVan> _ordersByClOrdIdToClient = new Dictionary<string, ValroVan>();
-		private Dictionary<string, ValroVan> _ordersByOrderId = new Dictionary<string, ValroVan>();
+		private Dictionary<string, OrderData> _ordersByClOrdIdToOms = new Dictionary<string, OrderData>();
+		private Dictionary<string, OrderData> _ordersByClOrdIdToClient = new Dictionary<string, OrderData>();
+		private Dictionary<string, OrderData> _ordersByOrderId = new Dictionary<string, OrderData>();
 
 		public FixOrdersServer() {
 		}
@@ -179,7 +179,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 				}
 				// Re-attaches the newly logged-on client to known orders; only the most recent
 				// accepted client receives these.
-				foreach (ValroVan data in _ordersByOrderId.Values) {
+				foreach (OrderData data in _ordersByOrderId.Values) {
 					CheckReportNewChildOrder(data);
 				}
 			}
@@ -285,7 +285,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 					RejectOrderWithExecReport(client, msg, null, ex.Message);
 					return;
 				}
-				ValroVan data = new ValroVan();
+				OrderData data = new OrderData();
 				// A copy: the order returned is the pending row Ordens shows until the first report
 				// replaces it, and OnChildOrderUpdated writes the real OrderID (the row's key) here.
 				data.BrkOrder = (IOrder)brkOrder.Clone();
@@ -332,7 +332,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			using (Safe.LockMulti(new object[] { DataManager.RealOrderMapper.Data.SyncRoot, DirOrdDataManager.OrderSyncRoot, SyncRoot })) {
 				FixClient client = (FixClient)sender;
 				IOrderCancelReplaceRequest msg = e.Message;
-				ValroVan data = GetDataFromClient(msg.OrderID, msg.OrigClOrdID);
+				OrderData data = GetDataFromClient(msg.OrderID, msg.OrigClOrdID);
 				string errorMsg = null;
 				if (data == null || data.BrkOrder == null) {
 					errorMsg = string.Format("Could not find existing order with OrigClOrdID:{0} or OrderID:{1}", msg.OrigClOrdID, msg.OrderID);
@@ -377,7 +377,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			// The same locks in the same order as the new-order and replace handlers.
 			using (Safe.LockMulti(new object[] { DataManager.RealOrderMapper.Data.SyncRoot, DirOrdDataManager.OrderSyncRoot, SyncRoot })) {
 				IOrderCancelRequest msg = e.Message;
-				ValroVan data = GetDataFromClient(msg.OrderID, msg.OrigClOrdID);
+				OrderData data = GetDataFromClient(msg.OrderID, msg.OrigClOrdID);
 				FixClient client = (FixClient)sender;
 
 				string cancelErrorMessage = null;
@@ -404,7 +404,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 		}
 
 		private void OnChildOrderUpdated(IUiOrder order) {
-			ValroVan odata;
+			OrderData odata;
 			// Orders are registered under OrderID only once it is real, so temporary "Int " ids
 			// never become lookup keys. A cancel of an order still under its "Int " id comes with
 			// its own ClOrdID and the order's in OrigClOrdID.
@@ -423,7 +423,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 					// before a reconnect, is wrapped here so the connected client can be attached
 					// to it.
 					if (odata == null) {
-						odata = new ValroVan();
+						odata = new OrderData();
 						odata.UiOrder = order;
 						CheckReportNewChildOrder(odata);
 					}
@@ -509,7 +509,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 		/// </summary>
 		private void OnChildOrderCancelRejected(IUiOrder order, IOrderCancelReject reject) {
 			IOrderCancelOrReplaceRequest request;
-			ValroVan odata;
+			OrderData odata;
 			lock (SyncRoot) {
 				// The client's open request of the kind refused; dropped, and the client has the order's status from the
 				// 35=9, so the order's update that follows (its status put back) sends no report of it again.
@@ -543,7 +543,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 		/// A cancel or replace refused, here or by the server (35=9): the ClOrdIDs the client sent, the order's OrderID and the status it
 		/// last reported; an order not found is "NONE", rejected (FIX's unknown order).
 		/// </summary>
-		private void RejectRequest(FixClient client, IOrderCancelOrReplaceRequest msg, ValroVan data, CxlRejResponseTo responseTo, string text) {
+		private void RejectRequest(FixClient client, IOrderCancelOrReplaceRequest msg, OrderData data, CxlRejResponseTo responseTo, string text) {
 			bool known = data != null && data.BrkOrder != null;
 			IOrderCancelReject rejection = _server.Factory.NewOrderCancelReject();
 			rejection.Account = msg.Account;
@@ -562,7 +562,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 		/// <summary>
 		/// The client's open replace (or cancel) of the order; null when none is open.
 		/// </summary>
-		private static IOrderCancelOrReplaceRequest OpenRequest(ValroVan data, bool replace) {
+		private static IOrderCancelOrReplaceRequest OpenRequest(OrderData data, bool replace) {
 			foreach (IOrderCancelOrReplaceRequest request in data.OpenRequests.Values) {
 				if (request is IOrderCancelReplaceRequest == replace) {
 					return request;
@@ -607,7 +607,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			return report;
 		}
 
-		private IExecutionReport CreateExecReportWithData(IOrder order, ValroVan data) {
+		private IExecutionReport CreateExecReportWithData(IOrder order, OrderData data) {
 			IUiOrder uiOrder = data != null ? data.UiOrder : null;
 			return CreateExecReport(order, uiOrder);
 		}
@@ -731,9 +731,9 @@ namespace LorraLin.Interface.Core.LocalServer {
 		/// <summary>
 		/// OrderID is tried first, then the client's ClOrdID; empty or null keys are skipped.
 		/// </summary>
-		private ValroVan GetDataFromClient(string orderId, string clOrdId) {
+		private OrderData GetDataFromClient(string orderId, string clOrdId) {
 			using (Safe.Lock(SyncRoot)) {
-				ValroVan data;
+				OrderData data;
 				if (!string.IsNullOrEmpty(orderId) && _ordersByOrderId.TryGetValue(orderId, out data)) {
 					return data;
 				}
@@ -747,9 +747,9 @@ namespace LorraLin.Interface.Core.LocalServer {
 		/// <summary>
 		/// Same lookup order as GetDataFromClient, but the ClOrdID is the one sent to the broker.
 		/// </summary>
-		private ValroVan GetDataFromOms(string orderId, string clOrdId) {
+		private OrderData GetDataFromOms(string orderId, string clOrdId) {
 			using (Safe.Lock(SyncRoot)) {
-				ValroVan data;
+				OrderData data;
 				if (!string.IsNullOrEmpty(orderId) && _ordersByOrderId.TryGetValue(orderId, out data)) {
 					return data;
 				}
@@ -760,7 +760,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 			return null;
 		}
 
-		private void CheckReportNewChildOrder(ValroVan data) {
+		private void CheckReportNewChildOrder(OrderData data) {
 			// Orders that already have a client are left alone, so calling this again for every
 			// order at logon only adopts unclaimed ones.
 			if (_client == null || data.FixClient != null) {
@@ -792,7 +792,7 @@ namespace LorraLin.Interface.Core.LocalServer {
 									continue;
 								}
 							}
-							Log.Trace("FixOrderServer assigned ValroVan.ExecReport: " + msg);
+							Log.Trace("FixOrderServer assigned OrderData.ExecReport: " + msg);
 							data.ExecReport = (IExecutionReport)msg;
 						}
 					}

@@ -645,7 +645,7 @@ namespace LorraLin.Interface.Core.Orders
             // report, which may come before the next order is sent.
             if (basketOrder != null)
             {
-                ((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ParentValroVanSync).AddOrUpdate(basketOrder);
+                ((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ParentOrderSync).AddOrUpdate(basketOrder);
             }
 
             // Manda ordens.

@@ -79,7 +79,7 @@ namespace LorraLin.Interface.Core.Orders
 
 				using (Safe.Lock(DirOrdDataManager.OrderSyncRoot))
 				{
-					foreach (IUiOrder child in DirOrdDataManager.ChildValroVanSync.Data)
+					foreach (IUiOrder child in DirOrdDataManager.ChildOrderSync.Data)
 					{
 						if (child.ParentOrderID != orderID)
 							continue;
@@ -139,7 +139,7 @@ namespace LorraLin.Interface.Core.Orders
 							// lists are passed as copies, as an answer takes its order out of them).
 							ClientManager.RobotClient.EfFixClient.Receiver.VirtualExecReport += OnVe;
 							ClientManager.RobotClient.EfFixClient.Receiver.RealExecReport += OnRe;
-							DirOrdDataManager.ChildValroVanSync.ItemAddedOrUpdated += OnChildOrderUpdated;
+							DirOrdDataManager.ChildOrderSync.ItemAddedOrUpdated += OnChildOrderUpdated;
 							if (_activeRobotOrders.Count != 0)
 							{
 								RobotAlgoControl robotControl = _context.Get<RobotAlgoControl>();
@@ -284,7 +284,7 @@ namespace LorraLin.Interface.Core.Orders
 						_afterChildOrdersCancelledCallback.Clear();
 						ClientManager.RobotClient.EfFixClient.Receiver.VirtualExecReport -= OnVe;
 						ClientManager.RobotClient.EfFixClient.Receiver.RealExecReport -= OnRe;
-						DirOrdDataManager.ChildValroVanSync.ItemAddedOrUpdated -= OnChildOrderUpdated;
+						DirOrdDataManager.ChildOrderSync.ItemAddedOrUpdated -= OnChildOrderUpdated;
 					}
 				}
 			}

@@ -518,7 +518,7 @@ namespace LorraLin.Interface.Core.Orders
                         continue; 
                 }
                 string orderId = vo.OrderIDs[i];
-                IUiOrder parentOrder = DirOrdDataManager.ParentValroVanSync.Get( DirOrdDataManager.GetLongOrderId( orderId ) );
+                IUiOrder parentOrder = DirOrdDataManager.ParentOrderSync.Get( DirOrdDataManager.GetLongOrderId( orderId ) );
                 // A leg whose parent is missing or is not a BI order ends validation with null for
                 // the whole order, so later legs go unchecked.
                 if (parentOrder == null)

@@ -37,8 +37,8 @@ namespace LorraLin.Interface.Core.Orders
         /// <summary>A replace or cancel of the order the server refused (35=9), after the order took the reject's status.</summary>
         public static event Deleg<IUiOrder, IOrderCancelReject> ChildOrderCancelRejected;
 
-        private static CompositeDataSync<long, IUiOrder> _parentValroVanSync;
-        private static CompositeDataSync<long, IUiOrder> _childValroVanSync;
+        private static CompositeDataSync<long, IUiOrder> _parentOrderSync;
+        private static CompositeDataSync<long, IUiOrder> _childOrderSync;
         private static CompositeDataSync<long, IUiOrder> _childOrderOrVoDataSync;
         private static CompositeDataSync<long, IUiOrder> _executionDataSync;
         /// <summary>
@@ -63,9 +63,9 @@ namespace LorraLin.Interface.Core.Orders
         internal static void UpdateBiOrdersWithStrategyValues()
         {
             int updCnt = 0;
-            lock (ParentValroVanSync.SyncRoot)
+            lock (ParentOrderSync.SyncRoot)
             {
-                foreach (var o in ParentValroVanSync.Data)
+                foreach (var o in ParentOrderSync.Data)
                 {
                     var biO = o as UiBiOrder;
                     if (biO != null)
@@ -110,11 +110,11 @@ namespace LorraLin.Interface.Core.Orders
 
         internal static event Action<List<BiFilterExecutor>> HasBiExecutorsChanged;
 
-        public static object OrderSyncRoot { get { return ParentValroVanSync.SyncRoot; } }
+        public static object OrderSyncRoot { get { return ParentOrderSync.SyncRoot; } }
 
-        public static CompositeDataSync<long, IUiOrder> ParentValroVanSync { get { return _parentValroVanSync; } }
+        public static CompositeDataSync<long, IUiOrder> ParentOrderSync { get { return _parentOrderSync; } }
 
-        public static CompositeDataSync<long, IUiOrder> ChildValroVanSync { get { return _childValroVanSync; } }
+        public static CompositeDataSync<long, IUiOrder> ChildOrderSync { get { return _childOrderSync; } }
 
         public static CompositeDataSync<long, IUiOrder> ChildOrderOrVoDataSync { get { return _childOrderOrVoDataSync; } }
 
@@ -159,30 +159,30 @@ namespace LorraLin.Interface.Core.Orders
         {
             // The other three syncs are built with the parent sync's SyncRoot, so OrderSyncRoot is
             // the one lock the rest of the class takes to guard all four collections.
-            _parentValroVanSync = new CompositeDataSync<long, IUiOrder>(UiOrder.GetOrderKey);
-            _childValroVanSync = new CompositeDataSync<long, IUiOrder>(UiOrder.GetOrderKey, _parentValroVanSync.SyncRoot);
-            _executionDataSync = new CompositeDataSync<long, IUiOrder>(UiExec.GetExecKey, _parentValroVanSync.SyncRoot);
-            _childOrderOrVoDataSync = new CompositeDataSync<long, IUiOrder>(UiOrder.GetOrderOrVoKey, _parentValroVanSync.SyncRoot);
+            _parentOrderSync = new CompositeDataSync<long, IUiOrder>(UiOrder.GetOrderKey);
+            _childOrderSync = new CompositeDataSync<long, IUiOrder>(UiOrder.GetOrderKey, _parentOrderSync.SyncRoot);
+            _executionDataSync = new CompositeDataSync<long, IUiOrder>(UiExec.GetExecKey, _parentOrderSync.SyncRoot);
+            _childOrderOrVoDataSync = new CompositeDataSync<long, IUiOrder>(UiOrder.GetOrderOrVoKey, _parentOrderSync.SyncRoot);
             DebugLock.SetLockName(OrderSyncRoot, "DirOrdDataManager.OrderSyncRoot");
-            DebugLock.SetLockName(_childValroVanSync.SyncRoot, "DirOrdDataManager.ChildValroVanSync.SyncRoot");
+            DebugLock.SetLockName(_childOrderSync.SyncRoot, "DirOrdDataManager.ChildOrderSync.SyncRoot");
             DebugLock.SetLockName(_childOrderOrVoDataSync.SyncRoot, "DirOrdDataManager.ChildOrderOrVoDataSync.SyncRoot");
             DebugLock.SetLockName(_executionDataSync.SyncRoot, "DirOrdDataManager.ExecutionDataSync.SyncRoot");
             // _tradeBustExecutions is a static field initializer, and those run before the static
             // constructor body whatever their place in the file, so it is already non-null here.
             DebugLock.SetLockName(_tradeBustExecutions, "DirOrdDataManager.TradeBustExecutions.SyncRoot");
             DebugLock.SetLockName(_pendingChildOrders, "DirOrdDataManager._pendingChildOrders");
-            // Every child order pushed into _childValroVanSync is also forwarded into the
+            // Every child order pushed into _childOrderSync is also forwarded into the
             // combined child/virtual-order view, unless ConvertIfNoRobotChildOrderPresent returns
             // null.
-            _childValroVanSync.AddSync(new AdapterDataSync<IUiOrder, IUiOrder>(_childOrderOrVoDataSync, ConvertIfNoRobotChildOrderPresent));
+            _childOrderSync.AddSync(new AdapterDataSync<IUiOrder, IUiOrder>(_childOrderOrVoDataSync, ConvertIfNoRobotChildOrderPresent));
             // Declared acquisition order. Any code holding several of these locks must take them
             // in this sequence, as OnChildOrder and OnBiOrder do.
             DebugLock.SetLockOrder(
                 DataManager.VirtualOrders.SyncRoot,
                 DataManager.VisibleVirtualOrders.SyncRoot,
-                _childValroVanSync.SyncRoot,
+                _childOrderSync.SyncRoot,
                 _childOrderOrVoDataSync.SyncRoot,
-                _parentValroVanSync.SyncRoot,
+                _parentOrderSync.SyncRoot,
                 _executionDataSync.SyncRoot);
             // The combined view also takes visible virtual orders that came in as algorithmic or
             // manual, and real orders whose virtual order is algorithmic. The two converters
@@ -261,10 +261,10 @@ namespace LorraLin.Interface.Core.Orders
         /// </summary>
         public static void Reset()
         {
-            using (Safe.LockMulti(_childValroVanSync.SyncRoot, _childOrderOrVoDataSync.SyncRoot, _parentValroVanSync.SyncRoot, _executionDataSync.SyncRoot, _pendingMassStatusReqs, _lastExecutionByOrderId, _requestedChildForParentOrderIds, _requestedExecutionsForOrderIds, _pendingChildOrders, _requestedDsaMessagesForOrderIds))
+            using (Safe.LockMulti(_childOrderSync.SyncRoot, _childOrderOrVoDataSync.SyncRoot, _parentOrderSync.SyncRoot, _executionDataSync.SyncRoot, _pendingMassStatusReqs, _lastExecutionByOrderId, _requestedChildForParentOrderIds, _requestedExecutionsForOrderIds, _pendingChildOrders, _requestedDsaMessagesForOrderIds))
             {
-                _parentValroVanSync.Clear();
-                _childValroVanSync.Clear();
+                _parentOrderSync.Clear();
+                _childOrderSync.Clear();
                 _childOrderOrVoDataSync.Clear();
                 _executionDataSync.Clear();
                 _lastExecutionByOrderId.Clear();
@@ -406,7 +406,7 @@ namespace LorraLin.Interface.Core.Orders
         {
             Log.Error("Pedido de {0} da ordem #{1} recusado: {2}", reject.CxlRejResponseTo == CxlRejResponseTo.OrderCancelRequest ? "cancelamento" : "alteração", reject.OrderID, reject.Text);
             long id = GetExsitingLongOrderId(reject.OrderID);
-            var uiOrder = id == long.MinValue ? null : _childValroVanSync.Get(id) as UiOrder;
+            var uiOrder = id == long.MinValue ? null : _childOrderSync.Get(id) as UiOrder;
             if (uiOrder == null)
                 return;
             uiOrder.BrokerOrder.OrdStatus = reject.OrdStatus;
@@ -626,7 +626,7 @@ namespace LorraLin.Interface.Core.Orders
         {
             IUiOrder uiOrder = null;
             bool notifyPositionChanged = false;
-            using (Safe.LockMulti(DataManager.RealOrderMapper.Data.SyncRoot, _childValroVanSync.SyncRoot, _childOrderOrVoDataSync.SyncRoot, _parentValroVanSync.SyncRoot, _pendingChildOrders))
+            using (Safe.LockMulti(DataManager.RealOrderMapper.Data.SyncRoot, _childOrderSync.SyncRoot, _childOrderOrVoDataSync.SyncRoot, _parentOrderSync.SyncRoot, _pendingChildOrders))
             {
                 // The first report for a ClOrdID that was shown locally as pending (also a pending
                 // new one, as the server restates it after a login) replaces the placeholder, which
@@ -646,8 +646,8 @@ namespace LorraLin.Interface.Core.Orders
                     {
                         _pendingChildOrders.Remove(clOrdId);
                         long id = GetLongOrderId(pendingOrder.OrderID);
-                        IUiOrder pendingUiOrder = _childValroVanSync.Get(id);
-                        _childValroVanSync.Remove(id);
+                        IUiOrder pendingUiOrder = _childOrderSync.Get(id);
+                        _childOrderSync.Remove(id);
                         RemoveFromGroup(pendingUiOrder);
                         prevOpenQty = pendingUiOrder.OpenQty;
                     }
@@ -655,7 +655,7 @@ namespace LorraLin.Interface.Core.Orders
                 double prevCumQty = 0;
                 double prevAvgPx = 0;
                 IUiOrder prevOrder = uiOrder;
-                if (brkOrder.OrderID == null || !_childValroVanSync.Dictionary.TryGetValue(GetLongOrderId(brkOrder.OrderID), out uiOrder))
+                if (brkOrder.OrderID == null || !_childOrderSync.Dictionary.TryGetValue(GetLongOrderId(brkOrder.OrderID), out uiOrder))
                 {
                     // In log analysis mode a report without OrderID still gets a stable ID derived
                     // from its ClOrdID, so it can be keyed and displayed.
@@ -711,7 +711,7 @@ namespace LorraLin.Interface.Core.Orders
                 if (uiOrder != null)
                 {
                     brkOrder.UserData = uiOrder;
-                    _childValroVanSync.AddOrUpdate(uiOrder);
+                    _childOrderSync.AddOrUpdate(uiOrder);
                     // The parent's open quantity is recalculated only when this child's open
                     // quantity changed. A new child with any open quantity always triggers it.
                     // A BI parent's assigned quantity is recalculated on each report: the first one,
@@ -926,7 +926,7 @@ namespace LorraLin.Interface.Core.Orders
                                 long parentId = GetExsitingLongOrderId(brkOrder.OrderID);
                                 if (parentId != long.MinValue)
                                 {
-                                    var pOrder = _parentValroVanSync.Get(parentId);
+                                    var pOrder = _parentOrderSync.Get(parentId);
                                     if (pOrder != null)
                                     {
                                         var bpOrder = pOrder as UiBiOrder;
@@ -964,15 +964,15 @@ namespace LorraLin.Interface.Core.Orders
                     var oId = GetExsitingLongOrderId(brkOrder.OrderID);
                     if (oId != long.MinValue)
                     {
-                        var order = _childValroVanSync.Get(oId);
+                        var order = _childOrderSync.Get(oId);
                         if (order != null)
                         {
-                            _childValroVanSync.AddOrUpdate(order);
+                            _childOrderSync.AddOrUpdate(order);
                         }
                         if (OrderUtils.IsManualTrade(brkOrder) || brkOrder.Text == null)
                         {
                             // oId may be executing a mkt child, in which case we still have to dirty the parent ManualExecutionQty, so it can be recalculated.
-                            var parent = _parentValroVanSync.Get(oId);
+                            var parent = _parentOrderSync.Get(oId);
                             if (parent != null)
                             {
                                 UiBiOrder biParent = parent as UiBiOrder;
@@ -1061,7 +1061,7 @@ namespace LorraLin.Interface.Core.Orders
             switch (t.Second)
             {
                 case ParentOrderUpdate.AssignedQty:
-                    var oldOrder = _parentValroVanSync.Get(t.First);
+                    var oldOrder = _parentOrderSync.Get(t.First);
                     if (oldOrder == null)
                         return;
                     var oldOrder2 = oldOrder as UiBiOrder;
@@ -1073,7 +1073,7 @@ namespace LorraLin.Interface.Core.Orders
                     if (!string.Equals(newAssignedQty, oldAssignedQty))
                     {
                         Log.Trace("BI Order #{0} AssignedQty updated to '{1}' from '{2}'.", oldOrder.OrderID, newAssignedQty, oldAssignedQty);
-                        _parentValroVanSync.AddOrUpdate(oldOrder2);
+                        _parentOrderSync.AddOrUpdate(oldOrder2);
                     }
                     break;
                 case ParentOrderUpdate.OpenQty:
@@ -1101,7 +1101,7 @@ namespace LorraLin.Interface.Core.Orders
                 }
                 else
                 {
-                    children = _childValroVanSync.Data;
+                    children = _childOrderSync.Data;
                 }
                 foreach (IUiOrder order in children)
                 {
@@ -1118,12 +1118,12 @@ namespace LorraLin.Interface.Core.Orders
             }
             // AddOrUpdate runs after the parent lock is released.
             if (changed)
-                _parentValroVanSync.AddOrUpdate(parentOrder);
+                _parentOrderSync.AddOrUpdate(parentOrder);
         }
 
         private static void UpdateOpenQty(long parentOrderId)
         {
-            var parentOrder = _parentValroVanSync.Get(parentOrderId);
+            var parentOrder = _parentOrderSync.Get(parentOrderId);
             if (parentOrder != null)
                 UpdateOpenQty(parentOrder);
         }
@@ -1156,13 +1156,13 @@ namespace LorraLin.Interface.Core.Orders
                         pOrder.BrokerOrder.Symbol = uiOrder.Symbol;
                         pOrder.BrokerOrder.Account = uiOrder.ClientAccount;
                         _nextGroupOrderID++;
-                        _parentValroVanSync.AddOrUpdate(pOrder);
+                        _parentOrderSync.AddOrUpdate(pOrder);
                         _groupParentOrders.Add(key, pOrder);
                     }
                     uiOrder.ParentOrderID = pOrder.OrderID;
                     var grOrder = pOrder as GroupUiOrder;
                     grOrder.AddChildOrder(uiOrder);
-                    _parentValroVanSync.AddOrUpdate(pOrder);
+                    _parentOrderSync.AddOrUpdate(pOrder);
                 }
             }
             else
@@ -1174,7 +1174,7 @@ namespace LorraLin.Interface.Core.Orders
                     long parentId = GetExsitingLongOrderId(oldParentOrderId);
                     if (parentId != long.MinValue)
                     {
-                        pOrder = _parentValroVanSync.Get(parentId);
+                        pOrder = _parentOrderSync.Get(parentId);
                     }
                     //New Parent Order
                     if (pOrder == null)
@@ -1208,7 +1208,7 @@ namespace LorraLin.Interface.Core.Orders
                     {
                         grOrder.AddChildOrder(uiOrder);
                     }
-                    _parentValroVanSync.AddOrUpdate(pOrder);
+                    _parentOrderSync.AddOrUpdate(pOrder);
                 }
             }
         }
@@ -1231,7 +1231,7 @@ namespace LorraLin.Interface.Core.Orders
             long pId = GetExsitingLongOrderId(groupId);
             if (pId == long.MinValue)
                 return;
-            var pOrder = _parentValroVanSync.Get(pId);
+            var pOrder = _parentOrderSync.Get(pId);
             var groupOrder = pOrder as GroupUiOrder;
             if (pOrder is UiBiOrder)
                 ((UiBiOrder)pOrder).ChildOrders.Remove(uiOrder);
@@ -1242,7 +1242,7 @@ namespace LorraLin.Interface.Core.Orders
                 {
                     lock (OrderSyncRoot)
                     {
-                        _parentValroVanSync.Remove(pOrder.LongOrderID);
+                        _parentOrderSync.Remove(pOrder.LongOrderID);
                     }
                 }
             }
@@ -1294,7 +1294,7 @@ namespace LorraLin.Interface.Core.Orders
             long id = GetExsitingLongOrderId(pendOrder.OrderID);
             if (id == long.MinValue)
                 return null;
-            var uiOrder = _childValroVanSync.Get(id);
+            var uiOrder = _childOrderSync.Get(id);
             if (uiOrder == null)
             {
                 Log.Warning("Could not find existing order to add PendingReplace child order with OrderID='{0}'.", pendOrder.OrderID);
@@ -1343,7 +1343,7 @@ namespace LorraLin.Interface.Core.Orders
                 long id = GetExsitingLongOrderId(order.OrderID);
                 if (id == long.MinValue)
                     return null;
-                return _childValroVanSync.Get(id);
+                return _childOrderSync.Get(id);
             }
         }
 
@@ -1354,7 +1354,7 @@ namespace LorraLin.Interface.Core.Orders
                 long id = GetExsitingLongOrderId(orderId);
                 if (id == long.MinValue)
                     return null;
-                return _childValroVanSync.Get(id);
+                return _childOrderSync.Get(id);
             }
         }
 
@@ -1367,7 +1367,7 @@ namespace LorraLin.Interface.Core.Orders
             string intOrderId = "ClOrdID:" + clOrdId;
             lock (OrderSyncRoot)
             {
-                foreach (var px in _childValroVanSync.Dictionary)
+                foreach (var px in _childOrderSync.Dictionary)
                 {
                     if (clOrdId == px.Value.ClOrdID)
                         return px.Value;
@@ -1431,7 +1431,7 @@ namespace LorraLin.Interface.Core.Orders
                 if (_biOrderUpdaters.Count == 0)
                     return;
                 var orders = new List<IUiOrder>();
-                foreach (var o in ParentValroVanSync.Data)
+                foreach (var o in ParentOrderSync.Data)
                 {
                     if (o is UiBiOrder)
                     {
@@ -1448,7 +1448,7 @@ namespace LorraLin.Interface.Core.Orders
                 }
                 foreach (var o in orders)
                 {
-                    _parentValroVanSync.AddOrUpdate(o);
+                    _parentOrderSync.AddOrUpdate(o);
                 }
             }
         }
@@ -1469,7 +1469,7 @@ namespace LorraLin.Interface.Core.Orders
                 IUiOrder uiOrder;
                 UiBiOrder biOrder;
                 UiOrder lightOrder;
-                if (_parentValroVanSync.Dictionary.TryGetValue(GetLongOrderId(brkOrder), out uiOrder))
+                if (_parentOrderSync.Dictionary.TryGetValue(GetLongOrderId(brkOrder), out uiOrder))
                 {
                     biOrder = (UiBiOrder)uiOrder;
                     lock (uiOrder)
@@ -1509,7 +1509,7 @@ namespace LorraLin.Interface.Core.Orders
                             }
                         }
                     }
-                    _parentValroVanSync.AddOrUpdate(uiOrder);
+                    _parentOrderSync.AddOrUpdate(uiOrder);
                     ScheduleUpdateOpenQty(biOrder.LongOrderID);
                     ScheduleUpdateAssignedQty(uiOrder.LongOrderID);
                 }
@@ -1546,7 +1546,7 @@ namespace LorraLin.Interface.Core.Orders
                 {
                     lightOrder.PendingOrder = null;
                 }
-                _parentValroVanSync.AddOrUpdate(biOrder);
+                _parentOrderSync.AddOrUpdate(biOrder);
             }
         }
 
@@ -1563,9 +1563,9 @@ namespace LorraLin.Interface.Core.Orders
                 if (id == long.MinValue)
                     return;
                 IUiOrder uiOrder;
-                if (!_parentValroVanSync.Dictionary.TryGetValue(id, out uiOrder))
+                if (!_parentOrderSync.Dictionary.TryGetValue(id, out uiOrder))
                 {
-                    if (!_childValroVanSync.Dictionary.TryGetValue(id, out uiOrder))
+                    if (!_childOrderSync.Dictionary.TryGetValue(id, out uiOrder))
                     {
                         Log.Error("Pedido de '{0}' inválido. Ordem original (#{1}) não foi encontrada. O pedido foi ignorado.", OrderUtils.Convert(brkOrder.OrdStatus), brkOrder.OrderID);
                     }
@@ -1720,9 +1720,9 @@ namespace LorraLin.Interface.Core.Orders
             {
                 if (_biExecutors.Count == 0)
                     return;
-                lock (ParentValroVanSync.SyncRoot)
+                lock (ParentOrderSync.SyncRoot)
                 {
-                    foreach (var order in ParentValroVanSync.Data)
+                    foreach (var order in ParentOrderSync.Data)
                     {
                         if (order.Symbol == lastValue.securitySymbol)
                         {
@@ -1865,7 +1865,7 @@ namespace LorraLin.Interface.Core.Orders
                 long id = GetExsitingLongOrderId(orderId);
                 if (id == long.MinValue)
                     return null;
-                return _parentValroVanSync.Get(id);
+                return _parentOrderSync.Get(id);
             }
         }
 
@@ -1876,7 +1876,7 @@ namespace LorraLin.Interface.Core.Orders
                 long id = GetExsitingLongOrderId(orderId);
                 if (id == long.MinValue)
                     return null;
-                return _childValroVanSync.Get(id);
+                return _childOrderSync.Get(id);
             }
         }
 

@@ -134,7 +134,7 @@ namespace LorraLin.Interface.Core.Orders
             this.cmbFracType.Selected = RoundingOptions.NoRounding;
         }
 
-        private Dictionary<tuple<string, Side, string>, Data> GetChildValroVan()
+        private Dictionary<tuple<string, Side, string>, Data> GetChildOrders()
         {
             return null;
         }

@@ -360,7 +360,7 @@ namespace LorraLin.Interface.Core.Orders
 					// long.MinValue means the ID is not known as a parent order.
 					if (exsitingLongOrderId != long.MinValue)
 					{
-						iUiOrder = DirOrdDataManager.ParentValroVanSync.Get(exsitingLongOrderId);
+						iUiOrder = DirOrdDataManager.ParentOrderSync.Get(exsitingLongOrderId);
 					}
 				}
 				List<string> list2 = new List<string>();
@@ -424,7 +424,7 @@ namespace LorraLin.Interface.Core.Orders
 		private void UpdateColOrderIdItems()
 		{
 			// Both collections are locked together while the dropdown items are rebuilt from them.
-			using (Safe.LockMulti(new object[] { DataManager.BaseVirtualOrders.SyncRoot, DirOrdDataManager.ParentValroVanSync.SyncRoot }))
+			using (Safe.LockMulti(new object[] { DataManager.BaseVirtualOrders.SyncRoot, DirOrdDataManager.ParentOrderSync.SyncRoot }))
 			{
 				colOrderId.Items.Clear();
 				// The filter applies only when it is checked and there are assigned IDs. Otherwise
@@ -440,7 +440,7 @@ namespace LorraLin.Interface.Core.Orders
 					}
 					return;
 				}
-				foreach (IUiOrder value in DirOrdDataManager.ParentValroVanSync.Data)
+				foreach (IUiOrder value in DirOrdDataManager.ParentOrderSync.Data)
 				{
 					if (value.Category == UiOrderCategory.Bi)
 					{

@@ -149,8 +149,8 @@ namespace LorraLin.Interface.Core.Orders {
 
 			// These events can arrive on other threads. The handlers repost themselves with
 			// BeginInvoke.
-			DirOrdDataManager.ParentValroVanSync.ItemAddedOrUpdated += OnParentOrderUpdated;
-			DirOrdDataManager.ChildValroVanSync.ItemAddedOrUpdated += OnChildOrderUpdated;
+			DirOrdDataManager.ParentOrderSync.ItemAddedOrUpdated += OnParentOrderUpdated;
+			DirOrdDataManager.ChildOrderSync.ItemAddedOrUpdated += OnChildOrderUpdated;
 
 			// Turns on the groups the designer turns off. Picking a group routes Execute to
 			// ExecuteGroup.
@@ -1434,7 +1434,7 @@ namespace LorraLin.Interface.Core.Orders {
 
 			// Both collections are read under their locks so the list is built from a consistent
 			// state.
-			using (Safe.LockMulti(DataManager.VirtualOrders.SyncRoot, DirOrdDataManager.ParentValroVanSync.SyncRoot)) {
+			using (Safe.LockMulti(DataManager.VirtualOrders.SyncRoot, DirOrdDataManager.ParentOrderSync.SyncRoot)) {
 				IUiOrder filteredParentOrder;
 				// For an AlgoOrder parent the filter uses that order's own parent, so the
 				// restricted list shows the order that contains it.
@@ -1444,7 +1444,7 @@ namespace LorraLin.Interface.Core.Orders {
 					filteredParentOrder = DirOrdDataManager.GetParentOrder(_parentOrder.ParentOrderID);
 				}
 
-				foreach (UiOrder order in DirOrdDataManager.ParentValroVanSync.Data) {
+				foreach (UiOrder order in DirOrdDataManager.ParentOrderSync.Data) {
 					if (order.IsGroup)
 						continue;
 

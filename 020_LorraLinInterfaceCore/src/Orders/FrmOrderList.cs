@@ -200,7 +200,7 @@ namespace LorraLin.Interface.Core.Orders
 		{
 			get
 			{
-				return ((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ParentValroVanSync).Data.Concat(((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ChildValroVanSync).Data);
+				return ((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ParentOrderSync).Data.Concat(((ChildDataSyncBase<IUiOrder>)DirOrdDataManager.ChildOrderSync).Data);
 			}
 		}
 
@@ -591,7 +591,7 @@ namespace LorraLin.Interface.Core.Orders
 				    return;
 			}
 
-			// Statuses and times are read under the valrovan lock.
+			// Statuses and times are read under the order lock.
 			using (Safe.Lock(DirOrdDataManager.OrderSyncRoot))
 			{
 				foreach (IUiOrder order in orders)

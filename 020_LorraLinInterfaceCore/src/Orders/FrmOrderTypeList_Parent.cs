@@ -33,7 +33,7 @@ namespace LorraLin.Interface.Core.Orders {
                                         _biExecutorPendingMenuItems = new List<ToolStripMenuItem>();
 
         public FrmOrderTypeList_Parent(IRegistry context)
-            : base(context, DirOrdDataManager.ParentValroVanSync)
+            : base(context, DirOrdDataManager.ParentOrderSync)
         {
             dtg.Name = "dtg_ParentOrders";
 
@@ -42,7 +42,7 @@ namespace LorraLin.Interface.Core.Orders {
             DataGrid.Columns["colExecBroker"].Visible = true;
 
             DataManager.VirtualOrders.ItemAddedOrUpdated += OnVoAddedOrUpdated;
-            DirOrdDataManager.ChildValroVanSync.ItemAddedOrUpdated += OnChildOrderAddedOrUpdated;
+            DirOrdDataManager.ChildOrderSync.ItemAddedOrUpdated += OnChildOrderAddedOrUpdated;
             _updateBiOrdersSignal = new UiSignal(this);
             _updateBiOrdersSignal.Callback += OnUpdateBiOrders;
 
@@ -1173,7 +1173,7 @@ namespace LorraLin.Interface.Core.Orders {
 
             // The parent lookup runs under the shared order lock.
             using (Safe.Lock(DirOrdDataManager.OrderSyncRoot)) {
-                var parentOrder = DirOrdDataManager.ParentValroVanSync.Get(DirOrdDataManager.GetLongOrderId(item.ParentOrderID));
+                var parentOrder = DirOrdDataManager.ParentOrderSync.Get(DirOrdDataManager.GetLongOrderId(item.ParentOrderID));
                 if (parentOrder == null) {
                     return;
                 }
@@ -1227,8 +1227,8 @@ namespace LorraLin.Interface.Core.Orders {
         /// </summary>
         private IEnumerable<tuple<StrategyAlgorithm, string>> GetStrategies() {
             var strategies = new HashSet<StrategyAlgorithm>();
-            using (Safe.Lock(DirOrdDataManager.ParentValroVanSync.SyncRoot)) {
-                foreach (var parent in DirOrdDataManager.ParentValroVanSync.Data) {
+            using (Safe.Lock(DirOrdDataManager.ParentOrderSync.SyncRoot)) {
+                foreach (var parent in DirOrdDataManager.ParentOrderSync.Data) {
                     if (parent.BrokerOrder == null) {
                         continue;
                     }

@@ -140,7 +140,7 @@ namespace LorraLin.Interface.Core.Orders
         }
 
         /// <summary>
-        /// Scans every entry in ChildValroVanSync and keeps the GroupTotalQty from the entry with
+        /// Scans every entry in ChildOrderSync and keeps the GroupTotalQty from the entry with
         /// the latest SendReceiveTime. Returns decimal.MinValue when no entry has a value. Entries
         /// without a SendReceiveTime count as DateTime.MinValue, and because the comparison is
         /// strict they never win.
@@ -153,7 +153,7 @@ namespace LorraLin.Interface.Core.Orders
                 var time = System.DateTime.MinValue;
                 using (Safe.Lock(DirOrdDataManager.OrderSyncRoot))
                 {
-                    foreach (var io in DirOrdDataManager.ChildValroVanSync.Data)
+                    foreach (var io in DirOrdDataManager.ChildOrderSync.Data)
                     {
                         var bo = (LorraLin.InterfaceServer.Core.IOrder)io.BrokerOrder;
                         var ctime = bo.GroupTotalQty;

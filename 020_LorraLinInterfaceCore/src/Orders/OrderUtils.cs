@@ -373,7 +373,7 @@ namespace LorraLin.Interface.Core.Orders
                 var parentOrder = DirOrdDataManager.GetParentOrder(parentOrderId) as IUiOrderParent;
                 // When no IUiOrderParent is found, every child order is scanned instead. The
                 // BiParentOrderID check below still limits the sum to the requested parent.
-                IEnumerable<IUiOrder> childOrders = parentOrder == null ? DirOrdDataManager.ChildValroVanSync.Data : parentOrder.ChildOrders;
+                IEnumerable<IUiOrder> childOrders = parentOrder == null ? DirOrdDataManager.ChildOrderSync.Data : parentOrder.ChildOrders;
                 foreach (var uiOrder in childOrders)
                 {
                     var order = uiOrder.BrokerOrder as LorraLin.InterfaceServer.Core.IOrder;

@@ -283,7 +283,7 @@ namespace LorraLin.Interface.Core.Orders
 
 				// Add orders created by user
 
-				foreach (var uiorder in DirOrdDataManager.ChildValroVanSync.Data)
+				foreach (var uiorder in DirOrdDataManager.ChildOrderSync.Data)
 				{
 					// User orders count only when IsTodayOrder holds. Missing CumQty or AvgPx
 					// become 0, and a zero cumQty adds nothing.
@@ -340,7 +340,7 @@ namespace LorraLin.Interface.Core.Orders
 					0, 0);
 			}
 
-			foreach (var uiorder in DirOrdDataManager.ChildValroVanSync.Data)
+			foreach (var uiorder in DirOrdDataManager.ChildOrderSync.Data)
 			{
 				bool filled = uiorder.BrokerOrder.IsTodayOrder;
 				if (!filled) continue;
