@@ -435,7 +435,6 @@ namespace LorraLin.Interface.Core {
 			// is kept.
 			IList<string> addresses = _config.GetStringList(address + "/RecentAddresses", "Address");
 
-			// OBS: Workaround para CDT-142
 			while (addresses.Count != 0 && string.IsNullOrEmpty(addresses[0])) {
 				addresses.RemoveAt(0);
 			}
@@ -798,7 +797,6 @@ namespace LorraLin.Interface.Core {
 				IList<string> list = _config.GetStringList("//Configuration/RecentTraderIds", "TraderId");
 				// Only leading empty ids are removed. Empty ids that follow a real one are kept.
 				if (list != null) {
-					// OBS: Workaround para CDT-142
 					while (list.Count != 0 && string.IsNullOrEmpty(list[0])) {
 						list.RemoveAt(0);
 					}

@@ -483,7 +483,7 @@ namespace LorraLin.Interface.Core
 		{
 			string myTraderID = Config.User.TraderId;
 			VirtualOrder vo = meItem.VirtualOrder;
-			// AI-36811: Customizar as ordens de OnBehalfOfTraderID
+			// Customizar as ordens de OnBehalfOfTraderID
 			if (!string.IsNullOrEmpty(vo.OnBehalfOfTraderID) && vo.OnBehalfOfTraderID != vo.TraderID)
 			{
                meItem.FrmOrder.OnBehalfOfTraderId = vo.OnBehalfOfTraderID;
@@ -1389,7 +1389,7 @@ namespace LorraLin.Interface.Core
 				
 				_items.Add(voItem);
 
-				//AI-23129 set controls non-editable if not enabled
+				//set controls non-editable if not enabled
 				foreach (MultiEditColumn col in voItem.Columns)
 				{
 					if (!col.Control.Enabled)

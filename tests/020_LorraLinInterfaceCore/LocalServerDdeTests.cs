@@ -12,7 +12,7 @@ namespace LorraLin.Tests.InterfaceCore
 	public class LocalServerDdeTests
 	{
 		/// <summary>
-		/// Issue 8: another program (a DDE client) asks the program's DDE server "plug" for the last
+		/// Another program (a DDE client) asks the program's DDE server "plug" for the last
 		/// price of a symbol on topic "tra"; the answer is Excel's XlTable with that one value.
 		/// </summary>
 		[Fact]

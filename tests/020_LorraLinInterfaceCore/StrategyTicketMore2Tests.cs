@@ -88,7 +88,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// The spread market ticket's legs map to the order; with the future emptied (which empties the stock
-		/// leg too) the ticket refuses to send, naming the field (issue 60, item 4, on the MarketMaker - Futuro ticket).
+		/// leg too) the ticket refuses to send, naming the field (on the MarketMaker - Futuro ticket).
 		/// </summary>
 		[Fact]
 		public void SpreadMarket_legs_and_quantities_map_to_the_order_and_an_empty_leg_is_refused()
@@ -164,7 +164,7 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// The spread ticket's Diferença ($) (issue 60, items 3 and 4): the formula area shows the market's
+		/// The spread ticket's Diferença ($): the formula area shows the market's
 		/// difference of DI1F27 and DI1F28, and with the sell leg emptied the ticket refuses to send, naming the field.
 		/// </summary>
 		[Fact]
@@ -185,7 +185,7 @@ namespace LorraLin.Tests.InterfaceCore
 				});
 			});
 			Assert.Matches(@"(?s)^Dif\.: 0,\d{3} .*\| .*O campo Ativo de venda deve ser preenchido\.", seen);
-			// The empty leg is not listed as an unknown symbol with a blank name (issue 60, item 4).
+			// The empty leg is not listed as an unknown symbol with a blank name.
 			Assert.DoesNotContain("Ativo não encontrado", seen);
 		}
 

@@ -61,8 +61,8 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// The VWAP, Iceberg and indexer tickets (issue 64, item 1): Tab out of Quantidade leaves the box with a
-		/// good quantity, typed before the symbol too (issue 67, item 5), and keeps it with a zero one, naming the
+		/// The VWAP, Iceberg and indexer tickets: Tab out of Quantidade leaves the box with a
+		/// good quantity, typed before the symbol too, and keeps it with a zero one, naming the
 		/// fault; a Tab after a click on Executar goes on.
 		/// </summary>
 		[Theory]

@@ -505,7 +505,7 @@ namespace LorraLin.Interface.Core.Orders
                 {
                     break;
                 }
-				/* TORN-642 PBI - Limitar ordem restante para algoritmos POV */
+				/* Limitar ordem restante para algoritmos POV */
                 long orderQty;
                 // POV strategies use the single vo.OrderQty for every leg, so they skip only when
                 // that is zero. Other strategies skip a leg with no quantity or a zero one.
@@ -544,7 +544,7 @@ namespace LorraLin.Interface.Core.Orders
                 UiBiOrder.BiOrderQtys qtys = biOrder.GetBiOrderQtys();
                 double robotTotalQty = qtys.RobotTotalQtyLocal;
                 double totalQty = qtys.ChildTotalQty + qtys.ManualExecTotalQty + qtys.RobotTotalQtyLocal;
-				 /* TORN-642 PBI - Limitar ordem restante para algoritmos POV */
+				 /* Limitar ordem restante para algoritmos POV */
                 switch (vo.TargetStrategy)
                 {
                     case IxnoZa.Structures.StrategyAlgorithm.Pov:
