@@ -258,7 +258,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
             #endregion
         }
 
-        public SpreadMarketOutput GetSirolan()
+        public SpreadMarketOutput GetSpreadMarketOutput()
         {
             return spreadMarketOutput;
         }
@@ -268,7 +268,7 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
         /// passed in. Passing the instance already held disposes it and then keeps it. Passing null
         /// disposes the old one and clears the field.
         /// </summary>
-        public void SetSirolan(SpreadMarketOutput output)
+        public void SetSpreadMarketOutput(SpreadMarketOutput output)
         {
             if (spreadMarketOutput != null)
             {
