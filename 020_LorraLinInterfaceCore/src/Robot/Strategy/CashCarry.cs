@@ -189,7 +189,7 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 			StockInfo futureInfo = DataManager.GetInfo(futureSymbol);
 			string idxNtnl = futureInfo?.UnderlyingIndex;
 			IndexComposition idxComp = (idxNtnl != null) ? DataManager.GetRobotIndexComposition(idxNtnl) : null;
-			double murabei = 0.0;
+			double closeValue = 0.0;
 			int effected = 0;
 			int idxItemCount = 0;
 			description = null;
@@ -249,10 +249,10 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 						description = String.Format("No close px found for '{0}'", symbol);
 						return decimal.MinusOne;
 					}
-					// future accumulates the executed basket value; murabei holds the same basket
+					// future accumulates the executed basket value; closeValue holds the same basket
 					// valued at close prices.
 					future += execPrice * (decimal)theorical;
-					murabei += theorical * closePrice;
+					closeValue += theorical * closePrice;
 				}
 			}
 		if (idxComp == null)
@@ -302,11 +302,11 @@ namespace LorraLin.Interface.Core.Robot.Strategy
 		}
 
 		// Carries the basket over workDays/252 years at the continuous rate, then scales it by
-		// (murabei + diffSum) / murabei. For example, murabei 900 and diffSum 100 turn a carried
+		// (closeValue + diffSum) / closeValue. For example, closeValue 900 and diffSum 100 turn a carried
 		// 1000 into 1111.11, so a future at 1120 gives 8.89.
 		int workDays = this.VirtualOrder.WorkDays[0];
 		double CcAdjustFactor = WorkDays.ToContinuousRate(VirtualOrder.Rate);
-		double result = WorkDays.ConvertToFuturePrice((double)future, workDays / 252.0, CcAdjustFactor) * (murabei + diffSum) / murabei;
+		double result = WorkDays.ConvertToFuturePrice((double)future, workDays / 252.0, CcAdjustFactor) * (closeValue + diffSum) / closeValue;
 		var diff = unknown - (decimal)result;
 		description = string.Format("{0:N} = {1:N} - {2:N} (À vista: {3:N} ajust. para {4:N0} DUs: {5:N}", diff, unknown, result, future, workDays, WorkDays.ConvertToFuturePrice((double)future, workDays / 252.0, CcAdjustFactor));
 		if (diffSum != 0)
