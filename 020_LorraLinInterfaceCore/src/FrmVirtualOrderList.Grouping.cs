@@ -27,7 +27,7 @@ namespace LorraLin.Interface.Core
 			using (var lk = _voSyncReadLock.AcquireReadLock())
 			{
 				RealOrderGroupBy effectiveGroupBy = _groupBy;
-				if (collapsePanel.GetItem(2).Collapsed)          // ordens reais desligadas
+				if (collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList).Collapsed)          // ordens reais desligadas
 					effectiveGroupBy = RealOrderGroupBy.None;
 
 
@@ -90,7 +90,7 @@ namespace LorraLin.Interface.Core
 
 						// Orders mode fills the list only while the simple-order panel is
 						// expanded, whereas the Exec and ExecPrice modes always refresh.
-						if (!collapsePanel.GetItem(2).Collapsed) // ordens reais ligadas
+						if (!collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList).Collapsed) // ordens reais ligadas
 						{
 							using (Safe.Lock(DataManager.RealOrders.SyncRoot))
 							{

@@ -485,7 +485,7 @@ namespace LorraLin.Interface.Core
 
                     // The strategy filter is only loaded when the first collapse panel item is
                     // open.
-                    if (!collapsePanel.GetItem(0).Collapsed)
+                    if (!collapsePanel.GetItem((int)ufCollapsablePanelContent.Filter).Collapsed)
                         this.LoadAddStrategyFilter();
 
                     collapsePanel.UpdateSizes();

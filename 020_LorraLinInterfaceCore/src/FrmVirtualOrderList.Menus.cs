@@ -441,7 +441,7 @@ namespace LorraLin.Interface.Core {
                 // When panel 2 is expanded, the label shows visible rows over total sent orders,
                 // e.g. "(12 / 30)", unless ShowAll is active. When the panel is collapsed, only
                 // the total is shown.
-                if(!collapsePanel.GetItem(2).Collapsed) {
+                if(!collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList).Collapsed) {
                     sb.Append(_roList.Count.ToString("N0"));
                     if(ShowRoMode != ShowRoModes.ShowAll) {
                         sb.Append(" / ");

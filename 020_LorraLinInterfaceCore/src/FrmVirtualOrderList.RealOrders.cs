@@ -225,7 +225,7 @@ namespace LorraLin.Interface.Core
                 // exist, the title is plain "Filter" and the details appear in lblFilterDesc.
                 if (sentOrdersPreset.Length > 0)
                 {
-                    collapsePanel.GetItem(0).Title =
+                    collapsePanel.GetItem((int)ufCollapsablePanelContent.Filter).Title =
                         string.Format("{0} - {1}: {2}",
                         Properties.Resources.Filter,
                         Properties.Resources.OrdersSentToExchange,
@@ -233,11 +233,11 @@ namespace LorraLin.Interface.Core
                 }
                 else if (filterDescBuilder.Length > 0)
                 {
-                    collapsePanel.GetItem(0).Title = Properties.Resources.Filter;
+                    collapsePanel.GetItem((int)ufCollapsablePanelContent.Filter).Title = Properties.Resources.Filter;
                 }
                 else
                 {
-                    collapsePanel.GetItem(0).Title = string.Format("{0} - {1}", Properties.Resources.Filter, Properties.Resources.ShowingAll);
+                    collapsePanel.GetItem((int)ufCollapsablePanelContent.Filter).Title = string.Format("{0} - {1}", Properties.Resources.Filter, Properties.Resources.ShowingAll);
                 }
 
                 // The label text is marshalled to the UI thread when this runs on another thread.
@@ -623,7 +623,7 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private void dtgRo_SelectionChanged(object sender, EventArgs e)
         {
-            var item = collapsePanel.GetItem(2);
+            var item = collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList);
             if (item != null && item.Collapsed)
                 return;
             if (Log.HasTrace)

@@ -261,7 +261,7 @@ namespace LorraLin.Interface.Core
             {
                 // The real-order list refresh and the history request happen only while the third
                 // collapse panel item is expanded.
-                if (collapsePanel != null && !collapsePanel.GetItem(2).Collapsed)
+                if (collapsePanel != null && !collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList).Collapsed)
                 {
                     // In ShowAll mode the real-order list is not refreshed on a selection change.
                     if (_showRealOrdersMode != ShowRoModes.ShowAll)

@@ -46,7 +46,7 @@ namespace LorraLin.Interface.Core
         {
             switch (index)
             {
-                case 0:
+                case (int)ufCollapsablePanelContent.Filter:
                     if (item.Collapsed == false)
                     {
                         cddlStrategies.SuspendLayout();
@@ -59,7 +59,7 @@ namespace LorraLin.Interface.Core
                 // Index 2 is the sent-orders panel. On expand, history is requested and the grid
                 // is refreshed before _roList is rebound. On collapse, the grid is detached from
                 // _roList.
-                case 2:
+                case (int)ufCollapsablePanelContent.RealOrderList:
                     bool connect = (item.Collapsed == false);
 
                     if (connect)
@@ -85,7 +85,7 @@ namespace LorraLin.Interface.Core
         {
             switch (index)
             {
-                case 0:
+                case (int)ufCollapsablePanelContent.Filter:
                     CheckReleaseFilterCollapseChangingLock();
                     _filterCollapseChangingLock = _selfUpdate.CreateLock();
                     break;
@@ -157,11 +157,11 @@ namespace LorraLin.Interface.Core
                 return;
             }
 
-            var item = collapsePanel.GetItem(2);
+            var item = collapsePanel.GetItem((int)ufCollapsablePanelContent.RealOrderList);
 
             item.Title = Resources.OrdersSentToExchange + " - " + string.Format(Resources.TotalOfXOrdersWithYReplaces, sentOrders.Count, DataManager.VirtualOrderMapper.TotalNumReplaced);
 
-            collapsePanel.UpdateItemAppearance(2);
+            collapsePanel.UpdateItemAppearance((int)ufCollapsablePanelContent.RealOrderList);
         }
 
         private void tsiFormatField_Click(object sender, EventArgs e)

@@ -267,9 +267,9 @@ namespace LorraLin.Interface.Core
                 strTodayQty = " (" + DataManager.GetAllTodayFirstBaseVirtualOrderItems().Count.ToString("N0") + ")";
             }
 
-            CollapsePanelItem item = collapsePanel.GetItem(1);
+            CollapsePanelItem item = collapsePanel.GetItem((int)ufCollapsablePanelContent.VirtualOrderList);
             item.Title = Resources.RobotOrders + strTodayQty;
-            collapsePanel.UpdateItemAppearance(1);
+            collapsePanel.UpdateItemAppearance((int)ufCollapsablePanelContent.VirtualOrderList);
         }
 
         private void OnAfterVoItemUpdate(object sender, int rowIndex, IVirtualOrderItem prevItem, IVirtualOrderItem item)
