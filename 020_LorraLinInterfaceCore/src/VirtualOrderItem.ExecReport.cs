@@ -67,7 +67,7 @@ namespace LorraLin.Interface.Core
 					case StrategyAlgorithm.StockVsIndex:
 						if (_ve.MarketDif != null)
                         {
-							_coefMarket = (double)_ve.MarketDif.Value;
+							_coefMarket = _ve.MarketDif.Value;
 							if (inverted)
 								_coefMarket = -_coefMarket.Value;
 							if (_vo != null)
@@ -76,7 +76,7 @@ namespace LorraLin.Interface.Core
 						}
 						if (_ve.ExecDif != null)
                         {
-							_execCoef = (double)_ve.ExecDif.Value;
+							_execCoef = _ve.ExecDif.Value;
 							if (inverted)
 								_execCoef = -_execCoef.Value;
 							if (_vo != null)
@@ -122,7 +122,7 @@ namespace LorraLin.Interface.Core
 						// and difference 3 inverted with multiplier 10 gives -30.
 						if (_ve.StrategyCoefficient != null)
 						{
-							_coefMarket = (double)_ve.StrategyCoefficient.Value;
+							_coefMarket = _ve.StrategyCoefficient.Value;
 							_coefMarketSource = "Coef. da Estratégia do Mercado";
 						}
 						else if (_ve.MarketRatio != null)
@@ -135,7 +135,7 @@ namespace LorraLin.Interface.Core
 						}
 						else if (_ve.MarketDif != null)
 						{
-							_coefMarket = (double)_ve.MarketDif.Value;
+							_coefMarket = _ve.MarketDif.Value;
 							if (inverted)
 								_coefMarket = -_coefMarket.Value;
 							if (_vo != null)
@@ -159,7 +159,7 @@ namespace LorraLin.Interface.Core
 						}
 						else if (_ve.ExecDif != null)
 						{
-							_execCoef = (double)_ve.ExecDif.Value;
+							_execCoef = _ve.ExecDif.Value;
 							if (inverted)
 								_execCoef = -_execCoef.Value;
 							if (_vo != null)

@@ -647,7 +647,7 @@ namespace LorraLin.Interface.Core
         /// </summary>
         public double? ExecCashQty { get { return this.ConfAccumQtyValue == null || this.AvgPx == null ? (double?)null : Utils.CalcVolume(this.Symbol, this.AvgPx.Value, this.ConfAccumQtyValue.Value); } }
 
-        public string AccValue { get { if (this.AccValueValue == null) return ""; else if (this._cashQtyPrefix == null) return ((double)(this.AccValueValue.Value)).ToString("N2"); else return this._cashQtyPrefix + " " + ((double)(this.AccValueValue.Value)).ToString("N2"); } }
+        public string AccValue { get { if (this.AccValueValue == null) return ""; else if (this._cashQtyPrefix == null) return this.AccValueValue.Value.ToString("N2"); else return this._cashQtyPrefix + " " + this.AccValueValue.Value.ToString("N2"); } }
 
         /// <summary>
         /// For a result line, sums the signed volumes of the legs before it, walking back from

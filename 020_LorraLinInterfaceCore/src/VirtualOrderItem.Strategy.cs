@@ -639,7 +639,7 @@ namespace LorraLin.Interface.Core
                     return "";
                 // Both operands are cast to float before subtracting, so the last printed digits
                 // can differ from DiffPeriodValue, which subtracts at full precision.
-                return ((float)_ve.ConfAveragePrice - (float)_ve.VWAPPeriod).ToString("N4");
+                return ((float)_ve.ConfAveragePrice - _ve.VWAPPeriod).ToString("N4");
             }
         }
 
@@ -667,7 +667,7 @@ namespace LorraLin.Interface.Core
             {
                 if (_ve == null)
                     return "";
-                return ((float)_ve.ConfAveragePrice - (float)_ve.VWAPDay).ToString("N4");
+                return ((float)_ve.ConfAveragePrice - _ve.VWAPDay).ToString("N4");
             }
         }
 

@@ -749,7 +749,7 @@ namespace LorraLin.Interface.Core
                         v = _ve.ExecDif2;
                         var al = v.Value;
                         v = _ve.ExecDif;
-                        var dif = al - (double)(v ?? 0d);
+                        var dif = al - (v ?? 0d);
                         if (InvertCoef) dif = -dif;
                         var st = _vo.TargetStrategy;
                         // BestLeg legs report no gain unless this is the result line, so the
