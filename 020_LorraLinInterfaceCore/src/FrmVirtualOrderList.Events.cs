@@ -569,8 +569,7 @@ namespace LorraLin.Interface.Core
                     // Entries are sorted by their text, ignoring case.
                     menuitems.Sort((a, b) => string.Compare(a.Text, b.Text, true));
 
-                    var col = tsiRestore.DropDownItems;
-                    col.AddRange(menuitems.ToArray());
+                    tsiRestore.DropDownItems.AddRange(menuitems.ToArray());
 
                     // The trace reports the total time, the time up to clearing the submenu ({4}),
                     // the time collecting orders ({2}) and the time creating items ({3}).

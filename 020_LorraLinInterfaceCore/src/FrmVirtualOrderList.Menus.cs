@@ -272,8 +272,7 @@ namespace LorraLin.Interface.Core {
                         Log.Error("ContextMenu VoItem not available in Report menu click event");
                         return;
                     }
-                    var tc = _contextMenuClickedVoItem.TradingClient as TradingClient;
-                    frm.TradingClient = tc;
+                    frm.TradingClient = _contextMenuClickedVoItem.TradingClient as TradingClient;
                     break;
                 case "Strategy":
                     if(_contextMenuClickedVoItem == null) {

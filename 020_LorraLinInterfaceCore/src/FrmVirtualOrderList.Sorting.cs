@@ -756,9 +756,7 @@ namespace LorraLin.Interface.Core
                     IVirtualOrderItem item = (IVirtualOrderItem)selectedRow.DataBoundItem;
                     if (item != null && !string.IsNullOrEmpty(item.ClOrdID))
                     {
-                        string selectedClOrdID = item.ClOrdID;
-
-                        selectedClOrdIDs.Add(selectedClOrdID);
+                        selectedClOrdIDs.Add(item.ClOrdID);
                     }
                 }
 

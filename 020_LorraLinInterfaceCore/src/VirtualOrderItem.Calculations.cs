@@ -167,9 +167,7 @@ namespace LorraLin.Interface.Core
                     return ""; // Avoid showing something like "E-06".
 
                 StringBuilder sb = new StringBuilder(6);
-                string str;
-                str = FindBestStrSize(4, _usedCoef, _coefMarket, _selCoef);
-                sb.Append(str);
+                sb.Append(FindBestStrSize(4, _usedCoef, _coefMarket, _selCoef));
 
                 return sb.ToString();
             } 

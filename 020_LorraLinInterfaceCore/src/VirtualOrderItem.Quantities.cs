@@ -57,8 +57,7 @@ namespace LorraLin.Interface.Core
                         if (_vo.TargetStrategy == StrategyAlgorithm.OtheTradingSelOntheTradingBuy && !IsResultLine)
                             return null;
 
-                        string strDif = string.Format("{0} ({1})", result.ToString("N" + exdDifPrecision), Utils.PrependPlusIfPositive(dif, exdDifPrecision));
-                        return strDif;
+                        return string.Format("{0} ({1})", result.ToString("N" + exdDifPrecision), Utils.PrependPlusIfPositive(dif, exdDifPrecision));
                     }
                 }
                 return null;
@@ -605,8 +604,7 @@ namespace LorraLin.Interface.Core
         {
             get
             {
-                var val = DataManager.GetClient(_vo.BVSPAccount, _vo.BMFAccount, false, true);
-                return val;
+                return DataManager.GetClient(_vo.BVSPAccount, _vo.BMFAccount, false, true);
             }
         }
 

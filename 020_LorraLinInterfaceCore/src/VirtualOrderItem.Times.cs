@@ -203,8 +203,7 @@ namespace LorraLin.Interface.Core {
                 }
                 // Going through an "HH:mm:ss" string keeps only the time of day and drops
                 // fractions, so 09:30:15.750 becomes 09:30:15.
-                TimeSpan st = TimeSpan.Parse(_vo.StartTime.ToString("HH:mm:ss"));
-                return st;
+                return TimeSpan.Parse(_vo.StartTime.ToString("HH:mm:ss"));
             }
         }
 
@@ -234,8 +233,7 @@ namespace LorraLin.Interface.Core {
                 if(_vo == null || _vo.SuspendTime.TimeOfDay.Ticks == 0) {
                     return "";
                 }
-                DateTime st = _vo.SuspendTime;
-                return st.ToString("HH:mm:ss");
+                return _vo.SuspendTime.ToString("HH:mm:ss");
             }
         }
         
@@ -278,8 +276,7 @@ namespace LorraLin.Interface.Core {
                 if(_vo == null) {
                     return TimeSpan.MinValue;
                 }
-                TimeSpan st = TimeSpan.Parse(_vo.Endtime.ToString("HH:mm:ss"));
-                return st;
+                return TimeSpan.Parse(_vo.Endtime.ToString("HH:mm:ss"));
             }
         }
 

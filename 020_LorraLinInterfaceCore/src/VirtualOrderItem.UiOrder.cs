@@ -318,7 +318,7 @@ namespace LorraLin.Interface.Core
         }
         double? IUiOrder.OrderQty { 
             [DebuggerStepThrough] 
-            get { var v = OrderQtyValue; return v; }
+            get { return OrderQtyValue; }
         }
         double IUiOrder.EstimatedCashQty
         {
@@ -442,7 +442,7 @@ namespace LorraLin.Interface.Core
         {
             // Any nonzero open quantity counts as open, including a negative one.
             [DebuggerStepThrough] 
-            get { var v = OpenQtyValue; return v != 0; }
+            get { return OpenQtyValue != 0; }
         }
         int IUiOrder.ClientAccountId {
             [DebuggerStepThrough] 
@@ -852,8 +852,7 @@ namespace LorraLin.Interface.Core
                         }
                         // With ExecDif2 1.25, ExecDif 1.20 and a precision of 2, this shows 1.25
                         // followed by the difference 0.05 in parentheses.
-                        var v = al.ToString("N" + ep) + " (" + Utils.PrependPlusIfPositive(dif, ep) + ")";
-                        return v;
+                        return al.ToString("N" + ep) + " (" + Utils.PrependPlusIfPositive(dif, ep) + ")";
                     }
                 }
                 return null;
