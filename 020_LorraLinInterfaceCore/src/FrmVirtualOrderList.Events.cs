@@ -101,28 +101,28 @@ namespace LorraLin.Interface.Core
                     // give "A-42"; with one robot the plain number is shown.
                     case "colRealOrderId":
                         orderId = item.OrigRealOrderId;
-                        var str1 = orderId.ToString();
+                        var realOrderIdText = orderId.ToString();
 
                         if (DataManager.HasMultipleRobotIds && (!string.IsNullOrEmpty(item.RobotId)))
-                            str1 = string.Format("{0}-{1}", item.RobotId, str1);
-                        e.Value          = str1;
+                            realOrderIdText = string.Format("{0}-{1}", item.RobotId, realOrderIdText);
+                        e.Value          = realOrderIdText;
                         e.FormattingApplied = true;
                         break;
 
                     case "colVirtualOrderId":
-                        var str2 = item.OrigVirtualOrderId;
+                        var virtualOrderIdText = item.OrigVirtualOrderId;
 
                         if (DataManager.HasMultipleRobotIds && (!string.IsNullOrEmpty(item.RobotId)))
                         {
                             // Ids starting with "-" are joined with a slash instead of " - ", e.g.
                             // "A/-7" against "A - 7". A null id also takes the slash form and
                             // shows as "A/".
-                            if ((str2 != null) && (!str2.StartsWith("-")))
-                                str2 = string.Format("{0} - {1}", item.RobotId, str2);
+                            if ((virtualOrderIdText != null) && (!virtualOrderIdText.StartsWith("-")))
+                                virtualOrderIdText = string.Format("{0} - {1}", item.RobotId, virtualOrderIdText);
                             else
-                                str2 = string.Format("{0}/{1}", item.RobotId, str2);
+                                virtualOrderIdText = string.Format("{0}/{1}", item.RobotId, virtualOrderIdText);
                         }
-                        e.Value             = str2;
+                        e.Value             = virtualOrderIdText;
                         e.FormattingApplied = true;
                         break;
 
@@ -235,17 +235,17 @@ namespace LorraLin.Interface.Core
 
                     case "SendTime":
                     case "TransactTime":
-                        var bvalue = e.Value as DateTime?;
-                        if (!bvalue.HasValue)
+                        var dateValue = e.Value as DateTime?;
+                        if (!dateValue.HasValue)
                             break;
 
                         // Today's times keep the column format; times from another day get the
                         // date appended. Today comes from the ITimeSource in the context, not the
                         // machine clock.
-                        var time = _context.Get<ITimeSource>();
-                        if (bvalue.Value.Date != time.GetCurrentDateTime().Date)
+                        var timeSource = _context.Get<ITimeSource>();
+                        if (dateValue.Value.Date != timeSource.GetCurrentDateTime().Date)
                         {
-                            e.Value = bvalue.Value.ToString("HH:mm:ss fff (dd/MM/yyyy)");
+                            e.Value = dateValue.Value.ToString("HH:mm:ss fff (dd/MM/yyyy)");
                             e.FormattingApplied = true;
                         }
                         break;
@@ -831,10 +831,10 @@ namespace LorraLin.Interface.Core
             DataManager.VirtualOrders.ItemAddedOrUpdated -= OnVoAddedOrUpdated;
             reader.VirtualOrder -= OnVirtualOrder;
 
-            foreach (var form in _disposables)
+            foreach (var disposable in _disposables)
             {
-                if (form != null)
-                    form.Dispose();
+                if (disposable != null)
+                    disposable.Dispose();
             }
 
             _disposables.Clear();

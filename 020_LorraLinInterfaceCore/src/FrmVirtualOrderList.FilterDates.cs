@@ -85,31 +85,31 @@ namespace LorraLin.Interface.Core
                         // entries removed from the text stop matching.
                         _voFilter.ClearValidClientAccounts();
 
-                        TradingClient OrderEntry_TraderId;
+                        TradingClient client;
 
-                        OrderEntry_TraderId = SelectedClient();
-                        if (OrderEntry_TraderId == null)
-                            OrderEntry_TraderId = new TradingClient();
+                        client = SelectedClient();
+                        if (client == null)
+                            client = new TradingClient();
 
                         var acc = "";
                         var bmf = "";
                         // When neither the selection nor the "(n / n)" pattern gave an account, as
                         // with the empty fallback client, the text is parsed again here.
-                        if (string.IsNullOrEmpty(OrderEntry_TraderId.BvspAccount) && string.IsNullOrEmpty(OrderEntry_TraderId.BmfAccount))
+                        if (string.IsNullOrEmpty(client.BvspAccount) && string.IsNullOrEmpty(client.BmfAccount))
                         {
                             ParseAccountInfo(cddlVoAccount.Text, out acc, out bmf);
-                            OrderEntry_TraderId.BvspAccount = acc;
-                            OrderEntry_TraderId.BmfAccount = bmf;
+                            client.BvspAccount = acc;
+                            client.BmfAccount = bmf;
                         }
 
 
 
                         // The all-clients entry adds no accounts, so the cleared lists stay empty.
-                        if (OrderEntry_TraderId != TradingClient.AllClients && OrderEntry_TraderId != null)
+                        if (client != TradingClient.AllClients && client != null)
                         {
                             if (cddlVoAccount.CheckedItems.Count <= 1)
                             {
-                                UpdateFilterAndAddItem(OrderEntry_TraderId, cddlVoAccount.Text.Trim());
+                                UpdateFilterAndAddItem(client, cddlVoAccount.Text.Trim());
                             }
                             else
                             {
@@ -122,10 +122,10 @@ namespace LorraLin.Interface.Core
                                 {
                                     ParseAccountInfo(strAccount, out acc, out bmf);
 
-                                    OrderEntry_TraderId.BvspAccount = acc;
-                                    OrderEntry_TraderId.BmfAccount = bmf;
+                                    client.BvspAccount = acc;
+                                    client.BmfAccount = bmf;
 
-                                    UpdateFilterAndAddItem(OrderEntry_TraderId, strAccount);
+                                    UpdateFilterAndAddItem(client, strAccount);
                                 }
 
                             }
@@ -260,9 +260,9 @@ namespace LorraLin.Interface.Core
                     else
                     {
                         string[] individualItemsText = cddlVoUnderlyingSymbol.Text.Split(FILTER_SEPARATORS, StringSplitOptions.RemoveEmptyEntries);
-                        foreach (var strAccount in individualItemsText)
+                        foreach (var underlyingSymbolText in individualItemsText)
                         {
-                            _voFilter.UnderlyingSymbols.Set(strAccount.Trim());
+                            _voFilter.UnderlyingSymbols.Set(underlyingSymbolText.Trim());
                         }
                     }
                 }
@@ -710,10 +710,10 @@ namespace LorraLin.Interface.Core
                 }
                 if (_voFilter.UnderlyingSymbols.Count > 0)
                 {
-                    List<string> _voUnderlyingSymbols = new List<string>();
-                    _voUnderlyingSymbols.AddRange(_voFilter.UnderlyingSymbols.Values);
+                    List<string> underlyingSymbols = new List<string>();
+                    underlyingSymbols.AddRange(_voFilter.UnderlyingSymbols.Values);
 
-                    foreach (var item in _voUnderlyingSymbols)
+                    foreach (var item in underlyingSymbols)
                     {
                         CheckFilterItems(item, cddlVoUnderlyingSymbol, _ddlVoUnderlyingSymbol, _filteredUnderlyingSymbolItems);
                     }

@@ -161,10 +161,10 @@ namespace LorraLin.Interface.Core
                 List<string> strategies = DataManager.VirtualOrderMapper.Strategies.Where
                     (strat => strat != UiStrategy.Cash && strat != UiStrategy.MarketOnClose).Select
                     (strat => Utils.GetStrategyName(strat, false)).ToList();
-                var temp = _voFilter.AcceptedStrategies;
-                if (temp != null)
+                var acceptedStrategies = _voFilter.AcceptedStrategies;
+                if (acceptedStrategies != null)
                 {
-                    var diff = temp.Select(strat => Utils.GetStrategyName(strat, false)).Except(strategies);
+                    var diff = acceptedStrategies.Select(strat => Utils.GetStrategyName(strat, false)).Except(strategies);
                     strategies.AddRange(diff);
                 }
                 foreach (string strategy in strategies)

@@ -497,9 +497,9 @@ namespace LorraLin.Interface.Core
 				{
 					// Each id is expanded into its base items, and only those with open manual
 					// orders are kept.
-					var voItemsForSymbol = DataManager.GetBaseVirtualOrderItemsFor(voId);
+					var baseVoItems = DataManager.GetBaseVirtualOrderItemsFor(voId);
 
-					foreach (var voItem in voItemsForSymbol)
+					foreach (var voItem in baseVoItems)
 					{
 						if (!voItem.HasOpenManualOrders)
 						{
@@ -559,8 +559,8 @@ namespace LorraLin.Interface.Core
 									return;
 							}
 
-							var assumption = _context.Get<IServer>();
-							assumption.Send(new EFRealOrderMsg(ro));
+							var server = _context.Get<IServer>();
+							server.Send(new EFRealOrderMsg(ro));
 						}
 						else
 						{
@@ -629,8 +629,8 @@ namespace LorraLin.Interface.Core
 					Log.Info("FrmVirtualOrderList.ChangeRoPendingLeg( side={0}, priceInc={1}, percentageInc={2} )",
 						side, priceInc, percentageInc);
 
-					var assumption = _context.Get<IServer>();
-					assumption.Send(new EFRealOrderMsg(ro));
+					var server = _context.Get<IServer>();
+					server.Send(new EFRealOrderMsg(ro));
 					// The id is recorded only after the send, so an item skipped by the default
 					// case is never marked.
 					alreadyTriggeredRoSet.Add(origRoItem.RealOrderId);

@@ -34,7 +34,7 @@ namespace LorraLin.Interface.Core
         {
             List<string> selectedOrders = null;
             List<long> selectedOrderIds = null;
-            VirtualOrder realOrig = null;
+            VirtualOrder lastSelectedVo = null;
             using (Utils.Stopwatch.StartGuardian("FrmVirtualOrderList.ReplaceSelectedVos()"))
             {
                 try
@@ -85,7 +85,7 @@ namespace LorraLin.Interface.Core
                         {
                             // Keeps the last selected order that has one. It is only used to print
                             // parameters in the error message when a single order is selected.
-                            realOrig = item.VirtualOrder;
+                            lastSelectedVo = item.VirtualOrder;
                             if (Utils.ReqApproval(item.VirtualOrder) && HasApprovePermission)
                             {
                                 needApproval = true;
@@ -163,9 +163,9 @@ namespace LorraLin.Interface.Core
 
                     // The parameters are only added for a single order; with several, the list of
                     // ids stands alone.
-                    if (selectedOrders.Count <= 1 && realOrig != null)
+                    if (selectedOrders.Count <= 1 && lastSelectedVo != null)
                         errorMsg += Environment.NewLine + Environment.NewLine + Properties.Resources.Parameters + ": " +
-                                    realOrig;
+                                    lastSelectedVo;
 
                     FrmMain.Instance.ShowMsgBox_UI(errorMsg + e.PrintException(), FrmMain.Instance.Text,
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -221,7 +221,7 @@ namespace LorraLin.Interface.Core
             if (ClientManager.RobotClient.ProtocolVersion >= 86)
             {
                 var manualOpenOrdersCount = 0;
-                var voList = new HashSet<long>();
+                var voIds = new HashSet<long>();
 
                 var selectedVoItems = _voListMissLegOptions.GetSelectedBaseVirtualOrderItems(true);
 
@@ -240,13 +240,13 @@ namespace LorraLin.Interface.Core
                     // A HashSet, so rows sharing an id count once, and items without an id are not
                     // counted.
                     if (voItem.VirtualOrderIdValue.HasValue)
-                        voList.Add(voItem.VirtualOrderIdValue.Value);
+                        voIds.Add(voItem.VirtualOrderIdValue.Value);
                 }
 
                 this.tsiOnHoldOnMarket.Text =
                     Properties.Resources.OnHoldOnMarketTitle +
                     " (" + manualOpenOrdersCount + " " + Properties.Resources.RobotSentOrderAbrev8.ToLower() +
-                    ", " + voList.Count + " " + Properties.Resources.RobotOrders.ToLower();
+                    ", " + voIds.Count + " " + Properties.Resources.RobotOrders.ToLower();
 
                 if (hasDirectionalOrder)
                     this.tsiOnHoldOnMarket.Text += ", " + Properties.Resources.WontWorkForDirectionalOrders.ToLower();

@@ -77,11 +77,11 @@ namespace LorraLin.Interface.Core {
 
                     // mark current options checked
                     if(null != currentCombineItem) {
-                        foreach(IVirtualOrderItem iscvo in currentCombineItem.Orders) {
+                        foreach(IVirtualOrderItem combinedVoItem in currentCombineItem.Orders) {
                             // baseVo always has an id here. An order without one falls back to
                             // long.MinValue, and long.MinValue never matches because such ids are
                             // skipped above.
-                            if((baseVo.VirtualOrderIdValue ?? long.MinValue) == (iscvo.VirtualOrderIdValue ?? long.MinValue)) {
+                            if((baseVo.VirtualOrderIdValue ?? long.MinValue) == (combinedVoItem.VirtualOrderIdValue ?? long.MinValue)) {
                                 menuItem.Checked = true;
                                 break;
                             }
@@ -189,8 +189,8 @@ namespace LorraLin.Interface.Core {
                 }
 
                 // 3) Other?
-                CompositeVirtualOrderItem copyVoItem = item as CompositeVirtualOrderItem;
-                if(null != copyVoItem) {
+                CompositeVirtualOrderItem compositeVoItem = item as CompositeVirtualOrderItem;
+                if(null != compositeVoItem) {
                     LorraLin.Logging.Log.Error("Can't join a Composite RobotOrder");
                 }
             }
@@ -473,15 +473,15 @@ namespace LorraLin.Interface.Core {
             // End
 
             bool newManualLeftOverAt2PercFromLast = Config.User.NewManualLeftOverAt2PercFromLast;
-            bool NewManualLeftOverAtCounteroffer = Config.User.NewManualLeftOverAtCounteroffer;
-            if(newManualLeftOverAt2PercFromLast || NewManualLeftOverAtCounteroffer) {
+            bool newManualLeftOverAtCounteroffer = Config.User.NewManualLeftOverAtCounteroffer;
+            if(newManualLeftOverAt2PercFromLast || newManualLeftOverAtCounteroffer) {
                 tsiNewRealOrder.Text = Properties.Resources.NewManualOrder;
                 // The handler is removed before any re-add so it is never attached twice. In
                 // dropdown mode the parent item has no click handler, so only the sub-items act.
                 tsiNewRealOrder.Click -= tsiNewRealOrder_Click;
                 tsiNewRealOrder.DropDownItems.Clear();
                 tsiNewRealOrder.DropDownItems.Add(Properties.Resources.Manual + "...", null, tsiNewRealOrder_Click);
-                if(NewManualLeftOverAtCounteroffer) {
+                if(newManualLeftOverAtCounteroffer) {
                     tsiNewRealOrder.DropDownItems.Add(Properties.Resources.NewManualLeftOverAtCounteroffer + "...", null, OnNewManualLeftOverAtCounteroffer);
                 }
                 if(newManualLeftOverAt2PercFromLast) {
@@ -646,7 +646,7 @@ namespace LorraLin.Interface.Core {
             // Below 86 the item is shown disabled and without counts.
             if(ClientManager.RobotClient.ProtocolVersion >= 86) {
                 int numSentOrders = 0;
-                HashSet<long> numRobotOrders = new HashSet<long>();
+                HashSet<long> robotOrderIds = new HashSet<long>();
                 IList<VirtualOrderItem> bvois = _voListMissLegOptions.GetSelectedBaseVirtualOrderItems(true);
                 bool anyDirectional = false;
                 foreach(VirtualOrderItem bvoi in bvois) {
@@ -660,12 +660,12 @@ namespace LorraLin.Interface.Core {
                         numSentOrders += bvoi.ManualOpenOrders.Count;
                     }
                     if(bvoi.VirtualOrderIdValue.HasValue) {
-                        numRobotOrders.Add(bvoi.VirtualOrderIdValue.Value);
+                        robotOrderIds.Add(bvoi.VirtualOrderIdValue.Value);
                     }
                 }
                 // The text looks like "title (3 sent, 2 robot orders)", with a directional warning
                 // added when needed.
-                onHoldMenuItem.Text = Properties.Resources.OnHoldOnMarketTitle + " (" + numSentOrders.ToString() + " " + Properties.Resources.RobotSentOrderAbrev8.ToLower() + ", " + numRobotOrders.Count.ToString() + " " + Properties.Resources.RobotOrders.ToLower();
+                onHoldMenuItem.Text = Properties.Resources.OnHoldOnMarketTitle + " (" + numSentOrders.ToString() + " " + Properties.Resources.RobotSentOrderAbrev8.ToLower() + ", " + robotOrderIds.Count.ToString() + " " + Properties.Resources.RobotOrders.ToLower();
                 if(anyDirectional) {
                     onHoldMenuItem.Text += ", " + Properties.Resources.WontWorkForDirectionalOrders.ToLower();
                 }

@@ -74,10 +74,10 @@ namespace LorraLin.Interface.Core
                     if (filterDescBuilder.Length > 0) filterDescBuilder.Append(" ");
                     filterDescBuilder.AppendFormat(" {0}:", Properties.Resources.Trader);
                     bool first = true;
-                    foreach (string author in _voFilter.AcceptedTraderIds)
+                    foreach (string traderId in _voFilter.AcceptedTraderIds)
                     {
                         if (!first) filterDescBuilder.Append(", ");
-                        filterDescBuilder.Append(author);
+                        filterDescBuilder.Append(traderId);
                         first = false;
                     }
                 }

@@ -708,11 +708,11 @@ namespace LorraLin.Interface.Core
             var sItem = (ToolStripMenuItem)sender;
             var selectedNode = (VoQuickOrderNode)sItem.Tag;
             Structures.VirtualOrder originalVo = new Structures.VirtualOrder(selectedNode.VirtualOrder);
-            VoQuickOrderNode newTreeView = new VoQuickOrderNode(selectedNode.Name, originalVo, selectedNode.UiStrategy);
+            VoQuickOrderNode quickOrderNode = new VoQuickOrderNode(selectedNode.Name, originalVo, selectedNode.UiStrategy);
             PermissionSet permissionSetBack = _context.Get<PermissionSet>();
             bool hasDeskProtection = false;
-            var dataGrowViewRow = dtgVo.SelectedRows[0];
-            VirtualOrderItem voItem = (VirtualOrderItem)dataGrowViewRow.DataBoundItem;
+            var selectedRow = dtgVo.SelectedRows[0];
+            VirtualOrderItem voItem = (VirtualOrderItem)selectedRow.DataBoundItem;
             if (voItem == null)
             {
                 return;
@@ -746,7 +746,7 @@ namespace LorraLin.Interface.Core
                 InactivateSelectedVos(true);
             }
 
-            var frmOrder = OrderFormBuilder.BuildFrmOrder(newTreeView, toOrderSide, _context, OrderFormBuilder.Options.None);
+            var frmOrder = OrderFormBuilder.BuildFrmOrder(quickOrderNode, toOrderSide, _context, OrderFormBuilder.Options.None);
             originalVo.OrderQty = leavesQty;
             if (originalVo.Symbols.Count > 0)
             {
@@ -805,7 +805,7 @@ namespace LorraLin.Interface.Core
                 originalVo.BVSPAccount2 = voItem.VirtualOrder.BVSPAccount2;
             }
 
-            frmOrder.ImportVirtualOrder(originalVo, newTreeView.UiStrategy, false);
+            frmOrder.ImportVirtualOrder(originalVo, quickOrderNode.UiStrategy, false);
 
             if (toOrderSide != Structures.OrderSide.Unspecified)
             {
@@ -858,8 +858,8 @@ namespace LorraLin.Interface.Core
 
             var robotAlgoControl = _context.Get<RobotAlgoControl>();
             IVirtualOrderItem voItemSelected = DataManager.GetBaseVirtualOrderItemFor(voId, _selectedVoLegIndex);
-            var numLeg = voItemSelected.VirtualOrder.OrderQtys[_selectedVoLegIndex] - value.OrderQty;
-            robotAlgoControl.ReplaceAndComplete(voId, numLeg, _selectedVoLegIndex);
+            var remainingQty = voItemSelected.VirtualOrder.OrderQtys[_selectedVoLegIndex] - value.OrderQty;
+            robotAlgoControl.ReplaceAndComplete(voId, remainingQty, _selectedVoLegIndex);
         }
 
         /// <summary>

@@ -352,15 +352,15 @@ namespace LorraLin.Interface.Core
 
                 // The position, compare and disconnect callbacks are set only when the sync is a
                 // ListDataSync2. Other sync types get only the filter and event handlers.
-                ListDataSync2<tuple<long, int>, IVirtualOrderItem> VoSync_ = _voSync as ListDataSync2<tuple<long, int>, IVirtualOrderItem>;
-                if (VoSync_ != null)
+                ListDataSync2<tuple<long, int>, IVirtualOrderItem> listDataSync = _voSync as ListDataSync2<tuple<long, int>, IVirtualOrderItem>;
+                if (listDataSync != null)
                 {
-                    VoSync_.FindPositionCallback = new RetDeleg<int, Object, IList<IVirtualOrderItem>, IVirtualOrderItem>(_voList.FindPosition);
-                    VoSync_.CheckSortCompareCallback = _voList.Compare;
-                    VoSync_.GetCompareValueCallback = _voList.GetCompareValue;
-                    VoSync_.Logger = CommonLogger.Logger;
+                    listDataSync.FindPositionCallback = new RetDeleg<int, Object, IList<IVirtualOrderItem>, IVirtualOrderItem>(_voList.FindPosition);
+                    listDataSync.CheckSortCompareCallback = _voList.Compare;
+                    listDataSync.GetCompareValueCallback = _voList.GetCompareValue;
+                    listDataSync.Logger = CommonLogger.Logger;
                     // The threshold is 1000 updates, after which DisconnectVoList is invoked.
-                    VoSync_.SetDisconnectListOnMoreThanNumUpdates(1000, this.DisconnectVoList);
+                    listDataSync.SetDisconnectListOnMoreThanNumUpdates(1000, this.DisconnectVoList);
                 }
 
                 dtgRo.AutoGenerateColumns = false;

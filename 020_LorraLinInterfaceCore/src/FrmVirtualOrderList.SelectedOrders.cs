@@ -777,8 +777,8 @@ namespace LorraLin.Interface.Core
                 {
                     txt = txt.Replace('|', '\u0001');
                 }
-                var msgMsg = new EFMsg(txt);
-                var msg = new EFVirtualOrderMsg(msgMsg);
+                var efMsg = new EFMsg(txt);
+                var msg = new EFVirtualOrderMsg(efMsg);
                 OpenTicketForNewOrder(msg.VirtualOrder, null, DataManager.ClOrdIdActions.Paste);
             }
             catch (Exception ex)

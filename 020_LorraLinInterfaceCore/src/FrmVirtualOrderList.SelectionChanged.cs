@@ -67,7 +67,7 @@ namespace LorraLin.Interface.Core
                 Log.Trace("FrmVirtualOrderList.ShowSpreadDialog()");
 
             var preferredNode = default(VoQuickOrderNode);
-            var firstSpreadLikeNodee = default(VoQuickOrderNode);
+            var firstSpreadLikeNode = default(VoQuickOrderNode);
             foreach (var node in Config.User.QuickOrderPrefs.ChildrenRecursive)
             {
                 var voNode = node as VoQuickOrderNode;
@@ -76,8 +76,8 @@ namespace LorraLin.Interface.Core
                 if (voNode == null || Utils.IsNotDirectional(node.UiStrategy) == false || Utils.IsSpreadOrMultileg(node.UiStrategy) == false || EnabledStrategies.IsEnabled(node.UiStrategy) == false)
                     continue;
 
-                if (null == firstSpreadLikeNodee)
-                    firstSpreadLikeNodee = voNode;
+                if (null == firstSpreadLikeNode)
+                    firstSpreadLikeNode = voNode;
 
                 if (voNode.CategoryDefault && null == preferredNode)
                 {
@@ -88,11 +88,11 @@ namespace LorraLin.Interface.Core
             // The first CategoryDefault node wins over the first matching node. For example, with
             // matching nodes A then B where only B is a category default, B is used.
             if (preferredNode != null)
-                firstSpreadLikeNodee = preferredNode;
+                firstSpreadLikeNode = preferredNode;
 
-            if (firstSpreadLikeNodee != null)
+            if (firstSpreadLikeNode != null)
             {
-                OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(firstSpreadLikeNodee, OrderSide.SideSpread, _context, this.GetTopLevelForm(), SetSelectedRobotOrder_NonUI);
+                OrderFormBuilder.ShowDialogUsingQuickOrderTemplate(firstSpreadLikeNode, OrderSide.SideSpread, _context, this.GetTopLevelForm(), SetSelectedRobotOrder_NonUI);
             }
             else
             {
@@ -421,14 +421,14 @@ namespace LorraLin.Interface.Core
             // DisplayedRowCount(true) includes partly visible rows. For example, if the first
             // displayed row is 10 and 5 rows are shown, rows 10 to 14 are repainted. With no
             // displayed cell, nothing is repainted.
-            var vli = dtgVo.DisplayedRowCount(true);
+            var visibleRowCount = dtgVo.DisplayedRowCount(true);
 
             var cell = dtgVo.FirstDisplayedCell;
             if (cell != null)
             {
-                var ri = cell.RowIndex;
+                var firstRowIndex = cell.RowIndex;
 
-                for (var i = ri; i < ri + vli; ++i)
+                for (var i = firstRowIndex; i < firstRowIndex + visibleRowCount; ++i)
                     dtgVo.InvalidateRow(i);
             }
 
@@ -731,10 +731,10 @@ namespace LorraLin.Interface.Core
                     var selectedCvoItem = (CompositeVirtualOrderItem) row.DataBoundItem;
                     // A composite row resolves to its first base child, or to null when it has no
                     // children.
-                    var temporaryItemList = selectedCvoItem.GetBaseChildItems();
+                    var baseChildItems = selectedCvoItem.GetBaseChildItems();
 
-                    if (temporaryItemList.Count > 0)
-                        selectedVoItem = temporaryItemList[0];
+                    if (baseChildItems.Count > 0)
+                        selectedVoItem = baseChildItems[0];
                     else
                     {
                         Log.Warning("ConvertDataBoundItemInVirtualOrderItem - BaseVoItems collection is empty");
@@ -835,8 +835,8 @@ namespace LorraLin.Interface.Core
                     //Check Current and next selected command
                     for (var j = i + 1; j < selectedItems.Count; j++)
                     {
-                        var nextVolItem = selectedItems[j];
-                        if (nextVolItem == null)
+                        var nextVoItem = selectedItems[j];
+                        if (nextVoItem == null)
                         {
                             Log.Error("Error updating VO status. Null VoItem returned from _voListMissLegOptions.GetSelectedBaseVirtualOrderItems(). Ids={0}", LorraLin.Common.Print.PrintEnumerable(virtualOrderIds, ','));
                             continue;
@@ -847,10 +847,10 @@ namespace LorraLin.Interface.Core
                         // order's items are expected to sit together in the list. Once any of them
                         // has a status message, allCommandsSelectedAreTheSame stays false for the
                         // rest of the loop.
-                        if ((nextVolItem.VirtualOrderIdValue ?? -1) != (virtualOrderItem.VirtualOrderIdValue ?? -1))
+                        if ((nextVoItem.VirtualOrderIdValue ?? -1) != (virtualOrderItem.VirtualOrderIdValue ?? -1))
                             break;
 
-                        if (nextVolItem.HasStatusMessage)
+                        if (nextVoItem.HasStatusMessage)
                         {
                             allCommandsSelectedAreTheSame = false;
                             break;

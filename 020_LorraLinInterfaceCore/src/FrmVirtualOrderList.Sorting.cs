@@ -136,14 +136,14 @@ namespace LorraLin.Interface.Core
         /// </summary>
         private void CheckReleaseFilterCollapseChangingLock()
         {
-            var x = _filterCollapseChangingLock;
+            var heldLock = _filterCollapseChangingLock;
 
-            if (x == null)
+            if (heldLock == null)
             {
                 return;
             }
 
-            x.Dispose();
+            heldLock.Dispose();
             _filterCollapseChangingLock = null;
         }
 
@@ -272,22 +272,22 @@ namespace LorraLin.Interface.Core
                 long createCancelPairId = sourceItem.VirtualOrderIdValue ?? -1;
                 _voSync.Update();
 
-                int lastSourceIndex;
+                int firstSourceIndex;
                 // Identify current index
-                for (lastSourceIndex = 0; lastSourceIndex < _voList.Count; lastSourceIndex++)
+                for (firstSourceIndex = 0; firstSourceIndex < _voList.Count; firstSourceIndex++)
                 {
-                    var item = _voList[lastSourceIndex];
+                    var item = _voList[firstSourceIndex];
 
                     if (item.VirtualOrderIdValue == createCancelPairId)
                     {
                         break;
                     }
                 }
-                int firstSourceIndex;
+                int lastSourceIndex;
                 // Get create + cancel pair
-                for (firstSourceIndex = lastSourceIndex; firstSourceIndex < _voList.Count - 1; firstSourceIndex++)
+                for (lastSourceIndex = firstSourceIndex; lastSourceIndex < _voList.Count - 1; lastSourceIndex++)
                 {
-                    var item = _voList[firstSourceIndex + 1];
+                    var item = _voList[lastSourceIndex + 1];
 
                     if (item.VirtualOrderIdValue == null)
                     {
@@ -301,7 +301,7 @@ namespace LorraLin.Interface.Core
                 }
 
                 // Abort when moving to the same place
-                if (newIndex >= lastSourceIndex && newIndex <= firstSourceIndex)
+                if (newIndex >= firstSourceIndex && newIndex <= lastSourceIndex)
                 {
                     return;
                 }
@@ -440,7 +440,7 @@ namespace LorraLin.Interface.Core
                         continue;
                     }
 
-                    if (newIndex < lastSourceIndex)
+                    if (newIndex < firstSourceIndex)
                     {
                         if (item.CreateTime > timeBefore)
                         {
@@ -688,9 +688,9 @@ namespace LorraLin.Interface.Core
                 // read directly.
                 if (voItem != null && _groupIdsA.Count != 0 && _groupIdsA.ContainsKey(voItem.ClOrdID))
                 {
-                    if (_groupCounts.TryGetValue((groupId, voItem.OrigTraderId), out int i))
+                    if (_groupCounts.TryGetValue((groupId, voItem.OrigTraderId), out int groupCount))
                     {
-                        selectedAmount = i;
+                        selectedAmount = groupCount;
                     }
                 }
                 else

@@ -77,20 +77,20 @@ namespace LorraLin.Interface.Core
 
             if (dtgRo.SelectedRows.Count >= 1)
             {
-                RealOrderItem rof = null;
+                RealOrderItem roItem = null;
                 if (e.RowIndex >= 0)
                 {
-                    rof = dtgRo.Rows[e.RowIndex].DataBoundItem as RealOrderItem;
+                    roItem = dtgRo.Rows[e.RowIndex].DataBoundItem as RealOrderItem;
                 }
                 else
                 {
-                    rof = dtgRo.SelectedRows[0].DataBoundItem as RealOrderItem;
+                    roItem = dtgRo.SelectedRows[0].DataBoundItem as RealOrderItem;
                 }
 
-                if (rof != null && rof.Manual)
+                if (roItem != null && roItem.Manual)
                 {
                     string side;
-                    switch (rof.OrderSide)
+                    switch (roItem.OrderSide)
                     {
                         case OrderSide.Buy:
                         default:
@@ -290,8 +290,8 @@ namespace LorraLin.Interface.Core
 
         private void CancelRos(IEnumerable<IRealOrderItem> ros)
         {
-            var sender = _context.Get<RobotSentOrderControl>();
-            sender.Cancel(ros);
+            var sentOrderControl = _context.Get<RobotSentOrderControl>();
+            sentOrderControl.Cancel(ros);
         }
 
         private void btnRefreshVos_Click(object sender, EventArgs e)
@@ -417,14 +417,14 @@ namespace LorraLin.Interface.Core
                     case "Status":
                         if (voItem != null)
                         {
-                            var obj = voItem as VirtualOrderItem;
-                            if (obj != null)
+                            var simpleVoItem = voItem as VirtualOrderItem;
+                            if (simpleVoItem != null)
                             {
                                 StringBuilder sb = new StringBuilder(RO_HISTORY_NUM_ITEMS);
 
-                                var voRecord = obj.VirtualOrder;
+                                var voRecord = simpleVoItem.VirtualOrder;
 
-                                var evReport = obj.VirtualExecReport;
+                                var evReport = simpleVoItem.VirtualExecReport;
                                 string statusString = voItem.Status;
                                 if (!String.IsNullOrEmpty(statusString))
                                 {
@@ -433,10 +433,10 @@ namespace LorraLin.Interface.Core
                                     sb.Append(statusString);
                                 }
 
-                                int numPastStatuses = obj.PastStatuses.Count;
+                                int numPastStatuses = simpleVoItem.PastStatuses.Count;
                                 for (int iStatus = 0; iStatus < numPastStatuses; ++iStatus)
                                 {
-                                    VirtualOrderItem.PastStatus status = obj.PastStatuses[iStatus];
+                                    VirtualOrderItem.PastStatus status = simpleVoItem.PastStatuses[iStatus];
 
                                     if (sb.Length != 0)
                                     {
@@ -447,7 +447,7 @@ namespace LorraLin.Interface.Core
                                     sb.Append(Utils.GetVoStatusName(status.Status));
                                     if ((status.SecurityStatus != SISecurityStatus.NoChange &&
                                          status.SecurityStatus != SISecurityStatus.Unknown) ||
-                                        (iStatus > 0 && status.SecurityStatus != obj.PastStatuses[iStatus - 1].SecurityStatus))
+                                        (iStatus > 0 && status.SecurityStatus != simpleVoItem.PastStatuses[iStatus - 1].SecurityStatus))
                                     {
                                         sb.Append(VirtualOrderItem.GetSymbolStatusString(status.SecurityStatus, status.GroupStatus));
                                     }
@@ -536,8 +536,8 @@ namespace LorraLin.Interface.Core
 
                                     addedVoIds.Add(voi.VirtualOrderIdValue.Value);
 
-                                    IStrategy st = DataManager.GetStrategy(voi);
-                                    if (st == null)
+                                    IStrategy strategy = DataManager.GetStrategy(voi);
+                                    if (strategy == null)
                                     {
                                         canGetMergedPrice = false;
                                         warnings.AppendFormat(Resources.StrategyXDoesNotSupportExecCoefCalculation + " (IStrategy object not created)", voi.StrategyName);
@@ -548,7 +548,7 @@ namespace LorraLin.Interface.Core
                                     {
                                         string warning = "";
 
-                                        canGetMergedPrice &= firstStrategy.Merge(st, ref warning);
+                                        canGetMergedPrice &= firstStrategy.Merge(strategy, ref warning);
 
                                         if (!String.IsNullOrEmpty(warning))
                                         {
@@ -557,7 +557,7 @@ namespace LorraLin.Interface.Core
                                     }
                                     else
                                     {
-                                        firstStrategy = st;
+                                        firstStrategy = strategy;
                                     }
                                 }
 
@@ -592,9 +592,9 @@ namespace LorraLin.Interface.Core
                                 {
                                     Dictionary<string, SimpleExecution> executions = new Dictionary<string, SimpleExecution>();
 
-                                    foreach (long vo_id in addedVoIds)
+                                    foreach (long voId in addedVoIds)
                                     {
-                                        var baseVos = DataManager.GetBaseVirtualOrderItemsFor(vo_id);
+                                        var baseVos = DataManager.GetBaseVirtualOrderItemsFor(voId);
                                         foreach (var baseVo in baseVos)
                                         {
                                             if (baseVo.IsResultLine)
@@ -654,9 +654,9 @@ namespace LorraLin.Interface.Core
                                             {
                                                 if (executions.Count != 0)
                                                 {
-                                                    var exes = new ExecutionList(executions.Values.Cast<IExecution>());
+                                                    var execList = new ExecutionList(executions.Values.Cast<IExecution>());
 
-                                                    mergedPrice = firstStrategy.GetExecCoef(exes, out error);
+                                                    mergedPrice = firstStrategy.GetExecCoef(execList, out error);
                                                 }
                                                 else
                                                 {
@@ -812,23 +812,23 @@ namespace LorraLin.Interface.Core
                             int itemsToRender = Math.Max(1, roViewItem.ByExecIdItems.Count - RO_HISTORY_NUM_ITEMS + 1);
                             for (int j = 1; j < itemsToRender; ++j)
                             {
-                                IRealOrderItem so = roViewItem.ByExecIdItems[j];
-                                summedCumQty += (int)(so.CumQty ?? 0);
+                                IRealOrderItem byExecItem = roViewItem.ByExecIdItems[j];
+                                summedCumQty += (int)(byExecItem.CumQty ?? 0);
                             }
 
                             for (int i = itemsToRender; i < roViewItem.ByExecIdItems.Count; ++i)
                             {
-                                IRealOrderItem so = roViewItem.ByExecIdItems[i];
+                                IRealOrderItem byExecItem = roViewItem.ByExecIdItems[i];
                                 sb.AppendLine();
 
-                                summedCumQty += (int)(so.CumQty ?? 0);
+                                summedCumQty += (int)(byExecItem.CumQty ?? 0);
                                 if (i > 0)
                                 {
-                                    Print(sb, so, roViewItem.ByExecIdItems[i - 1], summedCumQty);
+                                    Print(sb, byExecItem, roViewItem.ByExecIdItems[i - 1], summedCumQty);
                                 }
                                 else
                                 {
-                                    Print(sb, so, null, summedCumQty);
+                                    Print(sb, byExecItem, null, summedCumQty);
                                 }
                             }
 

@@ -745,8 +745,8 @@ namespace LorraLin.Interface.Core
                     double startPx = 0;
                     foreach (RealOrderItem roItem in _sentOrders.Values)
                     {
-                        RealOrder newStatus = roItem.RealOrder;
-                        if (newStatus != null && newStatus.OrderReason == OrderReason.SniperStartPoint)
+                        RealOrder realOrder = roItem.RealOrder;
+                        if (realOrder != null && realOrder.OrderReason == OrderReason.SniperStartPoint)
                         {
                             if (roItem.CumQty.HasValue)
                             {
@@ -945,9 +945,9 @@ namespace LorraLin.Interface.Core
         {
             _minOmsSpan = double.MaxValue;
             _maxOmsSpan = double.MinValue;
-            foreach (RealOrderItem msToCorrect in _sentOrders.Values)
+            foreach (RealOrderItem sentOrder in _sentOrders.Values)
             {
-                double? omsSpan = msToCorrect.OmsSpan;
+                double? omsSpan = sentOrder.OmsSpan;
                 // Orders without a span are skipped, so the bounds stay at their sentinels if none
                 // has one.
                 if (omsSpan < _minOmsSpan && omsSpan != null)

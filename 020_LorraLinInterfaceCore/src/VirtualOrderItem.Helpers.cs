@@ -261,16 +261,16 @@ namespace LorraLin.Interface.Core
             string prev = "";
             string minVal = "";
 
-            for (int susSize = minDecimalPlaces; susSize < 20; ++susSize)
+            for (int decimalPlaces = minDecimalPlaces; decimalPlaces < 20; ++decimalPlaces)
             {
-                var strVal = value.ToString("N" + susSize);
-                if (susSize == minDecimalPlaces)
+                var strVal = value.ToString("N" + decimalPlaces);
+                if (decimalPlaces == minDecimalPlaces)
                     minVal = strVal;
                 // If more decimals no longer change the text, they cannot separate the values, so
                 // the short form is kept.
                 if (strVal == prev)
                     return minVal;
-                if (otherValues.All(ov => ov.ToString("N" + susSize) != strVal))
+                if (otherValues.All(ov => ov.ToString("N" + decimalPlaces) != strVal))
                     return strVal;
                 prev = strVal;
 

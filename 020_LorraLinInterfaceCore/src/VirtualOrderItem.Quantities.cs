@@ -659,12 +659,12 @@ namespace LorraLin.Interface.Core
             {
                 if (this.IsResultLine)
                 {
-                    long prevId = this.VirtualOrderIdValue.GetValueOrDefault(long.MinValue);
+                    long voId = this.VirtualOrderIdValue.GetValueOrDefault(long.MinValue);
                     double value = 0;
                     var baseVoItems = DataManager.GetBaseVirtualOrderItemsFor(this.VirtualOrderIdValue.GetValueOrDefault(long.MinValue));
                     for (int i = this.SymbolIndex - 1; i >= 0; i--)
                     {
-                        VirtualOrderItem prvItem = DataManager.GetBaseVirtualOrderItemFor(prevId, i);
+                        VirtualOrderItem prvItem = DataManager.GetBaseVirtualOrderItemFor(voId, i);
                         if (prvItem == this)
                             break;
                         if (prvItem.IsResultLine)
@@ -712,17 +712,17 @@ namespace LorraLin.Interface.Core
                 }
                 // Passed by ref, so BuildStatusString receives whatever status
                 // GetStatusDescription leaves.
-                string s = GetStatusDescription(ref status);
+                string description = GetStatusDescription(ref status);
 
-                string group = BuildStatusString(status, securityStatus, groupStatus, s);
+                string statusText = BuildStatusString(status, securityStatus, groupStatus, description);
                 var date = DateValue;
                 // DateTime.MinValue means no date. An order dated on another day than the time
                 // source's current date gets the history prefix and its date appended.
                 if (date != DateTime.MinValue)
                     if (date.Date != this._context.Get<ITimeSource>().GetCurrentDateTime().Date)
-                        group = Resources.HistoryAbrev4.Replace(".", "") + " - " + group + " (" + date.ToShortDateString() + ")";
+                        statusText = Resources.HistoryAbrev4.Replace(".", "") + " - " + statusText + " (" + date.ToShortDateString() + ")";
 
-                return group;
+                return statusText;
             }
         }
 

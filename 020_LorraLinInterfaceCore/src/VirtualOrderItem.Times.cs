@@ -535,14 +535,14 @@ namespace LorraLin.Interface.Core {
                 // Setting the status must come after _vo is assigned, because CorrectStatus reads
                 // _vo and the open and sent quantities of this item.
                 _lastStatus = this.CorrectStatus(value.Status);
-                VirtualOrder old = value;
+                VirtualOrder newVo = value;
                 bool newOnly = prev == null  ||  !ArrayUtils.AreEqual(prev.OrderQtys, value.OrderQtys);
 
                 // By default symbol 1 is labelled as the buy side and symbol 0 as the sell side,
                 // and InvertOnInterface swaps them. These indexes only shape the spread label
                 // text.
                 int buyIdx, sellIdx;
-                if(!old.InvertOnInterface) {
+                if(!newVo.InvertOnInterface) {
                     buyIdx = 1;
                     sellIdx = 0;
                 } else {
@@ -552,7 +552,7 @@ namespace LorraLin.Interface.Core {
                 // Picks the leg's coefficient and its label by strategy. In the StopLoss, GiroCart
                 // and RelaxPrice branches a zero field leaves the previous coefficient and label
                 // as they were.
-                switch(old.TargetStrategy) {
+                switch(newVo.TargetStrategy) {
                     case StrategyAlgorithm.StopLoss:
                         if(_vo.PriceStopLoss != 0) {
                             _selCoef = FilterInvalidValues(_vo.PriceStopLoss);
@@ -574,26 +574,26 @@ namespace LorraLin.Interface.Core {
                         break;
                     case StrategyAlgorithm.RelaxPrice:
                     case StrategyAlgorithm.RelaxPriceLegs: {
-                            if(old != null) {
+                            if(newVo != null) {
                                 // Leg 0 reads the buy fields and leg 1 the sell fields, with a
                                 // difference taking precedence over a percentage. Any other leg
                                 // clears both.
                                 switch(_symbolIndex) {
                                     case 0:
-                                        if(old.OrderBuyDif != 0) {
-                                            _selCoef = old.OrderBuyDif;
+                                        if(newVo.OrderBuyDif != 0) {
+                                            _selCoef = newVo.OrderBuyDif;
                                             _selCoefSource = "Dif. p/ preço de referência na compra";
-                                        } else if(old.OrderBuyPerc != 0) {
-                                            _selCoef = old.OrderBuyPerc;
+                                        } else if(newVo.OrderBuyPerc != 0) {
+                                            _selCoef = newVo.OrderBuyPerc;
                                             _selCoefSource = "% sobre preço de referência na compra";
                                         }
                                         break;
                                     case 1:
-                                        if(old.OrderSellDif != 0) {
-                                            _selCoef = old.OrderSellDif;
+                                        if(newVo.OrderSellDif != 0) {
+                                            _selCoef = newVo.OrderSellDif;
                                             _selCoefSource = "Dif. p/ preço de referência na venda";
-                                        } else if(old.OrderSellPerc != 0) {
-                                            _selCoef = old.OrderSellPerc;
+                                        } else if(newVo.OrderSellPerc != 0) {
+                                            _selCoef = newVo.OrderSellPerc;
                                             _selCoefSource = "% sobre preço de referência na venda";
                                         }
                                         break;
@@ -706,25 +706,25 @@ namespace LorraLin.Interface.Core {
 
                 // This runs after the coefficient switch because the comparer choice below depends
                 // on whether _revCoef was set there.
-                _uiStrategy = Utils.GetUiStrategy(old);
-                IStrategy straty = null;
+                _uiStrategy = Utils.GetUiStrategy(newVo);
+                IStrategy strategy = null;
                 String strErr;
                 // Any exception from the strategy lookup is dropped, and the item then falls back
                 // to an unknown comparer with no symbol.
                 try {
-                    straty = DataManager.GetStrategy(old, out strErr);
+                    strategy = DataManager.GetStrategy(newVo, out strErr);
                 } catch(Exception) { }
-                if(straty != null) {
+                if(strategy != null) {
                     // A strategy with a revert coefficient uses its comparer on the first half of
                     // the legs and the inverted comparer on the rest. NumLegs is divided as an
                     // integer, so with 4 legs, legs 0 and 1 are direct and legs 2 and 3 inverted,
                     // and with 3 legs only leg 0 is direct.
                     if(!_revCoef.HasValue  ||  SymbolIndex < NumLegs / 2) {
-                        _comparer = straty.Comparer;
-                        _comparerSymbol = straty.ComparerSymbol;
+                        _comparer = strategy.Comparer;
+                        _comparerSymbol = strategy.ComparerSymbol;
                     } else {
-                        _comparer = Utils.Inv(straty.Comparer);
-                        _comparerSymbol = straty.InvComparerSymbol;
+                        _comparer = Utils.Inv(strategy.Comparer);
+                        _comparerSymbol = strategy.InvComparerSymbol;
                     }
                 } else {
                     _comparer = Robot.Strategy.Comparer.Unknown;

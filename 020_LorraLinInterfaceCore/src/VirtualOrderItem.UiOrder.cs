@@ -182,19 +182,19 @@ namespace LorraLin.Interface.Core
         {
             [DebuggerStepThrough]
             get {
-                var virtualOrderId = RobotId;
+                var robotId = RobotId;
                 // Single-leg orders, or items with no virtual order yet, get RobotId-Orig with no
                 // leg suffix. Multi-leg orders add the leg as a 1-based index, so RobotId X7,
                 // original id 42 and SymbolIndex 1 give "X7-42.2". Without a robot id, the prefix
                 // is "R".
                 if (_vo == null || _vo.Symbols.Count <= 1)
                 {
-                    if (!string.IsNullOrEmpty(virtualOrderId))
-                        return string.Format("{0}-{1}", virtualOrderId, OrigVirtualOrderIdValue);
+                    if (!string.IsNullOrEmpty(robotId))
+                        return string.Format("{0}-{1}", robotId, OrigVirtualOrderIdValue);
                     return string.Format("R-{0}", OrigVirtualOrderIdValue);
                 }
-                if (!string.IsNullOrEmpty(virtualOrderId))
-                    return string.Format("{0}-{1}.{2}", virtualOrderId, OrigVirtualOrderIdValue, SymbolIndex + 1);
+                if (!string.IsNullOrEmpty(robotId))
+                    return string.Format("{0}-{1}.{2}", robotId, OrigVirtualOrderIdValue, SymbolIndex + 1);
                 return string.Format("R-{0}.{1}", OrigVirtualOrderIdValue, SymbolIndex + 1);
             }
         }
@@ -494,24 +494,24 @@ namespace LorraLin.Interface.Core
             // is working. Every other status shows both. Hide and view are created early but added
             // last, so the menu order is pause, resume, amend, cancel, hide, view.
             var actions = new List<IAction>();
-            var all = _context.Get<RobotAlgoControl>();
-            var pauseAct = new StaticAction("&Inativar", Resources.pause_button, all.SuspendAction, OnSuspend);
+            var algoControl = _context.Get<RobotAlgoControl>();
+            var pauseAct = new StaticAction("&Inativar", Resources.pause_button, algoControl.SuspendAction, OnSuspend);
             if (StatusValue == VirtualOrderStatus.Suspended) pauseAct.Visible = false;
-            var resumeAct = new StaticAction("&Ativar", Resources.play_button, all.ResumeAction, OnResume);
+            var resumeAct = new StaticAction("&Ativar", Resources.play_button, algoControl.ResumeAction, OnResume);
             if (StatusValue == VirtualOrderStatus.Working) resumeAct.Visible = false;
-            var hideAct = new StaticAction("&Esconder", Resources.reciclebin, all.HideAction, OnHide);
+            var hideAct = new StaticAction("&Esconder", Resources.reciclebin, algoControl.HideAction, OnHide);
             // The Delete key triggers hide.
             hideAct.ShortcutKey = Keys.Delete;
-            var viewAct = new StaticAction("&Vis. ordens", Resources.icon_search_trans, all.ViewSentOrdersAction, OnViewSentOrders);
+            var viewAct = new StaticAction("&Vis. ordens", Resources.icon_search_trans, algoControl.ViewSentOrdersAction, OnViewSentOrders);
 
             actions.Add(pauseAct);
             actions.Add(resumeAct);
 
             // Amend and cancel show a count when several rows are selected.
-            var replaceAct = new StaticAction("&Alterar...", Resources.button_edit, all.ReplaceAction, OnReplace, ActionProp.IncludeCountForMultiple);
+            var replaceAct = new StaticAction("&Alterar...", Resources.button_edit, algoControl.ReplaceAction, OnReplace, ActionProp.IncludeCountForMultiple);
             actions.Add(replaceAct);
 
-            var cancelAct = new StaticAction("&Cancelar", Resources.stop_button, all.CancelAction, OnCancel, ActionProp.IncludeCountForMultiple);
+            var cancelAct = new StaticAction("&Cancelar", Resources.stop_button, algoControl.CancelAction, OnCancel, ActionProp.IncludeCountForMultiple);
             actions.Add(cancelAct);
 
             actions.Add(hideAct);
