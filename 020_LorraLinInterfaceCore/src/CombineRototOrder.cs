@@ -60,9 +60,9 @@ namespace LorraLin.Interface.Core
             // First throws if that order has no base items.
             VirtualOrderItem baseItem = baseItems.First();
 
-            foreach (IVirtualOrderItem item1 in _firstItem.Orders)
+            foreach (IVirtualOrderItem vo in _firstItem.Orders)
             {
-                Robot.Strategy.IStrategy acStrategy = DataManager.GetStrategy(item1);
+                Robot.Strategy.IStrategy acStrategy = DataManager.GetStrategy(vo);
                 if (acStrategy == null)
                 {
                     // Any order without a strategy stops the calculation and reports the base
@@ -83,11 +83,11 @@ namespace LorraLin.Interface.Core
                     if (!merged)
                         return mergeWarnings;
                 }
-                virtualOrderID = item1.VirtualOrderIdValue;
+                virtualOrderID = vo.VirtualOrderIdValue;
                 IEnumerable<VirtualOrderItem> baseVirtualOrderItemsFor = DataManager.GetBaseVirtualOrderItemsFor(virtualOrderID.GetValueOrDefault(0L));
-                foreach (VirtualOrderItem item2 in baseVirtualOrderItemsFor)
+                foreach (VirtualOrderItem baseVo in baseVirtualOrderItemsFor)
                 {
-                    realOrders.AddRange(item2.ExecutedOrders.Cast<IRealOrderItem>());
+                    realOrders.AddRange(baseVo.ExecutedOrders.Cast<IRealOrderItem>());
                 }
             }
             // With no executions there is nothing to compute and an empty string is returned.

@@ -131,14 +131,14 @@ namespace LorraLin.Interface.Core
 				g.FillRectangle(_asksBrush, left, 0, width, _bookLineHeight * _askLines);
 
 				int y = 0;
-				int num = 0;
-				if (sec != null && sec.SellOffers != null) num = sec.SellOffers.Count;
+				int askCount = 0;
+				if (sec != null && sec.SellOffers != null) askCount = sec.SellOffers.Count;
 
 				for (int i = 0; i < _askLines; i++)
 				{
 					y += _bookLineHeight;
 
-					if (num > i && sec != null)
+					if (askCount > i && sec != null)
 					{
 						// Ask lines are read in reverse, so the top line shows the offer at index
 						// _askLines - 1 and the last line shows index 0.
