@@ -146,10 +146,10 @@ namespace LorraLin.Interface.Core
             {
                 lock (_fullRowHighlights)
                 {
-                    List<IHighlight> list2 = _fullRowHighlights.GetOrCreate(highlight.Row);
-                    lock (list2)
+                    List<IHighlight> rowHighlights = _fullRowHighlights.GetOrCreate(highlight.Row);
+                    lock (rowHighlights)
                     {
-                        list2.Add(highlight);
+                        rowHighlights.Add(highlight);
                     }
                 }
                 _dataGridView.InvalidateRow(highlight.Row);
@@ -167,19 +167,19 @@ namespace LorraLin.Interface.Core
             {
                 lock (_fullRowHighlights)
                 {
-                    List<IHighlight> highlights = _cellHighlights.Get(key);
-                    List<IHighlight> highlights2 = _fullRowHighlights.Get(e.RowIndex);
-                    if (highlights != null || highlights2 != null)
+                    List<IHighlight> cellHighlights = _cellHighlights.Get(key);
+                    List<IHighlight> rowHighlights = _fullRowHighlights.Get(e.RowIndex);
+                    if (cellHighlights != null || rowHighlights != null)
                     {
                         list = new List<IHighlight>();
                     }
-                    if (highlights != null)
+                    if (cellHighlights != null)
                     {
-                        list.AddRange(highlights);
+                        list.AddRange(cellHighlights);
                     }
-                    if (highlights2 != null)
+                    if (rowHighlights != null)
                     {
-                        list.AddRange(highlights2);
+                        list.AddRange(rowHighlights);
                     }
                 }
             }
@@ -191,18 +191,18 @@ namespace LorraLin.Interface.Core
             // selected cells. Cell highlights apply before row highlights, each in insertion
             // order.
             Color color = e.CellStyle.BackColor;
-            Color color2 = e.CellStyle.SelectionBackColor;
-            bool flag = false;
+            Color selectionColor = e.CellStyle.SelectionBackColor;
+            bool redraw = false;
             foreach (IHighlight item in list)
             {
                 item.Apply(ref color);
-                item.Apply(ref color2);
-                flag |= item.Redraw;
+                item.Apply(ref selectionColor);
+                redraw |= item.Redraw;
             }
             e.CellStyle.BackColor = color;
-            e.CellStyle.SelectionBackColor = color2;
+            e.CellStyle.SelectionBackColor = selectionColor;
             e.FormattingApplied = true;
-            if (flag)
+            if (redraw)
             {
                 // Each repaint schedules the next one, so the 0.05 s cycle continues until the
                 // fading highlight is removed. The key always names a real column, so only this
@@ -295,9 +295,9 @@ namespace LorraLin.Interface.Core
         /// </summary>
         protected static Color Blend(double factor, Color a, Color b)
         {
-            double num = 1.0 - factor;
+            double bFactor = 1.0 - factor;
             // A factor of 1 yields a, and 0 yields b. Alpha is not carried over.
-            return Color.FromArgb((int)(a.R * factor + b.R * num), (int)(a.G * factor + b.G * num), (int)(a.B * factor + b.B * num));
+            return Color.FromArgb((int)(a.R * factor + b.R * bFactor), (int)(a.G * factor + b.G * bFactor), (int)(a.B * factor + b.B * bFactor));
         }
         /// <summary>
         /// GDI Colors have a max value of 255 / 0xFF
