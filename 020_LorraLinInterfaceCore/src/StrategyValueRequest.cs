@@ -1343,7 +1343,7 @@ namespace LorraLin.Interface.Core
 			if (showUpdateLink)
 			{
 				bool nonUnderlined = false;
-				string text2;
+				string labelText;
 				// Short texts get the refresh link at the end. Texts of 100 characters or more get
 				// it at the start, where AutoEllipsis truncation cannot cut it off.
 				if (sb.Length < 100)
@@ -1357,13 +1357,13 @@ namespace LorraLin.Interface.Core
 					nonUnderlined = true;
 				}
 
-				text2 = sb.ToString();
+				labelText = sb.ToString();
 				// The label and tooltip are rewritten and logged only when the text changes, since
 				// the timer calls this every 250 ms.
-				if (text2 != _lastLblMessage)
+				if (labelText != _lastLblMessage)
 				{
-					_lastLblMessage = text2;
-					lblMessage.Text = text2;
+					_lastLblMessage = labelText;
+					lblMessage.Text = labelText;
 
 					try
 					{
@@ -1422,11 +1422,11 @@ namespace LorraLin.Interface.Core
 			}
 			else
 			{
-				string text2 = sb.ToString();
-				if (text2 != _lastLblMessage)
+				string labelText = sb.ToString();
+				if (labelText != _lastLblMessage)
 				{
-					_lastLblMessage = text2;
-					lblMessage.Text = text2;
+					_lastLblMessage = labelText;
+					lblMessage.Text = labelText;
 				}
 				lblMessage.LinkArea = new LinkArea();
 			}
