@@ -143,23 +143,23 @@ namespace LorraLin.Interface.Core.Orders
 			// IDs.
 			_assignedOrderIds = new List<string>(orderIds);
 			UpdateColOrderIdItems();
-			int num = 0;
+			int legIndex = 0;
 			foreach (string orderId in orderIds)
 			{
 				if (string.IsNullOrEmpty(orderId))
 				{
-					num++;
+					legIndex++;
 					continue;
 				}
-				if (_legs.Count > num)
+				if (_legs.Count > legIndex)
 				{
-					AssignOrderIdToLeg(orderId, num);
+					AssignOrderIdToLeg(orderId, legIndex);
 				}
 				else
 				{
-					CreateAndAddLeg(num, orderId);
+					CreateAndAddLeg(legIndex, orderId);
 				}
-				num++;
+				legIndex++;
 			}
 			// Cleared so that empty legs may be hidden in the hedge-and-fraction case.
 			_biOrderDesc = false;
@@ -170,7 +170,7 @@ namespace LorraLin.Interface.Core.Orders
 		{
 			try
 			{
-				bool flag = false;
+				bool assignAnyway = false;
 				VirtualOrder virtualOrder = _orderForm.LoadedVirtualOrder;
 				if (virtualOrder != null)
 				{
@@ -186,9 +186,9 @@ namespace LorraLin.Interface.Core.Orders
 							break;
 						}
 					}
-					flag = !_legs[index].Description.Contains(_biOrders[i].Symbol) && _biOrders[i].OrderID != orderId;
+					assignAnyway = !_legs[index].Description.Contains(_biOrders[i].Symbol) && _biOrders[i].OrderID != orderId;
 				}
-				if (flag)
+				if (assignAnyway)
 				{
 					_legs[index].OrderId = orderId;
 				}
@@ -222,25 +222,25 @@ namespace LorraLin.Interface.Core.Orders
 			{
 				return null;
 			}
-			string text2 = text + Environment.NewLine + Environment.NewLine + Resources.CheckBiRobotOrderAssignment + Environment.NewLine + Environment.NewLine;
+			string message = text + Environment.NewLine + Environment.NewLine + Resources.CheckBiRobotOrderAssignment + Environment.NewLine + Environment.NewLine;
 			MessageBoxButtons buttons;
 			if (Config.User.BiAllowRobotTicketCheckOverride)
 			{
 				buttons = MessageBoxButtons.YesNo;
-				text2 += Resources.ContinueAnyway;
+				message += Resources.ContinueAnyway;
 			}
 			else
 			{
 				buttons = MessageBoxButtons.OK;
-				text2 += Resources.OverrideThisAlertToContinue;
+				message += Resources.OverrideThisAlertToContinue;
 			}
-			DialogResult dialogResult = MessageBox.Show(this, text2, FrmMain.Instance.Text, buttons, MessageBoxIcon.Exclamation);
-			Log.Error("User answered '{0}' to question: {1}", dialogResult, text2);
+			DialogResult dialogResult = MessageBox.Show(this, message, FrmMain.Instance.Text, buttons, MessageBoxIcon.Exclamation);
+			Log.Error("User answered '{0}' to question: {1}", dialogResult, message);
 			if (dialogResult == DialogResult.Yes)
 			{
 				return null;
 			}
-			return text2;
+			return message;
 		}
 
 		/// <summary>
@@ -253,55 +253,55 @@ namespace LorraLin.Interface.Core.Orders
 		public static List<string> FindOrderIdAlocation(IOrderForm frm, IList<IUiOrder> biOrders, ref List<IUiOrder> unassignedBiOrders)
 		{
 			IList<OrderSide> sides = frm.Sides;
-			List<IUiOrder> list = new List<IUiOrder>(biOrders);
-			List<string> list2 = new List<string>();
+			List<IUiOrder> unmatchedOrders = new List<IUiOrder>(biOrders);
+			List<string> orderIds = new List<string>();
 			SeparatorStringBuilder separatorStringBuilder = new SeparatorStringBuilder();
-			for (int num = 0; num < sides.Count; num++)
+			for (int sideIndex = 0; sideIndex < sides.Count; sideIndex++)
 			{
-				OrderSide side = sides[num];
+				OrderSide side = sides[sideIndex];
 				// A default side means no side is chosen for this leg, so the slot gets no match
 				// here and may later be filled by a leftover.
 				if (side == default(OrderSide))
 				{
 					continue;
 				}
-				for (int num2 = 0; num2 < list.Count; num2++)
+				for (int orderIndex = 0; orderIndex < unmatchedOrders.Count; orderIndex++)
 				{
-					IUiOrder iUiOrder = list[num2];
+					IUiOrder iUiOrder = unmatchedOrders[orderIndex];
 					if (Utils.ToEfFixWithConversion(iUiOrder.SideValue) == side)
 					{
-						while (list2.Count < num)
+						while (orderIds.Count < sideIndex)
 						{
-							list2.Add("");
+							orderIds.Add("");
 						}
-						list2.Add(iUiOrder.OrderID);
+						orderIds.Add(iUiOrder.OrderID);
 						// Removing the matched order means each order is used at most once, and
 						// the break stops one side from taking two orders.
-						list.RemoveAt(num2);
+						unmatchedOrders.RemoveAt(orderIndex);
 						break;
 					}
 				}
 			}
-			foreach (IUiOrder item in list)
+			foreach (IUiOrder item in unmatchedOrders)
 			{
-				int num3 = list2.IndexOf("");
-				if (num3 != -1)
+				int gapIndex = orderIds.IndexOf("");
+				if (gapIndex != -1)
 				{
-					list2[num3] = item.OrderID;
+					orderIds[gapIndex] = item.OrderID;
 				}
 				else
 				{
-					list2.Add(item.OrderID);
+					orderIds.Add(item.OrderID);
 				}
 			}
 			// Every order not matched by side is reported as unassigned, even if it was placed
 			// into a gap above.
-			foreach (IUiOrder item2 in list)
+			foreach (IUiOrder order in unmatchedOrders)
 			{
-				unassignedBiOrders.Add(item2);
+				unassignedBiOrders.Add(order);
 			}
-			Log.Trace("FrmBiLegAssignment.FindOrderIdAllocation() - orderIds: {0}", Print.PrintEnumerable(list2, "; "));
-			return list2;
+			Log.Trace("FrmBiLegAssignment.FindOrderIdAllocation() - orderIds: {0}", Print.PrintEnumerable(orderIds, "; "));
+			return orderIds;
 		}
 
 		public static void ShowBiAutoAssignWarning(Form frm, List<IUiOrder> unassignedBiOrders)
@@ -338,10 +338,10 @@ namespace LorraLin.Interface.Core.Orders
 			StringBuilder stringBuilder = new StringBuilder();
 			IList<OrderSide> sides = activeOrderForm.Sides;
 			List<string> list = new List<string>(activeOrderForm.Symbols);
-			bool flag = HasHedgeAndFractionary();
+			bool hedgeAndFraction = HasHedgeAndFractionary();
 			// The count check is skipped in the hedge-and-fraction case, because that case adds a
 			// blank leg.
-			if (list.Count != _legs.Count && !flag)
+			if (list.Count != _legs.Count && !hedgeAndFraction)
 			{
 				stringBuilder.AppendFormat(Resources.TicketHasX0SymbolsButX1Legs, list.Count, _legs.Count);
 			}
@@ -363,10 +363,10 @@ namespace LorraLin.Interface.Core.Orders
 						iUiOrder = DirOrdDataManager.ParentOrderSync.Get(exsitingLongOrderId);
 					}
 				}
-				List<string> list2 = new List<string>();
+				List<string> problems = new List<string>();
 				if (iUiOrder == null)
 				{
-					list2.Add(string.Format(Resources.BiOrderX0NotFound, orderId));
+					problems.Add(string.Format(Resources.BiOrderX0NotFound, orderId));
 				}
 				else
 				{
@@ -374,11 +374,11 @@ namespace LorraLin.Interface.Core.Orders
 					// position.
 					if (i < sides.Count && sides[i] != Utils.ToEfFixWithConversion(iUiOrder.SideValue))
 					{
-						list2.Add(string.Format(Resources.Side + ": " + Utils.GetSideName(sides[i]) + " ≠ " + Utils.GetSideName(iUiOrder.SideValue)));
+						problems.Add(string.Format(Resources.Side + ": " + Utils.GetSideName(sides[i]) + " ≠ " + Utils.GetSideName(iUiOrder.SideValue)));
 					}
 					if (i < list.Count && list[i].ToUpper() != iUiOrder.Symbol)
 					{
-						list2.Add(string.Format(Resources.Symbol + ": " + list[i] + " ≠ " + iUiOrder.Symbol));
+						problems.Add(string.Format(Resources.Symbol + ": " + list[i] + " ≠ " + iUiOrder.Symbol));
 					}
 					StockInfo infoOrDefault = DataManager.GetInfoOrDefault(iUiOrder.Symbol);
 					UiStrategy strategy = _orderForm.Strategy;
@@ -393,10 +393,10 @@ namespace LorraLin.Interface.Core.Orders
 					}
 					if (text != null && text.Trim() != iUiOrder.ClientAccount.Trim())
 					{
-						list2.Add(string.Format(Resources.Client + ": " + text + " ≠ " + iUiOrder.ClientAccount));
+						problems.Add(string.Format(Resources.Client + ": " + text + " ≠ " + iUiOrder.ClientAccount));
 					}
 				}
-				if (list2.Count == 0)
+				if (problems.Count == 0)
 				{
 					continue;
 				}
@@ -407,7 +407,7 @@ namespace LorraLin.Interface.Core.Orders
 					stringBuilder.AppendLine();
 				}
 				stringBuilder.Append(Resources.Leg + " #" + (i + 1) + " - " + leg.BiOrderDesc);
-				foreach (string item in list2)
+				foreach (string item in problems)
 				{
 					stringBuilder.AppendLine();
 					stringBuilder.Append(" - ");
@@ -459,10 +459,10 @@ namespace LorraLin.Interface.Core.Orders
 
 		private bool HasHedgeAndFractionary()
 		{
-			bool flag = IsDirectionalAndHasHedge();
-			bool flag2 = IsHedgeOrder();
-			bool flag3 = HasFraction();
-			return flag && flag2 && flag3;
+			bool directionalWithHedge = IsDirectionalAndHasHedge();
+			bool hedgeOrder = IsHedgeOrder();
+			bool hasFraction = HasFraction();
+			return directionalWithHedge && hedgeOrder && hasFraction;
 		}
 
 		private bool IsDirectionalAndHasHedge()
@@ -490,9 +490,9 @@ namespace LorraLin.Interface.Core.Orders
 			{
 				return false;
 			}
-			bool num = _biOrders[0].Side == Resources.Buy1 && _biOrders[1].Side == Resources.Sell1;
-			bool flag = _biOrders[0].Side == Resources.Sell1 && _biOrders[1].Side == Resources.Buy1;
-			return num || flag;
+			bool buyThenSell = _biOrders[0].Side == Resources.Buy1 && _biOrders[1].Side == Resources.Sell1;
+			bool sellThenBuy = _biOrders[0].Side == Resources.Sell1 && _biOrders[1].Side == Resources.Buy1;
+			return buyThenSell || sellThenBuy;
 		}
 
 		/// <summary>
@@ -542,54 +542,54 @@ namespace LorraLin.Interface.Core.Orders
 			{
 				return;
 			}
-			int num = 0;
-			bool flag = false;
+			int descIndex = 0;
+			bool legsAdded = false;
 			foreach (string legsDescription in _orderForm.ActiveOrderForm.LegsDescription)
 			{
-				bool flag2 = false;
-				int shift = (num > 0 && _blankLegInserted) ? 1 : 0;
+				bool isNewLeg = false;
+				int shift = (descIndex > 0 && _blankLegInserted) ? 1 : 0;
 				Leg leg;
-				if (_legs.Count > num + shift)
+				if (_legs.Count > descIndex + shift)
 				{
-					leg = _legs[num + shift];
+					leg = _legs[descIndex + shift];
 				}
 				else
 				{
 					leg = new Leg();
-					flag2 = true;
+					isNewLeg = true;
 				}
-				bool flag3 = HasHedgeAndFractionary();
+				bool hedgeAndFraction = HasHedgeAndFractionary();
 				// In the hedge-and-fraction case, a blank leg is inserted at position 1 when that
 				// row is new, which shifts this description down one row.
-				if (num == 1 && flag3 && flag2)
+				if (descIndex == 1 && hedgeAndFraction && isNewLeg)
 				{
-					leg.Index = num;
+					leg.Index = descIndex;
 					leg.Description = "";
 					_legs.Add(leg);
 					leg = new Leg();
-					leg.Index = num + 1;
+					leg.Index = descIndex + 1;
 					_blankLegInserted = true;
 				}
 				else
 				{
-					leg.Index = num + shift;
+					leg.Index = descIndex + shift;
 				}
-				if (flag2)
+				if (isNewLeg)
 				{
 					leg.Description = legsDescription;
-					flag = true;
+					legsAdded = true;
 					_legs.Add(leg);
 				}
 				else
 				{
 					leg.Description = legsDescription;
-					_legs.ResetItem(num + shift);
+					_legs.ResetItem(descIndex + shift);
 				}
-				num++;
+				descIndex++;
 			}
 			// Runs only when rows were added. Setting _biOrderDesc keeps empty rows visible during
 			// this push.
-			if (flag)
+			if (legsAdded)
 			{
 				_biOrderDesc = true;
 				AssignOrderIdsToFrmOrder();
