@@ -1380,25 +1380,25 @@ namespace LorraLin.Interface.Core
                     double curSideNewPx = double.MinValue;
                     if( curSidePx != double.MinValue )
                     {
-                        curSideNewPx = curSidePx + (double)(decimal)nudCurSide.Value;
+                        curSideNewPx = curSidePx + (double)nudCurSide.Value;
                         item.SetNewPx( RelSide.CurSide, curSideNewPx );
                     }
 
                     double otherSideNewPx = double.MinValue;
                     if( otherSidePx != double.MinValue )
                     {
-                        otherSideNewPx = otherSidePx + (double)(decimal)nudOtherSide.Value;
+                        otherSideNewPx = otherSidePx + (double)nudOtherSide.Value;
                         item.SetNewPx( RelSide.OtherSide, otherSideNewPx );
                     }
 
                     if( lastTrade != double.MinValue )
-                        item.SetNewPx( RelSide.LastTrade, lastTrade + (double)(decimal)nudLast.Value );
+                        item.SetNewPx( RelSide.LastTrade, lastTrade + (double)nudLast.Value );
 
                     // Refreshes _openRosAvgPx before the Inc and Dec previews below are derived
                     // from it.
                     UpdateRoPrices();
 
-                    double manualNewPx = (double)(decimal)nudManual.Value;
+                    double manualNewPx = (double)nudManual.Value;
                     // Inc and Dec previews are the reference price plus each box. nudInc is kept
                     // positive and nudDec negative. Example: reference 10.00, nudInc 0.01 and
                     // nudDec -0.01 give 10.01 and 9.99.

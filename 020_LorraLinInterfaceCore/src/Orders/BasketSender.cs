@@ -477,7 +477,7 @@ namespace LorraLin.Interface.Core.Orders
                                             order.OrderQty -= fracQty;
                                             IOrder fracOrder = (IOrder)broker.NewOrder();
                                             fracOrder.Symbol = fracSecurity.Symbol;
-                                            fracOrder.OrderQty = (double)fracQty;
+                                            fracOrder.OrderQty = fracQty;
                                             fracOrder.Side = order.Side;
                                             fracOrder.Price = order.Price;
                                             fracOrder.HandlInst = order.HandlInst;
