@@ -1081,21 +1081,21 @@ namespace LorraLin.Interface.Core
 
             // The step is the larger of 10^-digits and the smallest tick. Example: 2 digits with
             // tick 0.05 gives 0.05; with tick 0.001 it gives 0.01.
-            decimal increment2 = (decimal)Math.Pow( 10, -minDigits );
-            if( minTick != decimal.MaxValue && minTick > increment2 )
-                increment2 = minTick;
+            decimal step = (decimal)Math.Pow( 10, -minDigits );
+            if( minTick != decimal.MaxValue && minTick > step )
+                step = minTick;
 
-            nudLast.Increment = increment2;
-            nudManual.Increment = increment2;
-            nudCurSide.Increment = increment2;
-            nudOtherSide.Increment = increment2;
-            nudInc.Increment = increment2;
-            nudDec.Increment = increment2;
+            nudLast.Increment = step;
+            nudManual.Increment = step;
+            nudCurSide.Increment = step;
+            nudOtherSide.Increment = step;
+            nudInc.Increment = step;
+            nudDec.Increment = step;
 
             // Inc accepts only positive values and Dec only negative ones, each at least one step
             // from zero.
-            nudInc.Minimum = increment2;
-            nudDec.Maximum = -increment2;
+            nudInc.Minimum = step;
+            nudDec.Maximum = -step;
 
             using( _selfUpdate.CreateLock() )
                 UpdateFinalPrices_UI();
@@ -1289,9 +1289,9 @@ namespace LorraLin.Interface.Core
 
             // The previous texts are kept so the change check below can tell which buttons to hold
             // back.
-            var oldText1 = txtCurSide.Text;
-            var oldText2 = txtOtherSide.Text;
-            var oldText3 = txtLast.Text;
+            var oldCurSideText = txtCurSide.Text;
+            var oldOtherSideText = txtOtherSide.Text;
+            var oldLastText = txtLast.Text;
 
             txtCurSide.Text = "";
             txtOtherSide.Text = "";
@@ -1444,9 +1444,9 @@ namespace LorraLin.Interface.Core
                     double newLastTradePx = item.GetNewPx( RelSide.LastTrade );
 
                     Log.Trace( "FrmPendingLeg - Prices updated in leg (#{6} - {7}).  Last {0}->{1}  CurSide {2}->{3}  OtherSide {4}->{5}  Inc {8}  Dec {9}",
-                        newLastTradePx, oldText3,
-                        curSideNewPx, oldText1,
-                        otherSideNewPx, oldText2,
+                        newLastTradePx, oldLastText,
+                        curSideNewPx, oldCurSideText,
+                        otherSideNewPx, oldOtherSideText,
                         item.ShortDesc, item.Symbol,
                         incNewPx, decNewPx );
 
@@ -1469,17 +1469,17 @@ namespace LorraLin.Interface.Core
                     // A button whose preview text just changed is disabled and re-enabled 250 ms
                     // later, so a click cannot land on a price the trader has not yet seen.
                     bool anythingChanged = false;
-                    if( txtLast.Text != oldText3 )
+                    if( txtLast.Text != oldLastText )
                     {
                         anythingChanged = true;
                         btnLast.Enabled = false;
                     }
-                    if( txtCurSide.Text != oldText1 )
+                    if( txtCurSide.Text != oldCurSideText )
                     {
                         anythingChanged = true;
                         btnCurSide.Enabled = false;
                     }
-                    if( txtOtherSide.Text != oldText2 )
+                    if( txtOtherSide.Text != oldOtherSideText )
                     {
                         anythingChanged = true;
                         btnOtherSide.Enabled = false;
