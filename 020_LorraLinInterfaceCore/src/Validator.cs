@@ -1625,9 +1625,9 @@ namespace LorraLin.Interface.Core {
 				} else {
 					error = Interface.Core.Properties.Resources.ValueIsNotARealNumber;
 				}
-				CultureInfo c2 = _formatProvider as System.Globalization.CultureInfo;
-				if (c2 != null) {
-					error = error + " (" + c2.Name + ")";
+				CultureInfo culture = _formatProvider as System.Globalization.CultureInfo;
+				if (culture != null) {
+					error = error + " (" + culture.Name + ")";
 				}
 				Error(error);
 				return false;
@@ -1671,12 +1671,12 @@ namespace LorraLin.Interface.Core {
 				} else {
 					error = Interface.Core.Properties.Resources.ValueIsNotARealNumber;
 				}
-				CultureInfo c2 = _formatProvider as System.Globalization.CultureInfo;
+				CultureInfo culture = _formatProvider as System.Globalization.CultureInfo;
 				// When the provider is a CultureInfo, its name is appended, giving for example
 				// "... (pt-BR)". The user can then see which separators were expected. A provider
 				// that is not a CultureInfo adds nothing.
-				if (c2 != null) {
-					error = error + " (" + c2.Name + ")";
+				if (culture != null) {
+					error = error + " (" + culture.Name + ")";
 				}
 				ValidateError(control, error);
 				return false;
