@@ -72,23 +72,23 @@ namespace LorraLin.InterfaceServer.Core
 			{
 				return -1;
 			}
-			bool flag = a.IndexOfAny(EXECID_SEPARATORS) != -1;
-			bool flag2 = b.IndexOfAny(EXECID_SEPARATORS) != -1;
+			bool aIsMultipart = a.IndexOfAny(EXECID_SEPARATORS) != -1;
+			bool bIsMultipart = b.IndexOfAny(EXECID_SEPARATORS) != -1;
 			// Both IDs must be over 9 characters, because CompareBvsp and CheckBvspExecId index
 			// and cut from position 9.
-			if (!flag && !flag2 && a.Length > 9 && b.Length > 9)
+			if (!aIsMultipart && !bIsMultipart && a.Length > 9 && b.Length > 9)
 			{
 				return CompareBvsp(a, b);
 			}
-			if (flag && flag2)
+			if (aIsMultipart && bIsMultipart)
 			{
 				return CompareBmf(a, b);
 			}
 			// Mixed or short IDs fall through here, and every such comparison logs a warning.
-			int num = CompareMultipart(a, b);
-			string text = ((num > 0) ? ">" : ((num >= 0) ? "==" : "<"));
-			Logging.Log.Warning("ExecIDs incompatíveis ou inválidos. Não foi possível determinar se são BVSP ou BM&F: {0} {1} {2}", a, text, b);
-			return num;
+			int result = CompareMultipart(a, b);
+			string relation = ((result > 0) ? ">" : ((result >= 0) ? "==" : "<"));
+			Logging.Log.Warning("ExecIDs incompatíveis ou inválidos. Não foi possível determinar se são BVSP ou BM&F: {0} {1} {2}", a, relation, b);
+			return result;
 		}
 
 		/// <summary>
@@ -102,34 +102,34 @@ namespace LorraLin.InterfaceServer.Core
 			// Substring(9) below cannot throw.
 			if (_filterBvspExecIdDate)
 			{
-				string value = DateTime.Now.ToString("yyyyMMdd");
-				if (a.StartsWith(value) && a.Length > 17)
+				string todayPrefix = DateTime.Now.ToString("yyyyMMdd");
+				if (a.StartsWith(todayPrefix) && a.Length > 17)
 				{
 					a = a.Substring(8);
 				}
-				if (b.StartsWith(value) && b.Length > 17)
+				if (b.StartsWith(todayPrefix) && b.Length > 17)
 				{
 					b = b.Substring(8);
 				}
 			}
-			string text = a.Substring(9);
-			string text2 = b.Substring(9);
-			int num;
-			if (text.Length > text2.Length)
+			string suffixA = a.Substring(9);
+			string suffixB = b.Substring(9);
+			int result;
+			if (suffixA.Length > suffixB.Length)
 			{
-				num = 1;
+				result = 1;
 			}
-			else if (text2.Length > text.Length)
+			else if (suffixB.Length > suffixA.Length)
 			{
-				num = -1;
+				result = -1;
 			}
 			else
 			{
-				num = string.Compare(text, text2);
+				result = string.Compare(suffixA, suffixB);
 			}
-			CheckBvspExecId(a, b, num);
-			CheckBvspExecId(b, a, -num);
-			return num;
+			CheckBvspExecId(a, b, result);
+			CheckBvspExecId(b, a, -result);
+			return result;
 		}
 
 		/// <summary>
@@ -172,8 +172,8 @@ namespace LorraLin.InterfaceServer.Core
 					_lastWarningTime = DateTime.Now;
 				}
 				Interlocked.Increment(ref _numWarningsPrint);
-				string text = ((compResult > 0) ? ">" : ((compResult >= 0) ? "==" : "<"));
-				Logging.Log.Warning("{0}: {1} {2} {3}", msg, a, text, other);
+				string relation = ((compResult > 0) ? ">" : ((compResult >= 0) ? "==" : "<"));
+				Logging.Log.Warning("{0}: {1} {2} {3}", msg, a, relation, other);
 			}
 		}
 
@@ -181,23 +181,23 @@ namespace LorraLin.InterfaceServer.Core
 		{
 			// The text after the last '_' or ':' is compared. An ID separated only by '-' is
 			// compared part by part.
-			int num = a.LastIndexOfAny(BMF_EXECID_SEPARATORS);
-			int num2 = b.LastIndexOfAny(BMF_EXECID_SEPARATORS);
-			if (num == -1 || num2 == -1)
+			int lastSeparatorA = a.LastIndexOfAny(BMF_EXECID_SEPARATORS);
+			int lastSeparatorB = b.LastIndexOfAny(BMF_EXECID_SEPARATORS);
+			if (lastSeparatorA == -1 || lastSeparatorB == -1)
 			{
 				return CompareMultipart(a, b);
 			}
-			string text = a.Substring(num + 1);
-			string text2 = b.Substring(num2 + 1);
-			if (text.Length > text2.Length)
+			string lastPartA = a.Substring(lastSeparatorA + 1);
+			string lastPartB = b.Substring(lastSeparatorB + 1);
+			if (lastPartA.Length > lastPartB.Length)
 			{
 				return 1;
 			}
-			if (text2.Length > text.Length)
+			if (lastPartB.Length > lastPartA.Length)
 			{
 				return -1;
 			}
-			return string.Compare(text, text2);
+			return string.Compare(lastPartA, lastPartB);
 		}
 
 		/// <summary>
@@ -206,49 +206,49 @@ namespace LorraLin.InterfaceServer.Core
 		/// </summary>
 		private static int CompareMultipart(string a, string b)
 		{
-			string[] array = a.Split(EXECID_SEPARATORS);
-			string[] array2 = b.Split(EXECID_SEPARATORS);
-			int num = Math.Min(array.Length, array2.Length);
-			for (int i = 0; i < num; i++)
+			string[] partsA = a.Split(EXECID_SEPARATORS);
+			string[] partsB = b.Split(EXECID_SEPARATORS);
+			int commonCount = Math.Min(partsA.Length, partsB.Length);
+			for (int i = 0; i < commonCount; i++)
 			{
-				int num2;
-				if (int.TryParse(array[i], out int result) && int.TryParse(array2[i], out int result2))
+				int partResult;
+				if (int.TryParse(partsA[i], out int numberA) && int.TryParse(partsB[i], out int numberB))
 				{
 					// Subtraction can overflow for parts far apart in sign, so the result can
 					// flip.
-					num2 = result - result2;
+					partResult = numberA - numberB;
 				}
 				else
 				{
-					bool flag = false;
-					num2 = string.CompareOrdinal(array[i], array2[i]);
-					string text = array[i] + array2[i];
-					for (int j = 0; j < text.Length; j++)
+					bool unknownCharAdded = false;
+					partResult = string.CompareOrdinal(partsA[i], partsB[i]);
+					string bothParts = partsA[i] + partsB[i];
+					for (int j = 0; j < bothParts.Length; j++)
 					{
-						char c = text[j];
+						char c = bothParts[j];
 						// Each unexpected character is logged once per process. The list grows and
 						// is never cleared.
 						if (!char.IsNumber(c) && !_unexpectedCharsFoundOnExecId.Contains(c))
 						{
 							_unexpectedCharsFoundOnExecId.Add(c);
-							flag = true;
+							unknownCharAdded = true;
 						}
 					}
-					if (flag)
+					if (unknownCharAdded)
 					{
 						Logging.Log.Error("Unknown character(s) received on ExecID ({0})", Common.Print.PrintEnumerable(_unexpectedCharsFoundOnExecId, ""));
 					}
 				}
-				if (num2 != 0)
+				if (partResult != 0)
 				{
-					return num2;
+					return partResult;
 				}
 			}
-			if (array.Length > array2.Length)
+			if (partsA.Length > partsB.Length)
 			{
 				return 1;
 			}
-			if (array.Length < array2.Length)
+			if (partsA.Length < partsB.Length)
 			{
 				return -1;
 			}
