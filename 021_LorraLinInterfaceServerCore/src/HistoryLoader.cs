@@ -46,9 +46,9 @@ namespace LorraLin.InterfaceServer.Core
 		{
 			Stopwatch stopwatch = new Stopwatch();
 			stopwatch.Start();
-			string text = null;
-			bool flag = false;
-			int num = 0;
+			string line = null;
+			bool endFound = false;
+			int errorCount = 0;
 			// 16 MiB buffer; ASCII decoding turns non-ASCII bytes into '?'.
 			StreamReader streamReader = new StreamReader(stream, Encoding.ASCII, false, _bufferSize);
 			bool firstLineRead = false;
@@ -56,12 +56,12 @@ namespace LorraLin.InterfaceServer.Core
 			// the first message, and Abort stops the load with false.
 			while (!firstLineRead && !streamReader.EndOfStream)
 			{
-				text = streamReader.ReadLine();
-				if (text == null)
+				line = streamReader.ReadLine();
+				if (line == null)
 				{
 					break;
 				}
-				switch (ReadFirstLines(text))
+				switch (ReadFirstLines(line))
 				{
 				case ReadFirstLineStatus.Abort:
 					return false;
@@ -70,38 +70,38 @@ namespace LorraLin.InterfaceServer.Core
 					break;
 				}
 			}
-			while (text != null)
+			while (line != null)
 			{
 				// Blank lines are counted too, so _lineNum matches the physical line in the file.
 				Interlocked.Increment(ref _lineNum);
-				if (!(text == ""))
+				if (!(line == ""))
 				{
-					if (text.StartsWith("\0"))
+					if (line.StartsWith("\0"))
 					{
 						// Leading NULs can appear where a previous write was cut off. They are
 						// stripped so the line still parses.
-						text = text.TrimStart('\0');
+						line = line.TrimStart('\0');
 					}
 					try
 					{
-						if (string.Compare(FILE_END, text, StringComparison.InvariantCulture) == 0)
+						if (string.Compare(FILE_END, line, StringComparison.InvariantCulture) == 0)
 						{
-							flag = true;
+							endFound = true;
 							break;
 						}
-						EFMsg eFMsg = new EFMsg(text);
+						EFMsg eFMsg = new EFMsg(line);
 						switch (eFMsg.MsgType)
 						{
 						case "EF10":
 						{
-							EFVirtualOrderMsg msg2 = new EFVirtualOrderMsg(eFMsg);
-							OnVirtualOrderRead(msg2);
+							EFVirtualOrderMsg voMsg = new EFVirtualOrderMsg(eFMsg);
+							OnVirtualOrderRead(voMsg);
 							break;
 						}
 						case "EF12":
 						{
-							EFVirtualExecReportMsg msg = new EFVirtualExecReportMsg(eFMsg);
-							OnVirtualExecReportRead(msg);
+							EFVirtualExecReportMsg veMsg = new EFVirtualExecReportMsg(eFMsg);
+							OnVirtualExecReportRead(veMsg);
 							break;
 						}
 						default:
@@ -112,7 +112,7 @@ namespace LorraLin.InterfaceServer.Core
 						{
 							break;
 						}
-						text = streamReader.ReadLine();
+						line = streamReader.ReadLine();
 					}
 					catch (OutOfMemoryException)
 					{
@@ -122,29 +122,29 @@ namespace LorraLin.InterfaceServer.Core
 					{
 						// Only the first bad line is logged in detail, and the total count is
 						// reported at the end.
-						if (num == 0)
+						if (errorCount == 0)
 						{
-							Log.Warning("Erro processando arquivo de histórico na linha {0} de '{1}': ({2}) - ({3})", _lineNum, _filename, Common.Print.PrintException(e), text);
+							Log.Warning("Erro processando arquivo de histórico na linha {0} de '{1}': ({2}) - ({3})", _lineNum, _filename, Common.Print.PrintException(e), line);
 						}
-						num++;
-						text = streamReader.ReadLine();
+						errorCount++;
+						line = streamReader.ReadLine();
 					}
 				}
 				else
 				{
-					text = streamReader.ReadLine();
+					line = streamReader.ReadLine();
 				}
 			}
 			OnLoadFinished();
 			stream.Close();
-			if (num > 1)
+			if (errorCount > 1)
 			{
-				Log.Error("History - Hist - History file ({0}) had {1:N0} read errors.", new object[2] { filename, num });
+				Log.Error("History - Hist - History file ({0}) had {1:N0} read errors.", new object[2] { filename, errorCount });
 			}
 			Log.Trace("History - Hist - History file ({0}) loaded in {1} s", filename, stopwatch.Elapsed.TotalSeconds);
 			// Without an "End" line the load returns false when _requireFileEnd is set, although
 			// every message read has already been dispatched.
-			if (!_requireFileEnd || flag)
+			if (!_requireFileEnd || endFound)
 			{
 				return true;
 			}
