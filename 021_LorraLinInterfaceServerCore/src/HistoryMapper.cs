@@ -88,9 +88,9 @@ namespace LorraLin.InterfaceServer.Core
 				FileMode fileMode = FileMode.Append;
 				OpenToWrite(filename, day, fileMode);
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Log.Exception("History - Erro abrindo arquivo de histórico ({0}) de {1} para gravação", ex2, filename, day);
+				Log.Exception("History - Erro abrindo arquivo de histórico ({0}) de {1} para gravação", ex, filename, day);
 			}
 		}
 
@@ -139,22 +139,22 @@ namespace LorraLin.InterfaceServer.Core
 		/// </summary>
 		public void Flush(string reason, bool flushLastVes)
 		{
-			int num = 0;
-			HashSet<string> hashSet = new HashSet<string>();
+			int flushedCount = 0;
+			HashSet<string> virtualOrderIds = new HashSet<string>();
 			using (Safe.LockInternal(_lastVes))
 			{
 				foreach (KeyValuePair<tuple<long, string, int>, VirtualExecReport> item in _lastPendingSaveVes)
 				{
-					VirtualExecReport value = item.Value;
-					Write(value);
-					num++;
+					VirtualExecReport pendingVe = item.Value;
+					Write(pendingVe);
+					flushedCount++;
 					if (item.Key.Second != null)
 					{
-						hashSet.Add(item.Key.Second + "-" + value.VirtualOrderID);
+						virtualOrderIds.Add(item.Key.Second + "-" + pendingVe.VirtualOrderID);
 					}
 					else
 					{
-						hashSet.Add(value.VirtualOrderID.ToString());
+						virtualOrderIds.Add(pendingVe.VirtualOrderID.ToString());
 					}
 					if (flushLastVes)
 					{
@@ -166,10 +166,10 @@ namespace LorraLin.InterfaceServer.Core
 				_lastPendingSaveVes.Clear();
 				if (flushLastVes)
 				{
-					foreach (VirtualExecReport value2 in _lastVes.Values)
+					foreach (VirtualExecReport lastVe in _lastVes.Values)
 					{
-						Write(value2);
-						num++;
+						Write(lastVe);
+						flushedCount++;
 					}
 					_lastVes.Clear();
 				}
@@ -186,7 +186,7 @@ namespace LorraLin.InterfaceServer.Core
 					}
 				}
 			}
-			Log.Trace("History - Flushed ({0}) VirtualExecReports to disk (reason: {2}). VirtualOrderIDs: {1}.", num, Common.Print.PrintEnumerable(hashSet, ","), reason);
+			Log.Trace("History - Flushed ({0}) VirtualExecReports to disk (reason: {2}). VirtualOrderIDs: {1}.", flushedCount, Common.Print.PrintEnumerable(virtualOrderIds, ","), reason);
 		}
 
 		protected virtual void MapVirtualOrder(VirtualOrder vo)
