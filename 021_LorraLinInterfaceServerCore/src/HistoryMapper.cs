@@ -85,8 +85,7 @@ namespace LorraLin.InterfaceServer.Core
 			}
 			try
 			{
-				FileMode fileMode = FileMode.Append;
-				OpenToWrite(filename, day, fileMode);
+				OpenToWrite(filename, day, FileMode.Append);
 			}
 			catch (Exception ex)
 			{
