@@ -294,14 +294,14 @@ namespace LorraLin.InterfaceServer.Core
     /// </summary>
     public static string GetFieldFromMemo(string memo, string fieldName)
     {
-      string[] strArray = memo.Split(FIELD_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
-      for (int index = 0; index < strArray.Length; ++index)
+      string[] entries = memo.Split(FIELD_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
+      for (int index = 0; index < entries.Length; ++index)
       {
-        if (strArray[index].StartsWith(fieldName))
+        if (entries[index].StartsWith(fieldName))
         {
-          var num = strArray[index].IndexOf('=');
-          if (num != -1)
-            return strArray[index].Substring(num + 1);
+          var equalsIndex = entries[index].IndexOf('=');
+          if (equalsIndex != -1)
+            return entries[index].Substring(equalsIndex + 1);
         }
       }
 
@@ -318,24 +318,24 @@ namespace LorraLin.InterfaceServer.Core
       string fieldName,
       string fieldValue)
     {
-      string[] strArray = memo.Split(FIELD_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
-      for (int index = 0; index < strArray.Length; ++index)
+      string[] entries = memo.Split(FIELD_SEPARATOR, StringSplitOptions.RemoveEmptyEntries);
+      for (int index = 0; index < entries.Length; ++index)
       {
-        if (strArray[index].StartsWith(fieldName))
+        if (entries[index].StartsWith(fieldName))
         {
-          var num = strArray[index].IndexOf('=');
-          if (num != -1)
-            strArray[index] = strArray[index].Substring(0, num + 1) + fieldValue;
+          var equalsIndex = entries[index].IndexOf('=');
+          if (equalsIndex != -1)
+            entries[index] = entries[index].Substring(0, equalsIndex + 1) + fieldValue;
         }
       }
 
       var stringBuilder = new StringBuilder();
-      if (strArray.Length != 0)
-        stringBuilder.Append(strArray[0]);
-      for (int index = 1; index < strArray.Length; ++index)
+      if (entries.Length != 0)
+        stringBuilder.Append(entries[0]);
+      for (int index = 1; index < entries.Length; ++index)
       {
         stringBuilder.Append(FIELD_SEPARATOR);
-        stringBuilder.Append(strArray[index]);
+        stringBuilder.Append(entries[index]);
       }
 
       return stringBuilder.ToString();
