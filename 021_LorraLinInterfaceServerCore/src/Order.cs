@@ -382,7 +382,7 @@ namespace LorraLin.InterfaceServer.Core
       get
       {
         // A missing field reads as 255 cast to ExecOrigins.
-        return (ExecOrigins)(byte) ((int?) _fields.GetInt(ExecOrigin_Field)).GetValueOrDefault(
+        return (ExecOrigins)(byte) _fields.GetInt(ExecOrigin_Field).GetValueOrDefault(
           byte.MaxValue);
       }
       set
