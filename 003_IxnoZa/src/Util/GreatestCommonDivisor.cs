@@ -33,11 +33,11 @@ namespace IxnoZa.Util
             if (!e.MoveNext())
                 throw new ArgumentException("Empty number list at GreatestCommonDivisor()");
 
-            int num = e.Current;
+            int gcd = e.Current;
             while (e.MoveNext())
-                num = GreatestCommonDivisor.Calc(num, e.Current);
+                gcd = GreatestCommonDivisor.Calc(gcd, e.Current);
 
-            return num;
+            return gcd;
         }
     }
 
