@@ -78,13 +78,13 @@ namespace WELTERIX.Common.Util
             // Trimming lets 12-character padded strings fit the seven-entry power table. Empty or
             // all-zero input yields 0, and an unknown character throws KeyNotFoundException.
             value = value.TrimStart(BASE_TRIM);
-            long num = 0;
+            long decimalValue = 0;
             int len = value.Length;
             for (int i = 0; i < len; i++)
             {
-                num += BASE_N_VALUES[value[len - 1 - i]] * POW_N[i];
+                decimalValue += BASE_N_VALUES[value[len - 1 - i]] * POW_N[i];
             }
-            return num;
+            return decimalValue;
         }
 
         /// <param name="value"> base 62 number
@@ -92,13 +92,13 @@ namespace WELTERIX.Common.Util
         public static long Base62ToBigDecimal(String value)
         {
             value = value.TrimStart(BASE_TRIM);
-            long num = 0;
+            long decimalValue = 0;
             int len = value.Length;
             for (int i = 0; i < len; i++)
             {
-                num += BASE_62_VALUES[value[len - 1 - i]] * POW_62[i];
+                decimalValue += BASE_62_VALUES[value[len - 1 - i]] * POW_62[i];
             }
-            return num;
+            return decimalValue;
         }
 
         /// <param name="value"> value in base 10

@@ -34,22 +34,22 @@ namespace WELTERIX.Common.Util
             string result = string.Empty;
             // In case that http request fail - try another ip data delivery servise
             // works for ip server response over time out
-            int num = 0;
+            int serviceIndex = 0;
             // Tries each service in list order until one returns non-empty text. A service that
             // throws or returns only whitespace moves on to the next one. Returns an empty string
             // when every service fails.
             while (result == string.Empty)
             {
-                if (num == _ipResourceList.Count)
+                if (serviceIndex == _ipResourceList.Count)
                     break;
                 try
                 {
                     // Download ip by string 
-                    result = new WebClient().DownloadString(_ipResourceList[num]);
+                    result = new WebClient().DownloadString(_ipResourceList[serviceIndex]);
                     result = result.Trim().Normalize();
                 }
                 catch (Exception) { }
-                num++;
+                serviceIndex++;
             }
             return result;
         }
