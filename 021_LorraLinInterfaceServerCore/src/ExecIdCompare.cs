@@ -159,7 +159,7 @@ namespace LorraLin.InterfaceServer.Core
 			{
 				// The counter and timestamp are not locked as a pair, so under concurrency the
 				// limit is approximate.
-				if (_numWarningsPrint >= 10)
+				if (_numWarningsPrint >= MAX_WARNINGS_PRINT)
 				{
 					if (DateTime.Now.Subtract(_lastWarningTime) < MIN_WARNINGS_INTERVAL)
 					{
