@@ -95,14 +95,14 @@ namespace LorraLin.Interface.Core
 
                     if( hasExtraleg )
                     {
-                        int tmp = -1;
+                        int underlyingIndex = -1;
 
                         if( leg.UnderlyingLeg != null )
                         {
-                            tmp = ucSymbolList.Legs.IndexOf( leg.UnderlyingLeg );
+                            underlyingIndex = ucSymbolList.Legs.IndexOf( leg.UnderlyingLeg );
                         }
 
-                        order.UnderLyingIndices.Add( tmp );
+                        order.UnderLyingIndices.Add( underlyingIndex );
                     }
 
                     // Zero means the participation is not set and is skipped. This list and the

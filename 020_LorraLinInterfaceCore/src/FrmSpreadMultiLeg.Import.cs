@@ -61,23 +61,23 @@ namespace LorraLin.Interface.Core
 
                 // The row count is the largest of the symbol count and the per-leg list lengths,
                 // so a list longer than the symbols still gets rows. With 2 symbols and 3
-                // quantities, num is 3.
-                int num = Utils.Max(numLegs, vo.OrderQtys.Count, vo.MissLegQtys.Count, vo.LotPrimes.Count, vo.MaxShows.Count, sides.Count, vo.FinancialLims.Count);
+                // quantities, rowCount is 3.
+                int rowCount = Utils.Max(numLegs, vo.OrderQtys.Count, vo.MissLegQtys.Count, vo.LotPrimes.Count, vo.MaxShows.Count, sides.Count, vo.FinancialLims.Count);
                 // Below two legs NumLegs keeps its current value. One spare row is added only when
                 // there is a parent form that is not updating; with no parent form, none is added.
-                if (num >= 2)
+                if (rowCount >= 2)
                 {
                     if (ParentFrmOrder != null && ParentFrmOrder.EditType != FrmOrder.EditTypes.Updating)
                     {
-                        num += 1;
+                        rowCount += 1;
                     }
-                    ucSymbolList.NumLegs = num;
+                    ucSymbolList.NumLegs = rowCount;
                 }
 
-                // The loop covers every row of the control, which can be more than num when num
+                // The loop covers every row of the control, which can be more than rowCount when rowCount
                 // stayed below two.
-                num = ucSymbolList.NumLegs;
-                for (int i = 0; i < num; i++)
+                rowCount = ucSymbolList.NumLegs;
+                for (int i = 0; i < rowCount; i++)
                 {
                     UcSymbolList.LegControls l = ucSymbolList.Legs[i];
                     if (vo.Symbols.Count > i)

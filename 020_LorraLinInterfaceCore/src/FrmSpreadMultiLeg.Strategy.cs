@@ -29,10 +29,10 @@ namespace LorraLin.Interface.Core
 			SpreadStrategy spreadStrategy = null;
 			try
 			{
-				string text;
+				string description;
 				// GetStrategy already assigns _strat for spread results. The assignment below
 				// repeats that and also covers the fallback.
-				spreadStrategy = this.GetStrategy(((IOrderForm)this).BuildVirtualOrder(ExportOptions.None), out text) as SpreadStrategy;
+				spreadStrategy = this.GetStrategy(((IOrderForm)this).BuildVirtualOrder(ExportOptions.None), out description) as SpreadStrategy;
 			}
 			catch (Exception ex)
 			{
@@ -435,7 +435,7 @@ namespace LorraLin.Interface.Core
 				bvsp = (bmf = true);
 			}
 			PermissionSet permissionSet = this.im.Get<PermissionSet>();
-			ToolStripMenuItem[] array = new ToolStripMenuItem[]
+			ToolStripMenuItem[] depthMenuItems = new ToolStripMenuItem[]
 			{
 				this.tsiChangeBookDepthToLess1,
 				this.tsiChangeBookDepthTo0,
@@ -461,7 +461,7 @@ namespace LorraLin.Interface.Core
 				{
 					allowed = permissionSet.Has(permissionName + ".BMF");
 				}
-				array[i].Visible = allowed;
+				depthMenuItems[i].Visible = allowed;
 			}
 		}
 
@@ -480,24 +480,24 @@ namespace LorraLin.Interface.Core
 				this.ucSymbolList.ClearInvalidUnderlyings();
 				// The working set starts with every leg. Legs that have an underlying, and the
 				// legs serving as underlyings, are removed from it. What is left is the legs still
-				// needing an underlying; hashSet2 collects the legs already used as underlyings.
-				HashSet<UcSymbolList.LegControls> hashSet = new HashSet<UcSymbolList.LegControls>(this.ucSymbolList.EffectiveLegs);
-				HashSet<UcSymbolList.LegControls> hashSet2 = new HashSet<UcSymbolList.LegControls>();
+				// needing an underlying; underlyingLegs collects the legs already used as underlyings.
+				HashSet<UcSymbolList.LegControls> legsNeedingUnderlying = new HashSet<UcSymbolList.LegControls>(this.ucSymbolList.EffectiveLegs);
+				HashSet<UcSymbolList.LegControls> underlyingLegs = new HashSet<UcSymbolList.LegControls>();
 				foreach (UcSymbolList.LegControls legControls in this.ucSymbolList.EffectiveLegs)
 				{
 					if (legControls.UnderlyingLeg != null)
 					{
-						hashSet.Remove(legControls);
-						hashSet.Remove(legControls.UnderlyingLeg);
-						hashSet2.Add(legControls.UnderlyingLeg);
+						legsNeedingUnderlying.Remove(legControls);
+						legsNeedingUnderlying.Remove(legControls.UnderlyingLeg);
+						underlyingLegs.Add(legControls.UnderlyingLeg);
 					}
 				}
-				bool flag = false;
-				using (IEnumerator<UcSymbolList.LegControls> enumerator2 = hashSet.GetEnumerator())
+				bool anyLegOffered = false;
+				using (IEnumerator<UcSymbolList.LegControls> legEnumerator = legsNeedingUnderlying.GetEnumerator())
 				{
-					while (enumerator2.MoveNext())
+					while (legEnumerator.MoveNext())
 					{
-						UcSymbolList.LegControls leg = enumerator2.Current;
+						UcSymbolList.LegControls leg = legEnumerator.Current;
 						StockInfo info = DataManager.GetInfo(leg.Symbol);
 						if (info != null)
 						{
@@ -505,43 +505,43 @@ namespace LorraLin.Interface.Core
 							frmMultiOptionMessageBox.Title = FrmMain.Instance.Text;
 							frmMultiOptionMessageBox.MainText = Resources.SelectOptionToCreateOrAssignUnderlying;
 							frmMultiOptionMessageBox.SubText = string.Format(Resources.LegIdSideOfSymbol, leg.lblId.Text, Utils.GetSideName(leg.Side), leg.Symbol);
-							HashSet<string> hashSet3 = new HashSet<string>();
+							HashSet<string> candidateSymbols = new HashSet<string>();
 							if (!string.IsNullOrEmpty(info.UnderlyingSymbol))
 							{
-								hashSet3.Add(info.UnderlyingSymbol);
+								candidateSymbols.Add(info.UnderlyingSymbol);
 							}
 							if (!string.IsNullOrEmpty(info.UnderlyingSymbolBMF))
 							{
-								hashSet3.Add(info.UnderlyingSymbolBMF);
+								candidateSymbols.Add(info.UnderlyingSymbolBMF);
 							}
 							if (!string.IsNullOrEmpty(info.UnderlyingIndex))
 							{
-								hashSet3.Add(info.UnderlyingIndex);
+								candidateSymbols.Add(info.UnderlyingIndex);
 							}
 							foreach (string item in info.ForcedUnderlyings)
 							{
-								if (!hashSet3.Contains(item))
+								if (!candidateSymbols.Contains(item))
 								{
-									hashSet3.Add(item);
+									candidateSymbols.Add(item);
 								}
 							}
-							foreach (UcSymbolList.LegControls legControls2 in hashSet2)
+							foreach (UcSymbolList.LegControls underlyingLeg in underlyingLegs)
 							{
-								if (hashSet3.Contains(legControls2.Symbol))
+								if (candidateSymbols.Contains(underlyingLeg.Symbol))
 								{
-									frmMultiOptionMessageBox.AddOption(string.Format(Resources.AssignLegIdWithSymbol, legControls2.lblId.Text, legControls2.Symbol), null, legControls2);
+									frmMultiOptionMessageBox.AddOption(string.Format(Resources.AssignLegIdWithSymbol, underlyingLeg.lblId.Text, underlyingLeg.Symbol), null, underlyingLeg);
 								}
 							}
-							using (HashSet<string>.Enumerator enumerator3 = hashSet3.GetEnumerator())
+							using (HashSet<string>.Enumerator symbolEnumerator = candidateSymbols.GetEnumerator())
 							{
-								while (enumerator3.MoveNext())
+								while (symbolEnumerator.MoveNext())
 								{
-									string sym = enumerator3.Current;
+									string sym = symbolEnumerator.Current;
 									// A candidate symbol gets a "create" option only when no
 									// underlying leg already carries it. Example: candidates {A,
 									// B} with leg 2 already on A yields "assign leg 2" plus
 									// "create B".
-									if (!hashSet2.Any((UcSymbolList.LegControls ul) => ul.Symbol == sym))
+									if (!underlyingLegs.Any((UcSymbolList.LegControls ul) => ul.Symbol == sym))
 									{
 										frmMultiOptionMessageBox.AddOption(string.Format(Resources.CreateUndSymbolX, sym), null, sym);
 									}
@@ -549,47 +549,47 @@ namespace LorraLin.Interface.Core
 							}
 							// This is set before the dialog opens, so a cancelled choice still
 							// suppresses the "all legs assigned" message.
-							flag = true;
+							anyLegOffered = true;
 							if (frmMultiOptionMessageBox.ShowDialog(this) != DialogResult.Cancel)
 							{
 								object selectedItemUserData = frmMultiOptionMessageBox.SelectedItemUserData;
-								string text = selectedItemUserData as string;
-								if (text != null)
+								string newSymbol = selectedItemUserData as string;
+								if (newSymbol != null)
 								{
 									Log.Trace("UcSymbolList increasing NumLegs, underlying added.", new object[0]);
 									// This assumes the leg added by raising NumLegs becomes the
 									// last effective leg.
 									this.ucSymbolList.NumLegs++;
-									int num = this.ucSymbolList.NumEffectiveLegs - 1;
-									UcSymbolList.LegControls legControls3 = this.ucSymbolList.Legs[num];
-									legControls3.Symbol = text;
-									leg.UnderlyingLeg = legControls3;
-									// A newly created underlying joins hashSet2 so later legs
+									int newLegIndex = this.ucSymbolList.NumEffectiveLegs - 1;
+									UcSymbolList.LegControls newUnderlyingLeg = this.ucSymbolList.Legs[newLegIndex];
+									newUnderlyingLeg.Symbol = newSymbol;
+									leg.UnderlyingLeg = newUnderlyingLeg;
+									// A newly created underlying joins underlyingLegs so later legs
 									// sharing it are offered an assignment instead of a second
-									// copy. Only hashSet2 changes here, never the set being
+									// copy. Only underlyingLegs changes here, never the set being
 									// enumerated.
-									hashSet2.Add(legControls3);
-									this.ucSymbolList.RefreshLegId(num);
-									this._utils.UpdateAutoWorkDays(legControls3.cmbSymbol, legControls3.nudWorkDays);
-									this._utils.UpdateProportionalQtys(legControls3.cmbSymbol);
+									underlyingLegs.Add(newUnderlyingLeg);
+									this.ucSymbolList.RefreshLegId(newLegIndex);
+									this._utils.UpdateAutoWorkDays(newUnderlyingLeg.cmbSymbol, newUnderlyingLeg.nudWorkDays);
+									this._utils.UpdateProportionalQtys(newUnderlyingLeg.cmbSymbol);
 									// A work-days value of -1 left after the automatic update is
 									// replaced by 0.
-									if (legControls3.nudWorkDays.Value == -1m)
+									if (newUnderlyingLeg.nudWorkDays.Value == -1m)
 									{
-										legControls3.nudWorkDays.Value = 0m;
+										newUnderlyingLeg.nudWorkDays.Value = 0m;
 									}
 								}
-								UcSymbolList.LegControls legControls4 = selectedItemUserData as UcSymbolList.LegControls;
-								if (legControls4 != null)
+								UcSymbolList.LegControls chosenLeg = selectedItemUserData as UcSymbolList.LegControls;
+								if (chosenLeg != null)
 								{
-									leg.UnderlyingLeg = legControls4;
-									this.ucSymbolList.RefreshLegId(legControls4);
+									leg.UnderlyingLeg = chosenLeg;
+									this.ucSymbolList.RefreshLegId(chosenLeg);
 								}
 							}
 						}
 					}
 				}
-				if (!flag)
+				if (!anyLegOffered)
 				{
 					MessageBox.Show(this, Resources.AllLegsHaveUndSymbolsAssigned, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
@@ -615,14 +615,14 @@ namespace LorraLin.Interface.Core
 				if (this.ucSymbolList.Legs.Count != 0)
 				{
 					UcSymbolList.LegControls legControls = this.ucSymbolList.Legs[0];
-					string text = legControls.cmbSymbol.Text;
+					string symbol = legControls.cmbSymbol.Text;
 					OrderSide side = legControls.Side;
-					if (side != OrderSide.Unknown && !string.IsNullOrEmpty(text))
+					if (side != OrderSide.Unknown && !string.IsNullOrEmpty(symbol))
 					{
 						string formatedSideAbreviation = Utils.GetSideAbreviation(side);
 						string formatedSideAbreviation2 = Utils.GetSideAbreviation(Utils.Inv(side));
-						this.lblClient.Text += string.Format(" ({0} {1})", formatedSideAbreviation, text);
-						this.lblClient2.Text += string.Format(" ({0} {1})", formatedSideAbreviation2, text);
+						this.lblClient.Text += string.Format(" ({0} {1})", formatedSideAbreviation, symbol);
+						this.lblClient2.Text += string.Format(" ({0} {1})", formatedSideAbreviation2, symbol);
 						return;
 					}
 				}
