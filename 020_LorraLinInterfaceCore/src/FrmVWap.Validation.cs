@@ -579,16 +579,16 @@ namespace LorraLin.Interface.Core
         {
             get
             {
-                var num = 0;
+                var visibleCount = 0;
                 if (LastPriceMaxPercentVarVisible)
-                    num++;
+                    visibleCount++;
                 if (LastPriceMaxIncVarVisible)
-                    num++;
+                    visibleCount++;
                 if (AskBidMaxPercentVarVisible)
-                    num++;
+                    visibleCount++;
                 if (FirstTradeAsLimPrice)
-                    num++;
-                return num;
+                    visibleCount++;
+                return visibleCount;
             }
         }
 
