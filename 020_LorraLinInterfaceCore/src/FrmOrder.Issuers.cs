@@ -352,8 +352,8 @@ namespace LorraLin.Interface.Core
 			var cmbIssuer = GetIssuerCmb(clientIndex);
 			// The current code is read before Items.Clear, then reselected by code after the
 			// refill. If no item carries that code, it is put back as plain text.
-			var text = this.IssuerCode;
-			if (clientIndex == 1) text = this.IssuerCode2;
+			var currentCode = this.IssuerCode;
+			if (clientIndex == 1) currentCode = this.IssuerCode2;
 
 
 			// Sorting is turned off so the blank entry stays first and the caller's order is kept.
@@ -391,21 +391,21 @@ namespace LorraLin.Interface.Core
 			}
 			cmbIssuer.EndUpdate();
 			UpdateIssuersLabelText(clientIndex);
-			if (!string.IsNullOrEmpty(text))
+			if (!string.IsNullOrEmpty(currentCode))
 			{
 				for (int i = 0; i < cmbIssuer.Items.Count; i++)
 				{
 					var di = cmbIssuer.Items[i] as DataItem<Issuer>;
 					if (di != null)
 					{
-						if (di.Value.Code == text)
+						if (di.Value.Code == currentCode)
 						{
 							cmbIssuer.SelectedIndex = i;
 							return;
 						}
 					}
 				}
-				cmbIssuer.Text = text;
+				cmbIssuer.Text = currentCode;
 			}
 		}
 
@@ -774,11 +774,11 @@ namespace LorraLin.Interface.Core
 			{
 				tsiRobotIdDefault.Checked = true;
 				tsiRememberLastRobotId.Checked = false;
-				string str = CheckEnteringFirmName(defaultRobotId);
+				string robotFirmName = CheckEnteringFirmName(defaultRobotId);
 				// An entering firm found in the robot list overrides the configured one.
-				bool comprobation = !string.IsNullOrEmpty(str) && enteringFirmName != str;
-				if (comprobation == true)
-					enteringFirmName = str;
+				bool robotFirmDiffers = !string.IsNullOrEmpty(robotFirmName) && enteringFirmName != robotFirmName;
+				if (robotFirmDiffers == true)
+					enteringFirmName = robotFirmName;
 				// Without an entering firm the configured value is applied directly.
 				if (string.IsNullOrEmpty(enteringFirmName))
 				{
@@ -805,10 +805,10 @@ namespace LorraLin.Interface.Core
 			{
 				tsiRememberLastRobotId.Checked = true;
 				tsiRobotIdDefault.Checked = false;
-				string str2 = CheckEnteringFirmName(rememberLastRobotId);
-				bool comprobation = !string.IsNullOrEmpty(str2) && enteringFirmName != str2;
-				if (comprobation == true)
-					enteringFirmName = str2;
+				string robotFirmName = CheckEnteringFirmName(rememberLastRobotId);
+				bool robotFirmDiffers = !string.IsNullOrEmpty(robotFirmName) && enteringFirmName != robotFirmName;
+				if (robotFirmDiffers == true)
+					enteringFirmName = robotFirmName;
 				if (string.IsNullOrEmpty(enteringFirmName))
 				{
 					if (Config.User.IncludeRobotId)

@@ -492,7 +492,7 @@ namespace LorraLin.Interface.Core
         private ExecutionList GetExecutions(IStrategy strat)
         {
             var legs = strat.NumLegs;
-            var list = new List<IExecution>();
+            var executions = new List<IExecution>();
             for (var i = 0; i < legs; i++)
             {
                 var sec = strat.GetSecurity(i);
@@ -507,12 +507,12 @@ namespace LorraLin.Interface.Core
                         var price = sv.GetPrice(side);
                         var exec = new SimpleExecution(sec.Symbol, side, (decimal)price);
                         exec.Quantity = bookQty;
-                        list.Add(exec);
+                        executions.Add(exec);
                     }
                 }
             }
 
-            return new ExecutionList(list);
+            return new ExecutionList(executions);
         }
 
         private void tsiMultiEdit_Click(object sender, EventArgs e)
@@ -732,20 +732,20 @@ namespace LorraLin.Interface.Core
         /// </summary>
         internal void InitMultiEditSide(RadioButton rbtBuy, RadioButton rbtSell, string nameSufix)
         {
-            var text = new TextBox();
-            text.TextChanged += OnMultiEditSideTextBox_TextChanged;
-            text.Tag = new tuple<RadioButton, RadioButton>(rbtBuy, rbtSell);
-            text.Enabled = rbtBuy.Enabled || rbtSell.Enabled;
+            var sideTextBox = new TextBox();
+            sideTextBox.TextChanged += OnMultiEditSideTextBox_TextChanged;
+            sideTextBox.Tag = new tuple<RadioButton, RadioButton>(rbtBuy, rbtSell);
+            sideTextBox.Enabled = rbtBuy.Enabled || rbtSell.Enabled;
 
-            _multiEditTextBox[rbtBuy] = text;
-            _multiEditTextBox[rbtSell] = text;
+            _multiEditTextBox[rbtBuy] = sideTextBox;
+            _multiEditTextBox[rbtSell] = sideTextBox;
             var itemName = Resources.Side;
             if (!string.IsNullOrEmpty(nameSufix))
             {
                 itemName = itemName + " " + nameSufix;
             }
 
-            _multiEdit.AddColumnControl(text, "Side" + nameSufix, itemName);
+            _multiEdit.AddColumnControl(sideTextBox, "Side" + nameSufix, itemName);
 
             // The handler for the currently checked button is replayed so that the text box starts
             // in step with the radio buttons.
@@ -826,12 +826,12 @@ namespace LorraLin.Interface.Core
 
         private void OnMultiEditSideTextBox_TextChanged(object sender, EventArgs e)
         {
-            var text = (TextBox)sender;
-            var cbs = (tuple<RadioButton, RadioButton>)text.Tag;
+            var sideTextBox = (TextBox)sender;
+            var cbs = (tuple<RadioButton, RadioButton>)sideTextBox.Tag;
             // Matching ignores case. "C" or "B" selects the first (buy) button, and "V" or "S"
             // selects the second (sell). Any other text, or a disabled target button, leaves the
             // side unchanged.
-            var newValue = text.Text.ToUpper();
+            var newValue = sideTextBox.Text.ToUpper();
             switch (newValue)
             {
                 case "C":
