@@ -705,15 +705,15 @@ namespace LorraLin.Interface.Core.Orders {
 		}
 
 		private void chkPrice_CheckedChanged(object sender, EventArgs e) {
-			bool flag = chkPrice.Checked;
-			txtPrice.Enabled = flag;
-			if (flag) {
+			bool priceEnabled = chkPrice.Checked;
+			txtPrice.Enabled = priceEnabled;
+			if (priceEnabled) {
 				lblPrice.ForeColor = Color.Black;
 			} else {
 				lblPrice.ForeColor = Color.Gray;
 			}
 			// Clearing the text raises TextChanged, which also blanks the cash value.
-			if (!flag) {
+			if (!priceEnabled) {
 				txtPrice.Text = "";
 			}
 
