@@ -271,20 +271,20 @@ namespace LorraLin.Interface.Core.Feeding
             {
                 case "colPut":
 
-                    bool flag = true;
+                    bool isPut = true;
 
                     // Only a boxed true or false gets text. Null or any other value is left for
                     // default formatting.
-                    if (flag.Equals(e.Value))
+                    if (isPut.Equals(e.Value))
                     {
                         e.Value = "Put";
                         e.FormattingApplied = true;
                     }
                     else
                     {
-                        flag = false;
+                        isPut = false;
 
-                        if (flag.Equals(e.Value))
+                        if (isPut.Equals(e.Value))
                         {
                             e.Value = "Call";
                             e.FormattingApplied = true;

@@ -1068,8 +1068,8 @@ namespace LorraLin.Interface.Core.Feeding
             // The 11th reject switches off sending for new requests; after that, Subscribe delays
             // them through MustSendRequest. The counter is reset only when EnableSendRequests
             // switches sending back on.
-            var num = Interlocked.Increment(ref _numMdRejectsWithoutAccept);
-            if (num > 10 && _sendRequests)
+            var rejectCount = Interlocked.Increment(ref _numMdRejectsWithoutAccept);
+            if (rejectCount > 10 && _sendRequests)
             {
                 _sendRequests = false;
                 message += ". NEW requests won't be sent until one is accepted.";
@@ -1203,16 +1203,16 @@ namespace LorraLin.Interface.Core.Feeding
             using (Safe.Lock(SyncRoot))
             {
                 var status = e.Message;
-                var str = status.FieldSet.GetString(FieldTag.MDReqID);
+                var reqIdText = status.FieldSet.GetString(FieldTag.MDReqID);
                 // A SecurityStatus message without an MDReqID is not tied to a request and is
                 // ignored.
-                if (str == null)
+                if (reqIdText == null)
                     return;
 
                 uint reqId;
-                if (!uint.TryParse(str, out reqId))
+                if (!uint.TryParse(reqIdText, out reqId))
                 {
-                    Log.Error("Can't parse SecurityStatus MDReqID='{0}' to an uint: {1}", str, status);
+                    Log.Error("Can't parse SecurityStatus MDReqID='{0}' to an uint: {1}", reqIdText, status);
                     return;
                 }
 

@@ -129,24 +129,24 @@ namespace LorraLin.Interface.Core.Feeding.Condition
         public override bool EvalBool()
         {
             if (_clauses.Length < 2) throw new InvalidOperationException("Triggers.Comparer has less than 2 clauses: " + _clauses.Length);
-            double type1 = _clauses[0].EvalDouble();
-            double type2 = _clauses[1].EvalDouble();
+            double leftValue = _clauses[0].EvalDouble();
+            double rightValue = _clauses[1].EvalDouble();
 
             switch (_type)
             {
                 case Types.Less:
-                    return (type1 < type2);
+                    return (leftValue < rightValue);
                 case Types.LessOrEqual:
-                    return (type1 <= type2);
+                    return (leftValue <= rightValue);
                 case Types.Equal:
                     // Exact floating-point comparison, with no tolerance.
-                    return (type1 == type2);
+                    return (leftValue == rightValue);
                 case Types.GreaterOrEqual:
-                    return (type1 >= type2);
+                    return (leftValue >= rightValue);
                 case Types.Greater:
-                    return (type1 > type2);
+                    return (leftValue > rightValue);
                 case Types.Different:
-                    return (type1 != type2);
+                    return (leftValue != rightValue);
                 default:
                     // Undefined and unknown types throw.
                     throw new InvalidOperationException("Triggers.Comparer has unsupported type: " + GetTypeRepresentation(_type) + " / " + _type.ToString());
