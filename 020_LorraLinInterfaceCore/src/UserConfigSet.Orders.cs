@@ -383,7 +383,7 @@ namespace LorraLin.Interface.Core
 
 					var parsed =
 						int.TryParse(strcNum, NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture,
-										out int num);
+										out int shortcutId);
 
 					if (!parsed)
 					{
@@ -391,11 +391,11 @@ namespace LorraLin.Interface.Core
 						continue;
 					}
 
-					var node = Config.User.FindQuickOrder(num);
+					var node = Config.User.FindQuickOrder(shortcutId);
 
 					if (node == null)
 					{
-						Log.Error("BI Robot Order shortcut id '{0}' does not exist", num);
+						Log.Error("BI Robot Order shortcut id '{0}' does not exist", shortcutId);
 						continue;
 					}
 
