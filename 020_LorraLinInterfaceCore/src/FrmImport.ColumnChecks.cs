@@ -95,8 +95,8 @@ namespace LorraLin.Interface.Core
 
                 // The grid is expected to be bound through DataRowView objects whose rows belong
                 // to _table, which is where they are removed from.
-                DataRow dr2 = ((DataRowView)row.DataBoundItem).Row;
-                lstRowsToRemove.Add(dr2);
+                DataRow dataRow = ((DataRowView)row.DataBoundItem).Row;
+                lstRowsToRemove.Add(dataRow);
             }
 
             // The log records how many rows are removed out of the table's total before removal,

@@ -463,14 +463,14 @@ namespace LorraLin.Interface.Core
                 }
             }
 
-            long ticks3 = sw.ElapsedTicks;
+            long refreshStartTicks = sw.ElapsedTicks;
 
             _numTotalRows = _numRows;
             ucProgress.Visible = false;
             dtg.Refresh();
             Log.Trace("Report - DataTable with {0} rows assigned to DataGrid in {1}. Refresh in {2}. Total report time of {3}.",
-                numRowsBefore.ToString("N0"), Print.PrintStopwatchTimeInTicks(ticks3 - ticks),
-                Print.PrintStopwatchTimeInTicks(sw.ElapsedTicks - ticks3), Print.PrintTime(sw));
+                numRowsBefore.ToString("N0"), Print.PrintStopwatchTimeInTicks(refreshStartTicks - ticks),
+                Print.PrintStopwatchTimeInTicks(sw.ElapsedTicks - refreshStartTicks), Print.PrintTime(sw));
 
             // The net total hint uses the widened grouping, including inserted subtotal keys. It
             // shows only for symbol, date or week groupings without side or order, and only while

@@ -1227,14 +1227,14 @@ namespace LorraLin.Interface.Core
                 // Precision comes from the user configuration. With no remote coefficient, both
                 // the printed text and the comparison level are empty.
                 var px = Config.User.ExecCoefPxPrecision;
-                var str = "";
+                var displayText = "";
                 var val = 0d;
                 string formatLevel;
                 if (_execCoef != null)
                 {
                     val = _execCoef.Value;
                     formatLevel = val.ToString("N" + px);
-                    str = formatLevel;
+                    displayText = formatLevel;
                 }
                 else
                     formatLevel = "";
@@ -1263,10 +1263,10 @@ namespace LorraLin.Interface.Core
                     {
                         var localLevel = localExecCoef.ToString("N" + px);
                         if (localLevel != formatLevel)
-                            str = localExecCoef.ToString() + " (R: " + str + ")";
+                            displayText = localExecCoef.ToString() + " (R: " + displayText + ")";
                     }
                 }
-                return str;
+                return displayText;
             }
         }
 
