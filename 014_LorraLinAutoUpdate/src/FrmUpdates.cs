@@ -67,7 +67,7 @@ namespace LorraLin.AutoUpdate
 		{
 			get
 			{
-				List<string> list = new List<string>();
+				List<string> tags = new List<string>();
 				foreach (Control control in flp.Controls)
 				{
 					CheckBox checkBox = control as CheckBox;
@@ -77,10 +77,10 @@ namespace LorraLin.AutoUpdate
 					}
 					if (checkBox.Checked)
 					{
-						list.Add((string)checkBox.Tag);
+						tags.Add((string)checkBox.Tag);
 					}
 				}
-				return list;
+				return tags;
 			}
 			set
 			{
@@ -103,7 +103,7 @@ namespace LorraLin.AutoUpdate
 		{
 			get
 			{
-				List<string> list = new List<string>();
+				List<string> tags = new List<string>();
 				foreach (Control control in flp.Controls)
 				{
 					CheckBox checkBox = control as CheckBox;
@@ -113,10 +113,10 @@ namespace LorraLin.AutoUpdate
 					}
 					if (!checkBox.Checked)
 					{
-						list.Add((string)checkBox.Tag);
+						tags.Add((string)checkBox.Tag);
 					}
 				}
-				return list;
+				return tags;
 			}
 		}
 
@@ -179,9 +179,9 @@ namespace LorraLin.AutoUpdate
 		/// </summary>
 		private int CompareFiles(IUpdateFile a, IUpdateFile b)
 		{
-			Version version = _updater.ExtractVersion(a.Name);
-			Version version2 = _updater.ExtractVersion(b.Name);
-			return version2.CompareTo(version);
+			Version versionA = _updater.ExtractVersion(a.Name);
+			Version versionB = _updater.ExtractVersion(b.Name);
+			return versionB.CompareTo(versionA);
 		}
 
 		private void btnUpdate_Click(object sender, EventArgs e)
@@ -217,12 +217,12 @@ namespace LorraLin.AutoUpdate
 			}
 			catch (Exception ex)
 			{
-				string text;
-				string text2;
-				string text3 = string.Format(Properties.Resources.TargetVersion, Updater.UpdatePath + "\\" + FileToUpdate.Name);
-				text2 = string.Format(Properties.Resources.CurrentVersion, Updater.CurrentVersion);
-				text = string.Format(Properties.Resources.TempPath, _updater.TempLocalInstallFile);
-				ShowMsgBox(this, Properties.Resources.ErrorExecutingUpdateContactIt + Environment.NewLine + Environment.NewLine + text2 + Environment.NewLine + text3 + Environment.NewLine + text + Environment.NewLine + Environment.NewLine + Print.PrintException(ex), Properties.Resources.Updates, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				string tempPathLine;
+				string currentVersionLine;
+				string targetVersionLine = string.Format(Properties.Resources.TargetVersion, Updater.UpdatePath + "\\" + FileToUpdate.Name);
+				currentVersionLine = string.Format(Properties.Resources.CurrentVersion, Updater.CurrentVersion);
+				tempPathLine = string.Format(Properties.Resources.TempPath, _updater.TempLocalInstallFile);
+				ShowMsgBox(this, Properties.Resources.ErrorExecutingUpdateContactIt + Environment.NewLine + Environment.NewLine + currentVersionLine + Environment.NewLine + targetVersionLine + Environment.NewLine + tempPathLine + Environment.NewLine + Environment.NewLine + Print.PrintException(ex), Properties.Resources.Updates, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 			if (Created)
 			{
@@ -230,9 +230,9 @@ namespace LorraLin.AutoUpdate
 				{
 					Invoke(new Action(Close));
 				}
-				catch (Exception ex2)
+				catch (Exception closeEx)
 				{
-					Log.Exception("Error closing Update Form", ex2);
+					Log.Exception("Error closing Update Form", closeEx);
 				}
 			}
 		}
@@ -249,10 +249,10 @@ namespace LorraLin.AutoUpdate
 			}
 			catch (Exception ex)
 			{
-				string text;
-				string text2 = string.Format(Properties.Resources.Path, Updater.UpdatePath);
-				text = string.Format(Properties.Resources.CurrentVersion, Updater.CurrentVersion);
-				ShowMsgBox(this, Properties.Resources.ErrorDownloadingUpdateContactIt + Environment.NewLine + Environment.NewLine + text + Environment.NewLine + text2 + Environment.NewLine + Environment.NewLine + Print.PrintException(ex), Properties.Resources.Updates, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				string currentVersionLine;
+				string pathLine = string.Format(Properties.Resources.Path, Updater.UpdatePath);
+				currentVersionLine = string.Format(Properties.Resources.CurrentVersion, Updater.CurrentVersion);
+				ShowMsgBox(this, Properties.Resources.ErrorDownloadingUpdateContactIt + Environment.NewLine + Environment.NewLine + currentVersionLine + Environment.NewLine + pathLine + Environment.NewLine + Environment.NewLine + Print.PrintException(ex), Properties.Resources.Updates, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}
 
@@ -307,13 +307,13 @@ namespace LorraLin.AutoUpdate
 		{
 			foreach (string tag in _updater.Tags)
 			{
-				string text = _updater.NormalizeTag(tag);
+				string normalizedTag = _updater.NormalizeTag(tag);
 				CheckBox checkBox = new CheckBox();
 				checkBox.AutoSize = true;
 				// EnabledTags returns these normalized names, and the grid filter compares them
 				// with version.Tags.
-				checkBox.Tag = text;
-				checkBox.Text = text;
+				checkBox.Tag = normalizedTag;
+				checkBox.Text = normalizedTag;
 				checkBox.CheckedChanged += chkTags_CheckedChanged;
 				flp.Controls.Add(checkBox);
 			}
