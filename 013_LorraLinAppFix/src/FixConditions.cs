@@ -182,8 +182,8 @@ namespace LorraLin.App.Fix
             MatchOnReceived = elem.GetAttributeBool("MatchOnReceived", false);
             MatchOnSent = elem.GetAttributeBool("MatchOnSent", false);
             var xnl = tagsElem.ChildNodes;
-            var num = xnl.Count;
-            for (int i = 0; i < num; i++)
+            var count = xnl.Count;
+            for (int i = 0; i < count; i++)
             {
                 var tag = xnl[i];
                 switch (tag.Name)

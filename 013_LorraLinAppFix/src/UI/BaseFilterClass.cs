@@ -243,12 +243,12 @@ namespace LorraLin.App.Fix.UI
 				return false;
 			}
 			T key = (T)value;
-			bool flag = _enabledItems.ContainsKey(key);
+			bool enabled = _enabledItems.ContainsKey(key);
 			if (InvertBehaviour)
 			{
-				flag = !flag;
+				enabled = !enabled;
 			}
-			return flag;
+			return enabled;
 		}
 
 		public bool IsItemEnabled(T value)
@@ -261,12 +261,12 @@ namespace LorraLin.App.Fix.UI
 				}
 				return false;
 			}
-			bool flag = _enabledItems.ContainsKey(value);
+			bool enabled = _enabledItems.ContainsKey(value);
 			if (InvertBehaviour)
 			{
-				flag = !flag;
+				enabled = !enabled;
 			}
-			return flag;
+			return enabled;
 		}
 
 		/// <summary>
@@ -395,19 +395,19 @@ namespace LorraLin.App.Fix.UI
 			{
 				return items;
 			}
-			Dictionary<T, string> dictionary = new Dictionary<T, string>();
+			Dictionary<T, string> labelsByKey = new Dictionary<T, string>();
 			foreach (tuple<T, string> item in items)
 			{
 				if (item.First != null)
 				{
-					dictionary[item.First] = item.Second;
+					labelsByKey[item.First] = item.Second;
 				}
 			}
 			foreach (KeyValuePair<T, string> manualItem in _manuallyAddedItems)
 			{
-				dictionary[manualItem.Key] = manualItem.Value;
+				labelsByKey[manualItem.Key] = manualItem.Value;
 			}
-			return dictionary.Select((KeyValuePair<T, string> kvp) => new tuple<T, string>(kvp.Key, kvp.Value));
+			return labelsByKey.Select((KeyValuePair<T, string> kvp) => new tuple<T, string>(kvp.Key, kvp.Value));
 		}
 
 		private void NotifyEnabledItemsChanged()

@@ -25,11 +25,11 @@ namespace LorraLin.App.Fix.UI
 				return false;
 			}
 			string key = val;
-			bool flag = false;
+			bool enabled = false;
 			while (key.Length != 0)
 			{
-				flag = _enabledItems.ContainsKey(key);
-				if (flag)
+				enabled = _enabledItems.ContainsKey(key);
+				if (enabled)
 				{
 					break;
 				}
@@ -37,9 +37,9 @@ namespace LorraLin.App.Fix.UI
 			}
 			if (InvertBehaviour)
 			{
-				flag = !flag;
+				enabled = !enabled;
 			}
-			return flag;
+			return enabled;
 		}
 	}
 }
