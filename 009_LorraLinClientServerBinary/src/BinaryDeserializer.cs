@@ -117,8 +117,8 @@ namespace LorraLin.ClientServer.Binary {
 					return "StructuredTextMessage(" + (uint)msgType + ")";
 				default:
 					var name = msgType.ToString();
-					var num = ((uint)msgType).ToString();
-					return name != num ? name + "(" + num + ")" : num;
+					var code = ((uint)msgType).ToString();
+					return name != code ? name + "(" + code + ")" : code;
 			}
 		}
 		public virtual string GetMsgTypeDesc(uint msgType) {

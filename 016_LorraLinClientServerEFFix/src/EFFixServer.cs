@@ -64,7 +64,7 @@ namespace LorraLin.ClientServer.EFFix
                 // This counts only queued clients that are still live and have not yet been given
                 // a receiver or sent anything beyond the challenge. Stopped clients stay in the
                 // queue until the timer removes them, so they are excluded here.
-                int num = 0;
+                int count = 0;
                 lock(_pendingLoginClients)
                 {
                     foreach(var tuple in _pendingLoginClients)
@@ -73,11 +73,11 @@ namespace LorraLin.ClientServer.EFFix
                         if(!client.IsStoppedStoppingOrError)
                         {
                             if(client.Receiver == null || client.NumMsgsSent <= 1 /*<=1 because we've already sent the logon challenge*/)
-                                ++num;
+                                ++count;
                         }
                     }
                 }
-                return num;
+                return count;
             }
         }
 

@@ -1417,8 +1417,8 @@ namespace LorraLin.Fix
 
          int nOfMsgs = 0;
          int nOfAdminMsgsSkipped = 0;
-         var s1 = new SeparatorStringBuilder(", ");
-         var s2 = new SeparatorStringBuilder(", ");
+         var resentSeqNums = new SeparatorStringBuilder(", ");
+         var gapFillRanges = new SeparatorStringBuilder(", ");
          int expectedStartMsgSeqNum = -1;
 
          try
@@ -1471,7 +1471,7 @@ namespace LorraLin.Fix
                            int expectedSenderMsgSeqNum = Sender.MsgSeqNum;
                            SendGapFill(resentMsg.MsgSeqNum.Value);
 
-                           s2.AppendFormat("{0}-{1}", expectedSenderMsgSeqNum, resentMsg.MsgSeqNum.Value - 1);
+                           gapFillRanges.AppendFormat("{0}-{1}", expectedSenderMsgSeqNum, resentMsg.MsgSeqNum.Value - 1);
                         }
 
                         resentMsg.PossDupFlag = true;
@@ -1479,7 +1479,7 @@ namespace LorraLin.Fix
                         // Advances the counter to the resent message's own number so the next gap
                         // check measures from it.
                         Sender.MsgSeqNum = resentMsg.MsgSeqNum.Value;
-                        s1.Append(resentMsg.MsgSeqNum);
+                        resentSeqNums.Append(resentMsg.MsgSeqNum);
                         break;
                   }
                }
@@ -1491,12 +1491,12 @@ namespace LorraLin.Fix
                if (newMsgSeqNum < toIndex)
                {
                   SendGapFill(toIndex + 1);
-                  s2.AppendFormat("{0}-{1}", newMsgSeqNum + 1, toIndex);
+                  gapFillRanges.AppendFormat("{0}-{1}", newMsgSeqNum + 1, toIndex);
                }
                else if (toIndex == 0 && newMsgSeqNum < expectedStartMsgSeqNum)
                {
                   SendGapFill(expectedStartMsgSeqNum + 1);
-                  s2.AppendFormat("{0}-{1}", newMsgSeqNum + 1, expectedStartMsgSeqNum);
+                  gapFillRanges.AppendFormat("{0}-{1}", newMsgSeqNum + 1, expectedStartMsgSeqNum);
                }
 
                // Always restores the live outgoing sequence, even though gap fills and resends
@@ -1513,17 +1513,17 @@ namespace LorraLin.Fix
             }
          }
 
-         if (s1.Length == 0)
+         if (resentSeqNums.Length == 0)
          {
-            s1.Append("<None>");
+            resentSeqNums.Append("<None>");
          }
-         if (s2.Length == 0)
+         if (gapFillRanges.Length == 0)
          {
-            s2.Append("<None>");
+            gapFillRanges.Append("<None>");
          }
 
          string retransMessage = string.Format("FIX - {0} received resend request ({1} to {2}). Sent msgs {3}. Gap fills: {4}. Non admin msgs: {5:N0} / {6:N0}",
-            Name, msg.BeginSeqNo, msg.EndSeqNo, s1, s2, nOfMsgs - nOfAdminMsgsSkipped, nOfMsgs);
+            Name, msg.BeginSeqNo, msg.EndSeqNo, resentSeqNums, gapFillRanges, nOfMsgs - nOfAdminMsgsSkipped, nOfMsgs);
          _eventLog.Write(retransMessage);
          Log.Info(retransMessage);
       }

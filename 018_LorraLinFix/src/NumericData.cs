@@ -177,7 +177,7 @@ namespace LorraLin.Fix
         /// </summary>
         public static int FromCoded(string value, bool throwException)
         {
-            int num = 0;
+            int result = 0;
             int initialDigitValue, inc;
             string chars;
             // An empty string falls into the multi-character branch and returns 62.
@@ -194,7 +194,7 @@ namespace LorraLin.Fix
             
             for (int i = 0; i < value.Length; ++i) {
                 if (i > 0) 
-                    num *= chars.Length;
+                    result *= chars.Length;
                 Char c = value[i];
                 int digit;
                 switch (c) {
@@ -247,9 +247,9 @@ namespace LorraLin.Fix
                         }
                         return int.MinValue;
                 }
-                num += digit;
+                result += digit;
             }
-            return num + initialDigitValue;
+            return result + initialDigitValue;
         }
         #endregion Static Utilities
         public String CodedValue

@@ -92,7 +92,7 @@ namespace LorraLin.Common.Utils
             // Sorts the caller's array in place, even when it is returned unchanged below.
             Sort(items);
 
-            int num = 0;
+            int first = 0;
             var newItems = new List<ToolStripItem>();
 
             // When the array length equals the group size, the items are still wrapped into
@@ -104,18 +104,18 @@ namespace LorraLin.Common.Utils
             {
                 // Candidate group of up to maxNumElementsPerGroup items, clipped to the end of the
                 // array.
-                int last = num + maxNumElementsPerGroup - 1;
+                int last = first + maxNumElementsPerGroup - 1;
                 if (last >= items.Length)
                 {
                     last = items.Length - 1;
-                    if (num == last)
+                    if (first == last)
                     {
-                        newItems.Add(items[num]);
+                        newItems.Add(items[first]);
                         break;
                     }
                 }
 
-                string startStr = items[num].Text;
+                string startStr = items[first].Text;
                 string lastStr = items[last].Text;
                 string start = null;
                 string end = null;
@@ -135,7 +135,7 @@ namespace LorraLin.Common.Utils
                             break;
                     }
 
-                    if (last + 1 >= items.Length || last <= num)
+                    if (last + 1 >= items.Length || last <= first)
                         break;
                     if (items[last + 1].Text.Substring(0, j) != end)
                         break;
@@ -148,14 +148,14 @@ namespace LorraLin.Common.Utils
 
                 // Adding an item to the new drop-down moves it out of any collection that owned
                 // it.
-                for (int i = num; i <= last; i++)
+                for (int i = first; i <= last; i++)
                     itemCopy.DropDownItems.Add(items[i]);
 
                 newItems.Add(itemCopy);
 
-                num = last + 1;
+                first = last + 1;
             }
-            while (num < items.Length);
+            while (first < items.Length);
 
             return newItems.ToArray();
         }
