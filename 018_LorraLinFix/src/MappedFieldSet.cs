@@ -245,8 +245,7 @@ namespace LorraLin.Fix
             // The count field is rewritten from the number of loaded items even when the removal
             // failed. This keeps the group's count tag equal to the items actually held.
             bool res = gi.RemoveGroupItem(itemIndex);
-            int num = gi.NumLoadedGroupItems;
-            SetInt(groupTag, num);
+            SetInt(groupTag, gi.NumLoadedGroupItems);
 
             return res;
         }
