@@ -243,8 +243,9 @@ namespace EFMsgs
                 AppendBodyField(sb, priceFieldCode,
                     Price.ToString(CultureInfo.InvariantCulture));
             }
-            // Only positive variations are written. Zero or negative ones are left out.
-            if (0.0F < PriceVariation)
+            // Zero means unset, so a zero variation is never written. Negative ones (a price
+            // drop) are written.
+            if (0.0F != PriceVariation)
             {
                 AppendBodyField(sb, priceVariationFieldCode,
                     PriceVariation.ToString(CultureInfo.InvariantCulture));

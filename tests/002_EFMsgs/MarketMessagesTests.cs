@@ -63,6 +63,14 @@ namespace LorraLin.Tests.EFMsgs
 		}
 
 		[Fact]
+		public void PriceUpdateOfAPriceDropReadsBackItsNegativeVariation()
+		{
+			var close = new EFClosePriceUpdateMsg { StockSymbol = "PETR4", Price = 37.5f, PriceVariation = -1.25f };
+			var back = EFText.RoundTrip(close.ToString(), m => new EFClosePriceUpdateMsg(m));
+			Assert.Equal(-1.25f, back.PriceVariation);
+		}
+
+		[Fact]
 		public void OptionSymbolInfoReadsBack()
 		{
 			var info = new StockInfo();
