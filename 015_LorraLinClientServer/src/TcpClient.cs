@@ -376,7 +376,7 @@ namespace LorraLin.ClientServer
             try
             {
                 // With a blocking socket this connects synchronously. Otherwise the outcome
-                // arrives later in OnBeginConnect, and Start goes on to OnConnected right away.
+                // arrives later in OnBeginConnect, which goes on to OnConnected or OnConnectError.
                 TryConnect(netTcpClient);
                 // If SSL client, perform SSL handshake
                 ISslClient sslClient = this as ISslClient;
@@ -395,7 +395,7 @@ namespace LorraLin.ClientServer
                 OnConnectError();
                 return;
             }
-            OnConnected();
+            if (_blockingSocket) OnConnected();
         }
 
         /// <summary>
@@ -900,25 +900,34 @@ namespace LorraLin.ClientServer
         }
 
         /// <summary>
-        /// On an incomplete connect the next address from the source is tried on the same socket.
+        /// On a failed connect the next address from the source is tried on the same socket.
         /// This repeats until FailMoveNext runs out.
         /// </summary>
         private void OnBeginConnect(IAsyncResult ar)
         {
-            if (ar.IsCompleted)
+            try
             {
-                OnConnected();
+                ((System.Net.Sockets.TcpClient)ar.AsyncState).EndConnect(ar);
             }
-            else
+            catch (SocketException x)
             {
+                _lastMessage = x.SocketErrorCode.ToString() + " - " + x.Message;
+                _lastException = x;
                 if (OnConnectError()) TryConnect(_tcpClient);
+                return;
             }
+            catch (ObjectDisposedException)
+            {
+                // Stop closed the socket before the connect ended: nothing to report.
+                return;
+            }
+            OnConnected();
         }
         private void TryConnect(System.Net.Sockets.TcpClient tcpClient)
         {
             SetStatus(ConnectionStatus.Starting);
             // Both invalid-source cases leave the status at Error and return without throwing, so
-            // Start still continues to the TLS step and OnConnected.
+            // Start still continues to the TLS step and, with a blocking socket, OnConnected.
             if (_addressSource == null)
             {
                 SetStatus(ConnectionStatus.Error);
@@ -936,7 +945,7 @@ namespace LorraLin.ClientServer
             if (tcpClient.Client.Blocking)
                 tcpClient.Connect(_addressSource.Address, _addressSource.Port);
             else
-                tcpClient.BeginConnect(_addressSource.Address, _addressSource.Port, OnBeginConnect, null);
+                tcpClient.BeginConnect(_addressSource.Address, _addressSource.Port, OnBeginConnect, tcpClient);
         }
         private void OnConnected()
         {

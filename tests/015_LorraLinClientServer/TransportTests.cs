@@ -63,6 +63,45 @@ namespace LorraLin.Tests.LorraLinClientServer
 		}
 
 		/// <summary>
+		/// A non-blocking client learns how its connect ended in the socket's callback: a refused one ends in
+		/// Error with the refusal (it was taken as connected), a good one is Started and sends.
+		/// </summary>
+		[Fact]
+		public void NonBlockingClientEndsARefusedConnectInErrorAndSendsOnAGoodOne()
+		{
+			int deadPort = FreePort();
+			var server = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			var refused = new TcpClient { Address = "127.0.0.1:" + deadPort, BlockingSocket = false, TcpReceiver = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop } };
+			var client = new TcpClient { Address = "127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port, BlockingSocket = false, TcpReceiver = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop } };
+			try
+			{
+				refused.Start();
+				Assert.True(SpinWait.SpinUntil(() => refused.Status == ConnectionStatus.Error, 5000), refused.Status.ToString());
+				Thread.Sleep(300);
+				Assert.Equal(ConnectionStatus.Error, refused.Status);
+				Assert.StartsWith("ConnectionRefused", refused.LastMessage);
+
+				client.Start();
+				Assert.True(SpinWait.SpinUntil(() => client.Status == ConnectionStatus.Started, 5000), client.Status.ToString());
+				using (var accepted = server.AcceptTcpClient())
+				{
+					byte[] hello = Encoding.ASCII.GetBytes("hello");
+					client.ByteSender.Send(hello, 0, hello.Length);
+					accepted.ReceiveTimeout = 5000;
+					var buffer = new byte[16];
+					Assert.Equal("hello", Encoding.ASCII.GetString(buffer, 0, accepted.GetStream().Read(buffer, 0, buffer.Length)));
+				}
+			}
+			finally
+			{
+				refused.Stop();
+				client.Stop();
+				server.Stop();
+			}
+		}
+
+		/// <summary>
 		/// A client started again without a stop gets a new socket while the old one stays open (as a logon to
 		/// another address does): what still comes on the old socket is no data of the new connection (taken as
 		/// such, it also started a second receive on the new socket, and the two filled the same buffers).
