@@ -863,7 +863,7 @@ namespace LorraLin.Fix {
             if ( msgArgs.Abort ) return;
 
             if ( callback != null ) {
-                var msg2Args = new MessageEventArgs<MESSAGE>( message, bytes, 0, bytes?.Length ?? 0 );
+                var msg2Args = new MessageEventArgs<MESSAGE>( message, bytes, bytesStart, bytesLength );
                 callback( client, msg2Args );
                 return;
             }

@@ -75,6 +75,44 @@ namespace LorraLin.Tests.LorraLinFix
 			return (T)FieldSource.DecodeToMessage(bytes, 0, bytes.Length, factory);
 		}
 
+		static byte[] ExecutionReport(IFixFactory factory, int msgSeqNum, string clOrdID)
+		{
+			IExecutionReport report = factory.NewExecutionReport();
+			report.SenderCompID = "SRV";
+			report.TargetCompID = "CLI";
+			report.MsgSeqNum = msgSeqNum;
+			report.OrderID = "O-" + msgSeqNum;
+			report.ClOrdID = clOrdID;
+			report.ExecID = "E-" + msgSeqNum;
+			report.ExecType = ExecType.New;
+			report.OrdStatus = OrdStatus.New;
+			report.Symbol = "PETR4";
+			report.Side = Side.Buy;
+			return new FixEncoder().ToBytes(report);
+		}
+
+		/// <summary>
+		/// Two messages read from one buffer: a typed callback (as the message log and the program's handlers
+		/// use) gets each message's own bytes, not the whole buffer.
+		/// </summary>
+		[Fact]
+		public void TypedCallbackGetsTheBytesOfItsOwnMessageOutOfABufferOfTwo()
+		{
+			var clientFactory = new ClientFactory();
+			_ = clientFactory.TcpClient;
+			FixClient client = clientFactory.Build();
+			byte[] first = ExecutionReport(client.Factory, 1, "C-1"), second = ExecutionReport(client.Factory, 2, "C-2");
+			byte[] buffer = first.Concat(second).ToArray();
+			var seen = new System.Collections.Generic.List<string>();
+			client.Receiver.ExecutionReport += (s, e) => seen.Add(Encoding.ASCII.GetString(e.MsgBytes, e.MsgStart, e.MsgLength));
+
+			var source = new FieldSource();
+			source.Decode(buffer, 0, buffer.Length);
+			client.Receiver.DecodeAndRelayMessages(client, source, null);
+
+			Assert.Equal(new[] { Encoding.ASCII.GetString(first), Encoding.ASCII.GetString(second) }, seen);
+		}
+
 		[Fact]
 		public void TradeCaptureReportWritesAndReadsItsSecurityAltIDs()
 		{
