@@ -140,6 +140,7 @@ namespace LorraLin.Interface.Core
             chkPreventRealOrderManualChangeToFalse.Checked = Config.User.PreventRealOrderManualChangeToFalse;
             chkAppendSpacesWhenCopyingGrid.Checked = Config.User.AppendSpacesWhenCopyingGrid;
             chkShowOnlyLegsAssignedToSelectedParent.Checked = Config.User.ShowOnlyLegsAssignedToSelectedParent;
+            chkUseLocalExecCoef.Checked = Config.User.UseLocalExecCoef;
             chkKeepPendingNewLineForNewRobotOrder.Checked = Config.User.KeepPendingNewLineForNewRobotOrder;
             // The designer caps this field at 100000; a larger stored value throws here.
             nudMaxPastStatusCount.Value = (decimal)Config.User.MaxPastStatusCount;
@@ -699,6 +700,16 @@ namespace LorraLin.Interface.Core
             }
 
             Config.User.ShowOnlyLegsAssignedToSelectedParent = chkShowOnlyLegsAssignedToSelectedParent.Checked;
+        }
+
+        private void chkUseLocalExecCoef_CheckedChanged(object sender, EventArgs e)
+        {
+            if (_selfUpdate)
+            {
+                return;
+            }
+
+            Config.User.UseLocalExecCoef = chkUseLocalExecCoef.Checked;
         }
 
         private void chkKeepPendingNewLineForNewRobotOrder_CheckedChanged(object sender, EventArgs e)
@@ -1551,7 +1562,7 @@ namespace LorraLin.Interface.Core
             this.tlp.SetColumnSpan(this.chkUseLocalExecCoef, 7);
             this.chkUseLocalExecCoef.Name = "chkUseLocalExecCoef";
             this.chkUseLocalExecCoef.UseVisualStyleBackColor = true;
-            this.chkUseLocalExecCoef.CheckedChanged += new EventHandler(this.chkShowOnlyLegsAssignedToSelectedParent_CheckedChanged);
+            this.chkUseLocalExecCoef.CheckedChanged += new EventHandler(this.chkUseLocalExecCoef_CheckedChanged);
             // 
             // chkAppendSpacesWhenCopyingGrid
             // 

@@ -267,6 +267,7 @@ namespace LorraLin.Interface.Core
             set
             {
                 _useLocalExecCoef = value;
+                _config.SetBool("//Configuration/Orders/UseLocalExecCoef", value);
 
                 // Both order lists are locked while the base orders drop their RO calculations, so
                 // no one sees a mix of old and new coefficients. Update runs inside the same lock.

@@ -61,6 +61,36 @@ namespace LorraLin.Tests.InterfaceCore
 			});
 		}
 
+		/// <summary>
+		/// Ordens Robô → Estratégias: "Usar o coeficiente de execução local" ticked is shown ticked when the page opens
+		/// again and kept in the saved user config.
+		/// </summary>
+		[Fact]
+		public void Strategies_page_keeps_the_local_exec_coefficient_ticked()
+		{
+			TheProgram.LogIn();
+			bool shownAgain = false, reloaded = false;
+			OrdersImportTests.WithBoxes(() =>
+			{
+				FrmConfigTree tree = FrmConfigTree.Instance;
+				tree.Context = TheProgram.Main.UserContext;
+				tree.ShowAndActivate();
+				tree.ConfigItem = FrmConfigTree.ConfigItems.Strategies;
+				((CheckBox)tree.Controls.Find("chkUseLocalExecCoef", true).Single()).Checked = true;
+				tree.ConfigItem = FrmConfigTree.ConfigItems.General;
+				tree.ConfigItem = FrmConfigTree.ConfigItems.Strategies;
+				shownAgain = ((CheckBox)tree.Controls.Find("chkUseLocalExecCoef", true).Single()).Checked;
+				tree.Close();
+				Config.SaveUserConfig();
+				Config.LoadOrCreateUserConfig("trader");
+				reloaded = Config.User.UseLocalExecCoef;
+				Config.User.UseLocalExecCoef = false;
+				Config.SaveUserConfig();
+			}, DialogResult.No);
+			Assert.True(shownAgain, "shown again");
+			Assert.True(reloaded, "saved");
+		}
+
 		/// <summary>Lista de ordens BI opened and left with nothing changed (another page, then Fechar): no save is asked.</summary>
 		[Fact]
 		public void Bi_orders_list_page_left_unchanged_asks_nothing()
