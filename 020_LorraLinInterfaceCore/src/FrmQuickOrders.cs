@@ -119,11 +119,12 @@ namespace LorraLin.Interface.Core
             if (previousQo != null)
             {
                 // Matched by Id rather than by reference, because a rebuild may have replaced the
-                // node object, for example when Show or Reset swaps in the factory copy.
+                // node object, for example when Show or Reset swaps in the factory copy. A header
+                // kept for a factory group without permission has no Tag and is passed over.
                 foreach (var treenode in AllTreeNodes)
                 {
                     var qo = (VoQuickOrderNode)treenode.Tag;
-                    if (qo.Id == previousQo.Id)
+                    if (qo != null && qo.Id == previousQo.Id)
                     {
                         this.treeView.SelectedNode = treenode;
                         treenode.EnsureVisible();

@@ -155,6 +155,56 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens rápidas: Iceberg moved under TWAP and TWAP restored (a default template with a child), then, for a user
+		/// without TWAP (TWAP only the header of Iceberg), Ordem Agendada hidden: the rebuilt tree keeps it chosen.
+		/// </summary>
+		[Fact]
+		public void Quick_order_hidden_below_a_group_without_permission_stays_chosen()
+		{
+			var client = TheProgram.LogIn();
+			var context = new LorraLin.Common.Utils.DictionaryRegistry { ChainedRegistry = client.Context };
+			FrmQuickOrders frm = null;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(context); frm.ShowDialog(TheProgram.Main); }));
+			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var tree = Field<TreeView>(frm, "treeView");
+			TreeNode Node(UiStrategy strategy) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag != null && ((VoQuickOrderNode)n.Tag).UiStrategy == strategy);
+			TheProgram.OnUi(() =>
+			{
+				tree.SelectedNode = Node(UiStrategy.Iceberg);
+				Field<Button>(frm, "btnMoveRight").PerformClick();
+				tree.SelectedNode = Node(UiStrategy.Twap);
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnResetToFactory").PerformClick()));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+			Assert.True(TheProgram.WaitFor(() => ((VoQuickOrderNode)Node(UiStrategy.Twap).Tag).FromFactory && Node(UiStrategy.Twap).Nodes.Count == 1), "restored");
+			TheProgram.OnUi(() =>
+			{
+				context.Set(new PermissionSet(client.Context.Get<PermissionSet>().GetPermissionsStartingWith("")
+					.Where(p => p != global::IxnoZa.Structures.RobotPermissions.StrategyTWAP)));
+				tree.SelectedNode = Node(UiStrategy.OnSchedule);
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnRemove").PerformClick()));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+			Assert.True(TheProgram.WaitFor(() => Node(UiStrategy.OnSchedule).Text.Contains("(ordem oculta)")), "hidden");
+			// Chosen in the rebuilt tree (Mono keeps a node removed by the rebuild as its selection).
+			bool chosen = TheProgram.OnUi(() =>
+			{
+				var shown = new List<TreeNode>();
+				frm.GetRecursiveNodes(tree.Nodes[0], shown);
+				return shown.Contains(tree.SelectedNode) && ((VoQuickOrderNode)tree.SelectedNode.Tag).UiStrategy == UiStrategy.OnSchedule;
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => frm.Close()));
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null)
+					box.DialogResult = DialogResult.No;
+				return !frm.Visible;
+			}), "closed");
+			Assert.True(chosen, "Ordem Agendada chosen");
+		}
+
+		/// <summary>
 		/// Ordens in a tab of its own (as Posições iniciais lays it out), then another tab (Ordens robô), then a click on
 		/// the Ordens tab: its groups grid is bound again and shows its rows.
 		/// </summary>
