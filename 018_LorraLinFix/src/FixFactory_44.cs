@@ -470,7 +470,7 @@ namespace LorraLin.Fix
 		public virtual IMarketDataRequest NewMarketDataRequest()
 		{
 			IMarketDataRequest msg = new MarketDataRequestMapper(
-				new DefaultMappedFieldSet(_marketDataRequestIndexMapper), false);
+				new DefaultMappedFieldSet(_marketDataRequestIndexMapper), true);
 			this.AssignBasicFields(msg);
 			return msg;
 		}

@@ -51,7 +51,7 @@ namespace LorraLin.Fix
 				fields.AddGroup( r );
 			} else {
 				r = fields.GetGroup( FieldTag.NoMDEntryTypes );
-				InitGroup( FieldTag.MDEntryType, fields, r, null );
+				InitGroup( FieldTag.NoMDEntryTypes, fields, r, null );
 			}
 
 			return r;

@@ -114,6 +114,25 @@ namespace LorraLin.Tests.LorraLinFix
 		}
 
 		[Fact]
+		public void MarketDataRequestWritesAndReadsItsEntryTypes()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			IMarketDataRequest request = factory.NewMarketDataRequest();
+			request.MDReqID = "R-1";
+			request.SubscriptionRequestType = SubscriptionRequestType.Subscribe;
+			request.MDEntryTypes.Add(MDEntryType.Bid);
+			request.MDEntryTypes.Add(MDEntryType.Offer);
+			IRelatedSym sym = request.RelatedSyms.NewItem();
+			sym.Symbol = "PETR4";
+			request.RelatedSyms.Add(sym);
+
+			var back = RoundTrip<IMarketDataRequest>(factory, request);
+			Assert.Equal(new[] { MDEntryType.Bid, MDEntryType.Offer }, back.MDEntryTypes);
+			Assert.Equal("PETR4", back.RelatedSyms.Single().Symbol);
+		}
+
+		[Fact]
 		public void TradeCaptureReportWritesAndReadsItsSecurityAltIDs()
 		{
 			var factory = new FixFactory_44();
