@@ -12,8 +12,8 @@ namespace LorraLin.Fix
             : base(fields, MsgType.OrderCancelRequest)
         {
 
-            // The alt ID group is created without a template and is not attached to the field set.
-            _securityAltIDs = new GroupMapper<SecurityAltID, ISecurityAltID>(FieldTag.NoSecurityAltID, FieldTag.SecurityAltID); 
+            // The alt ID group is the one the base class put in the field set.
+            _securityAltIDs = (GroupMapper<SecurityAltID, ISecurityAltID>)fields.GetGroup(FieldTag.NoSecurityAltID);
                 
         }
 

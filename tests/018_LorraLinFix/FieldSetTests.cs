@@ -114,6 +114,25 @@ namespace LorraLin.Tests.LorraLinFix
 		}
 
 		[Fact]
+		public void CancelRequestWritesAndReadsItsSecurityAltIDs()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			IOrderCancelRequest cancel = factory.NewOrderCancelRequest();
+			cancel.OrigClOrdID = "C-1";
+			cancel.ClOrdID = "C-2";
+			cancel.Symbol = "PETR4";
+			IInstrument instrument = cancel;
+			ISecurityAltID alt = instrument.SecurityAltIDs.NewItem();
+			alt.SecurityAltID = "BRPETRACNPR6";
+			alt.SecurityAltIDSource = SecurityIDSource.ISINNumber;
+			instrument.SecurityAltIDs.Add(alt);
+
+			IInstrument back = RoundTrip<IOrderCancelRequest>(factory, cancel);
+			Assert.Equal("BRPETRACNPR6", back.SecurityAltIDs.Single().SecurityAltID);
+		}
+
+		[Fact]
 		public void MarketDataRequestWritesAndReadsItsEntryTypes()
 		{
 			var factory = new FixFactory_44();
