@@ -125,8 +125,7 @@ namespace LorraLin.Fix
         }
 
         /// <summary>
-        /// Each message is numbered at once on the caller's thread, and a clone is queued
-        /// afterward.
+        /// A clone of each message is queued. The worker's send numbers it.
         /// </summary>
         public void Send(System.Collections.Generic.IEnumerable<IMessage> msgs)
         {
@@ -138,7 +137,6 @@ namespace LorraLin.Fix
             int prevSendCount;
             {
                 IMessage msg = iter.Current;
-                _target.PrepareToSend(msg);
                 _queue.Enqueue((IMessage) msg.Clone());
             
                 // Only the first increment is checked. It decides whether this batch must start
@@ -149,7 +147,6 @@ namespace LorraLin.Fix
             while (iter.MoveNext())
             {
                 IMessage msg = iter.Current;
-                _target.PrepareToSend(msg);
                 _queue.Enqueue((IMessage) msg.Clone());
 
                 Interlocked.Increment(ref _queueCount);
@@ -192,8 +189,7 @@ namespace LorraLin.Fix
                     
                     try
                     {
-                        _target.PrepareToSend(msg);
-                        // _target.Send numbers the message again inside its own lock.
+                        // _target.Send numbers the message inside its own lock.
                         _target.Send(msg);
                     }
                     catch (Exception e)
@@ -217,7 +213,6 @@ namespace LorraLin.Fix
                     // queue.Count, the number actually taken, not by the plan.
                     while (--msgsGroupCount >= 0 && _queue.TryDequeue(out msg))
                     {
-                        _target.PrepareToSend(msg);
                         queue.Add(msg);
                     }
 

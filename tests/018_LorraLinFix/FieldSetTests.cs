@@ -113,6 +113,29 @@ namespace LorraLin.Tests.LorraLinFix
 			Assert.Equal(new[] { Encoding.ASCII.GetString(first), Encoding.ASCII.GetString(second) }, seen);
 		}
 
+		/// <summary>
+		/// Messages sent through the worker thread's sender take one sequence number each, with no gaps.
+		/// </summary>
+		[Fact]
+		public void ThreadSenderNumbersEachMessageOnce()
+		{
+			var clientFactory = new ClientFactory();
+			_ = clientFactory.TcpClient;
+			FixClient client = clientFactory.Build();
+			var sender = new ThreadFixSender(client.Sender);
+			var numbers = new System.Collections.Generic.List<int?>();
+			var sent = new System.Threading.CountdownEvent(3);
+			sender.AfterSend += (c, msg, bytes, start, length) => { lock (numbers) numbers.Add(msg.MsgSeqNum); sent.Signal(); };
+
+			sender.Send(client.Factory.NewHeartbeat());
+			Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (numbers) return numbers.Count == 1; }, 5000));
+			sender.Send(new IMessage[] { client.Factory.NewHeartbeat(), client.Factory.NewHeartbeat() });
+			Assert.True(sent.Wait(5000));
+
+			Assert.Equal(new int?[] { 1, 2, 3 }, numbers);
+			Assert.Equal(3, sender.MsgSeqNum);
+		}
+
 		[Fact]
 		public void CancelRequestWritesAndReadsItsSecurityAltIDs()
 		{
