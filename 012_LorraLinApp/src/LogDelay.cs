@@ -53,8 +53,8 @@ namespace LorraLin.App
                     // A single wait is capped at one second and the baseline still moves to this
                     // record, so long gaps are shortened.
                     if (delay > 1000) delay = 1000;
-                    _stopwatch = Stopwatch.StartNew();
                     Thread.Sleep(delay);
+                    _stopwatch = Stopwatch.StartNew();
                     _lastSleepMiliseconds = delay;
                     _lastCurTime = curTime;
                     return true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using LorraLin.App;
@@ -52,6 +53,22 @@ namespace LorraLin.Tests.LorraLinApp
 		{
 			List<string> messages = LoadedMessages("  10:00:01.000 INFO Recv: EF01 a=1\n  10:00:02.000 INFO Recv: EF01 a=2", "EF01");
 			Assert.Equal(new[] { "EF01|a=1", "EF01|a=2" }, messages);
+		}
+
+		/// <summary>
+		/// Records a second apart replayed ten times faster: after the first, each waits its own 100 ms, the third too
+		/// (the wait before the second is no time spent on the third).
+		/// </summary>
+		[Fact]
+		public void EachReplayedRecordWaitsItsGapAfterTheWaitBeforeIt()
+		{
+			LogDelay delay = new LogDelay { TimeAcceleration = 10, SpeedLoadUntil = TimeSpan.Zero };
+			DateTime start = new DateTime(2024, 3, 4, 10, 0, 0);
+			Assert.False(delay.CheckDelay(start));
+			Assert.True(delay.CheckDelay(start.AddSeconds(1)));
+			Stopwatch third = Stopwatch.StartNew();
+			delay.CheckDelay(start.AddSeconds(2));
+			Assert.True(third.ElapsedMilliseconds >= 80, third.ElapsedMilliseconds + " ms");
 		}
 	}
 }
