@@ -776,7 +776,7 @@ namespace welterix.Common.UI.Controls
 				CollapsePanelItem it = _items[i];
 				it.HeightWeight *= sum;
 				if( it.HeightWeight < 0.05 )
-					it.HeightWeight = 9.05; // Arbitrary value to avoid some overflow issues
+					it.HeightWeight = 0.05; // Arbitrary value to avoid some overflow issues
 			}
 			Log.Warning( "CollapsedPanel - Heights normalized, factor of {0} applied", sum );
 		}

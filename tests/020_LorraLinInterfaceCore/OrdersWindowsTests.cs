@@ -526,6 +526,39 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens opened from the toolbar, the border between Grupos and Ordens dragged until Ordens has under 0.05 of the
+		/// weight, so the panel rescales the weights: Ordens stays the small one and does not take Grupos' height.
+		/// </summary>
+		[Fact]
+		public void Order_list_group_dragged_small_stays_small_when_the_weights_are_rescaled()
+		{
+			TheProgram.LogIn();
+			var list = TheProgram.OnUi(() =>
+			{
+				Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
+				return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
+			});
+			var panel = Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel");
+			try
+			{
+				int[] heights = TheProgram.OnUi(() =>
+				{
+					// The weights as the drag leaves them, then the rescale the drag runs (CollapsePanel_MouseMove).
+					panel.GetItem(0).HeightWeight = 1.97;
+					panel.GetItem(1).HeightWeight = 0.03;
+					typeof(welterix.Common.UI.Controls.CollapsePanel).GetMethod("NormalizeWeights", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, null);
+					panel.UpdateSizes();
+					return new[] { panel.GetItem(0).Height, panel.GetItem(1).Height };
+				});
+				Assert.True(heights[1] < heights[0], string.Join(" ", heights));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>
 		/// A PETR4 buy, then Ordens opened from the toolbar: its groups grid has the Total row selected (no group chosen)
 		/// and its orders grid lists every order, the buy among them.
 		/// </summary>
