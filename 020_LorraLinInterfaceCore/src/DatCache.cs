@@ -158,6 +158,8 @@ namespace LorraLin.Interface.Core
 
                 int securities = 0;
 
+                _dumpTimer.Stop();
+
                 // The flags are captured and cleared together. A Set* call made after this point
                 // schedules a new write. If the write below throws, the flags stay cleared until
                 // data is marked again.
@@ -167,8 +169,6 @@ namespace LorraLin.Interface.Core
                 _dumpSecurities = false;
                 _dumpRos = false;
                 _dumpRes = false;
-
-                _dumpTimer.Stop();
 
                 // Orders are kept only for this date. The server's date from the last logon is
                 // preferred over the local date when one is known.
