@@ -59,9 +59,9 @@ namespace LorraLin.Interface.Core
       {
         // Turn off high frequency operation.   
         ClientServer.EFFix.EFFixClient client = ClientManager.RobotClient.EfFixClient;
-        double slowSendInterval = Config.Application.HeartbeatSendIntervalConnectedToIs;
+        double slowSendInterval = Config.Application.HeartbeatSendIntervalConnectedToIs * 1000d;
         // The slow interval never exceeds the server's requested interval, e.g. a config value of
-        // 30 with a server value of 20 gives 20.
+        // 30 s with a server value of 20 s gives 20,000 ms.
         if ( slowSendInterval > client.ServerReqHeartbeatInterval )
         {
           slowSendInterval = client.ServerReqHeartbeatInterval;
