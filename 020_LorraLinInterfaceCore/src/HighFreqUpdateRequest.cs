@@ -61,8 +61,9 @@ namespace LorraLin.Interface.Core
         ClientServer.EFFix.EFFixClient client = ClientManager.RobotClient.EfFixClient;
         double slowSendInterval = Config.Application.HeartbeatSendIntervalConnectedToIs * 1000d;
         // The slow interval never exceeds the server's requested interval, e.g. a config value of
-        // 30 s with a server value of 20 s gives 20,000 ms.
-        if ( slowSendInterval > client.ServerReqHeartbeatInterval )
+        // 30 s with a server value of 20 s gives 20,000 ms. A server that requested none (-1) leaves
+        // the config value, as at logon.
+        if ( client.ServerReqHeartbeatInterval >= 0 && slowSendInterval > client.ServerReqHeartbeatInterval )
         {
           slowSendInterval = client.ServerReqHeartbeatInterval;
         }

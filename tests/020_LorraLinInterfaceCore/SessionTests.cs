@@ -24,6 +24,19 @@ namespace LorraLin.Tests.InterfaceCore
 			}));
 		}
 
+		/// <summary>
+		/// A ticket's strategy values ask for fast heartbeats while open: when the last such request ends, the robot
+		/// connection goes back to the heartbeat it had after the logon (the config's seconds, in ms), not to a few ms
+		/// nor to none.
+		/// </summary>
+		[Fact]
+		public void Heartbeat_goes_back_to_the_logon_interval_when_the_last_fast_request_ends()
+		{
+			RobotClient client = TheProgram.LogIn();
+			TheProgram.OnUi(() => HighFreqUpdateRequest.Request().Dispose());
+			Assert.Equal(Config.Application.HeartbeatSendIntervalConnectedToIs * 1000d, client.EfFixClient.HeartbeatSendInterval);
+		}
+
 		[Fact]
 		public void Wrong_password_is_refused_with_a_reset_offer()
 		{
