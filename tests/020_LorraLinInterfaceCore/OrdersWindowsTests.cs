@@ -16,6 +16,13 @@ namespace LorraLin.Tests.InterfaceCore
 			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
+		/// <summary>Ordens opened from the toolbar: the order list in the active tab.</summary>
+		static LorraLin.Interface.Core.Orders.FrmOrderList OrdensFromToolbar() => TheProgram.OnUi(() =>
+		{
+			Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
+			return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
+		});
+
 		static bool HasTab<T>()
 		{
 			var tc = TheProgram.Main.TabContainer;
@@ -314,11 +321,7 @@ namespace LorraLin.Tests.InterfaceCore
 			LorraLin.Interface.Core.Orders.FrmOrderList list = null;
 			for (int n = 0; n < 2; n++)
 			{
-				list = TheProgram.OnUi(() =>
-				{
-					Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
-					return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
-				});
+				list = OrdensFromToolbar();
 				Assert.True(TheProgram.WaitFor(() => Rows(list.ParentOrders.DataGrid).Any(o => o.OrderID == group)), "group row");
 			}
 			var groups = list.ParentOrders.DataGrid;
@@ -507,11 +510,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Executions_opened_in_the_order_list_share_the_height_with_the_other_groups()
 		{
 			TheProgram.LogIn();
-			var list = TheProgram.OnUi(() =>
-			{
-				Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
-				return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
-			});
+			var list = OrdensFromToolbar();
 			var panel = Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel");
 			try
 			{
@@ -533,11 +532,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Order_list_group_dragged_small_stays_small_when_the_weights_are_rescaled()
 		{
 			TheProgram.LogIn();
-			var list = TheProgram.OnUi(() =>
-			{
-				Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
-				return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
-			});
+			var list = OrdensFromToolbar();
 			var panel = Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel");
 			try
 			{
@@ -570,11 +565,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var sent = LorraLin.Interface.Core.Orders.DirOrdDataManager.ChildOrderSync;
 			string group = null;
 			Assert.True(TheProgram.WaitFor(() => (group = sent.Data.LastOrDefault(o => o.Symbol == "PETR4" && o.Price == 27.25)?.ParentOrderID) != null), "sent");
-			var list = TheProgram.OnUi(() =>
-			{
-				Field<ToolStripButton>(TheProgram.Main, "tbtOrders").PerformClick();
-				return (LorraLin.Interface.Core.Orders.FrmOrderList)TheProgram.Main.TabContainer.GetControl(TheProgram.Main.TabContainer.ActiveTab);
-			});
+			var list = OrdensFromToolbar();
 			var orders = Field<LorraLin.Interface.Core.Orders.FrmOrderTypeList>(list, "_childOrders").DataGrid;
 			try
 			{
