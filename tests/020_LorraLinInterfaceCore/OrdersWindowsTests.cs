@@ -128,6 +128,19 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Contains("Minha ordem", ticket.Text);
 		}
 
+		/// <summary>Ordens rápidas closed, answering No to saving a change.</summary>
+		static void CloseNotSaving(FrmQuickOrders frm)
+		{
+			TheProgram.Main.BeginInvoke(new System.Action(() => frm.Close()));
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null)
+					box.DialogResult = DialogResult.No;
+				return !frm.Visible;
+			}), "closed");
+		}
+
 		/// <summary>
 		/// Ordens rápidas: TWAP chosen, its quantity changed to 700 and the change not kept, then the root, a group with
 		/// no ticket: no preview is left that a next click would offer to save as the root.
@@ -151,14 +164,7 @@ namespace LorraLin.Tests.InterfaceCore
 			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.No);
 			Assert.True(TheProgram.WaitFor(() => tree.SelectedNode == tree.Nodes[0] && !Application.OpenForms.Cast<Form>().Any(f => f.Modal && f != frm)), "root");
 			Assert.Equal(0, TheProgram.OnUi(() => panel.Controls.Count));
-			TheProgram.Main.BeginInvoke(new System.Action(() => frm.Close()));
-			Assert.True(TheProgram.WaitFor(() =>
-			{
-				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-				if (box != null)
-					box.DialogResult = DialogResult.No;
-				return !frm.Visible;
-			}), "closed");
+			CloseNotSaving(frm);
 		}
 
 		/// <summary>
@@ -200,14 +206,7 @@ namespace LorraLin.Tests.InterfaceCore
 				frm.GetRecursiveNodes(tree.Nodes[0], shown);
 				return shown.Contains(tree.SelectedNode) && ((VoQuickOrderNode)tree.SelectedNode.Tag).UiStrategy == UiStrategy.OnSchedule;
 			});
-			TheProgram.Main.BeginInvoke(new System.Action(() => frm.Close()));
-			Assert.True(TheProgram.WaitFor(() =>
-			{
-				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-				if (box != null)
-					box.DialogResult = DialogResult.No;
-				return !frm.Visible;
-			}), "closed");
+			CloseNotSaving(frm);
 			Assert.True(chosen, "Ordem Agendada chosen");
 		}
 
