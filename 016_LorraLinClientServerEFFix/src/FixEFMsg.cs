@@ -44,9 +44,9 @@ namespace LorraLin.ClientServer.EFFix
         public FixEFMsg(EFMsg msg)
             :base(msg, msgTypeCode)
         {
-            // This takes the body list without copying, so the decoder's newline rewrite also
-            // changes the source message's list.
-            bodyContents = msg.BodyContents;
+            // The body list is copied, so the decoder's newline rewrite leaves the source message's
+            // list as it was.
+            bodyContents = new List<string>(msg.BodyContents);
             _factory = new FixFactory_44();
             _factory.Init();
         }

@@ -170,5 +170,13 @@ namespace LorraLin.Tests.ClientServerEFFix
 			}
 			Assert.Equal(new[] { 1u, 2u }, read.Select(o => o.ObjId));
 		}
+
+		[Fact]
+		public void WrappedMessageDecodedLeavesTheSourceMessageAsItWas()
+		{
+			var source = new EFMsg("8=FIX.EF1\u000135=FixEFMsg\u000158=a\rb");
+			Assert.NotNull(new FixEFMsg(source).Message);
+			Assert.Equal("a\rb", source.BodyContents[1]);
+		}
 	}
 }
