@@ -444,8 +444,9 @@ namespace LorraLin.App.Fix
 		/// <summary>
 		/// Parses "[prefix-]H:M:S[.fff]" at the start of a line and returns the index just after
 		/// it, or -1. For "20240101-12:30:45.123 8=..." the dash is used because the first ':' lies
-		/// beyond index 9, and 22 is returned. Each later separator is searched for only within the
-		/// next 25 characters.
+		/// beyond index 9 and no '=' comes before the dash, and 22 is returned; a line that starts
+		/// with the message has its first ':' and dash inside a field, so it gives -1. Each later
+		/// separator is searched for only within the next 25 characters.
 		/// </summary>
 		private int ExtractTimeStamp(string line, out TimeSpan time)
 		{
@@ -457,7 +458,7 @@ namespace LorraLin.App.Fix
 			if (pos > 9)
 			{
 				int dashPos = line.IndexOf('-', 0, pos);
-				if (dashPos != -1)
+				if (dashPos != -1 && line.IndexOf('=', 0, dashPos) == -1)
 				{
 					start = dashPos + 1;
 				}

@@ -75,5 +75,30 @@ namespace LorraLin.Tests.LorraLinAppFix
 				File.Delete(file);
 			}
 		}
+
+		[Fact]
+		public void LoaderReadsALineWithoutTimestampWhoseSendingTimeHoldsADashedDate()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			INewOrderSingle order = factory.NewNewOrderSingle();
+			order.MsgSeqNum = 2;
+			order.SendingTime = new System.DateTime(2024, 1, 2, 10, 15, 30, 120);
+			order.ClOrdID = "C-1";
+			order.Symbol = "PETR4";
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllLines(file, new[] { Encoding.ASCII.GetString(new FixEncoder().ToBytes(order)) }, Encoding.ASCII);
+				var loader = new ListingLoader(factory);
+				loader.Load(file);
+				Assert.Equal(new[] { "C-1" }, loader.Orders);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 	}
 }
