@@ -527,6 +527,7 @@ namespace welterix.Common.UI.Controls
 			else
 			{
 				_belowResizingItem = null;
+				_aboveResizingItem = null;
 				// Starts at 1: the first item's top edge is the panel's edge, not a border.
 				for( int i = 1; i < _items.Count; ++i )
 				{

@@ -553,6 +553,42 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens opened from the toolbar, the mouse on the border between Grupos and Ordens, Grupos closed by a click on
+		/// its title, then the same border (now with no open group above) dragged down: the closed Grupos gets none of
+		/// the weight Ordens gives up.
+		/// </summary>
+		[Fact]
+		public void Order_list_border_dragged_with_no_open_group_above_gives_no_weight_to_the_closed_group()
+		{
+			TheProgram.LogIn();
+			var list = OrdensFromToolbar();
+			var panel = Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel");
+			var click = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+			var buttons = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", BindingFlags.NonPublic | BindingFlags.Static);
+			void Move(int dy) => typeof(welterix.Common.UI.Controls.CollapsePanel).GetMethod("CollapsePanel_MouseMove", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(panel, new object[] { panel, new MouseEventArgs(MouseButtons.None, 0, 0, panel.GetItem(1).Top + 3 + dy, 0) });
+			try
+			{
+				double[] weights = TheProgram.OnUi(() =>
+				{
+					Move(0);
+					click.Invoke(panel.GetItem(0).TitleLabel, new object[] { System.EventArgs.Empty });
+					Move(0);
+					double before = panel.GetItem(0).HeightWeight;
+					// The left button held, as Control.MouseButtons reads it under Mono.
+					buttons.SetValue(null, MouseButtons.Left);
+					try { Move(20); } finally { buttons.SetValue(null, MouseButtons.None); }
+					return new[] { before, panel.GetItem(0).HeightWeight };
+				});
+				Assert.Equal(weights[0], weights[1]);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => { if (panel.GetItem(0).Collapsed) click.Invoke(panel.GetItem(0).TitleLabel, new object[] { System.EventArgs.Empty }); list.Close(); });
+			}
+		}
+
+		/// <summary>
 		/// A PETR4 buy, then Ordens opened from the toolbar: its groups grid has the Total row selected (no group chosen)
 		/// and its orders grid lists every order, the buy among them.
 		/// </summary>
