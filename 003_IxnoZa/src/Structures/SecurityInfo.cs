@@ -277,15 +277,16 @@ namespace IxnoZa.Structures
             set { securityType = value; }
         }
         /// <summary>
-        /// Goes through the property setters, so Symbol is trimmed again and SecurityID
-        /// renormalized; securityExchange and securityType are not copied.
+        /// Goes through the property setters, so SecurityID is renormalized; the symbol is copied
+        /// as it is, so a source whose Symbol was never set gives null rather than throwing in the
+        /// Symbol setter. securityExchange and securityType are not copied.
         /// </summary>
         public void CopyFrom(SecurityInfo other)
 		{
             MarketSegmentID = other.MarketSegmentID;
             TickSizeDenominator = other.TickSizeDenominator;
             MinPriceIncrement = other.MinPriceIncrement;
-            Symbol = other.Symbol;
+            symbol = other.symbol;
             SecurityID = other.SecurityID;
             SecurityIDSource = other.SecurityIDSource;
             ISIN = other.ISIN;
