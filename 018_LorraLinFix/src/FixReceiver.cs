@@ -773,8 +773,8 @@ namespace LorraLin.Fix {
                         }
                         
                         if ( client != null ) {
-                            IncreaseMsgSeqNum( client, e.Message );
-                            client.FilterReceivedMsg( e.Message );
+                            IncreaseMsgSeqNum( client, pendingMsg );
+                            client.FilterReceivedMsg( pendingMsg );
                         }
                         RelayMessage( client, pendingMsg, e.MsgBytes, e.MsgStart, e.MsgLength );
                         

@@ -114,6 +114,32 @@ namespace LorraLin.Tests.LorraLinFix
 		}
 
 		/// <summary>
+		/// A report that arrives ahead of its number while the held-back ones before it are next in line:
+		/// each held-back report is relayed in order before it, none is skipped.
+		/// </summary>
+		[Fact]
+		public void OutOfSequenceReportRelaysEachHeldBackReportBeforeIt()
+		{
+			var clientFactory = new ClientFactory();
+			_ = clientFactory.TcpClient;
+			FixClient client = clientFactory.Build();
+			client.RejectWrongMsgSeqNum = true;
+			var seen = new System.Collections.Generic.List<int?>();
+			client.Receiver.ExecutionReport += (s, e) => seen.Add(e.Message.MsgSeqNum);
+			byte[] early = ExecutionReport(client.Factory, 2, "C-2").Concat(ExecutionReport(client.Factory, 3, "C-3")).ToArray();
+			var source = new FieldSource();
+			source.Decode(early, 0, early.Length);
+			client.Receiver.DecodeAndRelayMessages(client, source, null);
+			client.LastRecvMsgSeqNum = 1;
+
+			byte[] next = ExecutionReport(client.Factory, 4, "C-4");
+			source.Decode(next, 0, next.Length);
+			client.Receiver.DecodeAndRelayMessages(client, source, null);
+
+			Assert.Equal(new int?[] { 2, 3, 4 }, seen);
+		}
+
+		/// <summary>
 		/// Messages sent through the worker thread's sender take one sequence number each, with no gaps.
 		/// </summary>
 		[Fact]
