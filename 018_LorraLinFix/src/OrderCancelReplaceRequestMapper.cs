@@ -10,9 +10,8 @@ namespace LorraLin.Fix
         public OrderCancelReplaceRequestMapper(IFieldSet fields)
             : base(fields, MsgType.OrderCancelReplaceRequest)
         {
-            // The group is never added to the field set here, so alt IDs are not mapped into the
-            // message from this class.
-            _securityAltIDs = new GroupMapper<SecurityAltID, ISecurityAltID>(FieldTag.NoSecurityAltID, FieldTag.SecurityAltID);
+            // The alt ID group is the one the base class put in the field set.
+            _securityAltIDs = (GroupMapper<SecurityAltID, ISecurityAltID>)fields.GetGroup(FieldTag.NoSecurityAltID);
         }
 
         IGroup<ISecurityAltID> IInstrument.SecurityAltIDs

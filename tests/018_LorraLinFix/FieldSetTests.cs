@@ -182,6 +182,25 @@ namespace LorraLin.Tests.LorraLinFix
 		}
 
 		[Fact]
+		public void CancelReplaceRequestWritesAndReadsItsSecurityAltIDs()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			IOrderCancelReplaceRequest replace = factory.NewOrderCancelReplaceRequest();
+			replace.OrigClOrdID = "C-1";
+			replace.ClOrdID = "C-2";
+			replace.Symbol = "PETR4";
+			IInstrument instrument = replace;
+			ISecurityAltID alt = instrument.SecurityAltIDs.NewItem();
+			alt.SecurityAltID = "BRPETRACNPR6";
+			alt.SecurityAltIDSource = SecurityIDSource.ISINNumber;
+			instrument.SecurityAltIDs.Add(alt);
+
+			IInstrument back = RoundTrip<IOrderCancelReplaceRequest>(factory, replace);
+			Assert.Equal("BRPETRACNPR6", back.SecurityAltIDs.Single().SecurityAltID);
+		}
+
+		[Fact]
 		public void MarketDataRequestWritesAndReadsItsEntryTypes()
 		{
 			var factory = new FixFactory_44();
