@@ -548,6 +548,7 @@ namespace LorraLin.Fix {
                             do {
                                 // Have to increment the received sequence number on relayed messages
                                 IncreaseMsgSeqNum( client, pendingMsg ); 
+                                client.FilterReceivedMsg( pendingMsg );
                                 RelayMessage( client, pendingMsg, bytes, bytesStart, bytesLength );
                                 prevSeqNum = pendingMsg.MsgSeqNum;
                                 pendingMsg = client.GetPendingSkippedMsg( prevSeqNum.Value + 1 );

@@ -139,6 +139,39 @@ namespace LorraLin.Tests.LorraLinFix
 			Assert.Equal(new int?[] { 2, 3, 4 }, seen);
 		}
 
+		sealed class FilterRecordingClient : FixClient
+		{
+			public readonly System.Collections.Generic.List<int?> Filtered = new System.Collections.Generic.List<int?>();
+
+			public FilterRecordingClient(IFixFactory factory) : base(factory) { }
+
+			public override void FilterReceivedMsg(IMessage e) => Filtered.Add(e.MsgSeqNum);
+		}
+
+		/// <summary>
+		/// A report held back for its gap goes through the client's receive filter when the gap is filled, as the
+		/// report that fills it does.
+		/// </summary>
+		[Fact]
+		public void HeldBackReportIsFilteredWhenItsGapIsFilled()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			var client = new FilterRecordingClient(factory);
+			var clientFactory = new ClientFactory(client);
+			client.Factory = factory; // this ClientFactory constructor hands the client a factory without Init
+			_ = clientFactory.TcpClient;
+			clientFactory.Build();
+			client.RejectWrongMsgSeqNum = true;
+			byte[] buffer = ExecutionReport(factory, 2, "C-2").Concat(ExecutionReport(factory, 1, "C-1")).ToArray();
+
+			var source = new FieldSource();
+			source.Decode(buffer, 0, buffer.Length);
+			client.Receiver.DecodeAndRelayMessages(client, source, null);
+
+			Assert.Equal(new int?[] { 1, 2 }, client.Filtered);
+		}
+
 		/// <summary>
 		/// Messages sent through the worker thread's sender take one sequence number each, with no gaps.
 		/// </summary>
