@@ -199,7 +199,7 @@ namespace LorraLin.Fix
             else
             {
                 securityAltIDsGroup.TemplateFieldSet = new DefaultMappedFieldSet(new FieldIndexMapper(false, null,
-                        FieldIndexMapper.InstrumentLeg, FieldIndexMapper.LegSecurityAltId, new[] { 671, 672, 673, 674, 675 }));
+                        FieldIndexMapper.InstrumentLeg, FieldIndexMapper.LegSecurityAltId));
             }
 
             // TryAddGroup is called on both paths, so the group is attached whether or not a
@@ -222,7 +222,7 @@ namespace LorraLin.Fix
             }
             else
             {
-                // The default alloc layout uses the same tag list as the security alt ID default.
+                // The default alloc layout lists the leg allocation tags.
                 allocsGroup.TemplateFieldSet = new DefaultMappedFieldSet(new FieldIndexMapper(false, null, new[] { 671, 672, 673, 674, 675 }));
             }
 
