@@ -312,6 +312,9 @@ namespace LorraLin.Interface.Core
 				// Coloca os valores da virtual order base no data grid view
 				BeforeInsertItems();
 
+				// The order, security and subscription locks that BeforeInsertItems took are released at the end
+				// of the loading, also when it is cancelled or fails (AfterInsertItems then finds them released).
+				using (_activeLock)
 				using (_frmMultiEdit.SelfUpdateLock.CreateLock())
 				{
 					int currentItemCount = 0;

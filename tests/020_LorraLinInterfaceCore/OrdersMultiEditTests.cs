@@ -133,6 +133,27 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// The loading of the orders into the grid cancelled (its Cancelar link, clicked as soon as the loading lets
+		/// it): the robot orders sent afterwards are listed (the cancel leaves the order lists free).
+		/// </summary>
+		[Fact]
+		public void Cancelling_the_loading_of_the_multi_edit_leaves_later_orders_listed()
+		{
+			var client = TheProgram.LogIn();
+			var ids = SendOrders(3.61, 400);
+			TheProgram.OnUi(() =>
+			{
+				TheProgram.Main.BeginInvoke(new Action(() =>
+				{
+					FrmMultiEdit loading = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.Find("dtg", true)).Select(c => c.FindForm()).OfType<FrmMultiEdit>().Last();
+					typeof(FrmMultiEdit).GetMethod("lnkCancel_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(loading, new object[] { null, null });
+				}));
+				client.Context.Get<RobotAlgoControl>().Replace(ids, null);
+			});
+			SendOrders(3.71, 100);
+		}
+
+		/// <summary>
 		/// Colar over the two orders' rows with three lines: refused with its message; the progress bar goes and the
 		/// robot orders sent afterwards are listed (the paste leaves the order lists free).
 		/// </summary>
