@@ -164,11 +164,11 @@ namespace LorraLin.Interface.Core
         }
 
         /// <summary>
-        /// Does not notify the container.
+        /// Does not notify the container. From the "all" state it leaves an empty set, as Clear does.
         /// </summary>
         public bool Remove(T value)
         {
-            return _values.Remove(value);
+            return GetOrCreateValues().Remove(value);
         }
 
         public void SetAll()

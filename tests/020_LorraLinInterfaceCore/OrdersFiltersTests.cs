@@ -104,6 +104,14 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(new[] { false, true }, new[] { open, filled }.Select(filter.Filter));
 		}
 
+		[Fact]
+		public void Removing_a_leg_from_a_sent_order_filter_that_accepts_all_leaves_it_accepting_none()
+		{
+			var legs = new RealOrderFilter().ValidVirtualOrderIdAndSymbol;
+			Assert.False(legs.Remove(LorraLin.Common.Utils.vtuple.Make(7L, "PETR4")));
+			Assert.True(legs.IsEmpty);
+		}
+
 		static VirtualOrderItem Listed(long voId, string symbol, OrderSide side, VirtualOrderStatus status, long qty = 100, string parentOrderId = null)
 		{
 			var vo = new VirtualOrder { VirtualOrderID = voId, TraderID = "trader", OrderSide = side, ParentOrderID = parentOrderId };
