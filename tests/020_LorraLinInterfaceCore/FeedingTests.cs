@@ -61,6 +61,29 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// A window subscribed to a symbol's trades before the symbol was known gets its trades once the symbol
+		/// comes: the subscription is requested then with the source and entry types it was made with.
+		/// </summary>
+		[Fact]
+		public void A_subscription_made_before_the_symbol_is_known_is_requested_when_it_comes()
+		{
+			TheProgram.LogIn();
+			var sec = TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity("VALE3"));
+			var placeholder = new UiRefSecurity { Symbol = "VALE3" };
+			var sub = placeholder.Subscribe(SubscriptionSource.TradeList, MDEntryType.Trade);
+			try
+			{
+				TheProgram.OnUi(() => placeholder.RefSecurity = sec);
+				Assert.True(TheProgram.WaitFor(() => sub.Status == SubscriptionStatus.Accepted));
+				Assert.Equal(MDEntryType.Trade, sub.Target.EntryType);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => sub.Unsubscribe());
+			}
+		}
+
+		/// <summary>
 		/// The stand-in's options on PETR4 (robot-data.txt): its call PETRA265 is no put and its put PETRM265 is one, as the
 		/// option monitor's Tipo and the security list's Put column read them.
 		/// </summary>

@@ -127,7 +127,7 @@ namespace LorraLin.Interface.Core.Feeding
 					lock (_subscriptions)
 					{
 						foreach (var subscription in _subscriptions)
-							subscription.RefSubscription = value.Subscribe(_source);
+							subscription.RefSubscription = value.Subscribe(subscription.Source, subscription.EntryTypes);
 						_subscriptions.Clear();
 					}
 				}
@@ -866,7 +866,7 @@ namespace LorraLin.Interface.Core.Feeding
                 if (_refSecurity != null)
                     return _refSecurity.Subscribe(source, mdEntryTypes);
 
-                var refSub = new RefSecuritySubscription(this);
+                var refSub = new RefSecuritySubscription(this) { Source = source, EntryTypes = mdEntryTypes };
                 _subscriptions.Add(refSub);
                 res = refSub;
             }
@@ -1037,6 +1037,9 @@ namespace LorraLin.Interface.Core.Feeding
 
 			private ISubscription _refSubscription;
 			private readonly UiRefSecurity _refSecurity;
+			// What Subscribe was given, replayed when the security is linked.
+			internal SubscriptionSource Source;
+			internal MDEntryType[] EntryTypes;
 
 			#endregion
 		}
@@ -1083,8 +1086,6 @@ namespace LorraLin.Interface.Core.Feeding
 
         private IUiSecurity _refSecurity;
         private int _id = int.MinValue;
-
-        private SubscriptionSource _source;
 
         /// <summary>
         /// Also serves as the lock that orders Subscribe and Unsubscribe against the RefSecurity
