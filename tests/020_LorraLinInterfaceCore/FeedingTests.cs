@@ -3,6 +3,7 @@ using LorraLin.Common.Utils;
 using LorraLin.Fix;
 using LorraLin.Interface.Core.Feeding;
 using LorraLin.Interface.Core.Feeding.Condition;
+using LorraLin.Interface.Core.Feeding.Stratker;
 using LorraLin.Interface.Core;
 using LorraLin.InterfaceServer.Core;
 using Xunit;
@@ -117,6 +118,29 @@ namespace LorraLin.Tests.InterfaceCore
 
 			Assert.Equal(new double?[] { 30.0 / 12, 31.0 / 10 }, new[] { ratio.BidPrice, ratio.AskPrice });
 			Assert.Equal(new double?[] { 18, 21 }, new[] { dif.BidPrice, dif.AskPrice });
+		}
+
+		/// <summary>
+		/// The strategy tracker given one broker's trades on PETR4, VALE3 and ABEV3 within a second: besides the
+		/// first two and the three together, it lists each pair that holds ABEV3 with its trade.
+		/// </summary>
+		[Fact]
+		public void Strategy_tracker_lists_the_pairs_of_a_brokers_trades_on_three_symbols()
+		{
+			TheProgram.LogIn();
+			var symbols = new[] { "PETR4", "VALE3", "ABEV3" };
+			Assert.True(TheProgram.WaitFor(() => symbols.All(s => FeedDataMngr.GetUiSecurity(s) != null)));
+			var stratker = new Stratker();
+			var party = new TradeParty { ExchangeCode = "8" };
+			var time = System.DateTime.UtcNow;
+			foreach (var symbol in symbols)
+			{
+				var sec = TheProgram.OnUi(() => FeedDataMngr.GetUiSecurity(symbol));
+				stratker.OnSecurityTrade(sec, new UiTrade { Security = sec.Security, Price = 10, Volume = 100, TransactTime = time, BuyingParty = party });
+			}
+
+			var sets = stratker.GetSymbolSets().Select(set => string.Join(" ", set.Symbols.Split(' ').OrderBy(s => s, System.StringComparer.Ordinal)) + ": " + set.Trades);
+			Assert.Equal(new[] { "ABEV3 PETR4 VALE3: 1", "ABEV3 PETR4: 1", "ABEV3 VALE3: 1", "PETR4 VALE3: 1" }, sets.OrderBy(s => s, System.StringComparer.Ordinal));
 		}
 
 		class Counter : BaseStatament

@@ -171,16 +171,18 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
         // differences; function returns false after last iteration
         private bool IterateIndices(List<int> indices, List<int> srcList, List<int> targetList, int maxIndex)
         {
-            // Works like an odometer. The last index that can still grow is incremented, every
-            // index after it resets to 0, and targetList follows srcList. With maxIndex 3 and two
-            // indices: [0,1] → [0,2] → [1,0] → [1,1]…. It returns false once index 0 wraps, which
-            // leaves all indices at 0.
+            // Steps through the subsets in ascending index order. The last index that can still grow
+            // is incremented, every index after it follows the one before by 1, and targetList
+            // follows srcList. With maxIndex 4 and two indices: [0,1] → [0,2] → [0,3] → [1,2] →
+            // [1,3] → [2,3]. It returns false after the last, which leaves all indices at 0.
             for (int indIdx = indices.Count - 1; indIdx >= 0; indIdx--)
             {
-                if (indices[indIdx] < maxIndex - 1)
+                if (indices[indIdx] < maxIndex - indices.Count + indIdx)
                 {
                     int newIdx = ++indices[indIdx];
                     targetList[indIdx] = srcList[newIdx];
+                    for (int j = indIdx + 1; j < indices.Count; j++)
+                        targetList[j] = srcList[indices[j] = indices[j - 1] + 1];
                     return true;
                 }
                 indices[indIdx] = 0;
@@ -229,19 +231,24 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
                     dataForAll.Trades.Add(trade);
                     _version++;
 
-                    // Subset sizes run from pairs up to the full id list.
-                    for (int currSubsetSize = 2; currSubsetSize <= symbolIds.Count; currSubsetSize++)
+                    // Subset sizes run from pairs up to one less than the full id list, which is
+                    // dataForAll.
+                    for (int currSubsetSize = 2; currSubsetSize < symbolIds.Count; currSubsetSize++)
                     {
                         List<int> subset = new List<int>(currSubsetSize);
                         List<int> indices = InitializeIndices(currSubsetSize);
                         for (int i = 0; i < indices.Count; i++)
                             subset.Add(symbolIds[i]);
-                        while (IterateIndices(indices, symbolIds, subset, symbolIds.Count))
+                        do
                         {
+                            // Only the subsets that hold this trade's security take it.
+                            if (!subset.Contains(trade.Security.Id))
+                                continue;
                             // A copy is the key: subset changes with the next indices.
                             dataForAll = LorraLin.Common.Utils.Collections.GetOrCreate(_symbolSets, new List<int>(subset));
                             dataForAll.AddTrade(trade);
                         }
+                        while (IterateIndices(indices, symbolIds, subset, symbolIds.Count));
 
                     }
                 }
@@ -293,6 +300,7 @@ namespace LorraLin.Interface.Core.Feeding.Stratker
                     LorraLin.Common.Utils.Collections.GetOrCreate(_tradesByDif, val).Add(trade);
                     LorraLin.Common.Utils.Collections.GetOrCreate(_tradesByWeightedDif, val2).Add(trade);
                 }
+                Trades.Add(trade);
             }
             private SortedDictionary<double, List<UiTrade>> _tradesByRatio = new SortedDictionary<double, List<UiTrade>>();
             private SortedDictionary<double, List<UiTrade>> _tradesByDif = new SortedDictionary<double, List<UiTrade>>();
