@@ -27,7 +27,7 @@ namespace LorraLin.Interface.Core
             yield return UiStrategy.SpreadStiffBuyVol;
             yield return UiStrategy.SpreadStiffSellVol;
             yield return UiStrategy.SpreadRateDifference;
-            yield return UiStrategy.SpreadRateDifference;
+            yield return UiStrategy.SpreadDifferenceDelta;
             yield return UiStrategy.SpreadBuyFutureVol;
             yield return UiStrategy.SpreadSellFutureVol;
             yield return UiStrategy.SpreadMakerCross;

@@ -78,5 +78,17 @@ namespace LorraLin.Tests.InterfaceCore
 				TheProgram.OnUi(() => frm.Close());
 			}
 		}
+
+		/// <summary>
+		/// The strategies the quotes window's robot menu enables on two symbols: the two-leg spreads, each once,
+		/// the delta difference with them.
+		/// </summary>
+		[Fact]
+		public void The_robot_menu_on_two_symbols_offers_each_spread_once_with_the_delta_difference()
+		{
+			var strategies = Utils.GetTwoSymbolStrategies().ToList();
+			Assert.Contains(UiStrategy.SpreadDifferenceDelta, strategies);
+			Assert.Equal(strategies.Distinct(), strategies);
+		}
 	}
 }
