@@ -217,8 +217,9 @@ namespace LorraLin.Interface.Core.UiForms.Strategies
             chkUseExecutionStartTime.Checked = param.SpreadMrkt_StartTime == DateTime.MinValue ? true : false;
             dtpStartTime.Value = (chkUseExecutionStartTime.Checked ? DateTime.UtcNow : param.SpreadMrkt_StartTime);
             // A MinValue end becomes DateTime.MaxValue under UseNoEndTime, otherwise the trading
-            // schedule end.
-            dtpEndTime.Value = (param.SpreadMrkt_EndTime == DateTime.MinValue ? MasterFeaturesProvider.UseNoEndTime ? DateTime.MaxValue : ExecutionControllerProvider.EndTradingSchedule : param.SpreadMrkt_EndTime);
+            // schedule end. The picker can't hold DateTime.MaxValue, so such an end keeps its time
+            // of day on today's date.
+            dtpEndTime.Value = FixDateRangeForDateTimePicker(param.SpreadMrkt_EndTime == DateTime.MinValue ? MasterFeaturesProvider.UseNoEndTime ? DateTime.MaxValue : ExecutionControllerProvider.EndTradingSchedule : param.SpreadMrkt_EndTime);
             // A MinValue suspend time falls back to the start picker, so dtpStartTime must be set
             // before this line.
             dtpSuspendTime.Value = (param.SpreadMrkt_SuspendTime == DateTime.MinValue ? dtpStartTime.Value : param.SpreadMrkt_SuspendTime);
