@@ -189,6 +189,9 @@ namespace LorraLin.Interface.Core
             Color color = SelectedColor;
 
             var item = AddRule(color);
+            // A colour already used by another rule adds nothing, so nothing is pending.
+            if (item.ListView == null)
+                return;
             item.Selected = true;
 
             UpdateAndCancelRuleVisible = false;

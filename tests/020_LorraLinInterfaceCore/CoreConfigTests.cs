@@ -141,5 +141,31 @@ namespace LorraLin.Tests.InterfaceCore
 			}, DialogResult.No);
 			Assert.Equal(new[] { "PETR4", "VALE3" }, symbols.OrderBy(s => s));
 		}
+
+		/// <summary>Lista de ordens BI: Adicionar with the colour of a rule already listed adds nothing, and choosing another rule then asks nothing and keeps every rule.</summary>
+		[Fact]
+		public void Bi_orders_list_add_with_a_used_colour_leaves_the_rules_as_they_were()
+		{
+			TheProgram.LogIn();
+			int rules = 0;
+			string asked = OrdersImportTests.WithBoxes(() =>
+			{
+				DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters.Clear();
+				DirOrdDataManager.CheckRemoveCompositeSymbolSideColorUpdater();
+				FrmConfigTree tree = FrmConfigTree.Instance;
+				tree.Context = TheProgram.Main.UserContext;
+				tree.ShowAndActivate();
+				tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
+				var page = (FrmConfigBiOrdersList)tree.Controls.Find("lstRules", true).Single().FindForm();
+				ListView list = OrdersWindowsTests.Field<ListView>(page, "lstRules");
+				list.Items[0].Selected = true;
+				OrdersWindowsTests.Field<Button>(page, "btnAddRule").PerformClick();
+				list.Items[1].Selected = true;
+				rules = list.Items.Count;
+				tree.Close();
+			}, DialogResult.No);
+			Assert.Equal("", asked);
+			Assert.Equal(3, rules);
+		}
 	}
 }
