@@ -761,12 +761,12 @@ namespace LorraLin.Interface.Core
 
             FileInfo updateExeFileInfo = new FileInfo(Application.ExecutablePath);
 
-            // The install root is the parent of the executable's folder. Replace removes every
-            // "bin" substring anywhere in that path, not only a trailing folder name.
+            // The install root is the parent of the executable's folder, or the folder above it
+            // when that parent is itself a "bin" folder.
             String installDestPath = updateExeFileInfo.Directory.Parent.FullName;
-            if (installDestPath.Contains("bin"))
+            if (Path.GetFileName(installDestPath) == "bin")
             {
-                installDestPath = installDestPath.Replace("bin", "");
+                installDestPath = Path.GetDirectoryName(installDestPath);
             }
             _updater.Updater.InstallDestionationPath = installDestPath;
             _updater.Updater.InstallDestionationApplication = installDestPath + "/bin/" + Config.Application.ApplicationExeName;
