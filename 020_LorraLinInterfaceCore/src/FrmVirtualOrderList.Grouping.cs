@@ -698,6 +698,8 @@ namespace LorraLin.Interface.Core
 						   );
 			frm.UpdateServerConnection();
 			frm.RealOrdersVisible = showSimpleOrders;
+			// Unchecked, the range box makes the start date loaded at Load the end date too.
+			frm.chkFilterRange.Checked = true;
 			WindowManager.Show(frm);
 
 			// Data is loaded only after the window is shown.

@@ -259,6 +259,30 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => history.Close());
 		}
 
+		/// <summary>Ordens robô: the order's menu's history for its strategy opens a window over the last days up to today, which takes the order.</summary>
+		[Fact]
+		public void Strategy_history_opened_from_the_robot_order_list_takes_the_order_of_today()
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(NewRobotOrder("PETR4", 1358))));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1358).Any()), "acknowledged");
+			var list = ListWithRow("PETR4", 1358, out Action select);
+			var history = TheProgram.OnUi(() =>
+			{
+				select();
+				OrdersWindowsTests.Field<ToolStripMenuItem>(list, "tsiHistoryOrdersForStrategy").PerformClick();
+				return Application.OpenForms.OfType<FrmVirtualOrderList>().Last(f => f != list);
+			});
+			try
+			{
+				Assert.True(TheProgram.OnUi(() => history.VoFilter.Filter(ItemsOf("PETR4", 1358)[0])));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => history.Close());
+			}
+		}
+
 		/// <summary>Ordens robô: a manual order of the robot order, nothing executed, chosen in its sent orders: the label beside their buttons asks for orders with executed quantity.</summary>
 		[Fact]
 		public void Sent_order_with_nothing_executed_chosen_asks_for_orders_with_executed_quantity()
