@@ -650,7 +650,7 @@ namespace LorraLin.Interface.Core
 			if (!string.IsNullOrEmpty(order.BVSPAccount))
 				f.VoFilter.AddAcceptedBvspAccount(order.BVSPAccount);
 			if (!string.IsNullOrEmpty(order.BMFAccount))
-				f.VoFilter.AddAcceptedBvspAccount(order.BMFAccount);
+				f.VoFilter.AddAcceptedBmfAccount(order.BMFAccount);
 
 			ShowHistoryOrdersAsFloating(f, false);
 		}

@@ -283,6 +283,32 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>Ordens robô: a robot order with only a derivatives account, then its menu's history for the client: the window it opens takes the order.</summary>
+		[Fact]
+		public void Client_history_of_an_order_with_a_derivatives_account_takes_the_order()
+		{
+			var client = TheProgram.LogIn();
+			var vo = NewRobotOrder("PETR4", 1359);
+			vo.BMFAccount = "55123";
+			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(vo)));
+			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1359).Any()), "acknowledged");
+			var list = ListWithRow("PETR4", 1359, out Action select);
+			var history = TheProgram.OnUi(() =>
+			{
+				select();
+				OrdersWindowsTests.Field<ToolStripMenuItem>(list, "tsiHistoryOrdersForClient").PerformClick();
+				return Application.OpenForms.OfType<FrmVirtualOrderList>().Last(f => f != list);
+			});
+			try
+			{
+				Assert.True(TheProgram.OnUi(() => history.VoFilter.Filter(ItemsOf("PETR4", 1359)[0])));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => history.Close());
+			}
+		}
+
 		/// <summary>Ordens robô: a manual order of the robot order, nothing executed, chosen in its sent orders: the label beside their buttons asks for orders with executed quantity.</summary>
 		[Fact]
 		public void Sent_order_with_nothing_executed_chosen_asks_for_orders_with_executed_quantity()
