@@ -856,10 +856,11 @@ namespace LorraLin.Interface.Core
                 this.treeView.SelectedNode != null)
             {
                 DialogResult result = SaveLoadedQuickOrder(true);
-                // Cleared so AfterSelect loads the next template fresh.
-                _loadedQuickOrder = null;
+                // Cancel keeps the template loaded, so it is asked about again.
                 if (result == DialogResult.Cancel)
                     return false;
+                // Cleared so AfterSelect loads the next template fresh.
+                _loadedQuickOrder = null;
             }
             // Any pass that is not cancelled marks the form modified, so a close prompt follows.
             _anyModified = true;
@@ -1037,7 +1038,12 @@ namespace LorraLin.Interface.Core
             e.Cancel = false;
             if (_saved)
                 return;
-            CheckSaveCurrentPreview();
+            // Cancel at the template's own prompt keeps the window open too.
+            if (!CheckSaveCurrentPreview())
+            {
+                e.Cancel = true;
+                return;
+            }
             
             if (!_anyModified)
                 return;

@@ -168,6 +168,50 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens rápidas: TWAP's quantity changed to 700, then the window closed and Cancel answered to saving TWAP: the
+		/// window stays open (a box asked after the Cancel is answered No), and the next close asks about TWAP again.
+		/// </summary>
+		[Fact]
+		public void Quick_orders_closed_with_Cancel_at_saving_a_changed_template_stay_open()
+		{
+			var client = TheProgram.LogIn();
+			FrmQuickOrders frm = null;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
+			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var tree = Field<TreeView>(frm, "treeView");
+			TheProgram.OnUi(() =>
+			{
+				tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => ((VoQuickOrderNode)n.Tag).UiStrategy == UiStrategy.Twap);
+				Field<SplitContainer>(frm, "spl").Panel2.Controls.Find("txtOrderQty", true).First().Text = "700";
+			});
+			bool closeDone = false;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm.Close(); closeDone = true; }));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Cancel);
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None);
+				if (box != null)
+					box.DialogResult = DialogResult.No;
+				return closeDone;
+			}), "close done");
+			Assert.True(TheProgram.OnUi(() => frm.Visible), "open");
+			// Closed again, it still asks about TWAP's change first.
+			var asked = new List<string>();
+			TheProgram.Main.BeginInvoke(new System.Action(() => frm.Close()));
+			Assert.True(TheProgram.WaitFor(() =>
+			{
+				var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.DialogResult == DialogResult.None);
+				if (box != null)
+				{
+					asked.Add(Field<string>(box, "msgbox_text"));
+					box.DialogResult = DialogResult.No;
+				}
+				return !frm.Visible;
+			}), "closed");
+			Assert.StartsWith("Salvar as alterações em", asked[0]);
+		}
+
+		/// <summary>
 		/// Ordens rápidas: Iceberg moved under TWAP and TWAP restored (a default template with a child), then, for a user
 		/// without TWAP (TWAP only the header of Iceberg), Ordem Agendada hidden: the rebuilt tree keeps it chosen.
 		/// </summary>
