@@ -300,6 +300,7 @@ namespace LorraLin.Interface.Core
           ReportType reportType = exec.ReportType;
           if (reportType != ReportType.Allocation) continue;
           IUiOrder parentOrder = DirOrdDataManager.GetParentOrder(exec.OrderID);
+          if (parentOrder == null) continue;
 
           if (selClient == TradingClient.AllClients ||
               selClient == null ||
