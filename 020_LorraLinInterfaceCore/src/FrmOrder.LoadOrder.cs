@@ -708,7 +708,7 @@ namespace LorraLin.Interface.Core
 				_executeResumedCaption = "Cancela pedido original de subst.";
 				_executeSuspendedCaption = "Cancela pedido original de subst.";
 
-				//Disable all edit fields in case order already has been Approved, if UI user doesn't have Approve permission.
+				//Disable all edit fields if UI user has Approve permission: approving sends the order as it is, and that user's execute items are disabled.
 				if (HasApprovePermission) MakeFieldsReadOnly();
 			}
 
