@@ -117,13 +117,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var symbols = new List<string>();
 			OrdersImportTests.WithBoxes(() =>
 			{
-				DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters.Clear();
-				DirOrdDataManager.CheckRemoveCompositeSymbolSideColorUpdater();
-				FrmConfigTree tree = FrmConfigTree.Instance;
-				tree.Context = TheProgram.Main.UserContext;
-				tree.ShowAndActivate();
-				tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
-				var page = (FrmConfigBiOrdersList)tree.Controls.Find("lstRules", true).Single().FindForm();
+				var page = OpenBiOrdersListPage(out FrmConfigTree tree);
 				ListViewItem rule = OrdersWindowsTests.Field<ListView>(page, "lstRules").Items[0];
 				rule.Selected = true;
 				foreach (string symbol in new[] { "PETR4", "VALE3" })
@@ -150,13 +144,7 @@ namespace LorraLin.Tests.InterfaceCore
 			int rules = 0;
 			string asked = OrdersImportTests.WithBoxes(() =>
 			{
-				DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters.Clear();
-				DirOrdDataManager.CheckRemoveCompositeSymbolSideColorUpdater();
-				FrmConfigTree tree = FrmConfigTree.Instance;
-				tree.Context = TheProgram.Main.UserContext;
-				tree.ShowAndActivate();
-				tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
-				var page = (FrmConfigBiOrdersList)tree.Controls.Find("lstRules", true).Single().FindForm();
+				var page = OpenBiOrdersListPage(out FrmConfigTree tree);
 				ListView list = OrdersWindowsTests.Field<ListView>(page, "lstRules");
 				list.Items[0].Selected = true;
 				OrdersWindowsTests.Field<Button>(page, "btnAddRule").PerformClick();
@@ -166,6 +154,18 @@ namespace LorraLin.Tests.InterfaceCore
 			}, DialogResult.No);
 			Assert.Equal("", asked);
 			Assert.Equal(3, rules);
+		}
+
+		/// <summary>Configurações, Lista de ordens BI, with no colour updater left from another test.</summary>
+		static FrmConfigBiOrdersList OpenBiOrdersListPage(out FrmConfigTree tree)
+		{
+			DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters.Clear();
+			DirOrdDataManager.CheckRemoveCompositeSymbolSideColorUpdater();
+			tree = FrmConfigTree.Instance;
+			tree.Context = TheProgram.Main.UserContext;
+			tree.ShowAndActivate();
+			tree.ConfigItem = FrmConfigTree.ConfigItems.BiOrdersList;
+			return (FrmConfigBiOrdersList)tree.Controls.Find("lstRules", true).Single().FindForm();
 		}
 	}
 }

@@ -259,28 +259,34 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => history.Close());
 		}
 
+		/// <summary>The robot order's row chosen in Ordens robô, then the history item of its menu: whether the window it opens takes the order.</summary>
+		static bool HistoryFromMenuTakesTheOrder(string symbol, int qty, string item)
+		{
+			Assert.True(TheProgram.WaitFor(() => ItemsOf(symbol, qty).Any()), "acknowledged");
+			var list = ListWithRow(symbol, qty, out Action select);
+			var history = TheProgram.OnUi(() =>
+			{
+				select();
+				OrdersWindowsTests.Field<ToolStripMenuItem>(list, item).PerformClick();
+				return Application.OpenForms.OfType<FrmVirtualOrderList>().Last(f => f != list);
+			});
+			try
+			{
+				return TheProgram.OnUi(() => history.VoFilter.Filter(ItemsOf(symbol, qty)[0]));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => history.Close());
+			}
+		}
+
 		/// <summary>Ordens robô: the order's menu's history for its strategy opens a window over the last days up to today, which takes the order.</summary>
 		[Fact]
 		public void Strategy_history_opened_from_the_robot_order_list_takes_the_order_of_today()
 		{
 			var client = TheProgram.LogIn();
 			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(NewRobotOrder("PETR4", 1358))));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1358).Any()), "acknowledged");
-			var list = ListWithRow("PETR4", 1358, out Action select);
-			var history = TheProgram.OnUi(() =>
-			{
-				select();
-				OrdersWindowsTests.Field<ToolStripMenuItem>(list, "tsiHistoryOrdersForStrategy").PerformClick();
-				return Application.OpenForms.OfType<FrmVirtualOrderList>().Last(f => f != list);
-			});
-			try
-			{
-				Assert.True(TheProgram.OnUi(() => history.VoFilter.Filter(ItemsOf("PETR4", 1358)[0])));
-			}
-			finally
-			{
-				TheProgram.OnUi(() => history.Close());
-			}
+			Assert.True(HistoryFromMenuTakesTheOrder("PETR4", 1358, "tsiHistoryOrdersForStrategy"));
 		}
 
 		/// <summary>Ordens robô: a robot order with only a derivatives account, then its menu's history for the client: the window it opens takes the order.</summary>
@@ -291,22 +297,7 @@ namespace LorraLin.Tests.InterfaceCore
 			var vo = NewRobotOrder("PETR4", 1359);
 			vo.BMFAccount = "55123";
 			TheProgram.OnUi(() => client.Context.Get<IServer>().Send(new EFVirtualOrderMsg(vo)));
-			Assert.True(TheProgram.WaitFor(() => ItemsOf("PETR4", 1359).Any()), "acknowledged");
-			var list = ListWithRow("PETR4", 1359, out Action select);
-			var history = TheProgram.OnUi(() =>
-			{
-				select();
-				OrdersWindowsTests.Field<ToolStripMenuItem>(list, "tsiHistoryOrdersForClient").PerformClick();
-				return Application.OpenForms.OfType<FrmVirtualOrderList>().Last(f => f != list);
-			});
-			try
-			{
-				Assert.True(TheProgram.OnUi(() => history.VoFilter.Filter(ItemsOf("PETR4", 1359)[0])));
-			}
-			finally
-			{
-				TheProgram.OnUi(() => history.Close());
-			}
+			Assert.True(HistoryFromMenuTakesTheOrder("PETR4", 1359, "tsiHistoryOrdersForClient"));
 		}
 
 		/// <summary>Ordens robô: a manual order of the robot order, nothing executed, chosen in its sent orders: the label beside their buttons asks for orders with executed quantity.</summary>
