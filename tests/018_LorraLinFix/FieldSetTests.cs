@@ -195,6 +195,17 @@ namespace LorraLin.Tests.LorraLinFix
 			Assert.Equal(3, sender.MsgSeqNum);
 		}
 
+		/// <summary>The request given an ISIN alt ID through IInstrument, encoded and decoded: the alt ID read back.</summary>
+		static string AltIDAfterRoundTrip<T>(FixFactory_44 factory, IInstrument instrument)
+		{
+			ISecurityAltID alt = instrument.SecurityAltIDs.NewItem();
+			alt.SecurityAltID = "BRPETRACNPR6";
+			alt.SecurityAltIDSource = SecurityIDSource.ISINNumber;
+			instrument.SecurityAltIDs.Add(alt);
+			IInstrument back = (IInstrument)RoundTrip<T>(factory, (IMessage)instrument);
+			return back.SecurityAltIDs.Single().SecurityAltID;
+		}
+
 		[Fact]
 		public void CancelRequestWritesAndReadsItsSecurityAltIDs()
 		{
@@ -204,14 +215,8 @@ namespace LorraLin.Tests.LorraLinFix
 			cancel.OrigClOrdID = "C-1";
 			cancel.ClOrdID = "C-2";
 			cancel.Symbol = "PETR4";
-			IInstrument instrument = cancel;
-			ISecurityAltID alt = instrument.SecurityAltIDs.NewItem();
-			alt.SecurityAltID = "BRPETRACNPR6";
-			alt.SecurityAltIDSource = SecurityIDSource.ISINNumber;
-			instrument.SecurityAltIDs.Add(alt);
 
-			IInstrument back = RoundTrip<IOrderCancelRequest>(factory, cancel);
-			Assert.Equal("BRPETRACNPR6", back.SecurityAltIDs.Single().SecurityAltID);
+			Assert.Equal("BRPETRACNPR6", AltIDAfterRoundTrip<IOrderCancelRequest>(factory, cancel));
 		}
 
 		[Fact]
@@ -223,14 +228,8 @@ namespace LorraLin.Tests.LorraLinFix
 			replace.OrigClOrdID = "C-1";
 			replace.ClOrdID = "C-2";
 			replace.Symbol = "PETR4";
-			IInstrument instrument = replace;
-			ISecurityAltID alt = instrument.SecurityAltIDs.NewItem();
-			alt.SecurityAltID = "BRPETRACNPR6";
-			alt.SecurityAltIDSource = SecurityIDSource.ISINNumber;
-			instrument.SecurityAltIDs.Add(alt);
 
-			IInstrument back = RoundTrip<IOrderCancelReplaceRequest>(factory, replace);
-			Assert.Equal("BRPETRACNPR6", back.SecurityAltIDs.Single().SecurityAltID);
+			Assert.Equal("BRPETRACNPR6", AltIDAfterRoundTrip<IOrderCancelReplaceRequest>(factory, replace));
 		}
 
 		[Fact]
