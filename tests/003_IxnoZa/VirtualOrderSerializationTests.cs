@@ -72,5 +72,24 @@ namespace LorraLin.Tests.IxnoZa
 			Assert.Equal(0.5f, back.Rate);
 			Assert.Equal(2.5f, back.BidPQty);
 		}
+
+		[Fact]
+		public void AFillRecordedOnACopiedReportLeavesTheSourceReportAsItWas()
+		{
+			var source = new VirtualExecReport();
+			source.LastQty = 100;
+			source.LastPrice = 10.5;
+			source.ExecID = "E-1";
+			var copy = new VirtualExecReport(source);
+			copy.LastQty = 200;
+			copy.LastPrice = 11.25;
+			copy.ExecID = "E-2";
+
+			Assert.Equal(100, source.LastQty);
+			Assert.Equal(10.5, source.LastPrice);
+			Assert.Equal("E-1", source.ExecID);
+			Assert.Equal(200, copy.LastQty);
+			Assert.Equal("E-2", copy.ExecID);
+		}
 	}
 }

@@ -359,19 +359,19 @@ namespace IxnoZa.Structures
         public VirtualExecReport(VirtualExecReport other)
         {
             // Most reference-type members are assigned by reference. The coefficient, fill,
-            // exec-ID and hop lists are then the same List objects in both reports, so adding a
-            // fill to one also changes the other.
+            // exec-ID and hop lists get new List instances, so adding a fill to one report leaves
+            // the other unchanged.
             this.traderID = other.traderID;
             // Goes through the property setter, so the value is sanitised again. Re-sanitising an
             // already clean value leaves it unchanged because it no longer contains newlines or
             // '='.
             this.EnteringFirmName = other.EnteringFirmName;
             this.robotID = other.robotID;
-            this.listExecCoef = other.listExecCoef;
-            this.lastQtys = other.lastQtys;
-            this.lastPrices = other.lastPrices;
-            this.execIDs = other.execIDs;
-            this.parentExecIDs = other.parentExecIDs;
+            this.listExecCoef = new List<ExecCoef>(other.listExecCoef);
+            this.lastQtys = new List<double>(other.lastQtys);
+            this.lastPrices = new List<double>(other.lastPrices);
+            this.execIDs = new List<string>(other.execIDs);
+            this.parentExecIDs = new List<string>(other.parentExecIDs);
             this.orderID = other.orderID;
             this.clOrdID = other.clOrdID;
             this.origClOrdID = other.origClOrdID;
@@ -454,10 +454,10 @@ namespace IxnoZa.Structures
             this.priority = other.priority;
             this.subPriority = other.subPriority;
             this.sendingTime = other.sendingTime;
-            this.hops = other.hops;
+            this.hops = new List<Hop>(other.hops);
 
-            // Only the three history lists get new List instances. Appending a status to the copy
-            // leaves the source's history untouched, unlike the lists copied above.
+            // The three history lists also get new List instances. Appending a status to the copy
+            // leaves the source's history untouched.
             this.pastStatusTimes = new List<DateTime>(other.pastStatusTimes);
             this.pastErrorDescriptions = new List<String>(other.pastErrorDescriptions);
             this.pastStatus = new List<VirtualOrderStatus>(other.pastStatus);
@@ -499,8 +499,7 @@ namespace IxnoZa.Structures
         {
             get
             {
-                // Locks on the list instance itself. Because copies share this list, a copy and
-                // its source take the same lock.
+                // Locks on the list instance itself; a copy has its own list and its own lock.
                 lock (lastQtys)
                 {
                     // An empty history reads as 0, so "no fill yet" and "a fill of quantity 0"
