@@ -358,7 +358,7 @@ namespace WELTERIX.Common.Messaging
                 case MessageFormat.Binary:
                     return new BinaryMessageFormatter();
                 case MessageFormat.Xml:
-                    return new XmlMessageFormatter();
+                    return new XmlMessageFormatter(new Type[] { typeof(string) });
                 default:
                     return null;
             }
