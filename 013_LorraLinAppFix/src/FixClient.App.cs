@@ -907,11 +907,10 @@ namespace LorraLin.App.Fix
                                 // ClOrdID.
                                 if (execReport.ExecType == ExecType.Replace && orderID != null)
                                 {
-                                    // The first request seen for an OrderID is kept. For example,
-                                    // if order 77 is replaced twice, the OrderID table still holds
-                                    // the request matched by the first Replace report.
-                                    if (!_lastNewOrReplaceByOrderId.ContainsKey(orderID))
-                                        _lastNewOrReplaceByOrderId[orderID] = lastMsg;
+                                    // Each Replace report overwrites the entry for its OrderID.
+                                    // For example, if order 77 is replaced twice, the OrderID
+                                    // table holds the request matched by the second Replace report.
+                                    _lastNewOrReplaceByOrderId[orderID] = lastMsg;
 
                                     // After a Replace the request can be found only by OrderID
                                     // through GetLastMsg.

@@ -88,5 +88,31 @@ namespace LorraLin.Tests.LorraLinAppFix
 			client.Sender.Send(petr);
 			Assert.Equal("ACC9", petr.FieldSet.GetString(FieldTag.Account));
 		}
+
+		[Fact]
+		public void AfterTwoReplacesTheOrderIdFindsTheLatestReplaceRequest()
+		{
+			var factory = new FixFactory_44();
+			var client = LoadedClient(factory, "<FixClient />");
+			client.KeepLastMessages = true;
+
+			IOrderCancelReplaceRequest last = null;
+			foreach (string clOrdId in new[] { "C-2", "C-3" })
+			{
+				last = factory.NewOrderCancelReplaceRequest();
+				last.ClOrdID = clOrdId;
+				last.Symbol = "PETR4";
+				client.FilterReceivedMsg(last);
+				IExecutionReport replaced = factory.NewExecutionReport();
+				replaced.ClOrdID = clOrdId;
+				replaced.OrderID = "77";
+				replaced.ExecType = ExecType.Replace;
+				client.Sender.Send(replaced);
+			}
+
+			IExecutionReport filled = factory.NewExecutionReport();
+			filled.OrderID = "77";
+			Assert.Same(last, client.GetLastMsg(filled));
+		}
 	}
 }
