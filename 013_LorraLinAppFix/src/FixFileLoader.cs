@@ -310,13 +310,14 @@ namespace LorraLin.App.Fix
 				byte[] bytes = System.Text.Encoding.ASCII.GetBytes(line);
 				MessageBytes(this, message, bytes);
 			}
-			if (_msgQueue == null)
+			ProducerConsumerQueue<IMessage> queue = _msgQueue;
+			if (queue == null)
 			{
 				ProcessMsg(message);
 			}
 			else if (message != null)
 			{
-				_msgQueue.Enqueue(message);
+				queue.Enqueue(message);
 			}
 			return result;
 		}
@@ -504,9 +505,10 @@ namespace LorraLin.App.Fix
 		private void ProcessQueuedMsgs()
 		{
 			IMessage message;
+			ProducerConsumerQueue<IMessage> queue = _msgQueue;
 			while (true)
 			{
-				message = _msgQueue.Dequeue();
+				message = queue.Dequeue();
 				if (message == null)
 				{
 					break;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Threading;
 using LorraLin.App.Fix;
 using LorraLin.Fix;
 using LorraLin.Fix.Text;
@@ -27,6 +28,22 @@ namespace LorraLin.Tests.LorraLinAppFix
 			}
 			protected override void OnNewOrderSingle(MessageArgs<INewOrderSingle> msg) => Orders.Add(msg.Message.ClOrdID);
 			protected override void OnExecutionReport(MessageArgs<IExecutionReport> msg) => Reports.Add(msg.Message.ExecID);
+		}
+
+		// Holds the processing thread in its first message until Go is set.
+		class GatedLoader : ListingLoader
+		{
+			public ManualResetEvent Entered = new ManualResetEvent(false);
+			public ManualResetEvent Go = new ManualResetEvent(false);
+
+			public GatedLoader(IFixFactory factory) : base(factory) { }
+
+			protected override void OnMessage(IMessage msg)
+			{
+				Entered.Set();
+				Go.WaitOne();
+				base.OnMessage(msg);
+			}
 		}
 
 		[Fact]
@@ -93,6 +110,46 @@ namespace LorraLin.Tests.LorraLinAppFix
 				File.WriteAllLines(file, new[] { Encoding.ASCII.GetString(new FixEncoder().ToBytes(order)) }, Encoding.ASCII);
 				var loader = new ListingLoader(factory);
 				loader.Load(file);
+				Assert.Equal(new[] { "C-1" }, loader.Orders);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void TurningTheProcessingThreadOffMidwayLetsItFinishTheMessagesAlreadyRead()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			INewOrderSingle order = factory.NewNewOrderSingle();
+			order.MsgSeqNum = 2;
+			order.ClOrdID = "C-1";
+			order.Symbol = "PETR4";
+			IExecutionReport report = factory.NewExecutionReport();
+			report.MsgSeqNum = 3;
+			report.OrderID = "O-1";
+			report.ExecID = "E-1";
+			report.ExecType = ExecType.New;
+			var encoder = new FixEncoder();
+
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllLines(file, new[] {
+					"10:15:30 " + Encoding.ASCII.GetString(encoder.ToBytes(order)),
+					"10:15:30 " + Encoding.ASCII.GetString(encoder.ToBytes(report)),
+				}, Encoding.ASCII);
+				var loader = new GatedLoader(factory);
+				loader.UseDecodingAndProcessingThreads = true;
+				loader.Load(file);
+				Assert.True(loader.Entered.WaitOne(5000));
+
+				loader.UseDecodingAndProcessingThreads = false;
+				loader.Go.Set();
+
+				Assert.True(SpinWait.SpinUntil(() => loader.Reports.Count == 1, 5000));
 				Assert.Equal(new[] { "C-1" }, loader.Orders);
 			}
 			finally
