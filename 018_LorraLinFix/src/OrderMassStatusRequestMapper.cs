@@ -10,9 +10,10 @@ namespace LorraLin.Fix
         public OrderMassStatusRequestMapper(IFieldSet fields)
             : base(fields, MsgType.OrderMassStatusRequest)
         {
-            // Created empty and not attached, so reading it does not show any alt IDs already in
-            // the field set.
-            _securityAltIDs = new GroupMapper<SecurityAltID, ISecurityAltID>(FieldTag.NoSecurityAltID, FieldTag.SecurityAltID);
+            // The alt ID group is put in the field set, with the default layout that MessageMapper
+            // shares with other messages when the field set has none.
+            _securityAltIDs = (GroupMapper<SecurityAltID, ISecurityAltID>)InitGroup<ISecurityAltID>(FieldTag.NoSecurityAltID, fields,
+                new GroupMapper<SecurityAltID, ISecurityAltID>(FieldTag.NoSecurityAltID, FieldTag.SecurityAltID), CreateHardcodedInstrumentSecurityAltIDs);
         }
 
 

@@ -233,6 +233,19 @@ namespace LorraLin.Tests.LorraLinFix
 		}
 
 		[Fact]
+		public void OrderMassStatusRequestWritesAndReadsItsSecurityAltIDs()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			IOrderMassStatusRequest request = factory.NewOrderMassStatusRequest();
+			request.MassStatusReqID = "M-1";
+			request.MassStatusReqType = MassStatusReqType.OrdersForSecurity;
+			request.Symbol = "PETR4";
+
+			Assert.Equal("BRPETRACNPR6", AltIDAfterRoundTrip<IOrderMassStatusRequest>(factory, request));
+		}
+
+		[Fact]
 		public void MarketDataRequestWritesAndReadsItsEntryTypes()
 		{
 			var factory = new FixFactory_44();
