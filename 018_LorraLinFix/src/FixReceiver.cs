@@ -378,6 +378,12 @@ namespace LorraLin.Fix {
                             msg = securityListArgs.Message;
                             break;
 
+                        case MsgType.SecurityListRequest:
+                            var securityListRequestArgs = new MessageEventArgs<ISecurityListRequest>( _factory.NewSecurityListRequest(), bytes, bytesStart, bytesLength );
+                            DecodeAndRelayMessage( securityListRequestArgs, decoder, _securityListRequestEvent, client );
+                            msg = securityListRequestArgs.Message;
+                            break;
+
                         case MsgType.Heartbeat:
                             var heartbeatArgs = new MessageEventArgs<IHeartbeat>( _factory.NewHeartbeat(), bytes, bytesStart, bytesLength );
                             DecodeAndRelayMessage( heartbeatArgs, decoder, _heartbeatEvent, client );

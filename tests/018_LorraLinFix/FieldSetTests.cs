@@ -139,6 +139,30 @@ namespace LorraLin.Tests.LorraLinFix
 			Assert.Equal(new int?[] { 2, 3, 4 }, seen);
 		}
 
+		/// <summary>A security list request read from the wire reaches the receiver's SecurityListRequest event.</summary>
+		[Fact]
+		public void SecurityListRequestReachesItsEvent()
+		{
+			var clientFactory = new ClientFactory();
+			_ = clientFactory.TcpClient;
+			FixClient client = clientFactory.Build();
+			ISecurityListRequest request = client.Factory.NewSecurityListRequest();
+			request.SenderCompID = "SRV";
+			request.TargetCompID = "CLI";
+			request.MsgSeqNum = 1;
+			request.SecurityReqID = "S-1";
+			request.SecurityListRequestType = SecurityListRequestType.AllSecurities;
+			byte[] bytes = new FixEncoder().ToBytes(request);
+			var seen = new System.Collections.Generic.List<string>();
+			client.Receiver.SecurityListRequest += (s, e) => seen.Add(e.Message.SecurityReqID);
+
+			var source = new FieldSource();
+			source.Decode(bytes, 0, bytes.Length);
+			client.Receiver.DecodeAndRelayMessages(client, source, null);
+
+			Assert.Equal(new[] { "S-1" }, seen);
+		}
+
 		sealed class FilterRecordingClient : FixClient
 		{
 			public readonly System.Collections.Generic.List<int?> Filtered = new System.Collections.Generic.List<int?>();
