@@ -392,7 +392,14 @@ namespace LorraLin.ClientServer
             {
                 _lastMessage = x.SocketErrorCode.ToString() + " - " + x.Message;
                 _lastException = x;
-                OnConnectError();
+                if (OnConnectError())
+                {
+                    // Another address is left: start over with it on a new socket.
+                    netTcpClient.Close();
+                    _tcpClient = null;
+                    Interlocked.Exchange(ref _isStarting, 0);
+                    Start();
+                }
                 return;
             }
             if (_blockingSocket) OnConnected();

@@ -12,6 +12,10 @@ namespace LorraLin.Tests.LorraLinClientServer
 	[Collection("LorraLin.Fix")]
 	public class TransportTests
 	{
+		/// <summary>
+		/// One Start whose first address refuses goes on to the next address and is Started there (it stopped at
+		/// Error, still marked as starting, so the next Start threw).
+		/// </summary>
 		[Fact]
 		public void ClientMovesToTheNextAddressAfterAFailedConnectAndSendsThere()
 		{
@@ -36,10 +40,6 @@ namespace LorraLin.Tests.LorraLinClientServer
 			client.StatusUpdated += (c, status) => { lock (statuses) statuses.Add(status); };
 			try
 			{
-				client.Start();
-				Assert.Equal(ConnectionStatus.Error, client.Status);
-
-				client.Stop();
 				client.Start();
 				Assert.Equal(ConnectionStatus.Started, client.Status);
 				byte[] hello = Encoding.ASCII.GetBytes("hello");
