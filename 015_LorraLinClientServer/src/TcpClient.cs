@@ -377,7 +377,7 @@ namespace LorraLin.ClientServer
             {
                 // With a blocking socket this connects synchronously. Otherwise the outcome
                 // arrives later in OnBeginConnect, which goes on to OnConnected or OnConnectError.
-                TryConnect(netTcpClient);
+                if (!TryConnect(netTcpClient)) return;
                 // If SSL client, perform SSL handshake
                 ISslClient sslClient = this as ISslClient;
                 // The TLS handshake needs the connected socket, so it must come after TryConnect.
@@ -930,22 +930,24 @@ namespace LorraLin.ClientServer
             }
             OnConnected();
         }
-        private void TryConnect(System.Net.Sockets.TcpClient tcpClient)
+        private bool TryConnect(System.Net.Sockets.TcpClient tcpClient)
         {
             SetStatus(ConnectionStatus.Starting);
-            // Both invalid-source cases leave the status at Error and return without throwing, so
-            // Start still continues to the TLS step and, with a blocking socket, OnConnected.
+            // Both invalid-source cases leave the status at Error, end the start and return false
+            // without throwing, so Start goes no further (no TLS step, no OnConnected).
             if (_addressSource == null)
             {
                 SetStatus(ConnectionStatus.Error);
                 Log.CriticalError("TcpClient.AddressSource is null on Start()");
-                return;
+                Interlocked.Exchange(ref _isStarting, 0);
+                return false;
             }
             if (_addressSource.Port < 0)
             {
                 SetStatus(ConnectionStatus.Error);
                 Log.CriticalError("TcpClient.AddressSource has an invalid port: {0}", _addressSource.Port);
-                return;
+                Interlocked.Exchange(ref _isStarting, 0);
+                return false;
             }
             // The blocking flag picks a synchronous Connect or BeginConnect with OnBeginConnect as
             // its completion.
@@ -953,6 +955,7 @@ namespace LorraLin.ClientServer
                 tcpClient.Connect(_addressSource.Address, _addressSource.Port);
             else
                 tcpClient.BeginConnect(_addressSource.Address, _addressSource.Port, OnBeginConnect, tcpClient);
+            return true;
         }
         private void OnConnected()
         {

@@ -63,6 +63,27 @@ namespace LorraLin.Tests.LorraLinClientServer
 		}
 
 		/// <summary>
+		/// An address given without its port cannot be connected: Start ends in Error, and may be called again
+		/// (it went on to report Started with no connection).
+		/// </summary>
+		[Fact]
+		public void ClientGivenAnAddressWithoutPortEndsInErrorNotStarted()
+		{
+			var client = new TcpClient { Address = "127.0.0.1", TcpReceiver = new TcpReceivePoll { ThreadType = ThreadTypes.AutoStartAndStop } };
+			try
+			{
+				client.Start();
+				Assert.Equal(ConnectionStatus.Error, client.Status);
+				client.Start();
+				Assert.Equal(ConnectionStatus.Error, client.Status);
+			}
+			finally
+			{
+				client.Stop();
+			}
+		}
+
+		/// <summary>
 		/// A non-blocking client learns how its connect ended in the socket's callback: a refused one ends in
 		/// Error with the refusal (it was taken as connected), a good one is Started and sends.
 		/// </summary>
