@@ -101,7 +101,12 @@ namespace LorraLin.ClientServer
                     }
                     catch (Exception ex)
                     {
-                        Console.WriteLine("Erro ao escrever no stream: " + ex.Message);
+                        // The request is lost: the failure is logged and kept on the client, which
+                        // is disconnected with Error, as Send does for its own failures.
+                        Log.Exception("Erro ao escrever no stream de {0}", ex, TcpClient.Name);
+                        TcpClient.LastMessage = Print.PrintException(ex);
+                        TcpClient.LastException = ex;
+                        TcpClient.Disconnect(ConnectionStatus.Error);
                         // A failed BeginWrite never reaches AfterAsyncSend, so the flag is cleared
                         // here and the next queued request is tried recursively. A run of failures
                         // recurses once per queued item.

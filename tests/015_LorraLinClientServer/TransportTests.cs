@@ -164,6 +164,35 @@ namespace LorraLin.Tests.LorraLinClientServer
 			}
 		}
 
+		/// <summary>
+		/// A TLS client whose stream is already closed: the write that cannot be started disconnects the client
+		/// with Error and keeps the failure in LastException (it went only to the console, and the client stayed
+		/// Started).
+		/// </summary>
+		[Fact]
+		public void TlsSendOnAClosedStreamEndsTheClientInError()
+		{
+			var server = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			var socket = new System.Net.Sockets.TcpClient();
+			socket.Connect(IPAddress.Loopback, ((IPEndPoint)server.LocalEndpoint).Port);
+			var client = new SslTcpClient(socket, ConnectionStatus.Started);
+			client.DotNetSslStream = new System.Net.Security.SslStream(socket.GetStream());
+			client.DotNetSslStream.Dispose();
+			try
+			{
+				byte[] hello = Encoding.ASCII.GetBytes("hello");
+				client.ByteSender.Send(hello, 0, hello.Length);
+				Assert.Equal(ConnectionStatus.Error, client.Status);
+				Assert.NotNull(client.LastException);
+			}
+			finally
+			{
+				client.Stop();
+				server.Stop();
+			}
+		}
+
 		[Fact]
 		public void ListenerReopensItsPortByItselfAfterItWasBusy()
 		{
