@@ -45,12 +45,13 @@ namespace LorraLin.Interface.Core.Orders
         {
             this.InitializeComponent();
             this._context = context;
+            // Built first: filling the lists below selects their defaults, which runs the preview.
+            this._basketSender = new BasketSender(this._context);
             // Only the three designer columns are shown. Without this, every public property of
             // the bound orders would add a column.
             this.dtgPreview.AutoGenerateColumns = false;
             this.UpdateCmbPrice();
             this.UpdateCmbFracType();
-            this._basketSender = new BasketSender(this._context);
         }
 
         internal void LoadOrder(BasketUiOrder order)
