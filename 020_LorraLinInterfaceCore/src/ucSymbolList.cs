@@ -1946,19 +1946,20 @@ namespace LorraLin.Interface.Core
 					if (qty != DBNull.Value)
 					{
 						// Pasted numbers arrive as double. A value outside the control's Minimum
-						// and Maximum makes the Value setter throw ArgumentOutOfRangeException.
-						leg.nudQty.Value = (decimal)((double)qty);
+						// and Maximum is held to the nearer bound, as the control does with a typed
+						// one, because the Value setter throws ArgumentOutOfRangeException for it.
+						leg.nudQty.Value = Math.Max(leg.nudQty.Minimum, Math.Min(leg.nudQty.Maximum, (decimal)((double)qty)));
 					}
 					var px = newRow["PriceLimit0"];
 					if (px != DBNull.Value)
 					{
-						leg.nudPrice.Value = (decimal)((double)px);
+						leg.nudPrice.Value = Math.Max(leg.nudPrice.Minimum, Math.Min(leg.nudPrice.Maximum, (decimal)((double)px)));
 					}
 
 					var maxPart = newRow["MaxVolumeParticipation0"];
 					if (maxPart != DBNull.Value)
 					{
-						leg.nudMaxParticipation.Value = (decimal)((double)maxPart);
+						leg.nudMaxParticipation.Value = Math.Max(leg.nudMaxParticipation.Minimum, Math.Min(leg.nudMaxParticipation.Maximum, (decimal)((double)maxPart)));
 					}
 					
 					// Writes the quantity text explicitly, so a placeholder text left in the row

@@ -224,6 +224,32 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal("V,C,V", sides);
 		}
 
+		/// <summary>
+		/// The multileg ticket's Colar, with a negative quantity on the first row: the rows are all filled (that
+		/// quantity at the control's least, 0) and the table is shown again.
+		/// </summary>
+		[Fact]
+		public void SpreadMultiLeg_paste_of_a_negative_quantity_fills_every_row()
+		{
+			var rows = OnTicket(UiStrategy.SpreadMultiLeg, OrderSide.Undefined, new string[0], frm =>
+			{
+				var o = (Control)frm.ActiveOrderForm;
+				var list = TheProgram.OnUi(() => (UcSymbolList)o.Controls.Find("ucSymbolList", true)[0]);
+				TheProgram.OnUi(() => Clipboard.SetText("PETR4\tC\t-100\nVALE3\tV\t200\n"));
+				TheProgram.Main.BeginInvoke(new Action(() => ((Button)o.Controls.Find("btnPaste", true)[0]).PerformClick()));
+				// The paste dialog, with the rows taken: OK.
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() =>
+				{
+					var import = Application.OpenForms.OfType<FrmImport>().FirstOrDefault(f => f.Visible);
+					if (import != null) import.DialogResult = DialogResult.OK;
+					return import != null;
+				})), "paste dialog");
+				Assert.True(TheProgram.WaitFor(() => TheProgram.OnUi(() => !Application.OpenForms.OfType<FrmImport>().Any(f => f.Visible))), "closed");
+				return TheProgram.OnUi(() => ((Control)list.Controls.Find("tlp", true)[0]).Visible + " " + string.Join(",", list.Legs.Take(2).Select(l => l.cmbSymbol.Text + " " + l.nudQty.Value)));
+			});
+			Assert.Equal("True PETR4 0,VALE3 200", rows);
+		}
+
 		/// <summary>Portfolio update targets of 70% and 50% (120% in all) are refused, naming the limit.</summary>
 		[Fact]
 		public void PortfolioUpdate_targets_over_100_percent_in_all_are_refused()
