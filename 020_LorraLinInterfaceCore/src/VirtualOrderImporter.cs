@@ -1136,7 +1136,7 @@ namespace LorraLin.Interface.Core {
 									sym = (string)objSymbol;
 									prevConfVo.Symbols.Add(sym);
 
-									info = DataManager.GetInfo(symbol);
+									info = DataManager.GetInfo(sym);
 
 									// MarketMakerFuture builds the list as [symbol, underlying,
 									// underlying, symbol].
