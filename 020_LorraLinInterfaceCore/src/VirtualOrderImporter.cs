@@ -1402,7 +1402,7 @@ namespace LorraLin.Interface.Core {
 					}
 
 					// Fill DivisionTol values with `Imported Value` / 100
-					ImportDivisionTol(importedRow, prevConfVo, orderType, divisionTolAdded, divisionTol1Added);
+					ImportDivisionTol(importedRow, prevConfVo, orderType, ref divisionTolAdded, ref divisionTol1Added);
 					LoadSymbolIndex(prevConfVo, orderType, frm.CurrentPortfolioSource);
 
 					// MaxExposure comes from the legs spinner, and only for MarketMakerFuture.
@@ -2924,7 +2924,7 @@ namespace LorraLin.Interface.Core {
 		/// MarketMakerFuture stores percentages as fractions, so 25 becomes 0.25.
 		/// PortfolioUpdateCashAndCarry stores the value as given.
 		/// </summary>
-		private void ImportDivisionTol(System.Data.DataRow importedRow, IxnoZa.Structures.VirtualOrder vo, FrmImport.OrderType orderType, bool divisionTolAdded, bool divisionTol1Added) {
+		private void ImportDivisionTol(System.Data.DataRow importedRow, IxnoZa.Structures.VirtualOrder vo, FrmImport.OrderType orderType, ref bool divisionTolAdded, ref bool divisionTol1Added) {
 			switch(orderType) {
 				case FrmImport.OrderType.MarketMakerFuture: {
 						if(importedRow["DivisionTol0"] != DBNull.Value) {
