@@ -150,6 +150,10 @@ namespace LorraLin.Interface.Core
 		public string EnabledItemNamesAsString
 		{
 			get {
+				// ";" stands for accept none, which an empty string (accept all) can't tell
+				// apart. Inverted, null accepts none and the empty set accepts all.
+				if (InvertBehaviour ? _enabledItems == null : IsAcceptNone)
+					return ";";
 				if (_enabledItems == null)
 					return "";
 				// Items are joined with ';' and the setter splits on ';'. A value whose text
@@ -160,8 +164,10 @@ namespace LorraLin.Interface.Core
 				return ssb.ToString();
 			}
 			set {
-				// An empty string means accept all.
-				if (value.Length > 0) {
+				// An empty string means accept all and ";" accept none.
+				if (value == ";") {
+					SetAcceptNone();
+				} else if (value.Length > 0) {
 					string[] vs = value.Split(new char[] { ';' });
 					// Strings go through StringParseCallback. Without a callback they are dropped,
 					// leaving accept none.

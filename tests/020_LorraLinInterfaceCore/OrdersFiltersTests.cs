@@ -65,6 +65,16 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		[Fact]
+		public void Saved_filter_text_of_a_filter_accepting_none_restores_accepting_none()
+		{
+			var filter = Letters();
+			filter.SetAcceptNone();
+			var restored = Letters();
+			restored.EnabledItemNamesAsString = filter.EnabledItemNamesAsString;
+			Assert.True(restored.IsAcceptNone);
+		}
+
+		[Fact]
 		public void Date_filter_lists_today_first_and_joins_only_neighbouring_days()
 		{
 			var filter = new DateFilterClass("data", "Data", (s, d) => { });
