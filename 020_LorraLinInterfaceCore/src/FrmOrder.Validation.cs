@@ -740,7 +740,9 @@ namespace LorraLin.Interface.Core
                         retVal = CheckStrategyChange(strat, _lastStrategy);
                     }
 
-                    _lastStrategy = strat;
+                    // Strategy, not strat: a No in CheckStrategyChange has set it back to the last
+                    // one.
+                    _lastStrategy = Strategy;
                     return retVal;
                 }
             }
@@ -913,11 +915,14 @@ namespace LorraLin.Interface.Core
                     break;
 
                 case DialogResult.No:
-                    // The lock makes StrategyChanged skip CheckStrategyChange, so setting Strategy
-                    // here does not show the dialog again.
+                    // No cancels the change: Strategy goes back to the last one, if there was one.
+                    // _lastStrategy is set to the new one first, so StrategyChanged loads the last
+                    // one's form again. The lock makes StrategyChanged skip CheckStrategyChange, so
+                    // setting Strategy here does not show the dialog again.
                     using (_selfUpdate.CreateLock())
                     {
-                        Strategy = strat;
+                        _lastStrategy = strat;
+                        Strategy = lastStrat != UiStrategy.None ? lastStrat : strat;
                     }
                     break;
 

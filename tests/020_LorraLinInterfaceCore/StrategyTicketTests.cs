@@ -107,6 +107,22 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(OrderSide.Sell, vo.OrderSide);
 		}
 
+		/// <summary>Stop loss picked in the strategy menu of a VWAP ticket, and No answered to "Clique em Sim para alterar ... ou em Não para cancelar a alteração".</summary>
+		[Fact]
+		public void Strategy_change_answered_no_keeps_the_last_strategy_and_its_form()
+		{
+			bool picked = false;
+			var frm = OnTicket(UiStrategy.Vwap, OrderSide.Buy, new string[0], (f, o) =>
+			{
+				var pick = new ToolStripMenuItem { Tag = UiStrategy.StopLossStartGain };
+				f.BeginInvoke(new Action(() => { typeof(FrmOrder).GetMethod("OnStrategyItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { pick, EventArgs.Empty }); picked = true; }));
+				return f;
+			});
+			OrdersWindowsTests.Answer("MessageBoxForm", b => b.DialogResult = DialogResult.No);
+			Assert.True(TheProgram.WaitFor(() => picked));
+			Assert.Equal("Vwap FrmVWap", TheProgram.OnUi(() => frm.Strategy + " " + frm.ActiveOrderForm.GetType().Name));
+		}
+
 		[Fact]
 		public void MarketMaker_fields_map_to_the_order()
 		{
