@@ -968,9 +968,9 @@ namespace LorraLin.Interface.Core
             {
                 MessageBox.Show(this.GetTopLevelForm(), "Erro inesperado executando boleta de algoritmos" + Environment.NewLine + Environment.NewLine + e.PrintException(), FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 Log.Exception("Erro inesperado executando boleta de algoritmos", e);
-                // Unexpected errors are reported only by the message box. Callers get null, the
-                // same value as on success.
-                return null;
+                // Unexpected errors are returned as the rejection, with the ticket ready again.
+                ChangeState(State.Ready);
+                return "Erro inesperado executando boleta de algoritmos: " + e.Message;
             }
             return null;
         }
