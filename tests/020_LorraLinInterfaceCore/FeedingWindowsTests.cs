@@ -329,6 +329,23 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ranking de corretoras on PETR4, closed: its list leaves PETR4's broker statistics, so their updates no
+		/// longer reach the closed window.
+		/// </summary>
+		[Fact]
+		public void Ranking_closed_leaves_its_brokers_statistics()
+		{
+			TheProgram.LogIn();
+			var frm = Open<FrmBrokerRanking>("tbtBrokerRanking");
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<UcSymbolInput>(frm, "ucSymbolInput").SetSecuriryOrCreateRef("PETR4"));
+			var stats = TheProgram.OnUi(() => OrdersWindowsTests.Field<UiBrokerStatisticsGroup>(frm, "_statsGroup"));
+			var list = OrdersWindowsTests.Field<LorraLin.Common.UI.IDataSync<UiBrokerStatisticsLine>>(frm, "_dataSync");
+			Assert.True(stats.Lines.ContainsSync(list), "listed while open");
+			TheProgram.OnUi(() => frm.Close());
+			Assert.False(stats.Lines.ContainsSync(list), "left when closed");
+		}
+
+		/// <summary>
 		/// Ranking de corretoras: PET typed and taken shows PETR4; its saved state restores a Ranking (as the login does,
 		/// before it is shown) on PETR4, which saves PETR4 again.
 		/// </summary>

@@ -508,6 +508,8 @@ namespace LorraLin.Interface.Core.Feeding
 				_subscription.Unsubscribe();
 				_subscription = null;
 			}
+			if ( _statsGroup != null )
+				_statsGroup.Lines.RemoveSync( _dataSync );
 			if ( _dataSubscription != null )
 			{
 				_dataSubscription.Unsubscribe();
