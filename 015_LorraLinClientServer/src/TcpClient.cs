@@ -346,7 +346,8 @@ namespace LorraLin.ClientServer
         public override void Start()
         {
             // Only one Start may run at a time. _isStarting is cleared by Stop,
-            // DisconnectInternal, OnConnected and a final OnConnectError, and a second concurrent
+            // DisconnectInternal, OnConnected and a final OnConnectError, and by Start itself when
+            // TryConnect fails or before it starts over on the next address. A second concurrent
             // Start throws.
             if (Interlocked.Exchange(ref _isStarting, 1) != 0)
             {
@@ -377,7 +378,11 @@ namespace LorraLin.ClientServer
             {
                 // With a blocking socket this connects synchronously. Otherwise the outcome
                 // arrives later in OnBeginConnect, which goes on to OnConnected or OnConnectError.
-                if (!TryConnect(netTcpClient)) return;
+                if (!TryConnect(netTcpClient))
+                {
+                    Interlocked.Exchange(ref _isStarting, 0);
+                    return;
+                }
                 // If SSL client, perform SSL handshake
                 ISslClient sslClient = this as ISslClient;
                 // The TLS handshake needs the connected socket, so it must come after TryConnect.
@@ -933,20 +938,18 @@ namespace LorraLin.ClientServer
         private bool TryConnect(System.Net.Sockets.TcpClient tcpClient)
         {
             SetStatus(ConnectionStatus.Starting);
-            // Both invalid-source cases leave the status at Error, end the start and return false
-            // without throwing, so Start goes no further (no TLS step, no OnConnected).
+            // Both invalid-source cases leave the status at Error and return false without
+            // throwing, so Start ends there (no TLS step, no OnConnected).
             if (_addressSource == null)
             {
                 SetStatus(ConnectionStatus.Error);
                 Log.CriticalError("TcpClient.AddressSource is null on Start()");
-                Interlocked.Exchange(ref _isStarting, 0);
                 return false;
             }
             if (_addressSource.Port < 0)
             {
                 SetStatus(ConnectionStatus.Error);
                 Log.CriticalError("TcpClient.AddressSource has an invalid port: {0}", _addressSource.Port);
-                Interlocked.Exchange(ref _isStarting, 0);
                 return false;
             }
             // The blocking flag picks a synchronous Connect or BeginConnect with OnBeginConnect as
