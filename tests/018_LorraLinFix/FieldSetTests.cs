@@ -230,8 +230,9 @@ namespace LorraLin.Tests.LorraLinFix
 			return back.SecurityAltIDs.Single().SecurityAltID;
 		}
 
+		/// <summary>The cancel, cancel/replace and mass status requests each write and read back their security alt IDs.</summary>
 		[Fact]
-		public void CancelRequestWritesAndReadsItsSecurityAltIDs()
+		public void OrderRequestsWriteAndReadTheirSecurityAltIDs()
 		{
 			var factory = new FixFactory_44();
 			factory.Init();
@@ -239,33 +240,18 @@ namespace LorraLin.Tests.LorraLinFix
 			cancel.OrigClOrdID = "C-1";
 			cancel.ClOrdID = "C-2";
 			cancel.Symbol = "PETR4";
-
 			Assert.Equal("BRPETRACNPR6", AltIDAfterRoundTrip<IOrderCancelRequest>(factory, cancel));
-		}
 
-		[Fact]
-		public void CancelReplaceRequestWritesAndReadsItsSecurityAltIDs()
-		{
-			var factory = new FixFactory_44();
-			factory.Init();
 			IOrderCancelReplaceRequest replace = factory.NewOrderCancelReplaceRequest();
 			replace.OrigClOrdID = "C-1";
 			replace.ClOrdID = "C-2";
 			replace.Symbol = "PETR4";
-
 			Assert.Equal("BRPETRACNPR6", AltIDAfterRoundTrip<IOrderCancelReplaceRequest>(factory, replace));
-		}
 
-		[Fact]
-		public void OrderMassStatusRequestWritesAndReadsItsSecurityAltIDs()
-		{
-			var factory = new FixFactory_44();
-			factory.Init();
 			IOrderMassStatusRequest request = factory.NewOrderMassStatusRequest();
 			request.MassStatusReqID = "M-1";
 			request.MassStatusReqType = MassStatusReqType.OrdersForSecurity;
 			request.Symbol = "PETR4";
-
 			Assert.Equal("BRPETRACNPR6", AltIDAfterRoundTrip<IOrderMassStatusRequest>(factory, request));
 		}
 

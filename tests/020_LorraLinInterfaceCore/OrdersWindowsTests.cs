@@ -70,10 +70,8 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			var client = TheProgram.LogIn();
 			// As the menu item "Ordens rápidas" opens it (a dialog), on a template of the first group.
-			FrmQuickOrders frm = null;
+			var frm = ShowQuickOrders(client.Context);
 			FrmOrder ticket = null;
-			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
-			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
 			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
 			LorraLin.Logging.Log.AddListener(errors);
 			var template = TheProgram.OnUi(() =>
@@ -128,6 +126,15 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Contains("Minha ordem", ticket.Text);
 		}
 
+		/// <summary>Ordens rápidas, shown as the menu item shows it: a dialog over the main window.</summary>
+		static FrmQuickOrders ShowQuickOrders(LorraLin.Common.Utils.IRegistry context)
+		{
+			FrmQuickOrders frm = null;
+			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(context); frm.ShowDialog(TheProgram.Main); }));
+			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			return frm;
+		}
+
 		/// <summary>Ordens rápidas closed, answering No to saving a change.</summary>
 		static void CloseNotSaving(FrmQuickOrders frm)
 		{
@@ -149,9 +156,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Quick_order_root_chosen_after_a_changed_template_leaves_no_preview()
 		{
 			var client = TheProgram.LogIn();
-			FrmQuickOrders frm = null;
-			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
-			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var frm = ShowQuickOrders(client.Context);
 			var tree = Field<TreeView>(frm, "treeView");
 			var panel = Field<SplitContainer>(frm, "spl").Panel2;
 			Assert.Equal(262, TheProgram.OnUi(() => Field<SplitContainer>(frm, "spl").Panel1.Width));
@@ -175,9 +180,7 @@ namespace LorraLin.Tests.InterfaceCore
 		public void Quick_orders_closed_with_Cancel_at_saving_a_changed_template_stay_open()
 		{
 			var client = TheProgram.LogIn();
-			FrmQuickOrders frm = null;
-			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(client.Context); frm.ShowDialog(TheProgram.Main); }));
-			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var frm = ShowQuickOrders(client.Context);
 			var tree = Field<TreeView>(frm, "treeView");
 			TheProgram.OnUi(() =>
 			{
@@ -220,9 +223,7 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			var client = TheProgram.LogIn();
 			var context = new LorraLin.Common.Utils.DictionaryRegistry { ChainedRegistry = client.Context };
-			FrmQuickOrders frm = null;
-			TheProgram.Main.BeginInvoke(new System.Action(() => { frm = new FrmQuickOrders(context); frm.ShowDialog(TheProgram.Main); }));
-			Assert.True(TheProgram.WaitFor(() => frm != null && frm.Visible), "shown");
+			var frm = ShowQuickOrders(context);
 			var tree = Field<TreeView>(frm, "treeView");
 			TreeNode Node(UiStrategy strategy) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag != null && ((VoQuickOrderNode)n.Tag).UiStrategy == strategy);
 			TheProgram.OnUi(() =>
