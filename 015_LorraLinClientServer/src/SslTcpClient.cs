@@ -200,14 +200,18 @@ namespace LorraLin.ClientServer
 						{
 							try
 							{
-								// Exceptions thrown by the read are logged here and never reach
-								// the IOException handler below, so in that case count stays 0 and
-								// no disconnect is recorded.
+								// Exceptions thrown by the read (a broken connection or a TLS
+								// error) are logged here and, as in the handlers below, end the
+								// connection with Error, unless Stop broke the read off (it has
+								// already let go of the socket); count stays 0.
 								count = DotNetSslStream.Read(buffer, 0, buffer.Length);
 							}
 							catch (Exception ex)
 							{
 								Log.Info(ex.ToString());
+								_lastMessage = ex.Message;
+								_lastException = ex;
+								if (DotNetTcpClient != null) DisconnectInternal(ConnectionStatus.Error);
 							}
 						}
 					}

@@ -454,9 +454,9 @@ namespace LorraLin.ClientServer
                     ThreadTracker.StartWait("TcpClient.NetworkStream.Read() ");
                     if (this is ISslClient)
                     {
-                        // Any exception from the SSL read is logged and swallowed, so bytesRead
-                        // stays 0. The IOException handler below never sees it and the connection
-                        // is not dropped here.
+                        // Any exception from the SSL read is logged and, as in the handlers
+                        // below, ends the connection with Error, unless Stop broke the read off
+                        // (it has already let go of the socket); bytesRead stays 0.
                         try
                         {
                             bytesRead = ((SslTcpClient)this).DotNetSslStream.Read(buffer, 0, buffer.Length);
@@ -464,6 +464,9 @@ namespace LorraLin.ClientServer
                         catch (Exception e)
                         {
                             Log.Info(e.ToString());
+                            _lastMessage = e.Message;
+                            _lastException = e;
+                            if (_tcpClient != null) DisconnectInternal(ConnectionStatus.Error);
                         }
                     }
                     else

@@ -193,6 +193,52 @@ namespace LorraLin.Tests.LorraLinClientServer
 			}
 		}
 
+		/// <summary>
+		/// A TLS client whose read fails on a record that is not TLS (the peer wrote past the TLS layer): the client ends
+		/// in Error with the failure in LastException (the failure was only logged, and the client stayed Started).
+		/// </summary>
+		[Fact]
+		public void TlsReadThatFailsEndsTheClientInError()
+		{
+			TlsPair((client, server) =>
+			{
+				server.DotNetTcpClient.GetStream().Write(Encoding.ASCII.GetBytes("hello"), 0, 5);
+				Assert.Equal(0, client.Receive(null, new byte[16]));
+				Assert.Equal(ConnectionStatus.Error, client.Status);
+				Assert.NotNull(client.LastException);
+			});
+		}
+
+		/// <summary>A self-signed certificate for localhost (RSA 1024, no password), valid until 2126.</summary>
+		const string TestCertificate = "MIIFxwIBAzCCBY0GCSqGSIb3DQEHAaCCBX4EggV6MIIFdjCCAnUGCSqGSIb3DQEHAaCCAmYEggJiMIICXjCCAloGCyqGSIb3DQEMCgEDoIICIjCCAh4GCiqGSIb3DQEJFgGgggIOBIICCjCCAgYwggFvoAMCAQICFAWOg1X2sSskwmSmgDDZtpm3iHH4MA0GCSqGSIb3DQEBCwUAMBQxEjAQBgNVBAMMCWxvY2FsaG9zdDAgFw0yNjEyMTcwOTU0MjBaGA8yMTI2MTEyMzA5NTQyMFowFDESMBAGA1UEAwwJbG9jYWxob3N0MIGfMA0GCSqGSIb3DQEBAQUAA4GNADCBiQKBgQDJuyu8dHKBswWZtr9ce+HrXBW/AbuJUeJrXZ9x1Kp0aU9bCPBk7yZlhOIBPsD0d8ZxAnHQ/jTLvkrh33UnH+ejTkK1st0nf249a5xPUP1GuxpmBk6XUX+BgSFgTyesOI4gdn5YbtgxDF9IJlsxn33stl69lmknl3CgFRMnE6YaWQIDAQABo1MwUTAdBgNVHQ4EFgQUS2xV2OMzpEnFSU3ka8N9v04MB+8wHwYDVR0jBBgwFoAUS2xV2OMzpEnFSU3ka8N9v04MB+8wDwYDVR0TAQH/BAUwAwEB/zANBgkqhkiG9w0BAQsFAAOBgQA7Mczcaqs6yc5d9yoVyhQr0vBKO01AzOLPj0GmMxljzgdJ/OFZ+tFl13jUtgMf3OuHPbfx0yL0bQINkS8nLqzlt/nOeplWT5/QooFEysgK0eF0WYMVG3FLP46noq6fZPhyiH/U16+i+EUv4ZqyioCmvDFZUH38XAZyVtm+Cd3YzDElMCMGCSqGSIb3DQEJFTEWBBRSeRv8HEHnxXB/i3/Ju6J/r+Il+jCCAvkGCSqGSIb3DQEHAaCCAuoEggLmMIIC4jCCAt4GCyqGSIb3DQEMCgECoIICpjCCAqIwHAYKKoZIhvcNAQwBAzAOBAjC7E/MMxFRKQICCAAEggKAP1OeKSZZje4gj7Phuf28xXuHbBShlvABgSMtG9s8PijM2kF8GbYrLQYilaIfETEavGM+vf2fGvyIVPhvzXAs/cWgw7JpRPw9SkaNXrHvxC3HmvbBf0QJIszLNruwJCrNil9i2cHaOiJLJTDkGa/Z1EDLGHse+oZ7r/Fh3OYyLZufxRNHBGISaX3++4Hdn4YWG2acV4fdWQxF+bsb7GxTP+p/f6i2c2d9Hb0QDlXIv+68igHzJr6i/dwiuQ1VePz7mRyBuXS8uH/dlD4lV4ngV6pzLwo8eGMOtrMFooKn2mgIW1rjkk1RkVEP1WwOL/3SYyB0kTPxoooum+qtoDwa+I7N6sZVWBK45vDYBiQ3riczcKZWHDMZV7Qrfr6bxm4AVHV9yai5kSVmDRZufyCN68/VtlwsIE1HqnS4wP0Fsva5bVkrWsmB9R/buJyPEnUskA8pB/MlIQIb2m8GPraICoXRMW28JtwG+YGzjVxY97BHMLXaPtkQJzifJLEaNLHQfKw8IHNnh6znkbB2kLDrqh8ozH8nHFCVSzI1S2PIx0FbK0B1u1KQ+46SvfeUr7ouHB0UIx7pBB7N9H3+L07gDbZw3OLPx8cOM1XHUHqUnX3t4wpRGR8DSHmdwfjYLfIshsKAvtt8Gk8bWatg5bvq+X6ojSyZg+zRM5MzPheDB5TH36VnwcTm58iWmmtzJN1vggB4fzGqi8FLKUZBNEqMlyc6ke6YUmfxGIAKPuk5idVHtGwcPDEB3NhJBkMFYSDoiCMJw2/1GAYnCS3vlykfwCUAFrtlMHe0u1NGNIo8Fx/pqi0llBO3dXoQLAsDs0Inxb7t31fa5spl5Ho+/JbSCjElMCMGCSqGSIb3DQEJFTEWBBRSeRv8HEHnxXB/i3/Ju6J/r+Il+jAxMCEwCQYFKw4DAhoFAAQUgO/42LuJEkKzOzszfd6Flvj7LFsECHOuWGLOoGsmAgIIAA==";
+
+		/// <summary>
+		/// A client and a server connected over loopback, each a started SslTcpClient, with the TLS handshake done.
+		/// </summary>
+		static void TlsPair(Action<SslTcpClient, SslTcpClient> test)
+		{
+			var certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(Convert.FromBase64String(TestCertificate), "");
+			var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			var socket = new System.Net.Sockets.TcpClient();
+			socket.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+			var client = new SslTcpClient(socket, ConnectionStatus.Started) { ServerCertificate = certificate };
+			var server = new SslTcpClient(listener.AcceptTcpClient(), ConnectionStatus.Started) { ServerCertificate = certificate };
+			try
+			{
+				var handshake = System.Threading.Tasks.Task.Run(() => server.AuthenticateAsServer());
+				client.AuthenticateAsClient();
+				handshake.Wait(5000);
+				test(client, server);
+			}
+			finally
+			{
+				client.Stop();
+				server.Stop();
+				listener.Stop();
+			}
+		}
+
 		[Fact]
 		public void ListenerReopensItsPortByItselfAfterItWasBusy()
 		{
