@@ -471,8 +471,8 @@ namespace LorraLin.ClientServer
                     }
                     else
                     {
-                        // As with the SSL read, a failure here is only logged and returns 0 bytes
-                        // without disconnecting.
+                        // As with the SSL read, a failure here (the receive timeout too) is logged
+                        // and ends the connection with Error, unless Stop broke the read off.
                         try
                         {
                             bytesRead = netStream.Read(buffer, 0, buffer.Length);
@@ -480,6 +480,9 @@ namespace LorraLin.ClientServer
                         catch (Exception e)
                         {
                             Log.Info(e.ToString());
+                            _lastMessage = e.Message;
+                            _lastException = e;
+                            if (_tcpClient != null) DisconnectInternal(ConnectionStatus.Error);
                         }
                     }
 
@@ -491,11 +494,13 @@ namespace LorraLin.ClientServer
                     bytesRead = _tcpClient.Client.Receive(buffer, 0, buffer.Length, SocketFlags.None);
                 }
             }
-            catch (System.IO.IOException e)
+            catch (Exception e) when (e is System.IO.IOException || e is SocketException)
             {
                 _lastMessage = e.Message;
                 _lastException = e;
-                DisconnectInternal(ConnectionStatus.Error);
+                // A socket receive that Stop broke off (Stop has already let go of the socket)
+                // leaves Stop's status.
+                if (_tcpClient != null) DisconnectInternal(ConnectionStatus.Error);
                 ThreadTracker.EndWait();
                 return 0;
             }

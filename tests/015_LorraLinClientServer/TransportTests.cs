@@ -165,6 +165,35 @@ namespace LorraLin.Tests.LorraLinClientServer
 		}
 
 		/// <summary>
+		/// A connection on which nothing comes until the receive timeout (five minutes, here shortened) ends in Error,
+		/// reading through the socket (the socket's exception escaped Receive) and through the network stream (the
+		/// failure was only logged, and the client stayed Started).
+		/// </summary>
+		[Fact]
+		public void AnIdleClientWhoseReceiveTimesOutEndsInError()
+		{
+			foreach (bool useNetworkStream in new[] { false, true })
+			{
+				var server = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+				server.Start();
+				var socket = new System.Net.Sockets.TcpClient();
+				socket.Connect(IPAddress.Loopback, ((IPEndPoint)server.LocalEndpoint).Port);
+				var client = new TcpClient(socket) { UseNetworkStream = useNetworkStream };
+				socket.Client.ReceiveTimeout = 200;
+				try
+				{
+					Assert.Equal(0, client.Receive(null, new byte[16]));
+					Assert.Equal(ConnectionStatus.Error, client.Status);
+				}
+				finally
+				{
+					client.Stop();
+					server.Stop();
+				}
+			}
+		}
+
+		/// <summary>
 		/// A TLS client whose stream is already closed: the write that cannot be started disconnects the client
 		/// with Error and keeps the failure in LastException (it went only to the console, and the client stayed
 		/// Started).
