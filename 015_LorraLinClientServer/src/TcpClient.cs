@@ -550,7 +550,14 @@ namespace LorraLin.ClientServer
             IAsyncResult ret;
             if (UseNetworkStream)
             {
-                ret = _tcpClient.GetStream().BeginRead(buffer, offset, length, callback, state);
+                if (this is ISslClient)
+                {
+                    ret = ((SslTcpClient)this).DotNetSslStream.BeginRead(buffer, offset, length, callback, state);
+                }
+                else
+                {
+                    ret = _tcpClient.GetStream().BeginRead(buffer, offset, length, callback, state);
+                }
             }
             else
             {

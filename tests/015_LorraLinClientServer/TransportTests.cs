@@ -238,6 +238,22 @@ namespace LorraLin.Tests.LorraLinClientServer
 			});
 		}
 
+		/// <summary>
+		/// A TLS client reading into a buffer at an offset gets the plain text through the TLS stream (it read the
+		/// encrypted bytes from the socket's stream, which the TLS stream then could not end).
+		/// </summary>
+		[Fact]
+		public void TlsReadAtAnOffsetGetsThePlainText()
+		{
+			TlsPair((client, server) =>
+			{
+				server.DotNetSslStream.Write(Encoding.ASCII.GetBytes("hello"), 0, 5);
+				var buffer = new byte[16];
+				int read = client.EndReceive(client.BeginReceive(buffer, 3, 13, null, null));
+				Assert.Equal("hello", Encoding.ASCII.GetString(buffer, 3, read));
+			});
+		}
+
 		/// <summary>A self-signed certificate for localhost (RSA 1024, no password), valid until 2126.</summary>
 		const string TestCertificate = "MIIFxwIBAzCCBY0GCSqGSIb3DQEHAaCCBX4EggV6MIIFdjCCAnUGCSqGSIb3DQEHAaCCAmYEggJiMIICXjCCAloGCyqGSIb3DQEMCgEDoIICIjCCAh4GCiqGSIb3DQEJFgGgggIOBIICCjCCAgYwggFvoAMCAQICFAWOg1X2sSskwmSmgDDZtpm3iHH4MA0GCSqGSIb3DQEBCwUAMBQxEjAQBgNVBAMMCWxvY2FsaG9zdDAgFw0yNjEyMTcwOTU0MjBaGA8yMTI2MTEyMzA5NTQyMFowFDESMBAGA1UEAwwJbG9jYWxob3N0MIGfMA0GCSqGSIb3DQEBAQUAA4GNADCBiQKBgQDJuyu8dHKBswWZtr9ce+HrXBW/AbuJUeJrXZ9x1Kp0aU9bCPBk7yZlhOIBPsD0d8ZxAnHQ/jTLvkrh33UnH+ejTkK1st0nf249a5xPUP1GuxpmBk6XUX+BgSFgTyesOI4gdn5YbtgxDF9IJlsxn33stl69lmknl3CgFRMnE6YaWQIDAQABo1MwUTAdBgNVHQ4EFgQUS2xV2OMzpEnFSU3ka8N9v04MB+8wHwYDVR0jBBgwFoAUS2xV2OMzpEnFSU3ka8N9v04MB+8wDwYDVR0TAQH/BAUwAwEB/zANBgkqhkiG9w0BAQsFAAOBgQA7Mczcaqs6yc5d9yoVyhQr0vBKO01AzOLPj0GmMxljzgdJ/OFZ+tFl13jUtgMf3OuHPbfx0yL0bQINkS8nLqzlt/nOeplWT5/QooFEysgK0eF0WYMVG3FLP46noq6fZPhyiH/U16+i+EUv4ZqyioCmvDFZUH38XAZyVtm+Cd3YzDElMCMGCSqGSIb3DQEJFTEWBBRSeRv8HEHnxXB/i3/Ju6J/r+Il+jCCAvkGCSqGSIb3DQEHAaCCAuoEggLmMIIC4jCCAt4GCyqGSIb3DQEMCgECoIICpjCCAqIwHAYKKoZIhvcNAQwBAzAOBAjC7E/MMxFRKQICCAAEggKAP1OeKSZZje4gj7Phuf28xXuHbBShlvABgSMtG9s8PijM2kF8GbYrLQYilaIfETEavGM+vf2fGvyIVPhvzXAs/cWgw7JpRPw9SkaNXrHvxC3HmvbBf0QJIszLNruwJCrNil9i2cHaOiJLJTDkGa/Z1EDLGHse+oZ7r/Fh3OYyLZufxRNHBGISaX3++4Hdn4YWG2acV4fdWQxF+bsb7GxTP+p/f6i2c2d9Hb0QDlXIv+68igHzJr6i/dwiuQ1VePz7mRyBuXS8uH/dlD4lV4ngV6pzLwo8eGMOtrMFooKn2mgIW1rjkk1RkVEP1WwOL/3SYyB0kTPxoooum+qtoDwa+I7N6sZVWBK45vDYBiQ3riczcKZWHDMZV7Qrfr6bxm4AVHV9yai5kSVmDRZufyCN68/VtlwsIE1HqnS4wP0Fsva5bVkrWsmB9R/buJyPEnUskA8pB/MlIQIb2m8GPraICoXRMW28JtwG+YGzjVxY97BHMLXaPtkQJzifJLEaNLHQfKw8IHNnh6znkbB2kLDrqh8ozH8nHFCVSzI1S2PIx0FbK0B1u1KQ+46SvfeUr7ouHB0UIx7pBB7N9H3+L07gDbZw3OLPx8cOM1XHUHqUnX3t4wpRGR8DSHmdwfjYLfIshsKAvtt8Gk8bWatg5bvq+X6ojSyZg+zRM5MzPheDB5TH36VnwcTm58iWmmtzJN1vggB4fzGqi8FLKUZBNEqMlyc6ke6YUmfxGIAKPuk5idVHtGwcPDEB3NhJBkMFYSDoiCMJw2/1GAYnCS3vlykfwCUAFrtlMHe0u1NGNIo8Fx/pqi0llBO3dXoQLAsDs0Inxb7t31fa5spl5Ho+/JbSCjElMCMGCSqGSIb3DQEJFTEWBBRSeRv8HEHnxXB/i3/Ju6J/r+Il+jAxMCEwCQYFKw4DAhoFAAQUgO/42LuJEkKzOzszfd6Flvj7LFsECHOuWGLOoGsmAgIIAA==";
 
