@@ -679,10 +679,10 @@ namespace LorraLin.ClientServer
                             // few warnings instead of one per message.
                             if (diffTicksAdj > _recvDelayIncWarning)
                             {
-                                // With _recvDelayInc at 500 this multiplies by 500/1000, so the
-                                // next warning threshold is half the current one. For example,
-                                // 10,000,000 ticks becomes 5,000,000.
-                                _recvDelayIncWarning = (_recvDelayIncWarning * _recvDelayInc) / 1000;
+                                // With _recvDelayInc at 500 this multiplies by 1500/1000, so the
+                                // next warning threshold is half again the current one. For example,
+                                // 10,000,000 ticks becomes 15,000,000.
+                                _recvDelayIncWarning = (_recvDelayIncWarning * (1000 + _recvDelayInc)) / 1000;
                                 StringBuilder extraData = new StringBuilder();
                                 ProcessArgs2 data = e as ProcessArgs2;
                                 if (data != null && data.QueueTime!=null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -282,6 +283,39 @@ namespace LorraLin.Tests.LorraLinClientServer
 				server.Stop();
 				listener.Stop();
 			}
+		}
+
+		/// <summary>
+		/// Messages that keep coming a second late, with the delay warning at 100 ms: the warning threshold grows by half
+		/// with each warning, so the log gets a few warnings until it passes the delay (it halved, and every message
+		/// was warned).
+		/// </summary>
+		[Fact]
+		public void ASustainedReceiveDelayIsWarnedAFewTimesNotOnEachMessage()
+		{
+			var client = new TcpClient { NameCallback = c => "atraso-teste", ReceiveDelayWarning = TimeSpan.FromMilliseconds(100).Ticks };
+			DateTime sent = DateTime.Now;
+			client.DataReceived += (s, e) => e.SenderTime = sent;
+			var warnings = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Warning };
+			LorraLin.Logging.Log.AddListener(warnings);
+			LorraLin.Logging.Log.UpdateMaxLogLevel();
+			try
+			{
+				client.Process(new TcpClient.ProcessArgs(new byte[1], 1));
+				for (int i = 0; i < 20; i++)
+				{
+					sent = DateTime.Now.AddSeconds(-1);
+					client.Process(new TcpClient.ProcessArgs(new byte[1], 1));
+				}
+				LorraLin.Logging.Log.Flush();
+			}
+			finally
+			{
+				LorraLin.Logging.Log.RemoveListener(warnings);
+				LorraLin.Logging.Log.UpdateMaxLogLevel();
+			}
+			lock (warnings.LogItems)
+				Assert.Equal(6, warnings.LogItems.Count(e => e.Message.Contains("delayed in connection 'atraso-teste'")));
 		}
 
 		[Fact]
