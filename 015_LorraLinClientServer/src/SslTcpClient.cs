@@ -151,8 +151,9 @@ namespace LorraLin.ClientServer
 				new RemoteCertificateValidationCallback(validateServerCertificate), null);
 
 			// The host name passed here is the fixed ServerName and is checked against the server
-			// certificate, and the handshake is limited to TLS 1.2 with no revocation check.
-			_sslStream.AuthenticateAsClient(ServerName, new X509CertificateCollection(new X509Certificate2[] { _serverCertificate }), SslProtocols.Tls12, false);
+			// certificate, and the handshake is limited to TLS 1.2 with no revocation check. The
+			// loaded certificate goes as the client certificate; with none loaded the list is empty.
+			_sslStream.AuthenticateAsClient(ServerName, _serverCertificate != null ? new X509CertificateCollection(new X509Certificate2[] { _serverCertificate }) : new X509CertificateCollection(), SslProtocols.Tls12, false);
 
 		}
 
