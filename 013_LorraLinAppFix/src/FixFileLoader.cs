@@ -146,7 +146,7 @@ namespace LorraLin.App.Fix
 			{
 				_logDelay.TimeAcceleration = value;
 				// Values above 10000 break into an attached debugger; the value is still stored.
-				if (value > 10000.0)
+				if (value > 10000.0 && Debugger.IsAttached)
 				{
 					Debugger.Break();
 				}
