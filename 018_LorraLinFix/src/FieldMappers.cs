@@ -605,8 +605,8 @@ namespace LorraLin.Fix
 
             ((IWriteableFieldSet)fields).SetInt(FieldTag.NoSides, 0);
             // Adding the group after the count is set lets later Adds update NoSides through this
-            // field set.
-            fields.AddGroup(_sides);
+            // field set; the sides of a group already there (a cloned report) move over and count again.
+            TryAddGroup(_sides);
         }
 
         #region ITradeCaptureReport Members

@@ -289,5 +289,22 @@ namespace LorraLin.Tests.LorraLinFix
 			Assert.Equal("BRPETRACNPR6", back.SecurityAltIDs.Single().SecurityAltID);
 		}
 
+		/// <summary>A copy of a trade capture report keeps its sides and their count.</summary>
+		[Fact]
+		public void TradeCaptureReportCopyKeepsItsSides()
+		{
+			var factory = new FixFactory_44();
+			factory.Init();
+			ITradeCaptureReport report = factory.NewTradeCaptureReport();
+			ISide side = report.Sides.NewItem();
+			side.Side = Side.Buy;
+			side.OrderID = "O-1";
+			report.Sides.Add(side);
+
+			var copy = (ITradeCaptureReport)report.Clone();
+			Assert.Equal("O-1", copy.Sides.Single().OrderID);
+			Assert.Equal(1, copy.FieldSet.GetInt(FieldTag.NoSides));
+		}
+
 	}
 }
