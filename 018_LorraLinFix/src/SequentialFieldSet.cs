@@ -287,12 +287,18 @@ namespace LorraLin.Fix
         public DateTime GetDateTime(FieldTag fieldTag)
         {
             IData data = GetData(fieldTag);
+            DateTime value;
+            if (data != null && DateTime.TryParseExact(data.OriginalValueString, new[] { "yyyyMMdd-HH:mm:ss", "yyyyMMdd-HH:mm:ss.fff" }, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out value))
+                return value;
             return data == null ? DateTime.MinValue : DateTime.Parse(data.OriginalValueString, CultureInfo.InvariantCulture);
         }
 
         public DateTime GetDate(FieldTag fieldTag)
         {
             IData data = GetData(fieldTag);
+            DateTime value;
+            if (data != null && DateTime.TryParseExact(data.OriginalValueString, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out value))
+                return value;
             return data == null ? DateTime.MinValue : DateTime.Parse(data.OriginalValueString, CultureInfo.InvariantCulture);
         }
 

@@ -289,6 +289,20 @@ namespace LorraLin.Tests.LorraLinFix
 			Assert.Equal("BRPETRACNPR6", back.SecurityAltIDs.Single().SecurityAltID);
 		}
 
+		/// <summary>A sequential field set reads protocol timestamp and date text as UTC values.</summary>
+		[Fact]
+		public void SequentialFieldSetReadsProtocolTimestampsAndDates()
+		{
+			var fields = new SequentialFieldSet { SortedFields = new DefaultMappedFieldSet(new FieldIndexMapper(false)) };
+			fields.SetString(FieldTag.TransactTime, "20240315-10:15:33.123");
+			fields.SetString(FieldTag.SendingTime, "20240315-10:15:33");
+			fields.SetString(FieldTag.TradeDate, "20240315");
+
+			Assert.Equal(new DateTime(2024, 3, 15, 10, 15, 33, 123, DateTimeKind.Utc), fields.GetDateTime(FieldTag.TransactTime));
+			Assert.Equal(new DateTime(2024, 3, 15, 10, 15, 33, DateTimeKind.Utc), fields.GetDateTime(FieldTag.SendingTime));
+			Assert.Equal(new DateTime(2024, 3, 15, 0, 0, 0, DateTimeKind.Utc), fields.GetDate(FieldTag.TradeDate));
+		}
+
 		/// <summary>A copy of a trade capture report keeps its sides and their count.</summary>
 		[Fact]
 		public void TradeCaptureReportCopyKeepsItsSides()
