@@ -2347,7 +2347,11 @@ namespace LorraLin.Interface.Core {
 				foreach(var msg in windowMsgs) {
 					_pendingOrderVes[msg.VirtualOrder.ClOrdID] = 0;
 				}
-				server.Send(windowMsgs);
+				Exception ex = server.Send(windowMsgs);
+				if(ex != null) {
+					MessageBox.Show(frm, Resources.ErrorIn + ": " + Resources.BasketImport + Environment.NewLine + Environment.NewLine + LorraLin.Common.Print.PrintException(ex), FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return false;
+				}
 				_numSentOrders += windowMsgs.Count;
 
 				foreach(var msg in windowMsgs) {

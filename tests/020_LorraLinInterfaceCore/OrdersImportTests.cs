@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using EFMsgs;
 using LorraLin.Interface.Core;
 using Orders = LorraLin.Interface.Core.Orders;
 using Xunit;
@@ -88,6 +89,66 @@ namespace LorraLin.Tests.InterfaceCore
 				var license = (UserLicense)DataManager.UserLicense;
 				var check = typeof(UserLicense).GetMethod("GetRequiredPackageForNewOrders", BindingFlags.NonPublic | BindingFlags.Instance);
 				TheProgram.OnUi(() => check.Invoke(license, new object[] { new List<global::IxnoZa.Structures.VirtualOrder> { ticket.LastVirtualOrder }, new List<VirtualOrderItem>(), 0, null }));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => import.Close());
+			}
+		}
+
+		/// <summary>The robot server's side of a basket: holds its batches (no answer yet), or refuses them with Failure.</summary>
+		class HeldServer : IServer
+		{
+			public IServer Real;
+			public Exception Failure;
+			public readonly List<EFMsg> Held = new List<EFMsg>();
+			public void Start() => Real.Start();
+			public void Disconnect() => Real.Disconnect();
+			public void Send(EFMsg msg) => Real.Send(msg);
+			public Exception Send(IEnumerable<EFMsg> msgs) { Held.AddRange(msgs); return Failure; }
+			public void Send(LorraLin.Fix.IMessage msg) => Real.Send(msg);
+			public void Send(LorraLin.ClientServer.Binary.Messages.IMessage msg) => Real.Send(msg);
+			public void Send(LorraLin.ClientServer.Binary.Messages.StructuredTextNessage msg) => Real.Send(msg);
+			public LorraLin.ClientServer.EFFix.EFFixClient Client { get => Real.Client; set => Real.Client = value; }
+			public LorraLin.ClientServer.EFFix.EFFixReceiver MessageReceiver => Real.MessageReceiver;
+		}
+
+		/// <summary>
+		/// Robot orders, five PETR4 rows (more than the first window of 4) sent as VWAP from Configure e executar
+		/// through the server; the boxes shown meanwhile.
+		/// </summary>
+		static string SendFiveAsVwap(FrmImport import, HeldServer server)
+		{
+			TheProgram.OnUi(() => OrdersWindowsTests.Field<CheckBox>(import, "chkClientAccount").Checked = true);
+			Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid(string.Concat(Enumerable.Repeat("PETR4\tC\t100\t12345\n", 5))), DialogResult.OK));
+			WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.Yes);
+			var importer = (VirtualOrderImporter)OrdersWindowsTests.Field<object>(import, "_activeImporter");
+			TheProgram.Main.BeginInvoke(new Action(() => Items(importer.BuildContextMenu().Items).First(i => i.Text == "VWAP").PerformClick()));
+			Assert.True(TheProgram.WaitFor(() => Application.OpenForms.OfType<FrmOrder>().Any(f => f.Visible)), "ticket");
+			var ticket = TheProgram.OnUi(() => Application.OpenForms.OfType<FrmOrder>().Last(f => f.Visible));
+			server.Real = TheProgram.OnUi(() => TheProgram.Main.UserContext.Get<IServer>());
+			TheProgram.OnUi(() => TheProgram.Main.UserContext.Set<IServer>(server));
+			try
+			{
+				return WithBoxes(() => OrdersWindowsTests.Field<Button>(ticket, "btnExecute").PerformClick(), DialogResult.Yes);
+			}
+			finally
+			{
+				TheProgram.OnUi(() => TheProgram.Main.UserContext.Set<IServer>(server.Real));
+			}
+		}
+
+		/// <summary>Robot orders whose first window the server refuses: the error is shown, not taken as sent.</summary>
+		[Fact]
+		public void A_basket_whose_first_window_fails_to_send_shows_the_error()
+		{
+			TheProgram.LogIn();
+			FrmImport import = OpenImport(FrmImport.OrderType.Directional);
+			try
+			{
+				string boxes = SendFiveAsVwap(import, new HeldServer { Failure = new Exception("Conexão perdida") });
+				Assert.Contains("Erro em: Importação de basket", boxes);
+				Assert.Contains("Conexão perdida", boxes);
 			}
 			finally
 			{
