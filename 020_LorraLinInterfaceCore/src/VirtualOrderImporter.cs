@@ -2658,7 +2658,7 @@ namespace LorraLin.Interface.Core {
 					return;
 				}
 				if(!_anyNonErrorReceived) {
-					CheckErrorsReceived(virtRep.Status, virtRep.ClOrdID, virtRep.ErrorDescription);
+					CheckErrorsReceived(virtRep.Status, clOrdId, virtRep.ErrorDescription);
 				}
 
 				int veCount;

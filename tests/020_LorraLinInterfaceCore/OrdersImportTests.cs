@@ -114,13 +114,17 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
-		/// Robot orders, five PETR4 rows (more than the first window of 4) sent as VWAP from Configure e executar
+		/// Robot orders, five PETR4 rows of 900 at 28 (more than the first window of 4) sent as VWAP from Configure e executar
 		/// through the server; the boxes shown meanwhile.
 		/// </summary>
 		static string SendFiveAsVwap(FrmImport import, HeldServer server)
 		{
-			TheProgram.OnUi(() => OrdersWindowsTests.Field<CheckBox>(import, "chkClientAccount").Checked = true);
-			Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid(string.Concat(Enumerable.Repeat("PETR4\tC\t100\t12345\n", 5))), DialogResult.OK));
+			TheProgram.OnUi(() =>
+			{
+				OrdersWindowsTests.Field<CheckBox>(import, "chkPriceLimit0").Checked = true;
+				OrdersWindowsTests.Field<CheckBox>(import, "chkClientAccount").Checked = true;
+			});
+			Assert.Equal("", WithBoxes(() => import.PasteDataIntoGrid(string.Concat(Enumerable.Repeat("PETR4\tC\t900\t28\t12345\n", 5))), DialogResult.OK));
 			WithBoxes(() => OrdersWindowsTests.Field<Button>(import, "btnExecute").PerformClick(), DialogResult.Yes);
 			var importer = (VirtualOrderImporter)OrdersWindowsTests.Field<object>(import, "_activeImporter");
 			TheProgram.Main.BeginInvoke(new Action(() => Items(importer.BuildContextMenu().Items).First(i => i.Text == "VWAP").PerformClick()));
@@ -152,6 +156,50 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 			finally
 			{
+				TheProgram.OnUi(() => import.Close());
+			}
+		}
+
+		static long s_voId = 900000;
+
+		/// <summary>The server's answer to each held order, in error: its echo, then its leg's report (with no ClOrdID, as the server sends).</summary>
+		static void AnswerInError(RobotClient client, HeldServer server)
+		{
+			var vos = server.Held.OfType<EFVirtualOrderMsg>().Select(m => m.VirtualOrder).ToList();
+			foreach (var vo in vos)
+			{
+				vo.VirtualOrderID = ++s_voId;
+				vo.Status = global::IxnoZa.Structures.VirtualOrderStatus.SendFailed;
+				vo.ErrorDescription = "Sem rota " + vo.VirtualOrderID;
+				client.EfFixClient.Receiver.ForceReceive(client.EfFixClient, new EFVirtualOrderMsg(vo));
+			}
+			foreach (var vo in vos)
+				client.EfFixClient.Receiver.ForceReceive(client.EfFixClient, new EFVirtualExecReportMsg(new global::IxnoZa.Structures.VirtualExecReport
+					{ VirtualOrderID = vo.VirtualOrderID, RobotID = vo.RobotID, Symbol = "PETR4", SymbolIndex = 0, Status = global::IxnoZa.Structures.VirtualOrderStatus.SendFailed, ErrorDescription = vo.ErrorDescription }));
+		}
+
+		/// <summary>
+		/// Robot orders confirmed at two reports each, whose first window all come back in error: the user is asked
+		/// whether to send the rest.
+		/// </summary>
+		[Fact]
+		public void A_basket_whose_first_window_comes_back_in_error_asks_before_sending_the_rest()
+		{
+			var client = TheProgram.LogIn();
+			FrmImport import = OpenImport(FrmImport.OrderType.Directional);
+			int veCount = Config.User.ImportSendSlidingVeCount;
+			Config.User.ImportSendSlidingVeCount = 2;
+			try
+			{
+				var server = new HeldServer();
+				SendFiveAsVwap(import, server);
+				Assert.Equal(4, server.Held.Count);
+				AnswerInError(client, server);
+				Assert.Contains("Todas as 4 ordens já enviadas da importação estão em estado de erro", WithBoxes(() => { }, DialogResult.No));
+			}
+			finally
+			{
+				Config.User.ImportSendSlidingVeCount = veCount;
 				TheProgram.OnUi(() => import.Close());
 			}
 		}
