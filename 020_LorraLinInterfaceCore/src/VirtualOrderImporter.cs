@@ -2708,7 +2708,7 @@ namespace LorraLin.Interface.Core {
 				// Once every order of the first batch has answered and orders remain queued, the
 				// warning goes to the UI thread through BeginInvoke. Nulling the set makes it fire
 				// only once.
-				if(_pendingInitialClOrdIds.Count == 0 && _pendingSendMsgs != null && _pendingSendMsgs.Count > 0) {
+				if(_pendingInitialClOrdIds != null && _pendingInitialClOrdIds.Count == 0 && _pendingSendMsgs != null && _pendingSendMsgs.Count > 0) {
 					_pendingInitialClOrdIds = null;
 					_frmImport.BeginInvoke(new Action(WarnOfInitialImportErrors));
 				}

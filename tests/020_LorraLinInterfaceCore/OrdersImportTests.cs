@@ -180,7 +180,7 @@ namespace LorraLin.Tests.InterfaceCore
 
 		/// <summary>
 		/// Robot orders confirmed at two reports each, whose first window all come back in error: the user is asked
-		/// whether to send the rest.
+		/// whether to send the rest, and a further error echo while the question waits is taken with no error.
 		/// </summary>
 		[Fact]
 		public void A_basket_whose_first_window_comes_back_in_error_asks_before_sending_the_rest()
@@ -189,16 +189,24 @@ namespace LorraLin.Tests.InterfaceCore
 			FrmImport import = OpenImport(FrmImport.OrderType.Directional);
 			int veCount = Config.User.ImportSendSlidingVeCount;
 			Config.User.ImportSendSlidingVeCount = 2;
+			var errors = new LorraLin.Logging.MemoryLog { LogLevel = LorraLin.Logging.Log.Level.Error };
 			try
 			{
 				var server = new HeldServer();
 				SendFiveAsVwap(import, server);
 				Assert.Equal(4, server.Held.Count);
 				AnswerInError(client, server);
+				Assert.True(TheProgram.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm")), "asked");
+				LorraLin.Logging.Log.AddListener(errors);
+				client.EfFixClient.Receiver.ForceReceive(client.EfFixClient, server.Held[0]);
 				Assert.Contains("Todas as 4 ordens já enviadas da importação estão em estado de erro", WithBoxes(() => { }, DialogResult.No));
+				LorraLin.Logging.Log.Flush();
+				lock (errors.LogItems)
+					Assert.DoesNotContain(errors.LogItems, e => e.Message.Contains("NullReferenceException"));
 			}
 			finally
 			{
+				LorraLin.Logging.Log.RemoveListener(errors);
 				Config.User.ImportSendSlidingVeCount = veCount;
 				TheProgram.OnUi(() => import.Close());
 			}
