@@ -2761,21 +2761,25 @@ namespace LorraLin.Interface.Core {
 			StringBuilder sb = new StringBuilder(Resources.AllXImportedErrorsAreInErrorState.Length);
 			sb.AppendFormat(Resources.AllXImportedErrorsAreInErrorState, _numSentOrders);
 			sb.Append(Environment.NewLine + Environment.NewLine);
-			foreach(string errorMsg in _errorsReceived.Values) {
-				sb.Append(errorMsg + Environment.NewLine);
+			using(Safe.Lock(SyncRoot)) {
+				foreach(string errorMsg in _errorsReceived.Values) {
+					sb.Append(errorMsg + Environment.NewLine);
+				}
 			}
 			DialogResult ret = MessageBox.Show(_frmImport, sb.ToString(), FrmMain.Instance.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Error);
-			if(ret == DialogResult.Yes) {
-				_anyNonErrorReceived = true;
-				int minWindowSize = Config.User.ImportSendSlidingWindowSize;
-				int pendOrdCount = _pendingOrderVes.Count;
-				// Calls the sender once per missing window slot. Example: window 20 with 5 tracked
-				// makes 15 calls.
-				for(int numOrd = minWindowSize; pendOrdCount < numOrd; pendOrdCount++) {
-					CheckSendMorePendingMsgs();
+			using(Safe.Lock(SyncRoot)) {
+				if(ret == DialogResult.Yes) {
+					_anyNonErrorReceived = true;
+					int minWindowSize = Config.User.ImportSendSlidingWindowSize;
+					int pendOrdCount = _pendingOrderVes.Count;
+					// Calls the sender once per missing window slot. Example: window 20 with 5 tracked
+					// makes 15 calls.
+					for(int numOrd = minWindowSize; pendOrdCount < numOrd; pendOrdCount++) {
+						CheckSendMorePendingMsgs();
+					}
+				} else {
+					_pendingSendMsgs.Clear();
 				}
-			} else {
-				_pendingSendMsgs.Clear();
 			}
 		}
 
