@@ -875,7 +875,10 @@ namespace LorraLin.Interface.Core
             using ( _selfUpdate.CreateLock())
             {
                 TreeNode aux = treeView.SelectedNode;
-                TreeNode parent = aux.Parent;
+                // Nothing chosen (as the window opens), or the root: there is nothing to move.
+                TreeNode parent = aux?.Parent;
+                if (parent == null)
+                    return;
 
                 int selectedNodeIndex = parent.Nodes.IndexOf(aux);
                 var qon = (VoQuickOrderNode)(aux.Tag);
@@ -923,7 +926,10 @@ namespace LorraLin.Interface.Core
             using ( _selfUpdate.CreateLock() )
             {
                 TreeNode aux = treeView.SelectedNode;
-                TreeNode parent = aux.Parent;
+                // Nothing chosen (as the window opens), or the root: there is nothing to move.
+                TreeNode parent = aux?.Parent;
+                if (parent == null)
+                    return;
 
                 int selectedNodeIndex = parent.Nodes.IndexOf(aux);
                 TreeNode next = null;
@@ -976,7 +982,10 @@ namespace LorraLin.Interface.Core
         private void btnMoveRight_Click(object sender, EventArgs e)
         {
             TreeNode aux = treeView.SelectedNode;
-            TreeNode parent = aux.Parent;
+            // Nothing chosen (as the window opens), or the root: there is nothing to move.
+            TreeNode parent = aux?.Parent;
+            if (parent == null)
+                return;
 
             int selectedNodeIndex = parent.Nodes.IndexOf(aux);
             TreeNode previous = null;

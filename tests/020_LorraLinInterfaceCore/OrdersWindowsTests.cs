@@ -255,6 +255,28 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(chosen, "Ordem Agendada chosen");
 		}
 
+		/// <summary>Ordens rápidas: the arrows clicked with nothing chosen (as it opens), then with the root chosen, move nothing.</summary>
+		[Fact]
+		public void Quick_order_arrows_without_a_template_chosen_move_nothing()
+		{
+			var client = TheProgram.LogIn();
+			var frm = ShowQuickOrders(client.Context);
+			var tree = Field<TreeView>(frm, "treeView");
+			System.Func<List<string>> shown = () => tree.Nodes.Cast<TreeNode>().Concat(tree.Nodes[0].Nodes.Cast<TreeNode>()).Select(n => n.Text).ToList();
+			var before = TheProgram.OnUi(shown);
+			TheProgram.OnUi(() =>
+			{
+				foreach (var chosen in new[] { null, tree.Nodes[0] })
+				{
+					tree.SelectedNode = chosen;
+					foreach (var arrow in new[] { "btnMoveUp", "btnMoveDown", "btnMoveRight" })
+						Field<Button>(frm, arrow).PerformClick();
+				}
+			});
+			Assert.Equal(before, TheProgram.OnUi(shown));
+			CloseNotSaving(frm);
+		}
+
 		/// <summary>
 		/// Ordens in a tab of its own (as Posições iniciais lays it out), then another tab (Ordens robô), then a click on
 		/// the Ordens tab: its groups grid is bound again and shows its rows.
