@@ -886,9 +886,10 @@ namespace LorraLin.Interface.Core
                 {
                     parent.Nodes.Remove(aux);
                     parent.Nodes.Insert(selectedNodeIndex - 1, aux);
-                    // Relies on the view index of each node matching its index among the model's
-                    // children.
-                    qon.Parent.SwapChildren(selectedNodeIndex, selectedNodeIndex - 1);
+                    // Swapped at their own indexes among the model's children, which also hold
+                    // templates the view leaves out (disabled strategy, no permission).
+                    var siblings = qon.Parent.Children;
+                    qon.Parent.SwapChildren(siblings.IndexOf(qon), siblings.IndexOf(ModelOf(parent.Nodes[selectedNodeIndex])));
                 }
                 else
                 {
@@ -905,7 +906,7 @@ namespace LorraLin.Interface.Core
                     var parentOrder = qon.Parent;
                     var gparentOrder = parentOrder.Parent;
                     parentOrder.RemoveChild(qon);
-                    gparentOrder.InsertChild(selectedNodeIndex, qon);
+                    gparentOrder.InsertChild(gparentOrder.Children.IndexOf(parentOrder), qon);
                     gparentOrder.UpdateChildPositionIds(qon, 1, 1);
                 }
                 treeView.SelectedNode = aux;
@@ -946,7 +947,8 @@ namespace LorraLin.Interface.Core
                     else
                         parent.Nodes.Add(aux);
 
-                    qon.Parent.SwapChildren(selectedNodeIndex, selectedNodeIndex + 1);
+                    var siblings = qon.Parent.Children;
+                    qon.Parent.SwapChildren(siblings.IndexOf(qon), siblings.IndexOf(ModelOf(next)));
                 }
                 else
                 {
@@ -965,7 +967,7 @@ namespace LorraLin.Interface.Core
                     var parentOrder = qon.Parent;
                     var gparentOrder = parentOrder.Parent;
                     parentOrder.RemoveChild(qon);
-                    gparentOrder.InsertChild(selectedNodeIndex + 1, qon);
+                    gparentOrder.InsertChild(gparentOrder.Children.IndexOf(parentOrder) + 1, qon);
                 }
                 treeView.SelectedNode = aux;
                 treeView.Invalidate();
@@ -1018,6 +1020,15 @@ namespace LorraLin.Interface.Core
 
             this.treeView.SelectedNode = aux;
             Log.Trace("FrmQuickOrders.btnMoveRight_Click() - node.Id={0}", qon.Id );
+        }
+
+        /// <summary>
+        /// The template a tree node shows. A header kept for a group without permission has no
+        /// Tag: its template is the parent of its first child's.
+        /// </summary>
+        private static IQuickOrderNode ModelOf(TreeNode node)
+        {
+            return (IQuickOrderNode)node.Tag ?? ModelOf(node.Nodes[0]).Parent;
         }
 
 		private static bool HasSameElements<T>(IEnumerable<T> a, IEnumerable<T> b)

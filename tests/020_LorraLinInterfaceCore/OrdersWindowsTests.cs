@@ -277,6 +277,25 @@ namespace LorraLin.Tests.InterfaceCore
 			CloseNotSaving(frm);
 		}
 
+		/// <summary>Ordens rápidas with Iceberg (between TWAP and Ordem Agendada) not offered: Ordem Agendada moved up goes before TWAP.</summary>
+		[Fact]
+		public void Quick_order_moved_up_past_a_template_left_out_goes_before_the_one_shown_above()
+		{
+			var client = TheProgram.LogIn();
+			TheProgram.OnUi(() => Config.Application.SetStrategyDisabled(UiStrategy.Iceberg));
+			var frm = ShowQuickOrders(client.Context);
+			var tree = Field<TreeView>(frm, "treeView");
+			var shown = TheProgram.OnUi(() =>
+			{
+				tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => ((VoQuickOrderNode)n.Tag).UiStrategy == UiStrategy.OnSchedule);
+				Field<Button>(frm, "btnMoveUp").PerformClick();
+				Config.Application.SetStrategyEnabled(UiStrategy.Iceberg);
+				return tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => ((VoQuickOrderNode)n.Tag).UiStrategy).ToList();
+			});
+			CloseNotSaving(frm);
+			Assert.True(shown.IndexOf(UiStrategy.OnSchedule) < shown.IndexOf(UiStrategy.Twap), string.Join(", ", shown));
+		}
+
 		/// <summary>
 		/// Ordens in a tab of its own (as Posições iniciais lays it out), then another tab (Ordens robô), then a click on
 		/// the Ordens tab: its groups grid is bound again and shows its rows.
