@@ -580,14 +580,15 @@ namespace LorraLin.Interface.Core
         }
 
         /// <summary>
-        /// The security lookup uses the trimmed symbol, but duplicate checks and the stored entry
-        /// use the symbol exactly as given.
+        /// The symbol is trimmed before the security lookup, the duplicate checks and the stored
+        /// entry.
         /// </summary>
         private AddSymbolResult AddSymbol(string symbol, Fix.Side side, string sideStr)
         {
             ISecurity security;
 
-            security = FeedDataMngr.GetSecurityBySymbol(symbol.Trim());
+            symbol = symbol.Trim();
+            security = FeedDataMngr.GetSecurityBySymbol(symbol);
             if (security == null)
                 return AddSymbolResult.UnknownSecurity;
 
@@ -867,8 +868,8 @@ String.Format(Resources.NoSymbolEntered);
                 var ret = MessageBox.Show(this, msg, FrmMain.Instance.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            // Removal by typed text matches the exact symbol text and ignores side. Every entry
-            // with that symbol goes, whichever side it has.
+            // Removal by typed text matches each symbol typed, trimmed, and ignores side. Every
+            // entry with that symbol goes, whichever side it has.
             if (!String.IsNullOrWhiteSpace(cmbSymbol.Text))
             {
                 string txtCombo = cmbSymbol.Text;
@@ -886,7 +887,7 @@ String.Format(Resources.NoSymbolEntered);
                     symbols = new HashSet<string>(symbolArray.Length);
 
                     foreach (var item in symbolArray)
-                        symbols.Add(item);
+                        symbols.Add(item.Trim());
                 }
 
                 // The loop walks backwards so that RemoveAt does not shift entries still to be

@@ -136,6 +136,35 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(new[] { "PETR4", "VALE3" }, symbols.OrderBy(s => s));
 		}
 
+		/// <summary>Lista de ordens BI: "PETR4; VALE3; PETR4" typed and added applies PETR4 and VALE3, once each; "VALE3; PETR4" removes both.</summary>
+		[Fact]
+		public void Bi_orders_list_symbols_typed_with_spaces_after_semicolons_are_added_and_removed()
+		{
+			TheProgram.LogIn();
+			var symbols = new List<string>();
+			int left = -1;
+			OrdersImportTests.WithBoxes(() =>
+			{
+				var page = OpenBiOrdersListPage(out FrmConfigTree tree);
+				ListViewItem rule = OrdersWindowsTests.Field<ListView>(page, "lstRules").Items[0];
+				rule.Selected = true;
+				var typed = OrdersWindowsTests.Field<Control>(page, "cmbSymbol");
+				typed.Text = "PETR4; VALE3; PETR4";
+				OrdersWindowsTests.Field<Button>(page, "btnAddSymbols").PerformClick();
+				page.ApplyChanges(rule);
+				foreach (UiOrderColorUpdater u in DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters ?? new IUiOrderUpdater[0])
+					symbols.AddRange(u.Symbols);
+				typed.Text = "VALE3; PETR4";
+				OrdersWindowsTests.Field<Button>(page, "btnRemoveSymbol").PerformClick();
+				left = OrdersWindowsTests.Field<ListBox>(page, "lstSymbols").Items.Count;
+				tree.Close();
+				DirOrdDataManager.GetCompositeSymbolSideColorUpdater()?.Updaters.Clear();
+				DirOrdDataManager.CheckRemoveCompositeSymbolSideColorUpdater();
+			}, DialogResult.No);
+			Assert.Equal(new[] { "PETR4", "VALE3" }, symbols.OrderBy(s => s));
+			Assert.Equal(0, left);
+		}
+
 		/// <summary>Lista de ordens BI: Adicionar with the colour of a rule already listed adds nothing, and choosing another rule then asks nothing and keeps every rule.</summary>
 		[Fact]
 		public void Bi_orders_list_add_with_a_used_colour_leaves_the_rules_as_they_were()
