@@ -881,7 +881,7 @@ namespace LorraLin.Interface.Core
                     return;
 
                 int selectedNodeIndex = parent.Nodes.IndexOf(aux);
-                var qon = (VoQuickOrderNode)(aux.Tag);
+                var qon = (VoQuickOrderNode)ModelOf(aux);
                 if (selectedNodeIndex > 0)
                 {
                     parent.Nodes.Remove(aux);
@@ -936,7 +936,7 @@ namespace LorraLin.Interface.Core
                 TreeNode next = null;
                 if (selectedNodeIndex + 1 < parent.Nodes.Count)
                     next = parent.Nodes[selectedNodeIndex + 1];
-                var qon = (IQuickOrderNode)(aux.Tag);
+                var qon = ModelOf(aux);
                 if (selectedNodeIndex < parent.Nodes.Count - 1)
                 {
                     parent.Nodes.Remove(aux);
@@ -1006,9 +1006,9 @@ namespace LorraLin.Interface.Core
             // reselecting at the end goes through the save prompt.
             previous.Nodes.Add(aux);
 
-            var qon = (IQuickOrderNode)(aux.Tag);
+            var qon = ModelOf(aux);
             var parentOrder = qon.Parent;
-            var prevOrder = (IQuickOrderNode)(previous.Tag);
+            var prevOrder = ModelOf(previous);
             parentOrder.RemoveChild(qon);
             prevOrder.AddChild(qon);
 

@@ -255,6 +255,43 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.True(chosen, "Ordem Agendada chosen");
 		}
 
+		/// <summary>
+		/// Ordens rápidas: Iceberg moved under TWAP and TWAP restored, then, for a user without TWAP, VWAP moved up (the
+		/// tree is rebuilt with TWAP only the header of Iceberg), VWAP moved right into that header and the header moved down.
+		/// </summary>
+		[Fact]
+		public void Quick_order_moved_into_a_group_without_permission_and_the_group_moved_down()
+		{
+			var client = TheProgram.LogIn();
+			var context = new LorraLin.Common.Utils.DictionaryRegistry { ChainedRegistry = client.Context };
+			var frm = ShowQuickOrders(context);
+			var tree = Field<TreeView>(frm, "treeView");
+			TreeNode Node(UiStrategy strategy) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag != null && ((VoQuickOrderNode)n.Tag).UiStrategy == strategy);
+			TheProgram.OnUi(() =>
+			{
+				tree.SelectedNode = Node(UiStrategy.Iceberg);
+				Field<Button>(frm, "btnMoveRight").PerformClick();
+				tree.SelectedNode = Node(UiStrategy.Twap);
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnResetToFactory").PerformClick()));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+			Assert.True(TheProgram.WaitFor(() => ((VoQuickOrderNode)Node(UiStrategy.Twap).Tag).FromFactory && Node(UiStrategy.Twap).Nodes.Count == 1), "restored");
+			var order = TheProgram.OnUi(() =>
+			{
+				context.Set(new PermissionSet(client.Context.Get<PermissionSet>().GetPermissionsStartingWith("")
+					.Where(p => p != global::IxnoZa.Structures.RobotPermissions.StrategyTWAP)));
+				tree.SelectedNode = Node(UiStrategy.Vwap);
+				Field<Button>(frm, "btnMoveUp").PerformClick();
+				tree.SelectedNode = Node(UiStrategy.Vwap);
+				Field<Button>(frm, "btnMoveRight").PerformClick();
+				tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag == null);
+				Field<Button>(frm, "btnMoveDown").PerformClick();
+				return Field<VoQuickOrderNode>(frm, "_quickOrdersTree").ChildrenRecursive.Select(n => n.UiStrategy).ToList();
+			});
+			CloseNotSaving(frm);
+			Assert.Equal(new[] { UiStrategy.OnSchedule, UiStrategy.Twap, UiStrategy.Iceberg, UiStrategy.Vwap }, order.SkipWhile(s => s != UiStrategy.OnSchedule).Take(4).ToArray());
+		}
+
 		/// <summary>Ordens rápidas: the arrows clicked with nothing chosen (as it opens), then with the root chosen, move nothing.</summary>
 		[Fact]
 		public void Quick_order_arrows_without_a_template_chosen_move_nothing()
