@@ -84,6 +84,15 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>A trade added to a placeholder whose symbol is not known yet is dropped, as its other members do before the link.</summary>
+		[Fact]
+		public void A_trade_added_to_a_placeholder_not_linked_yet_is_dropped()
+		{
+			var placeholder = new UiRefSecurity { Symbol = "VALE3" };
+			placeholder.AddTrade(new UiTrade { Price = 10, Volume = 100 });
+			Assert.Null(placeholder.LastTrade);
+		}
+
 		/// <summary>
 		/// The stand-in's options on PETR4 (robot-data.txt): its call PETRA265 is no put and its put PETRM265 is one, as the
 		/// option monitor's Tipo and the security list's Put column read them.

@@ -892,7 +892,8 @@ namespace LorraLin.Interface.Core.Feeding
 
         public void AddTrade(UiTrade trade)
         {
-            _refSecurity.AddTrade(trade);
+            if (_refSecurity != null)
+                _refSecurity.AddTrade(trade);
         }
 
         public double GetTakePrice(Side side, ref double qty)
