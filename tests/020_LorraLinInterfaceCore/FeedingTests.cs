@@ -93,6 +93,23 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Null(placeholder.LastTrade);
 		}
 
+		/// <summary>A trade of the security a placeholder is linked to raises the placeholder's trade-or-close event with its price.</summary>
+		[Fact]
+		public void A_trade_of_the_linked_security_raises_the_placeholders_trade_or_close_event()
+		{
+			TheProgram.LogIn();
+			var sec = new UiSecurity(TheProgram.OnUi(() => FeedDataMngr.GetSecurityBySymbol("PETR4")));
+			var placeholder = new UiRefSecurity { Symbol = "PETR4" };
+			double? px = null;
+			placeholder.TradeOrYesterdayClosePriceUpdated += (s, p) => px = p;
+			TheProgram.OnUi(() =>
+			{
+				placeholder.RefSecurity = sec;
+				sec.AddTrade(new UiTrade { Security = sec.Security, Price = 27.5, Volume = 100 });
+			});
+			Assert.Equal(27.5, px);
+		}
+
 		/// <summary>
 		/// The stand-in's options on PETR4 (robot-data.txt): its call PETRA265 is no put and its put PETRM265 is one, as the
 		/// option monitor's Tipo and the security list's Put column read them.

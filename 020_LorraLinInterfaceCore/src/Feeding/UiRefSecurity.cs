@@ -1054,6 +1054,7 @@ namespace LorraLin.Interface.Core.Feeding
 	        // Forwarded events are re-raised with the placeholder as sender, so subscribers see
 	        // the object they subscribed to.
 	        Trade?.Invoke(this, trade);
+	        TradeOrYesterdayClosePriceUpdated?.Invoke(this, trade.Price);
 	    }
 
         private void OnYesterdayClosePriceUpdated(IUiSecurity sender, double? px)
