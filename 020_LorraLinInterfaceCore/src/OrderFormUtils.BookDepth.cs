@@ -17,9 +17,9 @@ namespace LorraLin.Interface.Core
     {
 
         /// <summary>
-        /// 'k' or '*' multiplies by 1000 and 'm' by 1,000,000, so 25 then 'k' gives 25000. The
-        /// product must stay within Minimum..Maximum, or NumericUpDown throws. Handled keeps the
-        /// letter out of the text.
+        /// 'k' or '*' multiplies by 1000 and 'm' by 1,000,000, so 25 then 'k' gives 25000. A
+        /// product outside Minimum..Maximum is held to the nearer bound, as NumericUpDown's setter
+        /// would throw for it. Handled keeps the letter out of the text.
         /// </summary>
         public static void nudAdd000_KeyPress(object sender, KeyPressEventArgs e)
         {
@@ -28,11 +28,11 @@ namespace LorraLin.Interface.Core
             {
                 case 'k':
                 case '*':
-                    nud.Value *= 1000;
+                    nud.Value = Math.Max(nud.Minimum, Math.Min(nud.Maximum, nud.Value * 1000));
                     e.Handled = true;
                     break;
                 case 'm':
-                    nud.Value *= 1000000;
+                    nud.Value = Math.Max(nud.Minimum, Math.Min(nud.Maximum, nud.Value * 1000000));
                     e.Handled = true;
                     break;
             }

@@ -240,6 +240,24 @@ namespace LorraLin.Tests.InterfaceCore
 			TheProgram.OnUi(() => client.Context.Get<ChildOrderControl>().Cancel(new[] { Exchange("PETR4", 700) }));
 		}
 
+		/// <summary>The manual order ticket's Quantidade at 2.000.000, then k: held at the box's most, 1.000.000.000, with no exception.</summary>
+		[Fact]
+		public void Manual_order_quantity_multiplied_past_its_most_by_k_is_held_at_the_most()
+		{
+			var client = TheProgram.LogIn();
+			decimal qty = TheProgram.OnUi(() =>
+			{
+				using (var form = new FrmRealOrder(client.Context))
+				{
+					var nud = OrdersWindowsTests.Field<NumericUpDown>(form, "nudOrderQty");
+					nud.Value = 2000000;
+					OrderFormUtils.nudAdd000_KeyPress(nud, new KeyPressEventArgs('k'));
+					return nud.Value;
+				}
+			});
+			Assert.Equal(1000000000m, qty);
+		}
+
 		/// <summary>Ordens robô: the order's row selected, then its menu's "Histórico de situações..." opens the window with its statuses.</summary>
 		[Fact]
 		public void Status_history_opened_from_the_robot_order_list_shows_the_order()
