@@ -112,6 +112,23 @@ namespace LorraLin.Tests.InterfaceCore
 			Assert.Equal(VirtualOrderStatus.Open, item.StatusValue);
 		}
 
+		/// <summary>A robot order whose only leg has no quantity has no fill to count: its progress is 0, as its row's is.</summary>
+		[Fact]
+		public void Robot_order_with_no_leg_quantity_has_a_progress_of_zero()
+		{
+			TheProgram.LogIn();
+			var vo = NewRobotOrder("PETR4", 0);
+			vo.VirtualOrderID = 880002;
+			string line = new EFVirtualOrderMsg(vo).ToString();
+			string report = new EFVirtualExecReportMsg(new VirtualExecReport { VirtualOrderID = 880002, Symbol = "PETR4", SymbolIndex = 0, OrderQty = 0, OrderSide = OrderSide.Buy, Status = VirtualOrderStatus.Open }).ToString();
+			TheProgram.OnUi(() =>
+			{
+				DataManager.VirtualOrderMapper.OnVirtualOrder(null, new EFVirtualOrderMsg(EFMsg.Parse(ref line)));
+				DataManager.VirtualOrderMapper.OnVirtualExecReport(null, new EFVirtualExecReportMsg(EFMsg.Parse(ref report)));
+			});
+			Assert.Equal(0, TheProgram.OnUi(() => DataManager.GetOrCreateRobotOrder(880002).NearestToAvgProgress));
+		}
+
 		[Fact]
 		public void Position_sums_fills_by_side_with_the_total_and_ignores_a_shrinking_fill()
 		{

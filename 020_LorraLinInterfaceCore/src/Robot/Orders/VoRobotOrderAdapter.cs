@@ -270,7 +270,8 @@ namespace LorraLin.Interface.Core.Robot.Orders
                             }
                         }
                     }
-                    double leastBehindItem = double.MaxValue;
+                    // With no leg to count, the progress is 0, as a row with no quantity shows.
+                    double leastBehindItem = 0;
                     double leastProgress = double.MaxValue;
                     // Returns the progress of the leg whose fill ratio is closest to the mean, not
                     // the mean itself. For legs at 0.2, 0.5 and 0.9 the mean is 0.533, so 0.5 is
