@@ -282,9 +282,9 @@ namespace welterix.Common.UI.Controls
 
             if (_includeNewTabShortcut)
             {
-                // When only the shortcut tab, or nothing, is left, a fresh blank tab is added so
-                // there is always content to show; this calls the factory delegate, which must be
-                // set.
+                // When nothing, or only a tab marked blank, is left, a fresh blank tab is added;
+                // the shortcut alone is not marked blank and gets none. This calls the factory
+                // delegate, which must be set.
                 if ((_tabs.Count == 1 && _tabs[_tabs.Count - 1].Blank) || _tabs.Count == 0)
                 {
                     this.AddTab(NEW_TAB_TEXT, _newTabDefaultControlDelegate());
@@ -821,7 +821,7 @@ namespace welterix.Common.UI.Controls
             if (_includeNewTabShortcut && index == _tabs.Count - 1)
             {
                 this.AddTab(NEW_TAB_TEXT, _newTabDefaultControlDelegate());
-                _tabs[_tabs.Count - 1].Blank = true;
+                _tabs[index].Blank = true;
             }
             // The clicked index is selected unless the close branch above removed the tab.
             ActiveTab = index;

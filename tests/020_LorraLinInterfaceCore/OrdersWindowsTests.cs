@@ -409,6 +409,30 @@ namespace LorraLin.Tests.InterfaceCore
 			}
 		}
 
+		/// <summary>New tab (the tab strip's shortcut): the tab it opens is the one marked blank, not the shortcut after it.</summary>
+		[Fact]
+		public void New_tab_shortcut_marks_the_tab_it_opens_as_blank()
+		{
+			TheProgram.LogIn();
+			var tabs = TheProgram.Main.TabContainer;
+			ClickNewTab(tabs);
+			var blank = TheProgram.OnUi(() => (Form)tabs.GetControl(tabs.ActiveTab));
+			try
+			{
+				Assert.Equal(new[] { true, false }, TheProgram.OnUi(() => new[] { tabs.IsBlank(tabs.ActiveTab), tabs.IsBlank(tabs.NumTabs - 1) }));
+			}
+			finally
+			{
+				TheProgram.OnUi(() =>
+				{
+					int i = tabs.GetControlIndex(blank);
+					blank.Close();
+					if (i >= 0 && i < tabs.NumTabs && tabs.GetControl(i) == blank)
+						tabs.RemoveTab(i, false);
+				});
+			}
+		}
+
 		/// <summary>A left click on the tab strip's last tab (the new-tab shortcut), as the window system gives it to the strip.</summary>
 		static void ClickNewTab(welterix.Common.UI.Controls.TabContainer tabs)
 		{
