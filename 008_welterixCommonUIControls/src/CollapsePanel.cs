@@ -110,8 +110,8 @@ namespace welterix.Common.UI.Controls
 		#region Methods
 
 		/// <summary>
-		/// Items are matched by position: the n-th child node applies to the n-th added item. Since
-		/// _items[i] is read for every child node, there must not be more children than items.
+		/// Items are matched by position: the n-th child node applies to the n-th added item. Child
+		/// nodes past the last item are ignored.
 		/// </summary>
 		public void LoadState( XmlElement elem )
 		{
@@ -121,6 +121,8 @@ namespace welterix.Common.UI.Controls
 			int i = 0;
 			foreach( XmlNode node in elem.ChildNodes )
 			{
+				if( i >= _items.Count )
+					break;
 				CollapsePanelItem it = _items[i];
 				switch( node.Name )
 				{

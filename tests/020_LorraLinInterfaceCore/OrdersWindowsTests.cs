@@ -671,6 +671,38 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>
+		/// Ordens opened from the toolbar, then a saved state whose panel holds one group more than the list has (Grupos
+		/// closed, "only child" unticked) loaded into it: the groups it has take their state and the rest of it loads too.
+		/// </summary>
+		[Fact]
+		public void Order_list_state_with_more_groups_than_the_list_has_still_loads()
+		{
+			TheProgram.LogIn();
+			var list = OrdensFromToolbar();
+			var panel = Field<welterix.Common.UI.Controls.CollapsePanel>(list, "collapsePanel");
+			var doc = new System.Xml.XmlDocument();
+			var elem = (System.Xml.XmlElement)doc.AppendChild(doc.CreateElement("Window"));
+			try
+			{
+				TheProgram.OnUi(() =>
+				{
+					// The list's own saved state, with Grupos closed, "only child" unticked and one group more.
+					list.SaveState(doc, elem);
+					var items = elem["CollapsePanel"];
+					((System.Xml.XmlElement)items.FirstChild).SetAttribute("Collapsed", "True");
+					items.AppendChild(items.LastChild.CloneNode(true));
+					elem["ShowOnlyChild"].InnerText = "False";
+					list.LoadState(doc, elem);
+				});
+				Assert.Equal(new[] { true, false }, TheProgram.OnUi(() => new[] { panel.GetItem(0).Collapsed, Field<CheckBox>(list, "chkShowOnlyChild").Checked }));
+			}
+			finally
+			{
+				TheProgram.OnUi(() => list.Close());
+			}
+		}
+
+		/// <summary>
 		/// Ordens opened from the toolbar, the border between Grupos and Ordens dragged until Ordens has under 0.05 of the
 		/// weight, so the panel rescales the weights: Ordens stays the small one and does not take Grupos' height.
 		/// </summary>
