@@ -127,6 +127,26 @@ namespace LorraLin.Tests.InterfaceCore
 		}
 
 		/// <summary>Ordens rápidas, shown as the menu item shows it: a dialog over the main window.</summary>
+		/// <summary>Ordens rápidas shown with Iceberg moved under TWAP and TWAP restored (a default template with a child).</summary>
+		static FrmQuickOrders ShowQuickOrdersWithIcebergUnderTwap(LorraLin.Common.Utils.IRegistry context)
+		{
+			var frm = ShowQuickOrders(context);
+			var tree = Field<TreeView>(frm, "treeView");
+			TheProgram.OnUi(() =>
+			{
+				tree.SelectedNode = QuickOrderNode(tree, UiStrategy.Iceberg);
+				Field<Button>(frm, "btnMoveRight").PerformClick();
+				tree.SelectedNode = QuickOrderNode(tree, UiStrategy.Twap);
+			});
+			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnResetToFactory").PerformClick()));
+			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+			Assert.True(TheProgram.WaitFor(() => ((VoQuickOrderNode)QuickOrderNode(tree, UiStrategy.Twap).Tag).FromFactory && QuickOrderNode(tree, UiStrategy.Twap).Nodes.Count == 1), "restored");
+			return frm;
+		}
+
+		static TreeNode QuickOrderNode(TreeView tree, UiStrategy strategy) =>
+			tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag != null && ((VoQuickOrderNode)n.Tag).UiStrategy == strategy);
+
 		static FrmQuickOrders ShowQuickOrders(LorraLin.Common.Utils.IRegistry context)
 		{
 			FrmQuickOrders frm = null;
@@ -223,18 +243,9 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			var client = TheProgram.LogIn();
 			var context = new LorraLin.Common.Utils.DictionaryRegistry { ChainedRegistry = client.Context };
-			var frm = ShowQuickOrders(context);
+			var frm = ShowQuickOrdersWithIcebergUnderTwap(context);
 			var tree = Field<TreeView>(frm, "treeView");
-			TreeNode Node(UiStrategy strategy) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag != null && ((VoQuickOrderNode)n.Tag).UiStrategy == strategy);
-			TheProgram.OnUi(() =>
-			{
-				tree.SelectedNode = Node(UiStrategy.Iceberg);
-				Field<Button>(frm, "btnMoveRight").PerformClick();
-				tree.SelectedNode = Node(UiStrategy.Twap);
-			});
-			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnResetToFactory").PerformClick()));
-			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
-			Assert.True(TheProgram.WaitFor(() => ((VoQuickOrderNode)Node(UiStrategy.Twap).Tag).FromFactory && Node(UiStrategy.Twap).Nodes.Count == 1), "restored");
+			TreeNode Node(UiStrategy strategy) => QuickOrderNode(tree, strategy);
 			TheProgram.OnUi(() =>
 			{
 				context.Set(new PermissionSet(client.Context.Get<PermissionSet>().GetPermissionsStartingWith("")
@@ -264,18 +275,9 @@ namespace LorraLin.Tests.InterfaceCore
 		{
 			var client = TheProgram.LogIn();
 			var context = new LorraLin.Common.Utils.DictionaryRegistry { ChainedRegistry = client.Context };
-			var frm = ShowQuickOrders(context);
+			var frm = ShowQuickOrdersWithIcebergUnderTwap(context);
 			var tree = Field<TreeView>(frm, "treeView");
-			TreeNode Node(UiStrategy strategy) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag != null && ((VoQuickOrderNode)n.Tag).UiStrategy == strategy);
-			TheProgram.OnUi(() =>
-			{
-				tree.SelectedNode = Node(UiStrategy.Iceberg);
-				Field<Button>(frm, "btnMoveRight").PerformClick();
-				tree.SelectedNode = Node(UiStrategy.Twap);
-			});
-			TheProgram.Main.BeginInvoke(new System.Action(() => Field<Button>(frm, "btnResetToFactory").PerformClick()));
-			Answer("MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
-			Assert.True(TheProgram.WaitFor(() => ((VoQuickOrderNode)Node(UiStrategy.Twap).Tag).FromFactory && Node(UiStrategy.Twap).Nodes.Count == 1), "restored");
+			TreeNode Node(UiStrategy strategy) => QuickOrderNode(tree, strategy);
 			var order = TheProgram.OnUi(() =>
 			{
 				context.Set(new PermissionSet(client.Context.Get<PermissionSet>().GetPermissionsStartingWith("")
