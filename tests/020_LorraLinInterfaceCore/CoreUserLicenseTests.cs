@@ -28,8 +28,10 @@ namespace LorraLin.Tests.InterfaceCore
 			var client = TheProgram.LogIn();
 			// A new logon, so the licence is the one the stand-in sends.
 			TheProgram.OnUi(() => client.Disconnect());
+			var counts = DataManager.UserLicenseStrategyCount;
 			client = TheProgram.LogIn();
-			Assert.True(TheProgram.WaitFor(() => DataManager.UserLicenseId == "basico" && DataManager.UserLicense != null), "licence notices");
+			// The month counts are the last licence notice of the logon; the others still hold the first logon's values.
+			Assert.True(TheProgram.WaitFor(() => DataManager.UserLicenseStrategyCount != counts && DataManager.UserLicenseId == "basico" && DataManager.UserLicense != null), "licence notices");
 
 			// Ferramentas -> Pacotes de licença...
 			var tools = OrdersWindowsTests.Field<ToolStripButton>(TheProgram.Main, "tbtTools");
